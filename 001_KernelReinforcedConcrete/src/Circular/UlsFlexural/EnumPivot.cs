@@ -1,0 +1,10 @@
+namespace KernelReinforcedConcrete.Circular.UlsFlexural;
+
+/// <summary>
+/// Pivot of the ULS strain diagram.
+/// </summary>
+public enum EnumPivot {
+	A,
+	B,
+	C
+}

@@ -1,0 +1,14 @@
+using ScageBusinessLibrary.Results;
+
+namespace KernelReinforcedConcrete.Rectangular
+{
+  /// <summary>
+  /// Holds the allowable bending moments result; the property has no setter, so it stays at its
+  /// initial value.
+  /// </summary>
+  public class RectangularResistantMoments : IRectangularResistantMoments
+  {
+
+    public IResistantBending AllowableBendingMomentsResults { get; }
+  }
+}

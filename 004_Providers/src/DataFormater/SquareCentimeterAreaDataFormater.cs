@@ -1,0 +1,58 @@
+using System;
+using System.Globalization;
+using Common.DataFormater;
+using SydeNo.ModelUtils;
+using UnitsNet;
+using UnitsNet.Units;
+
+namespace Providers.DataFormater
+{
+    /// <summary>
+    /// Small areas such as bar sections: square centimetres in SI, square inches otherwise.
+    /// </summary>
+    public class SquareCentimeterAreaDataFormater : IDataFormater<Area>
+    {
+        public static string GetUnit(EnumUnitSystem unitSystem)
+        {
+            return Area.GetAbbreviation(GetUnitType(unitSystem), CultureInfo.CurrentCulture);
+        }
+
+        private static AreaUnit GetUnitType(EnumUnitSystem unitSystem)
+        {
+            return unitSystem == EnumUnitSystem.SI ? AreaUnit.SquareCentimeter : AreaUnit.SquareInch;
+        }
+
+        public double GetDouble(EnumUnitSystem unitSystem)
+        {
+            return unitSystem == EnumUnitSystem.SI ? Value.SquareCentimeters : Value.SquareInches;
+        }
+
+        public Area Value { get; set; }
+
+        public string Get(EnumUnitSystem unitSystem, string format = "")
+        {
+            if (IsNan) return String.Empty;
+            if (string.IsNullOrEmpty(format))
+                format = unitSystem == EnumUnitSystem.SI ? "{0:0.00}" : "{0:0.000}";
+            return Value.ToString(GetUnitType(unitSystem),
+                CultureInfo.CurrentCulture, format);
+        }
+
+        public Area FromString(string newValue, EnumUnitSystem unitSystem)
+        {
+            // Empty text stores NaN, the empty marker checked by IsNan; unparsable text returns
+            // the current Value unchanged.
+            if (newValue == string.Empty)
+                return Area.FromSquareCentimeters(double.NaN);
+            if (!double.TryParse(newValue, out var result))
+                return Value;
+            // The input is taken in the displayed unit; 1 in imperial means 1 in², which is about
+            // 6.45 cm².
+            return unitSystem == EnumUnitSystem.SI
+                ? Area.FromSquareCentimeters(result)
+                : Area.FromSquareInches(result);
+        }
+
+        public bool IsNan => double.IsNaN(Value.SquareCentimeters);
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using System.Globalization;
+using Common.DataFormater;
+using SydeNo.ModelUtils;
+using UnitsNet;
+using UnitsNet.Units;
+
+namespace Providers.DataFormater
+{
+    /// <summary>
+    /// Large areas: square metres in SI, square feet otherwise.
+    /// </summary>
+    public class SquareMeterAreaDataFormater : IDataFormater<Area>
+    {
+        public static string GetUnit(EnumUnitSystem unitSystem)
+        {
+            return Area.GetAbbreviation(GetUnitType(unitSystem), CultureInfo.CurrentCulture);
+        }
+
+        private static AreaUnit GetUnitType(EnumUnitSystem unitSystem)
+        {
+            return unitSystem == EnumUnitSystem.SI ? AreaUnit.SquareMeter : AreaUnit.SquareFoot;
+        }
+
+        public double GetDouble(EnumUnitSystem unitSystem)
+        {
+            return unitSystem == EnumUnitSystem.SI ? Value.SquareMeters : Value.SquareFeet;
+        }
+
+        public Area Value { get; set; }
+
+        public string Get(EnumUnitSystem unitSystem, string format = "")
+        {
+            if (IsNan) return String.Empty;
+            if (string.IsNullOrEmpty(format))
+                format = unitSystem == EnumUnitSystem.SI ? "{0:0.00}" : "{0:0.0}";
+            return Value.ToString(GetUnitType(unitSystem),
+                CultureInfo.CurrentCulture, format);
+        }
+
+        public Area FromString(string newValue, EnumUnitSystem unitSystem)
+        {
+            // Empty text means no value and is stored as NaN; text that fails to parse keeps the
+            // existing Value.
+            if (newValue == string.Empty)
+                return Area.FromSquareMeters(double.NaN);
+            if (!double.TryParse(newValue, out var result))
+                return Value;
+            return unitSystem == EnumUnitSystem.SI ? Area.FromSquareMeters(result) : Area.FromSquareFeet(result);
+        }
+
+        public bool IsNan => double.IsNaN(Value.SquareMeters);
+    }
+}

@@ -1,0 +1,57 @@
+using System.Globalization;
+using Common.DataFormater;
+using SydeNo.ModelUtils;
+using UnitsNet;
+using UnitsNet.Units;
+
+namespace Providers.DataFormater
+{
+    /// <summary>
+    /// Torque or moment shown in kilonewton-metres for SI and kilopound-force-feet otherwise.
+    /// </summary>
+    public class TorqueDataFormater : IDataFormater<Torque>
+    {
+        public static string GetUnit(EnumUnitSystem unitSystem)
+        {
+            return Torque.GetAbbreviation(GetUnitType(unitSystem), CultureInfo.CurrentCulture);
+        }
+
+        private static TorqueUnit GetUnitType(EnumUnitSystem unitSystem)
+        {
+            return unitSystem == EnumUnitSystem.SI ? TorqueUnit.KilonewtonMeter : TorqueUnit.KilopoundForceFoot;
+        }
+
+        public double GetDouble(EnumUnitSystem unitSystem)
+        {
+            return unitSystem == EnumUnitSystem.SI ? Value.KilonewtonMeters : Value.KilopoundForceFeet;
+        }
+
+        public Torque Value { get; set; }
+
+        public string Get(EnumUnitSystem unitSystem, string format = "")
+        {
+            if (IsNan) return string.Empty;
+            if (string.IsNullOrEmpty(format))
+                format = unitSystem == EnumUnitSystem.SI ? "{0:0.00}" : "{0:0.000}";
+            return Value.ToString(GetUnitType(unitSystem),
+                CultureInfo.CurrentCulture, format);
+        }
+
+        public Torque FromString(string newValue, EnumUnitSystem unitSystem)
+        {
+            // NaN marks an empty field, checked by IsNan; unparsable text returns Value so the
+            // previous entry survives.
+            if (newValue == string.Empty)
+                return Torque.FromKilonewtonMeters(double.NaN);
+            if (!double.TryParse(newValue, out var result))
+                return Value;
+            // The number is read in whichever unit system the screen is using at the time of
+            // entry.
+            return unitSystem == EnumUnitSystem.SI
+                ? Torque.FromKilonewtonMeters(result)
+                : Torque.FromKilopoundForceFeet(result);
+        }
+
+        public bool IsNan => double.IsNaN(Value.KilonewtonMeters);
+    }
+}

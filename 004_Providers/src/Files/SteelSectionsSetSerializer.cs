@@ -1,0 +1,51 @@
+using System;
+using System.Xml.Serialization;
+using System.Xml;
+using System.Globalization;
+using System.Xml.Schema;
+using System.Windows;
+using ScageBusinessLibrary.Results;
+
+using UnitsNet;
+using System.Xml.Linq;
+
+namespace Providers.Files
+{
+	///<inheritdoc/>
+	public class SteelSectionsSetSerializer : ISerializerProxy<ISteelSectionsSet>, IXmlSerializable
+	{
+		///<inheritdoc/>
+		public ISteelSectionsSet Value { get; set; }
+
+		///<inheritdoc/>
+		public XmlSchema GetSchema()
+		{
+			return null;
+		}
+
+		///<inheritdoc/>
+		public void WriteXml(XmlWriter writer)
+		{
+			// Areas are stored in square metres with invariant culture, so files read the same
+			// whatever the machine's locale; for example 0.000314 stands for 3.14 cm².
+			writer.WriteAttributeString("AsRight", ((ISectionsSet)this.Value).AsRight.Section.SquareMeters.ToString(CultureInfo.InvariantCulture));
+			writer.WriteAttributeString("AsLeft", ((ISectionsSet)this.Value).AsLeft.Section.SquareMeters.ToString(CultureInfo.InvariantCulture));
+			writer.WriteAttributeString("AsTrans", ((ISectionsSet)this.Value).AsTrans.Section.SquareMeters.ToString(CultureInfo.InvariantCulture));
+		}
+
+		///<inheritdoc/>
+		public void ReadXml(XmlReader reader)
+		{
+			// Reading goes through ContinueDeserialization instead of the XmlReader path.
+			throw new NotSupportedException();
+		}
+
+		///<inheritdoc/>
+		public void ContinueDeserialization(XElement fromItem)
+		{
+			((ISectionsSet)this.Value).AsRight.Section = Area.FromSquareMeters((double)fromItem.DoubleAttributeValue("AsRight", ((ISectionsSet)this.Value).AsRight.Section.SquareMeters));
+			((ISectionsSet)this.Value).AsLeft.Section = Area.FromSquareMeters((double)fromItem.DoubleAttributeValue("AsLeft", ((ISectionsSet)this.Value).AsLeft.Section.SquareMeters));
+			((ISectionsSet)this.Value).AsTrans.Section = Area.FromSquareMeters((double)fromItem.DoubleAttributeValue("AsTrans", ((ISectionsSet)this.Value).AsTrans.Section.SquareMeters));
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using SydeNo.Validation;
+using SydeNo.CrossCutting;
+using ScageBusinessLibrary;
+using ScageBusinessLibrary.CalcParameters;
+
+namespace Providers.Validation.ModelValidation;
+
+/// <summary>
+/// Only the diameter is validated for a circular section.
+/// </summary>
+public interface IValidatableCircularSectionGeometry : IValidatableModel<ICircularSectionGeometry>
+{
+    IValidatableProperty<UnitsNet.Length> Diameter { get; }
+}

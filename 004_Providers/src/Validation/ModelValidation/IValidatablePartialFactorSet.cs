@@ -1,0 +1,16 @@
+using SydeNo.Validation;
+using SydeNo.CrossCutting;
+using ScageBusinessLibrary;
+using ScageBusinessLibrary.CalcParameters;
+
+namespace Providers.Validation.ModelValidation;
+
+/// <summary>
+/// These are the partial factors that get validated.
+/// </summary>
+public interface IValidatablePartialFactorSet : IValidatableModel<IPartialFactorSet>
+{
+    IValidatableProperty<double> GammaS { get; }
+    IValidatableProperty<double> AlphaE { get; }
+    IValidatableProperty<double> GammaC { get; }
+}

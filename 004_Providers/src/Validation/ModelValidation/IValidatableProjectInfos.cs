@@ -1,0 +1,15 @@
+using SydeNo.Validation;
+using SydeNo.CrossCutting;
+using UnitsNet;
+using ScageBusinessLibrary;
+using ScageBusinessLibrary.Options;
+
+namespace Providers.Validation.ModelValidation;
+
+/// <summary>
+/// Only the WkMax coefficient of the project information is validated.
+/// </summary>
+public interface IValidatableProjectInfos : IValidatableModel<IProjectInfos>
+{
+    IValidatableProperty<double> WkMaxCoefficient { get; }
+}

@@ -1,0 +1,41 @@
+using SydeNo.Localisation;
+using System;
+using UnitsNet;
+
+namespace SydeNo.Validation.Rules
+{
+    /// <summary>
+    /// A missing pressure is carried as NaN; only that fails, and only while the predicate holds.
+    /// </summary>
+    public class PressureMandatoryRule : IValidationRule<Pressure>
+    {
+        public string ValidationMessage { get; set; }
+
+        private readonly Func<string> _errorMessage;
+        private readonly Func<bool> _predicate;
+
+        public PressureMandatoryRule(Func<string> errorMessage, Func<bool> predicate)
+        {
+            _errorMessage = errorMessage;
+            _predicate = predicate;
+        }
+
+        /// <summary>
+        /// The predicate is required, and a stale message is not cleared on a pass.
+        /// </summary>
+        public bool Check(Pressure value)
+        {
+            // la règle peut ne pas être vérifiée
+            if (!_predicate())
+                return true;
+
+            // valeur autorisée
+            if (!double.IsNaN(value.Value))
+                return true;
+
+            // retourne le message d'erreur
+            ValidationMessage = _errorMessage();
+            return false;
+        }
+    }
+}

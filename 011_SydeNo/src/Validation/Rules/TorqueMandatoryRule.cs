@@ -1,0 +1,42 @@
+using SydeNo.Localisation;
+using System;
+using UnitsNet;
+
+namespace SydeNo.Validation.Rules
+{
+    /// <summary>
+    /// A missing torque is carried as a NaN value; only that fails, and only while the predicate
+    /// holds.
+    /// </summary>
+    public class TorqueMandatoryRule : IValidationRule<Torque>
+    {
+        public string ValidationMessage { get; set; }
+
+        private readonly Func<string> _errorMessage;
+        private readonly Func<bool> _predicate;
+
+        public TorqueMandatoryRule(Func<string> errorMessage, Func<bool> predicate)
+        {
+            _errorMessage = errorMessage;
+            _predicate = predicate;
+        }
+
+        /// <summary>
+        /// The predicate is called unguarded, so it must be supplied.
+        /// </summary>
+        public bool Check(Torque value)
+        {
+            // la règle peut ne pas être vérifiée
+            if (!_predicate())
+                return true;
+
+            // valeur autorisée
+            if (!double.IsNaN(value.Value))
+                return true;
+
+            // retourne le message d'erreur
+            ValidationMessage = _errorMessage();
+            return false;
+        }
+    }
+}

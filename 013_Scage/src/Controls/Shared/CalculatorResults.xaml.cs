@@ -1,0 +1,20 @@
+using System.Windows;
+using System.Windows.Controls;
+using ScageBusinessLibrary.ViewModel.Shared;
+using SydeNo.Dialogs;
+using SydeNo.ViewModels;
+using Scage.DataAccess;
+
+namespace Scage.Controls.Shared
+{
+    public partial class CalculatorResults : UserControl
+    {
+        /// <summary>
+        /// No logic in code-behind; results display is declared in the XAML.
+        /// </summary>
+        public CalculatorResults()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using SydeNo.Units;
+
+namespace Scage.Controls.SteelSections
+{
+    /// <summary>
+    /// Logique d'interaction pour SteelDesignGraph.xaml
+    /// </summary>
+    public partial class SteelDesignGraph : UserControl
+    {
+        public SteelDesignGraph()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using CommonServiceLocator;
+using CommunityToolkit.Mvvm.Messaging;
+using ScageCustomControls.Elements.Event;
+using Scage.Utils;
+using System.Windows;
+using ViewModels.Messages;
+using Bootstrap;
+
+namespace Scage;
+
+/// <summary>
+/// Logique d'interaction pour MainWindow.xaml
+/// </summary>
+public partial class MainWindow : Window
+{
+    public MainWindow()
+    {
+        InitializeComponent();
+        // This must run before the data context and messenger lookups, which depend on what it
+        // sets up.
+        Bootstrap.Bootstrap.BootstrapInitialize(false);
+
+        DialogHandler.Init();
+        this.DataContext = Bootstrap.Bootstrap.MainViewModel;
+        ServiceLocator.Current.GetInstance<IMessenger>().Register<MainWindow, UserErrorMessage>(this, (r, m) => r.OnUserErrorMessage(m));
+    }
+
+    private void OnUserErrorMessage(UserErrorMessage msg)
+    {
+        // OnYes runs only when the user answers Yes and a callback was supplied.
+        if (MessageBox.Show(msg.ErrorMessage, "Scage", msg.MessageBoxButton, MessageBoxImage.Information) == MessageBoxResult.Yes && msg.OnYes != null)
+            msg.OnYes();
+    }
+}

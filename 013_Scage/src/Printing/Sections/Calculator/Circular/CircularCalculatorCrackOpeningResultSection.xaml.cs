@@ -1,0 +1,24 @@
+using SydeNo.PrintingHelpers.Rendering;
+using System.Windows.Controls;
+using static ScageBusinessLibrary.Shared.LitteralDataHelper;
+using ViewModels.ViewModel.Calculator.Circular;
+using BusinessResources;
+using BusinessResources.OutsideUnitsList;
+
+namespace Scage.Printing.Sections.Calculator.Circular
+{
+    /// <summary>
+    /// Logique d'interaction pour CircularCalculatorCrackOpeningResultSection
+    /// </summary>
+    public partial class CircularCalculatorCrackOpeningResultSection : UserControl
+    {
+        /// <summary>
+        /// Only loads the markup; the crack-opening section it defines is empty and nothing in this
+        /// class fills it.
+        /// </summary>
+        public CircularCalculatorCrackOpeningResultSection()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using ScageBusinessLibrary.Options;
+using System.Windows.Controls;
+
+using PrintingBase;
+using SydeNo.PrintingHelpers.Rendering;
+using ViewModels.ViewModel.Calculator.Circular;
+using ScageBusinessLibrary.Shared;
+using BusinessResources;
+using BusinessResources.OutsideUnitsList;
+
+namespace Scage.Printing.Sections.Calculator.Circular
+{
+    /// <summary>
+    /// Logique d'interaction pour CircularCalculatorLineParameterSection
+    /// </summary>
+    public partial class CircularCalculatorLineParameterSection : UserControl
+    {
+        /// <summary>
+        /// Only loads the markup; the line-parameter section it defines is empty and nothing in
+        /// this class fills it.
+        /// </summary>
+        public CircularCalculatorLineParameterSection()
+        {
+            InitializeComponent();
+        }
+    }
+}

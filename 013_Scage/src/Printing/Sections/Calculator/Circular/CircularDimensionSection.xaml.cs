@@ -1,0 +1,34 @@
+using System.Windows.Controls;
+
+using SydeNo.PrintingHelpers.Rendering;
+using UnitsNet;
+using BusinessResources.OutsideUnitsList;
+using ViewModels.ViewModel.Calculator.Circular;
+using BusinessResources;
+
+namespace Scage.Printing.Sections.Calculator.Circular
+{
+    /// <summary>
+    /// Logique d'interaction pour CircularDimensionSection.xaml
+    /// </summary>
+    public partial class CircularDimensionSection : UserControl
+    {
+        #region ============================================================= Constructors
+
+        #region ------------------------------------------------------------- Default ctor
+
+        /// <summary>
+        /// Loads the markup, which defines a flow document with an empty DocSection. No dimension
+        /// content is added in this constructor, so the section stays empty unless filled from
+        /// elsewhere.
+        /// </summary>
+        public CircularDimensionSection()
+        {
+            InitializeComponent();
+        }
+
+        #endregion ---------------------------------------------------------- Default ctor
+
+        #endregion ========================================================== Constructors
+    }
+}

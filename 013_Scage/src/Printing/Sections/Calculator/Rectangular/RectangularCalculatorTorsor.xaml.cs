@@ -1,0 +1,27 @@
+using ScageBusinessLibrary.Options;
+using System.Windows.Controls;
+
+using SydeNo.PrintingHelpers.Rendering;
+using ViewModels.ViewModel.Calculator.Circular;
+using ScageBusinessLibrary.Shared;
+using BusinessResources;
+using BusinessResources.OutsideUnitsList;
+using ViewModels.ViewModel.Calculator.Rectangular;
+
+namespace Scage.Printing.Sections.Calculator.Rectangular
+{
+    /// <summary>
+    /// Logique d'interaction pour RectangularCalculatorTorsor
+    /// </summary>
+    public partial class RectangularCalculatorTorsor : UserControl
+    {
+        /// <summary>
+        /// Loads a paragraph holding a single bindable run for the torsor title; the run's text is
+        /// not set here.
+        /// </summary>
+        public RectangularCalculatorTorsor()
+        {
+            InitializeComponent();
+        }
+    }
+}

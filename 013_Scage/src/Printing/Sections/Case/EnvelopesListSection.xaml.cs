@@ -1,0 +1,26 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Media3D;
+using Bootstrap;
+using CommunityToolkit.Mvvm.ComponentModel;
+using Scage.DesignGeneral;
+using ScageBusinessLibrary.Envelopes;
+using ScageBusinessLibrary.Envelopes.Rectangular;
+using ScageCustomControls.Printing;
+using SydeNo.Localisation;
+using SydeNo.PrintingHelpers.FlowDocTable;
+using UltimatePrinting;
+using static SydeNo.PrintingHelpers.FlowDocTable.Renderer;
+
+namespace Scage.Printing.Sections.Case;
+
+public partial class EnvelopesListSection
+{
+    /// <summary>
+    /// The section starts empty, so its envelope table content must be added from outside the XAML.
+    /// </summary>
+    public EnvelopesListSection()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,30 @@
+using System.Windows;
+using System.Windows.Controls;
+using Scage.DesignGeneral;
+using SydeNo.ModelUtils;
+using SydeNo.Utilities;
+using UnitsNet;
+using SydeNo.GraphWithTable;
+using static Scage.Printing.Sections.TSectionDetailsSection;
+using OxyPlot;
+using ScageBusinessLibrary.Options;
+using OxyPlot.Series;
+using SydeNo.GraphWithTable.SeriesUtils;
+using Scage.DesignGeneral.UnitsNetExtensions.Quantity;
+using UnitsNet.Units;
+using static ScageBusinessLibrary.Utilities.ScageEnvelopeUtilities;
+using SydeNo.Localisation;
+
+namespace Scage.Printing.Sections;
+
+public partial class TSectionDetailsSection
+{
+    /// <summary>
+    /// Four plots are declared in XAML on a two-by-two grid, named Chart1 to Chart4 in reading
+    /// order.
+    /// </summary>
+    public TSectionDetailsSection()
+    {
+        InitializeComponent();
+    }
+}

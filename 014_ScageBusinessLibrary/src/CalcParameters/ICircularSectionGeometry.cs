@@ -1,0 +1,12 @@
+using UnitsNet;
+
+namespace ScageBusinessLibrary.CalcParameters
+{
+	/// <summary>
+	/// Circular section, described by its diameter alone.
+	/// </summary>
+	public interface ICircularSectionGeometry : ISectionGeometry
+	{
+		Length Diameter { get; set; }
+	}
+}

@@ -1,0 +1,41 @@
+using ScageBusinessLibrary.SharedCage;
+using UnitsNet;
+
+namespace ScageBusinessLibrary.CircularCage
+{
+    /// <summary>
+    /// Cage settings default to NaN, which marks them as not set.
+    /// </summary>
+    public class CircularCageProperties : ICircularCageProperties
+    {
+        public Length MaxLongitudinalBarLength { get; set; } = Length.FromMeters(double.NaN);
+
+
+        public Length MinimalDistanceBetweenTransversalZoneLevels { get; set; } = Length.FromMeters(double.NaN);
+
+
+        public Length MinimalDistanceWithWall { get; set; } = Length.FromMeters(double.NaN);
+
+
+        public CircularCageProperties(ICircularCage parent)
+        {
+            ParentCage = parent;
+        }
+
+        /// <summary>
+        /// Creates a new properties object tied to the given parent, copying all three lengths.
+        /// </summary>
+        public ICircularCageProperties GetCopy(ICircularCage parent)
+        {
+            return new CircularCageProperties(parent)
+            {
+                MaxLongitudinalBarLength = MaxLongitudinalBarLength,
+                MinimalDistanceBetweenTransversalZoneLevels = MinimalDistanceBetweenTransversalZoneLevels,
+                MinimalDistanceWithWall = MinimalDistanceWithWall
+            };
+        }
+
+        public ICircularCage ParentCage { get; }
+
+    }
+}

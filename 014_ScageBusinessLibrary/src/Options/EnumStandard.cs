@@ -1,0 +1,9 @@
+using System.ComponentModel.DataAnnotations;
+using ScageBusinessLibrary.Ports.Internationalization;
+
+namespace ScageBusinessLibrary.Options;
+
+/// <summary>
+/// The Display names point to localized resources.
+/// </summary>
+public enum EnumStandard { [Display(Name = nameof(EurocodeFrance))] EurocodeFrance, [Display(Name = nameof(EurocodeUk))] EurocodeUk }

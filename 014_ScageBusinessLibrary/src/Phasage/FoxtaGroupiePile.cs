@@ -1,0 +1,57 @@
+using UnitsNet;
+
+namespace ScageBusinessLibrary.Phasage;
+
+public class FoxtaGroupiePile : IFoxtaGroupiePile
+{
+    public string Name { get; set; }
+    public Length X { get; set; }
+    public Length Y { get; set; }
+    public Length Z { get; set; }
+    
+    /// <summary>
+    /// Matches only the exact values that GetDefaultVariant sets: an empty name and NaN for every
+    /// coordinate.
+    /// </summary>
+    public bool IsDefaultVariant()
+    {
+        return Name == "" && double.IsNaN(X.Meters) && double.IsNaN(Y.Meters) && double.IsNaN(Z.Meters);
+    }
+
+    /// <summary>
+    /// Length is a value type, so copying the fields gives a fully independent pile.
+    /// </summary>
+    public IFoxtaGroupiePile Copy()
+    {
+        return new FoxtaGroupiePile
+        {
+            Name = Name,
+            X = X,
+            Y = Y,
+            Z = Z
+        };
+    }
+
+    public bool IsEqual(IFoxtaGroupiePile other)
+    {
+        if (other == null)
+        {
+            return false;
+        }
+
+        // NaN coordinates may not compare equal under Equals, so two default piles are not
+        // guaranteed to be equal.
+        return other.Name == Name && other.X.Equals(X) && other.Y.Equals(Y) && other.Z.Equals(Z);
+    }
+
+    public static IFoxtaGroupiePile GetDefaultVariant()
+    {
+        return new FoxtaGroupiePile
+        {
+            Name = "",
+            X = Length.FromMeters(double.NaN),
+            Y = Length.FromMeters(double.NaN),
+            Z = Length.FromMeters(double.NaN)
+        };
+    }
+}

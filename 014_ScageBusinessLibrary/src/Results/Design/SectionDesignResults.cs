@@ -1,0 +1,20 @@
+namespace ScageBusinessLibrary.Results.Design;
+
+public class SectionDesignResults : ISectionDesignResults
+{
+    public Uls.ISectionDesignResultsUls Uls { get; set; }
+
+    public Design.Sls.Flexural.Interfaces.ISectionDesignResultsSls Sls { get; set; }
+
+    /// <summary>
+    /// Uls and Sls must both be set, and each is copied deeply.
+    /// </summary>
+    public ISectionDesignResults Copy()
+    {
+        return new SectionDesignResults()
+        {
+            Uls = Uls.Copy(),
+            Sls = Sls.Copy()
+        };
+    }
+}

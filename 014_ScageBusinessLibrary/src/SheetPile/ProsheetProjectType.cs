@@ -1,0 +1,12 @@
+namespace ScageBusinessLibrary.SheetPile;
+/// <summary>
+/// Wall configuration computed by Prosheet.
+/// </summary>
+public enum ProsheetProjectType
+{
+    CantileverWall,
+    AnchoredWall,
+    ProppedWall,
+    AnchorWall,
+    HeadWallAndAnchorWall
+}

@@ -1,0 +1,12 @@
+namespace ScageBusinessLibrary.SheetPileInputData
+{
+    /// <summary>
+    /// Manufacturing process of the sheet pile steel.
+    /// </summary>
+    public enum SheetPileSteelType
+    {
+        HotRolled,
+        ColdRolled,
+        Other
+    }
+}

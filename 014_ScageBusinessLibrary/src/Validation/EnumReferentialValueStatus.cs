@@ -1,0 +1,11 @@
+namespace ScageBusinessLibrary.Validation;
+/// <summary>
+/// Outcome of comparing a value with its reference value.
+/// </summary>
+public enum EnumReferentialValueStatus
+{
+    Ok,
+    Drift,
+    Missing,
+    New
+}

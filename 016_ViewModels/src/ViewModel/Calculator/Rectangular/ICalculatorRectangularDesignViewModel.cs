@@ -1,0 +1,11 @@
+using ScageBusinessLibrary.Wall;
+using ViewModels.ViewModel.Data;
+using ViewModels.ViewModel.Shared;
+namespace ViewModels.ViewModel.Calculator.Rectangular;
+
+/// <summary>
+/// Rectangular section design, with one line view model per designed section.
+/// </summary>
+public interface ICalculatorRectangularDesignViewModel : IDesignViewModel<ISectionCalculationParameters, IRectangularLineDesignViewModel>
+{
+}

@@ -1,0 +1,37 @@
+using Providers.DataFormater;
+using ScageBusinessLibrary.RectangularCage;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using UnitsNet;
+using SydeNo.Localisation;
+using SydeNo.ModelUtils;
+
+namespace ViewModels.ViewModel.Listing.RectangularCage;
+
+/// <summary>
+/// One listing row for a hoop repeated count times; the totals multiply the single hoop by count.
+/// </summary>
+public class HoopElementListingLine(IHoop hoop, int count, string number, EnumUnitSystem unitSystem) : IElementListingLine
+{
+    public string Number => number;
+    public string Type => hoop.BarType?.Type ?? "–";
+    public string Name => hoop.BarType?.Name ?? "–";
+    public string ElementType => LocalizationProvider.Get(nameof(Localization.Hoop));
+    public string Diameter => (hoop.BarType == null ? null : DataFormatter.Formater(hoop.BarType.NominalDiameter, EnumDataFormat.LengthInMillimeter).Get(unitSystem))??"–";
+    public string Amount => count.ToString();
+    public string Length => DataFormatter.Formater(hoop.GetTotalNeededBarLength()).Get(unitSystem);
+    /// <summary>
+    /// A hoop lists its axial width and height, while a cross tie has only a height.
+    /// </summary>
+    public ObservableCollection<string> Dimensions => new(new List<string>
+    {
+        $"{LocalizationProvider.Get(nameof(Localization.Width))} = {DataFormatter.Formater(hoop.GetAxialWidth()).Get(unitSystem)}",
+        $"{LocalizationProvider.Get(nameof(Localization.Height))} = {DataFormatter.Formater(hoop.GetAxialHeight()).Get(unitSystem)}",
+    });
+    /// <summary>
+    /// Without a folding the mandrel cell is left empty.
+    /// </summary>
+    public string Mandrel => (hoop.Folding == null ? null : DataFormatter.Formater(hoop.Folding.Mandrel, EnumDataFormat.LengthInMillimeter).Get(unitSystem))??"";
+    public string TotalLength => DataFormatter.Formater(hoop.GetTotalNeededBarLength()*count).Get(unitSystem);
+    public string TotalMass => DataFormatter.Formater(hoop.GetMass()*count).Get(unitSystem,"{0:0.#}");
+}

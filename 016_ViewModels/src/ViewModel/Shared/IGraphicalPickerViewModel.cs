@@ -1,0 +1,55 @@
+using System;
+using System.Threading.Tasks;
+using System.Windows;
+using CommonServiceLocator;
+using CommunityToolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.Messaging;
+using OxyPlot;
+using OxyPlot.Series;
+using ScageBusinessLibrary;
+using ScageBusinessLibrary.GraphTables;
+using ScageBusinessLibrary.ModelUtils;
+using ScageBusinessLibrary.Options.Project;
+using ScageBusinessLibrary.Phasage;
+using ScageBusinessLibrary.Project.Rectangle;
+using ScageBusinessLibrary.Shared;
+using Solnerex.Scage.ScageBusinessLibrary;
+using SydeNo.GraphWithTable.Model;
+using SydeNo.GraphWithTable.ViewModel;
+using ViewModels.Localization;
+using ViewModels.Messages;
+using ViewModels.ViewModel.Cards;
+using ViewModels.ViewModel.Shared;
+using ViewModels.ViewModel.Shared.PhaseEnvelope;
+using ViewModels.ViewModel.Shared.Rectangular;
+
+namespace ViewModels.ViewModel.Shared
+{
+    /// <summary>
+    /// A graph card where a level can be picked on a chart for the selected envelope.
+    /// </summary>
+    public interface IGraphicalPickerViewModel : IDataViewModelBased, ICard, ILayoutableItem
+    {
+        // Observable properties
+        IGraphWithTableViewModel ChartViewModel { get; }
+        System.Windows.Visibility GraphReloadingVisibility { get; set; }
+        EnumSlsUls ShowElsElu { get; set; }
+        EnumGraph SelectedGraph { get; set; }
+        /// <summary>
+        /// Called with the screen point, the chart data point and an integer index when a level is
+        /// picked on the chart.
+        /// </summary>
+        Action<Point, DataPoint, int> SelectLevel { get; set; }
+        IEnvelopeSelectionHandlerViewModel EnvelopeSelectionHandler { get; set; }
+
+        // methods
+
+        void SetDatas(IScageFile scageFile, IRectangularDesignViewModel design);
+
+        void UpdateAnnotations();
+        /// <summary>
+        /// Redraws the chart from results already computed for one limit state.
+        /// </summary>
+        Task UpdateCharts(EnvelopeGraphResult results);
+    }
+}
