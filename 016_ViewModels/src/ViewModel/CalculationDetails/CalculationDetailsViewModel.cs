@@ -1,6 +1,5 @@
 using CommonServiceLocator;
 using CommunityToolkit.Mvvm.Messaging;
-using GongSolutions.Wpf.DragDrop.Utilities;
 using Providers.Calculation;
 using Providers.DataFormater;
 using Providers.Files.Project;

@@ -12,22 +12,14 @@ namespace ViewModels.ViewModel.SteelSections
    /// Envelope selector for steel section results, adding offset and cover lengths and an error
    /// text.
    /// </summary>
-   public interface IEnvelopesSteelSectionViewmodel : IEnvelopeSelectionHandlerViewModel, IDataViewModelBased
+   public partial interface IEnvelopesSteelSectionViewmodel : IEnvelopeSelectionHandlerViewModel, IDataViewModelBased
    {
       public string Title { get; set; }
       public ICommand ReloadResultsCommand { get; }
       public CommunityToolkit.Mvvm.Input.RelayCommand AlCalculationCommand { get; }
-      /// <summary>
-      /// Lengths use UnitsNet quantities, so unit conversion happens at display time.
-      /// </summary>
-      public Length OffsetValue { get; set; }
-      public Length DbottomValue { get; set; }
-      public Length DtopValue { get; set; }
+      // OffsetValue, DbottomValue and DtopValue (UnitsNet lengths) are declared in the other half.
       IObservablePhasagePhasesEnvelopes ValidatableEnvelopesViewModelPhasesEnvelopes { get; }
       IObservablePhasageSteelSections ValidatableEnvelopesViewModelSteelSections { get; }
-      /// <summary>
-      /// Settable so the last failure can be shown beside the results.
-      /// </summary>
-      public string ErrorMessage { get; set; }
+      // ErrorMessage is declared in the other half.
    }
 }

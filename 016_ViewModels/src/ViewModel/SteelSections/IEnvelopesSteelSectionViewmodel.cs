@@ -11,7 +11,7 @@ namespace ViewModels.ViewModel.SteelSections
     /// This is the binding contract for the steel-section inputs. Each length is exposed both as a
     /// raw value and as an observable, validated wrapper.
     /// </summary>
-    public interface IEnvelopesSteelSectionViewmodel : IEnvelopeSelectionHandlerViewModel
+    public partial interface IEnvelopesSteelSectionViewmodel : IEnvelopeSelectionHandlerViewModel
     {
         /// <summary>
         /// Gets the available ULS situation for the current loading.

@@ -13,7 +13,7 @@ using ViewModels.Messages;
 
 namespace ViewModels.ViewModel.Shared.PhaseEnvelope;
 
-public interface IEnvelopeSelectionHandlerViewModel : IUndoableDataVm<IScageFile>
+public partial interface IEnvelopeSelectionHandlerViewModel : IUndoableDataVm<IScageFile>
 {
 }
 

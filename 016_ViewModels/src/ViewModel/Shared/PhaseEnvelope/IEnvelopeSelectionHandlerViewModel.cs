@@ -10,7 +10,7 @@ namespace ViewModels.ViewModel.Shared.PhaseEnvelope
    /// <summary>
    /// Envelope list with one current selection, filled in bulk through a range collection.
    /// </summary>
-   public interface IEnvelopeSelectionHandlerViewModel : IDataViewModelBased
+   public partial interface IEnvelopeSelectionHandlerViewModel : IDataViewModelBased
    {
       RangeObservableCollection<ILineEnvelopeViewModel> EnvelopeLines { get; }
 

@@ -1,0 +1,9 @@
+namespace ViewModels.ViewModel.Data
+{
+    /// <summary>
+    /// Design line of a rectangular section.
+    /// </summary>
+    public interface IRectangularLineDesignViewModel : IPolygonLineDesignViewModel
+    {
+    }
+}
