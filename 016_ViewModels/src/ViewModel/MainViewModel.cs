@@ -389,7 +389,7 @@ namespace ViewModels.ViewModel
                 }
                 // Only the very first assignment bypasses StackUndo. Every later switch pushes the
                 // outgoing view model so the undo stack can restore it.
-                _currentViewModel = _currentViewModel == null ? value : StackUndo(value, _currentViewModel);
+                _currentViewModel = _currentViewModel == null ? value : StackUndo(value, _currentViewModel, nameof(CurrentViewModel));
                 // The incoming page is connected before Update and Refresh, so messages raised
                 // while it refreshes reach it.
                 if (_currentViewModel != null)

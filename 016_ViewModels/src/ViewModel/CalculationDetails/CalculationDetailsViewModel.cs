@@ -36,7 +36,7 @@ using Point = System.Windows.Point;
 
 namespace ViewModels.ViewModel.CalculationDetails;
 
-public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<IEnvelopesViewModel>, ICalculationDetailsViewModel
+public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<PhasesEnvelopes.IEnvelopesViewModel>, ICalculationDetailsViewModel
 {
   private EnumGraph _selectedGraph;
 

@@ -9,7 +9,7 @@ namespace ViewModels.ViewModel.CalculationDetails
     /// Contract for the calculation details screen, which combines phase envelopes with a result
     /// display.
     /// </summary>
-    public interface ICalculationDetailsViewModel : IPhasesEnvelopesBasedViewModel<IEnvelopesViewModel>, IContainsResultViewModel
+    public interface ICalculationDetailsViewModel : IPhasesEnvelopesBasedViewModel<PhasesEnvelopes.IEnvelopesViewModel>, IContainsResultViewModel
     {
         ICalculationDetailsDesignGraphCardViewModel CalculatorResultsCardViewModel { get; }
         ICalculationDetailsDesignViewModel Design { get; }

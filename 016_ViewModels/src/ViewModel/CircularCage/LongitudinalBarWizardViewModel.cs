@@ -14,6 +14,7 @@ using SydeNo.ViewModels;
 using UnitsNet;
 using ViewModels.Shared;
 using ViewModels.ObservableModels.CircularCage;
+using Providers.Validation.ModelValidation.CircularCage;
 
 namespace ViewModels.ViewModel.CircularCage;
 
@@ -84,6 +85,18 @@ public abstract class LongitudinalBarWizardViewModel : UndoableDataVm<IScageFile
     public Action<MessageBoxResult> CloseActionCallback { get; set; }
 
     public ICommand CloseCommand { get; set; }
+
+    /// <summary>
+    /// Wraps the wizard copy the caller assigned in a new observable wrapper (the previous one is
+    /// disposed), validated against the section and the minimal distance to the wall.
+    /// </summary>
+    public void Load(Window window)
+    {
+        (_observableBar as IDisposable)?.Dispose();
+        _observableBar = new ObservableLongitudinalBarWizard(LongitudinalBarWizard, Refresh,
+            new ValidatableCircularLongitudinalBarWizard(LongitudinalBarWizard, CalcParameters, () => GetMinimalDistanceWithWall(), _context.ProjectInfos));
+        Refresh();
+    }
 
     public override void Refresh()
     {

@@ -155,7 +155,7 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesign
 
                 // StackUndo records the previous line for undo. Null is ignored, so a binding
                 // clearing the selection while the table is rebuilt keeps the current line.
-                _selectedResultLine = StackUndo(value, _selectedResultLine);
+                _selectedResultLine = StackUndo(value, _selectedResultLine, nameof(SelectedResultLine));
                 RefreshSituationsChoice();
                 StartInteractionDiagramsReload();
                 Refresh();
@@ -213,7 +213,7 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesign
             get => _selectedSlsSituation;
             set
             {
-                _selectedSlsSituation = StackEnumUndo(value, _selectedSlsSituation);
+                _selectedSlsSituation = StackEnumUndo(value, _selectedSlsSituation, nameof(SelectedSlsSituation));
                 StartInteractionDiagramsReload();
                 Refresh();
             }
@@ -231,7 +231,7 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesign
             get => _selectedUlsSituation;
             set
             {
-                _selectedUlsSituation = StackEnumUndo(value, _selectedUlsSituation);
+                _selectedUlsSituation = StackEnumUndo(value, _selectedUlsSituation, nameof(SelectedUlsSituation));
                 StartInteractionDiagramsReload();
                 Refresh();
             }

@@ -86,7 +86,7 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesign
             {
                 // StackEnumUndo records the old value on the undo stack and returns the value to
                 // store, so the model is only changed through it.
-                Model.MaximumLongitudinalSteelRatioType = StackEnumUndo(value, Model.MaximumLongitudinalSteelRatioType);
+                Model.MaximumLongitudinalSteelRatioType = StackEnumUndo(value, Model.MaximumLongitudinalSteelRatioType, nameof(SelectedLongitudinalMaxRegulatoryScope));
                 OnPropertyChanged(nameof(SelectedLongitudinalMaxRegulatoryScope));
                 // The custom value field is shown only for UserSpecified, so visibility must be
                 // re-raised whenever the scope changes.
@@ -104,7 +104,7 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesign
             get => Model.MinimumLongitudinalSteelRatioType;
             set
             {
-                Model.MinimumLongitudinalSteelRatioType = StackEnumUndo(value, Model.MinimumLongitudinalSteelRatioType);
+                Model.MinimumLongitudinalSteelRatioType = StackEnumUndo(value, Model.MinimumLongitudinalSteelRatioType, nameof(SelectedLongitudinalMinRegulatoryScope));
                 OnPropertyChanged(nameof(SelectedLongitudinalMinRegulatoryScope));
                 OnPropertyChanged(nameof(ShowLongitudinalRatioSteelMin));
                 ServiceLocator.Current.GetInstance<IMessenger>().Send(new DataChangedMessage(DataChangedType.PilePreliminaryDesign));
@@ -120,7 +120,7 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesign
             get => Model.MinimumTransversalSteelRatioType;
             set
             {
-                Model.MinimumTransversalSteelRatioType = StackEnumUndo(value, Model.MinimumTransversalSteelRatioType);
+                Model.MinimumTransversalSteelRatioType = StackEnumUndo(value, Model.MinimumTransversalSteelRatioType, nameof(SelectedTransversalMinRegulatoryScope));
                 OnPropertyChanged(nameof(SelectedTransversalMinRegulatoryScope));
                 OnPropertyChanged(nameof(ShowTransversalRatioSteelMin));
                 ServiceLocator.Current.GetInstance<IMessenger>().Send(new DataChangedMessage(DataChangedType.PilePreliminaryDesign));

@@ -60,7 +60,7 @@ public class PilePreliminaryDesignTorsorViewModel : UndoableDataVm<IScageFile>, 
         {
             // StackEnumUndo records the old value on the undo stack and returns the new one to
             // store.
-            Torsor.Combination = StackEnumUndo(value, Torsor.Combination);
+            Torsor.Combination = StackEnumUndo(value, Torsor.Combination, nameof(SelectedCombination));
             OnPropertyChanged(nameof(SelectedCombination));
             // Switching combination changes whether the SLS situation column applies.
             OnPropertyChanged(nameof(ShowSlsSituation));
@@ -78,7 +78,7 @@ public class PilePreliminaryDesignTorsorViewModel : UndoableDataVm<IScageFile>, 
 
     public EnumSlsSituation SelectedSlsSituation { get => Torsor.SlsSituation; set
         {
-            Torsor.SlsSituation = StackEnumUndo(value, Torsor.SlsSituation);
+            Torsor.SlsSituation = StackEnumUndo(value, Torsor.SlsSituation, nameof(SelectedSlsSituation));
             OnPropertyChanged(nameof(SelectedSlsSituation));
             RefreshValues();
         }
@@ -87,7 +87,7 @@ public class PilePreliminaryDesignTorsorViewModel : UndoableDataVm<IScageFile>, 
 
     public EnumUlsSituation SelectedUlsSituation { get => Torsor.UlsSituation; set
         {
-            Torsor.UlsSituation = StackEnumUndo(value, Torsor.UlsSituation);
+            Torsor.UlsSituation = StackEnumUndo(value, Torsor.UlsSituation, nameof(SelectedUlsSituation));
             OnPropertyChanged(nameof(SelectedUlsSituation));
             RefreshValues();
         }
@@ -106,7 +106,7 @@ public class PilePreliminaryDesignTorsorViewModel : UndoableDataVm<IScageFile>, 
         {
             // Edits are pushed to undo before being written, so one undo restores the previous
             // name.
-            Torsor.PileName = StackUndoString(value, Torsor.PileName);
+            Torsor.PileName = StackUndoString(value, Torsor.PileName, nameof(PileName));
             OnPropertyChanged(nameof(PileName));
             RefreshValues();
         }

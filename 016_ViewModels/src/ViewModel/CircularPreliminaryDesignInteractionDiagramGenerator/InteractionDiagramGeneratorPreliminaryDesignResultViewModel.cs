@@ -505,7 +505,7 @@ public class InteractionDiagramGeneratorPreliminaryDesignResultViewModel
             // The current sub-line is captured before the line changes, because SubLines then
             // reads from the new line.
             var currentSelectedSubLine = _selectedResultSubLine;
-            _selectedResultLine = StackUndo(value, _selectedResultLine);
+            _selectedResultLine = StackUndo(value, _selectedResultLine, nameof(SelectedResultLine));
             
             // Keeps the same steel ratio when the new line offers it; otherwise picks its first
             // sub-line, or null when that line has none.
@@ -532,7 +532,7 @@ public class InteractionDiagramGeneratorPreliminaryDesignResultViewModel
         {
             if (_selectedResultSubLine == value) return;
 
-            _selectedResultSubLine = StackUndo(value, _selectedResultSubLine);
+            _selectedResultSubLine = StackUndo(value, _selectedResultSubLine, nameof(SelectedResultSubLine));
 
             ReloadInteractionDiagrams();
             Refresh();
@@ -552,7 +552,7 @@ public class InteractionDiagramGeneratorPreliminaryDesignResultViewModel
         {
             // The setter has no equality check, so setting the same situation still stacks an undo
             // entry and reloads the charts.
-            _selectedSlsSituation = StackEnumUndo(value, _selectedSlsSituation);
+            _selectedSlsSituation = StackEnumUndo(value, _selectedSlsSituation, nameof(SelectedSlsSituation));
 
             ReloadInteractionDiagrams();
             Refresh();
@@ -566,7 +566,7 @@ public class InteractionDiagramGeneratorPreliminaryDesignResultViewModel
         get => _selectedUlsSituation;
         set
         {
-            _selectedUlsSituation = StackEnumUndo(value, _selectedUlsSituation);
+            _selectedUlsSituation = StackEnumUndo(value, _selectedUlsSituation, nameof(SelectedUlsSituation));
 
             ReloadInteractionDiagrams();
             Refresh();

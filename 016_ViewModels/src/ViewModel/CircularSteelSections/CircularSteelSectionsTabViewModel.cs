@@ -317,7 +317,7 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
             {
                 return;
             }
-            _selectedGraphType = StackUndo(value, _selectedGraphType);
+            _selectedGraphType = StackUndo(value, _selectedGraphType, nameof(SelectedGraphType));
             if (_resultMode == CircularSteelSectionResultMode.InteractionDiagram && !ShowInteractionDiagramResultChoice)
             {
                 _resultMode = CircularSteelSectionResultMode.RetainedSteelSection;
@@ -783,7 +783,7 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
                 // The selection is pushed onto the undo stack before the results are reloaded for
                 // the new level.
                 Project.CircularCage.SelectedPersonnalizedLevel = StackUndo(selectedLevel,
-                    Project.CircularCage.SelectedPersonnalizedLevel);
+                    Project.CircularCage.SelectedPersonnalizedLevel, nameof(SelectedPersonnalizedLevelIndex));
                 Task.Run(ReloadResults);
                 RefreshResults();
                 OnPropertyChanged(nameof(SelectedPersonnalizedLevelIndex));

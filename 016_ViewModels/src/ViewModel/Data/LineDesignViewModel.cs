@@ -79,6 +79,21 @@ namespace ViewModels.ViewModel.Data
         }
         public bool IsFrequent => SlsSituation == EnumSlsSituation.Frequent;
 
+        /// <summary>
+        /// Undoable edit of a value held by the model: the change is stacked for undo under the
+        /// property of this row that shows it, applied to the model, then notified to the row and
+        /// to its owner.
+        /// </summary>
+        protected void Set<TModel, TValue>(TModel model, TValue value, Action<TModel> apply, string propertyName)
+        {
+            var actualValue = (TValue)GetType().GetProperty(propertyName).GetValue(this);
+            if (EqualityComparer<TValue>.Default.Equals(StackUndo(value, actualValue, propertyName), actualValue))
+                return;
+            apply(model);
+            OnPropertyChanged(propertyName);
+            _onChanged?.Invoke();
+        }
+
         public abstract bool ShowSls { get; }
 
         public abstract bool ShowUls { get; }

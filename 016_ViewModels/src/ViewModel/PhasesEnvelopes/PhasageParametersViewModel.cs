@@ -81,7 +81,7 @@ public class PhasageParametersViewModel : UndoableDataVm<IScageFile>, IPhasagePa
         {
             // StackUndo records the old value for undo and returns the new one, so the model is
             // written only after the undo entry exists.
-            this.Project.Phasage.PhasageParameters.ShowInitialMoment = this.StackUndo(value, this.Project.Phasage.PhasageParameters.ShowInitialMoment);
+            this.Project.Phasage.PhasageParameters.ShowInitialMoment = this.StackUndo(value, this.Project.Phasage.PhasageParameters.ShowInitialMoment, nameof(ShowInitialMoment));
             this.OnPropertyChanged();
             // A refresh is broadcast first so other views redraw the edited option, then a
             // NoImpact change is sent because this option does not invalidate results.
@@ -99,7 +99,7 @@ public class PhasageParametersViewModel : UndoableDataVm<IScageFile>, IPhasagePa
         {
             // Same undo-then-broadcast order as the other options; a legend text change is sent as
             // NoImpact.
-            this.Project.Phasage.PhasageParameters.LeftLegendOfGraph = this.StackUndo(value, this.Project.Phasage.PhasageParameters.LeftLegendOfGraph);
+            this.Project.Phasage.PhasageParameters.LeftLegendOfGraph = this.StackUndo(value, this.Project.Phasage.PhasageParameters.LeftLegendOfGraph, nameof(LeftLegendOfGraph));
             this.OnPropertyChanged();
             ServiceLocator.Current.GetInstance<CommunityToolkit.Mvvm.Messaging.IMessenger>().Send(new RefreshMessage());
             ServiceLocator.Current.GetInstance<CommunityToolkit.Mvvm.Messaging.IMessenger>().Send(new DataChangedMessage(DataChangedType.NoImpact));
@@ -114,7 +114,7 @@ public class PhasageParametersViewModel : UndoableDataVm<IScageFile>, IPhasagePa
         get => this.Project.Phasage.PhasageParameters.RightLegendOfGraph;
         set
         {
-            this.Project.Phasage.PhasageParameters.RightLegendOfGraph = this.StackUndo(value, this.Project.Phasage.PhasageParameters.RightLegendOfGraph);
+            this.Project.Phasage.PhasageParameters.RightLegendOfGraph = this.StackUndo(value, this.Project.Phasage.PhasageParameters.RightLegendOfGraph, nameof(RightLegendOfGraph));
             this.OnPropertyChanged();
             ServiceLocator.Current.GetInstance<CommunityToolkit.Mvvm.Messaging.IMessenger>().Send(new RefreshMessage());
             ServiceLocator.Current.GetInstance<CommunityToolkit.Mvvm.Messaging.IMessenger>().Send(new DataChangedMessage(DataChangedType.NoImpact));
@@ -131,7 +131,7 @@ public class PhasageParametersViewModel : UndoableDataVm<IScageFile>, IPhasagePa
         {
             // Toggling the phases graph also changes ShowDisplayInitialMoment, which reads the
             // same flag, and the table read-only state set in UpdateCharts.
-            this.Project.Phasage.PhasageParameters.ShowPhasesGraph = this.StackUndo(value, this.Project.Phasage.PhasageParameters.ShowPhasesGraph);
+            this.Project.Phasage.PhasageParameters.ShowPhasesGraph = this.StackUndo(value, this.Project.Phasage.PhasageParameters.ShowPhasesGraph, nameof(ShowPhasesGraph));
             this.OnPropertyChanged();
             ServiceLocator.Current.GetInstance<CommunityToolkit.Mvvm.Messaging.IMessenger>().Send(new RefreshMessage());
             ServiceLocator.Current.GetInstance<CommunityToolkit.Mvvm.Messaging.IMessenger>().Send(new DataChangedMessage(DataChangedType.NoImpact));

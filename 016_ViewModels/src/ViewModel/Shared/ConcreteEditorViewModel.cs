@@ -144,7 +144,7 @@ public abstract class ConcreteEditorViewModel : CardViewModel, IConcreteEditorVi
         set
         {
             // StackUndo takes the new and the old value, and the new value is what gets stored.
-            ConcreteDesign.Model.ConcreteName = StackUndo(value, SelectedConcreteClasses);
+            ConcreteDesign.Model.ConcreteName = StackUndo(value, SelectedConcreteClasses, nameof(SelectedConcreteClasses));
             OnPropertyChanged(nameof(SelectedConcreteClasses));
             Notify();
         }
@@ -215,7 +215,7 @@ public abstract class ConcreteEditorViewModel : CardViewModel, IConcreteEditorVi
         get => ConcreteDesign.Model.CompressionLimited;
         set
         {
-            ConcreteDesign.Model.CompressionLimited = StackUndo(value, CompressionLimited);
+            ConcreteDesign.Model.CompressionLimited = StackUndo(value, CompressionLimited, nameof(CompressionLimited));
             OnPropertyChanged(nameof(CompressionLimited));
             Notify();
         }
@@ -226,7 +226,7 @@ public abstract class ConcreteEditorViewModel : CardViewModel, IConcreteEditorVi
         get => ConcreteDesign.Model.EnsureMeanStress;
         set
         {
-            ConcreteDesign.Model.EnsureMeanStress = StackUndo(value, EnsureMeanConcreteStress);
+            ConcreteDesign.Model.EnsureMeanStress = StackUndo(value, EnsureMeanConcreteStress, nameof(EnsureMeanConcreteStress));
             OnPropertyChanged(nameof(EnsureMeanConcreteStress));
             Notify();
         }

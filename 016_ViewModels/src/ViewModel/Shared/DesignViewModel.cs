@@ -84,7 +84,7 @@ public abstract class DesignViewModel<TDesignParameters, TLineDesignViewModel> :
             if (ReferenceEquals(value, _selectedLineDesignViewModel)) return;
             // The previous selection is read through the getter before assignment. StackUndo
             // receives both values and its result becomes the new selection.
-            _selectedLineDesignViewModel = StackUndo(value, SelectedLineDesignViewModel);
+            _selectedLineDesignViewModel = StackUndo(value, SelectedLineDesignViewModel, nameof(SelectedLineDesignViewModel));
             OnPropertyChanged();
             ServiceLocator.Current.GetInstance<IMessenger>().Send(new SelectionChangedMessage());
         }

@@ -34,7 +34,7 @@ public abstract class StandardAnnexViewModel : CardViewModel, IStandardAnnexView
         // settings before observers are notified.
         set
         {
-            WallMaterial.StandardAnnex = StackUndo(value, SelectedStandardAnnex);
+            WallMaterial.StandardAnnex = StackUndo(value, SelectedStandardAnnex, nameof(SelectedStandardAnnex));
             WallMaterial.ChangeNationalAnnex(value);
             OnPropertyChanged(nameof(SelectedStandardAnnex));
             Notify();

@@ -90,7 +90,7 @@ public abstract class SteelEditorViewModel : CardViewModel, ISteelEditorViewMode
         get => Steel.Class;
         set
         {
-            Steel.Class = StackEnumUndo(value,Steel.Class);
+            Steel.Class = StackEnumUndo(value,Steel.Class, nameof(Class));
             OnPropertyChanged(nameof(Class));
             Notify();
         }
@@ -103,7 +103,7 @@ public abstract class SteelEditorViewModel : CardViewModel, ISteelEditorViewMode
         get => Steel.Branch;
         set
         {
-            Steel.Branch = StackEnumUndo(value, Steel.Branch);
+            Steel.Branch = StackEnumUndo(value, Steel.Branch, nameof(Branch));
             OnPropertyChanged(nameof(Branch));
             Notify();
         }

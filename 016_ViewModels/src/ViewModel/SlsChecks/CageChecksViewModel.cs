@@ -131,7 +131,7 @@ namespace ViewModels.ViewModel.SlsChecks
             {
                 // StackUndo records the previous value for undo and returns the new one, so the
                 // property goes through the undo stack.
-                ProjectInfos.EnableCrackOpening = StackUndo(value, ProjectInfos.EnableCrackOpening);
+                ProjectInfos.EnableCrackOpening = StackUndo(value, ProjectInfos.EnableCrackOpening, nameof(EnableCrackOpening));
                 OnPropertyChanged(nameof(EnableCrackOpening));
                 // A RefreshMessage goes out so that views depending on the crack-opening switch
                 // update, including this view's IsCrackOpeningVisible.
