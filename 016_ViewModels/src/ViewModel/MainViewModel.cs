@@ -1738,7 +1738,7 @@ namespace ViewModels.ViewModel
             {
                 ServiceLocator.Current.GetInstance<ILoggerService>().Info("Save project " + _context.ProjectInfos.ProjectFilePath);
 
-                _context.GetSerializerProxy().Serialize(_context.ProjectInfos.ProjectFilePath);
+                _context.GetSerializerProxy().Serialize<ISerializerProxy<IScageFile>, IScageFile>(_context.ProjectInfos.ProjectFilePath);
                 Providers.RecentFileListProvider.UpdateRencentFiles(_context.ProjectInfos.ProjectFilePath);
                 // A successful save makes a read-only project writable, so the next Save writes in
                 // place instead of asking for a path.
@@ -1915,7 +1915,7 @@ namespace ViewModels.ViewModel
                 // deserialising, so only the cases stored in the file remain.
                 _context = ServiceLocator.Current.GetInstance<IScageFile>();
                 _context.ProjectCaseManager.Cases.Clear();
-                _context.GetSerializerProxy().DeserializeFromFile(filePath);
+                _context.GetSerializerProxy().DeserializeFromFile<ISerializerProxy<IScageFile>, IScageFile>(filePath);
 
                 _context.ProjectInfos.ProjectFilePath = filePath;
                 // A file with no cases gets one empty case, so Cases[0] below always exists and

@@ -35,14 +35,14 @@ namespace ViewModels.ObservableModels.Cage
             Ztop = CreateObservableProperty<Length>(
                 getter: () => Model.Ztop,
                 setter: length => Model.Ztop = length,
-                validate: () => Validate(true),
-                getValidationResult: () => _validatableModel.Ztop);
+                onChanged: () => Validate(true),
+                validationResult: () => _validatableModel.Ztop);
             // The bottom position uses the same write-then-validate order as the top position.
             Zbottom = CreateObservableProperty<Length>(
                 getter: () => Model.Zbottom,
                 setter: length => Model.Zbottom = length,
-                validate: () => Validate(true),
-                getValidationResult: () => _validatableModel.Zbottom);
+                onChanged: () => Validate(true),
+                validationResult: () => _validatableModel.Zbottom);
         }
     }
 }

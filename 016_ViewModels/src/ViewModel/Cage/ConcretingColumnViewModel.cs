@@ -36,7 +36,7 @@ public class ConcretingColumnViewModel : UndoableDataVm<IScageFile>, IConcreting
         base.Refresh();
         // Validation runs without updating the error list, so a refresh re-evaluates validity
         // without pushing new errors to the view.
-        ConcretingColumn.Validate(updateErrors: false);
+        ConcretingColumn.Validate(fireOnChangedEvent: false);
         OnPropertyChanged(nameof(XPosition));
         OnPropertyChanged(nameof(YPosition));
         OnPropertyChanged(nameof(Diameter));

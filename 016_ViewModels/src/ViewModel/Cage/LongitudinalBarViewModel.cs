@@ -102,7 +102,7 @@ public class LongitudinalBarViewModel : UndoableDataVm<IScageFile>, ILongitudina
     {
         // Validation runs on a background task; the error colour and text are notified only after
         // it completes, so they may lag the other notifications sent right after.
-        Task.Run(() => { _longitudinalBar.Validate(updateErrors: false); }).ContinueWith(
+        Task.Run(() => { _longitudinalBar.Validate(fireOnChangedEvent: false); }).ContinueWith(
            t =>
            {
                OnPropertyChanged(nameof(ErrorColor));

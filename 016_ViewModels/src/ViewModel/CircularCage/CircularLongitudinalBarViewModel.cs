@@ -199,7 +199,7 @@ public abstract class CircularLongitudinalBarViewModel : UndoableDataVm<IScageFi
     {
         base.Refresh();
         CreateObservableBar();
-        Task.Run(() => _longitudinalBar.Validate(touch: false))
+        Task.Run(() => _longitudinalBar.Validate(fireOnChangedEvent: false))
             .ContinueWith(t =>
             {
                 OnPropertyChanged(nameof(Errors));

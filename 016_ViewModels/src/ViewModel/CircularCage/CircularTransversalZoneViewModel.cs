@@ -95,7 +95,7 @@ public abstract class CircularTransversalZoneViewModel : UndoableDataVm<IScageFi
     public override void Refresh()
     {
         base.Refresh();
-        Task.Run(() => _transversalZone.Validate(touch: false))
+        Task.Run(() => _transversalZone.Validate(fireOnChangedEvent: false))
            .ContinueWith(t =>
            {
                OnPropertyChanged(nameof(Errors));

@@ -65,7 +65,7 @@ public abstract class PositionedBarTypeViewModel : UndoableDataVm<IScageFile>, I
     public override void Refresh()
     {
         base.Refresh();
-        _bar.Validate(touch: false);
+        _bar.Validate(fireOnChangedEvent: false);
         OnPropertyChanged(nameof(UnitSystem));
         OnPropertyChanged(nameof(EdgeDistance));
         OnPropertyChanged(nameof(Alpha));

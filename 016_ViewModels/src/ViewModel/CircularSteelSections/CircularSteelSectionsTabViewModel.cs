@@ -988,7 +988,7 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
 
     /// <summary>
     /// Charts are updated one after another. The crack chart is filled only for a quasi-permanent
-    /// envelope. The two steel section charts keep their Y axis in place. Errors are logged and not
+    /// envelope; each chart shows the personalised levels. Errors are logged and not
     /// thrown again, so a failed chart does not stop the screen.
     /// </summary>
     protected override async Task UpdateCharts(EnvelopeGraphResult results)
@@ -998,19 +998,19 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
             // Tables can be edited only when the phase graphs are shown.
             var readOnlyGraph = !Project.Phasage.PhasageParameters.ShowPhasesGraph;
             var chartHelper = new ChartHelper(Project, Project.Phasage.SelectedEnvelope, ProjectInfos);
-            await chartHelper.UpdateChartsAsync(TauFlexuralMobilised, results, EnumGraph.TauFlexuralMobilised, moveXAxis: true, moveYAxis: true);
-            await chartHelper.UpdateChartsAsync(AxialForces, results, EnumGraph.AxialForces, moveXAxis: true, moveYAxis: true);
-            await chartHelper.UpdateChartsAsync(MCombined, results, EnumGraph.MCombined, moveXAxis: true, moveYAxis: true);
-            await chartHelper.UpdateChartsAsync(TauShearMobilised, results, EnumGraph.TauShearMobilised, moveXAxis: true, moveYAxis: true);
-            await chartHelper.UpdateChartsAsync(VCombined, results, EnumGraph.VCombined, moveXAxis: true, moveYAxis: true);
-            await chartHelper.UpdateChartsAsync(TensileSteelStress, results, EnumGraph.TensileSteelStress, moveXAxis: true, moveYAxis: true);
-            await chartHelper.UpdateChartsAsync(ConcreteCompressiveStress, results, EnumGraph.ConcreteCompressiveStress, moveXAxis: true, moveYAxis: true);
+            await chartHelper.UpdateChartsAsync(TauFlexuralMobilised, results, EnumGraph.TauFlexuralMobilised, isCircular: true, addPersonalizedLevels: true);
+            await chartHelper.UpdateChartsAsync(AxialForces, results, EnumGraph.AxialForces, isCircular: true, addPersonalizedLevels: true);
+            await chartHelper.UpdateChartsAsync(MCombined, results, EnumGraph.MCombined, isCircular: true, addPersonalizedLevels: true);
+            await chartHelper.UpdateChartsAsync(TauShearMobilised, results, EnumGraph.TauShearMobilised, isCircular: true, addPersonalizedLevels: true);
+            await chartHelper.UpdateChartsAsync(VCombined, results, EnumGraph.VCombined, isCircular: true, addPersonalizedLevels: true);
+            await chartHelper.UpdateChartsAsync(TensileSteelStress, results, EnumGraph.TensileSteelStress, isCircular: true, addPersonalizedLevels: true);
+            await chartHelper.UpdateChartsAsync(ConcreteCompressiveStress, results, EnumGraph.ConcreteCompressiveStress, isCircular: true, addPersonalizedLevels: true);
             if (IsEnvelopeQuasiPermanent)
             {
-                await chartHelper.UpdateChartsAsync(CircularSlsCrack, results, EnumGraph.CircularSlsCrack, moveXAxis: true, moveYAxis: true);
+                await chartHelper.UpdateChartsAsync(CircularSlsCrack, results, EnumGraph.CircularSlsCrack, isCircular: true, addPersonalizedLevels: true);
             }
-            await chartHelper.UpdateChartsAsync(LongitudinalSteelSection, results, EnumGraph.LongitudinalSteelSection, moveXAxis: true, moveYAxis: false);
-            await chartHelper.UpdateChartsAsync(TransversalSteelSection, results, EnumGraph.TransversalSteelSection, moveXAxis: true, moveYAxis: false);
+            await chartHelper.UpdateChartsAsync(LongitudinalSteelSection, results, EnumGraph.LongitudinalSteelSection, isCircular: true, addPersonalizedLevels: true);
+            await chartHelper.UpdateChartsAsync(TransversalSteelSection, results, EnumGraph.TransversalSteelSection, isCircular: true, addPersonalizedLevels: true);
             TauFlexuralMobilised.IsTableReadOnly = readOnlyGraph;
             AxialForces.IsTableReadOnly = readOnlyGraph;
             MCombined.IsTableReadOnly = readOnlyGraph;

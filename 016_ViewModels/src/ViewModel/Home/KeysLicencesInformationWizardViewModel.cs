@@ -38,7 +38,7 @@ public class KeysLicencesInformationWizardViewModel : UndoRedoVm, IKeysLicencesI
             {
                 var optionFile = ServiceLocator.Current.GetInstance<IOptionFile>();
                 optionFile.SelectedKey = _selectedLicenceKey.KeyId;
-                optionFile.GetSerializerProxy().Serialize(optionFile.DestPath);
+                optionFile.GetSerializerProxy().Serialize<ISerializerProxy<IOptionFile>, IOptionFile>(optionFile.DestPath);
             }
 
             Refresh();

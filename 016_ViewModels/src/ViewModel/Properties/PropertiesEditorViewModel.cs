@@ -159,7 +159,7 @@ namespace ViewModels.ViewModel.Properties
                 SydeNo.Localisation.LocalizationProvider.ChangeLanguageTo(ProgramLanguageItems[value].Item1);
 
                 var options = ServiceLocator.Current.GetInstance<IOptionFile>();
-                options.GetSerializerProxy().Serialize(options.DestPath);
+                options.GetSerializerProxy().Serialize<ISerializerProxy<IOptionFile>, IOptionFile>(options.DestPath);
                 OnPropertyChanged(nameof(ProgramLanguageIndex));
             }
         }
@@ -192,7 +192,7 @@ namespace ViewModels.ViewModel.Properties
                 // The undo entry stores the bar count itself, not the index, under the index
                 // property's name.
                 options.NumberOfBarsPerGroup = StackUndo(NumberOfBarsPerGroupItems[value], options.NumberOfBarsPerGroup, nameof(NumberOfBarsPerGroupIndex));
-                options.GetSerializerProxy().Serialize(options.DestPath);
+                options.GetSerializerProxy().Serialize<ISerializerProxy<IOptionFile>, IOptionFile>(options.DestPath);
                 OnPropertyChanged(nameof(NumberOfBarsPerGroupIndex));
                 ServiceLocator.Current.GetInstance<IMessenger>().Send(new RefreshMessage());
             }
@@ -208,7 +208,7 @@ namespace ViewModels.ViewModel.Properties
             {
                 var options = ServiceLocator.Current.GetInstance<IOptionFile>();
                 options.CalculateAutomatically = StackUndo(value, options.CalculateAutomatically, nameof(CalculateAutomatically));
-                options.GetSerializerProxy().Serialize(options.DestPath);
+                options.GetSerializerProxy().Serialize<ISerializerProxy<IOptionFile>, IOptionFile>(options.DestPath);
                 OnPropertyChanged(nameof(CalculateAutomatically));
                 ServiceLocator.Current.GetInstance<IMessenger>().Send(new RefreshMessage());
             }
@@ -224,7 +224,7 @@ namespace ViewModels.ViewModel.Properties
             {
                 var options = ServiceLocator.Current.GetInstance<IOptionFile>();
                 options.ChangeBendingMomentSignConvention = StackUndo(value, options.ChangeBendingMomentSignConvention, nameof(ChangeBendingMomentSignConvention));
-                options.GetSerializerProxy().Serialize(options.DestPath);
+                options.GetSerializerProxy().Serialize<ISerializerProxy<IOptionFile>, IOptionFile>(options.DestPath);
                 OnPropertyChanged(nameof(ChangeBendingMomentSignConvention));
                 ServiceLocator.Current.GetInstance<IMessenger>().Send(new RefreshMessage());
             }
@@ -240,7 +240,7 @@ namespace ViewModels.ViewModel.Properties
             {
                 var options = ServiceLocator.Current.GetInstance<IOptionFile>();
                 options.FillAutomaticallyLongitudinalBarDimensions = StackUndo(value, options.FillAutomaticallyLongitudinalBarDimensions, nameof(FillAutomaticallyLongitudinalBarDimensions));
-                options.GetSerializerProxy().Serialize(options.DestPath);
+                options.GetSerializerProxy().Serialize<ISerializerProxy<IOptionFile>, IOptionFile>(options.DestPath);
                 OnPropertyChanged(nameof(FillAutomaticallyLongitudinalBarDimensions));
                 ServiceLocator.Current.GetInstance<IMessenger>().Send(new RefreshMessage());
             }
@@ -274,7 +274,7 @@ namespace ViewModels.ViewModel.Properties
                 OnPropertyChanged(nameof(LengthUnit));
                 var options = ServiceLocator.Current.GetInstance<IOptionFile>();
                 options.UnitSystem = value;
-                options.GetSerializerProxy().Serialize(options.DestPath);
+                options.GetSerializerProxy().Serialize<ISerializerProxy<IOptionFile>, IOptionFile>(options.DestPath);
                 ServiceLocator.Current.GetInstance<IMessenger>().Send(new DataChangedMessage(DataChangedType.NoImpact, nameof(UnitSystem)));
                 ServiceLocator.Current.GetInstance<IMessenger>().Send(new RefreshMessage());
             }
@@ -311,7 +311,7 @@ namespace ViewModels.ViewModel.Properties
             {
                 var options = ServiceLocator.Current.GetInstance<IOptionFile>();
                 options.DiameterUsedForSteelBarRepresentation = StackUndo(value, options.DiameterUsedForSteelBarRepresentation, nameof(SelectedDiameterUsedForSteelBarRepresentation));
-                options.GetSerializerProxy().Serialize(options.DestPath);
+                options.GetSerializerProxy().Serialize<ISerializerProxy<IOptionFile>, IOptionFile>(options.DestPath);
                 OnPropertyChanged(nameof(SelectedDiameterUsedForSteelBarRepresentation));
                 ServiceLocator.Current.GetInstance<IMessenger>().Send(new RefreshMessage());
             }
@@ -367,7 +367,7 @@ namespace ViewModels.ViewModel.Properties
                 var options = ServiceLocator.Current.GetInstance<IOptionFile>();
                 // Changing the logo is not put on the undo stack. It is saved immediately.
                 options.CustomerImagePath = value;
-                options.GetSerializerProxy().Serialize(options.DestPath);
+                options.GetSerializerProxy().Serialize<ISerializerProxy<IOptionFile>, IOptionFile>(options.DestPath);
                 OnPropertyChanged(nameof(CustomerImageUrl));
                 OnPropertyChanged(nameof(ShowImage));
             }

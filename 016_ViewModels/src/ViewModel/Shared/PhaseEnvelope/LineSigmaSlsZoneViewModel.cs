@@ -25,7 +25,7 @@ public class LineSigmaSlsZoneViewModel : UndoableDataVm<IScageFile>, ILineSigmaS
     {
         // The wrapper validates against the current case's calculation parameters and calls
         // onChanged on edits, so the owner can react to them.
-        ValidatableSigmaSlsZone = new ObservableSigmaSlsZone(sigmaSlsZone, onChanged, new ValidatableSigmaSlsZone(sigmaSlsZone, scageFile.ProjectCaseManager.CurrentCase.ScageProject.CalculationParameters, isDesignAvailable: true), ProjectInfos);
+        ValidatableSigmaSlsZone = new ObservableSigmaSlsZone(sigmaSlsZone, onChanged, new ValidatableSigmaSlsZone(sigmaSlsZone, scageFile.ProjectCaseManager.CurrentCase.ScageProject.CalculationParameters, validateSigmaZones: true), ProjectInfos);
         // Validation runs once at construction so errors already in the stored values show without
         // an edit.
         ValidatableSigmaSlsZone.Validate(false);
