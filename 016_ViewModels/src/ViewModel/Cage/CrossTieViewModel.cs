@@ -3,6 +3,7 @@ using Providers;
 using Providers.DataFormater;
 using Providers.Module2;
 using ScageBusinessLibrary;
+using SydeNo.ViewModels;
 using System.Collections.ObjectModel;
 using SydeNo.Logging;
 using ViewModels.Messages;
@@ -16,10 +17,10 @@ namespace ViewModels.ViewModel.Cage;
 /// </summary>
 public class CrossTieViewModel : UndoableDataVm<IScageFile>, ICrossTieViewModel
 {
-    public RectangularCage.ICrossTie CrossTie { get; }
+    public ScageBusinessLibrary.RectangularCage.ICrossTie CrossTie { get; }
     private ScageBusinessLibrary.Options.IProjectInfos ProjectInfos => _context.ProjectInfos;
 
-    public CrossTieViewModel(RectangularCage.ICrossTie crossTie, IScageFile scageFile) : base(scageFile)
+    public CrossTieViewModel(ScageBusinessLibrary.RectangularCage.ICrossTie crossTie, IScageFile scageFile) : base(scageFile)
     {
         CrossTie = crossTie;
         Foldings = [];
@@ -97,7 +98,7 @@ public class CrossTieViewModel : UndoableDataVm<IScageFile>, ICrossTieViewModel
     private void UpdateFoldings()
     {
         ICrossTieFoldingProvider provider = CommonServiceLocator.ServiceLocator.Current.GetInstance<ICrossTieFoldingProvider>();
-        RectangularCage.ICrossTieFolding currentFolding = CrossTie.Folding;
+        ScageBusinessLibrary.RectangularCage.ICrossTieFolding currentFolding = CrossTie.Folding;
         List<string> availableFoldings = provider.GetFoldings(CrossTie.BarType);
         bool currentFoldingFound = availableFoldings.Exists(x => x == currentFolding?.Name);
         // A new collection replaces the old one, so bindings only see it after the Foldings change

@@ -4,6 +4,7 @@ using Providers;
 using Providers.DataFormater;
 using Providers.Module2;
 using ScageBusinessLibrary;
+using SydeNo.ViewModels;
 using System.Collections.ObjectModel;
 using SydeNo.Logging;
 using ViewModels.Messages;
@@ -17,13 +18,13 @@ namespace ViewModels.ViewModel.Cage;
 /// </summary>
 public class HoopViewModel : UndoableDataVm<IScageFile>, IHoopViewModel
 {
-    public RectangularCage.IHoop Hoop { get; }
+    public ScageBusinessLibrary.RectangularCage.IHoop Hoop { get; }
     private ScageBusinessLibrary.Options.IProjectInfos ProjectInfos => _context.ProjectInfos;
 
     public ObservableCollection<string> BarTypes { get; } = [];
 
     public ObservableCollectionExtended<string> Foldings { get; } = [];
-    public HoopViewModel(RectangularCage.IHoop hoop, IScageFile scageFile) : base(scageFile)
+    public HoopViewModel(ScageBusinessLibrary.RectangularCage.IHoop hoop, IScageFile scageFile) : base(scageFile)
     {
         Hoop = hoop;
 
@@ -101,7 +102,7 @@ public class HoopViewModel : UndoableDataVm<IScageFile>, IHoopViewModel
     private void UpdateFoldings()
     {
         IHoopFoldingProvider provider = CommonServiceLocator.ServiceLocator.Current.GetInstance<IHoopFoldingProvider>();
-        RectangularCage.IHoopFolding currentFolding = Hoop.Folding;
+        ScageBusinessLibrary.RectangularCage.IHoopFolding currentFolding = Hoop.Folding;
         List<string> availableFoldings = provider.GetFoldings(Hoop.BarType);
         bool currentFoldingFound = availableFoldings.Exists(x => x == currentFolding?.Name);
         // Notifications are suspended during the clear and refill, so the view sees one reset

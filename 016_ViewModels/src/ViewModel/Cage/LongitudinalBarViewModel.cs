@@ -18,7 +18,7 @@ public class LongitudinalBarViewModel : UndoableDataVm<IScageFile>, ILongitudina
 {
     private ScageBusinessLibrary.Options.IProjectInfos ProjectInfos => _context.ProjectInfos;
 
-    public LongitudinalBarViewModel(RectangularCage.IRectangularLongitudinalBar longitudinalBar, IScageFile scageFile) : base(scageFile)
+    public LongitudinalBarViewModel(ScageBusinessLibrary.RectangularCage.IRectangularLongitudinalBar longitudinalBar, IScageFile scageFile) : base(scageFile)
     {
         LongitudinalBar = longitudinalBar;
         _longitudinalBar = new ViewModels.ObservableModels.Cage.ObservableRectangularLongitudinalBar(longitudinalBar, RefreshValues, new Providers.Validation.ModelValidation.Cage.ValidatableRectangularLongitudinalBar(longitudinalBar, ProjectInfos));
@@ -96,7 +96,7 @@ public class LongitudinalBarViewModel : UndoableDataVm<IScageFile>, ILongitudina
 
     public SydeNo.ModelUtils.EnumUnitSystem UnitSystem => ProjectInfos.UnitSystem;
     public string LengthUnit => MeterLengthDataFormater.GetUnit(ProjectInfos.UnitSystem) ?? "";
-    public RectangularCage.IRectangularLongitudinalBar LongitudinalBar { get; }
+    public ScageBusinessLibrary.RectangularCage.IRectangularLongitudinalBar LongitudinalBar { get; }
 
     public void RefreshResults()
     {

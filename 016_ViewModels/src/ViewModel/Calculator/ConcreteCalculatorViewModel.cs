@@ -1,9 +1,9 @@
-using Application.Helpers;
 using CommunityToolkit.Mvvm.Messaging;
 using Providers.Calculation;
 using Providers.Validation.ModelValidation;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.CalcParameters;
+using ScageBusinessLibrary.Options;
 using ScageBusinessLibrary.KernelExchange;
 using ScageBusinessLibrary.Loads;
 using ScageBusinessLibrary.Results.Circular;

@@ -1,3 +1,4 @@
+using CommunityToolkit.Mvvm.Messaging;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.Wall;
 using Unity;

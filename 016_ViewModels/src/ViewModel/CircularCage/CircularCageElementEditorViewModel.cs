@@ -14,6 +14,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using SydeNo.InteractiveDrawing.Utils;
 using SydeNo.Localisation;
+using SydeNo.ViewModels;
 using ViewModels.ObservableModels.CircularCage;
 using ViewModels.Shared;
 using ViewModels.ViewModel.Cage;

@@ -1,3 +1,4 @@
+using CommunityToolkit.Mvvm.Messaging;
 using System;
 using ScageBusinessLibrary;
 using System.Collections.ObjectModel;

@@ -2,6 +2,7 @@ using CommunityToolkit.Mvvm.Messaging;
 using CommonServiceLocator;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.Cases;
+using CalcParameters = ScageBusinessLibrary.CalcParameters;
 using SydeNo.ViewModels;
 using ViewModels.Messages;
 
