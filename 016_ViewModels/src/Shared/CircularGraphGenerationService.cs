@@ -86,8 +86,8 @@ public class CircularGraphGenerationService : GraphGenerationService<ICircularLo
             // system.
             foreach (ICircularSteelSectionSet steelSection in _envelope.CircularResults.PracticalSteelSections.LongitudinalDiagram.Diagram)
             {
-                double section = DataFormatter.Formater(steelSection.Section, Providers.DataFormater.EnumDataFormat.area_used).GetDouble(_projectInfos.UnitSystem);
-                double level = DataFormatter.Formater(steelSection.Level, Providers.DataFormater.EnumDataFormat.length_large).GetDouble(_projectInfos.UnitSystem);
+                double section = DataFormatter.Formater(steelSection.Section, Providers.DataFormater.EnumDataFormat.SquareCentimeterArea).GetDouble(_projectInfos.UnitSystem);
+                double level = DataFormatter.Formater(steelSection.Level, Providers.DataFormater.EnumDataFormat.MeterLength).GetDouble(_projectInfos.UnitSystem);
                 results.Bounds.MaxAsLong = Utils.NoNaNMax(results.Bounds.MaxAsLong, section);
                 results.Bounds.MinAsLong = Utils.NoNaNMin(results.Bounds.MinAsLong, section);
                 asLong.DataPointValues.Add(new DataPoint(section, level));
@@ -95,8 +95,8 @@ public class CircularGraphGenerationService : GraphGenerationService<ICircularLo
             results.AsLong.Add(asLong);
             foreach (ICircularSteelSectionSet steelSection in _envelope.CircularResults.PracticalSteelSections.TransversalDiagram.Diagram)
             {
-                double section = DataFormatter.Formater(steelSection.Section, Providers.DataFormater.EnumDataFormat.area_used).GetDouble(_projectInfos.UnitSystem);
-                double level = DataFormatter.Formater(steelSection.Level, Providers.DataFormater.EnumDataFormat.length_large).GetDouble(_projectInfos.UnitSystem);
+                double section = DataFormatter.Formater(steelSection.Section, Providers.DataFormater.EnumDataFormat.SquareCentimeterArea).GetDouble(_projectInfos.UnitSystem);
+                double level = DataFormatter.Formater(steelSection.Level, Providers.DataFormater.EnumDataFormat.MeterLength).GetDouble(_projectInfos.UnitSystem);
                 results.Bounds.MaxAsTrans = Utils.NoNaNMax(results.Bounds.MaxAsTrans, section);
                 results.Bounds.MinAsTrans = Utils.NoNaNMin(results.Bounds.MinAsTrans, section);
                 asTrans.DataPointValues.Add(new DataPoint(section, level));
@@ -290,34 +290,34 @@ public class CircularGraphGenerationService : GraphGenerationService<ICircularLo
         {
             // The selected limit state decides which torsor and result set feed the moment, shear,
             // axial and combined-moment curves.
-            ICircularTorsor torsor = _typeElsElu == EnumSlsUls.uls ? load.Loads.UlsTorsor : load.Loads.SlsTorsor;
-            ICircularResults result = _typeElsElu == EnumSlsUls.uls ? load.UlsCircularResults : load.SlsCircularResults;
+            ICircularTorsor torsor = _typeElsElu == EnumSlsUls.Uls ? load.Loads.UlsTorsor : load.Loads.SlsTorsor;
+            ICircularResults result = _typeElsElu == EnumSlsUls.Uls ? load.UlsCircularResults : load.SlsCircularResults;
 
-            double level = DataFormatter.Formater(load.Loads.Level, Providers.DataFormater.EnumDataFormat.length_large).GetDouble(_projectInfos.UnitSystem);
-            double mXPos = DataFormatter.Formater(torsor.MxPos, Providers.DataFormater.EnumDataFormat.torque).GetDouble(_projectInfos.UnitSystem);
-            double mXNeg = DataFormatter.Formater(torsor.MxNeg, Providers.DataFormater.EnumDataFormat.torque).GetDouble(_projectInfos.UnitSystem);
-            double mYPos = DataFormatter.Formater(torsor.MyPos, Providers.DataFormater.EnumDataFormat.torque).GetDouble(_projectInfos.UnitSystem);
-            double mYNeg = DataFormatter.Formater(torsor.MyNeg, Providers.DataFormater.EnumDataFormat.torque).GetDouble(_projectInfos.UnitSystem);
-            double vX = DataFormatter.Formater(torsor.Vx, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem);
-            double vY = DataFormatter.Formater(torsor.Vy, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem);
-            double n = DataFormatter.Formater(torsor.N, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem);
+            double level = DataFormatter.Formater(load.Loads.Level, Providers.DataFormater.EnumDataFormat.MeterLength).GetDouble(_projectInfos.UnitSystem);
+            double mXPos = DataFormatter.Formater(torsor.MxPos, Providers.DataFormater.EnumDataFormat.KiloNewtonMeterTorque).GetDouble(_projectInfos.UnitSystem);
+            double mXNeg = DataFormatter.Formater(torsor.MxNeg, Providers.DataFormater.EnumDataFormat.KiloNewtonMeterTorque).GetDouble(_projectInfos.UnitSystem);
+            double mYPos = DataFormatter.Formater(torsor.MyPos, Providers.DataFormater.EnumDataFormat.KiloNewtonMeterTorque).GetDouble(_projectInfos.UnitSystem);
+            double mYNeg = DataFormatter.Formater(torsor.MyNeg, Providers.DataFormater.EnumDataFormat.KiloNewtonMeterTorque).GetDouble(_projectInfos.UnitSystem);
+            double vX = DataFormatter.Formater(torsor.Vx, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem);
+            double vY = DataFormatter.Formater(torsor.Vy, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem);
+            double n = DataFormatter.Formater(torsor.N, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem);
             double tauFlexuralMobile = result.MobilizationRateOfBendingStrength;
-            double mcomp = DataFormatter.Formater(result.EquivalentTorsor.Item2, Providers.DataFormater.EnumDataFormat.torque).GetDouble(_projectInfos.UnitSystem);
+            double mcomp = DataFormatter.Formater(result.EquivalentTorsor.Item2, Providers.DataFormater.EnumDataFormat.KiloNewtonMeterTorque).GetDouble(_projectInfos.UnitSystem);
             // Shear mobilisation and VEd are always read from the ULS results, whatever the
             // selected limit state.
             double tauShearMobile = load.UlsCircularResults.UlsShearResults.MobilizationRateOfShearStrength;
-            double vEd = DataFormatter.Formater(load.UlsCircularResults.UlsShearResults.VEd, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem);
+            double vEd = DataFormatter.Formater(load.UlsCircularResults.UlsShearResults.VEd, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem);
 
             // Steel and concrete stresses are always read from the SLS results and converted with
             // the soil_pressure format.
-            double steelStr = DataFormatter.Formater(load.SlsCircularResults.SteelStress, Providers.DataFormater.EnumDataFormat.soil_pressure).GetDouble(_projectInfos.UnitSystem);
-            double concreteStr = DataFormatter.Formater(load.SlsCircularResults.ConcreteStress, Providers.DataFormater.EnumDataFormat.soil_pressure).GetDouble(_projectInfos.UnitSystem);
+            double steelStr = DataFormatter.Formater(load.SlsCircularResults.SteelStress, Providers.DataFormater.EnumDataFormat.MegaPascalPressure).GetDouble(_projectInfos.UnitSystem);
+            double concreteStr = DataFormatter.Formater(load.SlsCircularResults.ConcreteStress, Providers.DataFormater.EnumDataFormat.MegaPascalPressure).GetDouble(_projectInfos.UnitSystem);
             // The crack width stays NaN when there are no crack-side results. Such loads feed NaN
             // into the NoNaN bound helpers and are left out of the wk curve below.
             double wkValue = double.NaN;
             if (load.SlsCircularResults.SlsCrackSideResults != null)
             {
-                wkValue = DataFormatter.Formater(load.SlsCircularResults.SlsCrackSideResults.Wk, Providers.DataFormater.EnumDataFormat.length_small).GetDouble(_projectInfos.UnitSystem);
+                wkValue = DataFormatter.Formater(load.SlsCircularResults.SlsCrackSideResults.Wk, Providers.DataFormater.EnumDataFormat.MilimeterLength).GetDouble(_projectInfos.UnitSystem);
             }
 
             // When the convention is flipped, the negated negative moment becomes the upper bound
@@ -496,7 +496,7 @@ public class CircularGraphGenerationService : GraphGenerationService<ICircularLo
         Func<ICircularLoadSectionResult, ICircularTorsor>? getTorsor = null;
         Func<ICircularLoadSectionResult, ICircularResults>? getResult = null;
 
-        if (_typeElsElu == EnumSlsUls.sls)
+        if (_typeElsElu == EnumSlsUls.Sls)
         {
             getTorsor = x => x.Loads.SlsTorsor;
             getResult = x => x.SlsCircularResults;
@@ -511,7 +511,7 @@ public class CircularGraphGenerationService : GraphGenerationService<ICircularLo
         // Unless all phases are shown, only phases matching the limit state are kept.
         // Quasi-permanent (qp) phases count for both SLS and ULS.
         var phaseResults = displayAllPhases ? _project.Phasage.GetPhasesForEnvelope(_envelope).Select(x => x.CircularPhaseResult).ToList() :
-            _project.Phasage.GetPhasesForEnvelope(_envelope).Where(x => _typeElsElu == EnumSlsUls.sls ? (x.LimitState == EnumLimitState.sls || x.LimitState == EnumLimitState.qp) : (x.LimitState == EnumLimitState.uls || x.LimitState == EnumLimitState.qp)).Select(x => x.CircularPhaseResult).ToList();
+            _project.Phasage.GetPhasesForEnvelope(_envelope).Where(x => _typeElsElu == EnumSlsUls.Sls ? (x.LimitState == EnumLimitState.Sls || x.LimitState == EnumLimitState.Sls_Uls) : (x.LimitState == EnumLimitState.Uls || x.LimitState == EnumLimitState.Sls_Uls)).Select(x => x.CircularPhaseResult).ToList();
 
         // A single phase without a circular result cancels every envelope, not just the affected
         // graph.
@@ -524,10 +524,10 @@ public class CircularGraphGenerationService : GraphGenerationService<ICircularLo
         {
             switch (graphType)
             {
-                case EnumGraph.bendingAlongX:
+                case EnumGraph.BendingX:
                     boundaryDiagram = new DalveNo.DiagramManager.BoundaryDiagramService<ICircularPhaseResult, ICircularLoadSectionResult>(phaseResults!,
-                        (container, load) => DataFormatter.Formater(getTorsor(load).MxPos, Providers.DataFormater.EnumDataFormat.torque).GetDouble(_projectInfos.UnitSystem),
-                        (container, load) => DataFormatter.Formater(getTorsor(load).MxNeg, Providers.DataFormater.EnumDataFormat.torque).GetDouble(_projectInfos.UnitSystem)).Calculate();
+                        (container, load) => DataFormatter.Formater(getTorsor(load).MxPos, Providers.DataFormater.EnumDataFormat.KiloNewtonMeterTorque).GetDouble(_projectInfos.UnitSystem),
+                        (container, load) => DataFormatter.Formater(getTorsor(load).MxNeg, Providers.DataFormater.EnumDataFormat.KiloNewtonMeterTorque).GetDouble(_projectInfos.UnitSystem)).Calculate();
 
                     // Value bounds are replaced by the envelope range, while Z bounds are merged
                     // with what earlier graphs recorded.
@@ -535,56 +535,56 @@ public class CircularGraphGenerationService : GraphGenerationService<ICircularLo
                         x => envelopeGraphResult.Bounds.MinZ = Utils.NoNaNMin(envelopeGraphResult.Bounds.MinZ, x), x => envelopeGraphResult.Bounds.MaxZ = Utils.NoNaNMax(envelopeGraphResult.Bounds.MaxZ, x));
                     break;
 
-                case EnumGraph.bendingAlongY:
+                case EnumGraph.BendingY:
                     boundaryDiagram = new DalveNo.DiagramManager.BoundaryDiagramService<ICircularPhaseResult, ICircularLoadSectionResult>(phaseResults!,
-                        (container, load) => DataFormatter.Formater(getTorsor(load).MyPos, Providers.DataFormater.EnumDataFormat.torque).GetDouble(_projectInfos.UnitSystem),
-                        (container, load) => DataFormatter.Formater(getTorsor(load).MyNeg, Providers.DataFormater.EnumDataFormat.torque).GetDouble(_projectInfos.UnitSystem)).Calculate();
+                        (container, load) => DataFormatter.Formater(getTorsor(load).MyPos, Providers.DataFormater.EnumDataFormat.KiloNewtonMeterTorque).GetDouble(_projectInfos.UnitSystem),
+                        (container, load) => DataFormatter.Formater(getTorsor(load).MyNeg, Providers.DataFormater.EnumDataFormat.KiloNewtonMeterTorque).GetDouble(_projectInfos.UnitSystem)).Calculate();
                     GenerateEnvelope(boundaryDiagram, envelopeGraphResult.BendingY, graphType, "My", x => envelopeGraphResult.Bounds.MinMy = x, x => envelopeGraphResult.Bounds.MaxMy = x,
                         x => envelopeGraphResult.Bounds.MinZ = Utils.NoNaNMin(envelopeGraphResult.Bounds.MinZ, x), x => envelopeGraphResult.Bounds.MaxZ = Utils.NoNaNMax(envelopeGraphResult.Bounds.MaxZ, x));
                     break;
 
-                case EnumGraph.shearAlongX:
+                case EnumGraph.ShearX:
                     // When a dedicated positive shear is non-zero it is used. Otherwise the
                     // positive part of Vx is used, and a negative Vx counts as 0. The negative
                     // side mirrors this with VxNeg and the negative part of Vx.
                     boundaryDiagram = new DalveNo.DiagramManager.BoundaryDiagramService<ICircularPhaseResult, ICircularLoadSectionResult>(phaseResults!,
                         (container, load) => !getTorsor(load).VxPos.Equals(UnitsNet.Force.Zero)
-                            ? DataFormatter.Formater(getTorsor(load).VxPos, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem)
-                            : DataFormatter.Formater(getTorsor(load).Vx, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem) > 0 ? DataFormatter.Formater(getTorsor(load).Vx, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem) : 0,
+                            ? DataFormatter.Formater(getTorsor(load).VxPos, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem)
+                            : DataFormatter.Formater(getTorsor(load).Vx, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem) > 0 ? DataFormatter.Formater(getTorsor(load).Vx, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem) : 0,
                         (container, load) => !getTorsor(load).VxNeg.Equals(UnitsNet.Force.Zero)
-                            ? DataFormatter.Formater(getTorsor(load).VxNeg, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem)
-                            : DataFormatter.Formater(getTorsor(load).Vx, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem) < 0 ? DataFormatter.Formater(getTorsor(load).Vx, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem) : 0).Calculate();
+                            ? DataFormatter.Formater(getTorsor(load).VxNeg, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem)
+                            : DataFormatter.Formater(getTorsor(load).Vx, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem) < 0 ? DataFormatter.Formater(getTorsor(load).Vx, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem) : 0).Calculate();
                     GenerateEnvelope(boundaryDiagram, envelopeGraphResult.ShearX, graphType, "Vx", x => envelopeGraphResult.Bounds.MinVx = x, x => envelopeGraphResult.Bounds.MaxVx = x,
                         x => envelopeGraphResult.Bounds.MinZ = Utils.NoNaNMin(envelopeGraphResult.Bounds.MinZ, x), x => envelopeGraphResult.Bounds.MaxZ = Utils.NoNaNMax(envelopeGraphResult.Bounds.MaxZ, x));
                     break;
 
-                case EnumGraph.shearAlongY:
+                case EnumGraph.ShearY:
                     boundaryDiagram = new DalveNo.DiagramManager.BoundaryDiagramService<ICircularPhaseResult, ICircularLoadSectionResult>(phaseResults!,
                         (container, load) => !getTorsor(load).VyPos.Equals(UnitsNet.Force.Zero)
-                            ? DataFormatter.Formater(getTorsor(load).VyPos, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem)
-                            : DataFormatter.Formater(getTorsor(load).Vy, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem) > 0 ? DataFormatter.Formater(getTorsor(load).Vy, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem) : 0,
+                            ? DataFormatter.Formater(getTorsor(load).VyPos, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem)
+                            : DataFormatter.Formater(getTorsor(load).Vy, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem) > 0 ? DataFormatter.Formater(getTorsor(load).Vy, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem) : 0,
                         (container, load) => !getTorsor(load).VyNeg.Equals(UnitsNet.Force.Zero)
-                            ? DataFormatter.Formater(getTorsor(load).VyNeg, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem)
-                            : DataFormatter.Formater(getTorsor(load).Vy, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem) < 0 ? DataFormatter.Formater(getTorsor(load).Vy, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem) : 0).Calculate();
+                            ? DataFormatter.Formater(getTorsor(load).VyNeg, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem)
+                            : DataFormatter.Formater(getTorsor(load).Vy, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem) < 0 ? DataFormatter.Formater(getTorsor(load).Vy, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem) : 0).Calculate();
                     GenerateEnvelope(boundaryDiagram, envelopeGraphResult.ShearY, graphType, "Vy", x => envelopeGraphResult.Bounds.MinVy = x, x => envelopeGraphResult.Bounds.MaxVy = x,
                         x => envelopeGraphResult.Bounds.MinZ = Utils.NoNaNMin(envelopeGraphResult.Bounds.MinZ, x), x => envelopeGraphResult.Bounds.MaxZ = Utils.NoNaNMax(envelopeGraphResult.Bounds.MaxZ, x));
                     break;
 
-                case EnumGraph.axial:
+                case EnumGraph.Axial:
                     // Axial force follows the same rule as shear. A non-zero NPos or NNeg takes
                     // precedence, and otherwise N is split by sign.
                     boundaryDiagram = new DalveNo.DiagramManager.BoundaryDiagramService<ICircularPhaseResult, ICircularLoadSectionResult>(phaseResults!,
                         (container, load) => !getTorsor(load).NPos.Equals(UnitsNet.Force.Zero)
-                            ? DataFormatter.Formater(getTorsor(load).NPos, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem)
-                            : DataFormatter.Formater(getTorsor(load).N, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem) > 0 ? DataFormatter.Formater(getTorsor(load).N, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem) : 0,
+                            ? DataFormatter.Formater(getTorsor(load).NPos, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem)
+                            : DataFormatter.Formater(getTorsor(load).N, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem) > 0 ? DataFormatter.Formater(getTorsor(load).N, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem) : 0,
                         (container, load) => !getTorsor(load).NNeg.Equals(UnitsNet.Force.Zero)
-                            ? DataFormatter.Formater(getTorsor(load).NNeg, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem)
-                            : DataFormatter.Formater(getTorsor(load).N, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem) < 0 ? DataFormatter.Formater(getTorsor(load).N, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem) : 0).Calculate();
+                            ? DataFormatter.Formater(getTorsor(load).NNeg, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem)
+                            : DataFormatter.Formater(getTorsor(load).N, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem) < 0 ? DataFormatter.Formater(getTorsor(load).N, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem) : 0).Calculate();
                     GenerateEnvelope(boundaryDiagram, envelopeGraphResult.Axial, graphType, "N", x => envelopeGraphResult.Bounds.MinN = x, x => envelopeGraphResult.Bounds.MaxN = x,
                         x => envelopeGraphResult.Bounds.MinZ = Utils.NoNaNMin(envelopeGraphResult.Bounds.MinZ, x), x => envelopeGraphResult.Bounds.MaxZ = Utils.NoNaNMax(envelopeGraphResult.Bounds.MaxZ, x));
                     break;
 
-                case EnumGraph.tauFlexuralMobile:
+                case EnumGraph.TauFlexuralMobilised:
                     // Mobilisation is split by sign, positive values going to the upper curve and
                     // negative values to the lower. Zero falls on both curves.
                     boundaryDiagram = new DalveNo.DiagramManager.BoundaryDiagramService<ICircularPhaseResult, ICircularLoadSectionResult>(phaseResults!, (container, load) => getResult(load).MobilizationRateOfBendingStrength > 0 ? getResult(load).MobilizationRateOfBendingStrength : 0,
@@ -594,18 +594,18 @@ public class CircularGraphGenerationService : GraphGenerationService<ICircularLo
                         x => envelopeGraphResult.Bounds.MinZ = Utils.NoNaNMin(envelopeGraphResult.Bounds.MinZ, x), x => envelopeGraphResult.Bounds.MaxZ = Utils.NoNaNMax(envelopeGraphResult.Bounds.MaxZ, x));
                     break;
 
-                case EnumGraph.mCombined:
+                case EnumGraph.MCombined:
                     boundaryDiagram = new DalveNo.DiagramManager.BoundaryDiagramService<ICircularPhaseResult, ICircularLoadSectionResult>(phaseResults!,
-                        (container, load) => DataFormatter.Formater(getResult(load).EquivalentTorsor.Item2, Providers.DataFormater.EnumDataFormat.torque).GetDouble(_projectInfos.UnitSystem) > 0
-                            ? DataFormatter.Formater(getResult(load).EquivalentTorsor.Item2, Providers.DataFormater.EnumDataFormat.torque).GetDouble(_projectInfos.UnitSystem) : 0,
-                        (container, load) => DataFormatter.Formater(getResult(load).EquivalentTorsor.Item2, Providers.DataFormater.EnumDataFormat.torque).GetDouble(_projectInfos.UnitSystem) < 0
-                            ? DataFormatter.Formater(getResult(load).EquivalentTorsor.Item2, Providers.DataFormater.EnumDataFormat.torque).GetDouble(_projectInfos.UnitSystem) : 0).Calculate();
+                        (container, load) => DataFormatter.Formater(getResult(load).EquivalentTorsor.Item2, Providers.DataFormater.EnumDataFormat.KiloNewtonMeterTorque).GetDouble(_projectInfos.UnitSystem) > 0
+                            ? DataFormatter.Formater(getResult(load).EquivalentTorsor.Item2, Providers.DataFormater.EnumDataFormat.KiloNewtonMeterTorque).GetDouble(_projectInfos.UnitSystem) : 0,
+                        (container, load) => DataFormatter.Formater(getResult(load).EquivalentTorsor.Item2, Providers.DataFormater.EnumDataFormat.KiloNewtonMeterTorque).GetDouble(_projectInfos.UnitSystem) < 0
+                            ? DataFormatter.Formater(getResult(load).EquivalentTorsor.Item2, Providers.DataFormater.EnumDataFormat.KiloNewtonMeterTorque).GetDouble(_projectInfos.UnitSystem) : 0).Calculate();
                     GenerateEnvelope(boundaryDiagram, envelopeGraphResult.MCombined, graphType, LocalizationProvider.Get("EnumGraph_MCombined"), x => envelopeGraphResult.Bounds.MinMCombined = x,
                         x => envelopeGraphResult.Bounds.MaxMCombined = x, x => envelopeGraphResult.Bounds.MinZ = Utils.NoNaNMin(envelopeGraphResult.Bounds.MinZ, x),
                         x => envelopeGraphResult.Bounds.MaxZ = Utils.NoNaNMax(envelopeGraphResult.Bounds.MaxZ, x));
                     break;
 
-                case EnumGraph.tauShearMobile:
+                case EnumGraph.TauShearMobilised:
                     // The shear envelopes always take ULS shear results, regardless of
                     // _typeElsElu.
                     boundaryDiagram = new DalveNo.DiagramManager.BoundaryDiagramService<ICircularPhaseResult, ICircularLoadSectionResult>(phaseResults!, (container, load) => load.UlsCircularResults.UlsShearResults.MobilizationRateOfShearStrength > 0 ? load.UlsCircularResults.UlsShearResults.MobilizationRateOfShearStrength : 0,
@@ -615,47 +615,47 @@ public class CircularGraphGenerationService : GraphGenerationService<ICircularLo
                         x => envelopeGraphResult.Bounds.MinZ = Utils.NoNaNMin(envelopeGraphResult.Bounds.MinZ, x), x => envelopeGraphResult.Bounds.MaxZ = Utils.NoNaNMax(envelopeGraphResult.Bounds.MaxZ, x));
                     break;
 
-                case EnumGraph.vCombined:
+                case EnumGraph.VCombined:
                     boundaryDiagram = new DalveNo.DiagramManager.BoundaryDiagramService<ICircularPhaseResult, ICircularLoadSectionResult>(phaseResults!,
-                        (container, load) => DataFormatter.Formater(load.UlsCircularResults.UlsShearResults.VEd, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem) > 0
-                            ? DataFormatter.Formater(load.UlsCircularResults.UlsShearResults.VEd, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem) : 0,
-                        (container, load) => DataFormatter.Formater(load.UlsCircularResults.UlsShearResults.VEd, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem) < 0
-                            ? DataFormatter.Formater(load.UlsCircularResults.UlsShearResults.VEd, Providers.DataFormater.EnumDataFormat.force).GetDouble(_projectInfos.UnitSystem) : 0).Calculate();
+                        (container, load) => DataFormatter.Formater(load.UlsCircularResults.UlsShearResults.VEd, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem) > 0
+                            ? DataFormatter.Formater(load.UlsCircularResults.UlsShearResults.VEd, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem) : 0,
+                        (container, load) => DataFormatter.Formater(load.UlsCircularResults.UlsShearResults.VEd, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem) < 0
+                            ? DataFormatter.Formater(load.UlsCircularResults.UlsShearResults.VEd, Providers.DataFormater.EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem) : 0).Calculate();
                     GenerateEnvelope(boundaryDiagram, envelopeGraphResult.VCombined, graphType, LocalizationProvider.Get("EnumGraph_VCombined"), x => envelopeGraphResult.Bounds.MinVCombined = x,
                         x => envelopeGraphResult.Bounds.MaxVCombined = x, x => envelopeGraphResult.Bounds.MinZ = Utils.NoNaNMin(envelopeGraphResult.Bounds.MinZ, x),
                         x => envelopeGraphResult.Bounds.MaxZ = Utils.NoNaNMax(envelopeGraphResult.Bounds.MaxZ, x));
                     break;
 
-                case EnumGraph.tensileSteelStress:
+                case EnumGraph.TensileSteelStress:
                     // The stress and crack envelopes always take SLS results, regardless of
                     // _typeElsElu.
                     boundaryDiagram = new DalveNo.DiagramManager.BoundaryDiagramService<ICircularPhaseResult, ICircularLoadSectionResult>(phaseResults!,
-                        (container, load) => DataFormatter.Formater(load.SlsCircularResults.SteelStress, Providers.DataFormater.EnumDataFormat.soil_pressure).GetDouble(_projectInfos.UnitSystem) > 0
-                            ? DataFormatter.Formater(load.SlsCircularResults.SteelStress, Providers.DataFormater.EnumDataFormat.soil_pressure).GetDouble(_projectInfos.UnitSystem) : 0,
-                        (container, load) => DataFormatter.Formater(load.SlsCircularResults.SteelStress, Providers.DataFormater.EnumDataFormat.soil_pressure).GetDouble(_projectInfos.UnitSystem) < 0
-                            ? DataFormatter.Formater(load.SlsCircularResults.SteelStress, Providers.DataFormater.EnumDataFormat.soil_pressure).GetDouble(_projectInfos.UnitSystem) : 0).Calculate();
+                        (container, load) => DataFormatter.Formater(load.SlsCircularResults.SteelStress, Providers.DataFormater.EnumDataFormat.MegaPascalPressure).GetDouble(_projectInfos.UnitSystem) > 0
+                            ? DataFormatter.Formater(load.SlsCircularResults.SteelStress, Providers.DataFormater.EnumDataFormat.MegaPascalPressure).GetDouble(_projectInfos.UnitSystem) : 0,
+                        (container, load) => DataFormatter.Formater(load.SlsCircularResults.SteelStress, Providers.DataFormater.EnumDataFormat.MegaPascalPressure).GetDouble(_projectInfos.UnitSystem) < 0
+                            ? DataFormatter.Formater(load.SlsCircularResults.SteelStress, Providers.DataFormater.EnumDataFormat.MegaPascalPressure).GetDouble(_projectInfos.UnitSystem) : 0).Calculate();
                     GenerateEnvelope(boundaryDiagram, envelopeGraphResult.TensileSteelStress, graphType, LocalizationProvider.Get("EnumGraph_TensileSteelStress"), x => envelopeGraphResult.Bounds.MinTensileSteelStress = x,
                         x => envelopeGraphResult.Bounds.MaxTensileSteelStress = x, x => envelopeGraphResult.Bounds.MinZ = Utils.NoNaNMin(envelopeGraphResult.Bounds.MinZ, x),
                         x => envelopeGraphResult.Bounds.MaxZ = Utils.NoNaNMax(envelopeGraphResult.Bounds.MaxZ, x));
                     break;
 
-                case EnumGraph.concreteCompressiveStress:
+                case EnumGraph.ConcreteCompressiveStress:
                     boundaryDiagram = new DalveNo.DiagramManager.BoundaryDiagramService<ICircularPhaseResult, ICircularLoadSectionResult>(phaseResults!,
-                        (container, load) => DataFormatter.Formater(load.SlsCircularResults.ConcreteStress, Providers.DataFormater.EnumDataFormat.soil_pressure).GetDouble(_projectInfos.UnitSystem) > 0
-                            ? DataFormatter.Formater(load.SlsCircularResults.ConcreteStress, Providers.DataFormater.EnumDataFormat.soil_pressure).GetDouble(_projectInfos.UnitSystem) : 0,
-                        (container, load) => DataFormatter.Formater(load.SlsCircularResults.ConcreteStress, Providers.DataFormater.EnumDataFormat.soil_pressure).GetDouble(_projectInfos.UnitSystem) < 0
-                            ? DataFormatter.Formater(load.SlsCircularResults.ConcreteStress, Providers.DataFormater.EnumDataFormat.soil_pressure).GetDouble(_projectInfos.UnitSystem) : 0).Calculate();
+                        (container, load) => DataFormatter.Formater(load.SlsCircularResults.ConcreteStress, Providers.DataFormater.EnumDataFormat.MegaPascalPressure).GetDouble(_projectInfos.UnitSystem) > 0
+                            ? DataFormatter.Formater(load.SlsCircularResults.ConcreteStress, Providers.DataFormater.EnumDataFormat.MegaPascalPressure).GetDouble(_projectInfos.UnitSystem) : 0,
+                        (container, load) => DataFormatter.Formater(load.SlsCircularResults.ConcreteStress, Providers.DataFormater.EnumDataFormat.MegaPascalPressure).GetDouble(_projectInfos.UnitSystem) < 0
+                            ? DataFormatter.Formater(load.SlsCircularResults.ConcreteStress, Providers.DataFormater.EnumDataFormat.MegaPascalPressure).GetDouble(_projectInfos.UnitSystem) : 0).Calculate();
                     GenerateEnvelope(boundaryDiagram, envelopeGraphResult.ConcreteCompressiveStress, graphType, LocalizationProvider.Get("EnumGraph_ConcreteCompressiveStress"), x => envelopeGraphResult.Bounds.MinConcreteCompressiveStress = x,
                         x => envelopeGraphResult.Bounds.MaxConcreteCompressiveStress = x, x => envelopeGraphResult.Bounds.MinZ = Utils.NoNaNMin(envelopeGraphResult.Bounds.MinZ, x),
                         x => envelopeGraphResult.Bounds.MaxZ = Utils.NoNaNMax(envelopeGraphResult.Bounds.MaxZ, x));
                     break;
 
-                case EnumGraph.circularSlsCrack:
+                case EnumGraph.CircularSlsCrack:
                     boundaryDiagram = new DalveNo.DiagramManager.BoundaryDiagramService<ICircularPhaseResult, ICircularLoadSectionResult>(phaseResults!,
-                        (container, load) => DataFormatter.Formater(load.SlsCircularResults.SlsCrackSideResults.Wk, Providers.DataFormater.EnumDataFormat.length_small).GetDouble(_projectInfos.UnitSystem) > 0
-                            ? DataFormatter.Formater(load.SlsCircularResults.SlsCrackSideResults.Wk, Providers.DataFormater.EnumDataFormat.length_small).GetDouble(_projectInfos.UnitSystem) : 0,
-                        (container, load) => DataFormatter.Formater(load.SlsCircularResults.SlsCrackSideResults.Wk, Providers.DataFormater.EnumDataFormat.length_small).GetDouble(_projectInfos.UnitSystem) < 0
-                            ? DataFormatter.Formater(load.SlsCircularResults.SlsCrackSideResults.Wk, Providers.DataFormater.EnumDataFormat.length_small).GetDouble(_projectInfos.UnitSystem) : 0).Calculate();
+                        (container, load) => DataFormatter.Formater(load.SlsCircularResults.SlsCrackSideResults.Wk, Providers.DataFormater.EnumDataFormat.MilimeterLength).GetDouble(_projectInfos.UnitSystem) > 0
+                            ? DataFormatter.Formater(load.SlsCircularResults.SlsCrackSideResults.Wk, Providers.DataFormater.EnumDataFormat.MilimeterLength).GetDouble(_projectInfos.UnitSystem) : 0,
+                        (container, load) => DataFormatter.Formater(load.SlsCircularResults.SlsCrackSideResults.Wk, Providers.DataFormater.EnumDataFormat.MilimeterLength).GetDouble(_projectInfos.UnitSystem) < 0
+                            ? DataFormatter.Formater(load.SlsCircularResults.SlsCrackSideResults.Wk, Providers.DataFormater.EnumDataFormat.MilimeterLength).GetDouble(_projectInfos.UnitSystem) : 0).Calculate();
                     GenerateEnvelope(boundaryDiagram, envelopeGraphResult.CircularSlsCrack, graphType, LocalizationProvider.Get("EnumGraph_CircularSlsCrack"), x => envelopeGraphResult.Bounds.MinCircularSlsCrack = x,
                         x => envelopeGraphResult.Bounds.MaxCircularSlsCrack = x, x => envelopeGraphResult.Bounds.MinZ = Utils.NoNaNMin(envelopeGraphResult.Bounds.MinZ, x),
                         x => envelopeGraphResult.Bounds.MaxZ = Utils.NoNaNMax(envelopeGraphResult.Bounds.MaxZ, x));
@@ -705,11 +705,11 @@ public class CircularGraphGenerationService : GraphGenerationService<ICircularLo
         // The limit state decides whether the ULS or the SLS torsor is read for each load.
         foreach (ICircularLoadsSection load in loads)
         {
-            double level = DataFormatter.Formater(load.Level, Providers.DataFormater.EnumDataFormat.length_large).GetDouble(_projectInfos.UnitSystem);
-            double mXPos = _typeElsElu == EnumSlsUls.uls ? DataFormatter.Formater(load.UlsTorsor.MxPos, Providers.DataFormater.EnumDataFormat.torque).GetDouble(_projectInfos.UnitSystem) : DataFormatter.Formater(load.SlsTorsor.MxPos, Providers.DataFormater.EnumDataFormat.torque).GetDouble(_projectInfos.UnitSystem);
-            double mXNeg = _typeElsElu == EnumSlsUls.uls ? DataFormatter.Formater(load.UlsTorsor.MxNeg, Providers.DataFormater.EnumDataFormat.torque).GetDouble(_projectInfos.UnitSystem) : DataFormatter.Formater(load.SlsTorsor.MxNeg, Providers.DataFormater.EnumDataFormat.torque).GetDouble(_projectInfos.UnitSystem);
-            double mYPos = _typeElsElu == EnumSlsUls.uls ? DataFormatter.Formater(load.UlsTorsor.MyPos, Providers.DataFormater.EnumDataFormat.torque).GetDouble(_projectInfos.UnitSystem) : DataFormatter.Formater(load.SlsTorsor.MyPos, Providers.DataFormater.EnumDataFormat.torque).GetDouble(_projectInfos.UnitSystem);
-            double mYNeg = _typeElsElu == EnumSlsUls.uls ? DataFormatter.Formater(load.UlsTorsor.MyNeg, Providers.DataFormater.EnumDataFormat.torque).GetDouble(_projectInfos.UnitSystem) : DataFormatter.Formater(load.SlsTorsor.MyNeg, Providers.DataFormater.EnumDataFormat.torque).GetDouble(_projectInfos.UnitSystem);
+            double level = DataFormatter.Formater(load.Level, Providers.DataFormater.EnumDataFormat.MeterLength).GetDouble(_projectInfos.UnitSystem);
+            double mXPos = _typeElsElu == EnumSlsUls.Uls ? DataFormatter.Formater(load.UlsTorsor.MxPos, Providers.DataFormater.EnumDataFormat.KiloNewtonMeterTorque).GetDouble(_projectInfos.UnitSystem) : DataFormatter.Formater(load.SlsTorsor.MxPos, Providers.DataFormater.EnumDataFormat.KiloNewtonMeterTorque).GetDouble(_projectInfos.UnitSystem);
+            double mXNeg = _typeElsElu == EnumSlsUls.Uls ? DataFormatter.Formater(load.UlsTorsor.MxNeg, Providers.DataFormater.EnumDataFormat.KiloNewtonMeterTorque).GetDouble(_projectInfos.UnitSystem) : DataFormatter.Formater(load.SlsTorsor.MxNeg, Providers.DataFormater.EnumDataFormat.KiloNewtonMeterTorque).GetDouble(_projectInfos.UnitSystem);
+            double mYPos = _typeElsElu == EnumSlsUls.Uls ? DataFormatter.Formater(load.UlsTorsor.MyPos, Providers.DataFormater.EnumDataFormat.KiloNewtonMeterTorque).GetDouble(_projectInfos.UnitSystem) : DataFormatter.Formater(load.SlsTorsor.MyPos, Providers.DataFormater.EnumDataFormat.KiloNewtonMeterTorque).GetDouble(_projectInfos.UnitSystem);
+            double mYNeg = _typeElsElu == EnumSlsUls.Uls ? DataFormatter.Formater(load.UlsTorsor.MyNeg, Providers.DataFormater.EnumDataFormat.KiloNewtonMeterTorque).GetDouble(_projectInfos.UnitSystem) : DataFormatter.Formater(load.SlsTorsor.MyNeg, Providers.DataFormater.EnumDataFormat.KiloNewtonMeterTorque).GetDouble(_projectInfos.UnitSystem);
             if (optionsFile.ChangeBendingMomentSignConvention)
             {
                 mXPos = -mXPos;
@@ -793,8 +793,8 @@ public class CircularGraphGenerationService : GraphGenerationService<ICircularLo
             // so the diagram is expected in descending Z order. The metric branch widens it by
             // levelConstraint. The imperial branch only converts metres to feet and adds no
             // margin.
-            zTopLimit = _projectInfos.UnitSystem == EnumUnitSystem.metric ? (boundaryDiagram[0].Z - levelConstraint) : UnitsNet.Length.FromMeters(boundaryDiagram[0].Z).Feet;
-            zBottomLimit = _projectInfos.UnitSystem == EnumUnitSystem.metric ? (boundaryDiagram[boundaryDiagram.Count - 1].Z + levelConstraint) : UnitsNet.Length.FromMeters(boundaryDiagram[boundaryDiagram.Count - 1].Z).Feet;
+            zTopLimit = _projectInfos.UnitSystem == EnumUnitSystem.Metric ? (boundaryDiagram[0].Z - levelConstraint) : UnitsNet.Length.FromMeters(boundaryDiagram[0].Z).Feet;
+            zBottomLimit = _projectInfos.UnitSystem == EnumUnitSystem.Metric ? (boundaryDiagram[boundaryDiagram.Count - 1].Z + levelConstraint) : UnitsNet.Length.FromMeters(boundaryDiagram[boundaryDiagram.Count - 1].Z).Feet;
         }
 
         double tauPrevious = double.NaN;
@@ -804,7 +804,7 @@ public class CircularGraphGenerationService : GraphGenerationService<ICircularLo
             var dataPoint = boundaryDiagram[contour];
             // Diagram Z is held in metres. It is converted to feet for non-metric projects so it
             // matches the plotted levels.
-            var z = _projectInfos.UnitSystem == EnumUnitSystem.metric ? dataPoint.Z : UnitsNet.Length.FromMeters(dataPoint.Z).Feet;
+            var z = _projectInfos.UnitSystem == EnumUnitSystem.Metric ? dataPoint.Z : UnitsNet.Length.FromMeters(dataPoint.Z).Feet;
             if (z < zMin) zMin = z;
             if (z > zMax) zMax = z;
             // Points outside the level window are drawn at 0 rather than dropped, so the envelope
@@ -825,7 +825,7 @@ public class CircularGraphGenerationService : GraphGenerationService<ICircularLo
                 // and xMin takes -50.
                 if (optionsFile.ChangeBendingMomentSignConvention)
                 {
-                    if (graphType == EnumGraph.bendingAlongX || graphType == EnumGraph.bendingAlongY)
+                    if (graphType == EnumGraph.BendingX || graphType == EnumGraph.BendingY)
                     {
                         xPos = -xPos;
                         xNeg = -xNeg;
@@ -851,7 +851,7 @@ public class CircularGraphGenerationService : GraphGenerationService<ICircularLo
                 envelopeNegative.DataPointValues.Add(new DataPoint(xNeg, z));
                 // Only the mobilisation graphs get an excess overlay, and it is built from the
                 // positive envelope only.
-                if (graphType == EnumGraph.tauFlexuralMobile || graphType == EnumGraph.tauShearMobile)
+                if (graphType == EnumGraph.TauFlexuralMobilised || graphType == EnumGraph.TauShearMobilised)
                 {
                     double tauBoundaryDiagram = xPos;
                     // Above 100 the point joins the red overlay. When the previous point was at or

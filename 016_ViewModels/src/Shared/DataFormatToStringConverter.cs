@@ -13,49 +13,49 @@ public class DataFormatToStringConverter
         string value = string.Empty;
         switch (dataFormat)
         {
-            case EnumDataFormat.StressValue:
+            case EnumDataFormat.MegaPascalPressure:
                 value = PressureDataFormater.GetUnit(unitSystem);
                 break;
-            case EnumDataFormat.Length:
+            case EnumDataFormat.MeterLength:
                 value = MeterLengthDataFormater.GetUnit(unitSystem);
                 break;
-            case EnumDataFormat.LengthCm:
+            case EnumDataFormat.CentimeterLength:
                 value = CentimeterLengthDataFormater.GetUnit(unitSystem);
                 break;
-            case EnumDataFormat.LenghtMilimeter:
+            case EnumDataFormat.MilimeterLength:
                 value = MilimeterLengthDataFormater.GetUnit(unitSystem);
                 break;
-            case EnumDataFormat.ForceMN:
+            case EnumDataFormat.MegaNewtonForce:
                 value = MegaNewtonForceDataFormater.GetUnit(unitSystem);
                 break;
-            case EnumDataFormat.ForceKN:
+            case EnumDataFormat.KiloNewtonForce:
                 value = KiloNewtonForceDataFormater.GetUnit(unitSystem);
                 break;
-            case EnumDataFormat.AreaMeter2:
+            case EnumDataFormat.SquareMeterArea:
                 value = SquareMeterAreaDataFormater.GetUnit(unitSystem);
                 break;
-            case EnumDataFormat.AreaCentimeter2:
+            case EnumDataFormat.SquareCentimeterArea:
                 value = SquareCentimeterAreaDataFormater.GetUnit(unitSystem);
                 break;
-            case EnumDataFormat.RebarSpa:
+            case EnumDataFormat.SquareCentimeterAreaPerMeter:
                 // Rebar spacing is an area per length, so the label joins the square-centimetre
                 // and metre units, for example "cm²/m" in a metric system.
                 value = SquareCentimeterAreaDataFormater.GetUnit(unitSystem) + "/" + MeterLengthDataFormater.GetUnit(unitSystem);
                 break;
-            case EnumDataFormat.MomentMN:
+            case EnumDataFormat.MegaNewtonTorque:
                 value = MegaNewtonTorqueDataFormater.GetUnit(unitSystem);
                 break;
-            case EnumDataFormat.MomentKN:
+            case EnumDataFormat.KiloNewtonMeterTorque:
                 value = KiloNewtonTorqueDataFormater.GetUnit(unitSystem);
                 break;
-            case EnumDataFormat.Ratio:
+            case EnumDataFormat.Percent:
                 value = "%";
                 break;
             // Loading factors have no unit, so the label is empty.
-            case EnumDataFormat.LoadingFactor:
+            case EnumDataFormat.NoUnit:
                 value = "";
                 break;
-            case EnumDataFormat.Angle:
+            case EnumDataFormat.DegreeAngle:
                 value = "°";
                 break;
             // Any format not listed throws, so a new EnumDataFormat value needs its own case here.

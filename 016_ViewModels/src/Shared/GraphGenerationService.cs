@@ -49,12 +49,12 @@ namespace ViewModels.Shared
             double sign = invert ? -1 : 1;
             foreach(var point in diagram)
             {
-                var x = point.Item1.Formater(EnumDataFormat.Length).GetDouble(((IHasEnumSystem)projectInfos).UnitSystem);
+                var x = point.Item1.Formater(EnumDataFormat.MeterLength).GetDouble(((IHasEnumSystem)projectInfos).UnitSystem);
                 // The NaN-tolerant min and max keep a NaN start value or a NaN point from wiping
                 // out the range.
                 zMin = Utils.NoNaNMin(zMin, x);
                 zMax = Utils.NoNaNMax(zMax, x);
-                series.DataPointValues.Add(new DataPoint(sign * point.Item2.Formater(EnumDataFormat.AreaCentimeter2).GetDouble(((IHasEnumSystem)projectInfos).UnitSystem), x));
+                series.DataPointValues.Add(new DataPoint(sign * point.Item2.Formater(EnumDataFormat.SquareCentimeterArea).GetDouble(((IHasEnumSystem)projectInfos).UnitSystem), x));
             }
 
             return series; 
@@ -115,7 +115,7 @@ namespace ViewModels.Shared
                         var filteredPhases = displayAllPhases
                             ? phases
                             : phases.Where(x =>
-                                _typeElsElu != EnumSlsUls.Uls ? x.LimitState == EnumLimitState.Sls || x.LimitState == EnumLimitState.Combinaison : x.LimitState == EnumLimitState.Uls || x.LimitState == EnumLimitState.Combinaison).ToList();
+                                _typeElsElu != EnumSlsUls.Uls ? x.LimitState == EnumLimitState.Sls || x.LimitState == EnumLimitState.Sls_Uls : x.LimitState == EnumLimitState.Uls || x.LimitState == EnumLimitState.Sls_Uls).ToList();
 
                         // Graph slots are added once per phase in the full list, not the filtered
                         // one, so each phase index below has a slot.

@@ -46,7 +46,7 @@ namespace ViewModels.Shared
                 IRectangularSectionGeometry sectionGeometry;
                 // If the model is not computed at full size, the section is designed on a 1 m wide
                 // strip with the project's own thickness.
-                if (_project.WorkWidth != EnumWorkWidth.FullSize)
+                if (_project.WorkWidth != EnumWorkWidth.Cage)
                     sectionGeometry = new RectangularSectionGeometry
                     {
                         Width = UnitsNet.Length.FromMeters(1),
@@ -188,16 +188,16 @@ namespace ViewModels.Shared
                 var torsor = _typeElsElu == EnumSlsUls.Uls
                     ? resultsLoad.Loads.Uls
                     : resultsLoad.Loads.Sls;
-                var level = DataFormatter.Formater(resultsLoad.Loads.Level, EnumDataFormat.Length).GetDouble(
+                var level = DataFormatter.Formater(resultsLoad.Loads.Level, EnumDataFormat.MeterLength).GetDouble(
                     _projectInfos.UnitSystem);
-                var valueMpos = DataFormatter.Formater(torsor.MPos, EnumDataFormat.Moment).GetDouble(
+                var valueMpos = DataFormatter.Formater(torsor.MPos, EnumDataFormat.KiloNewtonMeterTorque).GetDouble(
                     _projectInfos.UnitSystem);
-                var valueMneg = DataFormatter.Formater(torsor.MNeg, EnumDataFormat.Moment).GetDouble(
+                var valueMneg = DataFormatter.Formater(torsor.MNeg, EnumDataFormat.KiloNewtonMeterTorque).GetDouble(
                     _projectInfos.UnitSystem);
-                var valueQ = DataFormatter.Formater(torsor.V, EnumDataFormat.Shear).GetDouble(_projectInfos.UnitSystem);
+                var valueQ = DataFormatter.Formater(torsor.V, EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem);
                 // N is formatted with the Shear data format, which is also used as the force
                 // format in the envelopes below.
-                var valueN = DataFormatter.Formater(torsor.N, EnumDataFormat.Shear).GetDouble(_projectInfos.UnitSystem);
+                var valueN = DataFormatter.Formater(torsor.N, EnumDataFormat.KiloNewtonForce).GetDouble(_projectInfos.UnitSystem);
 
                 if (optionFile.ChangeBendingMomentSignConvention)
                 {
@@ -238,15 +238,15 @@ namespace ViewModels.Shared
 
                         // The left steel area is negated so that it plots to the left of the axis,
                         // opposite the right-face area.
-                        var valueAsLeft = -DataFormatter.Formater(sectionsAs.AsLeft.Section, EnumDataFormat.SectionArea)
+                        var valueAsLeft = -DataFormatter.Formater(sectionsAs.AsLeft.Section, EnumDataFormat.SquareCentimeterArea)
                             .GetDouble(_projectInfos.UnitSystem);
-                        var valueAsRight = DataFormatter.Formater(sectionsAs.AsRight.Section, EnumDataFormat.SectionArea)
+                        var valueAsRight = DataFormatter.Formater(sectionsAs.AsRight.Section, EnumDataFormat.SquareCentimeterArea)
                             .GetDouble(_projectInfos.UnitSystem);
                         // Transverse steel is always read from the ULS design, even in an SLS
                         // view.
                         var valueAsTrans =
                             DataFormatter.Formater(resultsLoad.RequiredSteelSectionsUls.AsTrans.Section,
-                                    EnumDataFormat.SectionArea)
+                                    EnumDataFormat.SquareCentimeterArea)
                                 .GetDouble(_projectInfos.UnitSystem);
 
                         valueAsLeft = LoadsResultsServiceHelpers.SecuriseInfinity(valueAsLeft);
@@ -330,7 +330,7 @@ namespace ViewModels.Shared
             List<IBoundaryDiagramResult> boundaryDiagram = null;
             // Unless all phases are shown, a ULS view keeps ManuTransi and ULS phases, and an SLS
             // view keeps ELS and ULS phases.
-            var phasesToConsider = displayAllPhases ? _project.Phasage.GetPhasesForEnvelope(_envelope) : _project.Phasage.GetPhasesForEnvelope(_envelope).Where(x => _typeElsElu != EnumSlsUls.Sls ? (x.LimitState == EnumLimitState.ManuTransi || x.LimitState == EnumLimitState.ULS) : (x.LimitState == EnumLimitState.ELS || x.LimitState == EnumLimitState.ULS));
+            var phasesToConsider = displayAllPhases ? _project.Phasage.GetPhasesForEnvelope(_envelope) : _project.Phasage.GetPhasesForEnvelope(_envelope).Where(x => _typeElsElu != EnumSlsUls.Sls ? (x.LimitState == EnumLimitState.Uls || x.LimitState == EnumLimitState.Sls_Uls) : (x.LimitState == EnumLimitState.Sls || x.LimitState == EnumLimitState.Sls_Uls));
             var phaseResults = phasesToConsider.Select(x => x.PhaseResult).ToList();
             // If any selected phase has no result, no envelope is built at all, so partial
             // envelopes are never drawn.
@@ -340,11 +340,11 @@ namespace ViewModels.Shared
             foreach (var graphAsk in graphAsked)
                 switch (graphAsk)
                 {
-                    case EnumGraph.Moment:
+                    case EnumGraph.Bending:
                         boundaryDiagram = new BoundaryDiagramService<IPhaseResult, ILoadsSectionResults>(phaseResults,
-                            (container, load) => DataFormatter.Formater(getTorsor(load).MPos, EnumDataFormat.Moment)
+                            (container, load) => DataFormatter.Formater(getTorsor(load).MPos, EnumDataFormat.KiloNewtonMeterTorque)
                                 .GetDouble(_projectInfos.UnitSystem),
-                            (container, load) => DataFormatter.Formater(getTorsor(load).MNeg, EnumDataFormat.Moment)
+                            (container, load) => DataFormatter.Formater(getTorsor(load).MNeg, EnumDataFormat.KiloNewtonMeterTorque)
                                 .GetDouble(_projectInfos.UnitSystem)).Calculate();
                         GenerateEnvelope(boundaryDiagram, phaseResults, envelopeGraphResult.Bending,
                           _typeElsElu,
@@ -361,9 +361,9 @@ namespace ViewModels.Shared
                                 // the positive side, and 0 when V is negative. The negative side
                                 // and N follow the same rule.
                                 if (!getTorsor(load).VPos.Equals(UnitsNet.Force.Zero))
-                                    return DataFormatter.Formater(getTorsor(load).VPos, EnumDataFormat.Shear)
+                                    return DataFormatter.Formater(getTorsor(load).VPos, EnumDataFormat.KiloNewtonForce)
                                         .GetDouble(_projectInfos.UnitSystem);
-                                var value = DataFormatter.Formater(getTorsor(load).V, EnumDataFormat.Shear)
+                                var value = DataFormatter.Formater(getTorsor(load).V, EnumDataFormat.KiloNewtonForce)
                                     .GetDouble(_projectInfos.UnitSystem);
                                 if (value > 0) return value;
 
@@ -372,9 +372,9 @@ namespace ViewModels.Shared
                             (container, load) =>
                             {
                                 if (!getTorsor(load).VNeg.Equals(UnitsNet.Force.Zero))
-                                    return DataFormatter.Formater(getTorsor(load).VNeg, EnumDataFormat.Shear)
+                                    return DataFormatter.Formater(getTorsor(load).VNeg, EnumDataFormat.KiloNewtonForce)
                                         .GetDouble(_projectInfos.UnitSystem);
-                                var value = DataFormatter.Formater(getTorsor(load).V, EnumDataFormat.Shear)
+                                var value = DataFormatter.Formater(getTorsor(load).V, EnumDataFormat.KiloNewtonForce)
                                     .GetDouble(_projectInfos.UnitSystem);
                                 if (value < 0) return value;
 
@@ -392,9 +392,9 @@ namespace ViewModels.Shared
                             (container, load) =>
                             {
                                 if (!getTorsor(load).NPos.Equals(UnitsNet.Force.Zero))
-                                    return DataFormatter.Formater(getTorsor(load).NPos, EnumDataFormat.Shear)
+                                    return DataFormatter.Formater(getTorsor(load).NPos, EnumDataFormat.KiloNewtonForce)
                                         .GetDouble(_projectInfos.UnitSystem);
-                                var value = DataFormatter.Formater(getTorsor(load).N, EnumDataFormat.Shear)
+                                var value = DataFormatter.Formater(getTorsor(load).N, EnumDataFormat.KiloNewtonForce)
                                     .GetDouble(_projectInfos.UnitSystem);
                                 if (value > 0) return value;
 
@@ -403,9 +403,9 @@ namespace ViewModels.Shared
                             (container, load) =>
                             {
                                 if (!getTorsor(load).NNeg.Equals(UnitsNet.Force.Zero))
-                                    return DataFormatter.Formater(getTorsor(load).NNeg, EnumDataFormat.Shear)
+                                    return DataFormatter.Formater(getTorsor(load).NNeg, EnumDataFormat.KiloNewtonForce)
                                         .GetDouble(_projectInfos.UnitSystem);
-                                var value = DataFormatter.Formater(getTorsor(load).N, EnumDataFormat.Shear)
+                                var value = DataFormatter.Formater(getTorsor(load).N, EnumDataFormat.KiloNewtonForce)
                                     .GetDouble(_projectInfos.UnitSystem);
                                 if (value < 0) return value;
 
@@ -434,10 +434,10 @@ namespace ViewModels.Shared
                             // matching the phase series.
                             boundaryDiagram = new BoundaryDiagramService<IPhaseResult, ILoadsSectionResults>(phaseResults,
                                 (container, load) => DataFormatter.Formater(getDesign(load).AsRight.Section,
-                                        EnumDataFormat.SectionArea)
+                                        EnumDataFormat.SquareCentimeterArea)
                                     .GetDouble(_projectInfos.UnitSystem),
                                 (container, load) => -DataFormatter.Formater(getDesign(load).AsLeft.Section,
-                                        EnumDataFormat.SectionArea)
+                                        EnumDataFormat.SquareCentimeterArea)
                                     .GetDouble(_projectInfos.UnitSystem)).Calculate();
                             GenerateEnvelope(boundaryDiagram, phaseResults, envelopeGraphResult.AsLong,
                                _typeElsElu,
@@ -459,7 +459,7 @@ namespace ViewModels.Shared
                         {
                             boundaryDiagram = new BoundaryDiagramService<IPhaseResult, ILoadsSectionResults>(phaseResults,
                                 (container, load) => DataFormatter.Formater(load.RequiredSteelSectionsUls.AsTrans.Section,
-                                        EnumDataFormat.SectionArea)
+                                        EnumDataFormat.SquareCentimeterArea)
                                     .GetDouble(_projectInfos.UnitSystem)).Calculate();
                             GenerateEnvelope(boundaryDiagram, phaseResults, envelopeGraphResult.AsTrans,
                                 _typeElsElu,
@@ -571,7 +571,7 @@ namespace ViewModels.Shared
                 // -30 become -50 and 30, so min = -50 and max = 30. Non-moment graphs keep their
                 // own signs.
                 if (optionFile.ChangeBendingMomentSignConvention)
-                    if (graphType == EnumGraph.Moment || graphType == EnumGraph.Moment_uls ||
+                    if (graphType == EnumGraph.Bending || graphType == EnumGraph.Moment_uls ||
                         graphType == EnumGraph.Moment_sls ||
                         graphType == EnumGraph.Moment_module2_uls ||
                         graphType == EnumGraph.Moment_module2_sls)
@@ -714,17 +714,17 @@ namespace ViewModels.Shared
             };
             foreach (var resultsLoad in loads)
             {
-                var level = DataFormatter.Formater(resultsLoad.Level, EnumDataFormat.Length).GetDouble(
+                var level = DataFormatter.Formater(resultsLoad.Level, EnumDataFormat.MeterLength).GetDouble(
                     _projectInfos.UnitSystem);
                 var valueMpos = _typeElsElu == EnumSlsUls.Uls
-                    ? DataFormatter.Formater(resultsLoad.Uls.MPos, EnumDataFormat.Moment).GetDouble(
+                    ? DataFormatter.Formater(resultsLoad.Uls.MPos, EnumDataFormat.KiloNewtonMeterTorque).GetDouble(
                         _projectInfos.UnitSystem)
-                    : DataFormatter.Formater(resultsLoad.Sls.MPos, EnumDataFormat.Moment).GetDouble(
+                    : DataFormatter.Formater(resultsLoad.Sls.MPos, EnumDataFormat.KiloNewtonMeterTorque).GetDouble(
                         _projectInfos.UnitSystem);
                 var valueMneg = _typeElsElu == EnumSlsUls.Uls
-                    ? DataFormatter.Formater(resultsLoad.Uls.MNeg, EnumDataFormat.Moment).GetDouble(
+                    ? DataFormatter.Formater(resultsLoad.Uls.MNeg, EnumDataFormat.KiloNewtonMeterTorque).GetDouble(
                         _projectInfos.UnitSystem)
-                    : DataFormatter.Formater(resultsLoad.Sls.MNeg, EnumDataFormat.Moment).GetDouble(
+                    : DataFormatter.Formater(resultsLoad.Sls.MNeg, EnumDataFormat.KiloNewtonMeterTorque).GetDouble(
                         _projectInfos.UnitSystem);
                 if (optionFile.ChangeBendingMomentSignConvention)
                 {
@@ -781,7 +781,7 @@ namespace ViewModels.Shared
             var maxZTmp = maxZ;
             var boundaryDiagram = new BoundaryDiagramService<IPhaseResult, ILoadsSectionResults>(phaseResults,
                 (container, load) => DataFormatter.Formater(load.RequiredSteelSectionsUls.AsTrans.Section,
-                        EnumDataFormat.SectionArea)
+                        EnumDataFormat.SquareCentimeterArea)
                     .GetDouble(_projectInfos.UnitSystem)).Calculate();
             GenerateEnvelope(boundaryDiagram, phaseResults, transGraph,
                EnumSlsUls.Uls,
@@ -805,28 +805,28 @@ namespace ViewModels.Shared
             // A ULS phase takes the larger of its ULS and SLS areas, an ELS phase takes SLS, and
             // any other phase takes ULS.
             var boundaryDiagram = new BoundaryDiagramService<IPhaseResult, ILoadsSectionResults>(phaseResults,
-                            (container, load) => (container.Phase.LimitState == EnumLimitState.ULS ?
+                            (container, load) => (container.Phase.LimitState == EnumLimitState.Uls ?
                                    DataFormatter.Formater(load.RequiredSteelSectionsUls.AsRight.Section,
-                                        EnumDataFormat.SectionArea)
+                                        EnumDataFormat.SquareCentimeterArea)
                                     .GetDouble(_projectInfos.UnitSystem).NoNaNMax(
                                         DataFormatter.Formater(load.RequiredSteelSectionsSls.AsRight.Section,
-                                        EnumDataFormat.SectionArea)
-                                    .GetDouble(_projectInfos.UnitSystem)) : (container.Phase.LimitState == EnumLimitState.ELS ? DataFormatter.Formater(load.RequiredSteelSectionsSls.AsRight.Section,
-                                        EnumDataFormat.SectionArea)
+                                        EnumDataFormat.SquareCentimeterArea)
+                                    .GetDouble(_projectInfos.UnitSystem)) : (container.Phase.LimitState == EnumLimitState.Sls ? DataFormatter.Formater(load.RequiredSteelSectionsSls.AsRight.Section,
+                                        EnumDataFormat.SquareCentimeterArea)
                                     .GetDouble(_projectInfos.UnitSystem) : DataFormatter.Formater(load.RequiredSteelSectionsUls.AsRight.Section,
-                                        EnumDataFormat.SectionArea)
+                                        EnumDataFormat.SquareCentimeterArea)
                                     .GetDouble(_projectInfos.UnitSystem))),
 
-                                (container, load) => container.Phase.LimitState == EnumLimitState.ULS ?
+                                (container, load) => container.Phase.LimitState == EnumLimitState.Uls ?
                                    -DataFormatter.Formater(load.RequiredSteelSectionsUls.AsLeft.Section,
-                                        EnumDataFormat.SectionArea)
+                                        EnumDataFormat.SquareCentimeterArea)
                                     .GetDouble(_projectInfos.UnitSystem).NoNaNMax(
                                         DataFormatter.Formater(load.RequiredSteelSectionsSls.AsLeft.Section,
-                                        EnumDataFormat.SectionArea)
-                                    .GetDouble(_projectInfos.UnitSystem)) : (container.Phase.LimitState == EnumLimitState.ELS ? -DataFormatter.Formater(load.RequiredSteelSectionsSls.AsLeft.Section,
-                                        EnumDataFormat.SectionArea)
+                                        EnumDataFormat.SquareCentimeterArea)
+                                    .GetDouble(_projectInfos.UnitSystem)) : (container.Phase.LimitState == EnumLimitState.Sls ? -DataFormatter.Formater(load.RequiredSteelSectionsSls.AsLeft.Section,
+                                        EnumDataFormat.SquareCentimeterArea)
                                     .GetDouble(_projectInfos.UnitSystem) : -DataFormatter.Formater(load.RequiredSteelSectionsUls.AsLeft.Section,
-                                        EnumDataFormat.SectionArea)
+                                        EnumDataFormat.SquareCentimeterArea)
                                     .GetDouble(_projectInfos.UnitSystem)))
     .Calculate();
             GenerateEnvelope(boundaryDiagram, phaseResults, longGraph,

@@ -105,7 +105,7 @@ namespace ViewModels.ViewModel
         /// Steel sections are shown for every rectangular wall, and for circular sections only in
         /// Module2.
         /// </summary>
-        public bool ShowSteelSectionsTab => CurrentProject.CalculationParameters.SectionType == CalcParameters.WallSectionType.Rectangular || CurrentProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.Module2;
+        public bool ShowSteelSectionsTab => CurrentProject.CalculationParameters.SectionType == CalcParameters.WallSectionType.Rectangular || CurrentProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.DetailedDesign;
 
         #endregion
 
@@ -125,7 +125,7 @@ namespace ViewModels.ViewModel
                 bool result = rectangularGeometryValidatable.Validate() && circularGeometryValidatable.Validate();
                 if (_context.ProjectCaseManager.CurrentCase.ScageProject.CalculationParameters.SectionType
                     == CalcParameters.WallSectionType.Rectangular
-                    && _context.ProjectCaseManager.CurrentCase.ScageProject.WorkWidth == ScageBusinessLibrary.Options.EnumWorkWidth.GlobalWallWidth
+                    && _context.ProjectCaseManager.CurrentCase.ScageProject.WorkWidth == ScageBusinessLibrary.Options.EnumWorkWidth.UnitLength
                     && rectangularGeometryValidatable.Thickness.IsValid)
                 {
                     return true;
@@ -146,7 +146,7 @@ namespace ViewModels.ViewModel
         /// <summary>
         /// The pile preliminary design tab exists only for circular sections in Module1.
         /// </summary>
-        public bool ShowPilePreliminaryDesignTab => CurrentProject.CalculationParameters.SectionType == CalcParameters.WallSectionType.Circular && CurrentProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.Module1;
+        public bool ShowPilePreliminaryDesignTab => CurrentProject.CalculationParameters.SectionType == CalcParameters.WallSectionType.Circular && CurrentProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.PreliminaryDesign;
 
         #endregion
 
@@ -158,7 +158,7 @@ namespace ViewModels.ViewModel
 
         #region public bool ShowInteractionDiagramGeneratorPreliminaryDesignTab
 
-        public bool ShowInteractionDiagramGeneratorPreliminaryDesignTab => CurrentProject.CalculationParameters.SectionType == CalcParameters.WallSectionType.Circular && CurrentProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.Module1;
+        public bool ShowInteractionDiagramGeneratorPreliminaryDesignTab => CurrentProject.CalculationParameters.SectionType == CalcParameters.WallSectionType.Circular && CurrentProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.PreliminaryDesign;
 
         #endregion
 
@@ -238,7 +238,7 @@ namespace ViewModels.ViewModel
                 {
                     return ShowModule2;
                 }
-                return CurrentProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.Module2;
+                return CurrentProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.DetailedDesign;
             }
         }
 
@@ -271,7 +271,7 @@ namespace ViewModels.ViewModel
             get
             {
                 if (!EnableCageTabs) return false;
-                return CurrentProject.Phasage.Envelopes.Any(x => CurrentProject.Phasage.GetPhasesForEnvelope(x).Any(y => y.LimitState == EnumLimitState.Ultimate || y.LimitState == EnumLimitState.Both));
+                return CurrentProject.Phasage.Envelopes.Any(x => CurrentProject.Phasage.GetPhasesForEnvelope(x).Any(y => y.LimitState == EnumLimitState.Uls || y.LimitState == EnumLimitState.Sls_Uls));
             }
         }
 
@@ -296,7 +296,7 @@ namespace ViewModels.ViewModel
                 if (CurrentProject.CalculationParameters.SectionType == CalcParameters.WallSectionType.Rectangular)
                 {
                     if (!EnableCageTabs) return false;
-                    return CurrentProject.Phasage.Envelopes.Any(x => CurrentProject.Phasage.GetPhasesForEnvelope(x).Any(y => y.LimitState == EnumLimitState.ServiceAbility || y.LimitState == EnumLimitState.Both));
+                    return CurrentProject.Phasage.Envelopes.Any(x => CurrentProject.Phasage.GetPhasesForEnvelope(x).Any(y => y.LimitState == EnumLimitState.Sls || y.LimitState == EnumLimitState.Sls_Uls));
                 }
                 return EnableSteelSectionsTab;
             }
@@ -323,7 +323,7 @@ namespace ViewModels.ViewModel
 
         #region public bool ShowPhaseEnvelopeTab
 
-        public bool ShowPhaseEnvelopeTab => CurrentProject.CalculationParameters.SectionType == CalcParameters.WallSectionType.Rectangular || CurrentProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.Module2;
+        public bool ShowPhaseEnvelopeTab => CurrentProject.CalculationParameters.SectionType == CalcParameters.WallSectionType.Rectangular || CurrentProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.DetailedDesign;
 
 
         #endregion
@@ -343,7 +343,7 @@ namespace ViewModels.ViewModel
                 bool result = rectangularGeometryValidatable.Validate() && circularGeometryValidatable.Validate();
                 if (_context.ProjectCaseManager.CurrentCase.ScageProject.CalculationParameters.SectionType
                     == CalcParameters.WallSectionType.Rectangular
-                    && _context.ProjectCaseManager.CurrentCase.ScageProject.WorkWidth == ScageBusinessLibrary.Options.EnumWorkWidth.GlobalWallWidth
+                    && _context.ProjectCaseManager.CurrentCase.ScageProject.WorkWidth == ScageBusinessLibrary.Options.EnumWorkWidth.UnitLength
                     && rectangularGeometryValidatable.Thickness.IsValid)
                 {
                     return true;
@@ -1945,7 +1945,7 @@ namespace ViewModels.ViewModel
                 }
                 // In Module1 the preliminary-design dirty flags that the All message just set are
                 // cleared, so opening a file alone does not rerun those tools.
-                if (_context.ProjectCaseManager.CurrentCase.ScageProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.Module1)
+                if (_context.ProjectCaseManager.CurrentCase.ScageProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.PreliminaryDesign)
                 {
                     _context.ProjectCaseManager.CurrentCase.ScageProject.CircularPreliminaryDesign.PilePreliminaryDesignHasChanged = false;
                     _context.ProjectCaseManager.CurrentCase.ScageProject.CircularPreliminaryDesign.CircularPreliminaryDesignInteractionDiagramHasChanged = false;
@@ -1963,7 +1963,7 @@ namespace ViewModels.ViewModel
         /// design.
         /// </summary>
         public bool OnlyReinforcedConcreteCalculator => _context.ProjectCaseManager.Cases.Count <= 1
-            && _context.ProjectCaseManager.CurrentCase.ScageProject.CalculationParameters.ProjectType != CalcParameters.ProjectType.Module1
+            && _context.ProjectCaseManager.CurrentCase.ScageProject.CalculationParameters.ProjectType != CalcParameters.ProjectType.PreliminaryDesign
             && (_context.ProjectCaseManager.CurrentCase?.ScageProject?.Phasage?.Phases == null
                 || _context.ProjectCaseManager.CurrentCase.ScageProject.Phasage.Phases.Count == 0)
             && (_context.ReinforcedConcreteCalculator.CircularDesignParameters.Count > 0 || _context.ReinforcedConcreteCalculator.DesignParameters.Count > 0);

@@ -35,7 +35,7 @@ namespace ViewModels.Workflow
 
             // The Standard check must come before the plain Circular branch, otherwise Standard
             // circular cases would be judged by Module1 circular results alone.
-            if (projectType == ProjectType.Standard && sectionType == WallSectionType.Circular)
+            if (projectType == ProjectType.PreliminaryDesign && sectionType == WallSectionType.Circular)
             {
                 // Circular Standard
                 var hasCircPrelim = new CircularPrelimDesignFileResultProvider(projectPath, caseGuid).HasResults();
@@ -107,7 +107,7 @@ namespace ViewModels.Workflow
                 // Same branch order as InitializeState, so the providers cleared are the ones
                 // whose results were counted there; a Standard circular case never reaches the
                 // Module1 circular branch.
-                if (projectType == ProjectType.Standard && sectionType == WallSectionType.Circular)
+                if (projectType == ProjectType.PreliminaryDesign && sectionType == WallSectionType.Circular)
                 {
                     new CircularPrelimDesignFileResultProvider(projectPath, caseGuid).DeleteAllResults();
                     new CircularInteractionDiagramFileResultProvider(projectPath, caseGuid).DeleteAllResults();

@@ -199,10 +199,10 @@ public class CageEditorViewModel : CardViewModel, ICageEditorViewModel
     /// shown unchanged.
     /// </summary>
     private double UnitConversionRatio =>
-    DataFormatter.Formater(Mass.FromKilograms(1), EnumDataFormat.Kilogram)
+    DataFormatter.Formater(Mass.FromKilograms(1), EnumDataFormat.KilogramMass)
     .GetDouble(ProjectInfos.UnitSystem) /
     System.Math.Pow(
-        DataFormatter.Formater(Length.FromMeters(1), EnumDataFormat.Meter)
+        DataFormatter.Formater(Length.FromMeters(1), EnumDataFormat.MeterLength)
         .GetDouble(ProjectInfos.UnitSystem), 3);
     /// <summary>
     /// Rounded to one decimal after conversion, so 78.46 becomes 78.5. A NaN ratio stays NaN

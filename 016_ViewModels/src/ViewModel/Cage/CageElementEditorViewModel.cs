@@ -39,9 +39,9 @@ namespace ViewModels.ViewModel.Cage
         /// </summary>
         public ObservableCollection<EnumSectionZone> SectionList { get; } =
         [
-            EnumSectionZone.Element,
-            EnumSectionZone.LongitudinalBar,
-            EnumSectionZone.TransversalZone,
+            EnumSectionZone.CurrentElement,
+            EnumSectionZone.CurrentLongitudinalBar,
+            EnumSectionZone.CurrentTransversalZone,
             EnumSectionZone.PersonnalizedLevel
         ];
 
@@ -170,7 +170,7 @@ namespace ViewModels.ViewModel.Cage
                 // Selecting a zone, even null, also switches the displayed section, and the
                 // refresh message triggers a redraw.
                 Element.CurrentTransversalZoneSelected = value?.TransversalZone;
-                Element.SelectedSectionZoneDisplayed = EnumSectionZone.TransversalZone;
+                Element.SelectedSectionZoneDisplayed = EnumSectionZone.CurrentTransversalZone;
                 ServiceLocator.Current.GetInstance<IMessenger>().Send<RefreshMessage>(new RefreshMessage());
             }
         }
@@ -184,7 +184,7 @@ namespace ViewModels.ViewModel.Cage
             set
             {
                 Element.CurrentLongitudinalBarSelected = value?.LongitudinalBar;
-                Element.SelectedSectionZoneDisplayed = EnumSectionZone.LongitudinalBar;
+                Element.SelectedSectionZoneDisplayed = EnumSectionZone.CurrentLongitudinalBar;
                 ServiceLocator.Current.GetInstance<IMessenger>().Send<RefreshMessage>(new RefreshMessage());
             }
         }
@@ -253,13 +253,13 @@ namespace ViewModels.ViewModel.Cage
             // CurrentLongitudinalBar and CurrentTransversalZone become null.
             switch (CurrentSection)
             {
-                case EnumSectionZone.Element:
+                case EnumSectionZone.CurrentElement:
                     SetDrawingCurrentElement();
                     Element.CurrentLongitudinalBarSelected = null;
                     Element.CurrentTransversalZoneSelected = null;
                     break;
 
-                case EnumSectionZone.LongitudinalBar:
+                case EnumSectionZone.CurrentLongitudinalBar:
                     if (Element.CurrentLongitudinalBarSelected == null)
                         SetDrawingCurrentElement();
                     else
@@ -273,7 +273,7 @@ namespace ViewModels.ViewModel.Cage
                     Element.CurrentTransversalZoneSelected = null;
                     break;
 
-                case EnumSectionZone.TransversalZone:
+                case EnumSectionZone.CurrentTransversalZone:
                     if (Element.CurrentTransversalZoneSelected == null)
                         SetDrawingCurrentElement();
                     else
@@ -309,7 +309,7 @@ namespace ViewModels.ViewModel.Cage
 
         private void SetDrawingCurrentElement()
         {
-            IDrawingService<IRectangularCageElement, IScageProject> drawing = CommonServiceLocator.ServiceLocator.Current.GetInstance<IDrawingService<IRectangularCageElement, IScageProject>>(EnumSectionZone.Element.ToString());
+            IDrawingService<IRectangularCageElement, IScageProject> drawing = CommonServiceLocator.ServiceLocator.Current.GetInstance<IDrawingService<IRectangularCageElement, IScageProject>>(EnumSectionZone.CurrentElement.ToString());
             drawing.SetModel(Element, Project, _scale, ProjectInfos);
             DrawingService = drawing;
         }
@@ -416,7 +416,7 @@ namespace ViewModels.ViewModel.Cage
 
             // The unit is appended so that each label is unique per unit system and also serves as
             // the key for lookups by text.
-            return DataFormatter.Formater(level, EnumDataFormat.MetricSystem0).Get(ProjectInfos.UnitSystem, "") + " " + LengthUnit;
+            return DataFormatter.Formater(level, EnumDataFormat.MeterLength).Get(ProjectInfos.UnitSystem, "") + " " + LengthUnit;
         }
 
         public string LengthUnit => Providers.DataFormater.MeterLengthDataFormater.GetUnit(ProjectInfos.UnitSystem) ?? "";

@@ -72,7 +72,7 @@ namespace ViewModels.ViewModel.Cage
             // on the unit system, so it is converted back to a Length before sending.
             SelectLevel = (point, p, i) =>
                 ServiceLocator.Current.GetInstance<IMessenger>()!.Send(new GraphicalClickMessage(
-                    ProjectInfos.UnitSystem == EnumUnitSystem.Si
+                    ProjectInfos.UnitSystem == EnumUnitSystem.Metric
                         ? Length.FromMeters(point.Y)
                         : Length.FromFeet(point.Y)));
         }
@@ -222,7 +222,7 @@ namespace ViewModels.ViewModel.Cage
 
                 foreach (Tuple<Length, Area> item in _asDiagramTrans)
                 {
-                    double a = DataFormatter.Formater(item.Item2, EnumDataFormat.SquareCentimeter)
+                    double a = DataFormatter.Formater(item.Item2, EnumDataFormat.SquareCentimeterArea)
                         .GetDouble(ProjectInfos.UnitSystem);
 
                     _minTrans = Math.Min(_minTrans, a);
@@ -237,7 +237,7 @@ namespace ViewModels.ViewModel.Cage
             {
                 foreach (Tuple<Length, Area> item in _asDiagramRight)
                 {
-                    double x = DataFormatter.Formater(item.Item2, EnumDataFormat.SquareCentimeter)
+                    double x = DataFormatter.Formater(item.Item2, EnumDataFormat.SquareCentimeterArea)
                         .GetDouble(ProjectInfos.UnitSystem);
                     _maxLong = Math.Max(_maxLong, x);
                 }
@@ -252,7 +252,7 @@ namespace ViewModels.ViewModel.Cage
             {
                 foreach (Tuple<Length, Area> item in _asDiagramLeft)
                 {
-                    double x = DataFormatter.Formater(item.Item2, EnumDataFormat.SquareCentimeter)
+                    double x = DataFormatter.Formater(item.Item2, EnumDataFormat.SquareCentimeterArea)
                         .GetDouble(ProjectInfos.UnitSystem);
                     // Left-face sections are negated so they plot to the left of the axis and
                     // right-face sections plot to the right. This is why the left side feeds the
@@ -301,7 +301,7 @@ namespace ViewModels.ViewModel.Cage
 
             foreach (Length item in Project.Cage.PersonnalizedLevels)
             {
-                double x = DataFormatter.Formater(item, EnumDataFormat.Meter).GetDouble(ProjectInfos.UnitSystem);
+                double x = DataFormatter.Formater(item, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem);
                 ISeries transSeries = new LineSeries(ChartHelper.FormatNumber, ChartHelper.FormatNumber)
                 {
                     DataPointValues = new System.Collections.ObjectModel.ObservableCollection<DataPoint>(),
@@ -336,7 +336,7 @@ namespace ViewModels.ViewModel.Cage
 
             foreach (Length z in Project.Cage.GetTransversalMaximums())
             {
-                double x = DataFormatter.Formater(z, EnumDataFormat.Meter).GetDouble(ProjectInfos.UnitSystem);
+                double x = DataFormatter.Formater(z, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem);
                 ISeries longSeries = new LineSeries(ChartHelper.FormatNumber, ChartHelper.FormatNumber)
                 {
                     DataPointValues = new System.Collections.ObjectModel.ObservableCollection<DataPoint>(),
@@ -354,7 +354,7 @@ namespace ViewModels.ViewModel.Cage
 
             foreach (Length z in Project.Cage.GetTransversalMinimums())
             {
-                double x = DataFormatter.Formater(z, EnumDataFormat.Meter).GetDouble(ProjectInfos.UnitSystem);
+                double x = DataFormatter.Formater(z, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem);
                 ISeries longSeries = new LineSeries(ChartHelper.FormatNumber, ChartHelper.FormatNumber)
                 {
                     DataPointValues = new System.Collections.ObjectModel.ObservableCollection<DataPoint>(),
@@ -372,7 +372,7 @@ namespace ViewModels.ViewModel.Cage
 
             LongitudinalGraph.XMinValue = Math.Round(_minLong, 2);
             LongitudinalGraph.XMaxValue = Math.Round(_maxLong, 2);
-            LongitudinalGraph.XUnit = DataFormatToStringConverter.Convert(EnumDataFormat.SquareCentimeter,
+            LongitudinalGraph.XUnit = DataFormatToStringConverter.Convert(EnumDataFormat.SquareCentimeterArea,
                 ProjectInfos.UnitSystem) + "/" + ChartHelper.LocalizedWorkWidth(Project, ProjectInfos);
             LongitudinalGraph.ComplementaryValueUnit = LongitudinalGraph.XUnit;
 
@@ -391,7 +391,7 @@ namespace ViewModels.ViewModel.Cage
 
             TransversalGraph.XMinValue = Math.Round(_minTrans, 2);
             TransversalGraph.XMaxValue = Math.Round(_maxTrans, 2);
-            TransversalGraph.XUnit = $"{DataFormatToStringConverter.Convert(EnumDataFormat.SquareCentimeter, ProjectInfos.UnitSystem)}/{DataFormatToStringConverter.Convert(EnumDataFormat.Meter, ProjectInfos.UnitSystem)}/{ChartHelper.LocalizedWorkWidth(Project, ProjectInfos)}";
+            TransversalGraph.XUnit = $"{DataFormatToStringConverter.Convert(EnumDataFormat.SquareCentimeterArea, ProjectInfos.UnitSystem)}/{DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem)}/{ChartHelper.LocalizedWorkWidth(Project, ProjectInfos)}";
             TransversalGraph.ComplementaryValueUnit = TransversalGraph.XUnit;
             // The upper bound takes the larger of the minimum required section and the largest
             // plotted value, so the minimum-required marker stays inside the visible range.
@@ -448,10 +448,10 @@ namespace ViewModels.ViewModel.Cage
                 // this relies on load results being ordered by ascending Z. Z comes in metres and
                 // is converted to feet for the imperial unit system, so it matches the plotted y
                 // values.
-                maxZ = ProjectInfos.UnitSystem == EnumUnitSystem.Si
+                maxZ = ProjectInfos.UnitSystem == EnumUnitSystem.Metric
                     ? envelope.Module2Results[0].LoadResults[^1].GetZ()
                     : Length.FromMeters(envelope.Module2Results[0].LoadResults[^1].GetZ()).Feet;
-                minZ = ProjectInfos.UnitSystem == EnumUnitSystem.Si
+                minZ = ProjectInfos.UnitSystem == EnumUnitSystem.Metric
                     ? envelope.Module2Results[0].LoadResults[0].GetZ()
                     : Length.FromMeters(envelope.Module2Results[0].LoadResults[0].GetZ()).Feet;
             }
@@ -486,7 +486,7 @@ namespace ViewModels.ViewModel.Cage
 
             // A Mixed phase falls into both branches, so it gets both the SLS and the ULS series.
             if (phaseResults.Phase.LimitState == EnumLimitState.Sls ||
-                phaseResults.Phase.LimitState == EnumLimitState.Mixed)
+                phaseResults.Phase.LimitState == EnumLimitState.Sls_Uls)
             {
                 created.AsLongTopSlsInError = new LineSeries(ChartHelper.FormatNumber, ChartHelper.FormatNumber)
                 {
@@ -525,7 +525,7 @@ namespace ViewModels.ViewModel.Cage
             }
 
             if (phaseResults.Phase.LimitState == EnumLimitState.Uls ||
-                phaseResults.Phase.LimitState == EnumLimitState.Mixed)
+                phaseResults.Phase.LimitState == EnumLimitState.Sls_Uls)
             {
                 created.AsLongTopUlsInError = new LineSeries(ChartHelper.FormatNumber, ChartHelper.FormatNumber)
                 {
@@ -591,7 +591,7 @@ namespace ViewModels.ViewModel.Cage
                 ILoadsSectionResults item = phaseResults.LoadResults[index];
                 // Levels are converted to the display unit before being compared with the global
                 // range, matching the y values of the series.
-                var currentLevel = DataFormatter.Formater(item.Loads.Level, EnumDataFormat.Meter).GetDouble(ProjectInfos.UnitSystem);
+                var currentLevel = DataFormatter.Formater(item.Loads.Level, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem);
 
                 if (!double.IsNaN(currentLevel))
                 {
@@ -600,10 +600,10 @@ namespace ViewModels.ViewModel.Cage
                 }
 
                 if (phaseResults.Phase.LimitState == EnumLimitState.Sls ||
-                    phaseResults.Phase.LimitState == EnumLimitState.Mixed)
+                    phaseResults.Phase.LimitState == EnumLimitState.Sls_Uls)
                 {
-                    var xRight = DataFormatter.Formater(item.RequiredSteelSectionsSls.AsRight.Section, EnumDataFormat.SquareCentimeter).GetDouble(ProjectInfos.UnitSystem);
-                    var xLeft = DataFormatter.Formater(item.RequiredSteelSectionsSls.AsLeft.Section, EnumDataFormat.SquareCentimeter).GetDouble(ProjectInfos.UnitSystem);
+                    var xRight = DataFormatter.Formater(item.RequiredSteelSectionsSls.AsRight.Section, EnumDataFormat.SquareCentimeterArea).GetDouble(ProjectInfos.UnitSystem);
+                    var xLeft = DataFormatter.Formater(item.RequiredSteelSectionsSls.AsLeft.Section, EnumDataFormat.SquareCentimeterArea).GetDouble(ProjectInfos.UnitSystem);
 
                     if (!double.IsNaN(xRight))
                     {
@@ -651,11 +651,11 @@ namespace ViewModels.ViewModel.Cage
                 }
 
                 if (phaseResults.Phase.LimitState == EnumLimitState.Uls ||
-                    phaseResults.Phase.LimitState == EnumLimitState.Mixed)
+                    phaseResults.Phase.LimitState == EnumLimitState.Sls_Uls)
                 {
-                    var xRight = DataFormatter.Formater(item.RequiredSteelSectionsUls.AsRight.Section, EnumDataFormat.SquareCentimeter).GetDouble(ProjectInfos.UnitSystem);
-                    var xLeft = DataFormatter.Formater(item.RequiredSteelSectionsUls.AsLeft.Section, EnumDataFormat.SquareCentimeter).GetDouble(ProjectInfos.UnitSystem);
-                    var xTrans = DataFormatter.Formater(item.RequiredSteelSectionsUls.AsTrans.Section, EnumDataFormat.SquareCentimeter).GetDouble(ProjectInfos.UnitSystem);
+                    var xRight = DataFormatter.Formater(item.RequiredSteelSectionsUls.AsRight.Section, EnumDataFormat.SquareCentimeterArea).GetDouble(ProjectInfos.UnitSystem);
+                    var xLeft = DataFormatter.Formater(item.RequiredSteelSectionsUls.AsLeft.Section, EnumDataFormat.SquareCentimeterArea).GetDouble(ProjectInfos.UnitSystem);
+                    var xTrans = DataFormatter.Formater(item.RequiredSteelSectionsUls.AsTrans.Section, EnumDataFormat.SquareCentimeterArea).GetDouble(ProjectInfos.UnitSystem);
 
                     if (!double.IsNaN(xRight))
                     {
@@ -725,7 +725,7 @@ namespace ViewModels.ViewModel.Cage
         private void AddSeriesToGraphs(IPhaseResult phaseResults, PhaseSeriesData seriesData)
         {
             if (phaseResults.Phase.LimitState == EnumLimitState.Uls ||
-                phaseResults.Phase.LimitState == EnumLimitState.Mixed)
+                phaseResults.Phase.LimitState == EnumLimitState.Sls_Uls)
             {
                 if (seriesData.AstopUls != null)
                 {
@@ -759,7 +759,7 @@ namespace ViewModels.ViewModel.Cage
             }
 
             if (phaseResults.Phase.LimitState == EnumLimitState.Sls ||
-                phaseResults.Phase.LimitState == EnumLimitState.Mixed)
+                phaseResults.Phase.LimitState == EnumLimitState.Sls_Uls)
             {
                 if (seriesData.AstopSls != null)
                 {
@@ -807,6 +807,6 @@ namespace ViewModels.ViewModel.Cage
         /// </summary>
         public bool ShowTransversalGraph => Project.Phasage.Phases.Any(x => x.RefEnvelope != null &&
                                                                             (x.LimitState == EnumLimitState.Uls ||
-                                                                             x.LimitState == EnumLimitState.Mixed));
+                                                                             x.LimitState == EnumLimitState.Sls_Uls));
     }
 }

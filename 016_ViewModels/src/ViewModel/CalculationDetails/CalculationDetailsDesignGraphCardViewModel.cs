@@ -71,18 +71,18 @@ namespace ViewModels.ViewModel.CalculationDetails
 
             // When the chosen limit state rules out the view currently shown, switch to the other
             // view. ELU_ELS leaves the current view unchanged, since both views are valid there.
-            if (_showElsElu == EnumSlsUls.Elu && designParameters.LimitState == ScageBusinessLibrary.Phasage.EnumLimitState.ELS)
+            if (_showElsElu == EnumSlsUls.Uls && designParameters.LimitState == ScageBusinessLibrary.Phasage.EnumLimitState.Sls)
             {
-                _showElsElu = EnumSlsUls.Els;
+                _showElsElu = EnumSlsUls.Sls;
             }
-            else if (_showElsElu == EnumSlsUls.Els && designParameters.LimitState == ScageBusinessLibrary.Phasage.EnumLimitState.ELU)
+            else if (_showElsElu == EnumSlsUls.Sls && designParameters.LimitState == ScageBusinessLibrary.Phasage.EnumLimitState.Uls)
             {
-                _showElsElu = EnumSlsUls.Elu;
+                _showElsElu = EnumSlsUls.Uls;
             }
 
             // ELU_ELS enables both graph sets. Any other limit state enables at most one of them.
-            EnableSlsGraphs = designParameters.LimitState == ScageBusinessLibrary.Phasage.EnumLimitState.ELS || designParameters.LimitState == ScageBusinessLibrary.Phasage.EnumLimitState.ELU_ELS;
-            EnableUlsGraphs = designParameters.LimitState == ScageBusinessLibrary.Phasage.EnumLimitState.ELU || designParameters.LimitState == ScageBusinessLibrary.Phasage.EnumLimitState.ELU_ELS;
+            EnableSlsGraphs = designParameters.LimitState == ScageBusinessLibrary.Phasage.EnumLimitState.Sls || designParameters.LimitState == ScageBusinessLibrary.Phasage.EnumLimitState.Sls_Uls;
+            EnableUlsGraphs = designParameters.LimitState == ScageBusinessLibrary.Phasage.EnumLimitState.Uls || designParameters.LimitState == ScageBusinessLibrary.Phasage.EnumLimitState.Sls_Uls;
 
             // IsUls is not set through a property here, so its change has to be raised by hand
             // after the view is switched above.

@@ -52,8 +52,8 @@ namespace ViewModels.ViewModel.CalculationDetails
         /// <summary>
         /// ELU_ELS shows both sections. Any other limit state shows at most one.
         /// </summary>
-        public override bool ShowSls => DesignParameters.LimitState == EnumLimitState.ELS || DesignParameters.LimitState == EnumLimitState.ELU_ELS;
-        public override bool ShowUls => DesignParameters.LimitState == EnumLimitState.ELU || DesignParameters.LimitState == EnumLimitState.ELU_ELS;
+        public override bool ShowSls => DesignParameters.LimitState == EnumLimitState.Sls || DesignParameters.LimitState == EnumLimitState.Sls_Uls;
+        public override bool ShowUls => DesignParameters.LimitState == EnumLimitState.Uls || DesignParameters.LimitState == EnumLimitState.Sls_Uls;
 
     }
 }

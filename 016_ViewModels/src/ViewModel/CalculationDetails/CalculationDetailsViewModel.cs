@@ -40,7 +40,7 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<PhasesE
 {
   private EnumGraph _selectedGraph;
 
-  public System.Collections.Generic.IReadOnlyList<EnumGraph> Graphs { get; } = new System.Collections.Generic.List<EnumGraph> { EnumGraph.M };
+  public System.Collections.Generic.IReadOnlyList<EnumGraph> Graphs { get; } = new System.Collections.Generic.List<EnumGraph> { EnumGraph.Bending };
 
   public Action<Point, OxyPlot.DataPoint, int> SelectLevel { get; set; }
 
@@ -56,12 +56,12 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<PhasesE
     CalculatorResultsCardViewModel = calculatorResultsCardViewModel;
     Design = new CalculationDetailsDesignViewModel(_context) { IsReadOnly = true };
     Design.DesignLines.Clear();
-    GraphTypes = [new GraphVisibilityViewModel(scageFile, EnumGraph.M, true)];
+    GraphTypes = [new GraphVisibilityViewModel(scageFile, EnumGraph.Bending, true)];
     SelectLevel = (point, p, numEnv) =>
     {
       try
       {
-        if (SelectedGraph != EnumGraph.M)
+        if (SelectedGraph != EnumGraph.Bending)
         {
           return;
         }
@@ -70,7 +70,7 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<PhasesE
         // The chart's Y axis is in meters for SI projects and feet otherwise, so the clicked value
         // is converted back to a Length in the matching unit before being compared with stored
         // levels.
-        var level = ProjectInfos.UnitSystem == EnumUnitSystem.Si ? Length.FromMeters(p.Y) : Length.FromFeet(p.Y);
+        var level = ProjectInfos.UnitSystem == EnumUnitSystem.Metric ? Length.FromMeters(p.Y) : Length.FromFeet(p.Y);
         var phaseResults = Project.Phasage
           .GetPhasesForEnvelope(Project.Phasage.SelectedEnvelope)
           .Select(x => x.PhaseResult)
@@ -88,7 +88,7 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<PhasesE
         // convention option is on, the chart is mirrored, so the roles of MPos and MNeg swap.
         if (p.X < 0)
         {
-          if (SelectedGraph == EnumGraph.M && optionFile.ChangeBendingMomentSignConvention)
+          if (SelectedGraph == EnumGraph.Bending && optionFile.ChangeBendingMomentSignConvention)
           {
             loadsSectionResults.Loads.Sls.MNeg = Torque.Zero;
             loadsSectionResults.Loads.Uls.MNeg = Torque.Zero;
@@ -101,7 +101,7 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<PhasesE
         }
         else
         {
-          if (SelectedGraph == EnumGraph.M && optionFile.ChangeBendingMomentSignConvention)
+          if (SelectedGraph == EnumGraph.Bending && optionFile.ChangeBendingMomentSignConvention)
           {
             loadsSectionResults.Loads.Sls.MPos = Torque.Zero;
             loadsSectionResults.Loads.Uls.MPos = Torque.Zero;
@@ -123,7 +123,7 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<PhasesE
         var bendingMode = phaseResults[numEnv].Phase.BendingMode;
         // In simple bending without axial force, every normal-force component is cleared for both
         // limit states so the section is computed under moment alone.
-        if (bendingMode == EnumBendingMode.SimpleNoN)
+        if (bendingMode == EnumBendingMode.Simple)
         {
           loadsSectionResults.Loads.Sls.N = Force.Zero;
           loadsSectionResults.Loads.Sls.NPos = Force.Zero;
@@ -327,7 +327,7 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<PhasesE
     try
     {
       var chartHelper = new ChartHelper(Project, Project.Phasage.SelectedEnvelope, ProjectInfos);
-      await chartHelper.UpdateChartsAsync(ChartViewModel, results, SelectedGraph, Project.CalculationParameters.SectionType == WallSectionType.Polygon);
+      await chartHelper.UpdateChartsAsync(ChartViewModel, results, SelectedGraph, Project.CalculationParameters.SectionType == WallSectionType.Circular);
       UpdateAnnotations();
 
       OnPropertyChanged(nameof(ChartViewModel));
@@ -362,7 +362,7 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<PhasesE
 
         annotationsCollection.Add(new Annotation
         {
-          Y = double.Parse(DataFormatter.Formater<Length>(lineDesignViewModel.Level.Value, EnumDataFormat.Segment2).Get(ProjectInfos.UnitSystem)!),
+          Y = double.Parse(DataFormatter.Formater<Length>(lineDesignViewModel.Level.Value, EnumDataFormat.MeterLength).Get(ProjectInfos.UnitSystem)!),
           X = GetXValueForSelectedGraph(lineDesignViewModel),
           Color = color,
           Fill = color
@@ -380,35 +380,35 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<PhasesE
 
     switch (SelectedGraph)
     {
-      case EnumGraph.V:
+      case EnumGraph.Shear:
         // Shear has no SLS value here, so the SLS view places the marker at NaN.
         return GetUlsOrSlsValue(
-          double.Parse(DataFormatter.Formater<Force>(line.VUls.Value, EnumDataFormat.Force).Get(ProjectInfos.UnitSystem)!),
+          double.Parse(DataFormatter.Formater<Force>(line.VUls.Value, EnumDataFormat.KiloNewtonForce).Get(ProjectInfos.UnitSystem)!),
           double.NaN);
-      case EnumGraph.N:
+      case EnumGraph.Axial:
         return GetUlsOrSlsValue(
-          double.Parse(DataFormatter.Formater<Force>(line.NUls.Value, EnumDataFormat.Force).Get(ProjectInfos.UnitSystem)!),
-          double.Parse(DataFormatter.Formater<Force>(line.NSls.Value, EnumDataFormat.Force).Get(ProjectInfos.UnitSystem)!));
+          double.Parse(DataFormatter.Formater<Force>(line.NUls.Value, EnumDataFormat.KiloNewtonForce).Get(ProjectInfos.UnitSystem)!),
+          double.Parse(DataFormatter.Formater<Force>(line.NSls.Value, EnumDataFormat.KiloNewtonForce).Get(ProjectInfos.UnitSystem)!));
       case EnumGraph.Asfinal:
         // A negative moment for the displayed limit state puts the marker on the right steel area
         // at positive X. Otherwise the left area is plotted mirrored to negative X.
         if (line.MUls.Value.Value < 0 && ShowElsElu == EnumSlsUls.Uls || line.MSls.Value.Value < 0 && ShowElsElu == EnumSlsUls.Sls)
         {
           return GetUlsOrSlsValue(
-            double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Uls.AsRight, EnumDataFormat.Area).Get(ProjectInfos.UnitSystem)!),
-            double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Sls.AsRight, EnumDataFormat.Area).Get(ProjectInfos.UnitSystem)!));
+            double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Uls.AsRight, EnumDataFormat.SquareCentimeterArea).Get(ProjectInfos.UnitSystem)!),
+            double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Sls.AsRight, EnumDataFormat.SquareCentimeterArea).Get(ProjectInfos.UnitSystem)!));
         }
         return GetUlsOrSlsValue(
-            -double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Uls.AsLeft, EnumDataFormat.Area).Get(ProjectInfos.UnitSystem)!),
-            -double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Sls.AsLeft, EnumDataFormat.Area).Get(ProjectInfos.UnitSystem)!));
+            -double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Uls.AsLeft, EnumDataFormat.SquareCentimeterArea).Get(ProjectInfos.UnitSystem)!),
+            -double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Sls.AsLeft, EnumDataFormat.SquareCentimeterArea).Get(ProjectInfos.UnitSystem)!));
       case EnumGraph.AslBriquette:
         return GetUlsOrSlsValue(
-          double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Uls.Shear.Astrans, EnumDataFormat.Area).Get(ProjectInfos.UnitSystem)!),
-          double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Uls.Shear.Astrans, EnumDataFormat.Area).Get(ProjectInfos.UnitSystem)!));
+          double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Uls.Shear.Astrans, EnumDataFormat.SquareCentimeterArea).Get(ProjectInfos.UnitSystem)!),
+          double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Uls.Shear.Astrans, EnumDataFormat.SquareCentimeterArea).Get(ProjectInfos.UnitSystem)!));
       default:
         var m = GetUlsOrSlsValue(
-          double.Parse(DataFormatter.Formater<Torque>(line.MUls.Value, EnumDataFormat.Torque).Get(ProjectInfos.UnitSystem)!),
-          double.Parse(DataFormatter.Formater<Torque>(line.MSls.Value, EnumDataFormat.Torque).Get(ProjectInfos.UnitSystem)!));
+          double.Parse(DataFormatter.Formater<Torque>(line.MUls.Value, EnumDataFormat.KiloNewtonMeterTorque).Get(ProjectInfos.UnitSystem)!),
+          double.Parse(DataFormatter.Formater<Torque>(line.MSls.Value, EnumDataFormat.KiloNewtonMeterTorque).Get(ProjectInfos.UnitSystem)!));
         // Mirrors the moment to match the chart when the sign convention option is on, consistent
         // with the side test in SelectLevel.
         return optionFile.ChangeBendingMomentSignConvention ? -m : m;

@@ -96,14 +96,14 @@ namespace ViewModels.ViewModel.Calculator
         /// Section types other than rectangular and circular fall through to the T-section branch
         /// in RefreshCalculationAsync, RefreshSync and LoadResults.
         /// </summary>
-        public bool IsRectangular => Calculator.CalculationParameters.SectionType == WallSectionType.RectangularSection;
+        public bool IsRectangular => Calculator.CalculationParameters.SectionType == WallSectionType.Rectangular;
         /// <summary>
         /// True for both rectangular and T sections, which share the polygonal geometry editor
         /// path.
         /// </summary>
-        public bool IsPolygon => Calculator.CalculationParameters.SectionType == WallSectionType.RectangularSection ||
+        public bool IsPolygon => Calculator.CalculationParameters.SectionType == WallSectionType.Rectangular ||
             Calculator.CalculationParameters.SectionType == WallSectionType.TSection;
-        public bool IsCircular => Calculator.CalculationParameters.SectionType == WallSectionType.CircularSection;
+        public bool IsCircular => Calculator.CalculationParameters.SectionType == WallSectionType.Circular;
         public bool IsTSection => Calculator.CalculationParameters.SectionType == WallSectionType.TSection;
 
         /// <summary>

@@ -84,7 +84,7 @@ namespace ViewModels.ViewModel.Calculator
             {
                 return new ObservableCollection<ISeries>(){ };;
             }
-            else if (_selectedGraph == EnumSlsUls.ULS)
+            else if (_selectedGraph == EnumSlsUls.Uls)
             {
                 // The compressed depth is taken from the negative or positive flexure result
                 // according to the sign of MPos for the selected limit state.
@@ -117,8 +117,8 @@ namespace ViewModels.ViewModel.Calculator
             // Negative moment mirrors the drawing: the compressed zone is measured from the bottom
             // face, hence the sign flips of the ordinate and of ySec. The clamps keep the boundary
             // inside the section when the depth exceeds H.
-            if ((designParameters.LoadSection.Uls.MNeg.Value < 0 && _selectedGraph == EnumSlsUls.ULS) ||
-                (designParameters.LoadSection.Sls.MNeg.Value < 0 && _selectedGraph == EnumSlsUls.SLS))
+            if ((designParameters.LoadSection.Uls.MNeg.Value < 0 && _selectedGraph == EnumSlsUls.Uls) ||
+                (designParameters.LoadSection.Sls.MNeg.Value < 0 && _selectedGraph == EnumSlsUls.Sls))
             {
                 hResistido = -hResistido;
                 hResistido = Math.Min(hResistido, geom.H.Meters / 2);
@@ -345,10 +345,10 @@ namespace ViewModels.ViewModel.Calculator
             // The bottom bar reflects AsLeft and is drawn only when that area is positive for the
             // selected limit state; null tells the caller to add nothing.
             if (
-                (results.Design.Uls.AsLeft.Value > 0 && _selectedGraph == EnumSlsUls.ULS) ||
-                (results.Design.Sls.AsLeft.Value > 0 && _selectedGraph == EnumSlsUls.SLS))
+                (results.Design.Uls.AsLeft.Value > 0 && _selectedGraph == EnumSlsUls.Uls) ||
+                (results.Design.Sls.AsLeft.Value > 0 && _selectedGraph == EnumSlsUls.Sls))
             {
-                IDesign area = _selectedGraph == EnumSlsUls.SLS ? results.Design.Sls : results.Design.Uls;
+                IDesign area = _selectedGraph == EnumSlsUls.Sls ? results.Design.Sls : results.Design.Uls;
                 var asLeft = area.AsLeft.Value;
                 var asRight = area.AsRight.Value;
 
@@ -399,10 +399,10 @@ namespace ViewModels.ViewModel.Calculator
 
             // The top bar reflects AsRight and is placed at Dtop below the top face; otherwise it
             // mirrors the bottom bar.
-            if (results != null && results.Design.Uls.AsRight.Value > 0 && _selectedGraph == EnumSlsUls.ULS ||
-                results != null && results.Design.Sls.AsRight.Value > 0 && _selectedGraph == EnumSlsUls.SLS)
+            if (results != null && results.Design.Uls.AsRight.Value > 0 && _selectedGraph == EnumSlsUls.Uls ||
+                results != null && results.Design.Sls.AsRight.Value > 0 && _selectedGraph == EnumSlsUls.Sls)
             {
-                IDesign area = _selectedGraph == EnumSlsUls.SLS ? results.Design.Sls : results.Design.Uls;
+                IDesign area = _selectedGraph == EnumSlsUls.Sls ? results.Design.Sls : results.Design.Uls;
                 var asLeft = area.AsLeft.Value;
                 var asRight = area.AsRight.Value;
 

@@ -156,7 +156,7 @@ namespace ViewModels.ViewModel.Calculator
         {
             // ULS values are shown as strains in ‰, and SLS values as stresses in the unit
             // system's MPa format.
-            chartModel.GraphXTitle = selectedGraph == EnumSlsUls.Uls ? LocalizationProvider.Get("Strains") + " [‰]" : LocalizationProvider.Get("Stress") + " (" + DataFormatToStringConverter.Convert(EnumDataFormat.ConstraintMPa, Infos.UnitSystem) + ")";
+            chartModel.GraphXTitle = selectedGraph == EnumSlsUls.Uls ? LocalizationProvider.Get("Strains") + " [‰]" : LocalizationProvider.Get("Stress") + " (" + DataFormatToStringConverter.Convert(EnumDataFormat.MegaPascalPressure, Infos.UnitSystem) + ")";
             var series = new LineSeries(ChartHelper.FormatNumber, ChartHelper.FormatNumber)
             {
                 DataPointValues = new ObservableCollection<DataPoint>(),

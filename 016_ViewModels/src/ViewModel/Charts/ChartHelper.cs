@@ -182,7 +182,7 @@ public class ChartHelper
 
 		// The level is converted to the project's unit system with the same Level format that
 		// labels the Y axis, so the line sits at the value the axis shows.
-		var newValueX = DataFormatter.Formater(level, EnumDataFormat.Level).GetDouble(_infos.UnitSystem);
+		var newValueX = DataFormatter.Formater(level, EnumDataFormat.MeterLength).GetDouble(_infos.UnitSystem);
 		// Add points to the line series
 		levelSeries.DataPointValues.Add(new DataPoint(graph.GraphXMinValue, newValueX));
 		levelSeries.DataPointValues.Add(new DataPoint(graph.GraphXMaxValue, newValueX));
@@ -516,7 +516,7 @@ public class ChartHelper
 		var option = ServiceLocator.Current.GetInstance<IOptionFile>();
 
 		// --- Common Y axis (Levels)
-		var levelsUnit = DataFormatToStringConverter.Convert(EnumDataFormat.Level, infos.UnitSystem);
+		var levelsUnit = DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, infos.UnitSystem);
 		chartVm.GraphYTitle = $"{Localisation.LocalizationProvider.Get("Levels")} [{levelsUnit}]";
 		// The table title puts the unit on its own line, while the graph title keeps it inline.
 		chartVm.TableYTitle = $"{Localisation.LocalizationProvider.Get("Levels")}\n[{levelsUnit}]";
@@ -532,43 +532,43 @@ public class ChartHelper
 		switch (graph)
 		{
 			case EnumGraph.Bending:
-				chartVm.XUnit = $"{DataFormatToStringConverter.Convert(EnumDataFormat.Moment, infos.UnitSystem)}/{LocalizedWorkWidth(scageProject, infos)}";
+				chartVm.XUnit = $"{DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonMeterTorque, infos.UnitSystem)}/{LocalizedWorkWidth(scageProject, infos)}";
 				chartVm.GraphXTitle =
 					$"{Localisation.LocalizationProvider.Get("EnumGraph_Bending")} [{chartVm.XUnit}]";
 				break;
 
 			case EnumGraph.BendingX:
-				chartVm.XUnit = $"{DataFormatToStringConverter.Convert(EnumDataFormat.Moment, infos.UnitSystem)}/{LocalizedWorkWidth(scageProject, infos)}";
+				chartVm.XUnit = $"{DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonMeterTorque, infos.UnitSystem)}/{LocalizedWorkWidth(scageProject, infos)}";
 				chartVm.GraphXTitle =
 					$"{Localisation.LocalizationProvider.Get("EnumGraph_BendingX")} [{chartVm.XUnit}]";
 				break;
 
 			case EnumGraph.BendingY:
-				chartVm.XUnit = $"{DataFormatToStringConverter.Convert(EnumDataFormat.Moment, infos.UnitSystem)}/{LocalizedWorkWidth(scageProject, infos)}";
+				chartVm.XUnit = $"{DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonMeterTorque, infos.UnitSystem)}/{LocalizedWorkWidth(scageProject, infos)}";
 				chartVm.GraphXTitle =
 					$"{Localisation.LocalizationProvider.Get("EnumGraph_BendingY")} [{chartVm.XUnit}]";
 				break;
 
 			case EnumGraph.Shear:
-				chartVm.XUnit = $"{DataFormatToStringConverter.Convert(EnumDataFormat.Force, infos.UnitSystem)}/{LocalizedWorkWidth(scageProject, infos)}";
+				chartVm.XUnit = $"{DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonForce, infos.UnitSystem)}/{LocalizedWorkWidth(scageProject, infos)}";
 				chartVm.GraphXTitle =
 					$"{Localisation.LocalizationProvider.Get("EnumGraph_Shear")} [{chartVm.XUnit}]";
 				break;
 
 			case EnumGraph.ShearX:
-				chartVm.XUnit = $"{DataFormatToStringConverter.Convert(EnumDataFormat.Force, infos.UnitSystem)}/{LocalizedWorkWidth(scageProject, infos)}";
+				chartVm.XUnit = $"{DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonForce, infos.UnitSystem)}/{LocalizedWorkWidth(scageProject, infos)}";
 				chartVm.GraphXTitle =
 					$"{Localisation.LocalizationProvider.Get("EnumGraph_ShearX")} [{chartVm.XUnit}]";
 				break;
 
 			case EnumGraph.ShearY:
-				chartVm.XUnit = $"{DataFormatToStringConverter.Convert(EnumDataFormat.Force, infos.UnitSystem)}/{LocalizedWorkWidth(scageProject, infos)}";
+				chartVm.XUnit = $"{DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonForce, infos.UnitSystem)}/{LocalizedWorkWidth(scageProject, infos)}";
 				chartVm.GraphXTitle =
 					$"{Localisation.LocalizationProvider.Get("EnumGraph_ShearY")} [{chartVm.XUnit}]";
 				break;
 
 			case EnumGraph.Axial:
-				chartVm.XUnit = $"{DataFormatToStringConverter.Convert(EnumDataFormat.Force, infos.UnitSystem)}/{LocalizedWorkWidth(scageProject, infos)}";
+				chartVm.XUnit = $"{DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonForce, infos.UnitSystem)}/{LocalizedWorkWidth(scageProject, infos)}";
 				chartVm.GraphXTitle =
 					$"{Localisation.LocalizationProvider.Get("EnumGraph_Axial")} [{chartVm.XUnit}]";
 				break;
@@ -576,7 +576,7 @@ public class ChartHelper
 			case EnumGraph.Longitudinal:
 				// For circular sections only the title text changes. The unit string is the same
 				// for both section types.
-				chartVm.XUnit = $"{DataFormatToStringConverter.Convert(EnumDataFormat.SkinFrictionWorkWidth, infos.UnitSystem)}/{LocalizedWorkWidth(scageProject, infos)}";
+				chartVm.XUnit = $"{DataFormatToStringConverter.Convert(EnumDataFormat.SquareCentimeterArea, infos.UnitSystem)}/{LocalizedWorkWidth(scageProject, infos)}";
 				chartVm.GraphXTitle = isCircular
 					? $"{Localisation.LocalizationProvider.Get("AvailableLongitudinalSection")} [{chartVm.XUnit}]"
 					: $"{Localisation.LocalizationProvider.Get("EnumGraph_Longitudinal")} [{chartVm.XUnit}]";
@@ -588,7 +588,7 @@ public class ChartHelper
 			case EnumGraph.Transversal:
 				// The transversal unit has an extra per-level divisor compared with the
 				// longitudinal one, because it is a section per unit of height.
-				chartVm.XUnit = $"{DataFormatToStringConverter.Convert(EnumDataFormat.SkinFrictionWorkWidth, infos.UnitSystem)}/{DataFormatToStringConverter.Convert(EnumDataFormat.Level, infos.UnitSystem)}/{LocalizedWorkWidth(scageProject, infos)}";
+				chartVm.XUnit = $"{DataFormatToStringConverter.Convert(EnumDataFormat.SquareCentimeterArea, infos.UnitSystem)}/{DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, infos.UnitSystem)}/{LocalizedWorkWidth(scageProject, infos)}";
 				chartVm.GraphXTitle = isCircular
 				? $"{Localisation.LocalizationProvider.Get("AvailableTransversalSection")} [{chartVm.XUnit}]"
 				: $"{Localisation.LocalizationProvider.Get("EnumGraph_Transversal")} [{chartVm.XUnit}]";
@@ -603,7 +603,7 @@ public class ChartHelper
 				break;
 
 			case EnumGraph.MCombined:
-				chartVm.XUnit = $"{DataFormatToStringConverter.Convert(EnumDataFormat.Moment, infos.UnitSystem)}/{LocalizedWorkWidth(scageProject, infos)}";
+				chartVm.XUnit = $"{DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonMeterTorque, infos.UnitSystem)}/{LocalizedWorkWidth(scageProject, infos)}";
 				chartVm.GraphXTitle = $"{Localisation.LocalizationProvider.Get("EnumGraph_MCombined")} [{chartVm.XUnit}]";
 				break;
 
@@ -613,21 +613,21 @@ public class ChartHelper
 				break;
 
 			case EnumGraph.VCombined:
-				chartVm.XUnit = $"{DataFormatToStringConverter.Convert(EnumDataFormat.Force, infos.UnitSystem)}/{LocalizedWorkWidth(scageProject, infos)}";
+				chartVm.XUnit = $"{DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonForce, infos.UnitSystem)}/{LocalizedWorkWidth(scageProject, infos)}";
 				chartVm.GraphXTitle = $"{Localisation.LocalizationProvider.Get("EnumGraph_VCombined")} [{chartVm.XUnit}]";
 				break;
 
 			case EnumGraph.TensileSteelStress:
-				chartVm.XUnit = DataFormatToStringConverter.Convert(EnumDataFormat.Pressure, infos.UnitSystem) ?? "";
+				chartVm.XUnit = DataFormatToStringConverter.Convert(EnumDataFormat.MegaPascalPressure, infos.UnitSystem) ?? "";
 				chartVm.GraphXTitle = $"{Localisation.LocalizationProvider.Get("EnumGraph_TensileSteelStress")} [{chartVm.XUnit}]";
 				break;
 
 			case EnumGraph.ConcreteCompressiveStress:
-				chartVm.XUnit = DataFormatToStringConverter.Convert(EnumDataFormat.Pressure, infos.UnitSystem) ?? "";
+				chartVm.XUnit = DataFormatToStringConverter.Convert(EnumDataFormat.MegaPascalPressure, infos.UnitSystem) ?? "";
 				chartVm.GraphXTitle = $"{Localisation.LocalizationProvider.Get("EnumGraph_ConcreteCompressiveStress")} [{chartVm.XUnit}]";
 				break;
 			case EnumGraph.CircularSlsCrack:
-				chartVm.XUnit = DataFormatToStringConverter.Convert(EnumDataFormat.Millimeter, infos.UnitSystem) ?? "";
+				chartVm.XUnit = DataFormatToStringConverter.Convert(EnumDataFormat.MilimeterLength, infos.UnitSystem) ?? "";
 				chartVm.GraphXTitle = $"{Localisation.LocalizationProvider.Get("EnumGraph_CircularSlsCrack")} [{chartVm.XUnit}]";
 				break;
 		}
@@ -642,7 +642,7 @@ public class ChartHelper
 	public static string LocalizedWorkWidth(IScageProject project, IProjectInfos infos)
 	{
 		if (project == null ||
-			project.WorkWidth != EnumWorkWidth.Yes ||
+			project.WorkWidth != EnumWorkWidth.UnitLength ||
 			project.CalculationParameters.SectionType != WallSectionType.Rectangular)
 		{
 			return Localisation.LocalizationProvider.Get("Cage_");

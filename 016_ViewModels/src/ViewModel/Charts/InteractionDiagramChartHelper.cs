@@ -63,8 +63,8 @@ public class InteractionDiagramChartHelper<TInput>
     {
         // Axis units follow the project unit system, and every plotted value is converted with the
         // same system, so labels and numbers agree.
-        var unitN = DataFormatToStringConverter.Convert(EnumDataFormat.Force, _infos.UnitSystem);
-        var unitM = DataFormatToStringConverter.Convert(EnumDataFormat.Torque, _infos.UnitSystem);
+        var unitN = DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonForce, _infos.UnitSystem);
+        var unitM = DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonMeterTorque, _infos.UnitSystem);
 
         chartVm.GraphXTitle = "N [" + unitN + "]";
         chartVm.GraphYTitle = "M [" + unitM + "]";
@@ -131,9 +131,9 @@ public class InteractionDiagramChartHelper<TInput>
             {
                 foreach (var t in GetEquivalentTorsor(modelResult))
                 {
-                    var x = DataFormatter.Formater(t.Item1, EnumDataFormat.Force)
+                    var x = DataFormatter.Formater(t.Item1, EnumDataFormat.KiloNewtonForce)
                         .GetDouble(_infos.UnitSystem);
-                    var y = DataFormatter.Formater(t.Item2, EnumDataFormat.Torque)
+                    var y = DataFormatter.Formater(t.Item2, EnumDataFormat.KiloNewtonMeterTorque)
                         .GetDouble(_infos.UnitSystem);
 
                     minX = Math.Min(minX, x);
@@ -198,10 +198,10 @@ public class InteractionDiagramChartHelper<TInput>
 
         var firstPoint = diagram[0].Points[0];
 
-        var x = DataFormatter.Formater(firstPoint.N, EnumDataFormat.Force)
+        var x = DataFormatter.Formater(firstPoint.N, EnumDataFormat.KiloNewtonForce)
             .GetDouble(_infos.UnitSystem);
 
-        var y = DataFormatter.Formater(getM(firstPoint), EnumDataFormat.Torque)
+        var y = DataFormatter.Formater(getM(firstPoint), EnumDataFormat.KiloNewtonMeterTorque)
             .GetDouble(_infos.UnitSystem);
 
         return new Annotation
@@ -242,10 +242,10 @@ public class InteractionDiagramChartHelper<TInput>
 
             foreach (var p in region.Points)
             {
-                var x = DataFormatter.Formater(p.N, EnumDataFormat.Force)
+                var x = DataFormatter.Formater(p.N, EnumDataFormat.KiloNewtonForce)
                     .GetDouble(_infos.UnitSystem);
 
-                var y = DataFormatter.Formater(getM(p), EnumDataFormat.Torque)
+                var y = DataFormatter.Formater(getM(p), EnumDataFormat.KiloNewtonMeterTorque)
                     .GetDouble(_infos.UnitSystem);
 
                 serie.DataPointValues.Add(new DataPoint(x, y));

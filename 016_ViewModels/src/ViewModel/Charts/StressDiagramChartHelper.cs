@@ -35,8 +35,8 @@ public class StressDiagramChartHelper
     /// </summary>
     public async Task UpdateStressDiagramAsync(IGraphWithTableViewModel chartVm, ICircularLoadSectionResult loadSectionResult,IWallMaterial wallMaterial,EnumSlsSituation slsSituation)
     {
-        var unitStress = DataFormatToStringConverter.Convert(EnumDataFormat.Pressure, _infos.UnitSystem);
-        var unitLevel = DataFormatToStringConverter.Convert(EnumDataFormat.Displacement, _infos.UnitSystem);
+        var unitStress = DataFormatToStringConverter.Convert(EnumDataFormat.MegaPascalPressure, _infos.UnitSystem);
+        var unitLevel = DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, _infos.UnitSystem);
 
         chartVm.GraphXTitle = LocalizationProvider.Get("Stress") + " [" + unitStress + "]";
         chartVm.GraphYTitle = LocalizationProvider.Get("Level") + " [" + unitLevel + "]";
@@ -71,10 +71,10 @@ public class StressDiagramChartHelper
         // The steel bar is drawn at the homogenized stress, so it compares with the homogenized
         // limit line. The label below shows the plain SteelStress instead.
         var sigmaS = DataFormatter.Formater(loadSectionResult.SlsCircularResults.SteelHomogenizedStress,
-            EnumDataFormat.Pressure).GetDouble(_infos.UnitSystem);
+            EnumDataFormat.MegaPascalPressure).GetDouble(_infos.UnitSystem);
 
         var y = DataFormatter.Formater(loadSectionResult.SlsCircularResults.SteelStressPosition,
-            EnumDataFormat.Displacement).GetDouble(_infos.UnitSystem);
+            EnumDataFormat.MeterLength).GetDouble(_infos.UnitSystem);
 
         serieSteel.DataPointValues.Add(new DataPoint(sigmaS, y));
         serieSteel.DataPointValues.Add(new DataPoint(0, y));
@@ -92,16 +92,16 @@ public class StressDiagramChartHelper
         };
 
         var sigmaC = DataFormatter.Formater(loadSectionResult.SlsCircularResults.ConcreteStress,
-            EnumDataFormat.Pressure).GetDouble(_infos.UnitSystem);
+            EnumDataFormat.MegaPascalPressure).GetDouble(_infos.UnitSystem);
 
         var yConcrete = DataFormatter.Formater(loadSectionResult.SlsCircularResults.ConcreteStressPosition,
-            EnumDataFormat.Displacement).GetDouble(_infos.UnitSystem);
+            EnumDataFormat.MeterLength).GetDouble(_infos.UnitSystem);
 
         var sigmaC_inf = DataFormatter.Formater(loadSectionResult.SlsCircularResults.LowerStress,
-            EnumDataFormat.Pressure).GetDouble(_infos.UnitSystem);
+            EnumDataFormat.MegaPascalPressure).GetDouble(_infos.UnitSystem);
 
         var yConcreteLower = DataFormatter.Formater(loadSectionResult.SlsCircularResults.LowerStressLevel,
-            EnumDataFormat.Displacement).GetDouble(_infos.UnitSystem);
+            EnumDataFormat.MeterLength).GetDouble(_infos.UnitSystem);
 
         // The concrete series is a closed triangle: from the peak stress back to zero at the same
         // level, down to the lower stress at its level, then back to the peak.
@@ -130,10 +130,10 @@ public class StressDiagramChartHelper
         };
 
         var sigmaS_homogenized = DataFormatter.Formater(loadSectionResult.SlsCircularResults.SteelHomogenizedAllowableStress,
-            EnumDataFormat.Pressure).GetDouble(_infos.UnitSystem);
+            EnumDataFormat.MegaPascalPressure).GetDouble(_infos.UnitSystem);
 
         var sigmaS_limit = DataFormatter.Formater(loadSectionResult.SlsCircularResults.SteelAllowableStress,
-        EnumDataFormat.Pressure).GetDouble(_infos.UnitSystem);
+        EnumDataFormat.MegaPascalPressure).GetDouble(_infos.UnitSystem);
 
         // The steel limit runs from the lowest stress level to zero. The concrete limit below runs
         // from the highest level to zero.
@@ -157,8 +157,8 @@ public class StressDiagramChartHelper
         };
 
         var sigmaC_limit = slsSituation == EnumSlsSituation.Frequent ? DataFormatter.Formater(wallMaterial.ConcreteDesignParameters.SlsSigmaMaxAllowedFrequent.Value,
-            EnumDataFormat.Pressure).GetDouble(_infos.UnitSystem) : DataFormatter.Formater(wallMaterial.ConcreteDesignParameters.SlsSigmaMaxAllowedQuasiPermanent.Value,
-            EnumDataFormat.Pressure).GetDouble(_infos.UnitSystem);
+            EnumDataFormat.MegaPascalPressure).GetDouble(_infos.UnitSystem) : DataFormatter.Formater(wallMaterial.ConcreteDesignParameters.SlsSigmaMaxAllowedQuasiPermanent.Value,
+            EnumDataFormat.MegaPascalPressure).GetDouble(_infos.UnitSystem);
 
  
         var yLimitConcrete = maxY;
@@ -197,7 +197,7 @@ public class StressDiagramChartHelper
         var annotations = new AnnotationsCollection();
 
         var sigmaS_text = DataFormatter.Formater(loadSectionResult.SlsCircularResults.SteelStress,
-            EnumDataFormat.Pressure).GetDouble(_infos.UnitSystem);
+            EnumDataFormat.MegaPascalPressure).GetDouble(_infos.UnitSystem);
 
         annotations.Add(new Annotation
         {

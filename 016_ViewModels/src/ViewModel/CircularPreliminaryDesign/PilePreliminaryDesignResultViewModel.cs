@@ -46,8 +46,8 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesign
         public ObservableCollectionExtended<IPilePreliminaryDesignSynthesisLineViewModel> SynthesisTable { get; } = new ObservableCollectionExtended<IPilePreliminaryDesignSynthesisLineViewModel>();
 
         private IPilePreliminaryDesignSynthesisLineViewModel _selectedResultLine;
-        public ObservableCollection<EnumSlsSituation> SlsSituationList { get; } = new ObservableCollection<EnumSlsSituation> { EnumSlsSituation.Frequent, EnumSlsSituation.NotFrequent };
-        public ObservableCollection<EnumUlsSituation> UlsSituationList { get; private set; } = new ObservableCollection<EnumUlsSituation> { EnumUlsSituation.Persistent, EnumUlsSituation.Accidental, EnumUlsSituation.Seismic };
+        public ObservableCollection<EnumSlsSituation> SlsSituationList { get; } = new ObservableCollection<EnumSlsSituation> { EnumSlsSituation.Frequent, EnumSlsSituation.Permanent };
+        public ObservableCollection<EnumUlsSituation> UlsSituationList { get; private set; } = new ObservableCollection<EnumUlsSituation> { EnumUlsSituation.Transient, EnumUlsSituation.Accidental, EnumUlsSituation.Seismic };
         private EnumSlsSituation _selectedSlsSituation;
         private EnumUlsSituation _selectedUlsSituation;
         private Task _pendingInteractionDiagramsReload = Task.CompletedTask;
@@ -97,7 +97,7 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesign
         public EnumUnitSystem UnitSystem => _context.ProjectInfos.UnitSystem;
         public string LengthUnit => MeterLengthDataFormater.GetUnit(_context.ProjectInfos.UnitSystem) ?? "";
         public string AreaUnit => SquareCentimeterAreaDataFormater.GetUnit(_context.ProjectInfos.UnitSystem) ?? "";
-        public string AreaPerLengthUnit => DataFormatToStringConverter.Convert(Providers.DataFormater.EnumDataFormat.SquareCentimeterPerMeter, _context.ProjectInfos.UnitSystem);
+        public string AreaPerLengthUnit => DataFormatToStringConverter.Convert(Providers.DataFormater.EnumDataFormat.SquareCentimeterAreaPerMeter, _context.ProjectInfos.UnitSystem);
 
         public ICommand ExportSynthesisToExcelCommand
         {
@@ -367,7 +367,7 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesign
             }
             else if (_selectedResultLine.Line.SlsFrequentResultantTorsorItems.Count == 0)
             {
-                _selectedSlsSituation = EnumSlsSituation.NotFrequent;
+                _selectedSlsSituation = EnumSlsSituation.Permanent;
             }
 
             // A new collection instance is created, so views bound to the old one only follow
@@ -375,7 +375,7 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesign
             UlsSituationList = new ObservableCollection<EnumUlsSituation>();
             if (_selectedResultLine.Line.UlsPersistentResultantTorsorItems.Count != 0)
             {
-                UlsSituationList.Add(EnumUlsSituation.Persistent);
+                UlsSituationList.Add(EnumUlsSituation.Transient);
             }
 
             if (_selectedResultLine.Line.UlsAccidentalResultantTorsorItems.Count != 0)
@@ -430,7 +430,7 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesign
             var helperUls = new InteractionDiagramChartHelper<ICircularPreliminaryDesignPileAnalysisResults>(_context.ProjectInfos);
             // The Persistent situation draws the transient ULS diagram, while its load points come
             // from the persistent torsor items.
-            if (_selectedUlsSituation == EnumUlsSituation.Persistent)
+            if (_selectedUlsSituation == EnumUlsSituation.Transient)
             {
                 helperUls.GetPositiveInteractionDiagram = x => x.UlsTransientInteractionDiagram;
                 helperUls.GetEquivalentTorsor = x => x.UlsPersistentResultantTorsorItems

@@ -34,7 +34,7 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesign
         private readonly IObversableCircularPreliminaryDesignResearchParameters _observableModel;
 
         public ObservableCollection<IPilePreliminaryDesignDiameterViewModel> Diameters { get; } = [];
-        public ObservableCollection<EnumSteelRatioType> RegulatoryScopeList { get; } = [EnumSteelRatioType.Regulatory, EnumSteelRatioType.UserSpecified];
+        public ObservableCollection<EnumSteelRatioType> RegulatoryScopeList { get; } = [EnumSteelRatioType.NFP94262, EnumSteelRatioType.Personalized];
 
         private ICommand? _addDiameterCommand;
         public ICommand AddDiameterCommand
@@ -95,7 +95,7 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesign
             }
         }
         public IObservableProperty<double> LongitudinalRatioSteelMax => _observableModel.LongitudinalRatioSteelMax;
-        public bool ShowLongitudinalRatioSteelMax => Model.MaximumLongitudinalSteelRatioType == EnumSteelRatioType.UserSpecified;
+        public bool ShowLongitudinalRatioSteelMax => Model.MaximumLongitudinalSteelRatioType == EnumSteelRatioType.Personalized;
 
         // Longitudinal Min
         public string SelectedLongitudinalMinRegulatoryScopeName => LocalizationProvider.Get($"{nameof(EnumSteelRatioType)}_{SelectedLongitudinalMinRegulatoryScope}");
@@ -111,7 +111,7 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesign
             }
         }
         public IObservableProperty<double> LongitudinalRatioSteelMin => _observableModel.LongitudinalRatioSteelMin;
-        public bool ShowLongitudinalRatioSteelMin => Model.MinimumLongitudinalSteelRatioType == EnumSteelRatioType.UserSpecified;
+        public bool ShowLongitudinalRatioSteelMin => Model.MinimumLongitudinalSteelRatioType == EnumSteelRatioType.Personalized;
 
         // Transversal Min
         public string SelectedTransversalMinRegulatoryScopeName => LocalizationProvider.Get($"{nameof(EnumSteelRatioType)}_{SelectedTransversalMinRegulatoryScope}");
@@ -127,7 +127,7 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesign
             }
         }
         public IObservableProperty<double> TransversalRatioMin => _observableModel.TransversalRatioMin;
-        public bool ShowTransversalRatioSteelMin => Model.MinimumTransversalSteelRatioType == EnumSteelRatioType.UserSpecified;
+        public bool ShowTransversalRatioSteelMin => Model.MinimumTransversalSteelRatioType == EnumSteelRatioType.Personalized;
 
         // Others
         public IObservableProperty<Length> SteelPositionFromEdge => _observableModel.SteelPositionFromEdge;

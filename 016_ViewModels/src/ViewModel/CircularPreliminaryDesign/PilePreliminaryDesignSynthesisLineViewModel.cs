@@ -23,10 +23,10 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesign
         /// null.
         /// </summary>
         public string? Diameter => IsThereASolution ?
-            (Line is null ? null : DataFormatter.Formater(Line.MinimumDiameter, EnumDataFormat.Small)
+            (Line is null ? null : DataFormatter.Formater(Line.MinimumDiameter, EnumDataFormat.MilimeterLength)
             .Get(_context.ProjectInfos.UnitSystem)) : "-";
         public string? LongitudinalSteelSection => IsThereASolution ?
-            (Line is null ? null : DataFormatter.Formater(Line.LongitudinalMinimumSteelSection, EnumDataFormat.Medium)
+            (Line is null ? null : DataFormatter.Formater(Line.LongitudinalMinimumSteelSection, EnumDataFormat.SquareCentimeterArea)
             .Get(_context.ProjectInfos.UnitSystem, "{0:0.0}")) : "-";
         /// <summary>
         /// The ratio is stored as a fraction and shown as a percentage with two decimals, e.g.
@@ -35,7 +35,7 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesign
         public string? LongitudinalSteelRatio => IsThereASolution ?
             ((Line?.LongitudinalMinimumSteelRatio ?? double.NaN) * 100).ToString("0.00", CultureInfo.CurrentCulture) : "-";
         public string? TransversalSteelSection => IsThereASolution ?
-            (Line is null ? null : DataFormatter.Formater(Line.TransversalSteelSection, EnumDataFormat.Medium)
+            (Line is null ? null : DataFormatter.Formater(Line.TransversalSteelSection, EnumDataFormat.SquareCentimeterArea)
             .Get(_context.ProjectInfos.UnitSystem, "{0:0.0}")) : "-";
 
         /// <summary>

@@ -51,15 +51,15 @@ public class PilePreliminaryDesignTabViewModel : UndoableDataVm<IScageFile>, IPi
 
     public ObservableCollection<EnumSlsSituation> SlsSituationList { get; } =
     [
-        EnumSlsSituation.Rare,
-        EnumSlsSituation.Quasipermanente
+        EnumSlsSituation.Frequent,
+        EnumSlsSituation.Permanent
     ];
 
     public ObservableCollection<EnumUlsSituation> UlsSituationList { get; } =
     [
-        EnumUlsSituation.Persistente,
-        EnumUlsSituation.Transitoire,
-        EnumUlsSituation.Accidentelle
+        EnumUlsSituation.Transient,
+        EnumUlsSituation.Transient,
+        EnumUlsSituation.Accidental
     ];
 
     public RangeObservableCollection<IPilePreliminaryDesignTorsorViewModel> TorsorList { get; protected set; } = new();

@@ -36,7 +36,7 @@ public class InteractionDiagramGeneratorPreliminaryDesignResultLineViewModel : U
     /// <summary>
     /// A null line gives a null diameter rather than an empty string.
     /// </summary>
-    public string Diameter => Line is null ? null : DataFormatter.Formater(Line.Diameter, EnumDataFormat.Decimal0).Get(_context.ProjectInfos.UnitSystem, "");
+    public string Diameter => Line is null ? null : DataFormatter.Formater(Line.Diameter, EnumDataFormat.MilimeterLength).Get(_context.ProjectInfos.UnitSystem, "");
 
     /// <summary>
     /// Ratios are shown as percentages rounded to two places, e.g. 0.01234 gives 1.23; a null

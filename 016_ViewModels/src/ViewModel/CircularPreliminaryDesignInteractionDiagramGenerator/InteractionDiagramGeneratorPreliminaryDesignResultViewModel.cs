@@ -148,7 +148,7 @@ public class InteractionDiagramGeneratorPreliminaryDesignResultViewModel
     } = new();
 
     public ObservableCollection<EnumSlsSituation> SlsSituationList { get; } =
-        new() { EnumSlsSituation.Frequent, EnumSlsSituation.QuasiPermanent };
+        new() { EnumSlsSituation.Frequent, EnumSlsSituation.Permanent };
 
     public ObservableCollection<EnumUlsSituation> UlsSituationList { get; } =
         new()
@@ -489,8 +489,8 @@ public class InteractionDiagramGeneratorPreliminaryDesignResultViewModel
     public EnumUnitSystem UnitSystem => _context.ProjectInfos.UnitSystem;
 
     public string LengthUnit => MeterLengthDataFormater.GetUnit(_context.ProjectInfos.UnitSystem) ?? "";
-    public string ForceUnit => DataFormatToStringConverter.Convert(EnumDataFormat.Force, _context.ProjectInfos.UnitSystem);
-    public string TorqueUnit => DataFormatToStringConverter.Convert(EnumDataFormat.Torque, _context.ProjectInfos.UnitSystem);
+    public string ForceUnit => DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonForce, _context.ProjectInfos.UnitSystem);
+    public string TorqueUnit => DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonMeterTorque, _context.ProjectInfos.UnitSystem);
 
     public IInteractionDiagramGeneratorPreliminaryDesignResultLineViewModel SelectedResultLine
     {

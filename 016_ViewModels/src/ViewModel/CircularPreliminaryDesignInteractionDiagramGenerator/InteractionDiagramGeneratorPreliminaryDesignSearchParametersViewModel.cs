@@ -41,8 +41,8 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesignInteractionDiagramGenera
         public ObservableCollection<IPilePreliminaryDesignDiameterViewModel> Diameters { get; } = new();
         public ObservableCollection<EnumSteelRatioType> RegulatoryScopeList { get; } = new()
         {
-            EnumSteelRatioType.Normative,
-            EnumSteelRatioType.User,
+            EnumSteelRatioType.NFP94262,
+            EnumSteelRatioType.Personalized,
         };
 
         #endregion
@@ -131,7 +131,7 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesignInteractionDiagramGenera
         }
 
         public IObservableProperty<double> MaxRatio { get => _observableModel.MaxRatio; }
-        public bool ShowMaxRatio { get => Model.MaximumLongitudinalSteelRatioType == EnumSteelRatioType.User; }
+        public bool ShowMaxRatio { get => Model.MaximumLongitudinalSteelRatioType == EnumSteelRatioType.Personalized; }
         #endregion
 
         #region MinRatio
@@ -153,7 +153,7 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesignInteractionDiagramGenera
 
         public IObservableProperty<double> MinRatio { get => _observableModel.MinRatio; }
 
-        public bool ShowMinRatio { get => Model.MinimumLongitudinalSteelRatioType == EnumSteelRatioType.User; }
+        public bool ShowMinRatio { get => Model.MinimumLongitudinalSteelRatioType == EnumSteelRatioType.Personalized; }
         #endregion
 
         #region Steel

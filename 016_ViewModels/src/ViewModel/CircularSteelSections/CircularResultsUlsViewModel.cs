@@ -31,7 +31,7 @@ namespace ViewModels.ViewModel.CircularSteelSections
             // construction. Value and unit are joined with a space.
             _level = DataFormatter.Formater(
                 selectedLevel,
-                EnumDataFormat.Length).Get(
+                EnumDataFormat.MeterLength).Get(
                 ProjectInfos.UnitSystem,
                 "")
                 + " " +
@@ -53,8 +53,8 @@ namespace ViewModels.ViewModel.CircularSteelSections
 
         public string Level => _level;
 
-        public string ForceUnit => DataFormatToStringConverter.Convert(EnumDataFormat.Force, ProjectInfos.UnitSystem);
-        public string AreaPerLengthUnit => DataFormatToStringConverter.Convert(EnumDataFormat.AreaPerMeter, ProjectInfos.UnitSystem);
+        public string ForceUnit => DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonForce, ProjectInfos.UnitSystem);
+        public string AreaPerLengthUnit => DataFormatToStringConverter.Convert(EnumDataFormat.SquareCentimeterAreaPerMeter, ProjectInfos.UnitSystem);
 
         /// <summary>
         /// The custom name is found by position: PersonnalizedLevels and PersonnalizedLevelNames
@@ -89,22 +89,22 @@ namespace ViewModels.ViewModel.CircularSteelSections
         public string CotTheta => _circularResultsUls is null ? "" : _circularResultsUls.UlsShearResults.CotTheta.ToString("F2");
 
         public string VRdc => _circularResultsUls is null ? "-" :
-            DataFormatter.Formater(_circularResultsUls.UlsShearResults.VRdc, EnumDataFormat.Force).Get(ProjectInfos.UnitSystem, "");
+            DataFormatter.Formater(_circularResultsUls.UlsShearResults.VRdc, EnumDataFormat.KiloNewtonForce).Get(ProjectInfos.UnitSystem, "");
 
         public string VRdMax => _circularResultsUls is null ? "-" :
-            DataFormatter.Formater(_circularResultsUls.UlsShearResults.VRdMax, EnumDataFormat.Force).Get(ProjectInfos.UnitSystem, "");
+            DataFormatter.Formater(_circularResultsUls.UlsShearResults.VRdMax, EnumDataFormat.KiloNewtonForce).Get(ProjectInfos.UnitSystem, "");
 
         public string VEd => _circularResultsUls is null ? "-" :
-            DataFormatter.Formater(_circularResultsUls.UlsShearResults.VEd, EnumDataFormat.Force).Get(ProjectInfos.UnitSystem, "");
+            DataFormatter.Formater(_circularResultsUls.UlsShearResults.VEd, EnumDataFormat.KiloNewtonForce).Get(ProjectInfos.UnitSystem, "");
 
         public string AsTransAvailable => _circularResultsUls is null ? "-" :
-            DataFormatter.Formater(_circularResultsUls.UlsShearResults.AsTransAvailable, EnumDataFormat.AreaReinforcement).Get(ProjectInfos.UnitSystem, "");
+            DataFormatter.Formater(_circularResultsUls.UlsShearResults.AsTransAvailable, EnumDataFormat.SquareCentimeterArea).Get(ProjectInfos.UnitSystem, "");
 
         public string AsTransMin => _circularResultsUls is null ? "-" :
-            DataFormatter.Formater(_circularResultsUls.UlsShearResults.AsTransMin, EnumDataFormat.AreaReinforcement).Get(ProjectInfos.UnitSystem, "");
+            DataFormatter.Formater(_circularResultsUls.UlsShearResults.AsTransMin, EnumDataFormat.SquareCentimeterArea).Get(ProjectInfos.UnitSystem, "");
 
         public string AsTransNeeded => _circularResultsUls is null ? "-" :
-            DataFormatter.Formater(_circularResultsUls.UlsShearResults.AsTransNeeded, EnumDataFormat.AreaReinforcement).Get(ProjectInfos.UnitSystem, "");
+            DataFormatter.Formater(_circularResultsUls.UlsShearResults.AsTransNeeded, EnumDataFormat.SquareCentimeterArea).Get(ProjectInfos.UnitSystem, "");
 
         public bool IsValidShearEffort => _circularResultsUls is null ? false : _circularResultsUls.UlsShearResults.IsValidShearEffort;
 

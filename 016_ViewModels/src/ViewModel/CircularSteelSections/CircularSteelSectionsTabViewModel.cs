@@ -175,9 +175,9 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
     {
         get
         {
-            var massFormatter = DataFormatter.Formater<Mass>(Mass.FromKilograms(1), EnumDataFormat.Mass);
+            var massFormatter = DataFormatter.Formater<Mass>(Mass.FromKilograms(1), EnumDataFormat.KilogramMass);
             var oneKg = massFormatter.GetDouble(ProjectInfos.UnitSystem);
-            var lengthFormatter = DataFormatter.Formater<UnitsNet.Length>(UnitsNet.Length.FromMeters(1), EnumDataFormat.StandardLength);
+            var lengthFormatter = DataFormatter.Formater<UnitsNet.Length>(UnitsNet.Length.FromMeters(1), EnumDataFormat.MeterLength);
             var oneMeter = lengthFormatter.GetDouble(ProjectInfos.UnitSystem);
             // Example: if one kilogram formats as 1 and one meter as 1, the factor is 1 / 1³ = 1
             // and the stored ratio is shown unchanged.
@@ -201,8 +201,8 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
 
     public string MassUnit => KilogramMassDataFormater.GetUnit(ProjectInfos.UnitSystem) ?? "";
     public string LengthUnit => MeterLengthDataFormater.GetUnit(ProjectInfos.UnitSystem) ?? "";
-    public string AreaPerLengthUnit => DataFormatToStringConverter.Convert(EnumDataFormat.StressOverLength, ProjectInfos.UnitSystem);
-    public string ForceUnit => DataFormatToStringConverter.Convert(EnumDataFormat.Force, ProjectInfos.UnitSystem);
+    public string AreaPerLengthUnit => DataFormatToStringConverter.Convert(EnumDataFormat.SquareCentimeterAreaPerMeter, ProjectInfos.UnitSystem);
+    public string ForceUnit => DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonForce, ProjectInfos.UnitSystem);
     public string TorqueUnit => KiloNewtonTorqueDataFormater.GetUnit(ProjectInfos.UnitSystem);
 
     #endregion
@@ -353,7 +353,7 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
                     var unitSystem = ProjectInfos.UnitSystem;
                     // The clicked Y value is in the display unit: meters in the international
                     // system, feet otherwise.
-                    var intervalle = unitSystem == EnumUnitSystem.International ? UnitsNet.Length.FromMeters(p.Y) : UnitsNet.Length.FromFeet(p.Y);
+                    var intervalle = unitSystem == EnumUnitSystem.Metric ? UnitsNet.Length.FromMeters(p.Y) : UnitsNet.Length.FromFeet(p.Y);
                     Project.CircularCage.AddPersonnalizedLevel(intervalle);
                     RefreshPersonnalizedLevelRows();
                     // Asks for a Module1 calculation only when no result already exists at this
@@ -392,7 +392,7 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
             {
                 return false;
             }
-            return Project.CalculationParameters.SectionType == WallSectionType.Circular && SelectedGraphType.GraphType == EnumGraph.AxialForces;
+            return Project.CalculationParameters.SectionType == WallSectionType.Circular && SelectedGraphType.GraphType == EnumGraph.Axial;
         }
     }
 
@@ -469,7 +469,7 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
     /// Quasi-permanent here means the selected envelope's SLS situation is long-time; it is false
     /// when no envelope is selected.
     /// </summary>
-    private bool IsEnvelopeQuasiPermanent => Project?.Phasage.SelectedEnvelope is not null && Project.Phasage.SelectedEnvelope.SlsSituation == EnumSlsSituation.LongTime;
+    private bool IsEnvelopeQuasiPermanent => Project?.Phasage.SelectedEnvelope is not null && Project.Phasage.SelectedEnvelope.SlsSituation == EnumSlsSituation.Permanent;
 
     public bool ShowCircularSlsCrack
     {
@@ -496,7 +496,7 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
 
             return Project.CalculationParameters.SectionType == WallSectionType.Circular
                    && (SelectedGraphType.GraphType == EnumGraph.TauFlexuralMobilised
-                       || SelectedGraphType.GraphType == EnumGraph.AxialForces
+                       || SelectedGraphType.GraphType == EnumGraph.Axial
                        || SelectedGraphType.GraphType == EnumGraph.MCombined
                        || SelectedGraphType.GraphType == EnumGraph.TensileSteelStress
                        || SelectedGraphType.GraphType == EnumGraph.ConcreteCompressiveStress
@@ -599,9 +599,9 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
             allowableBending = loadSectionResult.UlsCircularResults.AllowableBending;
             mobilizationRate = loadSectionResult.UlsCircularResults.MobilizationRateOfBendingStrength;
         }
-        var verifFormated = DataFormatter.Formater(verif, EnumDataFormat.Force).Get(ProjectInfos.UnitSystem);
-        var equivalentTorsorFormated = DataFormatter.Formater(equivalentTorsor, EnumDataFormat.Torque).Get(ProjectInfos.UnitSystem);
-        var allowableBendingFormated = DataFormatter.Formater(allowableBending, EnumDataFormat.Torque).Get(ProjectInfos.UnitSystem);
+        var verifFormated = DataFormatter.Formater(verif, EnumDataFormat.KiloNewtonForce).Get(ProjectInfos.UnitSystem);
+        var equivalentTorsorFormated = DataFormatter.Formater(equivalentTorsor, EnumDataFormat.KiloNewtonMeterTorque).Get(ProjectInfos.UnitSystem);
+        var allowableBendingFormated = DataFormatter.Formater(allowableBending, EnumDataFormat.KiloNewtonMeterTorque).Get(ProjectInfos.UnitSystem);
         // The rate is shown without decimals; for example 87.6 becomes "88".
         var mobilizationRateFormated = mobilizationRate.ToString("F0");
         return (verifFormated, equivalentTorsorFormated, allowableBendingFormated, mobilizationRateFormated);
@@ -690,7 +690,7 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
         var tb = new List<UnitsNet.Length>();
         foreach (var level in Project.CircularCage.PersonnalizedLevels)
         {
-            var lvl = DataFormatter.Formater(level, EnumDataFormat.StandardLength).Get(ProjectInfos.UnitSystem) + " " +
+            var lvl = DataFormatter.Formater(level, EnumDataFormat.MeterLength).Get(ProjectInfos.UnitSystem) + " " +
                       MeterLengthDataFormater.GetUnit(ProjectInfos.UnitSystem);
             if (strleveltodelete.Level.Equals(lvl))
             {
@@ -999,7 +999,7 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
             var readOnlyGraph = !Project.Phasage.PhasageParameters.ShowPhasesGraph;
             var chartHelper = new ChartHelper(Project, Project.Phasage.SelectedEnvelope, ProjectInfos);
             await chartHelper.UpdateChartsAsync(TauFlexuralMobilised, results, EnumGraph.TauFlexuralMobilised, isCircular: true, addPersonalizedLevels: true);
-            await chartHelper.UpdateChartsAsync(AxialForces, results, EnumGraph.AxialForces, isCircular: true, addPersonalizedLevels: true);
+            await chartHelper.UpdateChartsAsync(AxialForces, results, EnumGraph.Axial, isCircular: true, addPersonalizedLevels: true);
             await chartHelper.UpdateChartsAsync(MCombined, results, EnumGraph.MCombined, isCircular: true, addPersonalizedLevels: true);
             await chartHelper.UpdateChartsAsync(TauShearMobilised, results, EnumGraph.TauShearMobilised, isCircular: true, addPersonalizedLevels: true);
             await chartHelper.UpdateChartsAsync(VCombined, results, EnumGraph.VCombined, isCircular: true, addPersonalizedLevels: true);
@@ -1009,8 +1009,8 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
             {
                 await chartHelper.UpdateChartsAsync(CircularSlsCrack, results, EnumGraph.CircularSlsCrack, isCircular: true, addPersonalizedLevels: true);
             }
-            await chartHelper.UpdateChartsAsync(LongitudinalSteelSection, results, EnumGraph.LongitudinalSteelSection, isCircular: true, addPersonalizedLevels: true);
-            await chartHelper.UpdateChartsAsync(TransversalSteelSection, results, EnumGraph.TransversalSteelSection, isCircular: true, addPersonalizedLevels: true);
+            await chartHelper.UpdateChartsAsync(LongitudinalSteelSection, results, EnumGraph.Longitudinal, isCircular: true, addPersonalizedLevels: true);
+            await chartHelper.UpdateChartsAsync(TransversalSteelSection, results, EnumGraph.Transversal, isCircular: true, addPersonalizedLevels: true);
             TauFlexuralMobilised.IsTableReadOnly = readOnlyGraph;
             AxialForces.IsTableReadOnly = readOnlyGraph;
             MCombined.IsTableReadOnly = readOnlyGraph;
@@ -1238,7 +1238,7 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
             {
                 Label = LocalizationProvider.Get("EnumGraph_TauFlexuralMobilised")
             };
-            var axialForces = new GraphVisibilityViewModel(_context, EnumGraph.AxialForces, true)
+            var axialForces = new GraphVisibilityViewModel(_context, EnumGraph.Axial, true)
             {
                 Label = "N"
             };

@@ -11,7 +11,7 @@ public class BarSynthesis(EnumUnitSystem unitSystem) : IBarSynthesis
     /// Linear mass uses a kilogram format with three decimals so small per-metre values stay
     /// readable; the totals below use their quantity's default format.
     /// </summary>
-    public string LinearMassText => DataFormatter.Formater(LinearMass, EnumDataFormat.MassInKilogramWith3Decimals).Get(unitSystem);
+    public string LinearMassText => DataFormatter.Formater(LinearMass, EnumDataFormat.KilogramMass3Digit).Get(unitSystem);
     public string TotalLengthText => DataFormatter.Formater(TotalLength).Get(unitSystem);
     /// <summary>
     /// Total mass is shown with at most one decimal.

@@ -12,7 +12,7 @@ namespace ViewModels.ViewModel.Listing;
 /// </summary>
 public class CageSynthesis(ICage cage, IProjectInfos infos) : ICageSynthesis
 {
-    public string AverageDiameter => DataFormatter.Formater(cage.GetAverageDiameter(), EnumDataFormat.LengthInMillimeterWith2Decimal).Get(infos.UnitSystem);
+    public string AverageDiameter => DataFormatter.Formater(cage.GetAverageDiameter(), EnumDataFormat.D2MilimeterLength).Get(infos.UnitSystem);
     public string TotalMass => DataFormatter.Formater(cage.GetMass()).Get(infos.UnitSystem);
     public string LengthUnit => MeterLengthDataFormater.GetUnit(infos.UnitSystem) ?? "";
     public string MillimeterLengthUnit => MilimeterLengthDataFormater.GetUnit(infos.UnitSystem) ?? "";

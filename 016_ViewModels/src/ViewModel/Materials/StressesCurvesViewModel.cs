@@ -153,14 +153,14 @@ namespace ViewModels.ViewModel.Materials
             // Yield strain in per mille is fyd / Es * 1000. Both values are converted to the same
             // unit, so the ratio does not depend on the unit system. For example, 434.78 MPa /
             // 200000 MPa * 1000 gives 2.174‰.
-            var x1Limit = Providers.DataFormater.DataFormatter.Formater(_steelDesign!.Fyd, EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem) / Providers.DataFormater.DataFormatter.Formater(_steelDesign.Es, EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem) * 1000;
+            var x1Limit = Providers.DataFormater.DataFormatter.Formater(_steelDesign!.Fyd, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem) / Providers.DataFormater.DataFormatter.Formater(_steelDesign.Es, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem) * 1000;
 
             if (x < x1Limit)
             {
                 var x0 = 0;
                 var y0 = 0;
                 double x1 = x1Limit;
-                var y1 = Providers.DataFormater.DataFormatter.Formater(_steelDesign.Fyd, EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem);
+                var y1 = Providers.DataFormater.DataFormatter.Formater(_steelDesign.Fyd, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem);
                 var slope = (y1 - y0) / (x1 - x0);
                 // Straight line through the origin. At x = x1Limit it returns exactly fyd, so it
                 // joins the upper branch.
@@ -169,8 +169,8 @@ namespace ViewModels.ViewModel.Materials
             else
             {
                 // The plastic branch is a horizontal plateau at fyd for any strain past yield.
-                if (_steelDesign.Branch == EnumSteelBranch.Plastic)
-                    return Providers.DataFormater.DataFormatter.Formater(_steelDesign.Fyd, EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem);
+                if (_steelDesign.Branch == EnumSteelBranch.Horizontal)
+                    return Providers.DataFormater.DataFormatter.Formater(_steelDesign.Fyd, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem);
                 else
                 {
                     double x2Limit = _steelDesign.EpsilonUk * 1000;
@@ -179,10 +179,10 @@ namespace ViewModels.ViewModel.Materials
                     // scaled by gammaS(transient) / gammaS(accidental). With 1.15 and 1.0 that
                     // factor is 1.15, matching the end point of the accidental series.
                     var steelMax = (situation == EnumUlsSituation.Transient ? 1 : _wallMaterial.PartialFactors[EnumUlsSituation.Transient].GammaS / _wallMaterial.PartialFactors[EnumUlsSituation.Accidental].GammaS) * Math.Min(
-                        Providers.DataFormater.DataFormatter.Formater(SteelMax[steelClass], EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem),
-                        Providers.DataFormater.DataFormatter.Formater(SteelCoef1[steelClass], EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem) +
-                        Providers.DataFormater.DataFormatter.Formater(SteelCoef2[steelClass], EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem) * Providers.DataFormater.DataFormatter.Formater(_steelDesign.Es, EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem));
-                    double y2 = Providers.DataFormater.DataFormatter.Formater(_steelDesign.Fyd, EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem);
+                        Providers.DataFormater.DataFormatter.Formater(SteelMax[steelClass], EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem),
+                        Providers.DataFormater.DataFormatter.Formater(SteelCoef1[steelClass], EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem) +
+                        Providers.DataFormater.DataFormatter.Formater(SteelCoef2[steelClass], EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem) * Providers.DataFormater.DataFormatter.Formater(_steelDesign.Es, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem));
+                    double y2 = Providers.DataFormater.DataFormatter.Formater(_steelDesign.Fyd, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem);
                     double y1 = steelMax;
                     // Hardening line from (yield strain, fyd) to (EpsilonUk in per mille,
                     // steelMax). This is the same segment that GetSteelStrainSeries or
@@ -239,16 +239,16 @@ namespace ViewModels.ViewModel.Materials
             InitMaterialsProperties();
             // Axis titles and units are rebuilt on each refresh so that a change of unit system
             // shows up.
-            ConcreteCurve.GraphXTitle = LocalizationProvider.Get("ConcreteStress") + " [" + DataFormatToStringConverter.Convert(EnumDataFormat.Stress, ProjectInfos.UnitSystem) + "]";
-            ConcreteCurve.GraphYTitle = "σ" + " [" + DataFormatToStringConverter.Convert(EnumDataFormat.Stress, ProjectInfos.UnitSystem) + "]";
+            ConcreteCurve.GraphXTitle = LocalizationProvider.Get("ConcreteStress") + " [" + DataFormatToStringConverter.Convert(EnumDataFormat.MegaPascalPressure, ProjectInfos.UnitSystem) + "]";
+            ConcreteCurve.GraphYTitle = "σ" + " [" + DataFormatToStringConverter.Convert(EnumDataFormat.MegaPascalPressure, ProjectInfos.UnitSystem) + "]";
             ConcreteCurve.ShowMinMaxOnGraph = false;
-            SteelCurve.GraphXTitle = LocalizationProvider.Get("SteelStress") + " [" + DataFormatToStringConverter.Convert(EnumDataFormat.Stress, ProjectInfos.UnitSystem) + "]";
-            SteelCurve.GraphYTitle = "σ" + " [" + DataFormatToStringConverter.Convert(EnumDataFormat.Stress, ProjectInfos.UnitSystem) + "]";
+            SteelCurve.GraphXTitle = LocalizationProvider.Get("SteelStress") + " [" + DataFormatToStringConverter.Convert(EnumDataFormat.MegaPascalPressure, ProjectInfos.UnitSystem) + "]";
+            SteelCurve.GraphYTitle = "σ" + " [" + DataFormatToStringConverter.Convert(EnumDataFormat.MegaPascalPressure, ProjectInfos.UnitSystem) + "]";
             SteelCurve.ShowMinMaxOnGraph = false;
             ConcreteCurve.XUnit = "‰";
-            ConcreteCurve.YUnit = DataFormatToStringConverter.Convert(EnumDataFormat.Stress, ProjectInfos.UnitSystem);
+            ConcreteCurve.YUnit = DataFormatToStringConverter.Convert(EnumDataFormat.MegaPascalPressure, ProjectInfos.UnitSystem);
             SteelCurve.XUnit = "‰";
-            SteelCurve.YUnit = DataFormatToStringConverter.Convert(EnumDataFormat.Stress, ProjectInfos.UnitSystem);
+            SteelCurve.YUnit = DataFormatToStringConverter.Convert(EnumDataFormat.MegaPascalPressure, ProjectInfos.UnitSystem);
             // The series order sets the legend order. Seismic uses the non-transient title and dot
             // style, so its entry reads like the accidental one.
             var concreteCurveSeriesCollection = new SeriesCollection
@@ -260,7 +260,7 @@ namespace ViewModels.ViewModel.Materials
             };
             // An invisible vertical series from 0 to 51 or 101 fixes the top of the Y axis. The
             // threshold compares fck, expressed in the project unit, with 50.
-            if (Providers.DataFormater.DataFormatter.Formater(_concreteDesign.Fck, EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem) > 50)
+            if (Providers.DataFormater.DataFormatter.Formater(_concreteDesign.Fck, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem) > 50)
                 concreteCurveSeriesCollection.Add(GetTransparentSeries(101));
             else
                 concreteCurveSeriesCollection.Add(GetTransparentSeries(51));
@@ -305,16 +305,16 @@ namespace ViewModels.ViewModel.Materials
                 Graphlegend = LocalizationProvider.Get("Transient")
             };
             ans.DataPointValues.Add(new DataPoint(0, 0));
-            ans.DataPointValues.Add(new DataPoint(Providers.DataFormater.DataFormatter.Formater(_steelDesign.Fyd, EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem) / Providers.DataFormater.DataFormatter.Formater(_steelDesign.Es, EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem) * 1000, Providers.DataFormater.DataFormatter.Formater(_steelDesign.Fyd, EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem)));
-            if (_steelDesign.Branch == EnumSteelBranch.Plastic)
-                ans.DataPointValues.Add(new DataPoint(_steelDesign.EpsilonUk * 1000, Providers.DataFormater.DataFormatter.Formater(_steelDesign.Fyd, EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem)));
+            ans.DataPointValues.Add(new DataPoint(Providers.DataFormater.DataFormatter.Formater(_steelDesign.Fyd, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem) / Providers.DataFormater.DataFormatter.Formater(_steelDesign.Es, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem) * 1000, Providers.DataFormater.DataFormatter.Formater(_steelDesign.Fyd, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem)));
+            if (_steelDesign.Branch == EnumSteelBranch.Horizontal)
+                ans.DataPointValues.Add(new DataPoint(_steelDesign.EpsilonUk * 1000, Providers.DataFormater.DataFormatter.Formater(_steelDesign.Fyd, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem)));
             else
             {
                 var steelClass = _steelDesign.Class;
                 var steelMax = Math.Min(
-                    Providers.DataFormater.DataFormatter.Formater(SteelMax[steelClass], EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem),
-                    Providers.DataFormater.DataFormatter.Formater(SteelCoef1[steelClass], EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem)
-                    + Providers.DataFormater.DataFormatter.Formater(SteelCoef2[steelClass], EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem) * Providers.DataFormater.DataFormatter.Formater(_steelDesign.Es, EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem));
+                    Providers.DataFormater.DataFormatter.Formater(SteelMax[steelClass], EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem),
+                    Providers.DataFormater.DataFormatter.Formater(SteelCoef1[steelClass], EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem)
+                    + Providers.DataFormater.DataFormatter.Formater(SteelCoef2[steelClass], EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem) * Providers.DataFormater.DataFormatter.Formater(_steelDesign.Es, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem));
                 ans.DataPointValues.Add(new DataPoint(_steelDesign.EpsilonUk * 1000, steelMax));
             }
             return ans;
@@ -337,18 +337,18 @@ namespace ViewModels.ViewModel.Materials
                 Graphlegend = LocalizationProvider.Get("CharacteristicDiagram")
             };
             ans.DataPointValues.Add(new DataPoint(0, 0));
-            ans.DataPointValues.Add(new DataPoint(Providers.DataFormater.DataFormatter.Formater(_steelDesign.Fyk, EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem) / Providers.DataFormater.DataFormatter.Formater(_steelDesign.Es, EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem) * 1000, Providers.DataFormater.DataFormatter.Formater(_steelDesign.Fyk, EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem)));
-            if (_steelDesign.Branch == EnumSteelBranch.Plastic)
-                ans.DataPointValues.Add(new DataPoint(_steelDesign.EpsilonUk * 1000, Providers.DataFormater.DataFormatter.Formater(_steelDesign.Fyk, EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem)));
+            ans.DataPointValues.Add(new DataPoint(Providers.DataFormater.DataFormatter.Formater(_steelDesign.Fyk, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem) / Providers.DataFormater.DataFormatter.Formater(_steelDesign.Es, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem) * 1000, Providers.DataFormater.DataFormatter.Formater(_steelDesign.Fyk, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem)));
+            if (_steelDesign.Branch == EnumSteelBranch.Horizontal)
+                ans.DataPointValues.Add(new DataPoint(_steelDesign.EpsilonUk * 1000, Providers.DataFormater.DataFormatter.Formater(_steelDesign.Fyk, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem)));
             else
             {
                 var steelClass = _steelDesign.Class;
                 // The design cap multiplied by gammaS(transient) gives the characteristic end
                 // stress. For example, 432 * 1.15 is about 497 in the same unit.
                 var steelMax = _wallMaterial.PartialFactors[EnumUlsSituation.Transient].GammaS * Math.Min(
-                    Providers.DataFormater.DataFormatter.Formater(SteelMax[steelClass], EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem),
-                    Providers.DataFormater.DataFormatter.Formater(SteelCoef1[steelClass], EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem)
-                    + Providers.DataFormater.DataFormatter.Formater(SteelCoef2[steelClass], EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem) * Providers.DataFormater.DataFormatter.Formater(_steelDesign.Es, EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem));
+                    Providers.DataFormater.DataFormatter.Formater(SteelMax[steelClass], EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem),
+                    Providers.DataFormater.DataFormatter.Formater(SteelCoef1[steelClass], EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem)
+                    + Providers.DataFormater.DataFormatter.Formater(SteelCoef2[steelClass], EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem) * Providers.DataFormater.DataFormatter.Formater(_steelDesign.Es, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem));
                 ans.DataPointValues.Add(new DataPoint(_steelDesign.EpsilonUk * 1000, steelMax));
             }
             return ans;
@@ -374,18 +374,18 @@ namespace ViewModels.ViewModel.Materials
             // The division happens before unit conversion, so fyd is still a UnitsNet pressure at
             // this point.
             var fyd = _steelDesign.Fyk / _wallMaterial.PartialFactors[EnumUlsSituation.Accidental].GammaS;
-            ans.DataPointValues.Add(new DataPoint(Providers.DataFormater.DataFormatter.Formater(fyd, EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem) / Providers.DataFormater.DataFormatter.Formater(_steelDesign.Es, EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem) * 1000, Providers.DataFormater.DataFormatter.Formater(fyd, EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem)));
-            if (_steelDesign.Branch == EnumSteelBranch.Plastic)
-                ans.DataPointValues.Add(new DataPoint(_steelDesign.EpsilonUk * 1000, Providers.DataFormater.DataFormatter.Formater(fyd, EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem)));
+            ans.DataPointValues.Add(new DataPoint(Providers.DataFormater.DataFormatter.Formater(fyd, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem) / Providers.DataFormater.DataFormatter.Formater(_steelDesign.Es, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem) * 1000, Providers.DataFormater.DataFormatter.Formater(fyd, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem)));
+            if (_steelDesign.Branch == EnumSteelBranch.Horizontal)
+                ans.DataPointValues.Add(new DataPoint(_steelDesign.EpsilonUk * 1000, Providers.DataFormater.DataFormatter.Formater(fyd, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem)));
             else
             {
                 var steelClass = _steelDesign.Class;
                 // Same scaling as in CalculateSigmaSteelAt, so annotations and this line meet at
                 // EpsilonUk.
                 var steelMax = _wallMaterial.PartialFactors[EnumUlsSituation.Transient].GammaS / _wallMaterial.PartialFactors[EnumUlsSituation.Accidental].GammaS * Math.Min(
-                    Providers.DataFormater.DataFormatter.Formater(SteelMax[steelClass], EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem),
-                    Providers.DataFormater.DataFormatter.Formater(SteelCoef1[steelClass], EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem)
-                    + Providers.DataFormater.DataFormatter.Formater(SteelCoef2[steelClass], EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem) * Providers.DataFormater.DataFormatter.Formater(_steelDesign.Es, EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem));
+                    Providers.DataFormater.DataFormatter.Formater(SteelMax[steelClass], EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem),
+                    Providers.DataFormater.DataFormatter.Formater(SteelCoef1[steelClass], EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem)
+                    + Providers.DataFormater.DataFormatter.Formater(SteelCoef2[steelClass], EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem) * Providers.DataFormater.DataFormatter.Formater(_steelDesign.Es, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem));
                 ans.DataPointValues.Add(new DataPoint(_steelDesign.EpsilonUk * 1000, steelMax));
             }
             return ans;
@@ -400,14 +400,14 @@ namespace ViewModels.ViewModel.Materials
             if (espilon < _concreteDesign.EpsilonC2)
             {
                 var epsilonC2 = _concreteDesign.EpsilonC2 * 1000;
-                var fcd = Providers.DataFormater.DataFormatter.Formater(_concreteDesign!.GetFcd(situation), EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem);
+                var fcd = Providers.DataFormater.DataFormatter.Formater(_concreteDesign!.GetFcd(situation), EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem);
                 var n = _concreteDesign.N;
                 // Parabola-rectangle law fcd * (1 - (1 - ε/εc2)^n). With n = 2 and ε = εc2 / 2
                 // this gives 0.75 * fcd, and at ε = εc2 it gives fcd.
                 return fcd * (1 - Math.Pow(1 - espilon * 1000 / epsilonC2, n));
             }
             else
-                return Providers.DataFormater.DataFormatter.Formater(_concreteDesign.GetFcd(situation), EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem);
+                return Providers.DataFormater.DataFormatter.Formater(_concreteDesign.GetFcd(situation), EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem);
         }
 
         /// <summary>
@@ -435,13 +435,13 @@ namespace ViewModels.ViewModel.Materials
             {
                 var x = i * _concreteDesign.EpsilonC2 * 1000 / 30;
                 var epsilonC2 = _concreteDesign.EpsilonC2 * 1000;
-                var fcd = Providers.DataFormater.DataFormatter.Formater(_concreteDesign!.GetFcd(situation), EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem);
+                var fcd = Providers.DataFormater.DataFormatter.Formater(_concreteDesign!.GetFcd(situation), EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem);
                 var n = _concreteDesign.N;
                 var y = fcd * (1 - Math.Pow(1 - x / epsilonC2, n));
                 ans.DataPointValues.Add(new DataPoint(x, y));
             }
-            ans.DataPointValues.Add(new DataPoint(_concreteDesign.EpsilonC2 * 1000, Providers.DataFormater.DataFormatter.Formater(_concreteDesign.GetFcd(situation), EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem)));
-            ans.DataPointValues.Add(new DataPoint(_concreteDesign.EpsilonCu2 * 1000, Providers.DataFormater.DataFormatter.Formater(_concreteDesign!.GetFcd(situation), EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem)));
+            ans.DataPointValues.Add(new DataPoint(_concreteDesign.EpsilonC2 * 1000, Providers.DataFormater.DataFormatter.Formater(_concreteDesign.GetFcd(situation), EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem)));
+            ans.DataPointValues.Add(new DataPoint(_concreteDesign.EpsilonCu2 * 1000, Providers.DataFormater.DataFormatter.Formater(_concreteDesign!.GetFcd(situation), EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem)));
             return ans;
         }
 
@@ -483,13 +483,13 @@ namespace ViewModels.ViewModel.Materials
             {
                 var x = i * _concreteDesign.EpsilonC2 * 1000 / 30;
                 var epsilonC2 = _concreteDesign.EpsilonC2 * 1000;
-                var fck = Providers.DataFormater.DataFormatter.Formater(_concreteDesign!.Fck, EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem);
+                var fck = Providers.DataFormater.DataFormatter.Formater(_concreteDesign!.Fck, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem);
                 var n = _concreteDesign.N;
                 var y = fck * (1 - Math.Pow(1 - x / epsilonC2, n));
                 ans.DataPointValues.Add(new DataPoint(x, y));
             }
-            ans.DataPointValues.Add(new DataPoint(_concreteDesign.EpsilonC2 * 1000, Providers.DataFormater.DataFormatter.Formater(_concreteDesign.Fck, EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem)));
-            ans.DataPointValues.Add(new DataPoint(_concreteDesign.EpsilonCu2 * 1000, Providers.DataFormater.DataFormatter.Formater(_concreteDesign!.Fck, EnumDataFormat.Stress).GetDouble(ProjectInfos.UnitSystem)));
+            ans.DataPointValues.Add(new DataPoint(_concreteDesign.EpsilonC2 * 1000, Providers.DataFormater.DataFormatter.Formater(_concreteDesign.Fck, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem)));
+            ans.DataPointValues.Add(new DataPoint(_concreteDesign.EpsilonCu2 * 1000, Providers.DataFormater.DataFormatter.Formater(_concreteDesign!.Fck, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem)));
             return ans;
         }
 

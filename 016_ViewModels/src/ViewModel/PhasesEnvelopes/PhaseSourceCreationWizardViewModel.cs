@@ -83,7 +83,7 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
         Model != null && (Model.FoxtaSlsConfig.DirectionYPiecoefVariant?.LoadCases != null &&
                           Model.FoxtaSlsConfig.DirectionYPiecoefVariant.LoadCases.Count > 0);
     public bool IsSlsPiecoefTaspie => Model != null && Model.FoxtaSlsConfig.FoxtaPhaseSourceModelType ==
-        EnumFoxtaPhaseSourceModelType.PiecoefTaspie;
+        EnumFoxtaPhaseSourceModelType.Piecoef_Taspie;
     #endregion
     #region uls phase source
     public bool CanChangePhaseSourceModelTypeUls => Model.FoxtaUlsConfig.CanChangePhaseSourceModelType;
@@ -96,7 +96,7 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
         Model != null && (Model.FoxtaUlsConfig.DirectionYPiecoefVariant?.LoadCases != null &&
                           Model.FoxtaUlsConfig.DirectionYPiecoefVariant.LoadCases.Count > 0);
     public bool IsUlsPiecoefTaspie => Model != null && Model.FoxtaUlsConfig.FoxtaPhaseSourceModelType ==
-        EnumFoxtaPhaseSourceModelType.PiecoefTaspie;
+        EnumFoxtaPhaseSourceModelType.Piecoef_Taspie;
     #endregion
     public IObservableProperty<double> PartialFactor { get; set; }
 
@@ -114,7 +114,7 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
     /// </summary>
     public bool ImportSlsLoads
     {
-        get => Model.LimitState is EnumLimitState.Sls or EnumLimitState.SlsAndUls;
+        get => Model.LimitState is EnumLimitState.Sls or EnumLimitState.Sls_Uls;
         set
         {
             if (value)
@@ -122,12 +122,12 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
                 switch (Model.LimitState)
                 {
                     case EnumLimitState.Sls:
-                    case EnumLimitState.SlsAndUls:
+                    case EnumLimitState.Sls_Uls:
                         // Already includes SLS, so nothing changes and the Update and Refresh
                         // calls are skipped.
                         return;
                     case EnumLimitState.Uls:
-                        Model.LimitState = EnumLimitState.SlsAndUls;
+                        Model.LimitState = EnumLimitState.Sls_Uls;
                         break;
                     case EnumLimitState.None:
                         Model.LimitState = EnumLimitState.Sls;
@@ -138,7 +138,7 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
             {
                 switch (Model.LimitState)
                 {
-                    case EnumLimitState.SlsAndUls:
+                    case EnumLimitState.Sls_Uls:
                     case EnumLimitState.Sls:
                         // Clearing SLS always leaves Uls, even from plain Sls. Both checkboxes can
                         // therefore never be cleared from here, because None is reached only if
@@ -190,7 +190,7 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
                 {
                     // The model type decides which pickers apply. Refresh re-notifies the Is flags
                     // and starts validation against the new type.
-                    Model.FoxtaSlsConfig.FoxtaPhaseSourceModelType = EnumFoxtaPhaseSourceModelType.PiecoefTaspie;
+                    Model.FoxtaSlsConfig.FoxtaPhaseSourceModelType = EnumFoxtaPhaseSourceModelType.Piecoef_Taspie;
                     Refresh();
                 });
         }
@@ -347,7 +347,7 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
     /// </summary>
     public bool ImportUlsLoads
     {
-        get => Model.LimitState is EnumLimitState.Uls or EnumLimitState.SlsAndUls;
+        get => Model.LimitState is EnumLimitState.Uls or EnumLimitState.Sls_Uls;
         set
         {
             if (value)
@@ -355,10 +355,10 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
                 switch (Model.LimitState)
                 {
                     case EnumLimitState.Uls:
-                    case EnumLimitState.SlsAndUls:
+                    case EnumLimitState.Sls_Uls:
                         return;
                     case EnumLimitState.Sls:
-                        Model.LimitState = EnumLimitState.SlsAndUls;
+                        Model.LimitState = EnumLimitState.Sls_Uls;
                         break;
                     case EnumLimitState.None:
                         Model.LimitState = EnumLimitState.Uls;
@@ -369,7 +369,7 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
             {
                 switch (Model.LimitState)
                 {
-                    case EnumLimitState.SlsAndUls:
+                    case EnumLimitState.Sls_Uls:
                     case EnumLimitState.Uls:
                         // Mirrors the SLS setter. Clearing ULS always leaves Sls, even when the
                         // state was Uls alone.
@@ -416,7 +416,7 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
             return _changeUlsCalculationModelToTPiecoefTaspieCommand ??=
                 new RelayCommand(() =>
                 {
-                    Model.FoxtaUlsConfig.FoxtaPhaseSourceModelType = EnumFoxtaPhaseSourceModelType.PiecoefTaspie;
+                    Model.FoxtaUlsConfig.FoxtaPhaseSourceModelType = EnumFoxtaPhaseSourceModelType.Piecoef_Taspie;
                     Refresh();
                 });
         }
@@ -558,7 +558,7 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
     #endregion
     private void SelectFileSls()
     {
-        string filter = PhaseSource.GetFilter(EnumPhaseSourceType.InternalEffort);
+        string filter = PhaseSource.GetFilter(EnumPhaseSourceType.Excel);
         var openFileDialog = new OpenFileDialog
                              {
                                  Filter = $"{Resources.InternalEffortFile} {filter}"
@@ -585,7 +585,7 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
 
     private void SelectFileUls()
     {
-        string filter = PhaseSource.GetFilter(EnumPhaseSourceType.InternalEffort);
+        string filter = PhaseSource.GetFilter(EnumPhaseSourceType.Excel);
         var openFileDialog = new OpenFileDialog
                              {
                                  Filter = $"{Resources.InternalEffortFile} {filter}"

@@ -70,9 +70,9 @@ namespace ViewModels.ViewModel.PhasesEnvelopes
 
         public ObservableCollection<EnumLimitState> LimitStates { get; } = new()
         {
-            EnumLimitState.ULS,
-            EnumLimitState.SLS,
-            EnumLimitState.Combined
+            EnumLimitState.Uls,
+            EnumLimitState.Sls,
+            EnumLimitState.Sls_Uls
         };
 
 
@@ -185,7 +185,7 @@ namespace ViewModels.ViewModel.PhasesEnvelopes
         /// condition switches its two validation rules on and off, so a hidden field never reports
         /// errors.
         /// </summary>
-        public bool ShowPileSpacing => Project!.CalculationParameters.SectionType == WallSectionType.CIRCULAR
+        public bool ShowPileSpacing => Project!.CalculationParameters.SectionType == WallSectionType.Circular
                                        && PhaseSource.PhaseSourceType is EnumPhaseSourceType.Excel
                                            or EnumPhaseSourceType.Krea;
 
@@ -202,15 +202,15 @@ namespace ViewModels.ViewModel.PhasesEnvelopes
         /// </summary>
         public bool ShowUlsFile => PhaseSource.PhaseSourceType == EnumPhaseSourceType.Foxta ||
             (PhaseSource.PhaseSourceType == EnumPhaseSourceType.Excel 
-                && (PhaseSource.LimitState == EnumLimitState.ULS || PhaseSource.LimitState == EnumLimitState.Combined));
+                && (PhaseSource.LimitState == EnumLimitState.Uls || PhaseSource.LimitState == EnumLimitState.Sls_Uls));
 
         /// <summary>
         /// Excel with Combined hides the main file and uses only the ULS file. Every other source
         /// always shows it.
         /// </summary>
         public bool ShowSlsFile => PhaseSource.PhaseSourceType != EnumPhaseSourceType.Excel 
-            || PhaseSource.LimitState == EnumLimitState.ULS
-            || PhaseSource.LimitState == EnumLimitState.SLS;
+            || PhaseSource.LimitState == EnumLimitState.Uls
+            || PhaseSource.LimitState == EnumLimitState.Sls;
 
         public bool ShowLabelSls => PhaseSource.PhaseSourceType != EnumPhaseSourceType.Krea;
         public bool ShowImportEnvelopesFromKrea => PhaseSource.PhaseSourceType == EnumPhaseSourceType.Krea;
@@ -296,7 +296,7 @@ namespace ViewModels.ViewModel.PhasesEnvelopes
         /// <summary>
         /// Circular sections also offer Foxta; rectangular sections offer only Krea and Excel.
         /// </summary>
-        public ObservableCollection<EnumPhaseSourceType> SourceList => Project!.CalculationParameters.SectionType == WallSectionType.CIRCULAR
+        public ObservableCollection<EnumPhaseSourceType> SourceList => Project!.CalculationParameters.SectionType == WallSectionType.Circular
             ? CircularSourceList
             : RectangularSourceList;
 
@@ -360,10 +360,10 @@ namespace ViewModels.ViewModel.PhasesEnvelopes
                 // need the main (SLS) file; for non-Krea sources, Combined and ULS also need the
                 // ULS file. Krea never checks the ULS file.
                 if (InfosProvider == null
-                    || (((PhaseSource.LimitState == EnumLimitState.ULS) || (PhaseSource.LimitState == EnumLimitState.SLS))
+                    || (((PhaseSource.LimitState == EnumLimitState.Uls) || (PhaseSource.LimitState == EnumLimitState.Sls))
                         && !FileExistsAbsoluteOrLocally(InternalEffortFile, true))
                     || ((PhaseSource.PhaseSourceType != EnumPhaseSourceType.Krea)
-                        && ((PhaseSource.LimitState == EnumLimitState.Combined) || (PhaseSource.LimitState == EnumLimitState.ULS))
+                        && ((PhaseSource.LimitState == EnumLimitState.Sls_Uls) || (PhaseSource.LimitState == EnumLimitState.Uls))
                         && !FileExistsAbsoluteOrLocally(UlsInternalEffortFile, false)))
                 {
                     // A null provider with an existing Krea main file means the file was found but

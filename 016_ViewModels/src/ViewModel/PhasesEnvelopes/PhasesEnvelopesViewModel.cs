@@ -68,18 +68,18 @@ public sealed class PhasesEnvelopesViewModel : PhasesEnvelopesBasedViewModel<IEn
         // Rectangular sections use single M and V charts. Axial force N appears in both lists.
         this.CircularGraphTypes = new ObservableCollection<IGraphVisibilityViewModel>()
         {
-            new GraphVisibilityViewModel(scageFile, EnumGraph.BendingMomentX, false){ Label = "Mx" },
-            new GraphVisibilityViewModel(scageFile, EnumGraph.BendingMomentY, false){ Label = "My" },
-            new GraphVisibilityViewModel(scageFile, EnumGraph.AxialForce, false){ Label = "N" },
-            new GraphVisibilityViewModel(scageFile, EnumGraph.ShearForceX, false){ Label = "Vx" },
-            new GraphVisibilityViewModel(scageFile, EnumGraph.ShearForceY, false){ Label = "Vy"}
+            new GraphVisibilityViewModel(scageFile, EnumGraph.BendingX, false){ Label = "Mx" },
+            new GraphVisibilityViewModel(scageFile, EnumGraph.BendingY, false){ Label = "My" },
+            new GraphVisibilityViewModel(scageFile, EnumGraph.Axial, false){ Label = "N" },
+            new GraphVisibilityViewModel(scageFile, EnumGraph.ShearX, false){ Label = "Vx" },
+            new GraphVisibilityViewModel(scageFile, EnumGraph.ShearY, false){ Label = "Vy"}
         };
 
         this.RectangularGraphTypes = new ObservableCollection<IGraphVisibilityViewModel>()
         {
-            new GraphVisibilityViewModel(scageFile, EnumGraph.BendingMoment, false){ Label = "M" },
-            new GraphVisibilityViewModel(scageFile, EnumGraph.AxialForce, false){ Label = "N" },
-            new GraphVisibilityViewModel(scageFile, EnumGraph.ShearForce, false){ Label = "V"}
+            new GraphVisibilityViewModel(scageFile, EnumGraph.Bending, false){ Label = "M" },
+            new GraphVisibilityViewModel(scageFile, EnumGraph.Axial, false){ Label = "N" },
+            new GraphVisibilityViewModel(scageFile, EnumGraph.Shear, false){ Label = "V"}
         };
 
         // Each chart's tooltip shows the force value on X and the depth Z on Y.
@@ -116,7 +116,7 @@ public sealed class PhasesEnvelopesViewModel : PhasesEnvelopesBasedViewModel<IEn
             var isReadOnly = !this.Project.Phasage.PhasageParameters.ShowPhasesGraph;
             var helper = new ChartHelper(this.Project, this.Project.Phasage.SelectedEnvelope, this.ProjectInfos);
             // The last argument tells the helper whether the section is circular.
-            await helper.UpdateChartsAsync(AxialForces, results, EnumGraph.AxialForce, this.Project.CalculationParameters.SectionType == WallSectionType.Circular);
+            await helper.UpdateChartsAsync(AxialForces, results, EnumGraph.Axial, this.Project.CalculationParameters.SectionType == WallSectionType.Circular);
             this.AxialForces.IsTableReadOnly = isReadOnly;
             OnPropertyChanged(nameof(AxialForces));
 
@@ -124,8 +124,8 @@ public sealed class PhasesEnvelopesViewModel : PhasesEnvelopesBasedViewModel<IEn
             // type keep stale data but stay hidden by their Show flags.
             if (this.Project.CalculationParameters.SectionType == WallSectionType.Rectangular)
             {
-                 await helper.UpdateChartsAsync(BendingMoments, results, EnumGraph.BendingMoment,false);
-                 await helper.UpdateChartsAsync(ShearForces, results, EnumGraph.ShearForce, false);
+                 await helper.UpdateChartsAsync(BendingMoments, results, EnumGraph.Bending,false);
+                 await helper.UpdateChartsAsync(ShearForces, results, EnumGraph.Shear, false);
                  this.BendingMoments.IsTableReadOnly = isReadOnly;
                 this.ShearForces.IsTableReadOnly = isReadOnly;
                 OnPropertyChanged(nameof(BendingMoments));
@@ -134,10 +134,10 @@ public sealed class PhasesEnvelopesViewModel : PhasesEnvelopesBasedViewModel<IEn
             }
             else
             {
-                await helper.UpdateChartsAsync(BendingMomentsX, results, EnumGraph.BendingMomentX, true);
-                await helper.UpdateChartsAsync(BendingMomentsY, results, EnumGraph.BendingMomentY, true);
-                await helper.UpdateChartsAsync(ShearForcesX, results, EnumGraph.ShearForceX, true);
-                await helper.UpdateChartsAsync(ShearForcesY, results, EnumGraph.ShearForceY, true);
+                await helper.UpdateChartsAsync(BendingMomentsX, results, EnumGraph.BendingX, true);
+                await helper.UpdateChartsAsync(BendingMomentsY, results, EnumGraph.BendingY, true);
+                await helper.UpdateChartsAsync(ShearForcesX, results, EnumGraph.ShearX, true);
+                await helper.UpdateChartsAsync(ShearForcesY, results, EnumGraph.ShearY, true);
                 this.BendingMomentsX.IsTableReadOnly = isReadOnly;
                 this.BendingMomentsY.IsTableReadOnly = isReadOnly;
                 this.ShearForcesX.IsTableReadOnly = isReadOnly;
@@ -165,34 +165,34 @@ public sealed class PhasesEnvelopesViewModel : PhasesEnvelopesBasedViewModel<IEn
     /// <summary>
     /// Gets a value indicating whether the Show bending moments.
     /// </summary>
-    public bool ShowBendingMomentsX => this.Project.CalculationParameters.SectionType == WallSectionType.Circular && this.Project.Phasage.DisplayedGraphs.Exists(x => x == EnumGraph.BendingMomentX);
+    public bool ShowBendingMomentsX => this.Project.CalculationParameters.SectionType == WallSectionType.Circular && this.Project.Phasage.DisplayedGraphs.Exists(x => x == EnumGraph.BendingX);
     public IGraphWithTableViewModel BendingMomentsX { get; }
     /// <summary>
     /// Gets a value indicating whether the Show bending moments.
     /// </summary>
-    public bool ShowBendingMomentsY => this.Project.CalculationParameters.SectionType == WallSectionType.Circular && this.Project.Phasage.DisplayedGraphs.Exists(x => x == EnumGraph.BendingMomentY);
+    public bool ShowBendingMomentsY => this.Project.CalculationParameters.SectionType == WallSectionType.Circular && this.Project.Phasage.DisplayedGraphs.Exists(x => x == EnumGraph.BendingY);
     public IGraphWithTableViewModel BendingMomentsY { get; }
     /// <summary>
     /// Gets a value indicating whether the Show bending moments.
     /// </summary>
-    public bool ShowBendingMoments => this.Project.CalculationParameters.SectionType == WallSectionType.Rectangular && this.Project.Phasage.DisplayedGraphs.Exists(x => x == EnumGraph.BendingMoment);
+    public bool ShowBendingMoments => this.Project.CalculationParameters.SectionType == WallSectionType.Rectangular && this.Project.Phasage.DisplayedGraphs.Exists(x => x == EnumGraph.Bending);
     public IGraphWithTableViewModel BendingMoments{ get; }
 
     /// <summary>
     /// Gets a value indicating whether the Show shear forces.
     /// </summary>
-    public bool ShowShearForces => this.IsUls && this.Project.CalculationParameters.SectionType == WallSectionType.Rectangular && this.Project.Phasage.DisplayedGraphs.Exists(x => x == EnumGraph.ShearForce);
+    public bool ShowShearForces => this.IsUls && this.Project.CalculationParameters.SectionType == WallSectionType.Rectangular && this.Project.Phasage.DisplayedGraphs.Exists(x => x == EnumGraph.Shear);
     public IGraphWithTableViewModel ShearForces{ get; }
 
-    public bool ShowShearForcesX => this.IsUls && this.Project.CalculationParameters.SectionType == WallSectionType.Circular && this.Project.Phasage.DisplayedGraphs.Exists(x => x == EnumGraph.ShearForceX);
+    public bool ShowShearForcesX => this.IsUls && this.Project.CalculationParameters.SectionType == WallSectionType.Circular && this.Project.Phasage.DisplayedGraphs.Exists(x => x == EnumGraph.ShearX);
     public IGraphWithTableViewModel ShearForcesX { get; }
-    public bool ShowShearForcesY => this.IsUls && this.Project.CalculationParameters.SectionType == WallSectionType.Circular && this.Project.Phasage.DisplayedGraphs.Exists(x => x == EnumGraph.ShearForceY);
+    public bool ShowShearForcesY => this.IsUls && this.Project.CalculationParameters.SectionType == WallSectionType.Circular && this.Project.Phasage.DisplayedGraphs.Exists(x => x == EnumGraph.ShearY);
     public IGraphWithTableViewModel ShearForcesY { get; }
 
     /// <summary>
     /// Gets a value indicating whether the show axial forces.
     /// </summary>
-    public bool ShowAxialForces => this.Project.Phasage.DisplayedGraphs.Exists(x => x == EnumGraph.AxialForce);
+    public bool ShowAxialForces => this.Project.Phasage.DisplayedGraphs.Exists(x => x == EnumGraph.Axial);
     public IGraphWithTableViewModel AxialForces { get; }
 
     /// <summary>

@@ -127,16 +127,16 @@ public class PhasesViewModel : UndoableDataVm<IScageFile>, IPhasesViewModel
 
     public bool ShowWallChoice => PhaseSources.Any(x => x.ShowDoubleWallSelector);
 
-    public bool ShowCombination => Project.Phasage.PhaseSources.Any(x => x.PhaseSourceType == EnumPhaseSourceType.Combination);
+    public bool ShowCombination => Project.Phasage.PhaseSources.Any(x => x.PhaseSourceType == EnumPhaseSourceType.Foxta);
 
     public bool ShowPileSpacing
     {
         get
         {
-            return Project.CalculationParameters.SectionType == WallSectionType.TypePileSpacing &&
+            return Project.CalculationParameters.SectionType == WallSectionType.Circular &&
                    Project.Phasage.PhaseSources.Any(x =>
-                       x.PhaseSourceType == EnumPhaseSourceType.Combination ||
-                       x.PhaseSourceType == EnumPhaseSourceType.Manual);
+                       x.PhaseSourceType == EnumPhaseSourceType.Foxta ||
+                       x.PhaseSourceType == EnumPhaseSourceType.Excel);
         }
     }
     public bool ShowAdditionnalColumn => PhaseSources.Any(x => x.ShowExcelHelp || x.ShowCreationWizard);

@@ -37,7 +37,7 @@ public class PrintCaseViewModel(IScageCase scageCase) : UndoableDataVm<IScageFil
 	/// Circular detailed and circular preliminary are mutually exclusive, because each needs a
 	/// different ProjectType on the same circular section.
 	/// </summary>
-	public bool IsCircularDetailed => (Case.ScageProject.CalculationParameters.SectionType == CalcParameters.WallSectionType.Circular && Case.ScageProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.Detailed);
+	public bool IsCircularDetailed => (Case.ScageProject.CalculationParameters.SectionType == CalcParameters.WallSectionType.Circular && Case.ScageProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.DetailedDesign);
 
 	public bool IsCircularPrelim => (Case.ScageProject.CalculationParameters.SectionType == CalcParameters.WallSectionType.Circular && Case.ScageProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.PreliminaryDesign);
 

@@ -33,12 +33,12 @@ public class CaseViewModel : UndoableDataVm<IScageFile>, IScageCaseViewModel
     private ICommand? _changeToRectangularCommand;
 
     /// <summary>
-    /// Only the 6,5 and 9,5 work widths are offered.
+    /// Both work widths (per cage, per unit length) are offered.
     /// </summary>
     private static readonly ObservableCollection<EnumWorkWidth> ScageWorkWidths = new ObservableCollection<EnumWorkWidth>
     {
-        EnumWorkWidth.Ww6_5,
-        EnumWorkWidth.Ww9_5,
+        EnumWorkWidth.Cage,
+        EnumWorkWidth.UnitLength,
     };
 
     private ICaseManager Manager => _context.ProjectCaseManager;
@@ -104,7 +104,7 @@ public class CaseViewModel : UndoableDataVm<IScageFile>, IScageCaseViewModel
         }
     }
 
-    public List<ProjectType> ProjectTypeList { get; set; } = new List<ProjectType> { ProjectType.Preliminary, ProjectType.Detailed };
+    public List<ProjectType> ProjectTypeList { get; set; } = new List<ProjectType> { ProjectType.PreliminaryDesign, ProjectType.DetailedDesign };
 
     public string ProjectTypeDisplay
         => LocalizationProvider.Get($"{nameof(ProjectType)}_{SelectedProjectType}");
@@ -121,7 +121,7 @@ public class CaseViewModel : UndoableDataVm<IScageFile>, IScageCaseViewModel
     public bool IsCurrent => Case.Equals(Manager.CurrentCase);
     public bool IsRectangular => ScageProject.CalculationParameters.SectionType == WallSectionType.Rectangular;
 
-    public bool IsPreliminaryDesign => ScageProject.CalculationParameters.ProjectType == ProjectType.Preliminary;
+    public bool IsPreliminaryDesign => ScageProject.CalculationParameters.ProjectType == ProjectType.PreliminaryDesign;
 
     public IScageCase Case { get; }
 
@@ -175,7 +175,7 @@ public class CaseViewModel : UndoableDataVm<IScageFile>, IScageCaseViewModel
         }
     }
 
-    public string LengthUnit => DataFormatToStringConverter.Convert(EnumDataFormat.Length, ProjectInfos.UnitSystem);
+    public string LengthUnit => DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem);
 
     public IObservableRectangularSectionGeometry RectangularGeometry { get; }
     public IObservableCircularSectionGeometry CircularGeometry { get; }

@@ -45,7 +45,7 @@ namespace ViewModels.ViewModel.Properties
         /// its position in this list, so reordering it changes which index the view shows.
         /// </summary>
         private readonly static ObservableCollection<int> ScageNumberOfBarsPerGroup = new ObservableCollection<int>() { 3, 4 };
-        private readonly static ObservableCollection<EnumUnitSystem> ScageUnitSystems = new ObservableCollection<EnumUnitSystem>() { EnumUnitSystem.SI, EnumUnitSystem.US };
+        private readonly static ObservableCollection<EnumUnitSystem> ScageUnitSystems = new ObservableCollection<EnumUnitSystem>() { EnumUnitSystem.Metric, EnumUnitSystem.Imperial };
         /// <summary>
         /// Each read returns a fresh copy, so bound views cannot modify the shared static list.
         /// </summary>
@@ -56,8 +56,8 @@ namespace ViewModels.ViewModel.Properties
         /// Personalized is the only entry that makes PersonnalizedLandmarkVisibility show the
         /// free-text field.
         /// </summary>
-        private readonly static ObservableCollection<EnumLandmark> ScageLandmarks = new ObservableCollection<EnumLandmark>() { EnumLandmark.No, EnumLandmark.Houston, EnumLandmark.Catania, EnumLandmark.Panama, EnumLandmark.Tecmar, EnumLandmark.Personalized };
-        private readonly static ObservableCollection<ProgramSource> ScageProgramSources = new ObservableCollection<ProgramSource>() { ProgramSource.Scage, ProgramSource.ScageStudent };
+        private readonly static ObservableCollection<EnumLandmark> ScageLandmarks = new ObservableCollection<EnumLandmark>() { EnumLandmark.Ngf, EnumLandmark.Nvp, EnumLandmark.Ngm, EnumLandmark.Cmg, EnumLandmark.Ref, EnumLandmark.Personnalized };
+        private readonly static ObservableCollection<ProgramSource> ScageProgramSources = new ObservableCollection<ProgramSource>() { ProgramSource.Rido, ProgramSource.KRea };
         /// <summary>
         /// Follows the chain to the current case every time it is read, so it throws if no case is
         /// loaded.
@@ -68,7 +68,7 @@ namespace ViewModels.ViewModel.Properties
         public ObservableCollection<int> NumberOfBarsPerGroupItems => new ObservableCollection<int>(ScageNumberOfBarsPerGroup);
         private IProjectInfos ProjectInfos => _context.ProjectInfos;
         public IObservableProperty<double> WkMaxCoefficient => _obsProjectInfos.WkMaxCoefficient;
-        public ObservableCollection<EnumDiameterSteelBarRepresentation> DiameterUsedForSteelBarRepresentationItems { get; } = new ObservableCollection<EnumDiameterSteelBarRepresentation>() { EnumDiameterSteelBarRepresentation.Large, EnumDiameterSteelBarRepresentation.Normal };
+        public ObservableCollection<EnumDiameterSteelBarRepresentation> DiameterUsedForSteelBarRepresentationItems { get; } = new ObservableCollection<EnumDiameterSteelBarRepresentation>() { EnumDiameterSteelBarRepresentation.OverallDiameter, EnumDiameterSteelBarRepresentation.NominalDiameter };
 
         [InjectionConstructor()]
         public PropertiesEditorViewModel(IScageFile scageFile) : base(scageFile)
@@ -321,13 +321,13 @@ namespace ViewModels.ViewModel.Properties
         public Visibility PersonnalizedLandmarkVisibility
         {
             // Hidden, not Collapsed, so the layout keeps its space when the field is not shown.
-            get { return ProjectInfos.LandMark == EnumLandmark.Personalized ? Visibility.Visible : Visibility.Hidden; }
+            get { return ProjectInfos.LandMark == EnumLandmark.Personnalized ? Visibility.Visible : Visibility.Hidden; }
         }
         public Boolean IsPersonnalizedLandMarkVisible
         {
             get
             {
-                return ProjectInfos.LandMark == EnumLandmark.Personalized;
+                return ProjectInfos.LandMark == EnumLandmark.Personnalized;
             }
         }
         public String LengthUnit

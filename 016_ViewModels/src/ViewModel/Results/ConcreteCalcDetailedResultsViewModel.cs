@@ -182,18 +182,18 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     /// With no parameters both limit-state blocks are shown. Otherwise the SLS block is shown only
     /// for Sls or UlsSls.
     /// </summary>
-    public bool ShowSls => _parameters is null || _parameters.LimitState is EnumLimitState.Sls or EnumLimitState.UlsSls;
+    public bool ShowSls => _parameters is null || _parameters.LimitState is EnumLimitState.Sls or EnumLimitState.Sls_Uls;
 
     /// <summary>
     /// With no parameters both blocks are shown. Otherwise the ULS block is shown only for Uls or
     /// UlsSls.
     /// </summary>
-    public bool ShowUls => _parameters is null || _parameters.LimitState is EnumLimitState.Uls or EnumLimitState.UlsSls;
+    public bool ShowUls => _parameters is null || _parameters.LimitState is EnumLimitState.Uls or EnumLimitState.Sls_Uls;
 
     /// <summary>
     /// Falls back to SI when there are no project infos or they carry no unit system.
     /// </summary>
-    public EnumUnitSystem UnitSystem => (Infos as IHasEnumSystem)?.UnitSystem ?? EnumUnitSystem.SI;
+    public EnumUnitSystem UnitSystem => (Infos as IHasEnumSystem)?.UnitSystem ?? EnumUnitSystem.Metric;
 
     #region Ulsides
 
@@ -421,7 +421,7 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     /// mode for a rectangular section. In all other cases they follow the flag carried by the
     /// chosen flexural result.
     /// </summary>
-    public bool ShowMuCu => !((_isCalculator && _scageFile?.ReinforcedConcreteCalculator.CalculationParameters.SectionType == WallSectionType.RectangularSection))
+    public bool ShowMuCu => !((_isCalculator && _scageFile?.ReinforcedConcreteCalculator.CalculationParameters.SectionType == WallSectionType.Rectangular))
         && (UlsBendingPositive
             ? _results?.Design.Uls?.PositiveFlexural?.ShowMuCu ?? false
             : _results?.Design.Uls?.NegativeFlexural?.ShowMuCu ?? false);
@@ -430,7 +430,7 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
         ? DataFormatter.Getter(Math.Round(_results?.Design.Uls?.PositiveFlexural?.MuAB ?? double.NaN, 3))
         : DataFormatter.Getter(Math.Round(_results?.Design.Uls?.NegativeFlexural?.MuAB ?? double.NaN, 3));
 
-    public bool ShowMuAB => !((_isCalculator && _scageFile?.ReinforcedConcreteCalculator.CalculationParameters.SectionType == WallSectionType.RectangularSection))
+    public bool ShowMuAB => !((_isCalculator && _scageFile?.ReinforcedConcreteCalculator.CalculationParameters.SectionType == WallSectionType.Rectangular))
         && (UlsBendingPositive
             ? _results?.Design?.Uls?.PositiveFlexural?.ShowMuAB ?? false
             : _results?.Design?.Uls?.NegativeFlexural?.ShowMuAB ?? false);
@@ -439,7 +439,7 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
         ? DataFormatter.Getter(Math.Round(_results?.Design.Uls?.PositiveFlexural?.MuR ?? double.NaN, 3))
         : DataFormatter.Getter(Math.Round(_results?.Design.Uls?.NegativeFlexural?.MuR ?? double.NaN, 3));
 
-    public bool ShowMuR => !((_isCalculator && _scageFile?.ReinforcedConcreteCalculator.CalculationParameters.SectionType == WallSectionType.RectangularSection))
+    public bool ShowMuR => !((_isCalculator && _scageFile?.ReinforcedConcreteCalculator.CalculationParameters.SectionType == WallSectionType.Rectangular))
         && (UlsBendingPositive
             ? _results?.Design.Uls?.PositiveFlexural?.ShowMuR ?? false
             : _results?.Design.Uls?.NegativeFlexural?.ShowMuR ?? false);
@@ -468,7 +468,7 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
         ? DataFormatter.Getter(Math.Round(_results?.Design.Uls?.PositiveFlexural?.AlphaU ?? double.NaN, 3))
         : DataFormatter.Getter(Math.Round(_results?.Design.Uls?.NegativeFlexural?.AlphaU ?? double.NaN, 3));
 
-    public bool ShowAlphaU => !((_isCalculator && _scageFile?.ReinforcedConcreteCalculator.CalculationParameters.SectionType == WallSectionType.RectangularSection))
+    public bool ShowAlphaU => !((_isCalculator && _scageFile?.ReinforcedConcreteCalculator.CalculationParameters.SectionType == WallSectionType.Rectangular))
         && (UlsBendingPositive
             ? _results?.Design.Uls?.PositiveFlexural?.ShowAlphaU ?? false
             : _results?.Design.Uls?.NegativeFlexural?.ShowAlphaU ?? false);
@@ -477,7 +477,7 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
         ? DataFormatter.Getter(Math.Round(_results?.Design.Uls?.PositiveFlexural?.AlphaAB ?? double.NaN, 3))
         : DataFormatter.Getter(Math.Round(_results?.Design.Uls?.NegativeFlexural?.AlphaAB ?? double.NaN, 3));
 
-    public bool ShowAlphaAB => !((_isCalculator && _scageFile?.ReinforcedConcreteCalculator.CalculationParameters.SectionType == WallSectionType.RectangularSection))
+    public bool ShowAlphaAB => !((_isCalculator && _scageFile?.ReinforcedConcreteCalculator.CalculationParameters.SectionType == WallSectionType.Rectangular))
         && (UlsBendingPositive
             ? _results?.Design.Uls?.PositiveFlexural?.ShowAlphaAB ?? false
             : _results?.Design.Uls?.NegativeFlexural?.ShowAlphaAB ?? false);
@@ -486,7 +486,7 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
         ? DataFormatter.Getter(Math.Round(_results?.Design?.Uls?.PositiveFlexural?.AlphaR ?? double.NaN, 3))
         : DataFormatter.Getter(Math.Round(_results?.Design?.Uls?.NegativeFlexural?.AlphaR ?? double.NaN, 3));
 
-    public bool ShowAlphaR => !((_isCalculator && _scageFile?.ReinforcedConcreteCalculator.CalculationParameters.SectionType == WallSectionType.RectangularSection))
+    public bool ShowAlphaR => !((_isCalculator && _scageFile?.ReinforcedConcreteCalculator.CalculationParameters.SectionType == WallSectionType.Rectangular))
         && (UlsBendingPositive
             ? _results?.Design?.Uls?.PositiveFlexural?.ShowAlphaR ?? false
             : _results?.Design?.Uls?.NegativeFlexural?.ShowAlphaR ?? false);
@@ -501,8 +501,8 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     /// IHasEnumSystem whenever a flexural result exists.
     /// </summary>
     public string? UlsZc => UlsBendingPositive
-        ? _results?.Design?.Uls?.PositiveFlexural?.Zc.Formater(EnumDataFormat.Length).Get(((IHasEnumSystem)Infos).UnitSystem, "")
-        : _results?.Design?.Uls?.NegativeFlexural?.Zc.Formater(EnumDataFormat.Length).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+        ? _results?.Design?.Uls?.PositiveFlexural?.Zc.Formater(EnumDataFormat.MeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "")
+        : _results?.Design?.Uls?.NegativeFlexural?.Zc.Formater(EnumDataFormat.MeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "");
 
     public bool ShowZc => UlsBendingPositive
         ? _results?.Design?.Uls?.PositiveFlexural?.ShowZc ?? false
@@ -590,16 +590,16 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     public bool ShowAnyEpsilon => ShowEpsilonS1 || ShowEpsilonS2 || ShowEpsilonC;
 
     public string? UlsSigmaS1 => UlsBendingPositive
-        ? _results?.Design?.Uls?.PositiveFlexural?.SigmaAs1.Formater(EnumDataFormat.Stress).Get(((IHasEnumSystem)Infos).UnitSystem, "")
-        : _results?.Design?.Uls?.NegativeFlexural?.SigmaAs1.Formater(EnumDataFormat.Stress).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+        ? _results?.Design?.Uls?.PositiveFlexural?.SigmaAs1.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "")
+        : _results?.Design?.Uls?.NegativeFlexural?.SigmaAs1.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "");
 
     public bool ShowSigmaS1 => UlsBendingPositive
         ? _results?.Design?.Uls?.PositiveFlexural?.ShowSigmaS1 ?? false
         : _results?.Design?.Uls?.NegativeFlexural?.ShowSigmaS1 ?? false;
 
     public string? UlsSigmaS2 => UlsBendingPositive
-        ? _results?.Design?.Uls?.PositiveFlexural?.SigmaAs2.Formater(EnumDataFormat.Stress).Get(((IHasEnumSystem)Infos).UnitSystem, "")
-        : _results?.Design?.Uls?.NegativeFlexural?.SigmaAs2.Formater(EnumDataFormat.Stress).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+        ? _results?.Design?.Uls?.PositiveFlexural?.SigmaAs2.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "")
+        : _results?.Design?.Uls?.NegativeFlexural?.SigmaAs2.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "");
 
     public bool ShowSigmaS2 => UlsBendingPositive
         ? _results?.Design?.Uls?.PositiveFlexural?.ShowSigmaS2 ?? false
@@ -615,8 +615,8 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     /// by the ULS sign.
     /// </summary>
     public string? UlsMR => UlsBendingPositive
-            ? _results?.Design?.Uls?.PositiveFlexural?.MR.Formater(EnumDataFormat.Torque).Get(((IHasEnumSystem)Infos).UnitSystem, "")
-            : _results?.Design?.Uls?.NegativeFlexural?.MR.Formater(EnumDataFormat.Torque).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+            ? _results?.Design?.Uls?.PositiveFlexural?.MR.Formater(EnumDataFormat.KiloNewtonMeterTorque).Get(((IHasEnumSystem)Infos).UnitSystem, "")
+            : _results?.Design?.Uls?.NegativeFlexural?.MR.Formater(EnumDataFormat.KiloNewtonMeterTorque).Get(((IHasEnumSystem)Infos).UnitSystem, "");
 
     /// <summary>
     /// Empty when there are no results or no ULS loads. Otherwise it is the required left (bottom)
@@ -624,7 +624,7 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     /// </summary>
     public string? AsBottomUls => _results is null || _parameters?.LoadSection.Uls is null ? string.Empty
                 : _results.Design.Uls
-                    .AsLeft.Formater(EnumDataFormat.AreaPerLinearLength)
+                    .AsLeft.Formater(EnumDataFormat.SquareCentimeterAreaPerMeter)
                     .Get(((IHasEnumSystem)Infos).UnitSystem, "");
 
     /// <summary>
@@ -633,7 +633,7 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     /// </summary>
     public string? AsTopUls => _results is null || _parameters?.LoadSection.Uls is null ? string.Empty
                 : _results.Design.Uls
-                    .AsRight.Formater(EnumDataFormat.AreaPerLinearLength)
+                    .AsRight.Formater(EnumDataFormat.SquareCentimeterAreaPerMeter)
                     .Get(((IHasEnumSystem)Infos).UnitSystem, "");
 
     #endregion
@@ -651,50 +651,50 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     /// From results
     /// </summary>
     public string? HCompressed => SlsBendingPositive
-        ? _results?.Design?.Sls?.PositiveFlexural?.X.Formater(EnumDataFormat.Length).Get(((IHasEnumSystem)Infos).UnitSystem, "")
-        : _results?.Design?.Sls?.NegativeFlexural?.X.Formater(EnumDataFormat.Length).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+        ? _results?.Design?.Sls?.PositiveFlexural?.X.Formater(EnumDataFormat.MeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "")
+        : _results?.Design?.Sls?.NegativeFlexural?.X.Formater(EnumDataFormat.MeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "");
 
     /// <summary>
     /// From results
     /// </summary>
     public string? Mrc => SlsBendingPositive
-        ? _results?.Design?.Sls?.PositiveFlexural?.Mrc.Formater(EnumDataFormat.Torque).Get(((IHasEnumSystem)Infos).UnitSystem, "")
-        : _results?.Design?.Sls?.NegativeFlexural?.Mrc.Formater(EnumDataFormat.Torque).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+        ? _results?.Design?.Sls?.PositiveFlexural?.Mrc.Formater(EnumDataFormat.KiloNewtonMeterTorque).Get(((IHasEnumSystem)Infos).UnitSystem, "")
+        : _results?.Design?.Sls?.NegativeFlexural?.Mrc.Formater(EnumDataFormat.KiloNewtonMeterTorque).Get(((IHasEnumSystem)Infos).UnitSystem, "");
 
     /// <summary>
     /// From results
     /// </summary>
     public string? SlsZc => SlsBendingPositive
-        ? _results?.Design?.Sls?.PositiveFlexural?.Zc.Formater(EnumDataFormat.Length).Get(((IHasEnumSystem)Infos).UnitSystem, "")
-        : _results?.Design?.Sls?.NegativeFlexural?.Zc.Formater(EnumDataFormat.Length).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+        ? _results?.Design?.Sls?.PositiveFlexural?.Zc.Formater(EnumDataFormat.MeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "")
+        : _results?.Design?.Sls?.NegativeFlexural?.Zc.Formater(EnumDataFormat.MeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "");
 
     /// <summary>
     /// From results
     /// </summary>
     public string? SlsSigmaS1 => SlsBendingPositive
-        ? _results?.Design?.Sls?.PositiveFlexural?.SigmaS1.Formater(EnumDataFormat.Stress).Get(((IHasEnumSystem)Infos).UnitSystem, "")
-        : _results?.Design?.Sls?.NegativeFlexural?.SigmaS1.Formater(EnumDataFormat.Stress).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+        ? _results?.Design?.Sls?.PositiveFlexural?.SigmaS1.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "")
+        : _results?.Design?.Sls?.NegativeFlexural?.SigmaS1.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "");
 
     /// <summary>
     /// From results
     /// </summary>
     public string? SlsSigmaS2 => SlsBendingPositive
-        ? _results?.Design?.Sls?.PositiveFlexural?.SigmaS2.Formater(EnumDataFormat.Stress).Get(((IHasEnumSystem)Infos).UnitSystem, "")
-        : _results?.Design?.Sls?.NegativeFlexural?.SigmaS2.Formater(EnumDataFormat.Stress).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+        ? _results?.Design?.Sls?.PositiveFlexural?.SigmaS2.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "")
+        : _results?.Design?.Sls?.NegativeFlexural?.SigmaS2.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "");
 
     /// <summary>
     /// From results
     /// </summary>
     public string? SlsSigmaC => SlsBendingPositive
-        ? _results?.Design?.Sls?.PositiveFlexural?.SigmaConcreteMax.Formater(EnumDataFormat.Stress).Get(((IHasEnumSystem)Infos).UnitSystem, "")
-        : _results?.Design?.Sls?.NegativeFlexural?.SigmaConcreteMax.Formater(EnumDataFormat.Stress).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+        ? _results?.Design?.Sls?.PositiveFlexural?.SigmaConcreteMax.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "")
+        : _results?.Design?.Sls?.NegativeFlexural?.SigmaConcreteMax.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "");
 
     /// <summary>
     /// SLS resistant moment; it uses the SLS bending sign, which can differ from the ULS one.
     /// </summary>
     public string? SlsMR => SlsBendingPositive
-        ? _results?.Design?.Sls?.PositiveFlexural?.MR.Formater(EnumDataFormat.Torque).Get(((IHasEnumSystem)Infos).UnitSystem, "")
-        : _results?.Design?.Sls?.NegativeFlexural?.MR.Formater(EnumDataFormat.Torque).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+        ? _results?.Design?.Sls?.PositiveFlexural?.MR.Formater(EnumDataFormat.KiloNewtonMeterTorque).Get(((IHasEnumSystem)Infos).UnitSystem, "")
+        : _results?.Design?.Sls?.NegativeFlexural?.MR.Formater(EnumDataFormat.KiloNewtonMeterTorque).Get(((IHasEnumSystem)Infos).UnitSystem, "");
 
     /// <summary>
     /// Empty without results or SLS loads. Otherwise it is the required left (bottom) steel from
@@ -702,7 +702,7 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     /// </summary>
     public string? AsBottomSls => _results is null || _parameters?.LoadSection.Sls is null ? string.Empty
                 : _results.Design.Sls
-                    .AsLeft.Formater(EnumDataFormat.AreaPerLinearLength)
+                    .AsLeft.Formater(EnumDataFormat.SquareCentimeterAreaPerMeter)
                     .Get(((IHasEnumSystem)Infos).UnitSystem, "");
 
     /// <summary>
@@ -710,7 +710,7 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     /// </summary>
     public string? AsTopSls => _results is null || _parameters?.LoadSection.Sls is null ? string.Empty
                 : _results.Design.Sls
-                    .AsRight.Formater(EnumDataFormat.AreaPerLinearLength)
+                    .AsRight.Formater(EnumDataFormat.SquareCentimeterAreaPerMeter)
                     .Get(((IHasEnumSystem)Infos).UnitSystem, "");
 
     #endregion
@@ -720,7 +720,7 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     /// <summary>
     /// From results
     /// </summary>
-    public string? VRdc => _results?.Design?.Uls?.Shear?.VRdc.Formater(EnumDataFormat.Force).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.000}");
+    public string? VRdc => _results?.Design?.Uls?.Shear?.VRdc.Formater(EnumDataFormat.KiloNewtonForce).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.000}");
 
     /// <summary>
     /// From results
@@ -735,7 +735,7 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     /// <summary>
     /// From results
     /// </summary>
-    public string? SigmaCp => _results?.Design?.Uls?.Shear?.SigmaCp1.Formater(EnumDataFormat.Stress).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+    public string? SigmaCp => _results?.Design?.Uls?.Shear?.SigmaCp1.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "");
 
     /// <summary>
     /// From results
@@ -750,22 +750,22 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     /// <summary>
     /// From results
     /// </summary>
-    public string? VRdMax => _results?.Design?.Uls?.Shear?.VRdMax.Formater(EnumDataFormat.Force).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.000}");
+    public string? VRdMax => _results?.Design?.Uls?.Shear?.VRdMax.Formater(EnumDataFormat.KiloNewtonForce).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.000}");
 
     /// <summary>
     /// From results
     /// </summary>
-    public string? AsTransPerMeter => _results?.Design?.Uls?.Shear?.AsTransPerMeter.Formater(EnumDataFormat.AreaPerTransverseLength).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+    public string? AsTransPerMeter => _results?.Design?.Uls?.Shear?.AsTransPerMeter.Formater(EnumDataFormat.SquareCentimeterAreaPerMeter).Get(((IHasEnumSystem)Infos).UnitSystem, "");
 
     /// <summary>
     /// From results
     /// </summary>
-    public string? AstransMin => _results?.Design?.Uls?.Shear?.AstransMin.Formater(EnumDataFormat.AreaPerTransverseLength).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+    public string? AstransMin => _results?.Design?.Uls?.Shear?.AstransMin.Formater(EnumDataFormat.SquareCentimeterAreaPerMeter).Get(((IHasEnumSystem)Infos).UnitSystem, "");
 
     /// <summary>
     /// From results
     /// </summary>
-    public string? Astrans => _results?.Design?.Uls?.Shear?.Astrans.Formater(EnumDataFormat.AreaPerTransverseLength).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+    public string? Astrans => _results?.Design?.Uls?.Shear?.Astrans.Formater(EnumDataFormat.SquareCentimeterAreaPerMeter).Get(((IHasEnumSystem)Infos).UnitSystem, "");
 
     /// <summary>
     /// From results
@@ -793,14 +793,14 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     /// </summary>
     public bool ShowCrackOpeningDetails => _parameters?.CrackOpeningInputParameters != null
                                           && _parameters.CrackOpeningInputParameters.CrackOpeningRequested
-                                          && _parameters.SlsSituation == ScageBusinessLibrary.Wall.EnumSlsSituation.BendingWithTransverseLoad;
+                                          && _parameters.SlsSituation == ScageBusinessLibrary.Wall.EnumSlsSituation.Permanent;
 
     /// <summary>
     /// From results
     /// </summary>
     public string? SigmaS => SlsBendingPositive
-        ? _results?.SlsCheck?.CrackResults?.Positive.SigmaS.Formater(EnumDataFormat.Stress).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.0}")
-        : _results?.SlsCheck?.CrackResults?.Negative.SigmaS.Formater(EnumDataFormat.Stress).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.0}");
+        ? _results?.SlsCheck?.CrackResults?.Positive.SigmaS.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.0}")
+        : _results?.SlsCheck?.CrackResults?.Negative.SigmaS.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.0}");
 
     /// <summary>
     /// From results
@@ -813,15 +813,15 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     /// From results
     /// </summary>
     public string? FctEff => SlsBendingPositive
-        ? _results?.SlsCheck?.CrackResults?.Positive.Fcteff.Formater(EnumDataFormat.Stress).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.00}")
-        : _results?.SlsCheck?.CrackResults?.Negative.Fcteff.Formater(EnumDataFormat.Stress).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.00}");
+        ? _results?.SlsCheck?.CrackResults?.Positive.Fcteff.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.00}")
+        : _results?.SlsCheck?.CrackResults?.Negative.Fcteff.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.00}");
 
     /// <summary>
     /// From results
     /// </summary>
     public string? HcEff => SlsBendingPositive
-        ? _results?.SlsCheck?.CrackResults?.Positive.Hceff.Formater(EnumDataFormat.Length).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.000}")
-        : _results?.SlsCheck?.CrackResults?.Negative.Hceff.Formater(EnumDataFormat.Length).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.000}");
+        ? _results?.SlsCheck?.CrackResults?.Positive.Hceff.Formater(EnumDataFormat.MeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.000}")
+        : _results?.SlsCheck?.CrackResults?.Negative.Hceff.Formater(EnumDataFormat.MeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.000}");
 
     /// <summary>
     /// From results
@@ -841,8 +841,8 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     /// From results
     /// </summary>
     public string? C => SlsBendingPositive
-        ? _results?.SlsCheck?.CrackResults?.Positive.C.Formater(EnumDataFormat.Length).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.000}")
-        : _results?.SlsCheck?.CrackResults?.Negative.C.Formater(EnumDataFormat.Length).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.000}");
+        ? _results?.SlsCheck?.CrackResults?.Positive.C.Formater(EnumDataFormat.MeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.000}")
+        : _results?.SlsCheck?.CrackResults?.Negative.C.Formater(EnumDataFormat.MeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.000}");
 
     /// <summary>
     /// From results
@@ -883,15 +883,15 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     /// From results
     /// </summary>
     public string? SrMax => SlsBendingPositive
-        ? _results?.SlsCheck?.CrackResults?.Positive.SrMax.Formater(EnumDataFormat.Length).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.000}")
-        : _results?.SlsCheck?.CrackResults?.Negative.SrMax.Formater(EnumDataFormat.Length).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.000}");
+        ? _results?.SlsCheck?.CrackResults?.Positive.SrMax.Formater(EnumDataFormat.MeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.000}")
+        : _results?.SlsCheck?.CrackResults?.Negative.SrMax.Formater(EnumDataFormat.MeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.000}");
 
     /// <summary>
     /// From results
     /// </summary>
     public string? Wk => SlsBendingPositive
-        ? _results?.SlsCheck?.CrackResults?.Positive.Wk.Formater(EnumDataFormat.SmallLength).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.00}")
-        : _results?.SlsCheck?.CrackResults?.Negative.Wk.Formater(EnumDataFormat.SmallLength).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.00}");
+        ? _results?.SlsCheck?.CrackResults?.Positive.Wk.Formater(EnumDataFormat.MilimeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.00}")
+        : _results?.SlsCheck?.CrackResults?.Negative.Wk.Formater(EnumDataFormat.MilimeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.00}");
 
     #endregion
 }

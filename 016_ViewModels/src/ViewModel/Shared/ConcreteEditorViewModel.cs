@@ -190,7 +190,7 @@ public abstract class ConcreteEditorViewModel : CardViewModel, IConcreteEditorVi
 
     public IObservableProperty<Pressure> Cmax => ConcreteDesign.Cmax;
 
-    public string PressureUnit => DataFormatToStringConverter.Convert(EnumDataFormat.Pressure, UnitSystem);
+    public string PressureUnit => DataFormatToStringConverter.Convert(EnumDataFormat.MegaPascalPressure, UnitSystem);
 
     public EnumUnitSystem UnitSystem => ProjectInfos.UnitSystem;
 

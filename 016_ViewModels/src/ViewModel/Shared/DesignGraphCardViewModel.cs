@@ -27,7 +27,7 @@ public abstract class DesignGraphCardViewModel : CardViewModel, IDesignGraphCard
     /// <summary>
     /// The card opens on the ULS view. Only the two commands change this flag.
     /// </summary>
-    protected EnumSlsUls _showElsElu = EnumSlsUls.UlsSection;
+    protected EnumSlsUls _showElsElu = EnumSlsUls.Uls;
     bool _isDetailsExpanded;
     private readonly IAsideDrawRenderer _asideDrawRendererSls, _asideDrawRendererUls;
 
@@ -89,7 +89,7 @@ public abstract class DesignGraphCardViewModel : CardViewModel, IDesignGraphCard
         AsideDrawUls.GraphXTitle = LocalizationProvider.Get("UlsSteelSections") ?? "";
         // The SLS chart plots stresses in the project pressure unit, while the ULS chart plots
         // strains in per mille. So their X titles differ even though both Y axes show levels.
-        StrainChartSls.GraphXTitle = LocalizationProvider.Get("Stress") + " [" + DataFormatToStringConverter.Convert(EnumDataFormat.PressureMegaPascal, Infos.UnitSystem) + "]";
+        StrainChartSls.GraphXTitle = LocalizationProvider.Get("Stress") + " [" + DataFormatToStringConverter.Convert(EnumDataFormat.MegaPascalPressure, Infos.UnitSystem) + "]";
         StrainChartSls.GraphYTitle = LocalizationProvider.Get("Levels") + " [" + DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, Infos.UnitSystem) + "]";
         StrainChartUls.GraphXTitle = LocalizationProvider.Get("Strains") + " [‰]";
         StrainChartUls.GraphYTitle = LocalizationProvider.Get("Levels") + " [" + DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, Infos.UnitSystem) + "]";
@@ -103,12 +103,12 @@ public abstract class DesignGraphCardViewModel : CardViewModel, IDesignGraphCard
 
         // Series are assigned for every chart before any Render call, so each render sees the full
         // set of series.
-        AsideDrawSls.SeriesCollection = _asideDrawRendererSls.GetAsideDrawSeries(results, calcParameters, designParameters, EnumSlsUls.SlsSection);
-        AsideDrawSls.AnnotationsCollection = GetAsideDrawAnnotations(results, calcParameters, designParameters, EnumSlsUls.SlsSection);
-        AsideDrawUls.SeriesCollection = _asideDrawRendererUls.GetAsideDrawSeries(results, calcParameters, designParameters, EnumSlsUls.UlsSection);
-        AsideDrawUls.AnnotationsCollection = GetAsideDrawAnnotations(results, calcParameters, designParameters, EnumSlsUls.UlsSection);
-        StrainChartUls.SeriesCollection = GetStrainsChartSeries(results, calcParameters, designParameters, StrainChartUls, EnumSlsUls.UlsSection);
-        StrainChartSls.SeriesCollection = GetStrainsChartSeries(results, calcParameters, designParameters, StrainChartSls, EnumSlsUls.SlsSection);
+        AsideDrawSls.SeriesCollection = _asideDrawRendererSls.GetAsideDrawSeries(results, calcParameters, designParameters, EnumSlsUls.Sls);
+        AsideDrawSls.AnnotationsCollection = GetAsideDrawAnnotations(results, calcParameters, designParameters, EnumSlsUls.Sls);
+        AsideDrawUls.SeriesCollection = _asideDrawRendererUls.GetAsideDrawSeries(results, calcParameters, designParameters, EnumSlsUls.Uls);
+        AsideDrawUls.AnnotationsCollection = GetAsideDrawAnnotations(results, calcParameters, designParameters, EnumSlsUls.Uls);
+        StrainChartUls.SeriesCollection = GetStrainsChartSeries(results, calcParameters, designParameters, StrainChartUls, EnumSlsUls.Uls);
+        StrainChartSls.SeriesCollection = GetStrainsChartSeries(results, calcParameters, designParameters, StrainChartSls, EnumSlsUls.Sls);
 
         AsideDrawSls.Render();
         AsideDrawUls.Render();
@@ -141,10 +141,10 @@ public abstract class DesignGraphCardViewModel : CardViewModel, IDesignGraphCard
     /// <summary>
     /// The ULS chart is the fallback for any selector value other than SlsSection.
     /// </summary>
-    public IGraphWithTableViewModel AsideDraw => _showElsElu == EnumSlsUls.SlsSection ? AsideDrawSls : AsideDrawUls;
+    public IGraphWithTableViewModel AsideDraw => _showElsElu == EnumSlsUls.Sls ? AsideDrawSls : AsideDrawUls;
 
 
-    public IGraphWithTableViewModel StrainChart => _showElsElu == EnumSlsUls.SlsSection ? StrainChartSls : StrainChartUls;
+    public IGraphWithTableViewModel StrainChart => _showElsElu == EnumSlsUls.Sls ? StrainChartSls : StrainChartUls;
 
     public IGraphWithTableViewModel StrainChartUls { get; }
     public IGraphWithTableViewModel StrainChartSls { get; }
@@ -158,7 +158,7 @@ public abstract class DesignGraphCardViewModel : CardViewModel, IDesignGraphCard
         {
             _changeSlsUlsToUlsCommand ??= new CommunityToolkit.Mvvm.Input.RelayCommand(() =>
             {
-                _showElsElu = EnumSlsUls.UlsSection;
+                _showElsElu = EnumSlsUls.Uls;
                 OnPropertyChanged(nameof(IsUls));
                 // AsideDraw is not raised here, only StrainChart. Views bound to AsideDraw keep
                 // the previous chart until Notify or a refresh raises it.
@@ -175,7 +175,7 @@ public abstract class DesignGraphCardViewModel : CardViewModel, IDesignGraphCard
         {
             _changeSlsUlsToSlsCommand ??= new CommunityToolkit.Mvvm.Input.RelayCommand(() =>
             {
-                _showElsElu = EnumSlsUls.SlsSection;
+                _showElsElu = EnumSlsUls.Sls;
                 OnPropertyChanged(nameof(IsUls));
                 OnPropertyChanged(nameof(StrainChart));
                 Notify();
@@ -184,7 +184,7 @@ public abstract class DesignGraphCardViewModel : CardViewModel, IDesignGraphCard
         }
     }
 
-    public bool IsUls => _showElsElu == EnumSlsUls.UlsSection;
+    public bool IsUls => _showElsElu == EnumSlsUls.Uls;
 
 
     public bool IsDetailsExpanded 
@@ -213,7 +213,7 @@ public abstract class DesignGraphCardViewModel : CardViewModel, IDesignGraphCard
                                                     IGraphWithTableViewModel chartModel, EnumSlsUls selectedGraph)
     {
         var seriesCollection = new SeriesCollection();
-        if (selectedGraph == EnumSlsUls.SlsSection)
+        if (selectedGraph == EnumSlsUls.Sls)
             seriesCollection.Add(_asideDrawRendererSls.TransparentOthonormalizedYSeries(true, calcParameters));
         else
             seriesCollection.Add(_asideDrawRendererUls.TransparentOthonormalizedYSeries(true, calcParameters));

@@ -60,17 +60,17 @@ public abstract class DesignViewModel<TDesignParameters, TLineDesignViewModel> :
 
     private static readonly ObservableCollection<EnumUlsSituation> ScageUlsSituations =
     [
-        EnumUlsSituation.Permanent,
-        EnumUlsSituation.Curving,
-        EnumUlsSituation.Exceptional
+        EnumUlsSituation.Transient,
+        EnumUlsSituation.Accidental,
+        EnumUlsSituation.Seismic
     ];
 
     public static ObservableCollection<EnumSlsSituation> SlsSituations => new(ScageSlsSituations);
 
     private static readonly ObservableCollection<EnumSlsSituation> ScageSlsSituations =
     [
-        EnumSlsSituation.Longterm,
-        EnumSlsSituation.Instantaneous
+        EnumSlsSituation.Permanent,
+        EnumSlsSituation.Frequent
     ];
 
 

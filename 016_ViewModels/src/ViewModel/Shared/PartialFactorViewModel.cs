@@ -88,11 +88,11 @@ public abstract class PartialFactorViewModel : CardViewModel, IPartialFactorView
         // CreateLine and PartialFactorsDict are abstract and are already called here, so derived
         // overrides run before their own constructor bodies.
         PartialFactors = new ObservableCollection<IPartialFactorLineViewModel>(); 
-        AddPartialFactorFor(EnumSlsSituation.Characteristic);
-        AddPartialFactorFor(EnumSlsSituation.Quasipermanent);
-        AddPartialFactorFor(EnumUlsSituation.Persistent);
+        AddPartialFactorFor(EnumSlsSituation.Frequent);
+        AddPartialFactorFor(EnumSlsSituation.Permanent);
+        AddPartialFactorFor(EnumUlsSituation.Transient);
         AddPartialFactorFor(EnumUlsSituation.Accidental);
-        AddPartialFactorFor(EnumUlsSituation.SeismicLocal);
+        AddPartialFactorFor(EnumUlsSituation.Seismic);
         PartialFactors.CollectionChanged += OnPartialFactorsChanged;
     }
 

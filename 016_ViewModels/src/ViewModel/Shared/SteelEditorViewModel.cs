@@ -31,12 +31,12 @@ public abstract class SteelEditorViewModel : CardViewModel, ISteelEditorViewMode
 
     private static readonly List<EnumSteelClass> SteelClasses = new List<EnumSteelClass>
     {
-        EnumSteelClass.FA, EnumSteelClass.FB, EnumSteelClass.FC
+        EnumSteelClass.A, EnumSteelClass.B, EnumSteelClass.C
     };
     private static readonly List<EnumSteelBranch> SteelBranches = new List<EnumSteelBranch>
     { 
         EnumSteelBranch.Horizontal,
-        EnumSteelBranch.Vertical
+        EnumSteelBranch.Inclined
     };
     /// <summary>
     /// Each read returns a new collection, so bound lists never share or change the static lists.

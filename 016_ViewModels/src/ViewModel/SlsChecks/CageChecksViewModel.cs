@@ -93,32 +93,32 @@ namespace ViewModels.ViewModel.SlsChecks
 
         private void UpdateChartsTitle()
         {
-            AllowableMomentChart.GraphYTitle = "z [" + DataFormatToStringConverter.Convert(EnumDataFormat.z, ProjectInfos.UnitSystem) + "]";
-            AllowableMomentChart.TableYTitle = $"z\n[" + DataFormatToStringConverter.Convert(EnumDataFormat.z, ProjectInfos.UnitSystem) + "]";
-            AllowableMomentChart.YUnit = DataFormatToStringConverter.Convert(EnumDataFormat.z, ProjectInfos.UnitSystem) ?? "";
-            AllowableMomentChart.GraphXTitle = $"{LocalizationProvider.Get("SlsAllowableBendingMoment")} [{DataFormatToStringConverter.Convert(EnumDataFormat.Moment, ProjectInfos.UnitSystem)}/{LocalizationProvider.Get("Cage_")}]";
-            AllowableMomentChart.XUnit = DataFormatToStringConverter.Convert(EnumDataFormat.Moment, ProjectInfos.UnitSystem) + "/" + LocalizationProvider.Get("Cage_");
+            AllowableMomentChart.GraphYTitle = "z [" + DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem) + "]";
+            AllowableMomentChart.TableYTitle = $"z\n[" + DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem) + "]";
+            AllowableMomentChart.YUnit = DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem) ?? "";
+            AllowableMomentChart.GraphXTitle = $"{LocalizationProvider.Get("SlsAllowableBendingMoment")} [{DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonMeterTorque, ProjectInfos.UnitSystem)}/{LocalizationProvider.Get("Cage_")}]";
+            AllowableMomentChart.XUnit = DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonMeterTorque, ProjectInfos.UnitSystem) + "/" + LocalizationProvider.Get("Cage_");
             AllowableMomentChart.LeftLegend = Project.Phasage.PhasageParameters.LeftLegendOfGraph;
             AllowableMomentChart.RightLegend = Project.Phasage.PhasageParameters.RightLegendOfGraph;
-            SteelStressCheckChart.GraphYTitle = "z [" + DataFormatToStringConverter.Convert(EnumDataFormat.z, ProjectInfos.UnitSystem) + "]";
-            SteelStressCheckChart.TableYTitle = "z\n[" + DataFormatToStringConverter.Convert(EnumDataFormat.z, ProjectInfos.UnitSystem) + "]";
-            SteelStressCheckChart.YUnit = DataFormatToStringConverter.Convert(EnumDataFormat.z, ProjectInfos.UnitSystem) ?? "";
-            SteelStressCheckChart.GraphXTitle = $"{LocalizationProvider.Get("SteelStressCheckChartTitle")} [{DataFormatToStringConverter.Convert(EnumDataFormat.Pressure, ProjectInfos.UnitSystem)}]";
-            SteelStressCheckChart.XUnit = DataFormatToStringConverter.Convert(EnumDataFormat.Pressure, ProjectInfos.UnitSystem) ?? "";
+            SteelStressCheckChart.GraphYTitle = "z [" + DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem) + "]";
+            SteelStressCheckChart.TableYTitle = "z\n[" + DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem) + "]";
+            SteelStressCheckChart.YUnit = DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem) ?? "";
+            SteelStressCheckChart.GraphXTitle = $"{LocalizationProvider.Get("SteelStressCheckChartTitle")} [{DataFormatToStringConverter.Convert(EnumDataFormat.MegaPascalPressure, ProjectInfos.UnitSystem)}]";
+            SteelStressCheckChart.XUnit = DataFormatToStringConverter.Convert(EnumDataFormat.MegaPascalPressure, ProjectInfos.UnitSystem) ?? "";
             SteelStressCheckChart.LeftLegend = Project.Phasage.PhasageParameters.LeftLegendOfGraph;
             SteelStressCheckChart.RightLegend = Project.Phasage.PhasageParameters.RightLegendOfGraph;
-            ConcreteStressCheckChart.GraphYTitle = "z [" + DataFormatToStringConverter.Convert(EnumDataFormat.z, ProjectInfos.UnitSystem) + "]";
-            ConcreteStressCheckChart.TableYTitle = $"z\n[" + DataFormatToStringConverter.Convert(EnumDataFormat.z, ProjectInfos.UnitSystem) + "]";
-            ConcreteStressCheckChart.YUnit = DataFormatToStringConverter.Convert(EnumDataFormat.z, ProjectInfos.UnitSystem) ?? "";
-            ConcreteStressCheckChart.GraphXTitle = $"{LocalizationProvider.Get("ConcreteStressCheckChartTitle")} [{DataFormatToStringConverter.Convert(EnumDataFormat.Pressure, ProjectInfos.UnitSystem)}]";
-            ConcreteStressCheckChart.XUnit = DataFormatToStringConverter.Convert(EnumDataFormat.Pressure, ProjectInfos.UnitSystem) ?? "";
+            ConcreteStressCheckChart.GraphYTitle = "z [" + DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem) + "]";
+            ConcreteStressCheckChart.TableYTitle = $"z\n[" + DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem) + "]";
+            ConcreteStressCheckChart.YUnit = DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem) ?? "";
+            ConcreteStressCheckChart.GraphXTitle = $"{LocalizationProvider.Get("ConcreteStressCheckChartTitle")} [{DataFormatToStringConverter.Convert(EnumDataFormat.MegaPascalPressure, ProjectInfos.UnitSystem)}]";
+            ConcreteStressCheckChart.XUnit = DataFormatToStringConverter.Convert(EnumDataFormat.MegaPascalPressure, ProjectInfos.UnitSystem) ?? "";
             ConcreteStressCheckChart.LeftLegend = Project.Phasage.PhasageParameters.LeftLegendOfGraph;
             ConcreteStressCheckChart.RightLegend = Project.Phasage.PhasageParameters.RightLegendOfGraph;
-            CrackOpeningCheckChart.GraphYTitle = "z [" + DataFormatToStringConverter.Convert(EnumDataFormat.z, ProjectInfos.UnitSystem) + "]";
-            CrackOpeningCheckChart.TableYTitle = $"z\n[" + DataFormatToStringConverter.Convert(EnumDataFormat.z, ProjectInfos.UnitSystem) + "]";
-            CrackOpeningCheckChart.YUnit = DataFormatToStringConverter.Convert(EnumDataFormat.z, ProjectInfos.UnitSystem) ?? "";
-            CrackOpeningCheckChart.GraphXTitle = $"{LocalizationProvider.Get("CrackOpeningChartTitle")} [{DataFormatToStringConverter.Convert(EnumDataFormat.Length, ProjectInfos.UnitSystem)}]";
-            CrackOpeningCheckChart.XUnit = DataFormatToStringConverter.Convert(EnumDataFormat.Length, ProjectInfos.UnitSystem) ?? "";
+            CrackOpeningCheckChart.GraphYTitle = "z [" + DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem) + "]";
+            CrackOpeningCheckChart.TableYTitle = $"z\n[" + DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem) + "]";
+            CrackOpeningCheckChart.YUnit = DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem) ?? "";
+            CrackOpeningCheckChart.GraphXTitle = $"{LocalizationProvider.Get("CrackOpeningChartTitle")} [{DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem)}]";
+            CrackOpeningCheckChart.XUnit = DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem) ?? "";
             CrackOpeningCheckChart.LeftLegend = Project.Phasage.PhasageParameters.LeftLegendOfGraph;
             CrackOpeningCheckChart.RightLegend = Project.Phasage.PhasageParameters.RightLegendOfGraph;
         }
@@ -149,7 +149,7 @@ namespace ViewModels.ViewModel.SlsChecks
         /// With no selected envelope, the situation falls back to quasi-permanent, which also
         /// decides whether the crack-opening chart and its option appear.
         /// </summary>
-        public EnumSlsSituation Situation => Project.Phasage.SelectedEnvelope?.SlsSituation ?? EnumSlsSituation.Quasipermanente;
+        public EnumSlsSituation Situation => Project.Phasage.SelectedEnvelope?.SlsSituation ?? EnumSlsSituation.Permanent;
 
 
 
@@ -259,12 +259,12 @@ namespace ViewModels.ViewModel.SlsChecks
             // (frequent or quasi-permanent), mirrored about zero, so the allowed-stress lines
             // always fit on the chart even when the computed stresses stay well inside them. For
             // example, an allowed stress of 15 gives a starting range of -15 to 15.
-            _graphmaxConcrete = envelope.SlsSituation == EnumSlsSituation.Frequente
-                ? DataFormatter.Formater(Project.WallMaterial.ConcreteDesignParameters.SlsSigmaMaxAllowedFrequent.Value, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem)
-                : DataFormatter.Formater(Project.WallMaterial.ConcreteDesignParameters.SlsSigmaMaxAllowedQuasiPermanent.Value, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem);
-            _graphminConcrete = envelope.SlsSituation == EnumSlsSituation.Frequente
-                ? -DataFormatter.Formater(Project.WallMaterial.ConcreteDesignParameters.SlsSigmaMaxAllowedFrequent.Value, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem)
-                : -DataFormatter.Formater(Project.WallMaterial.ConcreteDesignParameters.SlsSigmaMaxAllowedQuasiPermanent.Value, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem);
+            _graphmaxConcrete = envelope.SlsSituation == EnumSlsSituation.Frequent
+                ? DataFormatter.Formater(Project.WallMaterial.ConcreteDesignParameters.SlsSigmaMaxAllowedFrequent.Value, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem)
+                : DataFormatter.Formater(Project.WallMaterial.ConcreteDesignParameters.SlsSigmaMaxAllowedQuasiPermanent.Value, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem);
+            _graphminConcrete = envelope.SlsSituation == EnumSlsSituation.Frequent
+                ? -DataFormatter.Formater(Project.WallMaterial.ConcreteDesignParameters.SlsSigmaMaxAllowedFrequent.Value, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem)
+                : -DataFormatter.Formater(Project.WallMaterial.ConcreteDesignParameters.SlsSigmaMaxAllowedQuasiPermanent.Value, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem);
             _maxCrack = double.MinValue;
             _minCrack = double.MaxValue;
             _yMin = double.PositiveInfinity;
@@ -300,7 +300,7 @@ namespace ViewModels.ViewModel.SlsChecks
                 };
                 // A crack-opening envelope is built only in the quasi-permanent situation, which
                 // matches IsCrackOpeningVisible.
-                if (envelope.SlsSituation == EnumSlsSituation.Quasipermanente)
+                if (envelope.SlsSituation == EnumSlsSituation.Permanent)
                     listOfGraph2.Add(EnumGraph.SimpleAnchoredZoneNegQuasiperm_wk);
                 AddGraphEnvelope(envelope, listOfGraph2);
             }
@@ -363,7 +363,7 @@ namespace ViewModels.ViewModel.SlsChecks
             var boundaryDiagramService = new RectangularGraphGenerationService(Project, ProjectInfos, envelope, EnumSlsUls.Sls);
             // Only bending and normal phases feed the envelope. Traction and compression phases
             // are left out here, as they are in the phase view.
-            var resultsNeg = envelope.Module2Results.Where(x => x.Phase.LimitState is EnumLimitState.Flexion or EnumLimitState.Normal).ToList();
+            var resultsNeg = envelope.Module2Results.Where(x => x.Phase.LimitState is EnumLimitState.Sls or EnumLimitState.Sls_Uls).ToList();
             foreach (var letter in graphAsked)
             {
                 List<IBoundaryDiagramResult> diagramResults = null;
@@ -385,16 +385,16 @@ namespace ViewModels.ViewModel.SlsChecks
                                     // zero.
                                     if (load.Results?.SlsCheck?.PositiveFlexural == null || load.Results?.SlsCheck?.NegativeFlexural == null)
                                         return double.NaN;
-                                    return Math.Max(DataFormatter.Formater(load.Results.SlsCheck.PositiveFlexural.SigmaS2, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem),
-                                        DataFormatter.Formater(load.Results.SlsCheck.NegativeFlexural.SigmaS1, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem));
+                                    return Math.Max(DataFormatter.Formater(load.Results.SlsCheck.PositiveFlexural.SigmaS2, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem),
+                                        DataFormatter.Formater(load.Results.SlsCheck.NegativeFlexural.SigmaS1, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem));
                                 },
                                 (container, load) =>
                                 {
                                     if (load.Results?.SlsCheck?.PositiveFlexural == null ||
                                         load.Results?.SlsCheck?.NegativeFlexural == null)
                                         return double.NaN;
-                                    return -Math.Max(DataFormatter.Formater(load.Results.SlsCheck.PositiveFlexural.SigmaS1, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem),
-                                        DataFormatter.Formater(load.Results.SlsCheck.NegativeFlexural.SigmaS2, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem));
+                                    return -Math.Max(DataFormatter.Formater(load.Results.SlsCheck.PositiveFlexural.SigmaS1, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem),
+                                        DataFormatter.Formater(load.Results.SlsCheck.NegativeFlexural.SigmaS2, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem));
                                 })
                             .Calculate();
                         // The min and max callbacks overwrite the steel extremes instead of
@@ -414,13 +414,13 @@ namespace ViewModels.ViewModel.SlsChecks
                             {
                                 if (load.Results?.SlsCheck?.PositiveFlexural == null)
                                     return double.NaN;
-                                return DataFormatter.Formater(load.Results.SlsCheck.PositiveFlexural.SigmaC, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem);
+                                return DataFormatter.Formater(load.Results.SlsCheck.PositiveFlexural.SigmaC, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem);
                             },
                             (container, load) =>
                             {
                                 if (load.Results?.SlsCheck?.NegativeFlexural == null)
                                     return double.NaN;
-                                return -DataFormatter.Formater(load.Results.SlsCheck.NegativeFlexural.SigmaC, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem);
+                                return -DataFormatter.Formater(load.Results.SlsCheck.NegativeFlexural.SigmaC, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem);
                             })
                             .Calculate();
                         boundaryDiagramService.GenerateEnvelope(diagramResults, resultsNeg, ConcreteStressCheckChart.SeriesCollection, EnumSlsUls.Sls, letter, "σ",
@@ -439,13 +439,13 @@ namespace ViewModels.ViewModel.SlsChecks
                                 {
                                     if (load.Results?.SlsCheck?.PositiveFlexural == null)
                                         return double.NaN;
-                                    return DataFormatter.Formater(load.Results.SlsCheck.CrackResults.Negative.Wk, EnumDataFormat.Length).GetDouble(ProjectInfos.UnitSystem);
+                                    return DataFormatter.Formater(load.Results.SlsCheck.CrackResults.Negative.Wk, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem);
                                 },
                                 (container, load) =>
                                 {
                                     if (load.Results?.SlsCheck?.NegativeFlexural == null)
                                         return double.NaN;
-                                    return -DataFormatter.Formater(load.Results.SlsCheck.CrackResults.Positive.Wk, EnumDataFormat.Length).GetDouble(ProjectInfos.UnitSystem);
+                                    return -DataFormatter.Formater(load.Results.SlsCheck.CrackResults.Positive.Wk, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem);
                                 })
                             .Calculate();
                         boundaryDiagramService.GenerateEnvelope(diagramResults, resultsNeg, CrackOpeningCheckChart.SeriesCollection, EnumSlsUls.Sls, letter, "wk",
@@ -506,7 +506,7 @@ namespace ViewModels.ViewModel.SlsChecks
             {
                 // Depths are converted to the display unit and rounded to 2 decimals, so that
                 // points of different series line up in the table rows.
-                var y = Math.Round(DataFormatter.Formater(section.Level, EnumDataFormat.z).GetDouble(ProjectInfos.UnitSystem), 2);
+                var y = Math.Round(DataFormatter.Formater(section.Level, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem), 2);
                 if (section.Level > yminvalidity || section.Level < ymaxvalidity)
                 {
                     // Points outside the test are drawn at x = 0 rather than skipped. This keeps
@@ -522,8 +522,8 @@ namespace ViewModels.ViewModel.SlsChecks
                 double resM, resMMinus = double.NaN;
                 if (resMoment != null)
                 {
-                    resM = Math.Round(DataFormatter.Formater(resMoment.Positive, EnumDataFormat.Moment).GetDouble(ProjectInfos.UnitSystem), 2);
-                    resMMinus = Math.Round(DataFormatter.Formater(resMoment.Negative, EnumDataFormat.Moment).GetDouble(ProjectInfos.UnitSystem), 2);
+                    resM = Math.Round(DataFormatter.Formater(resMoment.Positive, EnumDataFormat.KiloNewtonMeterTorque).GetDouble(ProjectInfos.UnitSystem), 2);
+                    resMMinus = Math.Round(DataFormatter.Formater(resMoment.Negative, EnumDataFormat.KiloNewtonMeterTorque).GetDouble(ProjectInfos.UnitSystem), 2);
                 }
                 else
                 {
@@ -565,8 +565,8 @@ namespace ViewModels.ViewModel.SlsChecks
                 lineColorEnumerator.MoveNext();
                 // Traction and compression phases produce no curves in either view. Only their
                 // depth range and colour slot are consumed.
-                if (phaseResult.Phase.LimitState != EnumLimitState.Traction
-                    && phaseResult.Phase.LimitState != EnumLimitState.Compression)
+                if (phaseResult.Phase.LimitState != EnumLimitState.None
+                    && phaseResult.Phase.LimitState != EnumLimitState.None)
                 {
                     var serieSigmaS2Plus = new LineSeries(ChartHelper.FormatNumber, ChartHelper.FormatNumber)
                     {
@@ -646,7 +646,7 @@ namespace ViewModels.ViewModel.SlsChecks
                         var loadResult = phaseResult.LoadResults[j];
                         // xValue is the depth coordinate (the y of the point), despite its name.
                         // Every chart plots depth on the vertical axis.
-                        var xValue = Math.Round(DataFormatter.Formater(loadResult.Loads.Level, EnumDataFormat.z).GetDouble(ProjectInfos.UnitSystem), 2);
+                        var xValue = Math.Round(DataFormatter.Formater(loadResult.Loads.Level, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem), 2);
                         if (loadResult.Loads.Level > yminvalidity || loadResult.Loads.Level < ymaxvalidity)
                         {
                             serieMomentMinus.DataPointValues.Add(new DataPoint(0, xValue));
@@ -661,8 +661,8 @@ namespace ViewModels.ViewModel.SlsChecks
                         // The applied SLS moments go on the same chart as the resisting moments.
                         // They also widen the same moment range, with the same sign-convention
                         // swap.
-                        var valueMomentPlus = DataFormatter.Formater(loadResult.Loads.Sls.MPos, EnumDataFormat.Moment).GetDouble(ProjectInfos.UnitSystem);
-                        var valueMomentMinus = DataFormatter.Formater(loadResult.Loads.Sls.MNeg, EnumDataFormat.Moment).GetDouble(ProjectInfos.UnitSystem);
+                        var valueMomentPlus = DataFormatter.Formater(loadResult.Loads.Sls.MPos, EnumDataFormat.KiloNewtonMeterTorque).GetDouble(ProjectInfos.UnitSystem);
+                        var valueMomentMinus = DataFormatter.Formater(loadResult.Loads.Sls.MNeg, EnumDataFormat.KiloNewtonMeterTorque).GetDouble(ProjectInfos.UnitSystem);
                         if (optionFile.ChangeBendingMomentSignConvention)
                         {
                             valueMomentMinus = -valueMomentMinus;
@@ -680,17 +680,17 @@ namespace ViewModels.ViewModel.SlsChecks
                         serieMomentPlus.DataPointValues.Add(new DataPoint(valueMomentPlus, xValue));
 
                         var valueSigmaS2Positive = loadResult.Results.SlsCheck.PositiveFlexural != null
-                            ? DataFormatter.Formater(loadResult.Results.SlsCheck.PositiveFlexural.SigmaS2, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem)
+                            ? DataFormatter.Formater(loadResult.Results.SlsCheck.PositiveFlexural.SigmaS2, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem)
                             : double.NaN;
                         var valueSigmaS1Positive = loadResult.Results.SlsCheck.PositiveFlexural != null
-                            ? DataFormatter.Formater(loadResult.Results.SlsCheck.PositiveFlexural.SigmaS1, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem)
+                            ? DataFormatter.Formater(loadResult.Results.SlsCheck.PositiveFlexural.SigmaS1, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem)
                             : double.NaN;
 
                         var valueSigmaS2Negative = loadResult.Results.SlsCheck.NegativeFlexural != null
-                            ? DataFormatter.Formater(loadResult.Results.SlsCheck.NegativeFlexural.SigmaS2, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem)
+                            ? DataFormatter.Formater(loadResult.Results.SlsCheck.NegativeFlexural.SigmaS2, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem)
                             : double.NaN;
                         var valueSigmaS1Negative = loadResult.Results.SlsCheck.NegativeFlexural != null
-                            ? DataFormatter.Formater(loadResult.Results.SlsCheck.NegativeFlexural.SigmaS1, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem)
+                            ? DataFormatter.Formater(loadResult.Results.SlsCheck.NegativeFlexural.SigmaS1, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem)
                             : double.NaN;
                         // Only finite stresses widen the steel range. A missing flexural result
                         // gives NaN, which would otherwise make Math.Max or Math.Min return NaN.
@@ -723,10 +723,10 @@ namespace ViewModels.ViewModel.SlsChecks
                         serieSigmaS2Minus.DataPointValues.Add(new DataPoint(serieSigmaS2MinusValue, xValue));
 
                         var valueC = loadResult.Results.SlsCheck.PositiveFlexural != null
-                            ? DataFormatter.Formater(loadResult.Results.SlsCheck.PositiveFlexural.SigmaC, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem)
+                            ? DataFormatter.Formater(loadResult.Results.SlsCheck.PositiveFlexural.SigmaC, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem)
                             : double.NaN;
                         var valueSigmaCNegative = loadResult.Results.SlsCheck.NegativeFlexural != null
-                            ? DataFormatter.Formater(loadResult.Results.SlsCheck.NegativeFlexural.SigmaC, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem)
+                            ? DataFormatter.Formater(loadResult.Results.SlsCheck.NegativeFlexural.SigmaC, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem)
                             : double.NaN;
                         if (!double.IsNaN(valueC))
                         {
@@ -744,10 +744,10 @@ namespace ViewModels.ViewModel.SlsChecks
                         // Only CrackResults itself is checked for null. Its Negative and Positive
                         // members are read directly.
                         var serieWkPlusValue = loadResult.Results.SlsCheck.CrackResults != null
-                            ? DataFormatter.Formater(loadResult.Results.SlsCheck.CrackResults.Negative.Wk, EnumDataFormat.Length).GetDouble(ProjectInfos.UnitSystem)
+                            ? DataFormatter.Formater(loadResult.Results.SlsCheck.CrackResults.Negative.Wk, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem)
                             : double.NaN;
                         var serieWkMinusValue = loadResult.Results.SlsCheck.CrackResults != null
-                            ? -DataFormatter.Formater(loadResult.Results.SlsCheck.CrackResults.Positive.Wk, EnumDataFormat.Length).GetDouble(ProjectInfos.UnitSystem)
+                            ? -DataFormatter.Formater(loadResult.Results.SlsCheck.CrackResults.Positive.Wk, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem)
                             : double.NaN;
                         if (!double.IsNaN(serieWkPlusValue))
                         {
@@ -808,12 +808,12 @@ namespace ViewModels.ViewModel.SlsChecks
             // The value read here is the allowed concrete stress for the situation, formatted as a
             // pressure. Frequent uses the frequent limit, and every other situation uses the
             // quasi-permanent one.
-            var wkmax = slsSituation == EnumSlsSituation.Frequente ? Project.WallMaterial.ConcreteDesignParameters.SlsSigmaMaxAllowedFrequent.Value : Project.WallMaterial.ConcreteDesignParameters.SlsSigmaMaxAllowedQuasiPermanent.Value;
+            var wkmax = slsSituation == EnumSlsSituation.Frequent ? Project.WallMaterial.ConcreteDesignParameters.SlsSigmaMaxAllowedFrequent.Value : Project.WallMaterial.ConcreteDesignParameters.SlsSigmaMaxAllowedQuasiPermanent.Value;
 
-            serieWkPlus.DataPointValues.Add(new DataPoint(DataFormatter.Formater(wkmax, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem), DataFormatter.Formater(ymin, EnumDataFormat.z).GetDouble(ProjectInfos.UnitSystem)));
-            serieWkPlus.DataPointValues.Add(new DataPoint(DataFormatter.Formater(wkmax, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem), DataFormatter.Formater(ymax, EnumDataFormat.z).GetDouble(ProjectInfos.UnitSystem)));
-            serieWkMinus.DataPointValues.Add(new DataPoint(-DataFormatter.Formater(wkmax, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem), DataFormatter.Formater(ymin, EnumDataFormat.z).GetDouble(ProjectInfos.UnitSystem)));
-            serieWkMinus.DataPointValues.Add(new DataPoint(-DataFormatter.Formater(wkmax, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem), DataFormatter.Formater(ymax, EnumDataFormat.z).GetDouble(ProjectInfos.UnitSystem)));
+            serieWkPlus.DataPointValues.Add(new DataPoint(DataFormatter.Formater(wkmax, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem), DataFormatter.Formater(ymin, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem)));
+            serieWkPlus.DataPointValues.Add(new DataPoint(DataFormatter.Formater(wkmax, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem), DataFormatter.Formater(ymax, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem)));
+            serieWkMinus.DataPointValues.Add(new DataPoint(-DataFormatter.Formater(wkmax, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem), DataFormatter.Formater(ymin, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem)));
+            serieWkMinus.DataPointValues.Add(new DataPoint(-DataFormatter.Formater(wkmax, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem), DataFormatter.Formater(ymax, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem)));
 
 
             ConcreteStressCheckChart.SeriesCollection.Add(serieWkPlus);
@@ -850,12 +850,12 @@ namespace ViewModels.ViewModel.SlsChecks
             // With no zones, both series are added empty, and the returned extremes stay at 0.
             if (envelope.SigmaSlsZones.Count > 0)
             {
-                serieSigmalsMinus.DataPointValues.Add(new DataPoint(-DataFormatter.Formater(envelope.SigmaSlsZones[0].SigmaSlsLeft, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem),
-                    DataFormatter.Formater(envelope.SigmaSlsZones[0].Level, EnumDataFormat.z).GetDouble(ProjectInfos.UnitSystem)));
-                serieSigmalsPlus.DataPointValues.Add(new DataPoint(DataFormatter.Formater(envelope.SigmaSlsZones[0].SigmaSlsRight, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem),
-                    DataFormatter.Formater(envelope.SigmaSlsZones[0].Level, EnumDataFormat.z).GetDouble(ProjectInfos.UnitSystem)));
-                maxSteel = Math.Max(maxSteel, DataFormatter.Formater(envelope.SigmaSlsZones[0].SigmaSlsRight, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem));
-                minSteel = Math.Min(minSteel, -DataFormatter.Formater(envelope.SigmaSlsZones[0].SigmaSlsLeft, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem));
+                serieSigmalsMinus.DataPointValues.Add(new DataPoint(-DataFormatter.Formater(envelope.SigmaSlsZones[0].SigmaSlsLeft, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem),
+                    DataFormatter.Formater(envelope.SigmaSlsZones[0].Level, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem)));
+                serieSigmalsPlus.DataPointValues.Add(new DataPoint(DataFormatter.Formater(envelope.SigmaSlsZones[0].SigmaSlsRight, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem),
+                    DataFormatter.Formater(envelope.SigmaSlsZones[0].Level, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem)));
+                maxSteel = Math.Max(maxSteel, DataFormatter.Formater(envelope.SigmaSlsZones[0].SigmaSlsRight, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem));
+                minSteel = Math.Min(minSteel, -DataFormatter.Formater(envelope.SigmaSlsZones[0].SigmaSlsLeft, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem));
                 // For each new zone, a point at the new level with the previous zone's value,
                 // followed by one with the new value, makes a horizontal step instead of a sloped
                 // line. For example, zones of 200 at -2 and 250 at -6 give the points (200,-2),
@@ -863,17 +863,17 @@ namespace ViewModels.ViewModel.SlsChecks
                 for (var i = 1; i < envelope.SigmaSlsZones.Count; i++)
                 {
                     serieSigmalsMinus.DataPointValues.Add(
-                        new DataPoint(-DataFormatter.Formater(envelope.SigmaSlsZones[i - 1].SigmaSlsLeft, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem),
-                            DataFormatter.Formater(envelope.SigmaSlsZones[i].Level, EnumDataFormat.z).GetDouble(ProjectInfos.UnitSystem)));
+                        new DataPoint(-DataFormatter.Formater(envelope.SigmaSlsZones[i - 1].SigmaSlsLeft, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem),
+                            DataFormatter.Formater(envelope.SigmaSlsZones[i].Level, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem)));
                     serieSigmalsPlus.DataPointValues.Add(
-                        new DataPoint(DataFormatter.Formater(envelope.SigmaSlsZones[i - 1].SigmaSlsRight, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem),
-                            DataFormatter.Formater(envelope.SigmaSlsZones[i].Level, EnumDataFormat.z).GetDouble(ProjectInfos.UnitSystem)));
-                    serieSigmalsMinus.DataPointValues.Add(new DataPoint(-DataFormatter.Formater(envelope.SigmaSlsZones[i].SigmaSlsLeft, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem),
-                        DataFormatter.Formater(envelope.SigmaSlsZones[i].Level, EnumDataFormat.z).GetDouble(ProjectInfos.UnitSystem)));
-                    serieSigmalsPlus.DataPointValues.Add(new DataPoint(DataFormatter.Formater(envelope.SigmaSlsZones[i].SigmaSlsRight, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem),
-                        DataFormatter.Formater(envelope.SigmaSlsZones[i].Level, EnumDataFormat.z).GetDouble(ProjectInfos.UnitSystem)));
-                    maxSteel = Math.Max(maxSteel, DataFormatter.Formater(envelope.SigmaSlsZones[i].SigmaSlsRight, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem));
-                    minSteel = Math.Min(minSteel, -DataFormatter.Formater(envelope.SigmaSlsZones[i].SigmaSlsLeft, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem));
+                        new DataPoint(DataFormatter.Formater(envelope.SigmaSlsZones[i - 1].SigmaSlsRight, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem),
+                            DataFormatter.Formater(envelope.SigmaSlsZones[i].Level, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem)));
+                    serieSigmalsMinus.DataPointValues.Add(new DataPoint(-DataFormatter.Formater(envelope.SigmaSlsZones[i].SigmaSlsLeft, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem),
+                        DataFormatter.Formater(envelope.SigmaSlsZones[i].Level, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem)));
+                    serieSigmalsPlus.DataPointValues.Add(new DataPoint(DataFormatter.Formater(envelope.SigmaSlsZones[i].SigmaSlsRight, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem),
+                        DataFormatter.Formater(envelope.SigmaSlsZones[i].Level, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem)));
+                    maxSteel = Math.Max(maxSteel, DataFormatter.Formater(envelope.SigmaSlsZones[i].SigmaSlsRight, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem));
+                    minSteel = Math.Min(minSteel, -DataFormatter.Formater(envelope.SigmaSlsZones[i].SigmaSlsLeft, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem));
                 }
 
                 // When the lowest load level lies below the last zone, the last value is carried
@@ -881,10 +881,10 @@ namespace ViewModels.ViewModel.SlsChecks
                 if (ymax < envelope.SigmaSlsZones[envelope.SigmaSlsZones.Count - 1].Level)
                 {
                     //Add line to ymax with last value
-                    serieSigmalsMinus.DataPointValues.Add(new DataPoint(-DataFormatter.Formater(envelope.SigmaSlsZones[envelope.SigmaSlsZones.Count - 1].SigmaSlsLeft, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem),
-                         DataFormatter.Formater(ymax, EnumDataFormat.z).GetDouble(ProjectInfos.UnitSystem)));
-                    serieSigmalsPlus.DataPointValues.Add(new DataPoint(DataFormatter.Formater(envelope.SigmaSlsZones[envelope.SigmaSlsZones.Count - 1].SigmaSlsRight, EnumDataFormat.Pressure).GetDouble(ProjectInfos.UnitSystem),
-                        DataFormatter.Formater(ymax, EnumDataFormat.z).GetDouble(ProjectInfos.UnitSystem)));
+                    serieSigmalsMinus.DataPointValues.Add(new DataPoint(-DataFormatter.Formater(envelope.SigmaSlsZones[envelope.SigmaSlsZones.Count - 1].SigmaSlsLeft, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem),
+                         DataFormatter.Formater(ymax, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem)));
+                    serieSigmalsPlus.DataPointValues.Add(new DataPoint(DataFormatter.Formater(envelope.SigmaSlsZones[envelope.SigmaSlsZones.Count - 1].SigmaSlsRight, EnumDataFormat.MegaPascalPressure).GetDouble(ProjectInfos.UnitSystem),
+                        DataFormatter.Formater(ymax, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem)));
                 }
             }
             SteelStressCheckChart.SeriesCollection.Add(serieSigmalsPlus);
@@ -895,8 +895,8 @@ namespace ViewModels.ViewModel.SlsChecks
         /// Crack opening is shown only in the quasi-permanent situation and only when the user has
         /// enabled it.
         /// </summary>
-        public bool IsCrackOpeningVisible => Situation == EnumSlsSituation.Quasipermanente && EnableCrackOpening;
-        public bool IsCrackOpeningOptionVisible => Situation == EnumSlsSituation.Quasipermanente;
+        public bool IsCrackOpeningVisible => Situation == EnumSlsSituation.Permanent && EnableCrackOpening;
+        public bool IsCrackOpeningOptionVisible => Situation == EnumSlsSituation.Permanent;
         #endregion
 
         #region Visibility

@@ -44,8 +44,8 @@ public class SlsEnvelopesSelectionHandlerViewModel :
 
         List<IEnvelope> envelopes = Phasage.Envelopes.Where(x =>
                 Phasage.GetPhasesForEnvelope(x).Any(y =>
-                    y.LimitState == EnumLimitState.ServiceabilityFrequent ||
-                    y.LimitState == EnumLimitState.ServiceabilityQuasiPermanent))
+                    y.LimitState == EnumLimitState.Sls ||
+                    y.LimitState == EnumLimitState.Sls_Uls))
             .ToList();
 
         // EnvelopeLines.Count is read when each item is made, so the lines are numbered 1, 2, 3 in

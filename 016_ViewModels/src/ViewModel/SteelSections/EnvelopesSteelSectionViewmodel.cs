@@ -40,16 +40,16 @@ namespace ViewModels.ViewModel.SteelSections
         public static ObservableCollection<EnumUlsSituation> UlsSituations =>
             new()
             {
-                EnumUlsSituation.Permanent,
-                EnumUlsSituation.Construction,
-                EnumUlsSituation.Accidentelle
+                EnumUlsSituation.Transient,
+                EnumUlsSituation.Accidental,
+                EnumUlsSituation.Seismic
             };
 
         public static ObservableCollection<EnumSlsSituation> SlsSituations =>
             new()
             {
-                EnumSlsSituation.QuasiPermanent,
-                EnumSlsSituation.Characteristic
+                EnumSlsSituation.Permanent,
+                EnumSlsSituation.Frequent
             };
 
         /// <summary>

@@ -52,7 +52,7 @@ namespace ViewModels.ViewModel.UlsChecks {
     /// Falls back to the transient situation when no envelope is selected, so the label still has a
     /// value to show.
     /// </summary>
-    public EnumUlsSituation Situation => Project.Phasage.SelectedEnvelope?.UlsSituation ?? EnumUlsSituation.TRANS;
+    public EnumUlsSituation Situation => Project.Phasage.SelectedEnvelope?.UlsSituation ?? EnumUlsSituation.Transient;
 
     public string SituationLocalizedText => LocalizationProvider.Get($"EnumUlsSituation_{Situation}");
 
@@ -105,7 +105,7 @@ namespace ViewModels.ViewModel.UlsChecks {
     /// command unchanged.
     /// </summary>
     private void ChangeTableVisibility() {
-      if (ShowGraphTable == EnumGraphTable.GRAPH) {
+      if (ShowGraphTable == EnumGraphTable.Graph) {
         AllowableBendingMomentChart?.ShowGraphCommand?.Execute(null);
         AllowableShearChart?.ShowGraphCommand?.Execute(null);
       }
@@ -305,7 +305,7 @@ namespace ViewModels.ViewModel.UlsChecks {
       foreach (ISectionValidityDomain section in Project.Cage.CageResults.EnvelopeResults.SectionValidityDomain) {
         // The depth is converted to the project's unit system and rounded to 2 decimals, so it
         // matches the load points plotted later.
-        double y = Math.Round(DataFormatter.Formater(section.Level, EnumDataFormat.Z_LEVEL).GetDouble(ProjectInfos.UnitSystem), 2);
+        double y = Math.Round(DataFormatter.Formater(section.Level, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem), 2);
         if (section.Level > firstLevelLimit || section.Level < lastLevelLimit) {
           // Points outside the limits are plotted at zero, so all four curves keep the same number
           // of points at the same depths.
@@ -316,15 +316,15 @@ namespace ViewModels.ViewModel.UlsChecks {
           continue;
         }
         IResistantBending? validity = section.Uls.ResistantBending;
-        double resistantShear = Math.Round(DataFormatter.Formater(section.Uls.ResistantShear, EnumDataFormat.FORCE).GetDouble(ProjectInfos.UnitSystem), 2);
+        double resistantShear = Math.Round(DataFormatter.Formater(section.Uls.ResistantShear, EnumDataFormat.KiloNewtonForce).GetDouble(ProjectInfos.UnitSystem), 2);
         double resistantShearNegative = -resistantShear;
         // A section without bending resistance gives NaN points. The NoNaN helpers keep NaN out of
         // the axis bounds.
         double resistantMomentNegative = double.NaN;
         double resistantMomentPositive = double.NaN;
         if (validity != null) {
-          resistantMomentPositive = Math.Round(DataFormatter.Formater(validity.Positive, EnumDataFormat.MOMENT).GetDouble(ProjectInfos.UnitSystem), 2);
-          resistantMomentNegative = Math.Round(DataFormatter.Formater(validity.Negative, EnumDataFormat.MOMENT).GetDouble(ProjectInfos.UnitSystem), 2);
+          resistantMomentPositive = Math.Round(DataFormatter.Formater(validity.Positive, EnumDataFormat.KiloNewtonMeterTorque).GetDouble(ProjectInfos.UnitSystem), 2);
+          resistantMomentNegative = Math.Round(DataFormatter.Formater(validity.Negative, EnumDataFormat.KiloNewtonMeterTorque).GetDouble(ProjectInfos.UnitSystem), 2);
         }
 
         moduleTwoShearGraphPositive.DataPointValues.Add(new(resistantShear, y));
@@ -371,7 +371,7 @@ namespace ViewModels.ViewModel.UlsChecks {
         colorEnumerator.MoveNext();
 
         // Geotechnical and flood phases are not plotted on these charts.
-        if (phaseResult.Phase.LimitState == EnumLimitState.GEOTECTONIC || phaseResult.Phase.LimitState == EnumLimitState.FLOOD_SMO) {
+        if (phaseResult.Phase.LimitState == EnumLimitState.None || phaseResult.Phase.LimitState == EnumLimitState.None) {
           continue;
         }
 
@@ -407,7 +407,7 @@ namespace ViewModels.ViewModel.UlsChecks {
         // Each element is cast to the module-one result type. An element of any other type makes
         // the cast throw.
         foreach (ILoadsSectionResultsModule1 phaseLoadResult in phaseResult.LoadResults) {
-          double y = Math.Round(DataFormatter.Formater(phaseLoadResult.Loads.Level, EnumDataFormat.Z_LEVEL).GetDouble(ProjectInfos.UnitSystem), 2);
+          double y = Math.Round(DataFormatter.Formater(phaseLoadResult.Loads.Level, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem), 2);
           // Uses the same level window as the resistance curves, with zeros outside it, so the
           // load points line up with the resistance points in depth.
           if (phaseLoadResult.Loads.Level > firstLevelLimit || phaseLoadResult.Loads.Level < lastLevelLimit) {
@@ -416,8 +416,8 @@ namespace ViewModels.ViewModel.UlsChecks {
             moduleOneBendingMomentGraphPositive.DataPointValues.Add(new(0, y));
             continue;
           }
-          double posMoment = DataFormatter.Formater(phaseLoadResult.Loads.Uls.MPos, EnumDataFormat.MOMENT).GetDouble(ProjectInfos.UnitSystem);
-          double negMoment = DataFormatter.Formater(phaseLoadResult.Loads.Uls.MNeg, EnumDataFormat.MOMENT).GetDouble(ProjectInfos.UnitSystem);
+          double posMoment = DataFormatter.Formater(phaseLoadResult.Loads.Uls.MPos, EnumDataFormat.KiloNewtonMeterTorque).GetDouble(ProjectInfos.UnitSystem);
+          double negMoment = DataFormatter.Formater(phaseLoadResult.Loads.Uls.MNeg, EnumDataFormat.KiloNewtonMeterTorque).GetDouble(ProjectInfos.UnitSystem);
 
           // The sign handling must match the resistance loop above, otherwise loads and
           // resistances would appear on opposite sides.
@@ -435,7 +435,7 @@ namespace ViewModels.ViewModel.UlsChecks {
           moduleOneBendingMomentGraphPositive.DataPointValues.Add(new(posMoment, y));
           moduleOneBendingMomentGraphNegative.DataPointValues.Add(new(negMoment, y));
 
-          double deltaV = DataFormatter.Formater(phaseLoadResult.Loads.Uls.V, EnumDataFormat.FORCE).GetDouble(ProjectInfos.UnitSystem);
+          double deltaV = DataFormatter.Formater(phaseLoadResult.Loads.Uls.V, EnumDataFormat.KiloNewtonForce).GetDouble(ProjectInfos.UnitSystem);
           // The shear load has a single curve, so its value widens both the lower and the upper
           // shear bounds.
           _maxAllowableShear = Utils.NoNaNMax(_maxAllowableShear, deltaV);
@@ -458,19 +458,19 @@ namespace ViewModels.ViewModel.UlsChecks {
     /// </summary>
     private void UpdateChartsTitle() {
       IOptionFile optionFile = ServiceLocator.Current.GetInstance<IOptionFile>();
-      AllowableBendingMomentChart.GraphYTitle = "z [" + DataFormatToStringConverter.Convert(EnumDataFormat.Z_LEVEL, ProjectInfos.UnitSystem) + "]";
-      AllowableBendingMomentChart.TableYTitle = "z\n[" + DataFormatToStringConverter.Convert(EnumDataFormat.Z_LEVEL, ProjectInfos.UnitSystem) + "]";
-      AllowableBendingMomentChart.YUnit = DataFormatToStringConverter.Convert(EnumDataFormat.Z_LEVEL, ProjectInfos.UnitSystem) ?? "";
-      AllowableBendingMomentChart.GraphXTitle = $"{LocalizationProvider.Get("UlsAllowableBendingMoment")} [{DataFormatToStringConverter.Convert(EnumDataFormat.MOMENT, ProjectInfos.UnitSystem)}/{LocalizationProvider.Get("Cage_")}]";
-      AllowableBendingMomentChart.XUnit = DataFormatToStringConverter.Convert(EnumDataFormat.MOMENT, ProjectInfos.UnitSystem) + "/" + LocalizationProvider.Get("Cage_");
+      AllowableBendingMomentChart.GraphYTitle = "z [" + DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem) + "]";
+      AllowableBendingMomentChart.TableYTitle = "z\n[" + DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem) + "]";
+      AllowableBendingMomentChart.YUnit = DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem) ?? "";
+      AllowableBendingMomentChart.GraphXTitle = $"{LocalizationProvider.Get("UlsAllowableBendingMoment")} [{DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonMeterTorque, ProjectInfos.UnitSystem)}/{LocalizationProvider.Get("Cage_")}]";
+      AllowableBendingMomentChart.XUnit = DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonMeterTorque, ProjectInfos.UnitSystem) + "/" + LocalizationProvider.Get("Cage_");
       AllowableBendingMomentChart.LeftLegend = Project.Phasage.PhasageParameters.LeftLegendOfGraph;
       AllowableBendingMomentChart.RightLegend = Project.Phasage.PhasageParameters.RightLegendOfGraph;
 
-      AllowableShearChart.GraphYTitle = "z [" + DataFormatToStringConverter.Convert(EnumDataFormat.Z_LEVEL, ProjectInfos.UnitSystem) + "]";
-      AllowableShearChart.TableYTitle = "z\n[" + DataFormatToStringConverter.Convert(EnumDataFormat.Z_LEVEL, ProjectInfos.UnitSystem) + "]";
-      AllowableShearChart.YUnit = DataFormatToStringConverter.Convert(EnumDataFormat.Z_LEVEL, ProjectInfos.UnitSystem) ?? "";
-      AllowableShearChart.GraphXTitle = $"{LocalizationProvider.Get("UlsAllowableShear")} [{DataFormatToStringConverter.Convert(EnumDataFormat.FORCE, ProjectInfos.UnitSystem)}/{LocalizationProvider.Get("Cage_")}]";
-      AllowableShearChart.XUnit = DataFormatToStringConverter.Convert(EnumDataFormat.FORCE, ProjectInfos.UnitSystem) + "/" + LocalizationProvider.Get("Cage_");
+      AllowableShearChart.GraphYTitle = "z [" + DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem) + "]";
+      AllowableShearChart.TableYTitle = "z\n[" + DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem) + "]";
+      AllowableShearChart.YUnit = DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem) ?? "";
+      AllowableShearChart.GraphXTitle = $"{LocalizationProvider.Get("UlsAllowableShear")} [{DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonForce, ProjectInfos.UnitSystem)}/{LocalizationProvider.Get("Cage_")}]";
+      AllowableShearChart.XUnit = DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonForce, ProjectInfos.UnitSystem) + "/" + LocalizationProvider.Get("Cage_");
       // Only the moment chart shows the left and right phasing legends.
       AllowableShearChart.ShowLeftAndRightLegend = false;
     }

@@ -39,8 +39,8 @@ namespace ViewModels.ViewModel.UlsChecks
             //       the enveloppe object is deleted and recreated, we need to take a snapshot of the envelope list so
             //       we can find the selected envelope in then.
             var envelopesThatAppliesTo = Phasage.Envelopes.Where(
-                x => Phasage.GetPhasesForEnvelope(x).Any(y => y.LimitState == EnumLimitState.ULS ||
-                                                              y.LimitState == EnumLimitState.ULS_NONPRESTRESSED))
+                x => Phasage.GetPhasesForEnvelope(x).Any(y => y.LimitState == EnumLimitState.Uls ||
+                                                              y.LimitState == EnumLimitState.Sls_Uls))
                                             .ToList();
 
             // Count is read while the query is being enumerated, so each new line gets a running

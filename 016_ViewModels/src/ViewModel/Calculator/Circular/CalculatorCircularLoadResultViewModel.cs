@@ -118,7 +118,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
                     return "";
                 // Item1 of the torsor is the axial force and Item2 is the moment. The text is
                 // formatted in the current project unit system on every read.
-                return DataFormatter.Formater<Force>(ModelResult.UlsCircularResults.EquivalentTorsor.Item1, EnumDataFormat.Force)
+                return DataFormatter.Formater<Force>(ModelResult.UlsCircularResults.EquivalentTorsor.Item1, EnumDataFormat.KiloNewtonForce)
                     .Get(_context.ProjectInfos.UnitSystem);
             }
         }
@@ -128,7 +128,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
             {
                 if (ModelResult == null)
                     return "";
-                return DataFormatter.Formater<Force>(ModelResult.SlsCircularResults.EquivalentTorsor.Item1, EnumDataFormat.Force)
+                return DataFormatter.Formater<Force>(ModelResult.SlsCircularResults.EquivalentTorsor.Item1, EnumDataFormat.KiloNewtonForce)
                     .Get(_context.ProjectInfos.UnitSystem);
             }
         }
@@ -138,7 +138,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
             {
                 if (ModelResult == null)
                     return "";
-                return DataFormatter.Formater<Torque>(ModelResult.UlsCircularResults.EquivalentTorsor.Item2, EnumDataFormat.Torque)
+                return DataFormatter.Formater<Torque>(ModelResult.UlsCircularResults.EquivalentTorsor.Item2, EnumDataFormat.KiloNewtonMeterTorque)
                     .Get(_context.ProjectInfos.UnitSystem);
             }
         }
@@ -148,7 +148,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
             {
                 if (ModelResult == null)
                     return "";
-                return DataFormatter.Formater<Torque>(ModelResult.SlsCircularResults.EquivalentTorsor.Item2, EnumDataFormat.Torque)
+                return DataFormatter.Formater<Torque>(ModelResult.SlsCircularResults.EquivalentTorsor.Item2, EnumDataFormat.KiloNewtonMeterTorque)
                     .Get(_context.ProjectInfos.UnitSystem);
             }
         }
@@ -158,7 +158,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
             {
                 if (ModelResult == null)
                     return "";
-                return DataFormatter.Formater<Torque>(ModelResult.UlsCircularResults.AllowableBending, EnumDataFormat.Torque)
+                return DataFormatter.Formater<Torque>(ModelResult.UlsCircularResults.AllowableBending, EnumDataFormat.KiloNewtonMeterTorque)
                     .Get(_context.ProjectInfos.UnitSystem);
             }
         }
@@ -168,7 +168,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
             {
                 if (ModelResult == null)
                     return "";
-                return DataFormatter.Formater<Torque>(ModelResult.SlsCircularResults.AllowableBending, EnumDataFormat.Torque)
+                return DataFormatter.Formater<Torque>(ModelResult.SlsCircularResults.AllowableBending, EnumDataFormat.KiloNewtonMeterTorque)
                     .Get(_context.ProjectInfos.UnitSystem);
             }
         }
@@ -176,21 +176,21 @@ namespace ViewModels.ViewModel.Calculator.Circular
         {
             // These unit labels follow the project unit system, so they are notified on Refresh
             // together with the values.
-            get => DataFormatToStringConverter.Convert(EnumDataFormat.Area, _context.ProjectInfos.UnitSystem);
+            get => DataFormatToStringConverter.Convert(EnumDataFormat.SquareCentimeterArea, _context.ProjectInfos.UnitSystem);
         }
 
         public string AreaPerLengthUnit
         {
-            get => DataFormatToStringConverter.Convert(EnumDataFormat.AreaPerLength, _context.ProjectInfos.UnitSystem);
+            get => DataFormatToStringConverter.Convert(EnumDataFormat.SquareCentimeterAreaPerMeter, _context.ProjectInfos.UnitSystem);
         }
         public string ForceUnit
         {
-            get => DataFormatToStringConverter.Convert(EnumDataFormat.Force, _context.ProjectInfos.UnitSystem);
+            get => DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonForce, _context.ProjectInfos.UnitSystem);
         }
 
         public string TorqueUnit
         {
-            get => DataFormatToStringConverter.Convert(EnumDataFormat.Torque, _context.ProjectInfos.UnitSystem);
+            get => DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonMeterTorque, _context.ProjectInfos.UnitSystem);
         }
 
         /// <summary>
@@ -199,16 +199,16 @@ namespace ViewModels.ViewModel.Calculator.Circular
         /// </summary>
         public string LengthUnit
         {
-            get => DataFormatToStringConverter.Convert(EnumDataFormat.Length2, _context.ProjectInfos.UnitSystem);
+            get => DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, _context.ProjectInfos.UnitSystem);
         }
 
         public string MilimeterLengthUnit
         {
-            get => DataFormatToStringConverter.Convert(EnumDataFormat.Length3, _context.ProjectInfos.UnitSystem);
+            get => DataFormatToStringConverter.Convert(EnumDataFormat.MilimeterLength, _context.ProjectInfos.UnitSystem);
         }
         public string PressureUnit
         {
-            get => DataFormatToStringConverter.Convert(EnumDataFormat.Pressure, _context.ProjectInfos.UnitSystem);
+            get => DataFormatToStringConverter.Convert(EnumDataFormat.MegaPascalPressure, _context.ProjectInfos.UnitSystem);
         }
         #region Shear
         public string CotTheta
@@ -221,7 +221,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
             get => ModelResult == null
                     ? ""
                     : DataFormatter.Formater(
-                        ModelResult.UlsCircularResults.UlsShearResults.VRdc, EnumDataFormat.Force)
+                        ModelResult.UlsCircularResults.UlsShearResults.VRdc, EnumDataFormat.KiloNewtonForce)
                         .Get(_context.ProjectInfos.UnitSystem);
         }
         public string VRdMax
@@ -229,7 +229,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
             get => ModelResult == null
                     ? ""
                     : DataFormatter.Formater(
-                        ModelResult.UlsCircularResults.UlsShearResults.VRdMax, EnumDataFormat.Force)
+                        ModelResult.UlsCircularResults.UlsShearResults.VRdMax, EnumDataFormat.KiloNewtonForce)
                         .Get(_context.ProjectInfos.UnitSystem);
         }
         public string Ved
@@ -237,7 +237,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
             get => ModelResult == null
                     ? ""
                     : DataFormatter.Formater(
-                        ModelResult.UlsCircularResults.UlsShearResults.VEd, EnumDataFormat.Force)
+                        ModelResult.UlsCircularResults.UlsShearResults.VEd, EnumDataFormat.KiloNewtonForce)
                         .Get(_context.ProjectInfos.UnitSystem);
         }
 
@@ -246,14 +246,14 @@ namespace ViewModels.ViewModel.Calculator.Circular
             get => ModelResult == null
                     ? ""
                     : DataFormatter.Formater(
-                        ModelResult.UlsCircularResults.UlsShearResults.AsTransAvailable, EnumDataFormat.Area)
+                        ModelResult.UlsCircularResults.UlsShearResults.AsTransAvailable, EnumDataFormat.SquareCentimeterArea)
                         .Get(_context.ProjectInfos.UnitSystem);
         }
         public string AsTransMin
         {
             get => ModelResult == null
                     ? ""
-                    : DataFormatter.Formater(ModelResult.UlsCircularResults.UlsShearResults.AsTransMin, EnumDataFormat.Area)
+                    : DataFormatter.Formater(ModelResult.UlsCircularResults.UlsShearResults.AsTransMin, EnumDataFormat.SquareCentimeterArea)
                         .Get(_context.ProjectInfos.UnitSystem);
         }
         public string AsTransNeeded
@@ -261,7 +261,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
             get => ModelResult == null
                     ? ""
                     : DataFormatter.Formater(
-                        ModelResult.UlsCircularResults.UlsShearResults.AsTransNeeded, EnumDataFormat.Area)
+                        ModelResult.UlsCircularResults.UlsShearResults.AsTransNeeded, EnumDataFormat.SquareCentimeterArea)
                         .Get(_context.ProjectInfos.UnitSystem);
         }
 
@@ -291,7 +291,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
             get => ModelResult.SlsCircularResults?.SlsCrackSideResults == null
                     ? ""
                     : DataFormatter.Formater(
-                        ModelResult.SlsCircularResults.SlsCrackSideResults.AsTraction, EnumDataFormat.Area)
+                        ModelResult.SlsCircularResults.SlsCrackSideResults.AsTraction, EnumDataFormat.SquareCentimeterArea)
                         .Get(_context.ProjectInfos.UnitSystem);
         }
         public string SigmaS
@@ -299,7 +299,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
             get => ModelResult.SlsCircularResults?.SlsCrackSideResults == null
                     ? ""
                     : DataFormatter.Formater(
-                        ModelResult.SlsCircularResults.SlsCrackSideResults.SigmaS, EnumDataFormat.Pressure)
+                        ModelResult.SlsCircularResults.SlsCrackSideResults.SigmaS, EnumDataFormat.MegaPascalPressure)
                         .Get(_context.ProjectInfos.UnitSystem);
         }
         public string EpsilonSmMinusEpsilonCm
@@ -313,7 +313,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
             get => ModelResult.SlsCircularResults?.SlsCrackSideResults == null
                     ? ""
                     : DataFormatter.Formater(
-                        ModelResult.SlsCircularResults.SlsCrackSideResults.SrMax, EnumDataFormat.Length2)
+                        ModelResult.SlsCircularResults.SlsCrackSideResults.SrMax, EnumDataFormat.MeterLength)
                         .Get(_context.ProjectInfos.UnitSystem);
         }
         public string Wk
@@ -321,7 +321,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
             get => ModelResult.SlsCircularResults?.SlsCrackSideResults == null
                     ? ""
                     : DataFormatter.Formater(
-                        ModelResult.SlsCircularResults.SlsCrackSideResults.Wk, EnumDataFormat.Length6)
+                        ModelResult.SlsCircularResults.SlsCrackSideResults.Wk, EnumDataFormat.MilimeterLength)
                         .Get(_context.ProjectInfos.UnitSystem);
         }
         public string Bw
@@ -329,7 +329,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
             get => ModelResult.SlsCircularResults?.SlsCrackSideResults == null
                     ? ""
                     : DataFormatter.Formater(
-                        ModelResult.SlsCircularResults.SlsCrackSideResults.Bw, EnumDataFormat.Length2)
+                        ModelResult.SlsCircularResults.SlsCrackSideResults.Bw, EnumDataFormat.MeterLength)
                         .Get(_context.ProjectInfos.UnitSystem);
         }
         public string Hceff
@@ -337,7 +337,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
             get => ModelResult.SlsCircularResults?.SlsCrackSideResults == null
                     ? ""
                     : DataFormatter.Formater(
-                        ModelResult.SlsCircularResults.SlsCrackSideResults.Hceff, EnumDataFormat.Length2)
+                        ModelResult.SlsCircularResults.SlsCrackSideResults.Hceff, EnumDataFormat.MeterLength)
                         .Get(_context.ProjectInfos.UnitSystem, "{0:0.000}");
         }
 
@@ -346,7 +346,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
             get => ModelResult.SlsCircularResults?.SlsCrackSideResults == null
                     ? ""
                     : DataFormatter.Formater(
-                        ModelResult.SlsCircularResults.SlsCrackSideResults.Aceff, EnumDataFormat.Area)
+                        ModelResult.SlsCircularResults.SlsCrackSideResults.Aceff, EnumDataFormat.SquareCentimeterArea)
                         .Get(_context.ProjectInfos.UnitSystem);
         }
         public string EquivalentBarDiameter
@@ -354,7 +354,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
             get => ModelResult.SlsCircularResults?.SlsCrackSideResults == null
                     ? ""
                     : DataFormatter.Formater(
-                        ModelResult.SlsCircularResults.SlsCrackSideResults.EquivalentBarDiameter, EnumDataFormat.Length2)
+                        ModelResult.SlsCircularResults.SlsCrackSideResults.EquivalentBarDiameter, EnumDataFormat.MeterLength)
                         .Get(_context.ProjectInfos.UnitSystem, "{0:0.000}");
         }
         public string Kt
@@ -368,7 +368,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
             get => ModelResult.SlsCircularResults?.SlsCrackSideResults == null
                     ? ""
                     : DataFormatter.Formater(
-                        ModelResult.SlsCircularResults.SlsCrackSideResults.Fcteff, EnumDataFormat.Pressure)
+                        ModelResult.SlsCircularResults.SlsCrackSideResults.Fcteff, EnumDataFormat.MegaPascalPressure)
                         .Get(_context.ProjectInfos.UnitSystem);
         }
         public string RhoPeff
@@ -388,7 +388,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
             get => ModelResult.SlsCircularResults?.SlsCrackSideResults == null
                     ? ""
                     : DataFormatter.Formater(
-                        ModelResult.SlsCircularResults.SlsCrackSideResults.C, EnumDataFormat.Length2)
+                        ModelResult.SlsCircularResults.SlsCrackSideResults.C, EnumDataFormat.MeterLength)
                         .Get(_context.ProjectInfos.UnitSystem, "{0:0.000}");
         }
         public string K1
@@ -565,7 +565,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
             try
             {
                 string unitForce = DataFormatToStringConverter.Convert(default(EnumDataFormat), ProjectInfos.UnitSystem);
-                string unitTorque= DataFormatToStringConverter.Convert(EnumDataFormat.Torque, ProjectInfos.UnitSystem);
+                string unitTorque= DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonMeterTorque, ProjectInfos.UnitSystem);
                 // The values are quoted and separated by tabs, so a spreadsheet pastes them into
                 // separate cells. Units come from the project unit system at the time of the copy.
                 stringBuilder.Append($"\"{LocalizationProvider.Get("Region")}\"\t");

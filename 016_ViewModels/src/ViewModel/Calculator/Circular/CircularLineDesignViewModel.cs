@@ -188,7 +188,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
         public bool IsResultShear => ResultType == CalculatorCircularDesignResultType.Shear;
         public bool IsResultBending => ResultType == CalculatorCircularDesignResultType.Bending;
         public bool IsResultCrackOpening => ResultType == CalculatorCircularDesignResultType.CrackOpening;
-        public bool ShowCrackOpeningResults => DesignParameters.SlsSituation == EnumSlsSituation.CrackOpening;
+        public bool ShowCrackOpeningResults => DesignParameters.SlsSituation == EnumSlsSituation.Permanent;
 
         public override bool ShowSls => true;
 

@@ -61,7 +61,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
             LoadsSectionResult == null
                 ? ""
                 : DataFormatter.Formater<Pressure>(LoadsSectionResult.SlsCircularResults.ConcreteStress,
-                    EnumDataFormat.Precision2).Get(ProjectInfos.UnitSystem, "{0:0.00}");
+                    EnumDataFormat.MegaPascalPressure).Get(ProjectInfos.UnitSystem, "{0:0.00}");
         /// <summary>
         /// Steel stress is shown as an absolute value, so a compressive sign does not appear; −250
         /// MPa is shown as 250.00.
@@ -72,7 +72,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
                 : DataFormatter
                     .Formater<Pressure>(
                         Pressure.FromMegapascals(Math.Abs(LoadsSectionResult.SlsCircularResults.SteelStress.Megapascals)),
-                        EnumDataFormat.Precision2).Get(ProjectInfos.UnitSystem, "{0:0.00}");
+                        EnumDataFormat.MegaPascalPressure).Get(ProjectInfos.UnitSystem, "{0:0.00}");
         /// <summary>
         /// Empty when no crack-side result exists, which also covers cases without a crack-opening
         /// check.
@@ -80,7 +80,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
         public string Wk => LoadsSectionResult?.SlsCircularResults.SlsCrackSideResults == null
             ? ""
             : DataFormatter.Formater<Length>(LoadsSectionResult.SlsCircularResults.SlsCrackSideResults.Wk,
-                EnumDataFormat.Precision3).Get(ProjectInfos.UnitSystem, "{0:0.00}");
+                EnumDataFormat.MilimeterLength).Get(ProjectInfos.UnitSystem, "{0:0.00}");
         /// <summary>
         /// A missing result reads as not checked, false, rather than as passed.
         /// </summary>

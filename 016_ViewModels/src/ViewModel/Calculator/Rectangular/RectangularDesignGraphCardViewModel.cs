@@ -51,7 +51,7 @@ namespace ViewModels.ViewModel.Calculator.Rectangular
         /// </summary>
         protected override ISeries? GetStrainsSeries(ISectionResults? results, ICalculationParameters calcParameters, ISectionCalculationParameters? designParameters, IGraphWithTableViewModel? chartModel, EnumSlsUls selectedGraph)
         {
-            chartModel!.GraphXTitle = selectedGraph == EnumSlsUls.ULS ? LocalizationProvider.Get("Strains") + " [‰]" : LocalizationProvider.Get("Stress") + " (" + DataFormatToStringConverter.Convert(EnumDataFormat.Stress, Infos.UnitSystem) + ")";
+            chartModel!.GraphXTitle = selectedGraph == EnumSlsUls.Uls ? LocalizationProvider.Get("Strains") + " [‰]" : LocalizationProvider.Get("Stress") + " (" + DataFormatToStringConverter.Convert(EnumDataFormat.MegaPascalPressure, Infos.UnitSystem) + ")";
 
             LineSeries res = new(ChartHelper.FormatNumber, ChartHelper.FormatNumber)
             {
@@ -78,7 +78,7 @@ namespace ViewModels.ViewModel.Calculator.Rectangular
             double concreteBottom;
             double concreteBottomLimit;
 
-            if (selectedGraph == EnumSlsUls.ULS)
+            if (selectedGraph == EnumSlsUls.Uls)
             {
                 // The sign of the ULS positive moment picks the flexural case. A value of zero or
                 // below falls through to the negative-flexure branch, so the compressed face is
@@ -198,8 +198,8 @@ namespace ViewModels.ViewModel.Calculator.Rectangular
                 var designResultsUls = results.Design.Uls;
                 var designResultsSls = results.Design.Sls;
 
-                double asLeft = slsUls == EnumSlsUls.ULS ? Math.Round(designResultsUls.AsLeft.SquareCentimeters, 2) : Math.Round(designResultsSls.AsLeft.SquareCentimeters, 2);
-                double asRight = slsUls == EnumSlsUls.ULS ? Math.Round(designResultsUls.AsRight.SquareCentimeters, 2) : Math.Round(designResultsSls.AsRight.SquareCentimeters, 2);
+                double asLeft = slsUls == EnumSlsUls.Uls ? Math.Round(designResultsUls.AsLeft.SquareCentimeters, 2) : Math.Round(designResultsSls.AsLeft.SquareCentimeters, 2);
+                double asRight = slsUls == EnumSlsUls.Uls ? Math.Round(designResultsUls.AsRight.SquareCentimeters, 2) : Math.Round(designResultsSls.AsRight.SquareCentimeters, 2);
 
                 var geo = calcParameters.RectangularSectionGeometry;
                 double zeroPoint = geo.Thickness.Meters / 2;
@@ -229,8 +229,8 @@ namespace ViewModels.ViewModel.Calculator.Rectangular
                 // dimension from the bottom face up to the top steel. Otherwise it runs from the
                 // top face down to the bottom steel, with the label text shown as thickness minus
                 // the relevant cover.
-                if (designParameters.LoadSection.Uls.MNeg.KilonewtonMeters != 0 && slsUls == EnumSlsUls.ULS
-                    || designParameters.LoadSection.Sls.MNeg.KilonewtonMeters != 0 && slsUls == EnumSlsUls.SLS)
+                if (designParameters.LoadSection.Uls.MNeg.KilonewtonMeters != 0 && slsUls == EnumSlsUls.Uls
+                    || designParameters.LoadSection.Sls.MNeg.KilonewtonMeters != 0 && slsUls == EnumSlsUls.Sls)
                 {
                     arrow = new ArrowAnnotation()
                     {

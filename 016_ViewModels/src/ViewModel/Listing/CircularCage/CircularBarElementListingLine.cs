@@ -48,7 +48,7 @@ namespace ViewModels.ViewModel.Listing.CircularCage
 
         public string ElementType => LocalizationProvider.Get("Bar");
 
-        public string Diameter => _barType?.NominalDiameter.Formater(EnumDataFormat.Six).Get(_unitSystem) ?? "–";
+        public string Diameter => _barType?.NominalDiameter.Formater(EnumDataFormat.MilimeterLength).Get(_unitSystem) ?? "–";
 
 
         /// <summary>
@@ -68,15 +68,15 @@ namespace ViewModels.ViewModel.Listing.CircularCage
         /// </summary>
         private Length LengthValue => _longitudinalBar.Ztop - _longitudinalBar.Zbottom;
 
-        public string Length => LengthValue.Formater(EnumDataFormat.TwoWithUnit).Get(_unitSystem);
+        public string Length => LengthValue.Formater(EnumDataFormat.MeterLength).Get(_unitSystem);
 
-        public string TotalLength => (LengthValue * AmountValue).Formater(EnumDataFormat.TwoWithUnit).Get(_unitSystem);
+        public string TotalLength => (LengthValue * AmountValue).Formater(EnumDataFormat.MeterLength).Get(_unitSystem);
 
         /// <summary>
         /// Mass is linear mass times count times length in metres. For example, 2 kg/m × 4 bars ×
         /// 5.5 m gives 44 kg.
         /// </summary>
-        public string TotalMass => (_barType.LinearMass * AmountValue * (LengthValue).Meters).Formater(EnumDataFormat.MassWithUnit).Get(_unitSystem, "{0:0.#}");
+        public string TotalMass => (_barType.LinearMass * AmountValue * (LengthValue).Meters).Formater(EnumDataFormat.KilogramMass).Get(_unitSystem, "{0:0.#}");
 
         public ObservableCollection<string> Dimensions => new()
         {

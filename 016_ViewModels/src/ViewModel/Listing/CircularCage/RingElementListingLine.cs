@@ -41,13 +41,13 @@ public class RingElementListingLine : IElementListingLine
     /// BarType is read without a null check here, unlike Type and Name.
     /// </summary>
     public string Diameter =>
-        _ring.BarType.NominalDiameter.Formater(EnumDataFormat.Millimeter).Get(_unitSystem)
+        _ring.BarType.NominalDiameter.Formater(EnumDataFormat.MilimeterLength).Get(_unitSystem)
         ?? "–";
 
     public string? Amount => _count.ToString();
 
     public string? Length =>
-        _ring.GetTotalNeededBarLength().Formater(EnumDataFormat.Meter).Get(_unitSystem);
+        _ring.GetTotalNeededBarLength().Formater(EnumDataFormat.MeterLength).Get(_unitSystem);
 
     /// <summary>
     /// Rings show no shape dimensions.
@@ -57,10 +57,10 @@ public class RingElementListingLine : IElementListingLine
     /// <summary>
     /// An unfolded ring shows an empty mandrel rather than a dash.
     /// </summary>
-    public string? Mandrel => _ring.Folding?.Mandrel.Formater(EnumDataFormat.Millimeter).Get(_unitSystem) ?? "";
+    public string? Mandrel => _ring.Folding?.Mandrel.Formater(EnumDataFormat.MilimeterLength).Get(_unitSystem) ?? "";
     /// <summary>
     /// Totals multiply one ring by the count, e.g. 3.2 m times 10 gives 32 m.
     /// </summary>
-    public string? TotalLength => (_ring.GetTotalNeededBarLength()*_count).Formater(EnumDataFormat.Meter).Get(_unitSystem);
-    public string? TotalMass => (_ring.GetMass()*_count).Formater(EnumDataFormat.Kilogram).Get(_unitSystem, "{0:0.#}");
+    public string? TotalLength => (_ring.GetTotalNeededBarLength()*_count).Formater(EnumDataFormat.MeterLength).Get(_unitSystem);
+    public string? TotalMass => (_ring.GetMass()*_count).Formater(EnumDataFormat.KilogramMass).Get(_unitSystem, "{0:0.#}");
 }

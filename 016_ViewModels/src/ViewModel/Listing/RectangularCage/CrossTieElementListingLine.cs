@@ -21,7 +21,7 @@ public class CrossTieElementListingLine(ICrossTie crossTie, int count, string nu
     public string Type => crossTie.BarType?.Type??"–";
     public string Name => crossTie.BarType?.Name??"–";
     public string ElementType => LocalizationProvider.Get(nameof(Localization.CrossTie));
-    public string Diameter => (crossTie.BarType == null ? null : DataFormatter.Formater(crossTie.BarType.NominalDiameter, EnumDataFormat.LengthInMillimeter).Get(unitSystem))??"–";
+    public string Diameter => (crossTie.BarType == null ? null : DataFormatter.Formater(crossTie.BarType.NominalDiameter, EnumDataFormat.MilimeterLength).Get(unitSystem))??"–";
     public string Amount => count.ToString();
     public string Length => DataFormatter.Formater(crossTie.GetTotalNeededBarLength()).Get(unitSystem);
     public ObservableCollection<string> Dimensions => new(new List<string>
@@ -31,7 +31,7 @@ public class CrossTieElementListingLine(ICrossTie crossTie, int count, string nu
     /// <summary>
     /// Without a folding the mandrel cell is empty, not a dash.
     /// </summary>
-    public string Mandrel => (crossTie.Folding == null ? null : DataFormatter.Formater(crossTie.Folding.Mandrel, EnumDataFormat.LengthInMillimeter).Get(unitSystem)) ?? "";
+    public string Mandrel => (crossTie.Folding == null ? null : DataFormatter.Formater(crossTie.Folding.Mandrel, EnumDataFormat.MilimeterLength).Get(unitSystem)) ?? "";
     public string TotalLength => DataFormatter.Formater(crossTie.GetTotalNeededBarLength() * count).Get(unitSystem);
     public string TotalMass => DataFormatter.Formater(crossTie.GetMass() * count).Get(unitSystem, "{0:0.#}");
 }

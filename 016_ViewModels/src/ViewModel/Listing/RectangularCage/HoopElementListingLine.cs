@@ -17,7 +17,7 @@ public class HoopElementListingLine(IHoop hoop, int count, string number, EnumUn
     public string Type => hoop.BarType?.Type ?? "–";
     public string Name => hoop.BarType?.Name ?? "–";
     public string ElementType => LocalizationProvider.Get(nameof(Localization.Hoop));
-    public string Diameter => (hoop.BarType == null ? null : DataFormatter.Formater(hoop.BarType.NominalDiameter, EnumDataFormat.LengthInMillimeter).Get(unitSystem))??"–";
+    public string Diameter => (hoop.BarType == null ? null : DataFormatter.Formater(hoop.BarType.NominalDiameter, EnumDataFormat.MilimeterLength).Get(unitSystem))??"–";
     public string Amount => count.ToString();
     public string Length => DataFormatter.Formater(hoop.GetTotalNeededBarLength()).Get(unitSystem);
     /// <summary>
@@ -31,7 +31,7 @@ public class HoopElementListingLine(IHoop hoop, int count, string number, EnumUn
     /// <summary>
     /// Without a folding the mandrel cell is left empty.
     /// </summary>
-    public string Mandrel => (hoop.Folding == null ? null : DataFormatter.Formater(hoop.Folding.Mandrel, EnumDataFormat.LengthInMillimeter).Get(unitSystem))??"";
+    public string Mandrel => (hoop.Folding == null ? null : DataFormatter.Formater(hoop.Folding.Mandrel, EnumDataFormat.MilimeterLength).Get(unitSystem))??"";
     public string TotalLength => DataFormatter.Formater(hoop.GetTotalNeededBarLength()*count).Get(unitSystem);
     public string TotalMass => DataFormatter.Formater(hoop.GetMass()*count).Get(unitSystem,"{0:0.#}");
 }

@@ -18,7 +18,7 @@ public class RectangularBarElementListingLine(IRectangularLongitudinalBar longit
     public string Type => longitudinalBar.BarType?.Type??"–";
     public string Name => longitudinalBar.BarType?.Name ?? "–";
     public string ElementType => LocalizationProvider.Get(nameof(Localization.Bar));
-    public string Diameter => (longitudinalBar.BarType == null ? null : DataFormatter.Formater(longitudinalBar.BarType.NominalDiameter, EnumDataFormat.LengthInMillimeter).Get(unitSystem))??"–";
+    public string Diameter => (longitudinalBar.BarType == null ? null : DataFormatter.Formater(longitudinalBar.BarType.NominalDiameter, EnumDataFormat.MilimeterLength).Get(unitSystem))??"–";
     public string Amount => longitudinalBar.BarItems?.Count.ToString()?? "-";
     /// <summary>
     /// Shown length is Ztop minus Zbottom, the bar's vertical extent, which can differ from the

@@ -196,7 +196,7 @@ namespace ViewModels.ViewModel.Listing.RectangularCage
 
             // The drawing service is resolved by the name of the rectangular section zone.
             var service = ServiceLocator.Current.GetInstance<IDrawingService<Tuple<IRectangularCage, Length>, IScageProject>>(
-                EnumSectionZone.RectangularCage.ToString());
+                EnumSectionZone.PersonnalizedLevel.ToString());
 
             service.SetModel(new Tuple<IRectangularCage, Length>(Project.Cage, _selectedLevel.Value), Project, param,
                 ProjectInfos);

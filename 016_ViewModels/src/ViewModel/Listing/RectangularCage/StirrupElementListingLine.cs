@@ -36,7 +36,7 @@ public class StirrupElementListingLine : IElementListingLine
     /// <summary>
     /// Unlike Type and Name, this property assumes BarType is not null.
     /// </summary>
-    public string Diameter => _stirrup.BarType.NominalDiameter.Formater(EnumDataFormat.Six).Get(_unitSystem);
+    public string Diameter => _stirrup.BarType.NominalDiameter.Formater(EnumDataFormat.MilimeterLength).Get(_unitSystem);
 
     public string Amount => $"{_count}";
 
@@ -44,21 +44,21 @@ public class StirrupElementListingLine : IElementListingLine
     /// Length is the total bar length needed for one stirrup. The totals below multiply it by the
     /// merged count.
     /// </summary>
-    public string Length => _stirrup.GetTotalNeededBarLength().Formater(EnumDataFormat.TwoWithUnit).Get(_unitSystem);
+    public string Length => _stirrup.GetTotalNeededBarLength().Formater(EnumDataFormat.MeterLength).Get(_unitSystem);
 
     public ObservableCollection<string> Dimensions => new() {
-        LocalizationProvider.Get("Height") + " = " + _stirrup.GetAxialHeight().Formater(EnumDataFormat.TwoWithUnit).Get(_unitSystem),
+        LocalizationProvider.Get("Height") + " = " + _stirrup.GetAxialHeight().Formater(EnumDataFormat.MeterLength).Get(_unitSystem),
     };
 
     /// <summary>
     /// A stirrup with no folding shows an empty mandrel rather than a dash.
     /// </summary>
-    public string Mandrel => _stirrup.Folding?.Mandrel.Formater(EnumDataFormat.Six).Get(_unitSystem) ?? "";
+    public string Mandrel => _stirrup.Folding?.Mandrel.Formater(EnumDataFormat.MilimeterLength).Get(_unitSystem) ?? "";
 
-    public string TotalLength => (_stirrup.GetTotalNeededBarLength() * _count).Formater(EnumDataFormat.TwoWithUnit).Get(_unitSystem);
+    public string TotalLength => (_stirrup.GetTotalNeededBarLength() * _count).Formater(EnumDataFormat.MeterLength).Get(_unitSystem);
 
     /// <summary>
     /// Mass is per stirrup times count, shown with at most one decimal.
     /// </summary>
-    public string TotalMass => (_stirrup.GetMass() * _count).Formater(EnumDataFormat.MassWithUnit).Get(_unitSystem, "{0:0.#}");
+    public string TotalMass => (_stirrup.GetMass() * _count).Formater(EnumDataFormat.KilogramMass).Get(_unitSystem, "{0:0.#}");
 }

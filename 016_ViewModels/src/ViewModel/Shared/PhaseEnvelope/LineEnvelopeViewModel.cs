@@ -83,7 +83,7 @@ public class LineEnvelopeViewModel : UndoableDataVm<IScageFile>, ILineEnvelopeVi
     /// Enabled when any phase of the envelope has an unlocked limit state or one that includes
     /// ultimate; an envelope with no phases is disabled.
     /// </summary>
-    public bool EnableUlsSituation => _phasage.GetPhasesForEnvelope(_envelope).ToList().Exists(x => !x.IsLimitStateLocked || x.LimitState == EnumLimitState.Uls || x.LimitState == EnumLimitState.SlsAndUls);
+    public bool EnableUlsSituation => _phasage.GetPhasesForEnvelope(_envelope).ToList().Exists(x => !x.IsLimitStateLocked || x.LimitState == EnumLimitState.Uls || x.LimitState == EnumLimitState.Sls_Uls);
 
     public EnumUlsSituation UlsSituation
     {
@@ -105,7 +105,7 @@ public class LineEnvelopeViewModel : UndoableDataVm<IScageFile>, ILineEnvelopeVi
     /// <summary>
     /// Same rule as the ultimate flag, for service.
     /// </summary>
-    public bool EnableSlsSituation => _phasage.GetPhasesForEnvelope(_envelope).ToList().Exists(x => !x.IsLimitStateLocked || x.LimitState == EnumLimitState.Sls || x.LimitState == EnumLimitState.SlsAndUls);
+    public bool EnableSlsSituation => _phasage.GetPhasesForEnvelope(_envelope).ToList().Exists(x => !x.IsLimitStateLocked || x.LimitState == EnumLimitState.Sls || x.LimitState == EnumLimitState.Sls_Uls);
 
     public EnumSlsSituation SlsSituation
     {

@@ -21,7 +21,7 @@ public class LinePhaseViewModel : UndoableDataVm<IScageFile>, ILinePhaseViewMode
 {
     public EnumUnitSystem UnitSystem { get; }
 
-    public ObservableCollection<EnumLimitState> LimitStates { get; } = [EnumLimitState.Both, EnumLimitState.SLS, EnumLimitState.ULS];
+    public ObservableCollection<EnumLimitState> LimitStates { get; } = [EnumLimitState.Sls_Uls, EnumLimitState.Sls, EnumLimitState.Uls];
 
     public LinePhaseViewModel(IPhase phase, IScageFile scageFile) : base(scageFile)
     {
@@ -105,9 +105,9 @@ public class LinePhaseViewModel : UndoableDataVm<IScageFile>, ILinePhaseViewMode
 
             return SelectedLimitState switch
             {
-                EnumLimitState.SLS => TranslatedLimitState + " - " + slsSituation,
-                EnumLimitState.ULS => TranslatedLimitState + " - " + ulsSituation,
-                EnumLimitState.Both => $"{TranslatedLimitState} - {slsSituation} / {ulsSituation}",
+                EnumLimitState.Sls => TranslatedLimitState + " - " + slsSituation,
+                EnumLimitState.Uls => TranslatedLimitState + " - " + ulsSituation,
+                EnumLimitState.Sls_Uls => $"{TranslatedLimitState} - {slsSituation} / {ulsSituation}",
                 _ => TranslatedLimitState
             };
         }

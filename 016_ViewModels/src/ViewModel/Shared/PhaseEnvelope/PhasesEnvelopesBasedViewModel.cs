@@ -40,7 +40,7 @@ public abstract class PhasesEnvelopesBasedViewModel<TEnvelopeViewModel>(IScageFi
     protected ICommand _changeSlsUlsToSlsCommand;
     #endregion
 
-    public static ObservableCollection<EnumSlsUls> LimitStateChoices { get; } = [EnumSlsUls.ULS, EnumSlsUls.SLS];
+    public static ObservableCollection<EnumSlsUls> LimitStateChoices { get; } = [EnumSlsUls.Uls, EnumSlsUls.Sls];
     public static ObservableCollection<EnumGraphTable> ResultsFormatChoices { get; } = [EnumGraphTable.Graph, EnumGraphTable.Table];
 
     public bool ToReload { get; set; } = true;
@@ -64,7 +64,7 @@ public abstract class PhasesEnvelopesBasedViewModel<TEnvelopeViewModel>(IScageFi
 
             // The SLS view is allowed when at least one phase of the selected envelope is SLS or
             // Both; with no envelope selected both views stay allowed.
-            return Project.Phasage.GetPhasesForEnvelope(Project.Phasage.SelectedEnvelope).Any(x => x.LimitState == EnumLimitState.SLS || x.LimitState == EnumLimitState.Both);
+            return Project.Phasage.GetPhasesForEnvelope(Project.Phasage.SelectedEnvelope).Any(x => x.LimitState == EnumLimitState.Sls || x.LimitState == EnumLimitState.Sls_Uls);
         }
     }
 
@@ -75,13 +75,13 @@ public abstract class PhasesEnvelopesBasedViewModel<TEnvelopeViewModel>(IScageFi
             if (Project.Phasage.SelectedEnvelope == null)
                 return true;
 
-            return Project.Phasage.GetPhasesForEnvelope(Project.Phasage.SelectedEnvelope).Any(x => x.LimitState == EnumLimitState.ULS || x.LimitState == EnumLimitState.Both);
+            return Project.Phasage.GetPhasesForEnvelope(Project.Phasage.SelectedEnvelope).Any(x => x.LimitState == EnumLimitState.Uls || x.LimitState == EnumLimitState.Sls_Uls);
         }
     }
 
     public bool IsUls
     {
-        get => ShowElsElu == EnumSlsUls.ULS;
+        get => ShowElsElu == EnumSlsUls.Uls;
     }
 
     public EnumSlsUls SelectedLimitState
@@ -94,7 +94,7 @@ public abstract class PhasesEnvelopesBasedViewModel<TEnvelopeViewModel>(IScageFi
             if (ShowElsElu == value)
                 return;
 
-            if (value == EnumSlsUls.ULS)
+            if (value == EnumSlsUls.Uls)
                 ChangeSlsUlsToUlsCommand.Execute(null);
             else
                 ChangeSlsUlsToSlsCommand.Execute(null);
@@ -111,7 +111,7 @@ public abstract class PhasesEnvelopesBasedViewModel<TEnvelopeViewModel>(IScageFi
             // graphs reload for the new limit state.
             _changeSlsUlsToUlsCommand ??= new RelayCommand(() =>
                 {
-                    ShowElsElu = EnumSlsUls.ULS;
+                    ShowElsElu = EnumSlsUls.Uls;
                     OnPropertyChanged(nameof(IsUls));
                     ServiceLocator.Current.GetInstance<IMessenger>().Send(new RefreshMessage());
                 });
@@ -125,7 +125,7 @@ public abstract class PhasesEnvelopesBasedViewModel<TEnvelopeViewModel>(IScageFi
         {
             _changeSlsUlsToSlsCommand ??= new RelayCommand(() =>
                 {
-                    ShowElsElu = EnumSlsUls.SLS;
+                    ShowElsElu = EnumSlsUls.Sls;
                     OnPropertyChanged(nameof(IsUls));
                     ServiceLocator.Current.GetInstance<IMessenger>().Send(new RefreshMessage());
                 });
@@ -133,7 +133,7 @@ public abstract class PhasesEnvelopesBasedViewModel<TEnvelopeViewModel>(IScageFi
         }
     }
 
-    protected EnumSlsUls _internalShowElsElu = EnumSlsUls.ULS;
+    protected EnumSlsUls _internalShowElsElu = EnumSlsUls.Uls;
     /// <summary>
     /// Plain field with no change notification; callers raise IsUls and SelectedLimitState
     /// themselves after changing it.
@@ -205,10 +205,10 @@ public abstract class PhasesEnvelopesBasedViewModel<TEnvelopeViewModel>(IScageFi
             // when neither has any, the current choice is kept.
             if (EnableSlsGraphs || EnableUlsGraphs)
             {
-                if (!EnableSlsGraphs && ShowElsElu == EnumSlsUls.SLS)
-                    ShowElsElu = EnumSlsUls.ULS;
-                else if (!EnableUlsGraphs && ShowElsElu == EnumSlsUls.ULS)
-                    ShowElsElu = EnumSlsUls.SLS;
+                if (!EnableSlsGraphs && ShowElsElu == EnumSlsUls.Sls)
+                    ShowElsElu = EnumSlsUls.Uls;
+                else if (!EnableUlsGraphs && ShowElsElu == EnumSlsUls.Uls)
+                    ShowElsElu = EnumSlsUls.Sls;
             }
         }
 
@@ -308,7 +308,7 @@ public abstract class PhasesEnvelopesBasedViewModel<TEnvelopeViewModel>(IScageFi
         else
             graphGenerationService = new CircularGraphGenerationService(_context.ProjectCaseManager.CurrentCase.ScageProject, _context.ProjectInfos, Project.Phasage.SelectedEnvelope, ShowElsElu);
 
-        if (ShowElsElu == EnumSlsUls.ULS)
+        if (ShowElsElu == EnumSlsUls.Uls)
         {
             // Only the graph types set visible are generated; the result is stored on the selected
             // envelope for the current limit state.
