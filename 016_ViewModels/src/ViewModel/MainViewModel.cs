@@ -814,29 +814,7 @@ namespace ViewModels.ViewModel
 
             PrintWizardViewModel.MainViewModel = this;
             ProjectViewModel = projectViewModel;
-            ViewModels = new ObservableCollection<IViewModelBased>
-            {
-                Module2EditorViewModel,
-                Module2ChecksViewModel,
-                Module2UlsChecks,
-                Module2ListingViewModel,
-                CircularCageListingViewModel,
-                PhasesEnvelopesViewModel,
-                ProjectViewModel,
-                ProjectViewModel.PropertyEditor,
-
-                PhasesEnvelopesSteelDesignViewModel,
-                CircularSteelSectionsViewModel,
-                PilePreliminaryDesignViewModel,
-                InteractionDiagramGeneratorPreliminaryDesignViewModel,
-                ConcreteCalculatorViewModel,
-                MaterialsViewModel,
-                WelcomeViewModel,
-                CalculationDetailsViewModel,
-                PrintWizardViewModel,
-                HelpViewModel,
-                AboutViewModel,
-            };
+            ViewModels = new ObservableCollection<IViewModelBased>(Pages());
 
             ShowWelcome();
 
@@ -2018,6 +1996,34 @@ namespace ViewModels.ViewModel
         #endregion public bool CanBeClosed
 
         public ObservableCollection<IViewModelBased> ViewModels { get; }
+
+        /// <summary>
+        /// The page view models in the order of the bound page list.
+        /// </summary>
+        private IViewModelBased[] Pages() =>
+            [
+                Module2EditorViewModel,
+                Module2ChecksViewModel,
+                Module2UlsChecks,
+                Module2ListingViewModel,
+                CircularCageListingViewModel,
+                PhasesEnvelopesViewModel,
+                ProjectViewModel,
+                ProjectViewModel.PropertyEditor,
+
+                PhasesEnvelopesSteelDesignViewModel,
+                CircularSteelSectionsViewModel,
+                PilePreliminaryDesignViewModel,
+                InteractionDiagramGeneratorPreliminaryDesignViewModel,
+                ConcreteCalculatorViewModel,
+                MaterialsViewModel,
+                WelcomeViewModel,
+                CalculationDetailsViewModel,
+                PrintWizardViewModel,
+                HelpViewModel,
+                AboutViewModel,
+            ];
+
         /// <summary>
         /// Every page view model is disposed and replaced with a new instance bound to the current
         /// context. A null context first gets a new project.
@@ -2035,8 +2041,8 @@ namespace ViewModels.ViewModel
             // cached result.
             RefreshCageValidation();
 
-            // The pages are replaced through their property setters. ViewModels, however, still
-            // holds the instances added in the constructor.
+            // The pages are replaced through their property setters; ViewModels and the shown page
+            // follow at the end.
             ProjectViewModel?.Dispose();
             ProjectViewModel = ServiceLocator.Current.GetInstance<IProjectViewModel>();
             ProjectViewModel.CaseManagerViewModel.SetDatas(_context);
@@ -2102,6 +2108,19 @@ namespace ViewModels.ViewModel
             AboutViewModel?.Dispose();
             AboutViewModel = ServiceLocator.Current.GetInstance<IAboutViewModel>();
             AboutViewModel.SetDatas(_context);
+
+            // The bound page list holds the new instances, and a shown page that was replaced is
+            // shown again through its replacement.
+            int shownPage = ViewModels.IndexOf(_currentViewModel as IViewModelBased);
+            ViewModels.Clear();
+            foreach (IViewModelBased page in Pages())
+            {
+                ViewModels.Add(page);
+            }
+            if (shownPage >= 0 && ViewModels[shownPage] != _currentViewModel)
+            {
+                CurrentViewModel = ViewModels[shownPage] as IUndoableDataVm<IScageFile>;
+            }
         }
 
         /// <summary>
