@@ -3,7 +3,6 @@ using System.Xml;
 using System.Xml.Linq;
 using System.Xml.Serialization;
 using Providers.Files;
-using ScageBusinessLibrary.SlabLayers;
 
 namespace ViewModels.Shared;
 
@@ -16,8 +15,7 @@ public static class CloneService
     public static T Clone<T>(T objToClone, Func<T> newInstanceProvider) where T : class
     {
         var settings = new XmlWriterSettings { Indent = true, IndentChars = "    ", NewLineHandling = NewLineHandling.Entitize };
-        // The temporary file is never deleted here, so each call leaves one file behind in the
-        // temp folder.
+        // The temporary file is deleted once it has been read back.
         string path = Path.GetTempFileName();
         string rootName = "Clone";
         using (XmlWriter writer = XmlWriter.Create(path, settings))
@@ -25,7 +23,7 @@ public static class CloneService
             writer.WriteStartDocument();
             writer.WriteStartElement(rootName);
 
-            IXmlSerializableProxy<T> serializerProxy = objToClone.GetSerializerProxy();
+            ISerializerProxy<T> serializerProxy = objToClone.GetSerializerProxy();
             serializerProxy.WriteXml(writer);
 
             writer.WriteEndElement();
@@ -41,9 +39,10 @@ public static class CloneService
             // Skips the XML declaration so ReadFrom starts on the Clone root element.
             reader.MoveToContent();
             var root = XNode.ReadFrom(reader) as XElement;
-            IXmlSerializableProxy<T> proxy = clone.GetSerializerProxy();
+            ISerializerProxy<T> proxy = clone.GetSerializerProxy();
             proxy.ContinueDeserialization(root);
         }
+        File.Delete(path);
 
         return clone;
     }

@@ -22,7 +22,7 @@ using SydeNo.ModelUtils;
 using UnitsNet;
 using ViewModels.ViewModel.Charts;
 using ViewModels.ViewModel.Shared.PhaseEnvelope;
-using Resources = SydeNo.Localisation.LocalizationProvider;
+using Localized = SydeNo.Localisation.LocalizationProvider;
 
 namespace ViewModels.Shared
 {
@@ -116,8 +116,8 @@ namespace ViewModels.Shared
                 DataPointValues = new ObservableCollection<DataPoint>(),
                 StrokeThickness = 2,
                 Color = color,
-                Title = phase.GetComputedName() + "\n" + Resources.Get("AsLongTop"),
-                Graphlegend = phase.GetComputedName() +" "+ Resources.Get("AsLong"),
+                Title = phase.GetComputedName() + "\n" + Localized.Get("AsLongTop"),
+                Graphlegend = phase.GetComputedName() +" "+ Localized.Get("AsLong"),
                 ShowInLegend = true
             };
             //as-
@@ -126,7 +126,7 @@ namespace ViewModels.Shared
                 DataPointValues = new ObservableCollection<DataPoint>(),
                 StrokeThickness = 2,
                 Color = color,
-                Title = phase.GetComputedName() + "\n" + Resources.Get("AsLongBottom")
+                Title = phase.GetComputedName() + "\n" + Localized.Get("AsLongBottom")
             };
             //Astrans
             var asTransLineSeries = new LineSeries(ChartHelper.FormatNumber, ChartHelper.FormatNumber)
@@ -134,8 +134,8 @@ namespace ViewModels.Shared
                 DataPointValues = new ObservableCollection<DataPoint>(),
                 StrokeThickness = 2,
                 Color = color,
-                Title = phase.GetComputedName() + "\n" + Resources.Get("AsTrans"),
-                Graphlegend = phase.GetComputedName() +" "+ Resources.Get("AsTrans"),
+                Title = phase.GetComputedName() + "\n" + Localized.Get("AsTrans"),
+                Graphlegend = phase.GetComputedName() +" "+ Localized.Get("AsTrans"),
                 ShowInLegend = true
             };
 
@@ -145,7 +145,7 @@ namespace ViewModels.Shared
                 StrokeThickness = 3,
                 Color = Colors.Red,
                 ShowInTable = false,
-                Graphlegend = Resources.Get("AsCompressed")??"",
+                Graphlegend = Localized.Get("AsCompressed")??"",
                 ShowInLegend = true
             };
             var asLongNsLineSeries2 = new LineSeries(ChartHelper.FormatNumber, ChartHelper.FormatNumber)
@@ -513,7 +513,7 @@ namespace ViewModels.Shared
                     StrokeThickness = 3,
                     Color = Colors.Red,
                     ShowInTable = false,
-                    Graphlegend = Resources.Get("AsCompressed") ?? "",
+                    Graphlegend = Localized.Get("AsCompressed") ?? "",
                     ShowInLegend = true
                 };
                 lineSeries = new LineSeries(ChartHelper.FormatNumber, ChartHelper.FormatNumber)
@@ -785,7 +785,7 @@ namespace ViewModels.Shared
                     .GetDouble(_projectInfos.UnitSystem)).Calculate();
             GenerateEnvelope(boundaryDiagram, phaseResults, transGraph,
                EnumSlsUls.Uls,
-                EnumGraph.As_transverse_module2, Resources.Get("AsTrans"),
+                EnumGraph.As_transverse_module2, Localized.Get("AsTrans"),
                 x => minTransTmp = minTransTmp.NoNaNMin(x),
                 x => maxTransTmp = maxTransTmp.NoNaNMax(x),
                 x=>minZTmp = minZTmp.NoNaNMin(x), x=>maxZTmp = maxZTmp.NoNaNMax(x), diagramRight: diagramRight);
@@ -831,7 +831,7 @@ namespace ViewModels.Shared
     .Calculate();
             GenerateEnvelope(boundaryDiagram, phaseResults, longGraph,
                EnumSlsUls.Uls,
-                EnumGraph.As_right, Resources.Get("AsLong"),
+                EnumGraph.As_right, Localized.Get("AsLong"),
                 x => minLongTmp = minLongTmp.NoNaNMin(x),
                 x => maxLongTmp = maxLongTmp.NoNaNMax(x),
                 x => minZTmp = minZTmp.NoNaNMin(x), x => maxZTmp = maxZTmp.NoNaNMax(x), diagramLeft: diagramLeft, diagramRight: diagramRight);

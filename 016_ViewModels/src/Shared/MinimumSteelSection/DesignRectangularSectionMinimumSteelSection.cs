@@ -1,5 +1,4 @@
 using ScageBusinessLibrary.CalcParameters;
-using ScageBusinessLibrary.Results.Design.MinimumSteelSection;
 using ScageBusinessLibrary.Wall;
 using UnitsNet;
 

@@ -211,7 +211,7 @@ public class CageEditorViewModel : CardViewModel, ICageEditorViewModel
     /// </summary>
     private double SteelConcreteRatioValue => System.Math.Round(_cage.Model.SteelConcreteRatio * UnitConversionRatio, 1);
 
-    public string SteelConcreteRatio => $"{SteelConcreteRatioValue} {MassUnit} {LocalizationProvider.Get(nameof(LocalKeys.Steel)).ToLowerInvariant()}/ {LengthUnit}³ {LocalizationProvider.Get("Concrete").ToLowerInvariant()}";
+    public string SteelConcreteRatio => $"{SteelConcreteRatioValue} {MassUnit} {LocalizationProvider.Get(nameof(Resources.Strings.Steel)).ToLowerInvariant()}/ {LengthUnit}³ {LocalizationProvider.Get("Concrete").ToLowerInvariant()}";
 
     public bool ShowSteelConcreteRatio => !double.IsNaN(SteelConcreteRatioValue);
 

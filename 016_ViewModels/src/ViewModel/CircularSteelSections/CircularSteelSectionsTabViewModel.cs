@@ -950,7 +950,7 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
     /// </summary>
     protected override void ChangeTableVisibility()
     {
-        if (ShowGraphTable == ShowTable.Graph)
+        if (ShowGraphTable == EnumGraphTable.Graph)
         {
             TauFlexuralMobilised?.ShowGraphCommand?.Execute(null);
             AxialForces?.ShowGraphCommand?.Execute(null);

@@ -119,8 +119,8 @@ namespace ViewModels.ViewModel.Materials
                     Y = yS1,
                     X = xS1,
                     Text = $"ε,s1={Math.Round(xS1, 3)}; σ,s1={Math.Round(yS1, 3)}",
-                    TextHorizontalAlignment = HorizontalAlignment.Left,
-                    TextVerticalAlignment = VerticalAlignment.Top
+                    TextHorizontalAlignment = System.Windows.HorizontalAlignment.Left,
+                    TextVerticalAlignment = System.Windows.VerticalAlignment.Top
                 }
             };
             // Epsilon s2 gets its own colour and bottom alignment so the two labels do not overlap
@@ -136,8 +136,8 @@ namespace ViewModels.ViewModel.Materials
                     Y = yS2,
                     X = xS2,
                     Text = $"ε,s2={Math.Round(xS2, 3)}; σ,s2={Math.Round(yS2, 3)}",
-                    TextHorizontalAlignment = HorizontalAlignment.Left,
-                    TextVerticalAlignment = VerticalAlignment.Bottom
+                    TextHorizontalAlignment = System.Windows.HorizontalAlignment.Left,
+                    TextVerticalAlignment = System.Windows.VerticalAlignment.Bottom
                 });
             }
             SteelCurve.AnnotationsCollection = ans;
@@ -210,8 +210,8 @@ namespace ViewModels.ViewModel.Materials
                     Y = y,
                     X = x,
                     Text = $"ε={Math.Round(x, 3)}; σ={Math.Round(y, 3)}",
-                    TextHorizontalAlignment = HorizontalAlignment.Right,
-                    TextVerticalAlignment = VerticalAlignment.Bottom
+                    TextHorizontalAlignment = System.Windows.HorizontalAlignment.Right,
+                    TextVerticalAlignment = System.Windows.VerticalAlignment.Bottom
                 }
             };
             ConcreteCurve.AnnotationsCollection = ans;

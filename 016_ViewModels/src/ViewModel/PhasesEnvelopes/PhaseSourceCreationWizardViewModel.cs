@@ -16,7 +16,7 @@ using SydeNo.Validation;
 using SydeNo.ViewModels;
 using Path = System.IO.Path;
 using static SydeNo.Localisation.LocalizationProvider;
-using Resources = Resources.Strings;
+using Strings = Resources.Strings;
 
 namespace ViewModels.ViewModel.PhasesEnvelopes;
 
@@ -561,7 +561,7 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
         string filter = PhaseSource.GetFilter(EnumPhaseSourceType.Excel);
         var openFileDialog = new OpenFileDialog
                              {
-                                 Filter = $"{Resources.InternalEffortFile} {filter}"
+                                 Filter = $"{Strings.InternalEffortFile} {filter}"
                              };
 
         // This only seeds the dialog's starting folder. When the stored file is found next to the
@@ -588,7 +588,7 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
         string filter = PhaseSource.GetFilter(EnumPhaseSourceType.Excel);
         var openFileDialog = new OpenFileDialog
                              {
-                                 Filter = $"{Resources.InternalEffortFile} {filter}"
+                                 Filter = $"{Strings.InternalEffortFile} {filter}"
                              };
 
         if (FileExistsAbsoluteOrLocally(UlsInternalEffortFile, false))

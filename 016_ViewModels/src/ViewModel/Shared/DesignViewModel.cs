@@ -42,7 +42,7 @@ public abstract class DesignViewModel<TDesignParameters, TLineDesignViewModel> :
         DesignLinesViewSource = new CollectionViewSource { Source = DesignLines };
         // This sort does not re-run when a line's level is edited. A ReorderCollectionMessage
         // triggers the refresh instead.
-        DesignLinesViewSource.SortDescriptions.Add(new SortDescription(nameof(ILevel.Level), ListSortDirection.Descending));
+        DesignLinesViewSource.SortDescriptions.Add(new SortDescription(nameof(Resources.Strings.Level), ListSortDirection.Descending));
         // The registration is bound to this instance through the messenger; r is the recipient, so
         // the lambda does not capture this.
         CommunityToolkit.Mvvm.Messaging.IMessengerExtensions.Register<DesignViewModel<TDesignParameters, TLineDesignViewModel>, ReorderCollectionMessage>(ServiceLocator.Current.GetInstance<IMessenger>(), this, (r, m) => r.OnReorderMessage());

@@ -538,13 +538,13 @@ namespace ViewModels.ViewModel.SlsChecks
                 {
                     resM = -resM;
                     resMMinus = -resMMinus;
-                    _maxAllowableMoment = Utils.NoNaNMax(_maxAllowableMoment, resMMinus);
-                    _minAllowableMoment = Utils.NoNaNMin(_minAllowableMoment, resM);
+                    _maxAllowableMoment = Common.Utils.NoNaNMax(_maxAllowableMoment, resMMinus);
+                    _minAllowableMoment = Common.Utils.NoNaNMin(_minAllowableMoment, resM);
                 }
                 else
                 {
-                    _maxAllowableMoment = Utils.NoNaNMax(_maxAllowableMoment, resM);
-                    _minAllowableMoment = Utils.NoNaNMin(_minAllowableMoment, resMMinus);
+                    _maxAllowableMoment = Common.Utils.NoNaNMax(_maxAllowableMoment, resM);
+                    _minAllowableMoment = Common.Utils.NoNaNMin(_minAllowableMoment, resMMinus);
                 }
 
                 moment.DataPointValues.Add(new DataPoint(resM, y));
@@ -667,13 +667,13 @@ namespace ViewModels.ViewModel.SlsChecks
                         {
                             valueMomentMinus = -valueMomentMinus;
                             valueMomentPlus = -valueMomentPlus;
-                            _maxAllowableMoment = Utils.NoNaNMax(_maxAllowableMoment, valueMomentMinus);
-                            _minAllowableMoment = Utils.NoNaNMin(_minAllowableMoment, valueMomentPlus);
+                            _maxAllowableMoment = Common.Utils.NoNaNMax(_maxAllowableMoment, valueMomentMinus);
+                            _minAllowableMoment = Common.Utils.NoNaNMin(_minAllowableMoment, valueMomentPlus);
                         }
                         else
                         {
-                            _maxAllowableMoment = Utils.NoNaNMax(_maxAllowableMoment, valueMomentPlus);
-                            _minAllowableMoment = Utils.NoNaNMin(_minAllowableMoment, valueMomentMinus);
+                            _maxAllowableMoment = Common.Utils.NoNaNMax(_maxAllowableMoment, valueMomentPlus);
+                            _minAllowableMoment = Common.Utils.NoNaNMin(_minAllowableMoment, valueMomentMinus);
                         }
 
                         serieMomentMinus.DataPointValues.Add(new DataPoint(valueMomentMinus, xValue));

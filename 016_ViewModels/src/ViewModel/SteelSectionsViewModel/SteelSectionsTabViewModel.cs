@@ -99,7 +99,7 @@ namespace ViewModels.ViewModel.SteelSectionsViewModel
         {
             // Both graphs always switch view together, so their graph or table states never
             // diverge.
-            if (ShowGraphTable == TabView.Graph)
+            if (ShowGraphTable == EnumGraphTable.Graph)
             {
                 AsLong?.ShowGraphCommand?.Execute(null);
                 AsTrans?.ShowGraphCommand?.Execute(null);

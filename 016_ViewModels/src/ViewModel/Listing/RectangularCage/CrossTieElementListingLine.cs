@@ -20,13 +20,13 @@ public class CrossTieElementListingLine(ICrossTie crossTie, int count, string nu
     /// </summary>
     public string Type => crossTie.BarType?.Type??"–";
     public string Name => crossTie.BarType?.Name??"–";
-    public string ElementType => LocalizationProvider.Get(nameof(Localization.CrossTie));
+    public string ElementType => LocalizationProvider.Get(nameof(Resources.Strings.CrossTie));
     public string Diameter => (crossTie.BarType == null ? null : DataFormatter.Formater(crossTie.BarType.NominalDiameter, EnumDataFormat.MilimeterLength).Get(unitSystem))??"–";
     public string Amount => count.ToString();
     public string Length => DataFormatter.Formater(crossTie.GetTotalNeededBarLength()).Get(unitSystem);
     public ObservableCollection<string> Dimensions => new(new List<string>
     {
-        $"{LocalizationProvider.Get(nameof(Localization.Height))} = {DataFormatter.Formater(crossTie.GetAxialHeight()).Get(unitSystem)}",
+        $"{LocalizationProvider.Get(nameof(Resources.Strings.Height))} = {DataFormatter.Formater(crossTie.GetAxialHeight()).Get(unitSystem)}",
     });
     /// <summary>
     /// Without a folding the mandrel cell is empty, not a dash.

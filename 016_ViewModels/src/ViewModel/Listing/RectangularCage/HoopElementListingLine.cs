@@ -16,7 +16,7 @@ public class HoopElementListingLine(IHoop hoop, int count, string number, EnumUn
     public string Number => number;
     public string Type => hoop.BarType?.Type ?? "–";
     public string Name => hoop.BarType?.Name ?? "–";
-    public string ElementType => LocalizationProvider.Get(nameof(Localization.Hoop));
+    public string ElementType => LocalizationProvider.Get(nameof(Resources.Strings.Hoop));
     public string Diameter => (hoop.BarType == null ? null : DataFormatter.Formater(hoop.BarType.NominalDiameter, EnumDataFormat.MilimeterLength).Get(unitSystem))??"–";
     public string Amount => count.ToString();
     public string Length => DataFormatter.Formater(hoop.GetTotalNeededBarLength()).Get(unitSystem);
@@ -25,8 +25,8 @@ public class HoopElementListingLine(IHoop hoop, int count, string number, EnumUn
     /// </summary>
     public ObservableCollection<string> Dimensions => new(new List<string>
     {
-        $"{LocalizationProvider.Get(nameof(Localization.Width))} = {DataFormatter.Formater(hoop.GetAxialWidth()).Get(unitSystem)}",
-        $"{LocalizationProvider.Get(nameof(Localization.Height))} = {DataFormatter.Formater(hoop.GetAxialHeight()).Get(unitSystem)}",
+        $"{LocalizationProvider.Get(nameof(Resources.Strings.Width))} = {DataFormatter.Formater(hoop.GetAxialWidth()).Get(unitSystem)}",
+        $"{LocalizationProvider.Get(nameof(Resources.Strings.Height))} = {DataFormatter.Formater(hoop.GetAxialHeight()).Get(unitSystem)}",
     });
     /// <summary>
     /// Without a folding the mandrel cell is left empty.

@@ -17,7 +17,7 @@ public class RectangularBarElementListingLine(IRectangularLongitudinalBar longit
     public string Number => number;
     public string Type => longitudinalBar.BarType?.Type??"–";
     public string Name => longitudinalBar.BarType?.Name ?? "–";
-    public string ElementType => LocalizationProvider.Get(nameof(Localization.Bar));
+    public string ElementType => LocalizationProvider.Get(nameof(Resources.Strings.Bar));
     public string Diameter => (longitudinalBar.BarType == null ? null : DataFormatter.Formater(longitudinalBar.BarType.NominalDiameter, EnumDataFormat.MilimeterLength).Get(unitSystem))??"–";
     public string Amount => longitudinalBar.BarItems?.Count.ToString()?? "-";
     /// <summary>
@@ -27,7 +27,7 @@ public class RectangularBarElementListingLine(IRectangularLongitudinalBar longit
     public string Length =>  DataFormatter.Formater(longitudinalBar.Ztop-longitudinalBar.Zbottom).Get(unitSystem);
     public ObservableCollection<string> Dimensions => new(new List<string> 
         { 
-            $"{LocalizationProvider.Get(nameof(Localization.Length))} = {Length}" 
+            $"{LocalizationProvider.Get(nameof(Resources.Strings.Length))} = {Length}" 
         });
     /// <summary>
     /// Straight longitudinal bars have no mandrel.
