@@ -1,6 +1,4 @@
 using CommunityToolkit.Mvvm.Messaging.Messages;
-using ScageBusinessLibrary.BizeCalculator.Results;
-using ScageBusinessLibrary.Project;
 using ViewModels.ViewModel;
 
 namespace ViewModels.Messages

@@ -1,4 +1,3 @@
-using ScageBusinessLibrary.Project;
 
 namespace ViewModels.Messages
 {

@@ -1,5 +1,4 @@
 using CommunityToolkit.Mvvm.Messaging.Messages;
-using ScageBusinessLibrary.Project;
 
 namespace ViewModels.Messages
 {

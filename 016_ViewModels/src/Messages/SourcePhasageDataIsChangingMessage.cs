@@ -1,6 +1,5 @@
 using CommunityToolkit.Mvvm.Messaging;
 using CommunityToolkit.Mvvm.Messaging.Messages;
-using ScageBusinessLibrary.Project;
 
 namespace ViewModels.Messages
 {

@@ -8,7 +8,6 @@ using CommunityToolkit.Mvvm.Input;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.Phasage;
 
-using SydeNo.Messenger;
 using SydeNo.ModelUtils;
 using SydeNo.ViewModels;
 

@@ -2,7 +2,6 @@ namespace ViewModels.ObservableModels.Cage;
 
 using Providers.Validation.ModelValidation.Cage;
 
-using ScageBusinessLibrary.ElementStrep;
 using ScageBusinessLibrary.RectangularCage;
 
 using SydeNo.ObservableObjects;

@@ -3,7 +3,6 @@ namespace ViewModels.ObservableModels.CircularCage;
 using Providers.Validation.ModelValidation.CircularCage;
 
 using ScageBusinessLibrary.CircularCage;
-using ScageBusinessLibrary.ElementStrep;
 
 using SydeNo.ObservableObjects;
 using SydeNo.ViewModels;

@@ -6,7 +6,6 @@ using ScageBusinessLibrary;
 using ScageBusinessLibrary.Options;
 using ScageBusinessLibrary.RectangularCage;
 
-using SydeNo.Messenger;
 using SydeNo.ModelUtils;
 using SydeNo.ViewModels;
 

@@ -9,7 +9,6 @@ using ScageBusinessLibrary.RectangularCage;
 using ScageBusinessLibrary.Shared;
 
 using SydeNo.InteractiveDrawing.Utils;
-using SydeNo.Messenger;
 using SydeNo.ModelUtils;
 using SydeNo.ViewModels;
 

@@ -13,7 +13,6 @@ using ScageBusinessLibrary.RectangularCage;
 
 using SydeNo.GraphWithTable.ViewModel;
 using SydeNo.InteractiveDrawing.Utils;
-using SydeNo.Messenger;
 using SydeNo.ModelUtils;
 using SydeNo.ViewModels;
 

@@ -1,7 +1,6 @@
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.RectangularCage;
 
-using SydeNo.Messenger;
 using SydeNo.ModelUtils;
 using SydeNo.ObservableObjects;
 using SydeNo.ViewModels;

@@ -9,7 +9,6 @@ using DynamicData.Binding;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.RectangularCage;
 
-using SydeNo.Messenger;
 using SydeNo.ModelUtils;
 using SydeNo.ViewModels;
 

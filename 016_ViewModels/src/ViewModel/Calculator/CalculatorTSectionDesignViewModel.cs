@@ -1,24 +1,16 @@
-using Calculator.GlobalParameters;
 using Common;
 using CommonServiceLocator;
 using CommunityToolkit.Mvvm.Messaging;
-using ControlsViewModel.ControlsViewModel.AbaqueSliders;
-using ControlsViewModel.ControlsViewModel.AbstractControlsViewModel;
 using ScageBusinessLibrary;
-using ScageBusinessLibrary.DataRepository;
 using ScageBusinessLibrary.Options;
 using ScageBusinessLibrary.Wall;
 using System;
 using System.Collections.Generic;
-using DalveNo.Options;
 using SydeNo.ViewModels;
 using UnitsNet.Units;
 using ViewModels.Messages;
 using ViewModels.ViewModel.Data;
 using ViewModels.ViewModel.Shared;
-using ViewModels.ViewModel.Utils;
-using static Calculator.GlobalParameters.GlobalSliders;
-using static ScageBusinessLibrary.Wall.WallLayerCalculatorParameters;
 
 
 namespace ViewModels.ViewModel.Calculator

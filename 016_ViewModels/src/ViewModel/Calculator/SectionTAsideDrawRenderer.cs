@@ -1,4 +1,3 @@
-using Generics.Extensions;
 using ScageBusinessLibrary.CalcParameters;
 using ScageBusinessLibrary.Results.Design;
 using ScageBusinessLibrary.Shared;
@@ -8,7 +7,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Unity.Attributes;
 using Unity.Resolution;
 using Unity;
 using UnitsNet;

@@ -7,7 +7,6 @@ using CommunityToolkit.Mvvm.Messaging;
 using CommonServiceLocator;
 using CommunityToolkit.Mvvm.Messaging.Messages;
 using Common;
-using ViewModels.ViewModel.DataObject;
 using CommunityToolkit.Mvvm.ComponentModel;
 using ViewModels.ViewModel.Shared;
 

@@ -1,6 +1,5 @@
 using Providers.DataFormater;
 using Providers.Validation.ModelValidation.CircularCage;
-using Providers.Validation.ModelValidation.SharedCage;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.CircularCage;
 using ScageBusinessLibrary.Options;
@@ -24,10 +23,6 @@ using SydeNo.ViewModels;
 using SydeNo.Localisation;
 using ViewModels.Shared;
 using ViewModels.ViewModel.Cards;
-using UIModels.Shared;
-using SydeNo.ViewModels.NavigationService;
-using SydeNo.ViewModels.DialogService;
-using SydeNo.ViewModels.DialogService.MWVMDialogPersonalisation;
 using ViewModels.ObservableModels;
 using CommunityToolkit.Mvvm.Messaging;
 using ViewModels.Messages;

@@ -5,7 +5,6 @@ using Providers.Validation.ModelValidation.CircularCage;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.CircularCage;
 using ScageBusinessLibrary.Options;
-using ScageBusinessLibrary.ScageFile;
 using ScageBusinessLibrary.Shared;
 using System.Collections.ObjectModel;
 using System.Windows.Media;

@@ -3,7 +3,6 @@ using System.Linq;
 using SydeNo.ObservableObjects;
 using UnitsNet;
 using System.Collections.ObjectModel;
-using ScageBusinessLibrary.Cage;
 using ViewModels.ViewModel.Cage;
 using ScageBusinessLibrary.CircularCage;
 using ViewModels.Shared;

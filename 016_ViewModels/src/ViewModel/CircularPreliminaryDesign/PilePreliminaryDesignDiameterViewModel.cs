@@ -1,9 +1,7 @@
 using CommonServiceLocator;
 using CommunityToolkit.Mvvm.Messaging;
-using Definitions.Languages;
 using Providers;
 using Providers.DataFormater;
-using Providers.Providers.Validation;
 using Providers.Validation.ModelValidation.CircularPreliminaryDesign;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.PreliminaryDesign;
@@ -14,10 +12,7 @@ using SydeNo.ViewModels;
 using UnitsNet;
 using ViewModels.Messages;
 using ViewModels.ObservableModels.CircularPreliminaryDesign;
-using ViewModels.ObservableModels.CrossSectionShape;
 using ViewModels.ViewModel.Cage;
-using ViewModels.ViewModel.Main.Interface;
-using ViewModels.ViewModel.ScageShareViewModels;
 
 
 namespace ViewModels.ViewModel.CircularPreliminaryDesign {

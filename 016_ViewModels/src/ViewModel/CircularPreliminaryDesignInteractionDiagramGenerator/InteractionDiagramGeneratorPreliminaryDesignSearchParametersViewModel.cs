@@ -6,7 +6,6 @@ using ScageBusinessLibrary.PreliminaryDesign;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows.Input;
-using SydeNo.DisposePattern;
 using SydeNo.Localisation;
 using SydeNo.ModelUtils;
 using SydeNo.ObservableObjects;

@@ -1,6 +1,5 @@
 using ScageBusinessLibrary;
 using System.Threading.Tasks;
-using SydeNo.DisposePattern;
 using SydeNo.ModelUtils;
 using SydeNo.ViewModels;
 using Unity;

@@ -1,7 +1,6 @@
 using SydeNo.GraphWithTable.ViewModel;
 using SydeNo.InteractiveDrawing.Utils;
 using SydeNo.ViewModels;
-using ViewModels.Mvvm.ViewModel.Shared.PhaseEnvelope;
 using ViewModels.ViewModel.CircularCage;
 using ViewModels.ViewModel.Shared;
 using ViewModels.ViewModel.Shared.PhaseEnvelope;

@@ -6,7 +6,6 @@ using CommonServiceLocator;
 using CommunityToolkit.Mvvm.Input;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.Options;
-using SydeNo.DataAccess;
 using SydeNo.Licence;
 using SydeNo.Localisation;
 using SydeNo.ViewModels;

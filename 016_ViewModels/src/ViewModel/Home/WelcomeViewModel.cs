@@ -6,7 +6,6 @@ using System.Windows;
 using Unity;
 using Unity.Resolution;
 using ScageBusinessLibrary.Options;
-using ScageBusinessLibrary.Options.ProjectFile;
 using System.Diagnostics.CodeAnalysis;
 using SydeNo.Localisation;
 using SydeNo.ViewModels;

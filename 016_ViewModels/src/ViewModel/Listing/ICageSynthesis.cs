@@ -1,4 +1,3 @@
-using ScageBusinessLibrary.Option;
 using ScageBusinessLibrary;
 
 namespace ViewModels.ViewModel.Listing

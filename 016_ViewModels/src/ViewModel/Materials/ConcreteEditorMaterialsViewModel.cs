@@ -2,7 +2,6 @@ using CommonServiceLocator;
 using CommunityToolkit.Mvvm.Messaging;
 using CommunityToolkit.Mvvm.Messaging.Messages;
 using ScageBusinessLibrary;
-using ScageBusinessLibrary.Constants;
 using ScageBusinessLibrary.Shared;
 using SydeNo.Localisation;
 using SydeNo.ObservableObjects;

@@ -3,7 +3,6 @@ using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using CommunityToolkit.Mvvm.Messaging.Messages;
 using ScageBusinessLibrary;
-using ScageBusinessLibrary.Constants;
 using SydeNo.Localisation;
 using SydeNo.ViewModels;
 using UnitsNet;

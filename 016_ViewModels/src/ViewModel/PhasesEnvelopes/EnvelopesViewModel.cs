@@ -27,7 +27,6 @@ using ScageBusinessLibrary.Phasage;
 using ScageBusinessLibrary.Shared;
 using SydeNo.Localisation;
 using SydeNo.ObservableObjects;
-using SydeNo.Helper;
 using SydeNo.Threading;
 using CommonServiceLocator;
 using Phase = ScageBusinessLibrary.Phasage.Phase;

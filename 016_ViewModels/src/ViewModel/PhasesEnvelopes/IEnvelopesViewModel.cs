@@ -3,7 +3,6 @@ using ViewModels.ViewModel.Shared.PhaseEnvelope;
 using ScageBusinessLibrary;
 using UnitsNet;
 using System.Windows.Input;
-using ViewModels.Mvvm.NiceObservableCollection;
 
 namespace ViewModels.ViewModel.PhasesEnvelopes
 {

@@ -7,7 +7,6 @@ using Microsoft.Win32;
 using Providers.Foxta;
 using Providers.Validation.ModelValidation;
 using ScageBusinessLibrary;
-using ScageBusinessLibrary.Extensions;
 using ScageBusinessLibrary.Options;
 using ScageBusinessLibrary.Phasage;
 using SydeNo.ModelUtils;

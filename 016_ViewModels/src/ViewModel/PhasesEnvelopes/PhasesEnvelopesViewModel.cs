@@ -5,9 +5,7 @@ using CommonServiceLocator;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.CalcParameters;
 using ScageBusinessLibrary.Phasage;
-using ScageBusinessLibrary.Projects;
 using ScageBusinessLibrary.Results;
-using Solnerex.GraphWithLegend.ViewModels;
 using SydeNo.GraphWithTable.ViewModel;
 using System;
 using Unity;
@@ -18,10 +16,8 @@ using System.Windows;
 using ViewModels.Messages;
 using ViewModels.Other;
 using ViewModels.ViewModel.Charts;
-using ViewModels.ViewModel.Other;
 using ViewModels.ViewModel.Shared;
 using ViewModels.ViewModel.Shared.PhaseEnvelope;
-using Constants = Common.Constants.Constants;
 
 /// <summary>
 /// Implement IphasesEnvelopesViewModel.

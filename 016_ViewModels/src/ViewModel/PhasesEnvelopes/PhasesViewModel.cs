@@ -10,7 +10,6 @@ using CommunityToolkit.Mvvm.Messaging.Messages;
 using Providers.DataFormater;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.CalcParameters;
-using ScageBusinessLibrary.Constants;
 using ScageBusinessLibrary.Phasage;
 using SydeNo.Localisation;
 using SydeNo.Logging;

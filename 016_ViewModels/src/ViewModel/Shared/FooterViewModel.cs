@@ -4,7 +4,6 @@ using CommunityToolkit.Mvvm.Input;
 using Microsoft.Win32;
 using Providers.Files;
 using Resources;
-using ScageBusinessLibrary.Finalyzing;
 using ScageBusinessLibrary.Options;
 using System;
 using System.Globalization;

@@ -4,21 +4,15 @@ using System.Collections.ObjectModel;
 using SydeNo.ViewModels;
 using SydeNo.ModelUtils;
 using SydeNo.ObservableObjects;
-using SydeNo.ModelUtils.NiceMVVMExtension;
-using ViewModels.Mvvm.ObservableModels;
-using ViewModels.Mvvm.NiceObservableCollection;
 using CommunityToolkit.Mvvm.Input;
 using System.Timers;
 using System.Windows.Input;
-using SydeNo.Primitives;
 using UnitsNet;
 using UnitsNet.Units;
 using ViewModels.Shared;
 using ViewModels.ViewModel.Cards;
 using ViewModels.ObservableModels;
-using Resources.Local;
 using ScageBusinessLibrary.Options;
-using ScageBusinessLibrary.Link;
 
 namespace ViewModels.ViewModel.Shared
 {

@@ -5,7 +5,6 @@ using ScageBusinessLibrary.Wall;
 using System.Windows;
 using System.Windows.Input;
 using SydeNo.GraphWithTable.ViewModel;
-using SydeNo.Results;
 using SydeNo.ViewModels;
 using ViewModels.Shared;
 using ViewModels.ViewModel.Data;

@@ -1,6 +1,5 @@
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.Wall;
-using SydeNo.ValidatableObjects;
 using ViewModels.ObservableModels;
 using ViewModels.Shared;
 using ViewModels.ViewModel.Data;

@@ -5,7 +5,6 @@ using System.Globalization;
 using Common.Service;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.Options;
-using ScageBusinessLibrary.Result;
 using ScageBusinessLibrary.Shared;
 using ScageBusinessLibrary.Wall;
 using SydeNo.Localisation;

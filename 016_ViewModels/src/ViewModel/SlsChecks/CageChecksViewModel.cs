@@ -3,7 +3,6 @@ using Common;
 using Microsoft.Win32;
 using Unity;
 using OxyPlot;
-using Providers.ActionLogger;
 using Providers.DataFormater;
 using Providers.Validation.ModelValidation.Cage;
 using ScageBusinessLibrary;
@@ -23,7 +22,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media;
 using SydeNo;
-using SydeNo.GraphWithTable.Charts;
 using SydeNo.GraphWithTable.ViewModel;
 using SydeNo.Localisation;
 using SydeNo.ModelUtils;
@@ -38,9 +36,6 @@ using ViewModels.Shared;
 using ViewModels.ViewModel.Charts;
 using ViewModels.ViewModel.Shared;
 using ViewModels.ViewModel.Shared.PhaseEnvelope;
-using ViewModels.ViewModel.SlsChecks.SigmaSls;
-using SydeNo.Units;
-using ScageBusinessLibrary.Shared.Theme.Steel;
 using SydeNo.Licence;
 
 namespace ViewModels.ViewModel.SlsChecks

@@ -1,5 +1,4 @@
 using ScageBusinessLibrary;
-using ScageBusinessLibrary.Existing;
 using ScageBusinessLibrary.Phasage;
 using SydeNo.GraphWithTable.ViewModel;
 using SydeNo.ObservableObjects;

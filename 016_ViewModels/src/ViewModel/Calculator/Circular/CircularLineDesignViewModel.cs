@@ -6,7 +6,6 @@ using CommonServiceLocator;
 using Providers.Validation.ModelValidation;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.Loads;
-using ScageBusinessLibrary.Reports;
 using ScageBusinessLibrary.Wall;
 using SydeNo.InteractiveDrawing.Utils;
 using SydeNo.Localisation;

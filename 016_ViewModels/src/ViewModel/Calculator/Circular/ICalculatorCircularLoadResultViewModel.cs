@@ -4,7 +4,6 @@ using ScageBusinessLibrary.Shared;
 using ScageBusinessLibrary.Wall;
 using SydeNo.GraphWithTable.ViewModel;
 using SydeNo.ObservableObjects;
-using SydeNo.Shared;
 using SydeNo.ViewModels;
 using ViewModels.Shared;
 namespace ViewModels.ViewModel.Calculator.Circular;

@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.Results.Circular;
 using ScageBusinessLibrary.Wall;
-using SydeNo.Geometry;
 using SydeNo.InteractiveDrawing.Utils;
 using SydeNo.ObservableObjects;
 using UnitsNet;

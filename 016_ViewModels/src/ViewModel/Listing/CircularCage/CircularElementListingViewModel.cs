@@ -6,7 +6,6 @@ using Providers.DataFormater;
 using SydeNo.Localisation;
 using SydeNo.InteractiveDrawing;
 using SydeNo.InteractiveDrawing.Utils;
-using SydeNo.Providers;
 using UnitsNet;
 using Unity;
 using SydeNo.ModelUtils;

@@ -1,7 +1,6 @@
 using ScageBusinessLibrary.CircularCage;
 using Providers.DataFormater;
 using SydeNo.Localisation;
-using SydeNo.Providers;
 using UnitsNet;
 using System.Collections.ObjectModel;
 using SydeNo.ModelUtils;

@@ -1,13 +1,8 @@
-using Providers.BarProviders;
 using ScageBusinessLibrary;
-using Providers.Calculs;
 using System.Collections.ObjectModel;
 using SydeNo.ViewModels;
 using UnitsNet;
 using UnitsNet.Units;
-using ViewModels.Services.CageCalculation;
-using ViewModels.ViewModel.Calculs;
-using ViewModels.ViewModel.Cases;
 using ViewModels.ViewModel.Cage;
 using ViewModels.ViewModel.Shared;
 

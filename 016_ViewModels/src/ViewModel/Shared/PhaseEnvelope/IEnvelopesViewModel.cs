@@ -2,7 +2,6 @@ using System.Resources;
 using CommunityToolkit.Mvvm.Input;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.Phasage;
-using ScageBusinessLibrary.Project.Rectangle;
 using SydeNo.ModelUtils;
 using UnitsNet;
 using UnitsNet.Units;

@@ -1,5 +1,4 @@
 using ScageBusinessLibrary;
-using SydeNo.ValidatableObjects;
 using SydeNo.ViewModels;
 using ViewModels.ObservableModels;
 

@@ -2,7 +2,6 @@ using Common;
 using ScageBusinessLibrary;
 using System.Windows.Input;
 using SydeNo.GraphWithTable.ViewModel;
-using SydeNo.ValidatableObjects;
 using SydeNo.ViewModels;
 using ViewModels.ObservableModels;
 using ViewModels.Shared;

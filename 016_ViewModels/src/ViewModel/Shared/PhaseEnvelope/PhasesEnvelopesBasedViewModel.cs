@@ -14,7 +14,6 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
-using DalveNo.Helpers;
 using SydeNo.Localisation;
 using SydeNo.Logging;
 using SydeNo.ModelUtils;

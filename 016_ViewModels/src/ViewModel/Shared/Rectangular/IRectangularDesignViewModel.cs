@@ -1,6 +1,5 @@
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.Wall;
-using SydeNo.ValidatableObjects;
 using SydeNo.ViewModels;
 using ViewModels.ViewModel.Data;
 

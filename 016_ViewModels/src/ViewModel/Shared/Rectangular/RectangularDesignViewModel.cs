@@ -4,15 +4,12 @@ using ScageBusinessLibrary;
 using ScageBusinessLibrary.CalcParameters;
 using ScageBusinessLibrary.Options;
 using ScageBusinessLibrary.Phasage;
-using ScageBusinessLibrary.Tunnel;
 using ScageBusinessLibrary.Wall;
 using SydeNo.ModelUtils;
 using Unity;
 using UnitsNet;
 using UnitsNet.Units;
-using ViewModels.Factories.CalcParameters;
 using ViewModels.ObservableModels;
-using ViewModels.ObservableModels.Result;
 using ViewModels.ViewModel.Data;
 using ISectionCalculationParameters = ScageBusinessLibrary.Wall.ISectionCalculationParameters;
 
