@@ -45,7 +45,7 @@ public class FooterViewModel : ObservableRecipient, IFooterViewModel
 
     private void ChangeCustormerImage()
     {
-        var openFileDialog = new OpenFileDialog() { Filter = $"{Strings.ScageFiles} (*.png)|*.png" };
+        var openFileDialog = new OpenFileDialog() { Filter = $"{Strings.PngImages} (*.png)|*.png" };
 
         if (openFileDialog.ShowDialog() == true)
         {
