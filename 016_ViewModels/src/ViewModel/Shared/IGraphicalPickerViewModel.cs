@@ -11,6 +11,7 @@ using ScageBusinessLibrary.Phasage;
 using ScageBusinessLibrary.Shared;
 using SydeNo.GraphWithTable.ViewModel;
 using ViewModels.Messages;
+using ViewModels.Shared;
 using ViewModels.ViewModel.Cards;
 using ViewModels.ViewModel.Shared;
 using ViewModels.ViewModel.Shared.PhaseEnvelope;
