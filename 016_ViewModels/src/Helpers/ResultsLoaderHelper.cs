@@ -171,7 +171,7 @@ public static class ResultsLoaderHelper
         try
         {
             var provider = new RectangularCageFileResultProvider(projectFilePath, currentCase.Id);
-            var cageResults = provider.GetResults();
+            var cageResults = provider.GetResults(null);
             var project = currentCase.ScageProject;
 
             if (cageResults != null)
@@ -304,14 +304,14 @@ public static class ResultsLoaderHelper
             var project = currentCase.ScageProject;
             var changed = false;
 
-            var pileResults = new CircularPrelimDesignFileResultProvider(projectFilePath, currentCase.Id).GetResults();
+            var pileResults = new CircularPrelimDesignFileResultProvider(projectFilePath, currentCase.Id).GetResults(null);
             if (pileResults != null)
             {
                 project.CircularPreliminaryDesign.PilePreliminaryDesignResults = pileResults;
                 changed = true;
             }
 
-            var diagResults = new CircularInteractionDiagramFileResultProvider(projectFilePath, currentCase.Id).GetResults();
+            var diagResults = new CircularInteractionDiagramFileResultProvider(projectFilePath, currentCase.Id).GetResults(null);
             if (diagResults != null)
             {
                 project.CircularPreliminaryDesign.InteractionDiagramGeneratorPreliminaryDesignResults = diagResults;
@@ -336,7 +336,7 @@ public static class ResultsLoaderHelper
         try
         {
             var provider = new RectangularFileResultProvider(scageFile.ProjectInfos.ProjectFilePath, scageFile.ProjectCaseManager.CurrentCase.Id);
-            return provider.GetResults();
+            return provider.GetResults(null);
         }
         catch (Exception e)
         {
@@ -350,7 +350,7 @@ public static class ResultsLoaderHelper
         try
         {
             var provider = new CircularFileResultProvider(scageFile.ProjectInfos.ProjectFilePath, scageFile.ProjectCaseManager.CurrentCase.Id);
-            return provider.GetResults();
+            return provider.GetResults(null);
         }
         catch (Exception e)
         {
@@ -364,7 +364,7 @@ public static class ResultsLoaderHelper
         try
         {
             var provider = new TSectionFileResultProvider(scageFile.ProjectInfos.ProjectFilePath, scageFile.ProjectCaseManager.CurrentCase.Id);
-            return provider.GetResults();
+            return provider.GetResults(null);
         }
         catch (Exception e)
         {

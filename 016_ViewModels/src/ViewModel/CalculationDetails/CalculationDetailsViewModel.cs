@@ -451,7 +451,7 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<PhasesE
     try
     {
       var fileManager = new RectangularFileResultProvider(_context.ProjectInfos.ProjectFilePath, _context.ProjectCaseManager.CurrentCase.Id);
-      var results = fileManager.GetResults();
+      var results = fileManager.GetResults(null);
       if (results?.Count > 0)
       {
         foreach (var lineDesignViewModel in Design.DesignLines)
