@@ -418,7 +418,7 @@ namespace ViewModels.Shared
                             x => envelopeGraphResult.Bounds.MaxN = x,
                             x=>envelopeGraphResult.Bounds.MinZ = envelopeGraphResult.Bounds.MinZ.NoNaNMin(x), x=>envelopeGraphResult.Bounds.MaxZ = envelopeGraphResult.Bounds.MaxZ.NoNaNMax(x));
                         break;
-                    case EnumGraph.As_left:
+                    case EnumGraph.Longitudinal:
                         // With an invalid model the steel bounds are set to 0, so the axes do not
                         // keep a stale range.
                         if (!modelValid)
@@ -448,7 +448,7 @@ namespace ViewModels.Shared
                         }
 
                         break;
-                    case EnumGraph.As_transverse:
+                    case EnumGraph.Transversal:
                         if (!modelValid)
                         {
                             envelopeGraphResult.Bounds.MinAsTrans = 0;
@@ -504,8 +504,8 @@ namespace ViewModels.Shared
             };
             LineSeries lineSeries = null;
             LineSeries lineSeries2 = null;
-            if (graphType == EnumGraph.As_left || graphType == EnumGraph.As_right
-                || graphType == EnumGraph.As_transverse_module2)
+            if (graphType == EnumGraph.Longitudinal || graphType == EnumGraph.CageLongitudinal
+                || graphType == EnumGraph.CageTransversal)
             {
                 lineSeries2 = new LineSeries(ChartHelper.FormatNumber, ChartHelper.FormatNumber)
                 {
@@ -571,10 +571,10 @@ namespace ViewModels.Shared
                 // -30 become -50 and 30, so min = -50 and max = 30. Non-moment graphs keep their
                 // own signs.
                 if (optionFile.ChangeBendingMomentSignConvention)
-                    if (graphType == EnumGraph.Bending || graphType == EnumGraph.Moment_uls ||
-                        graphType == EnumGraph.Moment_sls ||
-                        graphType == EnumGraph.Moment_module2_uls ||
-                        graphType == EnumGraph.Moment_module2_sls)
+                    if (graphType == EnumGraph.Bending || graphType == EnumGraph.UlsAllowableBending ||
+                        graphType == EnumGraph.SlsAllowableBending ||
+                        graphType == EnumGraph.UlsDeltaAllowableBending ||
+                        graphType == EnumGraph.SlsDeltaAllowableBending)
                     {
                         valuePos = -valuePos;
                         valueNeg = -valueNeg;
@@ -599,7 +599,7 @@ namespace ViewModels.Shared
                 
                 axiallineSeries.DataPointValues.Add(new DataPoint(valuePos, valueZ));
                 axiallineSeries2.DataPointValues.Add(new DataPoint(valueNeg, valueZ));
-                if (graphType == EnumGraph.As_left)
+                if (graphType == EnumGraph.Longitudinal)
                 {
                     // Advances a cursor through the first phase's load results, which the loop
                     // assumes are ordered by falling Z, until it reaches the boundary point's
@@ -651,7 +651,7 @@ namespace ViewModels.Shared
                         lineSeries.DataPointValues.Add(new DataPoint(as2NeededPos ? valuePos : double.NaN, valueZ));
                     }
                 }
-                else if (graphType == EnumGraph.As_right || graphType == EnumGraph.As_transverse_module2)
+                else if (graphType == EnumGraph.CageLongitudinal || graphType == EnumGraph.CageTransversal)
                 {
                     // The stored left diagram holds positive areas, while valueNeg is plotted as a
                     // negative value, so its sign is flipped back before the comparison.
@@ -682,8 +682,8 @@ namespace ViewModels.Shared
             // pairs are added in elsewhere in this class.
             seriesCollection.Add(axiallineSeries2);
             seriesCollection.Add(axiallineSeries);
-            if (graphType == EnumGraph.As_left || graphType == EnumGraph.As_right ||
-                graphType == EnumGraph.As_transverse_module2)
+            if (graphType == EnumGraph.Longitudinal || graphType == EnumGraph.CageLongitudinal ||
+                graphType == EnumGraph.CageTransversal)
             {
                 seriesCollection.Add(lineSeries);
                 seriesCollection.Add(lineSeries2);
@@ -785,7 +785,7 @@ namespace ViewModels.Shared
                     .GetDouble(_projectInfos.UnitSystem)).Calculate();
             GenerateEnvelope(boundaryDiagram, phaseResults, transGraph,
                EnumSlsUls.Uls,
-                EnumGraph.As_transverse_module2, Localized.Get("AsTrans"),
+                EnumGraph.CageTransversal, Localized.Get("AsTrans"),
                 x => minTransTmp = minTransTmp.NoNaNMin(x),
                 x => maxTransTmp = maxTransTmp.NoNaNMax(x),
                 x=>minZTmp = minZTmp.NoNaNMin(x), x=>maxZTmp = maxZTmp.NoNaNMax(x), diagramRight: diagramRight);
@@ -831,7 +831,7 @@ namespace ViewModels.Shared
     .Calculate();
             GenerateEnvelope(boundaryDiagram, phaseResults, longGraph,
                EnumSlsUls.Uls,
-                EnumGraph.As_right, Localized.Get("AsLong"),
+                EnumGraph.CageLongitudinal, Localized.Get("AsLong"),
                 x => minLongTmp = minLongTmp.NoNaNMin(x),
                 x => maxLongTmp = maxLongTmp.NoNaNMax(x),
                 x => minZTmp = minZTmp.NoNaNMin(x), x => maxZTmp = maxZTmp.NoNaNMax(x), diagramLeft: diagramLeft, diagramRight: diagramRight);

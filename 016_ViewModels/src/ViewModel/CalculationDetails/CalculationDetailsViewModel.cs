@@ -386,7 +386,7 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<PhasesE
         return GetUlsOrSlsValue(
           double.Parse(DataFormatter.Formater<Force>(line.NUls.Value, EnumDataFormat.KiloNewtonForce).Get(ProjectInfos.UnitSystem)!),
           double.Parse(DataFormatter.Formater<Force>(line.NSls.Value, EnumDataFormat.KiloNewtonForce).Get(ProjectInfos.UnitSystem)!));
-      case EnumGraph.Asfinal:
+      case EnumGraph.Longitudinal:
         // A negative moment for the displayed limit state puts the marker on the right steel area
         // at positive X. Otherwise the left area is plotted mirrored to negative X.
         if (line.MUls.Value.Value < 0 && ShowElsElu == EnumSlsUls.Uls || line.MSls.Value.Value < 0 && ShowElsElu == EnumSlsUls.Sls)
@@ -398,7 +398,7 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<PhasesE
         return GetUlsOrSlsValue(
             -double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Uls.AsLeft, EnumDataFormat.SquareCentimeterArea).Get(ProjectInfos.UnitSystem)!),
             -double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Sls.AsLeft, EnumDataFormat.SquareCentimeterArea).Get(ProjectInfos.UnitSystem)!));
-      case EnumGraph.AslBriquette:
+      case EnumGraph.Transversal:
         return GetUlsOrSlsValue(
           double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Uls.Shear.Astrans, EnumDataFormat.SquareCentimeterArea).Get(ProjectInfos.UnitSystem)!),
           double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Uls.Shear.Astrans, EnumDataFormat.SquareCentimeterArea).Get(ProjectInfos.UnitSystem)!));

@@ -288,15 +288,15 @@ namespace ViewModels.ViewModel.SlsChecks
                 // entry draws the per-phase bending moment curves only.
                 var listOfGraph2 = new List<EnumGraph>
                 {
-                    EnumGraph.SimpleAnchoredZoneNegative_s2,
-                    EnumGraph.SimpleAnchoredZoneNegative_Σc,
-                    EnumGraph.SimpleAnchoredZoneNegTraction_Sigma,
-                    EnumGraph.SimpleAnchoredZoneNegTraction_wk
+                    EnumGraph.SlsDeltaAllowableBending,
+                    EnumGraph.SlsAllowableBending,
+                    EnumGraph.SlsConcreteStress,
+                    EnumGraph.SlsSteelStress
                 };
                 // A crack-opening envelope is built only in the quasi-permanent situation, which
                 // matches IsCrackOpeningVisible.
                 if (envelope.SlsSituation == EnumSlsSituation.Permanent)
-                    listOfGraph2.Add(EnumGraph.SimpleAnchoredZoneNegQuasiperm_wk);
+                    listOfGraph2.Add(EnumGraph.SlsCrack);
                 AddGraphEnvelope(envelope, listOfGraph2);
             }
             // Titles are rebuilt on each update because the unit system and the phasage legends
@@ -364,10 +364,10 @@ namespace ViewModels.ViewModel.SlsChecks
                 List<IBoundaryDiagramResult> diagramResults = null;
                 switch (letter)
                 {
-                    case EnumGraph.SimpleAnchoredZoneNegative_Σc:
+                    case EnumGraph.SlsAllowableBending:
                         GeneratePhaseGraphs(envelope.Module2Results,true);
                         break;
-                    case EnumGraph.SimpleAnchoredZoneNegTraction_wk:
+                    case EnumGraph.SlsSteelStress:
                         // The upper boundary takes the larger tensile stress of the two bending
                         // directions: S2 under positive bending or S1 under negative bending. The
                         // lower boundary is the negated larger of the other pair, so tension on
@@ -401,7 +401,7 @@ namespace ViewModels.ViewModel.SlsChecks
                             x => { _yMin = Math.Min(_yMin, x); },
                             x => { _yMax = Math.Max(_yMax, x); }, 0.2, LineStyle.Solid, null, null);
                         break;
-                    case EnumGraph.SimpleAnchoredZoneNegTraction_Sigma:
+                    case EnumGraph.SlsConcreteStress:
                         // Concrete stress under positive bending is plotted on the positive side.
                         // Stress under negative bending is negated, so each bending direction
                         // reads on its own side of zero.
@@ -424,7 +424,7 @@ namespace ViewModels.ViewModel.SlsChecks
                             x => { _yMin = Math.Min(_yMin, x); },
                             x => { _yMax = Math.Max(_yMax, x); }, 0.2, LineStyle.Solid, null, null);
                         break;
-                    case EnumGraph.SimpleAnchoredZoneNegQuasiperm_wk:
+                    case EnumGraph.SlsCrack:
                         // Each side is guarded by the presence of its flexural result, and the
                         // crack widths come from CrackResults. The negative-face width is plotted
                         // positive and the positive-face width is plotted negated, which matches

@@ -37,8 +37,8 @@ namespace ViewModels.ViewModel.SteelSectionsViewModel
             // Both graph types start with false visibility.
             GraphTypes = new ObservableCollection<IGraphVisibilityViewModel>
             {
-                new GraphVisibilityViewModel(scageFile, EnumGraph.SecondMomentOfSectionVsHeightTrans, false),
-                new GraphVisibilityViewModel(scageFile, EnumGraph.SecondMomentOfSectionVsHeightLong, false),
+                new GraphVisibilityViewModel(scageFile, EnumGraph.Transversal, false),
+                new GraphVisibilityViewModel(scageFile, EnumGraph.Longitudinal, false),
             };
           
             // The tooltip labels are set once here. Only the subtitles change on later updates.
@@ -69,8 +69,8 @@ namespace ViewModels.ViewModel.SteelSectionsViewModel
 
                 // The charts are awaited one after the other, so AsTrans is updated only after
                 // AsLong is finished.
-                await helper.UpdateChartsAsync(AsLong, results, EnumGraph.SecondMomentOfSectionVsHeightLong, false, false);
-                await helper.UpdateChartsAsync(AsTrans, results, EnumGraph.SecondMomentOfSectionVsHeightTrans, false, false);
+                await helper.UpdateChartsAsync(AsLong, results, EnumGraph.Longitudinal, false, false);
+                await helper.UpdateChartsAsync(AsTrans, results, EnumGraph.Transversal, false, false);
 
                 OnPropertyChanged("GraphVisibility");
                 OnPropertyChanged("AsLong");
