@@ -28,13 +28,13 @@ public class ObservableProperty<T>: UndoableDataVm, IObservableProperty<T> where
 
     /// <summary>
     /// The validation delegate is invoked on every read, so the errors always reflect the current
-    /// model state.
+    /// model state. Without a delegate there are no errors.
     /// </summary>
-    public List<string> Errors => Validatable.Invoke().Errors;
+    public List<string> Errors => Validatable?.Invoke().Errors ?? new List<string>();
 
-    public string? AllErrorsInOne => Validatable.Invoke().AllErrorsInOne;
+    public string? AllErrorsInOne => Validatable?.Invoke().AllErrorsInOne;
 
-    public string? FirstError => Validatable.Invoke().FirstError;
+    public string? FirstError => Validatable?.Invoke().FirstError;
 
     public T Value
     {
@@ -54,7 +54,7 @@ public class ObservableProperty<T>: UndoableDataVm, IObservableProperty<T> where
         }
     }
 
-    public bool IsValid => Validatable.Invoke().IsValid;
+    public bool IsValid => Validatable?.Invoke().IsValid ?? true;
 
     public override void Update()
     {

@@ -15,9 +15,9 @@ namespace SydeNo.ViewModels
         protected readonly IDisposableGroup _group = new IDisposableGroup();
 
         #region CreateObservableProperty
-        public IObservableProperty<T> CreateObservableProperty<T>(Func<T> getter, Action<T> setter, Action onChanged, Func<IValidationResult> validationResult)
+        public IObservableProperty<T> CreateObservableProperty<T>(Func<T> getter, Action<T> setter, Action validate = null, Func<IValidationResult> getValidationResult = null)
             where T : IComparable
-            => ObservablePropertyFactory.CreateObservableProperty(getter, setter, onChanged, validationResult, _group);
+            => ObservablePropertyFactory.CreateObservableProperty(getter, setter, validate, getValidationResult, _group);
 
         #endregion
 

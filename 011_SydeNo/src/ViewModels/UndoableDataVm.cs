@@ -1,5 +1,6 @@
 using MonitoredUndo;
 using System;
+using System.Runtime.CompilerServices;
 
 namespace SydeNo.ViewModels
 {
@@ -50,7 +51,7 @@ namespace SydeNo.ViewModels
         /// <param name="propertyName">the name of the property (for the undo message)</param>
         /// <param name="format">optional format function to apply to the new value</param>
         /// <returns>the value with the new value if changed</returns>
-        protected string StackUndoString(string newValue, string actualValue, string propertyName, Func<string, string>? format = null)
+        protected string StackUndoString(string newValue, string actualValue, [CallerMemberName] string propertyName = "", Func<string, string>? format = null)
         {
             string value = actualValue;
             // The comparison uses the formatted value, so a new value that formats to the current
@@ -76,7 +77,7 @@ namespace SydeNo.ViewModels
         /// <param name="propertyName">the name of the property (for the undo message)</param>
         /// <returns>the value with the new value if changed</returns>
 
-        protected T StackUndo<T>(T newValue, T actualValue, string propertyName)
+        protected T StackUndo<T>(T newValue, T actualValue, [CallerMemberName] string propertyName = "")
         {
             // Comparable values that CompareTo reports as equal return the current value and add
             // nothing to the undo stack.
@@ -102,7 +103,7 @@ namespace SydeNo.ViewModels
         /// <param name="propertyName">the name of the property (for the undo message)</param>
         /// <returns>the value with the new value if changed</returns>
         /// <exception cref="ArgumentException">T is not an enum type</exception>
-        protected T StackEnumUndo<T>(T newValue, T actualValue, string propertyName) where T : struct, IComparable, IFormattable, IConvertible
+        protected T StackEnumUndo<T>(T newValue, T actualValue, [CallerMemberName] string propertyName = "") where T : struct, IComparable, IFormattable, IConvertible
         {
             // The generic constraints cannot require an enum, so this is checked at run time.
             if (typeof(T).IsEnum == false)

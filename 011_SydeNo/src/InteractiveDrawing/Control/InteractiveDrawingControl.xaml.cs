@@ -172,7 +172,7 @@ namespace SydeNo.InteractiveDrawing.Control
             {
                 _exportBitmapCommand ??= new RelayCommand(() =>
                 {
-                    ViewModels.Utils.ExportBitmap(ContainingBorder);
+                    SydeNo.Utils.ExportBitmap(ContainingBorder);
                 });
 
                 return _exportBitmapCommand;

@@ -25,7 +25,7 @@ namespace SydeNo.Validation.Rules
         /// </summary>
         /// <param name="errorMessage"></param>
         /// <param name="predicate"></param>
-        public AreaMandatoryRule(Func<string> errorMessage, Func<bool> predicate)
+        public AreaMandatoryRule(Func<string> errorMessage, Func<bool> predicate = null)
         {
             _errorMessage = errorMessage;
             _predicate = predicate;
@@ -43,7 +43,7 @@ namespace SydeNo.Validation.Rules
         public bool Check(Area value)
         {
             // S'il ne vaut pas la peine de regarder la validation alors c'ets valider !
-            if (_predicate() == false)
+            if (_predicate != null && _predicate() == false)
                 return true;
 
             // Vérifie que le double n'est pas égal à NaN (i.e. Null)

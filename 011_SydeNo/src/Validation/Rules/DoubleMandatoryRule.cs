@@ -15,7 +15,7 @@ namespace SydeNo.Validation.Rules
         private readonly Func<string> _errorMessage;
         private readonly Func<bool> _predicate;
 
-        public DoubleMandatoryRule(Func<string> errorMessage, Func<bool> predicate)
+        public DoubleMandatoryRule(Func<string> errorMessage, Func<bool> predicate = null)
         {
             _errorMessage = errorMessage;
             _predicate = predicate;
@@ -28,7 +28,7 @@ namespace SydeNo.Validation.Rules
         public bool Check(double value)
         {
             // la règle peut ne pas être vérifiée
-            if (!_predicate())
+            if (_predicate != null && !_predicate())
                 return true;
 
             // valeur autorisée

@@ -15,19 +15,19 @@ namespace SydeNo.Validation.Rules
         private readonly Func<string> _errorMessage;
         private readonly Func<bool> _predicate;
 
-        public ForceMandatoryRule(Func<string> errorMessage, Func<bool> predicate)
+        public ForceMandatoryRule(Func<string> errorMessage, Func<bool> predicate = null)
         {
             _errorMessage = errorMessage;
             _predicate = predicate;
         }
 
         /// <summary>
-        /// The predicate is called without a null check, so it must always be supplied.
+        /// A null predicate leaves the rule always on.
         /// </summary>
         public bool Check(Force value)
         {
             // la règle peut ne pas être vérifiée
-            if (!_predicate())
+            if (_predicate != null && !_predicate())
                 return true;
 
             // valeur autorisée

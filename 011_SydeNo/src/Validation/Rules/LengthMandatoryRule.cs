@@ -15,20 +15,20 @@ namespace SydeNo.Validation.Rules
         private readonly Func<string> _errorMessage;
         private readonly Func<bool> _predicate;
 
-        public LengthMandatoryRule(Func<string> errorMessage, Func<bool> predicate)
+        public LengthMandatoryRule(Func<string> errorMessage, Func<bool> predicate = null)
         {
             _errorMessage = errorMessage;
             _predicate = predicate;
         }
 
         /// <summary>
-        /// Neither the predicate nor the message getter is null-checked, and ValidationMessage is
+        /// A null predicate leaves the rule always on. The message getter is not null-checked, and ValidationMessage is
         /// not reset on a pass.
         /// </summary>
         public bool Check(Length value)
         {
             // la règle peut ne pas être vérifiée
-            if (!_predicate())
+            if (_predicate != null && !_predicate())
                 return true;
 
             // valeur autorisée

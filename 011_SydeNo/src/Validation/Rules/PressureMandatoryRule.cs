@@ -14,19 +14,19 @@ namespace SydeNo.Validation.Rules
         private readonly Func<string> _errorMessage;
         private readonly Func<bool> _predicate;
 
-        public PressureMandatoryRule(Func<string> errorMessage, Func<bool> predicate)
+        public PressureMandatoryRule(Func<string> errorMessage, Func<bool> predicate = null)
         {
             _errorMessage = errorMessage;
             _predicate = predicate;
         }
 
         /// <summary>
-        /// The predicate is required, and a stale message is not cleared on a pass.
+        /// A null predicate leaves the rule always on; a stale message is not cleared on a pass.
         /// </summary>
         public bool Check(Pressure value)
         {
             // la règle peut ne pas être vérifiée
-            if (!_predicate())
+            if (_predicate != null && !_predicate())
                 return true;
 
             // valeur autorisée

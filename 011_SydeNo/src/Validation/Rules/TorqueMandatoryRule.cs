@@ -15,19 +15,19 @@ namespace SydeNo.Validation.Rules
         private readonly Func<string> _errorMessage;
         private readonly Func<bool> _predicate;
 
-        public TorqueMandatoryRule(Func<string> errorMessage, Func<bool> predicate)
+        public TorqueMandatoryRule(Func<string> errorMessage, Func<bool> predicate = null)
         {
             _errorMessage = errorMessage;
             _predicate = predicate;
         }
 
         /// <summary>
-        /// The predicate is called unguarded, so it must be supplied.
+        /// A null predicate leaves the rule always on.
         /// </summary>
         public bool Check(Torque value)
         {
             // la règle peut ne pas être vérifiée
-            if (!_predicate())
+            if (_predicate != null && !_predicate())
                 return true;
 
             // valeur autorisée

@@ -1,0 +1,31 @@
+// Stand-in for the outside package Microsoft.Xaml.Behaviors (not served here): the members this code calls.
+using System.Windows;
+
+namespace Microsoft.Xaml.Behaviors
+{
+    /// <summary>A behaviour attached to one object of type T.</summary>
+    public abstract class Behavior<T> : DependencyObject where T : DependencyObject
+    {
+        protected T AssociatedObject { get; private set; }
+
+        public void Attach(DependencyObject associatedObject)
+        {
+            AssociatedObject = (T)associatedObject;
+            OnAttached();
+        }
+
+        public void Detach()
+        {
+            OnDetaching();
+            AssociatedObject = null;
+        }
+
+        protected virtual void OnAttached()
+        {
+        }
+
+        protected virtual void OnDetaching()
+        {
+        }
+    }
+}
