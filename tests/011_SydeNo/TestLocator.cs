@@ -9,13 +9,19 @@ namespace Tests.SydeNo;
 /// </summary>
 public sealed class TestLocator : ServiceLocatorImplBase, ILoggerService
 {
-    public List<string> Messages { get; } = new();
+    private readonly List<string> _messages = new();
 
+    public List<string> Messages { get { lock (_messages) return _messages.ToList(); } }
+
+    private static readonly TestLocator Shared = new();
+
+    /// <summary>
+    /// One instance for every test, so tests running side by side log to the same place.
+    /// </summary>
     public static TestLocator Install()
     {
-        var locator = new TestLocator();
-        ServiceLocator.SetLocatorProvider(() => locator);
-        return locator;
+        ServiceLocator.SetLocatorProvider(() => Shared);
+        return Shared;
     }
 
     protected override object DoGetInstance(Type serviceType, string key)
@@ -24,7 +30,7 @@ public sealed class TestLocator : ServiceLocatorImplBase, ILoggerService
     protected override IEnumerable<object> DoGetAllInstances(Type serviceType)
         => serviceType == typeof(ILoggerService) ? new object[] { this } : Array.Empty<object>();
 
-    public void Info(string message) { lock (Messages) Messages.Add(message); }
-    public void Error(string message) { lock (Messages) Messages.Add(message); }
-    public void Debug(string message) { lock (Messages) Messages.Add(message); }
+    public void Info(string message) { lock (_messages) _messages.Add(message); }
+    public void Error(string message) { lock (_messages) _messages.Add(message); }
+    public void Debug(string message) { lock (_messages) _messages.Add(message); }
 }
