@@ -69,8 +69,8 @@ public abstract class UniformDiagramService<T> where T : IDiagramEntry
       // The step is the span split into equal parts no wider than maxStep, e.g. a 10 m span with a
       // 3 m maximum gives 4 steps of 2.5 m.
       var pasCalcul = height / countStep;
-      // A zero span gives a zero step, which would make the level loop below never end.
-      if (pasCalcul == 0 || height < 0)
+      // A zero span gives a 0/0 (NaN) step, which would make the level loop below meaningless.
+      if (pasCalcul == 0 || double.IsNaN(pasCalcul) || height < 0)
       {
         error = "CalculationStepNotDefined";
         return new List<IList<T>>();
