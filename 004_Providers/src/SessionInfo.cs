@@ -42,9 +42,9 @@ namespace Providers
             {
                 var xdoc = XDocument.Parse(sessionInfo);
                 if (xdoc.Element("hasp_info").Element("keyspec").Element("keycaps").Descendants("haspsl").Any())
-                    KeyType = EnumKeyType.Software;
+                    KeyType = EnumKeyType.SoftKey;
                 else
-                    KeyType = EnumKeyType.UsbKey;
+                    KeyType = EnumKeyType.Usb;
 
                 HaspId = xdoc.Element("hasp_info").Element("keyspec").Element("hasp").Element("haspid").Value;
                 NetHaspType = Convert.ToInt32(xdoc.Element("hasp_info").Element("keyspec").Element("hasp").Element("nethasptype").Value);

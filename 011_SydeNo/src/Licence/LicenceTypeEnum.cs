@@ -1,9 +1,9 @@
 namespace SydeNo.Licence;
 
 /// <summary>
-/// Full licences versus trial licences.
+/// Full licences, trial (paid key) licences and evaluation (time-limited feature) licences.
 /// </summary>
 public enum LicenceTypeEnum
 {
-    Full, Trial
+    Full, Trial, Evaluation
 }

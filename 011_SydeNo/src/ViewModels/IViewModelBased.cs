@@ -1,9 +1,12 @@
+using System;
+
 namespace SydeNo.ViewModels
 {
     /// <summary>
-    /// A view model that reloads from its data and connects to the messenger.
+    /// A view model that reloads from its data and connects to the messenger; disposing it
+    /// releases its messenger registrations.
     /// </summary>
-    public interface IViewModelBased
+    public interface IViewModelBased : IDisposable
     {
         /// <summary>
         /// Order of the view among overlapping views.
