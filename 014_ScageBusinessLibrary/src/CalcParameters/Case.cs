@@ -1,4 +1,3 @@
-using ScageBusinessLibrary.Combination;
 using ScageBusinessLibrary.Phasage;
 using System;
 using System.Collections.Generic;

@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ScageBusinessLibrary.SharedCage;
-using ScageBusinessLibrary.Slabs;
 using ScageBusinessLibrary.CalcParameters;
 using UnitsNet;
 using Unity;
-using ScageBusinessLibrary.Common;
 
 namespace ScageBusinessLibrary.CircularCage
 {

@@ -18,15 +18,15 @@ public interface ISheetPileProvider
     /// <summary>
     /// Steel grades are given in the unit system asked for.
     /// </summary>
-    List<ISteelGrade> GetSteelGrades(ISheetSection sheetPile, UnitSystem unitSystem);
-    List<ISteelGrade> GetSteelGrades(UnitSystem unitSystem);
-    ISteelGrade GetSteelGrade(string name, UnitSystem unitSystem);
+    List<ISteelGrade> GetSteelGrades(ISheetSection sheetPile, SheetPile.UnitSystem unitSystem);
+    List<ISteelGrade> GetSteelGrades(SheetPile.UnitSystem unitSystem);
+    ISteelGrade GetSteelGrade(string name, SheetPile.UnitSystem unitSystem);
     ISheetSection GetSheetPile(string name);
     
     /// <summary>
     /// Returns two sections worked out from the given pile and the corrosion value.
     /// </summary>
     public Tuple<ISheetSection, ISheetSection> GetCorrodedSheetPiles(ISheetSection pile, double corrosion);
-    List<SheetPileTempResult> GetAllSheetPilesForAllSteelGrade(DataBaseSerieType serie, UnitSystem unitSystem);
+    List<SheetPileTempResult> GetAllSheetPilesForAllSteelGrade(DataBaseSerieType serie, SheetPile.UnitSystem unitSystem);
     List<Tuple<int, string>> GetSteelGradeStatus();
 }

@@ -1,5 +1,4 @@
 using System.ComponentModel.DataAnnotations;
-using ScageBusinessLibrary.Ports.Internationalization;
 
 namespace ScageBusinessLibrary.Options;
 

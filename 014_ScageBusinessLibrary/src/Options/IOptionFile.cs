@@ -1,8 +1,5 @@
 using System.ComponentModel.DataAnnotations;
-using SydeNo.Extensions;
 using SydeNo.ModelUtils;
-using static SydeNo.ModelUtils.EnumUtilities;
-using ScageBusinessLibrary.Ports.Internationalization;
 
 namespace ScageBusinessLibrary.Options;
 

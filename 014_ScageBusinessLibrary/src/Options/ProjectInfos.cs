@@ -45,7 +45,7 @@ namespace ScageBusinessLibrary.Options
             this.PersonnalizedLandmark = string.Empty;
             this.CalculationSection = string.Empty;
             this.LandMark = EnumLandmark.Ngf;
-            this.UnitSystem = EnumUnitSystem.Si;
+            this.UnitSystem = EnumUnitSystem.Metric;
             this.StructureType = EnumStructureType.BuildingsAndOthers;
             this.Standard = EnumStandard.EurocodeFrance;
             // WkMaxCoefficient is a plain scale factor with no unit attached, and it starts at

@@ -65,7 +65,7 @@ namespace ScageBusinessLibrary.PreliminaryDesign
                 }
                 // Both items already share the same combination here, so only the ULS situation
                 // matters for ULS and only the SLS situation otherwise.
-                if (x.Combination == ScageBusinessLibrary.Wall.EnumCombination.Uls && y.Combination == ScageBusinessLibrary.Wall.EnumCombination.Uls)
+                if (x.Combination == ScageBusinessLibrary.Shared.EnumSlsUls.Uls && y.Combination == ScageBusinessLibrary.Shared.EnumSlsUls.Uls)
                 {
                     return x.UlsSituation.CompareTo(y.UlsSituation);
                 }

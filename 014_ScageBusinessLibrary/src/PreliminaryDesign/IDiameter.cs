@@ -1,4 +1,3 @@
-using Common.Extensions;
 using UnitsNet;
 
 namespace ScageBusinessLibrary.PreliminaryDesign

@@ -22,6 +22,8 @@ namespace ScageBusinessLibrary.RectangularCage
 
         EnumSide Side { get; set; }
 
+        IBarType BarType { get; set; }
+
         List<IBar> BarItems { get; }
 
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
-using DalveNo.Shared;
 using UnitsNet;
 using UnitsNet.Units;
 using ScageBusinessLibrary.Shared;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CommonServiceLocator;
-using DalveNo.Shared;
 using Unity;
 using UnitsNet;
 

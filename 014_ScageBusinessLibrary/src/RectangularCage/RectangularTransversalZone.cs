@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DalveNo.Shared;
 using UnitsNet;
 using ScageBusinessLibrary.Shared;
 using ScageBusinessLibrary.SharedCage;

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using DalveNo.Shared;
 using UnitsNet;
 using UnitsNet.Units;
 using ScageBusinessLibrary.SharedCage;

@@ -4,7 +4,6 @@ using ScageBusinessLibrary.Results.Design;
 using ScageBusinessLibrary.Results.Design.Sls.Flexural.Interfaces;
 using ScageBusinessLibrary.Results.Design.Uls;
 using ScageBusinessLibrary.Wall;
-using SydeNo.ComponentModel;
 using DalveNo.DiagramManager;
 using Unity;
 

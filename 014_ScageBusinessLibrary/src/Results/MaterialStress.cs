@@ -1,4 +1,3 @@
-using SydeNo.ComponentModel;
 using UnitsNet;
 
 namespace ScageBusinessLibrary.Results;

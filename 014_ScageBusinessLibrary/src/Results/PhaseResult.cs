@@ -1,5 +1,4 @@
 using System;
-using SydeNo.ComponentModel;
 using ScageBusinessLibrary.Loads;
 using ScageBusinessLibrary.Phasage;
 using System.Collections.Generic;

@@ -1,5 +1,3 @@
-using Acier;
-using ConcreteLibrary;
 using ScageBusinessLibrary;
 
 namespace ScageBusinessLibrary.Results

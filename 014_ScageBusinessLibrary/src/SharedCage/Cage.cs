@@ -276,8 +276,8 @@ namespace ScageBusinessLibrary.SharedCage
         {
             if ((CageElementItems == null) || (CageElementItems.Count == 0))
                 return Length.Zero;
-            Length highestLevel = Length.MinValue;
-            Length theLowestLevel = Length.MaxValue;
+            Length highestLevel = Length.FromMeters(double.MinValue);
+            Length theLowestLevel = Length.FromMeters(double.MaxValue);
             foreach (var current in CageElementItems)
             {
                 if (current.Ztop > highestLevel)
@@ -302,7 +302,7 @@ namespace ScageBusinessLibrary.SharedCage
         {
             if ((CageElementItems == null) || (CageElementItems.Count == 0))
                 return Length.Zero;
-            Length highestLevel = Length.MinValue;
+            Length highestLevel = Length.FromMeters(double.MinValue);
             foreach (var current in CageElementItems)
             {
                 if (current.Ztop > highestLevel)

@@ -1,6 +1,5 @@
 using Common;
 using System;
-using PrivaraKernel.Interfaces.Plugins;
 
 namespace ScageBusinessLibrary.SheetPile
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PrivaraKernel.Interfaces.Plugins;
 
 namespace ScageBusinessLibrary.SheetPile
 {

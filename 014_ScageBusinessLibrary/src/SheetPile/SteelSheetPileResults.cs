@@ -1,5 +1,4 @@
 using ScageBusinessLibrary.SheetPile.Results;
-using PrivaraKernel.Interfaces.Plugins;
 
 namespace ScageBusinessLibrary.SheetPile
 {

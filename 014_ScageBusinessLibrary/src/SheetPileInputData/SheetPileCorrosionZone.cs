@@ -66,9 +66,9 @@ namespace ScageBusinessLibrary.SheetPileInputData
             int resServiceLife = Math.Max(0, corrosion.ServiceLife - valProtection);
             Length corrosionLoss = CorrosionRegulatoryValues.GetLossOfThickness(environment, standard, resServiceLife);
 
-            // The doubling applies only to Standard2006 with HotClimate set. Other standards
+            // The doubling applies only to EurocodeFrance with HotClimate set. Other standards
             // ignore HotClimate here.
-            if (corrosion.HotClimate && standard == EnumStandard.Standard2006)
+            if (corrosion.HotClimate && standard == EnumStandard.EurocodeFrance)
             {
                 corrosionLoss = Length.FromMillimeters((corrosionLoss.Millimeters * 2));
             }

@@ -13,7 +13,8 @@ namespace ScageBusinessLibrary.Wall
         FullyOnTension,
         SimpleTension,
         SimpleCompressed,
-        None
+        None,
+        ReverseBending
     }
 
 }

@@ -1,7 +1,6 @@
 using UnitsNet;
 using ScageBusinessLibrary.Results.Design.Uls.Flexural.MuAnalysis;
 using System;
-using SydeNo.ComponentModel;
 using ScageBusinessLibrary.Results.Checks;
 
 namespace ScageBusinessLibrary.Results.Design;

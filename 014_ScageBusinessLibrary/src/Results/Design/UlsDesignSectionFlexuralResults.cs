@@ -3,7 +3,6 @@ using ScageBusinessLibrary.Loads;
 using ScageBusinessLibrary.Results.Design.Uls;
 using ScageBusinessLibrary.Wall;
 using System;
-using SydeNo.ComponentModel;
 using UnitsNet;
 
 namespace ScageBusinessLibrary.Results.Design;

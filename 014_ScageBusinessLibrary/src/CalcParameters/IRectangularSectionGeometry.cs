@@ -1,0 +1,9 @@
+namespace ScageBusinessLibrary.CalcParameters
+{
+	/// <summary>
+	/// Rectangular section: Thickness by Width.
+	/// </summary>
+	public interface IRectangularSectionGeometry : IPolygonSectionGeometry
+	{
+	}
+}

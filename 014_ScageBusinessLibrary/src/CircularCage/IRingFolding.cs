@@ -1,0 +1,8 @@
+using ScageBusinessLibrary.SharedCage;
+
+namespace ScageBusinessLibrary.CircularCage
+{
+    public interface IRingFolding : IFolding
+    {
+    }
+}

@@ -1,0 +1,2 @@
+global using UnitsNet;
+global using UnitsNet.Units;

@@ -1,0 +1,17 @@
+namespace ScageBusinessLibrary.Results.Circular
+{
+    /// <summary>
+    /// Which of the axial force N and the bending moments Mx, My a torsor carries.
+    /// </summary>
+    public enum EnumFlexionMode
+    {
+        N,
+        Mx,
+        My,
+        NMx,
+        NMy,
+        MxMy,
+        NMxMy,
+        Empty
+    }
+}

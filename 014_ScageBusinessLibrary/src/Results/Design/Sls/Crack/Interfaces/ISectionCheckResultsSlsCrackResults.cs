@@ -1,0 +1,13 @@
+namespace ScageBusinessLibrary.Results.Design.Sls.Crack.Interfaces;
+
+/// <summary>
+/// Crack widths for positive and negative bending; a side that was not checked is null.
+/// </summary>
+public interface ISectionCheckResultsSlsCrackResults
+{
+    ISlsCrackSideResults Positive { get; set; }
+
+    ISlsCrackSideResults Negative { get; set; }
+
+    ISectionCheckResultsSlsCrackResults Copy();
+}

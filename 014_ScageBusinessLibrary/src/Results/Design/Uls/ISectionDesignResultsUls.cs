@@ -1,0 +1,24 @@
+using System;
+using ScageBusinessLibrary.Results.Design.Shared;
+using ScageBusinessLibrary.Results.Design.Uls.Shear;
+using UnitsNet;
+
+namespace ScageBusinessLibrary.Results.Design.Uls
+{
+    public interface ISectionDesignResultsUls
+    {
+        EnumCalculationSide CalculationSide { get; set; }
+
+        ISectionDesignResultsUlsFlexural PositiveFlexural { get; set; }
+
+        ISectionDesignResultsUlsFlexural NegativeFlexural { get; set; }
+
+        ISectionDesignResultsUlsShear Shear { get; set; }
+
+        Area AsRight { get; }
+
+        Area AsLeft { get; }
+
+        ISectionDesignResultsUls Copy();
+    }
+}

@@ -1,0 +1,13 @@
+using UnitsNet;
+
+namespace ScageBusinessLibrary.SharedCage
+{
+    public interface IFolding
+    {
+        string Name { get; }
+
+        Length AdditionalLength { get; }
+
+        Length Mandrel { get; }
+    }
+}
