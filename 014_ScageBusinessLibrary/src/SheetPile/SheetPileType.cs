@@ -6,5 +6,6 @@ public enum SheetPileType
 {
     AzPiles,
     UPiles,
-    Other
+    Other,
+    Formed
 }
