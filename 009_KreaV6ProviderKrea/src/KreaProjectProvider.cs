@@ -6,7 +6,6 @@ using CommonServiceLocator;
 using Hasp4KRea.Connectors;
 using QuaviFen;
 using QuaviFen.Assistants.Paroi;
-using QuaviFen.Chargements;
 using QuaviFen.ConvertibleData;
 using QuaviFen.DonneesInitiales;
 using QuaviFen.Localization;

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using QuaviFen;
-using QuaviFen.Chargements;
 using Path = System.IO.Path;
 using Debug = System.Diagnostics.Debug;
 

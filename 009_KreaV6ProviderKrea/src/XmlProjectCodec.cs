@@ -5,7 +5,6 @@ using System.IO.Compression;
 using System.Xml;
 using System.Xml.Serialization;
 using QuaviFen;
-using QuaviFen.Rapports;
 using QuaviFen.Serialization;
 using Logger = QuaviFen.Logger;
 using Path = System.IO.Path;

@@ -8,20 +8,20 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Xml.Serialization;
-using QuaviFenV5.Actions;
-using QuaviFenV5.CasDeCharges;
-using QuaviFenV5.ConvertibleData;
-using QuaviFenV5.DonneesInitiales;
-using QuaviFenV5.DonneesInitiales.CoefPartiels;
-using QuaviFenV5.DrawingSettings;
-using QuaviFenV5.Localization;
-using QuaviFenV5.Resultats;
-using QuaviFenV5.Serialization;
+using QuaviFen.Actions;
+using QuaviFen.CasDeCharges;
+using QuaviFen.ConvertibleData;
+using QuaviFen.DonneesInitiales;
+using QuaviFen.DonneesInitiales.CoefPartiels;
+using QuaviFen.DrawingSettings;
+using QuaviFen.Localization;
+using QuaviFen.Resultats;
+using QuaviFen.Serialization;
 using Hasp4Krea;
 using Hasp4KRea.Connectors;
 using Ionic.Zip;
 
-namespace QuaviFenV5
+namespace QuaviFen
 {
     /// <summary>
     ///     Classe racine d'un projet. Contient l'ensemble des données de l'études et des résultats des calculs.
@@ -153,7 +153,7 @@ namespace QuaviFenV5
                 {
                     // Kranz results on either wall count.
                     result = DonneesProjet1.HasKranzResult;
-                    if (ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.DoubleEcran && !result)
+                    if (ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran && !result)
                     {
                         result = DonneesProjet2.HasKranzResult;
                     }
@@ -233,7 +233,7 @@ namespace QuaviFenV5
             {
                 // The project counts as cylindrical if either wall is cylindrical.
                 var result = DonneesProjet1.ProprietesEcran.EnceinteCylindrique;
-                if (ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.DoubleEcran)
+                if (ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
                 {
                     result = result || DonneesProjet2.ProprietesEcran.EnceinteCylindrique;
                 }
@@ -338,7 +338,7 @@ namespace QuaviFenV5
                                 ProjectOptions.PartialCoefs.CoefficientsPartielsName));
                     }
 
-                    if (ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.DoubleEcran)
+                    if (ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
                     {
                         // In a double-wall project, each wall-2 phase takes the nature of the
                         // wall-1 phase at the same raw index. This relies on both phasages keeping
@@ -353,7 +353,7 @@ namespace QuaviFenV5
                 // HasError true, so the wall-1 phasage check is skipped in that case.
                 HasError = HasError || !DonneesProjet1.Phasage.CheckIntegrity();
 
-                if (ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.DoubleEcran)
+                if (ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
                 {
                     // The wall-2 check is written first so it always runs, even when HasError is
                     // already true; swapping the operands would let short-circuiting skip it.
@@ -399,7 +399,7 @@ namespace QuaviFenV5
             // Attention, on part du principe que la mise à jour de l'information de branch n'est nécessaire qu'à partir de la phase 1.
             DonneesProjet1.Phasage.UpdateBranchNames(DonneesProjet1.Phasage.InitialPhase, string.Empty, 0, 0);
 
-            if (ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.DoubleEcran)
+            if (ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
             {
                 // Branch names and numbers are copied from wall 1 by raw index, so wall 2 must
                 // have the same phase count.
@@ -452,7 +452,7 @@ namespace QuaviFenV5
             }
 
             // Si le projet est à double ecran, la phase est également ajoutée sur le second écran. Il y a donc toujours équivalence entre le nombre de phases sur les deux parois.
-            if (ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.DoubleEcran && DonneesProjet2 != null)
+            if (ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran && DonneesProjet2 != null)
             {
                 // Création de la phase
                 var newPhase2 = new Phase(DonneesProjet2.Phasage);
@@ -515,7 +515,7 @@ namespace QuaviFenV5
                 }
             }
 
-            if (ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.DoubleEcran && DonneesProjet2 != null)
+            if (ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran && DonneesProjet2 != null)
             {
                 foreach (var action in DonneesProjet2.Phasage.GetPhasesOrderedByBranchHierarchy()[phaseIndex].Actions.Where(n => n is ActionDesactivable).Cast<ActionDesactivable>().ToList())
                 {
@@ -529,7 +529,7 @@ namespace QuaviFenV5
             DonneesProjet1.Phasage.Phases.Remove(orderedPhases[phaseIndex]);
 
             // ...et on supprime la phase de projet 2 si nécessaire. C'est nécessaire de vérifier qu'il y a bien des actions à supprimer maintenant sinon les indexs ne marcheront plus car il y aura un décalage entre les deux écrans
-            if (ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.DoubleEcran && DonneesProjet2 != null)
+            if (ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran && DonneesProjet2 != null)
             {
                 // The wall-2 phase is removed by the same ordered index, which keeps both walls at
                 // the same phase count. Index-based lookups such as GetSamePhaseOnWall depend on
@@ -586,11 +586,11 @@ namespace QuaviFenV5
         /// <param name="toPhase">La phase de destination.</param>
         public void MoveAction(KReaAction action, Phase toPhase)
         {
-            var actionsTypeWithOppositeWall = new[] { KReaAction.EnumActions.AncrageLiaison, KReaAction.EnumActions.Dalle };
+            var actionsTypeWithOppositeWall = new[] { EnumActions.AncrageLiaison, EnumActions.Dalle };
             // L'ancrage deliaison est supprimé de la première à la seconde et vice versa
             // On ajoute la liaison dans la nouvelle position
             // En mode double écran on dupplique le changement sur l'autre écran
-            if (action.ParentPhase.ParentPhasage.ParentDonneesProjet.ParentProject.ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.DoubleEcran && actionsTypeWithOppositeWall.Contains(action.TypeAction))
+            if (action.ParentPhase.ParentPhasage.ParentDonneesProjet.ParentProject.ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran && actionsTypeWithOppositeWall.Contains(action.TypeAction))
             {
                 // Ancrage liaison and dalle actions exist as the same instance in both walls'
                 // phases, so the move is done on both walls. ParentPhase then points to the wall-1
@@ -645,7 +645,7 @@ namespace QuaviFenV5
             // On récupère la phase à bougé
             DonneesProjet1.Phasage.MovePhase(phaseIndexStart, phaseIndexEnd);
 
-            if (ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.DoubleEcran && null != DonneesProjet2)
+            if (ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran && null != DonneesProjet2)
             {
                 DonneesProjet2.Phasage.MovePhase(phaseIndexStart, phaseIndexEnd);
             }
@@ -712,7 +712,7 @@ namespace QuaviFenV5
             DonneesProjet1.Phasage.ResultatsEnveloppesELS.Clear();
             DonneesProjet1.Phasage.ResultatsEnveloppesELU.Clear();
 
-            if (ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.DoubleEcran)
+            if (ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
             {
                 DonneesProjet2.Phasage.ResultatsEnveloppesELS.Clear();
                 DonneesProjet2.Phasage.ResultatsEnveloppesELU.Clear();
@@ -732,7 +732,7 @@ namespace QuaviFenV5
                     DonneesProjet2.Phasage.UpdateResultatsEnveloppes(EnumTypeVerification.ELU);
                 }
             }
-            else if (ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.SimpleEcran)
+            else if (ProjectOptions.TypeProjet == EnumTypeProjet.SimpleEcran)
             {
                 DonneesProjet1.Phasage.UpdateResultatsEnveloppes(EnumTypeVerification.ELS);
                 if (ProjectOptions.EffectuerVerificationsELU && HasEluResults)
@@ -755,7 +755,7 @@ namespace QuaviFenV5
 
             DonneesProjet1.ClearAllResults();
 
-            if (ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.DoubleEcran)
+            if (ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
             {
                 DonneesProjet2.ClearAllResults();
             }
@@ -768,7 +768,7 @@ namespace QuaviFenV5
         {
             DonneesProjet1.ClearULSResults();
 
-            if (ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.DoubleEcran)
+            if (ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
             {
                 DonneesProjet2.ClearULSResults();
             }
@@ -784,7 +784,7 @@ namespace QuaviFenV5
         {
             errorMessageEcran1 = DonneesProjet1.CheckSelectedPiles(EnumEcran.Ecran1, isAmretain);
 
-            if (ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.DoubleEcran && DonneesProjet2 != null)
+            if (ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran && DonneesProjet2 != null)
             {
                 errorMessageEcran2 = DonneesProjet2.CheckSelectedPiles(EnumEcran.Ecran2, isAmretain);
             }
@@ -1062,7 +1062,7 @@ namespace QuaviFenV5
             Save();
 
             // On vérifie les licenses pour le double rideau
-            if (!protection.IsLoggedInDoubleRideau && ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.DoubleEcran)
+            if (!protection.IsLoggedInDoubleRideau && ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
             {
                 if (!protection.TryLogInDoubleRideau())
                 {
@@ -1279,7 +1279,7 @@ namespace QuaviFenV5
             {
                 DonneesProjet1.Phasage.GetPhasesOrderedByBranchHierarchy()[selectedPhaseIndex].NaturePhase = naturePhase;
 
-                if (ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.DoubleEcran)
+                if (ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
                 {
                     DonneesProjet2.Phasage.GetPhasesOrderedByBranchHierarchy()[selectedPhaseIndex].NaturePhase = naturePhase;
                 }
@@ -1315,7 +1315,7 @@ namespace QuaviFenV5
             {
                 DonneesProjet1.Phasage.GetPhasesOrderedByBranchHierarchy()[selectedPhaseIndex].EstDynamique = estDynamique;
 
-                if (ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.DoubleEcran)
+                if (ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
                 {
                     DonneesProjet2.Phasage.GetPhasesOrderedByBranchHierarchy()[selectedPhaseIndex].EstDynamique = estDynamique;
                 }
@@ -1333,7 +1333,7 @@ namespace QuaviFenV5
             {
                 DonneesProjet1.Phasage.GetPhasesOrderedByBranchHierarchy()[selectedPhaseIndex].IsAccidental = isAccidental;
 
-                if (ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.DoubleEcran)
+                if (ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
                 {
                     DonneesProjet2.Phasage.GetPhasesOrderedByBranchHierarchy()[selectedPhaseIndex].IsAccidental = isAccidental;
                 }
@@ -1408,11 +1408,11 @@ namespace QuaviFenV5
         /// </summary>
         public void InverseModele()
         {
-            if (ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.DoubleEcran)
+            if (ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
             {
                 // Liaison sides are inverted before the walls are swapped, while these actions are
                 // still reached through wall 1.
-                foreach (ActionAncrageLiaison actionAncrageLiaison in DonneesProjet1.Phasage.GetAllActionsOfType(KReaAction.EnumActions.AncrageLiaison, false))
+                foreach (ActionAncrageLiaison actionAncrageLiaison in DonneesProjet1.Phasage.GetAllActionsOfType(EnumActions.AncrageLiaison, false))
                 {
                     actionAncrageLiaison.InverseCotes();
                 }
@@ -1437,7 +1437,7 @@ namespace QuaviFenV5
         private bool CheckWaterPhaseInitial()
         {
             var allEValue = DonneesProjet1.CheckWaterPhaseInitial();
-            if (allEValue && ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.DoubleEcran)
+            if (allEValue && ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
             {
                 allEValue = DonneesProjet2.CheckWaterPhaseInitial();
             }
@@ -1450,7 +1450,7 @@ namespace QuaviFenV5
         private bool CheckSoilPhaseInitial()
         {
             var allEValue = DonneesProjet1.CheckSoilPhaseInitial();
-            if (allEValue && ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.DoubleEcran)
+            if (allEValue && ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
             {
                 allEValue = DonneesProjet2.CheckSoilPhaseInitial();
             }
@@ -1520,36 +1520,36 @@ namespace QuaviFenV5
                 //---------------------------------------------------------
                 switch (action.TypeAction)
                 {
-                    case KReaAction.EnumActions.SurchargeCaquot:
+                    case EnumActions.SurchargeCaquot:
                         //RAS
                         break;
 
-                    case KReaAction.EnumActions.PousseeReduite:
+                    case EnumActions.PousseeReduite:
                         //RAS
                         break;
 
-                    case KReaAction.EnumActions.PressionMaximale:
+                    case EnumActions.PressionMaximale:
                         //RAS
                         break;
 
-                    case KReaAction.EnumActions.GradientHydraulique:
+                    case EnumActions.GradientHydraulique:
                         //RAS
                         break;
 
-                    case KReaAction.EnumActions.ModificationFacteurBetaD:
+                    case EnumActions.ModificationFacteurBetaD:
                         //RAS
                         break;
 
-                    case KReaAction.EnumActions.AncrageLiaison:
-                    case KReaAction.EnumActions.Dalle:
-                        if (action.ParentPhase.ParentPhasage.ParentDonneesProjet.ParentProject.ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.DoubleEcran)
+                    case EnumActions.AncrageLiaison:
+                    case EnumActions.Dalle:
+                        if (action.ParentPhase.ParentPhasage.ParentDonneesProjet.ParentProject.ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
                             DonneesProjet2.Phasage.GetPhasesOrderedByBranchHierarchy()[SelectedPhaseIndex].Actions.Add(action);
                         break;
 
-                    case KReaAction.EnumActions.PoseBlindage:
+                    case EnumActions.PoseBlindage:
                         // Laying shoring needs a reduced-thrust action in the initial phase.
                         // Otherwise the error key is returned and the action is not added.
-                        if (!action.ParentPhase.ParentPhasage.InitialPhase.ExisteAction(KReaAction.EnumActions.PousseeReduite))
+                        if (!action.ParentPhase.ParentPhasage.InitialPhase.ExisteAction(EnumActions.PousseeReduite))
                         {
                             errorMessage = "MainForm.AddPoseBlindageActionMissPousseeReduite";
                         }
@@ -1605,9 +1605,9 @@ namespace QuaviFenV5
                 switch (action.TypeAction)
                 {
                     // Suppression des actions ayant leurs doublons
-                    case KReaAction.EnumActions.AncrageLiaison:
-                    case KReaAction.EnumActions.Dalle:
-                        if (action.ParentPhase.ParentPhasage.ParentDonneesProjet.ParentProject.ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.DoubleEcran)
+                    case EnumActions.AncrageLiaison:
+                    case EnumActions.Dalle:
+                        if (action.ParentPhase.ParentPhasage.ParentDonneesProjet.ParentProject.ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
                             DonneesProjet2.Phasage.GetPhasesOrderedByBranchHierarchy()[SelectedPhaseIndex].Actions.Remove(action);
                         break;
                 }
@@ -1620,7 +1620,7 @@ namespace QuaviFenV5
         {
             DonneesProjet1.Phasage.UpdateActionsAutomatiques();
 
-            if (ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.DoubleEcran)
+            if (ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
             {
                 DonneesProjet2.Phasage.UpdateActionsAutomatiques();
             }
@@ -1654,15 +1654,15 @@ namespace QuaviFenV5
         public void Transpose(double refValue)
         {
             DonneesProjet1.Transpose(refValue);
-            if (ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.DoubleEcran)
+            if (ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
             {
                 // Liaison and dalle instances are shared with wall 2 and are transposed from wall
                 // 1's side.
-                foreach (var item in DonneesProjet1.Phasage.GetAllActionsOfType(KReaAction.EnumActions.AncrageLiaison, false))
+                foreach (var item in DonneesProjet1.Phasage.GetAllActionsOfType(EnumActions.AncrageLiaison, false))
                 {
                     item.Transpose(refValue);
                 }
-                foreach (var item in DonneesProjet1.Phasage.GetAllActionsOfType(KReaAction.EnumActions.Dalle, false))
+                foreach (var item in DonneesProjet1.Phasage.GetAllActionsOfType(EnumActions.Dalle, false))
                 {
                     item.Transpose(refValue);
                 }
@@ -1672,9 +1672,9 @@ namespace QuaviFenV5
             // results, because they refer to the old convention.
             ProjectOptions.TypeProjetCotesProfondeurs =
                 ProjectOptions.TypeProjetCotesProfondeurs ==
-                ProjectOptions.EnumTypeProjetCotesProfondeurs.Cotes
-                    ? ProjectOptions.EnumTypeProjetCotesProfondeurs.Profondeurs
-                    : ProjectOptions.EnumTypeProjetCotesProfondeurs.Cotes;
+                EnumTypeProjetCotesProfondeurs.Cotes
+                    ? EnumTypeProjetCotesProfondeurs.Profondeurs
+                    : EnumTypeProjetCotesProfondeurs.Cotes;
             IsModified = true;
         }
 
@@ -1682,7 +1682,7 @@ namespace QuaviFenV5
         {
             // In depth mode a larger value is lower: depth 5 is below depth 2. In elevation mode,
             // 5 is above 2.
-            if (ProjectOptions.TypeProjetCotesProfondeurs == ProjectOptions.EnumTypeProjetCotesProfondeurs.Profondeurs)
+            if (ProjectOptions.TypeProjetCotesProfondeurs == EnumTypeProjetCotesProfondeurs.Profondeurs)
             {
                 return Point1.Value > Point2.Value;
             }
@@ -1691,7 +1691,7 @@ namespace QuaviFenV5
 
         public bool Point1EstAuDessusDePoint2(Data Point1, Data Point2)
         {
-            if (ProjectOptions.TypeProjetCotesProfondeurs == ProjectOptions.EnumTypeProjetCotesProfondeurs.Profondeurs)
+            if (ProjectOptions.TypeProjetCotesProfondeurs == EnumTypeProjetCotesProfondeurs.Profondeurs)
             {
                 return Point1.Value < Point2.Value;
             }
@@ -1706,7 +1706,7 @@ namespace QuaviFenV5
             {
                 return true;
             }
-            if (typeProjetCotesProfondeurs == ProjectOptions.EnumTypeProjetCotesProfondeurs.Profondeurs)
+            if (typeProjetCotesProfondeurs == EnumTypeProjetCotesProfondeurs.Profondeurs)
             {
                 return Point1.Value > Point2.Value;
             }
@@ -1722,7 +1722,7 @@ namespace QuaviFenV5
             {
                 return true;
             }
-            if (typeProjetCotesProfondeurs == ProjectOptions.EnumTypeProjetCotesProfondeurs.Profondeurs)
+            if (typeProjetCotesProfondeurs == EnumTypeProjetCotesProfondeurs.Profondeurs)
             {
                 return Point1.Value < Point2.Value;
             }
@@ -1806,7 +1806,7 @@ namespace QuaviFenV5
             errorMessage = string.Empty;
 
             // Negative levels are rejected only in depth mode. Void levels are always accepted.
-            if (ProjectOptions.TypeProjetCotesProfondeurs == ProjectOptions.EnumTypeProjetCotesProfondeurs.Profondeurs)
+            if (ProjectOptions.TypeProjetCotesProfondeurs == EnumTypeProjetCotesProfondeurs.Profondeurs)
             {
                 if (!niveau.IsVoid && niveau.Value < 0)
                 {
@@ -1877,7 +1877,7 @@ namespace QuaviFenV5
             return DonneesProjet1.Phasage.GetPhasesOrderedByBranchHierarchy()[indexInOrderedPhaseList].NomPhasePourOnglet;
         }
 
-        public Tuple<KReaAction, string> AddActionInSelectedPhase(KReaAction.EnumActions actionType, Func<string, bool> confirmCascadeActionDesactivable)
+        public Tuple<KReaAction, string> AddActionInSelectedPhase(EnumActions actionType, Func<string, bool> confirmCascadeActionDesactivable)
         {
             var selectedPhase = DonneesProjet1.Phasage.GetPhasesOrderedByBranchHierarchy()[SelectedPhaseIndex];
             var action = ActionFactory.CreateAction(actionType, selectedPhase);
@@ -1896,12 +1896,12 @@ namespace QuaviFenV5
             {
                 // Under AMRetain, water excavation or backfill repeats the latest earlier Caquot
                 // phasing surcharge with the same value, marked as automatic.
-                if (actionType == KReaAction.EnumActions.ExcavationEau || actionType == KReaAction.EnumActions.Remblaiement)
+                if (actionType == EnumActions.ExcavationEau || actionType == EnumActions.Remblaiement)
                 {
-                    var AComparer = selectedPhase.ParentPhasage.GetDerniereAction(KReaAction.EnumActions.SurchargeCaquotPhasage, action.CoteApplication, selectedPhase, null);
+                    var AComparer = selectedPhase.ParentPhasage.GetDerniereAction(EnumActions.SurchargeCaquotPhasage, action.CoteApplication, selectedPhase, null);
                     if (AComparer != null && AComparer.ParentPhase.IndexInOrderedPhaseList < selectedPhase.IndexInOrderedPhaseList)
                     {
-                        var newAction = (ActionSurchargeCaquotPhasage)ActionFactory.CreateAction(KReaAction.EnumActions.SurchargeCaquotPhasage, selectedPhase);
+                        var newAction = (ActionSurchargeCaquotPhasage)ActionFactory.CreateAction(EnumActions.SurchargeCaquotPhasage, selectedPhase);
                         newAction.ValeurSurcharge.CopyFrom(((ActionSurchargeCaquotPhasage)AComparer).ValeurSurcharge);
                         newAction.IsAutomaticallyGenerated = true;
                         selectedPhase.Actions.Add(newAction);

@@ -1,5 +1,4 @@
 using QuaviFen.ConvertibleData;
-using QuaviFen.ConvertibleData.ExtensionMethods;
 using QuaviFen.DonneesInitiales;
 using QuaviFen.Helpers;
 using QuaviFen.Localization;

@@ -108,7 +108,7 @@ namespace QuaviFen.Actions
         /// Initialisation de l'action à partir d'une ligne de données
         /// </summary>
         /// <param name="oLine"></param>
-        public abstract void InitFromDataLineDescriptor(IDataLineDescriptor oLine);
+        public virtual void InitFromDataLineDescriptor(IDataLineDescriptor oLine) { }
 
         /// <summary>
         /// Transposition des cotes de l'action

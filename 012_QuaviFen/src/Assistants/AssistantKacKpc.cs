@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using QuaviFen.ConvertibleData;
 using QuaviFen.Printing.LineToPrintWizards;
-using QuaviFen.Services.Assistants;
 
 namespace QuaviFen.Assistants
 {

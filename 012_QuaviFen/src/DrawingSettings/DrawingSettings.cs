@@ -1,9 +1,3 @@
-using QuaviFen.DataClasses;
-using QuaviFen.DataClasses.Entities.GeometryEntities;
-using QuaviFen.DataClasses.Entities.LoadingEntities;
-using QuaviFen.DataClasses.Entities.ReinforcedConcreteEntities;
-using QuaviFen.DataClasses.Entities.SoilEntities;
-using QuaviFen.DataClasses.Zh;
 using QuaviFen.Serialization;
 using System;
 using System.Collections.Generic;

@@ -1,10 +1,10 @@
-using QuaviFenV5.Actions.Obsoletes;
-using QuaviFenV5.ConvertibleData;
+using QuaviFen.Actions.Obsoletes;
+using QuaviFen.ConvertibleData;
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 
-namespace QuaviFenV5.Actions
+namespace QuaviFen.Actions
 {
     /// <summary>
     /// Water level on one side of the wall, with optional hydraulic points that describe a gradient

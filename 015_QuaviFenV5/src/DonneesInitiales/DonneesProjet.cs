@@ -2,22 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using QuaviFenV5.ConvertibleData;
-using QuaviFenV5.Printing;
-using QuaviFenV5.Printing.LineToPrintWizards;
-using QuaviFenV5.Serialization;
-using QuaviFenV5.Actions;
-using QuaviFenV5.Assistants;
-using QuaviFenV5.CasDeCharges;
-using QuaviFenV5.Calculs;
-using QuaviFenV5.DataExchange;
-using QuaviFenV5.Localization;
-using QuaviFenV5.Resultats;
-using static QuaviFenV5.Actions.KReaAction;
+using QuaviFen.ConvertibleData;
+using QuaviFen.Printing;
+using QuaviFen.Printing.LineToPrintWizards;
+using QuaviFen.Serialization;
+using QuaviFen.Actions;
+using QuaviFen.Assistants;
+using QuaviFen.CasDeCharges;
+using QuaviFen.Localization;
+using QuaviFen.Resultats;
+using static QuaviFen.Actions.KReaAction;
 
-namespace QuaviFenV5.DonneesInitiales
+namespace QuaviFen.DonneesInitiales
 {
-    public class DonneesProjet : IEventSource<DonneesProjet>, DataExchange.ITransposable
+    public class DonneesProjet : IEventSource<DonneesProjet>, ITransposable
     {
         #region Attributs privés
         private List<Soil> _couchesSol;
@@ -462,7 +460,7 @@ namespace QuaviFenV5.DonneesInitiales
 
 
                 // On met à jour les data d'ancrages à leur valeur max.
-                SerializableDictionary<QuaviFenV5.Actions.KReaAction, ResultatsEffortsAncrage> Actionsancrages = new SerializableDictionary<KReaAction, ResultatsEffortsAncrage>();
+                SerializableDictionary<QuaviFen.Actions.KReaAction, ResultatsEffortsAncrage> Actionsancrages = new SerializableDictionary<KReaAction, ResultatsEffortsAncrage>();
                 foreach (var rek in LstActionsAncrages)
                 {
                     Actionsancrages.Add(rek.Key, rek.Value);

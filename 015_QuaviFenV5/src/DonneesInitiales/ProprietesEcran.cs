@@ -1,12 +1,12 @@
-using QuaviFenV5.Actions;
-using QuaviFenV5.Assistants.Paroi;
-using QuaviFenV5.ConvertibleData;
+using QuaviFen.Actions;
+using QuaviFen.Assistants.Paroi;
+using QuaviFen.ConvertibleData;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 
-namespace QuaviFenV5.DonneesInitiales
+namespace QuaviFen.DonneesInitiales
 {
     /// <summary>
     /// Classe stockant les données concernant la géométrie de l'écran.
@@ -15,7 +15,7 @@ namespace QuaviFenV5.DonneesInitiales
     ///     ShallUnsubscribe : Ceci est un événement envoyé aux abonnés d'une classe lorsqu'elle meurt afin qu'ils ne se re-abonnent pas.
     ///     SaveTo : événement envoyé à chaque fois qu'il y a une demande de sauvegarde.
     /// </summary>
-    public class ProprietesEcran : IEventSource<ProprietesEcran>, ITransposable, QuaviFenV5.Actions.IValidatableModel
+    public class ProprietesEcran : IEventSource<ProprietesEcran>, ITransposable, QuaviFen.Actions.IValidatableModel
     {
 
         private List<SectionEcran> _Sections;
@@ -335,8 +335,8 @@ namespace QuaviFenV5.DonneesInitiales
         {
             // These lists hold the actions that apply up to aLaPhase, so an action on a parent
             // phase that is not in them halts the rest of that phase's actions.
-            List<KReaAction> lstActAppliedForRigidity = aLaPhase.ParentPhasage.GetActionsFromInitialPhaseToPhase(KReaAction.EnumActions.ModificationRaideurEcran, aLaPhase, true);
-            List<KReaAction> lstActAppliedForGeo = aLaPhase.ParentPhasage.GetActionsFromInitialPhaseToPhase(KReaAction.EnumActions.RehausseEcran, aLaPhase, true);
+            List<KReaAction> lstActAppliedForRigidity = aLaPhase.ParentPhasage.GetActionsFromInitialPhaseToPhase(EnumActions.ModificationRaideurEcran, aLaPhase, true);
+            List<KReaAction> lstActAppliedForGeo = aLaPhase.ParentPhasage.GetActionsFromInitialPhaseToPhase(EnumActions.RehausseEcran, aLaPhase, true);
 
             foreach (Phase ph in aLaPhase.GetAllParentPhases())
             {
@@ -348,7 +348,7 @@ namespace QuaviFenV5.DonneesInitiales
                     {
                         if (!act.HasError)
                         {
-                            if (act.TypeAction == KReaAction.EnumActions.RehausseEcran)
+                            if (act.TypeAction == EnumActions.RehausseEcran)
                             {
                                 if (lstActAppliedForGeo.Contains(act))
                                 {
@@ -362,7 +362,7 @@ namespace QuaviFenV5.DonneesInitiales
                                     break;
                                 }
                             }
-                            else if (act.TypeAction == KReaAction.EnumActions.ModificationRaideurEcran)
+                            else if (act.TypeAction == EnumActions.ModificationRaideurEcran)
                             {
                                 if (lstActAppliedForRigidity.Contains(act))
                                 {

@@ -1,10 +1,10 @@
 using System.Xml.Serialization;
 
-namespace QuaviFenV5.DonneesInitiales
+namespace QuaviFen.DonneesInitiales
 {
-    using QuaviFenV5.Assistants.Paroi;
-    using QuaviFenV5.ConvertibleData;
-    using QuaviFenV5.Actions;
+    using QuaviFen.Assistants.Paroi;
+    using QuaviFen.ConvertibleData;
+    using QuaviFen.Actions;
 
     /// <summary>
     /// Classe stockant les données d'une section d'écran.

@@ -1,4 +1,3 @@
-using QuaviFen.Actions.UIActions;
 using QuaviFen.ConvertibleData;
 using QuaviFen.Localization;
 using System;

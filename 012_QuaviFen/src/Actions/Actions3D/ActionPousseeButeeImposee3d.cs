@@ -1,4 +1,3 @@
-using QuaviFen.Actions.Actions2D;
 using QuaviFen.ConvertibleData;
 using QuaviFen.Localization;
 

@@ -1,8 +1,6 @@
 using QuaviFen.ConvertibleData;
 using QuaviFen.DonneesInitiales;
 using QuaviFen.Localization;
-using QuaviFen.Outils.Carres3D;
-using KReaModelLibraryGeometry3Polar;
 using System;
 using System.Collections.Generic;
 using System.Linq;

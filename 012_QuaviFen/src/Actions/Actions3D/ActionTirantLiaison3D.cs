@@ -1,7 +1,6 @@
 using QuaviFen.Assistants;
 using QuaviFen.ConvertibleData;
 using QuaviFen.Localization;
-using QuaviFen.Phases;
 using System.Linq;
 using System.Collections.Generic;
 

@@ -2,7 +2,6 @@ namespace QuaviFen.Actions.Actions3D
 {
     using QuaviFen.Actions;
     using QuaviFen.ConvertibleData;
-    using QuaviFen.Phases;
     using System.Collections.Generic;
     using System.Xml.Serialization;
 

@@ -1,10 +1,7 @@
 using QuaviFen.Actions.Enums;
-using QuaviFen.BearingPressure;
 using QuaviFen.ConvertibleData;
 using QuaviFen.DonneesInitiales;
-using QuaviFen.Interfaces;
 using QuaviFen.Localization;
-using QuaviFen.Progress;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,9 +1,6 @@
 using QuaviFen.Actions.Enums;
-using QuaviFen.Actions.Interfaces;
 using QuaviFen.ConvertibleData;
-using QuaviFen.DataObject;
 using QuaviFen.Helpers;
-using QuaviFen.Interfaces;
 using QuaviFen.Localization;
 using System.Collections.Generic;
 using System.Xml.Serialization;

@@ -1,6 +1,4 @@
 using QuaviFen.ConvertibleData;
-using QuaviFen.DataObject;
-using QuaviFen.Interfaces;
 using QuaviFen.Localization;
 using System;
 using System.Collections.Generic;

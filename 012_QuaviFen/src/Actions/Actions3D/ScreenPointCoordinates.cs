@@ -4,8 +4,6 @@ using QuaviFen.Actions.Enums;
 using System.Xml.Serialization;
 using QuaviFen.Localization;
 using QuaviFen.Helpers;
-using QuaviFen.Interfaces;
-using QuaviFen.Phasages;
 using QuaviFen.DonneesInitiales;
 
 namespace QuaviFen.Actions.Actions3D

@@ -1,6 +1,3 @@
-using QuaviFen.BearingPressure;
-using QuaviFen.DataObject;
-using QuaviFen.Interfaces;
 using QuaviFen.Localization;
 using QuaviFen.ConvertibleData;
 using System.Collections.Generic;

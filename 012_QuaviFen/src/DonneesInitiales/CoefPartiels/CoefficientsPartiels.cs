@@ -1,5 +1,5 @@
 using QuaviFen.Actions;
-using QuaviFen.Configuration;
+using static QuaviFen.Configuration;
 using QuaviFen.Localization;
 using System;
 

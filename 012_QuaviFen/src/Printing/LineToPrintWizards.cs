@@ -1,0 +1,43 @@
+namespace QuaviFen.Printing
+{
+    /// <summary>
+    /// Rubrique d'impression d'une ligne d'assistant
+    /// </summary>
+    public enum LineToPrintType
+    {
+        Sols,
+        Ecran,
+        Ancrages
+    }
+}
+
+namespace QuaviFen.Printing.LineToPrintWizards
+{
+    /// <summary>
+    /// Ligne d'impression d'un assistant : libellé de l'entité, nom de l'assistant et valeurs
+    /// </summary>
+    public class LineToPrintWizard
+    {
+    }
+
+    /// <summary>
+    /// Ligne d'impression d'un assistant de sol
+    /// </summary>
+    public class LineToPrintWizardSols : LineToPrintWizard
+    {
+    }
+
+    /// <summary>
+    /// Ligne d'impression de l'assistant de Coulomb
+    /// </summary>
+    public class LineToPrintWizardCoulomb : LineToPrintWizardSols
+    {
+    }
+
+    /// <summary>
+    /// Ligne d'impression de l'assistant kac / kpc
+    /// </summary>
+    public class LineToPrintWizardKacKpc : LineToPrintWizardSols
+    {
+    }
+}

@@ -1,0 +1,139 @@
+using System.Collections.Generic;
+using QuaviFen.ConvertibleData;
+
+namespace QuaviFen.DonneesInitiales
+{
+    /// <summary>
+    /// Noeud du contour d'une fouille 3D
+    /// </summary>
+    public class NodeStructure
+    {
+        public NodeStructure()
+        {
+            X = new Data("x", EnumDataType.DistanceCote, false);
+            Y = new Data("y", EnumDataType.DistanceCote, false);
+        }
+
+        public NodeStructure(int numero, double x, double y) : this()
+        {
+            Numero = numero;
+            X.Value = x;
+            Y.Value = y;
+        }
+
+        public int Numero { get; set; }
+
+        public Data X { get; set; }
+
+        public Data Y { get; set; }
+    }
+
+    /// <summary>
+    /// Fouille rectangulaire : longueurs selon x et y
+    /// </summary>
+    public class RectangularStructure
+    {
+        public RectangularStructure()
+        {
+            XLength = new Data("Lx", EnumDataType.DistanceCote);
+            YLength = new Data("Ly", EnumDataType.DistanceCote);
+        }
+
+        public RectangularStructure(RectangularStructure source) : this()
+        {
+            if (source == null) return;
+            XLength.CopyFrom(source.XLength);
+            YLength.CopyFrom(source.YLength);
+        }
+
+        public Data XLength { get; set; }
+
+        public Data YLength { get; set; }
+
+        public bool HasErrors
+        {
+            get { return XLength.IsNullOrVoid() || YLength.IsNullOrVoid() || XLength.Value <= 0 || YLength.Value <= 0; }
+        }
+
+        public bool CheckIntegrity()
+        {
+            return !HasErrors;
+        }
+    }
+
+    /// <summary>
+    /// Fouille de forme quelconque : contour de noeuds
+    /// </summary>
+    public class QuelconqueStructure
+    {
+        public QuelconqueStructure()
+        {
+            Nodes = new List<NodeStructure>();
+        }
+
+        public QuelconqueStructure(QuelconqueStructure source) : this()
+        {
+            if (source == null) return;
+            IsClosed = source.IsClosed;
+            foreach (NodeStructure node in source.Nodes) Nodes.Add(new NodeStructure(node.Numero, node.X.Value, node.Y.Value));
+        }
+
+        public List<NodeStructure> Nodes { get; set; }
+
+        public bool IsClosed { get; set; }
+
+        public bool CheckIntegrity()
+        {
+            return Nodes.Count >= 2 && Nodes.TrueForAll(n => !n.X.IsNullOrVoid() && !n.Y.IsNullOrVoid());
+        }
+    }
+
+    /// <summary>
+    /// Section d'écran 3D
+    /// </summary>
+    public class Section3D
+    {
+        public Section3D()
+        {
+        }
+
+        public Section3D(Section3D source)
+        {
+        }
+
+        public bool CheckIntegrity(bool isThermalActivated, bool anisotropie, Data coteTete)
+        {
+            return true;
+        }
+    }
+}
+
+namespace QuaviFen.Meshers
+{
+    /// <summary>
+    /// Résultat du maillage d'une structure 3D (non enregistré)
+    /// </summary>
+    public class MesherResults
+    {
+    }
+}
+
+namespace QuaviFen.Actions.Actions3D
+{
+    /// <summary>
+    /// Condition aux bords d'une poutre 3D
+    /// </summary>
+    public enum EnumConditionBord
+    {
+        Encastrement,
+        Articulation
+    }
+
+    /// <summary>
+    /// Profilé choisi dans la bibliothèque pour une poutre ou un bracon 3D
+    /// </summary>
+    public class BeamData
+    {
+        public string Nom { get; set; }
+    }
+}
