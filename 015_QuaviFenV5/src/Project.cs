@@ -26,7 +26,7 @@ namespace QuaviFen
     /// <summary>
     ///     Classe racine d'un projet. Contient l'ensemble des données de l'études et des résultats des calculs.
     /// </summary>
-    public class Project : SerializableDataCenter<Project>, ITransposable
+    public partial class Project : SerializableDataCenter<Project>, ITransposable
     {
         #region Fields
 
@@ -863,7 +863,7 @@ namespace QuaviFen
             {
                 // Exceptions are handled here, and the method then returns an empty string like a
                 // success.
-                ExceptionManager.ManageException(ex, LogLevel.Error);
+                ExceptionManager.ManageException(ex, LogLevel.ERROR);
             }
             finally
             {
@@ -928,7 +928,7 @@ namespace QuaviFen
             }
             catch (Exception ex)
             {
-                ExceptionManager.ManageException(ex, LogLevel.Error);
+                ExceptionManager.ManageException(ex, LogLevel.ERROR);
             }
             finally
             {
@@ -1019,7 +1019,7 @@ namespace QuaviFen
                 {
                     splashScreenManager.CloseWaitForm();
                 }
-                ExceptionManager.ManageException(new Exception("Process ecran.exe not completed"), LogLevel.Error);
+                ExceptionManager.ManageException(new Exception("Process ecran.exe not completed"), LogLevel.ERROR);
             }
             else if (process.ExitCode != 0)
             {
@@ -1493,7 +1493,7 @@ namespace QuaviFen
             catch (Exception ex)
             {
                 Logger.Instance?.Log(LogLevel.Warning, "Echec de sauvegarde du projet : " + iStrFilePath);
-                ExceptionManager.ManageException(ex, LogLevel.Error);
+                ExceptionManager.ManageException(ex, LogLevel.ERROR);
                 ret_val = false;
             }
             // The save duration is logged whether the save succeeded or failed.

@@ -129,6 +129,42 @@ namespace QuaviFen.ConvertibleData
             return IsVoid;
         }
 
+        /// <summary>
+        /// Texte saisi par l'utilisateur (non enregistré)
+        /// </summary>
+        [XmlIgnore]
+        public string InputString { get; set; }
+
+        [XmlIgnore]
+        public bool HasErrors { get { return HasError; } }
+
+        /// <summary>
+        /// Nom du type de donnée (clé des libellés d'unités)
+        /// </summary>
+        [XmlIgnore]
+        public string DataTypeName { get { return DataType.ToString(); } }
+
+        /// <summary>
+        /// Donnée exprimée par mètre linéaire d'écran
+        /// </summary>
+        [XmlIgnore]
+        public bool IsPerLinearUnitData { get; set; }
+
+        /// <summary>
+        /// Enregistre un texte saisi : nombre (culture courante, sinon invariante), ou vide
+        /// </summary>
+        public void SaveInputValue(string input)
+        {
+            InputString = input;
+            double v;
+            if (string.IsNullOrWhiteSpace(input))
+                _value = null;
+            else if (double.TryParse(input, NumberStyles.Float, CultureInfo.CurrentCulture, out v) || double.TryParse(input, NumberStyles.Float, CultureInfo.InvariantCulture, out v))
+                _value = v;
+            else
+                _value = double.NaN;
+        }
+
         public void CopyFrom(Data other)
         {
             if (other == null) return;
@@ -154,8 +190,18 @@ namespace QuaviFen.ConvertibleData
     /// <summary>
     /// Unités et formats d'affichage des types de données
     /// </summary>
+    /// <summary>
+    /// Système d'unités d'affichage
+    /// </summary>
+    public enum EnumUnitSystem
+    {
+        International
+    }
+
     public static class UnitConverter
     {
+        public static EnumUnitSystem ActiveUnitSystem { get; set; } = EnumUnitSystem.International;
+
         public static string GetUnit(EnumDataType dataType)
         {
             switch (dataType)
@@ -207,6 +253,16 @@ namespace QuaviFen.ConvertibleData
             return data == null || data.IsVoid;
         }
 
+        public static Data CheckDataFormat(this Data data, ErrorMessages errors)
+        {
+            return CheckDataFormat(data, errors, null);
+        }
+
+        public static Data GetInitializedData(this Data data, string name, EnumDataType dataType)
+        {
+            return GetInitializedData(data, name, dataType, true);
+        }
+
         /// <summary>
         /// Contrôle du format d'une donnée : renvoie une copie valide, ou une donnée vide (erreur ajoutée) si la valeur n'est pas un nombre
         /// </summary>
@@ -228,7 +284,7 @@ namespace QuaviFen.ConvertibleData
         /// <summary>
         /// Contrôle de base : la donnée doit être renseignée et numérique
         /// </summary>
-        public static bool DataBasicCheckIntegrity(Data data, ErrorMessages errors, string message = null)
+        public static bool DataBasicCheckIntegrity(Data data, ErrorMessages errors = null, string message = null)
         {
             Data checkedData = CheckDataFormat(data, errors, message);
             if (checkedData.IsNullOrVoid())
@@ -267,6 +323,23 @@ namespace QuaviFen.ConvertibleData
             if (data1.IsNullOrVoid()) return data2;
             if (data2.IsNullOrVoid()) return data1;
             return (data1.Value > data2.Value) == max ? data1 : data2;
+        }
+    }
+
+    /// <summary>
+    /// Libellés des unités des types de données
+    /// </summary>
+    public class ProgramDataTypes
+    {
+        private static ProgramDataTypes _instance;
+
+        public static ProgramDataTypes Instance { get { return _instance ?? (_instance = new ProgramDataTypes()); } }
+
+        public string GetUnitLabel(string dataTypeName, EnumUnitSystem unitSystem, bool perLinearUnit)
+        {
+            EnumDataType dataType;
+            string unit = System.Enum.TryParse(dataTypeName, out dataType) ? UnitConverter.GetUnit(dataType) : string.Empty;
+            return perLinearUnit && unit.Length > 0 ? unit + "/ml" : unit;
         }
     }
 

@@ -18,7 +18,7 @@ namespace QuaviFen.DonneesInitiales
     /// Couche de terrain
     /// </summary>
     [DefaultProperty("Nom")]
-    public class Soil : ITransposable, ISoilAction
+    public partial class Soil : ITransposable, ISoilAction
     {
         #region Constantes
 

@@ -18,6 +18,7 @@ namespace QuaviFen.Printing.LineToPrintWizards
     /// </summary>
     public class LineToPrintWizard
     {
+        public string Action { get; set; }
     }
 
     /// <summary>
@@ -25,6 +26,13 @@ namespace QuaviFen.Printing.LineToPrintWizards
     /// </summary>
     public class LineToPrintWizardSols : LineToPrintWizard
     {
+        public string NomCouche { get; set; }
+
+        public string Coefficient { get; set; }
+
+        public QuaviFen.ConvertibleData.Data Phi { get; set; }
+
+        public QuaviFen.ConvertibleData.Data Valeur { get; set; }
     }
 
     /// <summary>

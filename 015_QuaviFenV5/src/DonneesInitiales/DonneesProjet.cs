@@ -1224,7 +1224,7 @@ namespace QuaviFen.DonneesInitiales
         /// </summary>
         /// <param name="atPhase">Phase de calcul</param>
         /// <returns>DataSol</returns>
-        public Data GetNiveauSolToit(EnumCoteParoi coteParoi, Phase atPhase, bool inclureSolsInitiaux = true, bool inclureRemblais = true, bool forceNivHautTalus = false)
+        public Data GetNiveauSolToit(EnumCoteParoi coteParoi, Phase atPhase, bool inclureSolsInitiaux = true, bool inclureRemblais = true, bool forceNivHautTalus = false, int numeroEcran3D = 0)
         {
             Data zbSol = new Data("NiveauToit", EnumDataType.DistanceCote, false);
 
@@ -1270,7 +1270,7 @@ namespace QuaviFen.DonneesInitiales
         /// <param name="includingTopCote">la coteZ est comptée coté Top</param>
         /// <param name="includingBottomCote">la coteZ est comptée coté Bot</param>
         /// <returns></returns>
-        public bool IsCoteOnEcran(Data coteZ, int numeroPhase, bool includingTopCote, bool includingBottomCote, KReaAction excludeCurrentAction = null)
+        public bool IsCoteOnEcran(Data coteZ, int numeroPhase, bool includingTopCote = true, bool includingBottomCote = true, KReaAction excludeCurrentAction = null)
         {
             ActionRehausseEcran excludeAction = null;
             if (excludeCurrentAction != null && excludeCurrentAction is ActionRehausseEcran) 

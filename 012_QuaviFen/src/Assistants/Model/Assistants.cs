@@ -1,3 +1,7 @@
+using System;
+using QuaviFen.ConvertibleData;
+using QuaviFen.Printing.LineToPrintWizards;
+
 namespace QuaviFen.Assistants
 {
     /// <summary>
@@ -5,6 +9,7 @@ namespace QuaviFen.Assistants
     /// </summary>
     public abstract class Assistant
     {
+        public abstract bool CheckIntegrity();
     }
 
     public class AssistantBalay
@@ -23,8 +28,62 @@ namespace QuaviFen.Assistants
     {
     }
 
+    /// <summary>
+    /// Coefficient de poussée des terres au repos de Jaky : k0 = 1 - sin(φ)
+    /// </summary>
     public class AssistantCoefficientPousseeTerresRepos : Assistant
     {
+        public AssistantCoefficientPousseeTerresRepos()
+        {
+            AngleFrottement = new Data("φ", EnumDataType.Angle);
+            CoefficientPousseeTerresRepos = new Data("k0", EnumDataType.SansUnite2Decimales);
+            ErrorMessages = new ErrorMessages();
+        }
+
+        public AssistantCoefficientPousseeTerresRepos(Data angleFrottement) : this()
+        {
+            AngleFrottement.CopyFrom(angleFrottement);
+            Calcule();
+        }
+
+        public Data AngleFrottement { get; set; }
+
+        public Data CoefficientPousseeTerresRepos { get; set; }
+
+        [System.Xml.Serialization.XmlIgnore]
+        public ErrorMessages ErrorMessages { get; set; }
+
+        private void Calcule()
+        {
+            if (AngleFrottement.IsNullOrVoid()) { CoefficientPousseeTerresRepos.IsVoid = true; return; }
+            CoefficientPousseeTerresRepos.Value = 1d - Math.Sin(AngleFrottement.Value * Math.PI / 180d);
+        }
+
+        public void CopyFrom(AssistantCoefficientPousseeTerresRepos source)
+        {
+            AngleFrottement.CopyFrom(source.AngleFrottement);
+            CoefficientPousseeTerresRepos.CopyFrom(source.CoefficientPousseeTerresRepos);
+        }
+
+        public override bool CheckIntegrity()
+        {
+            ErrorMessages.Clear();
+            if (!DataHelper.DataBasicCheckIntegrity(AngleFrottement, ErrorMessages)) return false;
+            Calcule();
+            return true;
+        }
+
+        public LineToPrintWizardSols GetLineToPrintWizard(string libelle, string nomSol)
+        {
+            return new LineToPrintWizardSols
+            {
+                Action = libelle,
+                NomCouche = nomSol,
+                Coefficient = "k0",
+                Phi = new Data(AngleFrottement),
+                Valeur = new Data(CoefficientPousseeTerresRepos)
+            };
+        }
     }
 
     public class AssistantKayKpy

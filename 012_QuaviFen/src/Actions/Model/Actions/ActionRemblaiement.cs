@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using QuaviFen.ConvertibleData;
+using QuaviFen.DonneesInitiales;
 
 namespace QuaviFen.Actions
 {
@@ -11,7 +12,21 @@ namespace QuaviFen.Actions
         public ActionRemblaiement()
         {
             TypeAction = EnumActions.Remblaiement;
+            _niveauBaseRemblai = new Data("zb", EnumDataType.DistanceCote);
+            SolRemblai = new Soil();
         }
+
+        private Data _niveauBaseRemblai;
+
+        /// <summary>
+        /// Niveau de la base du remblai
+        /// </summary>
+        public virtual Data NiveauBaseRemblai { get { return _niveauBaseRemblai; } set { _niveauBaseRemblai = value; } }
+
+        /// <summary>
+        /// Sol du remblai (son toit est le haut du remblai)
+        /// </summary>
+        public Soil SolRemblai { get; set; }
 
         public override bool CheckIntegrity()
         {

@@ -13,6 +13,14 @@ namespace QuaviFen.Actions
             TypeAction = EnumActions.SurchargeCaquotPhasage;
         }
 
+        /// <summary>
+        /// Contrôle des données initiales de la surcharge
+        /// </summary>
+        public virtual bool CheckInitial()
+        {
+            return true;
+        }
+
         public override bool CheckIntegrity()
         {
             ErrorMessages.Clear();

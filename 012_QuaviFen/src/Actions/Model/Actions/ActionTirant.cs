@@ -11,6 +11,22 @@ namespace QuaviFen.Actions
         public ActionTirant()
         {
             TypeAction = EnumActions.Tirant;
+            InitDataMembers();
+        }
+
+        private Data _niveauApplication;
+
+        /// <summary>
+        /// Niveau de la tête du tirant
+        /// </summary>
+        public virtual Data NiveauApplication { get { return _niveauApplication; } set { _niveauApplication = value; } }
+
+        /// <summary>
+        /// Initialisation des données du tirant
+        /// </summary>
+        protected virtual void InitDataMembers()
+        {
+            _niveauApplication = DataHelper.GetInitializedData(_niveauApplication, "z", EnumDataType.DistanceCote);
         }
 
         public override bool CheckIntegrity()
