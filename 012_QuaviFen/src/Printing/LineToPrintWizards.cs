@@ -19,6 +19,22 @@ namespace QuaviFen.Printing.LineToPrintWizards
     public class LineToPrintWizard
     {
         public string Action { get; set; }
+
+        public QuaviFen.ConvertibleData.Data Valeur { get; set; }
+    }
+
+    /// <summary>
+    /// Ligne d'impression d'un assistant d'écran
+    /// </summary>
+    public class LineToPrintWizardEcran : LineToPrintWizard
+    {
+    }
+
+    /// <summary>
+    /// Ligne d'impression d'un assistant d'ancrage
+    /// </summary>
+    public class LineToPrintWizardAncrage : LineToPrintWizard
+    {
     }
 
     /// <summary>
@@ -32,7 +48,7 @@ namespace QuaviFen.Printing.LineToPrintWizards
 
         public QuaviFen.ConvertibleData.Data Phi { get; set; }
 
-        public QuaviFen.ConvertibleData.Data Valeur { get; set; }
+        public QuaviFen.ConvertibleData.Data DeltaSurPhi { get; set; }
     }
 
     /// <summary>
@@ -40,6 +56,9 @@ namespace QuaviFen.Printing.LineToPrintWizards
     /// </summary>
     public class LineToPrintWizardCoulomb : LineToPrintWizardSols
     {
+        public QuaviFen.ConvertibleData.Data Beta { get; set; }
+
+        public QuaviFen.ConvertibleData.Data Lambda { get; set; }
     }
 
     /// <summary>

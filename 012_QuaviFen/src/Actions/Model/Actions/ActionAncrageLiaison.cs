@@ -1,3 +1,4 @@
+using QuaviFen.Assistants;
 using System.Collections.Generic;
 using QuaviFen.ConvertibleData;
 
@@ -11,6 +12,16 @@ namespace QuaviFen.Actions
         public ActionAncrageLiaison()
         {
             TypeAction = EnumActions.AncrageLiaison;
+        }
+
+        public AssistantAncrageLiaison AssistantAncrageLiaison { get; set; }
+
+        /// <summary>
+        /// Echange les côtés d'application sur les deux écrans
+        /// </summary>
+        public void InverseCotes()
+        {
+            InverseAction();
         }
 
         public override bool CheckIntegrity()

@@ -11,7 +11,24 @@ namespace QuaviFen.Actions
         public ActionChargeTrapezoidale()
         {
             TypeAction = EnumActions.ChargesTrapezoidales;
+            NiveauHautTrapeze = DataHelper.GetInitializedData(NiveauHautTrapeze, "zt", EnumDataType.DistanceCote);
+            NiveauBasTrapeze = DataHelper.GetInitializedData(NiveauBasTrapeze, "zb", EnumDataType.DistanceCote);
+            ValeurChargeZt = DataHelper.GetInitializedData(ValeurChargeZt, "qt", EnumDataType.Pression);
+            ValeurChargeZb = DataHelper.GetInitializedData(ValeurChargeZb, "qb", EnumDataType.Pression);
+            Angle = DataHelper.GetInitializedData(Angle, "α", EnumDataType.Angle);
         }
+
+        public Data NiveauHautTrapeze { get; set; }
+
+        public Data NiveauBasTrapeze { get; set; }
+
+        public Data ValeurChargeZt { get; set; }
+
+        public Data ValeurChargeZb { get; set; }
+
+        public Data Angle { get; set; }
+
+        public EnumNatureChargePermanenteVariable NatureChargePermanenteVariable { get; set; }
 
         public override bool CheckIntegrity()
         {

@@ -13,6 +13,18 @@ namespace QuaviFen.Actions
             TypeAction = EnumActions.CoefficientMEL;
         }
 
+        /// <summary>
+        /// Méthode de calcul de l'écran en console (MEL)
+        /// </summary>
+        public enum EnumCalculMEL
+        {
+            Standard,
+            MethodeD,
+            KZT
+        }
+
+        public EnumCalculMEL CalculMEL { get; set; }
+
         public override bool CheckIntegrity()
         {
             ErrorMessages.Clear();

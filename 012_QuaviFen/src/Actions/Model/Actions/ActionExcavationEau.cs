@@ -11,6 +11,23 @@ namespace QuaviFen.Actions
         public ActionExcavationEau()
         {
             TypeAction = EnumActions.ExcavationEau;
+            InitValues();
+        }
+
+        public Data NiveauExcavation { get; set; }
+
+        /// <summary>
+        /// Talus ou risberme associé
+        /// </summary>
+        public OptionTalusRisberme optionTalusRisberme { get; set; }
+
+        /// <summary>
+        /// Valeurs initiales
+        /// </summary>
+        protected void InitValues()
+        {
+            NiveauExcavation = DataHelper.GetInitializedData(NiveauExcavation, "zh", EnumDataType.DistanceCote);
+            if (optionTalusRisberme == null) optionTalusRisberme = new OptionTalusRisberme();
         }
 
         public override bool CheckIntegrity()

@@ -12,7 +12,24 @@ namespace QuaviFen.Actions.Obsoletes
         public ActionGradientHydraulique()
         {
             TypeAction = EnumActions.GradientHydraulique;
+            NiveauPhaseActuelle = DataHelper.GetInitializedData(NiveauPhaseActuelle, "zn", EnumDataType.DistanceCote);
+            NiveauPhasePrecedente = DataHelper.GetInitializedData(NiveauPhasePrecedente, "zn-1", EnumDataType.DistanceCote);
+            NiveauPointRaccordPhaseActuelle = DataHelper.GetInitializedData(NiveauPointRaccordPhaseActuelle, "zr,n", EnumDataType.DistanceCote);
+            NiveauPointRaccordPhasePrecedente = DataHelper.GetInitializedData(NiveauPointRaccordPhasePrecedente, "zr,n-1", EnumDataType.DistanceCote);
         }
+
+        public Data NiveauPhaseActuelle { get; set; }
+
+        public Data NiveauPhasePrecedente { get; set; }
+
+        public Data NiveauPointRaccordPhaseActuelle { get; set; }
+
+        public Data NiveauPointRaccordPhasePrecedente { get; set; }
+
+        /// <summary>
+        /// Excavation de la phase
+        /// </summary>
+        public ActionExcavationEau ActionExcavationEauPhaseN { get; set; }
 
         public override bool CheckIntegrity()
         {

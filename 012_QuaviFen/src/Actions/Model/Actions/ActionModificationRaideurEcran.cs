@@ -1,3 +1,4 @@
+using QuaviFen.Assistants.Paroi;
 using System.Collections.Generic;
 using QuaviFen.ConvertibleData;
 
@@ -11,7 +12,30 @@ namespace QuaviFen.Actions
         public ActionModificationRaideurEcran()
         {
             TypeAction = EnumActions.ModificationRaideurEcran;
+            NiveauSuperieur = DataHelper.GetInitializedData(NiveauSuperieur, "zs", EnumDataType.DistanceCote);
+            NiveauInferieur = DataHelper.GetInitializedData(NiveauInferieur, "zi", EnumDataType.DistanceCote);
+            NouveauPoidsPropre = DataHelper.GetInitializedData(NouveauPoidsPropre, "w", EnumDataType.PoidsSurfacique);
+            NouveauProduitInertie = DataHelper.GetInitializedData(NouveauProduitInertie, "EI", EnumDataType.ProduitInertie);
+            NouveauRayon = DataHelper.GetInitializedData(NouveauRayon, "R", EnumDataType.DistanceCote);
+            NouvelleRigiditeCylindrique = DataHelper.GetInitializedData(NouvelleRigiditeCylindrique, "ES/R", EnumDataType.RigiditeCylindrique);
+            AssistantParoi = new AssistantParoi();
         }
+
+        public Data NiveauSuperieur { get; set; }
+
+        public Data NiveauInferieur { get; set; }
+
+        public Data NouveauPoidsPropre { get; set; }
+
+        public Data NouveauProduitInertie { get; set; }
+
+        public Data NouveauRayon { get; set; }
+
+        public Data NouvelleRigiditeCylindrique { get; set; }
+
+        public bool IsDeviationWizardActivated { get; set; }
+
+        public AssistantParoi AssistantParoi { get; set; }
 
         public override bool CheckIntegrity()
         {

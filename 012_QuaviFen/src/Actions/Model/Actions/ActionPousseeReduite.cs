@@ -11,7 +11,13 @@ namespace QuaviFen.Actions
         public ActionPousseeReduite()
         {
             TypeAction = EnumActions.PousseeReduite;
+            NiveauSuperieur = DataHelper.GetInitializedData(NiveauSuperieur, "zs", EnumDataType.DistanceCote);
+            NiveauInferieur = DataHelper.GetInitializedData(NiveauInferieur, "zi", EnumDataType.DistanceCote);
         }
+
+        public Data NiveauSuperieur { get; set; }
+
+        public Data NiveauInferieur { get; set; }
 
         public override bool CheckIntegrity()
         {

@@ -1,3 +1,4 @@
+using QuaviFen.DonneesInitiales;
 using System.Collections.Generic;
 using QuaviFen.ConvertibleData;
 
@@ -11,7 +12,19 @@ namespace QuaviFen.Actions
         public ActionRedefinitionCouchesSols()
         {
             TypeAction = EnumActions.RedefinitionCouchesSols;
+            SolApresModifications = new Soil();
         }
+
+        /// <summary>
+        /// Couche de sol redéfinie (référence rétablie après lecture)
+        /// </summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public Soil SolAModifier { get; set; }
+
+        /// <summary>
+        /// Couche de sol après la redéfinition
+        /// </summary>
+        public Soil SolApresModifications { get; set; }
 
         public override bool CheckIntegrity()
         {

@@ -1,3 +1,4 @@
+using QuaviFen.Assistants.Paroi;
 using System.Collections.Generic;
 using QuaviFen.ConvertibleData;
 
@@ -11,7 +12,40 @@ namespace QuaviFen.Actions
         public ActionRehausseEcran()
         {
             TypeAction = EnumActions.RehausseEcran;
+            NiveauBaseSection = DataHelper.GetInitializedData(NiveauBaseSection, "zb", EnumDataType.DistanceCote);
+            NiveauTeteSection = DataHelper.GetInitializedData(NiveauTeteSection, "zt", EnumDataType.DistanceCote);
+            PoidsPropreSection = DataHelper.GetInitializedData(PoidsPropreSection, "w", EnumDataType.PoidsSurfacique);
+            ProduitInertieSection = DataHelper.GetInitializedData(ProduitInertieSection, "EI", EnumDataType.ProduitInertie);
+            Rayon = DataHelper.GetInitializedData(Rayon, "R", EnumDataType.DistanceCote);
+            RigiditeCylindriqueSection = DataHelper.GetInitializedData(RigiditeCylindriqueSection, "ES/R", EnumDataType.RigiditeCylindrique);
+            AssistantParoi = new AssistantParoi();
         }
+
+        /// <summary>
+        /// Modification de la géométrie de l'écran
+        /// </summary>
+        public enum EnumTypeModifGeometrieEcran
+        {
+            Rehausse,
+            Desactivation,
+            Approfondissement
+        }
+
+        public EnumTypeModifGeometrieEcran TypeModif { get; set; }
+
+        public AssistantParoi AssistantParoi { get; set; }
+
+        public Data NiveauBaseSection { get; set; }
+
+        public Data NiveauTeteSection { get; set; }
+
+        public Data PoidsPropreSection { get; set; }
+
+        public Data ProduitInertieSection { get; set; }
+
+        public Data Rayon { get; set; }
+
+        public Data RigiditeCylindriqueSection { get; set; }
 
         public override bool CheckIntegrity()
         {

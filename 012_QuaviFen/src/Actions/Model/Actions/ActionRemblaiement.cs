@@ -12,9 +12,15 @@ namespace QuaviFen.Actions
         public ActionRemblaiement()
         {
             TypeAction = EnumActions.Remblaiement;
+            optionTalusRisberme = new OptionTalusRisberme();
             _niveauBaseRemblai = new Data("zb", EnumDataType.DistanceCote);
             SolRemblai = new Soil();
         }
+
+        /// <summary>
+        /// Talus ou risberme associé
+        /// </summary>
+        public OptionTalusRisberme optionTalusRisberme { get; set; }
 
         private Data _niveauBaseRemblai;
 

@@ -11,6 +11,25 @@ namespace QuaviFen.Actions
         public ActionSurchargeBoussinesq()
         {
             TypeAction = EnumActions.SurchargeBoussinesq;
+            InitValues();
+        }
+
+        public Data NiveauApplication { get; set; }
+
+        public Data ValeurSurcharge { get; set; }
+
+        public Data ParametreCorrecteur { get; set; }
+
+        public EnumNatureChargePermanenteVariable NatureSurcharge { get; set; }
+
+        /// <summary>
+        /// Valeurs initiales
+        /// </summary>
+        protected void InitValues()
+        {
+                NiveauApplication = DataHelper.GetInitializedData(NiveauApplication, "z", EnumDataType.DistanceCote);
+                ValeurSurcharge = DataHelper.GetInitializedData(ValeurSurcharge, "q", EnumDataType.Pression);
+                ParametreCorrecteur = DataHelper.GetInitializedData(ParametreCorrecteur, "a", EnumDataType.SansUnite);
         }
 
         public override bool CheckIntegrity()

@@ -11,6 +11,27 @@ namespace QuaviFen.Actions
         public ActionSurchargeCaquot()
         {
             TypeAction = EnumActions.SurchargeCaquot;
+            InitValues();
+        }
+
+        public Data NiveauApplication { get; set; }
+
+        public Data ValeurSurcharge { get; set; }
+
+        public EnumNatureChargePermanenteVariable NatureSurchargePermanenteVariable { get; set; }
+
+        /// <summary>
+        /// Surcharge créée automatiquement par le programme
+        /// </summary>
+        public bool IsAutomaticallyGenerated { get; set; }
+
+        /// <summary>
+        /// Valeurs initiales
+        /// </summary>
+        protected void InitValues()
+        {
+                NiveauApplication = DataHelper.GetInitializedData(NiveauApplication, "z", EnumDataType.DistanceCote);
+                ValeurSurcharge = DataHelper.GetInitializedData(ValeurSurcharge, "q", EnumDataType.Pression);
         }
 
         public override bool CheckIntegrity()

@@ -1,3 +1,4 @@
+using QuaviFen.Assistants;
 using System.Collections.Generic;
 using QuaviFen.ConvertibleData;
 
@@ -27,7 +28,27 @@ namespace QuaviFen.Actions
         protected virtual void InitDataMembers()
         {
             _niveauApplication = DataHelper.GetInitializedData(_niveauApplication, "z", EnumDataType.DistanceCote);
+            Raideur = DataHelper.GetInitializedData(Raideur, "K", EnumDataType.Raideur);
+            Precontrainte = DataHelper.GetInitializedData(Precontrainte, "P", EnumDataType.Effort);
+            Angle = DataHelper.GetInitializedData(Angle, "α", EnumDataType.Angle);
+            LongueurUtile = DataHelper.GetInitializedData(LongueurUtile, "Lu", EnumDataType.DistanceCote);
+            LongueurScellement = DataHelper.GetInitializedData(LongueurScellement, "Ls", EnumDataType.DistanceCote);
+            EffortMinimal = DataHelper.GetInitializedData(EffortMinimal, "Fmin", EnumDataType.Effort);
+            EffortMaximal = DataHelper.GetInitializedData(EffortMaximal, "Fmax", EnumDataType.Effort);
         }
+
+        public Data Raideur { get; set; }
+        public Data Precontrainte { get; set; }
+        public Data Angle { get; set; }
+        public Data LongueurUtile { get; set; }
+        public Data LongueurScellement { get; set; }
+        public Data EffortMinimal { get; set; }
+        public Data EffortMaximal { get; set; }
+        public EnumModeTravail ModeTravail { get; set; }
+        public bool OptionElastoplastique { get; set; }
+        public bool ChangePrecontrainte { get; set; }
+
+        public AssistantTirant AssistantTirantv2 { get; set; }
 
         public override bool CheckIntegrity()
         {
