@@ -983,7 +983,7 @@ namespace QuaviFen
             switch(protection.ModeDeConnexion)
             {
                 case ModeConnexion.AMRetain: calculApp = "ecran_amr.exe"; break;
-                case ModeConnexion.Ldk:
+                case ModeConnexion.KReaLDK:
                     if (protection.IsEvaluation)
                         calculApp = "ecran_eval.exe";
                     else
@@ -1566,7 +1566,7 @@ namespace QuaviFen
 
             // Removing a deactivate-only action that is deactivated or modified elsewhere also
             // removes every deactivating action that targets it, after confirmation.
-            if (action is ActionDesactivable desacActivablAction && desacActivablAction.TypeActivation == KReaAction.EnumTypeActivation.UniquementDesactivable && action.ParentPhase.ParentPhasage.CheckIfActionIsDesactiveOrModify(action))
+            if (action is ActionDesactivable desacActivablAction && desacActivablAction.TypeActivation == EnumActiverDesactiver.Desactiver && action.ParentPhase.ParentPhasage.CheckIfActionIsDesactiveOrModify(action))
             {
 
 

@@ -56,7 +56,7 @@ namespace QuaviFen.Actions
                 // The sign depends on the axis: with levels (cotes) the top is base plus
                 // thickness, with depths it is base minus thickness. Example: base 10.0 m,
                 // thickness 0.3 m gives 10.3 as a level, or 9.7 as a depth.
-                retour.Value += Epaisseur.Value * ((ParentPhase.ParentPhasage.ParentDonneesProjet.ParentProject.ProjectOptions.TypeProjetCotesProfondeurs == EnumTypesProjetCotesProfondeurs.EnumCotes) ? 1 : -1);
+                retour.Value += Epaisseur.Value * ((ParentPhase.ParentPhasage.ParentDonneesProjet.ParentProject.ProjectOptions.TypeProjetCotesProfondeurs == DonneesInitiales.EnumTypeProjetCotesProfondeurs.Cotes) ? 1 : -1);
                 return retour;
             }
         }

@@ -398,7 +398,7 @@ namespace QuaviFen.Actions
 			}
 
 			// This check is separate from the edition branch, so it applies to AMRetain too.
-			if (project.ProjectOptions.TypeProjet == EnumTypeProjet.SingleWall)
+			if (project.ProjectOptions.TypeProjet == EnumTypeProjet.SimpleEcran)
 			{
 				NotAllowedInSingleWall.ForEach(x => filteredList.Remove(x));
 			}

@@ -127,7 +127,7 @@ namespace QuaviFen.Actions
             {
                 // Without a user value the second level on either side is the wall's initial toe
                 // level.
-                return IsUserDefined ? UserDefinedZwfG2 : ParentPhase.ParentPhasage.ParentDonneesProjet.ProprietesEcran.GetNiveauPiedEcranInitial();
+                return IsUserDefined ? UserDefinedZwfG2 : ParentPhase.ParentPhasage.ParentDonneesProjet.ProprietesEcran.GetNiveauPiedEcran();
             }
         }
 
@@ -145,7 +145,7 @@ namespace QuaviFen.Actions
         {
             get
             {
-                return IsUserDefined ? UserDefinedZwfD2 : ParentPhase.ParentPhasage.ParentDonneesProjet.ProprietesEcran.GetNiveauPiedEcranInitial();
+                return IsUserDefined ? UserDefinedZwfD2 : ParentPhase.ParentPhasage.ParentDonneesProjet.ProprietesEcran.GetNiveauPiedEcran();
             }
         }
 

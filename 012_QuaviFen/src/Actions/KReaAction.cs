@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using QuaviFen.ConvertibleData;
+using QuaviFen.DonneesInitiales;
 using QuaviFen.ExtensionMethods;
 using QuaviFen.Helpers;
 using static QuaviFen.Project;

@@ -18,6 +18,16 @@ namespace QuaviFen.CasDeCharges
     /// </summary>
     public class Combinaison
     {
+        /// <summary>
+        /// Une action combinable doit appartenir à une famille du projet quand les combinaisons sont actives
+        /// </summary>
+        public static bool CheckCombinableFieldsIntegrity(QuaviFen.Actions.ICombinable action, Project project)
+        {
+            TableauCombinaisons combinaisons = project.ProjectOptions.CombinaisonsDeCharges;
+            if (combinaisons == null || !combinaisons.IsEnabled) return true;
+            return action.Familly != null && combinaisons.Familles.Exists(f => f.Numero == action.Familly.Numero);
+        }
+
         public int Numero { get; set; }
 
         public string Nom { get; set; }

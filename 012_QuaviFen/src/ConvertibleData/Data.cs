@@ -130,6 +130,14 @@ namespace QuaviFen.ConvertibleData
         }
 
         /// <summary>
+        /// Même valeur (les deux vides, ou égales)
+        /// </summary>
+        public bool IsSameValue(Data other)
+        {
+            return other != null && IsVoid == other.IsVoid && (IsVoid || Value == other.Value);
+        }
+
+        /// <summary>
         /// Texte saisi par l'utilisateur (non enregistré)
         /// </summary>
         [XmlIgnore]
@@ -258,9 +266,9 @@ namespace QuaviFen.ConvertibleData
             return CheckDataFormat(data, errors, null);
         }
 
-        public static Data GetInitializedData(this Data data, string name, EnumDataType dataType)
+        public static Data GetInitializedData(this Data data, string name, double value, EnumDataType dataType)
         {
-            return GetInitializedData(data, name, dataType, true);
+            return GetInitializedData(data, name, value, dataType, false);
         }
 
         /// <summary>
@@ -299,7 +307,7 @@ namespace QuaviFen.ConvertibleData
         /// <summary>
         /// Renvoie la donnée existante complétée de son nom et type, ou une nouvelle donnée
         /// </summary>
-        public static Data GetInitializedData(Data data, string name, EnumDataType dataType, bool isVoid = true)
+        public static Data GetInitializedData(this Data data, string name, EnumDataType dataType, bool isVoid = true, bool isMandatoryUiInformation = true)
         {
             if (data == null) return new Data(name, dataType, isVoid);
             data.Name = name;

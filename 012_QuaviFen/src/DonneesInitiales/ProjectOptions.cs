@@ -36,6 +36,7 @@ namespace QuaviFen.DonneesInitiales
     /// <summary>
     /// Options de calcul du projet
     /// </summary>
+    [System.Xml.Serialization.XmlInclude(typeof(ProjectOptionsDoubleEcran))]
     public class ProjectOptions
     {
         public ProjectOptions()
@@ -69,5 +70,35 @@ namespace QuaviFen.DonneesInitiales
         public EnumMethodeAncrage MethodeAncrageTirantLiaison { get; set; }
 
         public EnumMethodeAncrage MethodeAncrageButonSimplifie { get; set; }
+
+        public EnumModeDeDefinitionGradient ModeDeDefinitionGradient { get; set; }
+
+        public Data PoidsVolumiqueEau { get; set; } = new Data("γw", 10, EnumDataType.PoidsVolumique);
+    }
+
+    /// <summary>
+    /// Options d'un projet à deux écrans : distance entre les écrans
+    /// </summary>
+    public class ProjectOptionsDoubleEcran : ProjectOptions
+    {
+        public ProjectOptionsDoubleEcran()
+        {
+            TypeProjet = EnumTypeProjet.DoubleEcran;
+            DistanceEntreEcrans = new Data("L", EnumDataType.DistanceCote);
+        }
+
+        public Data DistanceEntreEcrans { get; set; }
+    }
+}
+
+namespace QuaviFen
+{
+    /// <summary>
+    /// Grandeur saisie aux points des gradients hydrauliques
+    /// </summary>
+    public enum EnumModeDeDefinitionGradient
+    {
+        PoteniellHydraulique,
+        PressionHydraulique
     }
 }

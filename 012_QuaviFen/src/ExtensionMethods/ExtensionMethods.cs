@@ -74,11 +74,19 @@ namespace QuaviFen
         }
 
         /// <summary>
+        /// Vrai si le calcul thermique 3D est activé pour le projet de l'action
+        /// </summary>
+        public static bool IsThermalEnabled(this KReaAction action)
+        {
+            return ActionHelper.IsThermalEnabled(action);
+        }
+
+        /// <summary>
         /// Ajoute une tabulation devant le texte
         /// </summary>
-        public static string AddTab(this string text, string tab)
+        public static string AddTab(this string text, int count)
         {
-            return tab + text;
+            return new string('\t', count) + text;
         }
 
     }

@@ -1,7 +1,7 @@
 using QuaviFen.Actions;
 using QuaviFen.ConvertibleData;
 
-namespace QuaviFen.Helpers
+namespace QuaviFen
 {
     /// <summary>
     /// Questions sur l'écran d'une phase

@@ -45,7 +45,7 @@ public static class Structure3DHelper
         Data x = DataHelper.GetInitializedData(new Data(), "X", EnumDataType.DistanceCote);
         Data y = DataHelper.GetInitializedData(new Data(), "Y", EnumDataType.DistanceCote);
 
-        if (structure.FormeFouille == EnumFormeFouille.Rectangle)
+        if (structure.FormeFouille == EnumFormeFouille.Rectangulaire)
         {
             // Pour les rectangles, convertir selon le numéro de mur
             switch (numeroEcran)
@@ -124,7 +124,7 @@ public static class Structure3DHelper
     public static (int wallNumber, double abscisse) FindNearestWallAndAbscisse(Structure3D structure, double x, double y, double precision)
     {
         // Cas spécial pour rectangles - utilisation directe de la logique existante
-        if (structure.FormeFouille == EnumFormeFouille.Rectangle)
+        if (structure.FormeFouille == EnumFormeFouille.Rectangulaire)
         {
             // Rectangle edges are matched by exact equality and ignore precision. A point on none
             // of the four edges falls through to the generic search below.

@@ -18,6 +18,6 @@ namespace QuaviFen.Localization
     /// </summary>
     public interface ILocalizer
     {
-        string this[string code, LocalizedGroup group] { get; }
+        string this[string code, LocalizedGroup group = LocalizedGroup.None] { get; }
     }
 }

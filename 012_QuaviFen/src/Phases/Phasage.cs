@@ -21,6 +21,11 @@ namespace QuaviFen
             ResultatsEnveloppesELU = new List<ResultatsELU>();
         }
 
+        public Phasage(DonneesProjet parent) : this()
+        {
+            ParentDonneesProjet = parent;
+        }
+
         public List<Phase> Phases { get; set; }
 
         [XmlIgnore]
@@ -105,9 +110,9 @@ namespace QuaviFen
         /// <summary>
         /// Actions d'un type de la phase initiale jusqu'à la phase
         /// </summary>
-        public List<KReaAction> GetActionsFromInitialPhaseToPhase(EnumActions type, Phase atPhase)
+        public List<KReaAction> GetActionsFromInitialPhaseToPhase(EnumActions type, Phase atPhase, bool includeAtPhase = true, bool onlyActive = false, bool includeInitial = true)
         {
-            return ActionHelper.GetAllActionsOfTypeAtPhase(type, atPhase, true);
+            return ActionHelper.GetActionsFromInitialPhaseToPhase(type, atPhase, includeAtPhase, onlyActive, includeInitial);
         }
 
         /// <summary>

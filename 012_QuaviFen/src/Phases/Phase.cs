@@ -144,7 +144,7 @@ namespace QuaviFen
         /// <summary>
         /// Phases mères de la phase initiale jusqu'à la phase (incluse si demandé), dans l'ordre
         /// </summary>
-        public List<Phase> GetAllParentPhases(bool includeThis)
+        public List<Phase> GetAllParentPhases(bool includeThis = true)
         {
             List<Phase> parents = new List<Phase>();
             Phase current = includeThis ? this : PreviousPhase;

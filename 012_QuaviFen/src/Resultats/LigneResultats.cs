@@ -230,5 +230,21 @@ namespace QuaviFen.Resultats
     /// </summary>
     public class LigneResultatsELUMEL : LigneResultatsELU
     {
+        public LigneResultatsELUMEL()
+        {
+            M_Miss = new Data("Mmiss", EnumDataType.Moment);
+        }
+
+        /// <summary>
+        /// Moment de calcul MEL
+        /// </summary>
+        public Data M_Miss { get; set; }
+
+        public override void CopyFrom(LigneResultatsELS other)
+        {
+            base.CopyFrom(other);
+            LigneResultatsELUMEL mel = other as LigneResultatsELUMEL;
+            if (mel != null) M_Miss.CopyFrom(mel.M_Miss);
+        }
     }
 }

@@ -29,6 +29,26 @@ namespace QuaviFen.Resultats
 
         public Data EffortCaracteristique { get; set; }
         public Data EffortCalcul { get; set; }
+
+        /// <summary>
+        /// Efforts vides du même ancrage
+        /// </summary>
+        public static ResultatsEffortsAncrage GetEmpty(ResultatsEffortsAncrage model)
+        {
+            return new ResultatsEffortsAncrage();
+        }
+
+        /// <summary>
+        /// Efforts les plus grands (en valeur absolue) de celui-ci et d'un autre (null accepté)
+        /// </summary>
+        public ResultatsEffortsAncrage GetMax(ResultatsEffortsAncrage other)
+        {
+            if (other == null) return this;
+            ResultatsEffortsAncrage max = new ResultatsEffortsAncrage();
+            max.EffortCaracteristique.CopyFrom(DataHelper.GetMinOrMaxData(EffortCaracteristique, other.EffortCaracteristique, true));
+            max.EffortCalcul.CopyFrom(DataHelper.GetMinOrMaxData(EffortCalcul, other.EffortCalcul, true));
+            return max;
+        }
     }
 
     /// <summary>
@@ -146,6 +166,29 @@ namespace QuaviFen.Resultats
         public Data RapportButeesCaracteristiquesDroite { get; set; }
 
         /// <summary>
+        /// Rapport des butées du côté de la butée
+        /// </summary>
+        public Data RapportDesButeesCaracteristiques
+        {
+            get { return CoteButee == EnumCoteParoi.Droite ? RapportButeesCaracteristiquesDroite : RapportButeesCaracteristiquesGauche; }
+        }
+
+        /// <summary>
+        /// Après lecture d'un projet, les clés des efforts d'ancrage sont remplacées par les actions du phasage de même identifiant
+        /// </summary>
+        public void UpdateReferencesAfterProjectLoad(Phasage phasage)
+        {
+            if (ResultatsEffortsAncrages == null || ResultatsEffortsAncrages.Count == 0) return;
+            SerializableDictionary<KReaAction, ResultatsEffortsAncrage> relinked = new SerializableDictionary<KReaAction, ResultatsEffortsAncrage>();
+            foreach (var pair in ResultatsEffortsAncrages)
+            {
+                KReaAction action = ActionHelper.GetActionInPhasageByGUID(phasage, pair.Key.Identifiant) ?? pair.Key;
+                relinked[action] = pair.Value;
+            }
+            ResultatsEffortsAncrages = relinked;
+        }
+
+        /// <summary>
         /// La butée est du côté où la butée mobilisée est la plus grande
         /// </summary>
         public void ActualiseCoteButee(Phase phase)
@@ -161,12 +204,42 @@ namespace QuaviFen.Resultats
     /// </summary>
     public class ResultatsELUMISS : ResultatsELU
     {
+        public ResultatsELUMISS()
+        {
+            VerifBilanVertMISS = new VerifBilanVertical();
+            VerifDefButMISS = new VerifDefBut();
+        }
+
+        public VerifBilanVertical VerifBilanVertMISS { get; set; }
+
+        public VerifDefBut VerifDefButMISS { get; set; }
+    }
+
+    /// <summary>
+    /// Vérification du bilan vertical
+    /// </summary>
+    public class VerifBilanVertical
+    {
+        public VerifBilanVertical()
+        {
+            ResultanteEffortsVerticaux = new Data("R", EnumDataType.Effort);
+        }
+
+        public Data ResultanteEffortsVerticaux { get; set; }
+    }
+
+    /// <summary>
+    /// Vérification de la défense en butée
+    /// </summary>
+    public class VerifDefBut
+    {
+        public bool EstJustifie { get; set; }
     }
 
     /// <summary>
     /// Vérification de la défense en butée de la méthode MEL
     /// </summary>
-    public class VerifDefButMEL
+    public class VerifDefButMEL : VerifDefBut
     {
         public bool MethodeDReussie { get; set; }
     }
@@ -182,6 +255,8 @@ namespace QuaviFen.Resultats
         }
 
         public VerifDefButMEL VerifDefButMEL { get; set; }
+
+        public VerifBilanVertical VerifBilanVertMEL { get; set; } = new VerifBilanVertical();
     }
 
     /// <summary>
@@ -199,6 +274,11 @@ namespace QuaviFen.Resultats
     /// </summary>
     public class LigneVerifBilanKranz
     {
+        /// <summary>
+        /// Vérification satisfaite
+        /// </summary>
+        public bool IsOk { get; set; }
+
         public int Phase { get; set; }
         public int Ecran { get; set; }
         public EnumCoteParoi Cote { get; set; }

@@ -99,8 +99,20 @@ namespace QuaviFen.Serialization
     /// </summary>
     public interface IWaitFormManager
     {
+        bool IsSplashFormVisible { get; }
+
         void ShowWaitForm();
 
+        void SendCommand(WaitFormCommand command, object argument);
+
         void CloseWaitForm();
+    }
+
+    /// <summary>
+    /// Commandes de la fenêtre d'attente
+    /// </summary>
+    public enum WaitFormCommand
+    {
+        Init
     }
 }

@@ -95,15 +95,41 @@ namespace QuaviFen.DonneesInitiales
     {
         public Section3D()
         {
+            BaseSection = new Data("zb", EnumDataType.DistanceCote);
+            EI = new Data("EI", EnumDataType.ProduitInertie);
+            EIv = new Data("EIv", EnumDataType.ProduitInertie);
         }
 
-        public Section3D(Section3D source)
+        public Section3D(Section3D source) : this()
         {
+            BaseSection.CopyFrom(source.BaseSection);
+            EI.CopyFrom(source.EI);
+            EIv.CopyFrom(source.EIv);
         }
 
+        /// <summary>
+        /// Niveau bas de la section
+        /// </summary>
+        public Data BaseSection { get; set; }
+
+        /// <summary>
+        /// Rigidité en flexion (horizontale si anisotrope)
+        /// </summary>
+        public Data EI { get; set; }
+
+        /// <summary>
+        /// Rigidité en flexion verticale (anisotropie)
+        /// </summary>
+        public Data EIv { get; set; }
+
+        /// <summary>
+        /// La base doit être sous la tête, les rigidités renseignées et positives (EIv si anisotrope)
+        /// </summary>
         public bool CheckIntegrity(bool isThermalActivated, bool anisotropie, Data coteTete)
         {
-            return true;
+            bool ok = !BaseSection.IsNullOrVoid() && !EI.IsNullOrVoid() && EI.Value > 0;
+            if (anisotropie) ok &= !EIv.IsNullOrVoid() && EIv.Value > 0;
+            return ok;
         }
     }
 }

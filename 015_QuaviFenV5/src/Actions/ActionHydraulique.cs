@@ -48,7 +48,7 @@ namespace QuaviFen.Actions
         }
 
         [XmlIgnore]
-        public override int NumeroAction => GetNumeroActionInPhasage<ActionHydraulique>();
+        public override int NumeroAction => GetNumeroActionInPhasage();
 
         public ActionHydraulique()
         {

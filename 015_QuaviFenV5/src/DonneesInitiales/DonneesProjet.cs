@@ -444,7 +444,7 @@ namespace QuaviFen.DonneesInitiales
                             ResultatsCombinaisons resComb = combinaisonDecoder.GetResultatsCombinaisonsForPhase(Phasage.GetPhasesOrderedByBranchHierarchy()[phase.IndexInOrderedPhaseList]);
                             // The combination results hold both walls, and the one matching this
                             // DonneesProjet is chosen.
-                            ResultatsCombinaisonsEcran resultatEcranEnCours = ParentProject.DonneesProjet1 == this ? resComb.resultatEcran1 : resComb.resultatEcran2;
+                            ResultatsCombinaisonsEcran resultatEcranEnCours = ParentProject.DonneesProjet1 == this ? resComb.ResultatEcran1 : resComb.ResultatEcran2;
                             for (int j = 0; j < list.Count; j++)
                             {
                                 var lrsc = GetLigneResultatSynthese(forElu, phase.IndexInOrderedPhaseList,
@@ -762,7 +762,8 @@ namespace QuaviFen.DonneesInitiales
                                                 bool inclureSolExcaves = false,
                                                 bool forceNiveauBasTalus = false,
                                                 bool ignoreError = false,
-                                                bool inclureRedef = true)
+                                                bool inclureRedef = true,
+                                                int numeroEcran3D = 0)
         {
             List<Soil> listSoils = new List<Soil>();
             // For both sides, only the soils present on both the left and the right lists are
@@ -830,7 +831,7 @@ namespace QuaviFen.DonneesInitiales
                                             double niveauToit = listSoils[i].NiveauToitCouche.Value;
                                             listSoils[i].CopyFrom(((ActionRedefinitionCouchesSols)action).SolApresModifications, true, true);
                                             listSoils[i].Identifiant = ((ActionRedefinitionCouchesSols)action).SolApresModifications.Identifiant;
-                                            listSoils[i].isModified = true; // On conserve le niv de toit pour l'affichage à l'identique
+                                            listSoils[i].IsModified = true; // On conserve le niv de toit pour l'affichage à l'identique
                                             listSoils[i].NiveauToitCouche.Value = niveauToit;
                                             trouve = true;
                                         }
@@ -856,22 +857,22 @@ namespace QuaviFen.DonneesInitiales
                                     if (remblai.optionTalusRisberme != null && remblai.optionTalusRisberme.IsActif)
                                     {
                                         if (remblai.optionTalusRisberme.TypeTalusRisberme == OptionTalusRisberme.EnumTalusRisberme.Risberme)
-                                            listSoils[0].NiveauToitCouche.Value = remblai.optionTalusRisberme.zTete.Value;
+                                            listSoils[0].NiveauToitCouche.Value = remblai.optionTalusRisberme.ZTete.Value;
                                         else if (forceNiveauBasTalus)
-                                            listSoils[0].NiveauToitCouche.Value = remblai.optionTalusRisberme.zBase.Value;
+                                            listSoils[0].NiveauToitCouche.Value = remblai.optionTalusRisberme.ZBase.Value;
                                         else if (forceNiveauHautTalus)
                                         {
                                             if (ExisteRembApresAction(atPhase, coteParoi, action))
                                             {
-                                                listSoils[0].NiveauToitCouche.Value = remblai.optionTalusRisberme.zBase.Value;
+                                                listSoils[0].NiveauToitCouche.Value = remblai.optionTalusRisberme.ZBase.Value;
                                             }
                                             else
                                             {
-                                                listSoils[0].NiveauToitCouche.Value = remblai.optionTalusRisberme.zTete.Value;
+                                                listSoils[0].NiveauToitCouche.Value = remblai.optionTalusRisberme.ZTete.Value;
                                             }
                                         }
                                         else
-                                            listSoils[0].NiveauToitCouche.Value = remblai.optionTalusRisberme.zBase.Value;
+                                            listSoils[0].NiveauToitCouche.Value = remblai.optionTalusRisberme.ZBase.Value;
                                     }
                                 }
                             }
@@ -890,22 +891,22 @@ namespace QuaviFen.DonneesInitiales
                                         if (((ActionExcavationEau)action).optionTalusRisberme != null && ((ActionExcavationEau)action).optionTalusRisberme.IsActif)
                                         {
                                             if (((ActionExcavationEau)action).optionTalusRisberme.TypeTalusRisberme == OptionTalusRisberme.EnumTalusRisberme.Risberme)
-                                                niveauExcavation = new Data(((ActionExcavationEau)action).optionTalusRisberme.zTete);
+                                                niveauExcavation = new Data(((ActionExcavationEau)action).optionTalusRisberme.ZTete);
                                             else if (forceNiveauBasTalus)
-                                                niveauExcavation = new Data(((ActionExcavationEau)action).optionTalusRisberme.zBase);
+                                                niveauExcavation = new Data(((ActionExcavationEau)action).optionTalusRisberme.ZBase);
                                             else if (forceNiveauHautTalus)
                                             {
                                                 if (ExisteRembApresAction(atPhase, coteParoi, action))
                                                 {
-                                                    niveauExcavation = new Data(((ActionExcavationEau)action).optionTalusRisberme.zBase);
+                                                    niveauExcavation = new Data(((ActionExcavationEau)action).optionTalusRisberme.ZBase);
                                                 }
                                                 else
                                                 {
-                                                    niveauExcavation = new Data(((ActionExcavationEau)action).optionTalusRisberme.zTete);
+                                                    niveauExcavation = new Data(((ActionExcavationEau)action).optionTalusRisberme.ZTete);
                                                 }
                                             }
                                             else
-                                                niveauExcavation = new Data(((ActionExcavationEau)action).optionTalusRisberme.zBase);
+                                                niveauExcavation = new Data(((ActionExcavationEau)action).optionTalusRisberme.ZBase);
                                         }
                                         else
                                             niveauExcavation = new Data(((ActionExcavationEau)action).NiveauExcavation);
@@ -1159,7 +1160,7 @@ namespace QuaviFen.DonneesInitiales
                                         // With a slope or berm option active, the excavation level
                                         // here is always zTete, unlike GetGeometrieSol.
                                         if (((ActionExcavationEau)action).optionTalusRisberme != null && ((ActionExcavationEau)action).optionTalusRisberme.IsActif)
-                                            niveauExcavation = new Data(((ActionExcavationEau)action).optionTalusRisberme.zTete);
+                                            niveauExcavation = new Data(((ActionExcavationEau)action).optionTalusRisberme.ZTete);
                                         else
                                             niveauExcavation = new Data(((ActionExcavationEau)action).NiveauExcavation);
                                         int nbRemblaisAvantExc = listSoils.Count;
@@ -1254,7 +1255,7 @@ namespace QuaviFen.DonneesInitiales
             Soil solInitialTrouve = new Soil();
             foreach(Soil sol in CouchesSol)
             {
-                if (sol.Identifiant == solModifie.Identifiant && (!sol.isModified))
+                if (sol.Identifiant == solModifie.Identifiant && (!sol.IsModified))
                 {
                     solInitialTrouve.CopyFrom(sol, true, true);
                     return solInitialTrouve;

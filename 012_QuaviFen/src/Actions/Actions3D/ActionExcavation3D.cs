@@ -122,8 +122,8 @@ namespace QuaviFen.Actions.Actions3D
         {
             return new List<string>()
             {
-                $"{this.Project.Localizer[$"KreaPrintSynthPhas.{this.GetType().Name.ToString()}", LocalizedGroup.Controls]} {this.Project.Localizer[$"KreaPrintSynthPhas.ActionExcavationEau.{this.CoteApplication.ToString()}", LocalizedGroup.Controls]}",
-                $"\t{this.Project.Localizer[$"KreaPrintSynthPhas.{this.GetType().Name.ToString()}.NiveauExcavation", LocalizedGroup.Controls]} {this.NiveauExcavation.DisplayUnitAndValue}"
+                $"{Project.Localizer[$"KreaPrintSynthPhas.{this.GetType().Name.ToString()}", LocalizedGroup.Controls]} {Project.Localizer[$"KreaPrintSynthPhas.ActionExcavationEau.{this.CoteApplication.ToString()}", LocalizedGroup.Controls]}",
+                $"\t{Project.Localizer[$"KreaPrintSynthPhas.{this.GetType().Name.ToString()}.NiveauExcavation", LocalizedGroup.Controls]} {this.NiveauExcavation.DisplayUnitAndValue}"
             };
         }
 

@@ -247,8 +247,8 @@ public class ActionPoutre3D : ActionDesactivable, IDoubleCoordinateAction
                     AddError(null, "CommonErrors.EcransIdentiques");
                 }
 
-                _ = Noeud1.CheckIntegrity(ErrorMessages, ParentPhase, "");
-                _ = Noeud2.CheckIntegrity(ErrorMessages, ParentPhase, "");
+                Noeud1.CheckIntegrity(ErrorMessages, ParentPhase, "");
+                Noeud2.CheckIntegrity(ErrorMessages, ParentPhase, "");
 
                 // Other active beams in this phase, with this instance passed to
                 // GetActionsActivesAtPhase so that the beam does not match itself as a duplicate.

@@ -1,4 +1,4 @@
-namespace QuaviFen.Actions.Enums
+namespace QuaviFen
 {
     /// <summary>
     /// Forme de la fouille 3D
@@ -18,6 +18,17 @@ namespace QuaviFen.Actions.Enums
         Articulation
     }
 
+    /// <summary>
+    /// Objet écran (libellés)
+    /// </summary>
+    public enum EnumScreenAction
+    {
+        Screen
+    }
+}
+
+namespace QuaviFen.Actions.Enums
+{
     /// <summary>
     /// Couple d'écrans reliés par une action 3D
     /// </summary>

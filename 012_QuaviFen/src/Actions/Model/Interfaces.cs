@@ -24,6 +24,7 @@ namespace QuaviFen.Actions
     /// </summary>
     public interface ICombinable
     {
+        CasDeCharges.Famille Familly { get; set; }
     }
 
     /// <summary>
@@ -31,6 +32,9 @@ namespace QuaviFen.Actions
     /// </summary>
     public interface IKReaActionMultiple
     {
+        EnumActions TypeActions { get; }
+
+        List<ActionDesactivable> GetActions();
     }
 
     /// <summary>

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using System;
 using QuaviFen.ConvertibleData;
 using QuaviFen.Printing.LineToPrintWizards;
@@ -17,6 +19,17 @@ namespace QuaviFen.Assistants
 
         [System.Xml.Serialization.XmlIgnore]
         public ErrorMessages ErrorMessages { get; set; }
+
+        public bool HasError { get { return ErrorMessages.HasError; } }
+
+        /// <summary>
+        /// Ajoute le message à l'assistant et à la donnée
+        /// </summary>
+        public void AddError(Data data, string message)
+        {
+            ErrorMessages.Add(message);
+            if (data != null) data.ErrorMessages.Add(message);
+        }
 
         public abstract bool CheckIntegrity();
     }
@@ -457,11 +470,40 @@ namespace QuaviFen.Assistants.Paroi
     }
 
     /// <summary>
+    /// Sous-section d'écran issue de l'assistant de déviation
+    /// </summary>
+    public class SousSectionDeviation
+    {
+        public Data zt { get; set; } = new Data("zt", EnumDataType.DistanceCote);
+        public Data zb { get; set; } = new Data("zb", EnumDataType.DistanceCote);
+        public Data Rc { get; set; } = new Data("Rc", EnumDataType.RigiditeCylindrique);
+        public Data R { get; set; } = new Data("R", EnumDataType.DistanceCote);
+        public Data w { get; set; } = new Data("w", EnumDataType.PoidsSurfacique);
+    }
+
+    /// <summary>
+    /// Assistant de paroi continue déviée : sous-sections saisies, rendues du haut vers le bas
+    /// </summary>
+    public class AssistantParoiContinue
+    {
+        public List<SousSectionDeviation> SousSections { get; set; } = new List<SousSectionDeviation>();
+
+        public List<SousSectionDeviation> CalculSousSectionsDeviation(QuaviFen.DonneesInitiales.EnumTypeProjetCotesProfondeurs typeCotes)
+        {
+            return typeCotes == QuaviFen.DonneesInitiales.EnumTypeProjetCotesProfondeurs.Cotes
+                ? SousSections.OrderByDescending(s => s.zt.Value).ToList()
+                : SousSections.OrderBy(s => s.zt.Value).ToList();
+        }
+    }
+
+    /// <summary>
     /// Assistant de paroi : section choisie (palplanches, ...)
     /// </summary>
     public class AssistantParoi
     {
         public AssistantParoiRideauPalplanche AssistantParoiRideauPalplanche { get; set; }
+
+        public AssistantParoiContinue AssistantParoiContinue { get; set; }
 
         public void CopyFrom(AssistantParoi source)
         {

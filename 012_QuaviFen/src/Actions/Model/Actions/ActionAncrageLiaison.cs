@@ -14,6 +14,11 @@ namespace QuaviFen.Actions
             TypeAction = EnumActions.AncrageLiaison;
         }
 
+        public ActionAncrageLiaison(Phase parentPhase) : this()
+        {
+            ParentPhase = parentPhase;
+        }
+
         public AssistantAncrageLiaison AssistantAncrageLiaison { get; set; }
 
         /// <summary>

@@ -13,6 +13,11 @@ namespace QuaviFen.Actions
             TypeAction = EnumActions.Buton;
         }
 
+        public ActionButon(Phase parentPhase) : this()
+        {
+            ParentPhase = parentPhase;
+        }
+
         public override bool CheckIntegrity()
         {
             ErrorMessages.Clear();

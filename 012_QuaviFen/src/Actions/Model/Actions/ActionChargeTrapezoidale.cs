@@ -18,6 +18,11 @@ namespace QuaviFen.Actions
             Angle = DataHelper.GetInitializedData(Angle, "α", EnumDataType.Angle);
         }
 
+        public ActionChargeTrapezoidale(Phase parentPhase) : this()
+        {
+            ParentPhase = parentPhase;
+        }
+
         public Data NiveauHautTrapeze { get; set; }
 
         public Data NiveauBasTrapeze { get; set; }

@@ -13,6 +13,11 @@ namespace QuaviFen.Actions
             TypeAction = EnumActions.CoefficientMEL;
         }
 
+        public ActionCoefficientMEL(Phase parentPhase) : this()
+        {
+            ParentPhase = parentPhase;
+        }
+
         /// <summary>
         /// Méthode de calcul de l'écran en console (MEL)
         /// </summary>

@@ -12,5 +12,15 @@ namespace QuaviFen.Actions
         {
             TypeAction = EnumActions.Dalle3D;
         }
+
+        public ActionDalle3D(Phase parentPhase) : this()
+        {
+            ParentPhase = parentPhase;
+        }
+
+        /// <summary>
+        /// La dalle travaille en traction
+        /// </summary>
+        public bool TravailTraction { get { return TravailEnTraction; } set { TravailEnTraction = value; } }
     }
 }

@@ -19,6 +19,11 @@ namespace QuaviFen.Actions.Obsoletes
             return !ErrorMessages.HasError;
         }
 
+        public ActionDeplacement(Phase parentPhase) : this()
+        {
+            ParentPhase = parentPhase;
+        }
+
         public override string GetLocalizedActionName()
         {
             return Project.Localizer[string.Format("Actions.{0}", GetType().Name), Localization.LocalizedGroup.Enumerations];

@@ -14,6 +14,11 @@ namespace QuaviFen.Actions
             InitValues();
         }
 
+        public ActionExcavationEau(Phase parentPhase) : this()
+        {
+            ParentPhase = parentPhase;
+        }
+
         public Data NiveauExcavation { get; set; }
 
         /// <summary>

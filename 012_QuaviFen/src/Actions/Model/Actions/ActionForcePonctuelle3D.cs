@@ -14,6 +14,11 @@ namespace QuaviFen.Actions.Actions3D
             TypeAction = EnumActions.ForcePonctuelle3D;
         }
 
+        public ActionForcePonctuelle3D(Phase parentPhase) : this()
+        {
+            ParentPhase = parentPhase;
+        }
+
         public override bool CheckIntegrity()
         {
             ErrorMessages.Clear();

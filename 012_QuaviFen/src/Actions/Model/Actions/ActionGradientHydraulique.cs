@@ -18,6 +18,11 @@ namespace QuaviFen.Actions.Obsoletes
             NiveauPointRaccordPhasePrecedente = DataHelper.GetInitializedData(NiveauPointRaccordPhasePrecedente, "zr,n-1", EnumDataType.DistanceCote);
         }
 
+        public ActionGradientHydraulique(Phase parentPhase) : this()
+        {
+            ParentPhase = parentPhase;
+        }
+
         public Data NiveauPhaseActuelle { get; set; }
 
         public Data NiveauPhasePrecedente { get; set; }

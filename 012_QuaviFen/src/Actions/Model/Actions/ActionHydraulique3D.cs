@@ -13,5 +13,10 @@ namespace QuaviFen.Actions.Actions3D
         {
             TypeAction = EnumActions.ActionHydraulique3D;
         }
+
+        public ActionHydraulique3D(Phase parentPhase) : this()
+        {
+            ParentPhase = parentPhase;
+        }
     }
 }

@@ -13,5 +13,10 @@ namespace QuaviFen.Actions.Actions3D
         {
             TypeAction = EnumActions.Lierne3D;
         }
+
+        public ActionLierne3D(Phase parentPhase) : this()
+        {
+            ParentPhase = parentPhase;
+        }
     }
 }

@@ -13,6 +13,11 @@ namespace QuaviFen.Actions
             TypeAction = EnumActions.ModificationFacteurBetaD;
         }
 
+        public ActionModificationFacteurBetaD(Phase parentPhase) : this()
+        {
+            ParentPhase = parentPhase;
+        }
+
         public override bool CheckIntegrity()
         {
             ErrorMessages.Clear();

@@ -21,6 +21,11 @@ namespace QuaviFen.Actions
             AssistantParoi = new AssistantParoi();
         }
 
+        public ActionModificationRaideurEcran(Phase parentPhase) : this()
+        {
+            ParentPhase = parentPhase;
+        }
+
         public Data NiveauSuperieur { get; set; }
 
         public Data NiveauInferieur { get; set; }

@@ -15,6 +15,11 @@ namespace QuaviFen.Actions
             NiveauInferieur = DataHelper.GetInitializedData(NiveauInferieur, "zi", EnumDataType.DistanceCote);
         }
 
+        public ActionPousseeReduite(Phase parentPhase) : this()
+        {
+            ParentPhase = parentPhase;
+        }
+
         public Data NiveauSuperieur { get; set; }
 
         public Data NiveauInferieur { get; set; }

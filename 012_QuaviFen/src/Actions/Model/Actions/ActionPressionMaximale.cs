@@ -14,6 +14,11 @@ namespace QuaviFen.Actions.Obsoletes
             TypeAction = EnumActions.PressionMaximale;
         }
 
+        public ActionPressionMaximale(Phase parentPhase) : this()
+        {
+            ParentPhase = parentPhase;
+        }
+
         public override bool CheckIntegrity()
         {
             ErrorMessages.Clear();

@@ -15,6 +15,11 @@ namespace QuaviFen.Actions
             SolApresModifications = new Soil();
         }
 
+        public ActionRedefinitionCouchesSols(Phase parentPhase) : this()
+        {
+            ParentPhase = parentPhase;
+        }
+
         /// <summary>
         /// Couche de sol redéfinie (référence rétablie après lecture)
         /// </summary>

@@ -12,5 +12,10 @@ namespace QuaviFen.Actions
         {
             TypeAction = EnumActions.RedefinitionCouchesSols3D;
         }
+
+        public ActionRedefinitionCouchesSols3D(Phase parentPhase) : this()
+        {
+            ParentPhase = parentPhase;
+        }
     }
 }

@@ -21,6 +21,11 @@ namespace QuaviFen.Actions
             AssistantParoi = new AssistantParoi();
         }
 
+        public ActionRehausseEcran(Phase parentPhase) : this()
+        {
+            ParentPhase = parentPhase;
+        }
+
         /// <summary>
         /// Modification de la géométrie de l'écran
         /// </summary>

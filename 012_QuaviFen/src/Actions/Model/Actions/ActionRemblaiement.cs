@@ -17,6 +17,11 @@ namespace QuaviFen.Actions
             SolRemblai = new Soil();
         }
 
+        public ActionRemblaiement(Phase parentPhase) : this()
+        {
+            ParentPhase = parentPhase;
+        }
+
         /// <summary>
         /// Talus ou risberme associé
         /// </summary>

@@ -13,6 +13,11 @@ namespace QuaviFen.Actions
             TypeAction = EnumActions.Risberme;
         }
 
+        public ActionRisberme(Phase parentPhase) : this()
+        {
+            ParentPhase = parentPhase;
+        }
+
         public override bool CheckIntegrity()
         {
             ErrorMessages.Clear();

@@ -14,6 +14,11 @@ namespace QuaviFen.Actions
             InitValues();
         }
 
+        public ActionSurchargeCaquotPhasage(Phase parentPhase) : this()
+        {
+            ParentPhase = parentPhase;
+        }
+
         public Data NiveauApplication { get; set; }
 
         public Data ValeurSurcharge { get; set; }

@@ -15,6 +15,11 @@ namespace QuaviFen.Actions
             InitDataMembers();
         }
 
+        public ActionTirant(Phase parentPhase) : this()
+        {
+            ParentPhase = parentPhase;
+        }
+
         private Data _niveauApplication;
 
         /// <summary>
