@@ -2,22 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using QuaviFenV5.ConvertibleData;
-using QuaviFenV5.Printing;
-using QuaviFenV5.Printing.LineToPrintWizards;
-using QuaviFenV5.Serialization;
-using QuaviFenV5.Actions;
-using QuaviFenV5.Assistants;
-using QuaviFenV5.CasDeCharges;
-using QuaviFenV5.Calculs;
-using QuaviFenV5.DataExchange;
-using QuaviFenV5.Localization;
-using QuaviFenV5.Resultats;
-using static QuaviFenV5.Actions.KReaAction;
+using QuaviFen.ConvertibleData;
+using QuaviFen.Printing;
+using QuaviFen.Printing.LineToPrintWizards;
+using QuaviFen.Serialization;
+using QuaviFen.Actions;
+using QuaviFen.Assistants;
+using QuaviFen.CasDeCharges;
+using QuaviFen.Localization;
+using QuaviFen.Resultats;
+using static QuaviFen.Actions.KReaAction;
 
-namespace QuaviFenV5.DonneesInitiales
+namespace QuaviFen.DonneesInitiales
 {
-    public class DonneesProjet : IEventSource<DonneesProjet>, DataExchange.ITransposable
+    public class DonneesProjet : IEventSource<DonneesProjet>, ITransposable
     {
         #region Attributs privés
         private List<Soil> _couchesSol;
@@ -446,7 +444,7 @@ namespace QuaviFenV5.DonneesInitiales
                             ResultatsCombinaisons resComb = combinaisonDecoder.GetResultatsCombinaisonsForPhase(Phasage.GetPhasesOrderedByBranchHierarchy()[phase.IndexInOrderedPhaseList]);
                             // The combination results hold both walls, and the one matching this
                             // DonneesProjet is chosen.
-                            ResultatsCombinaisonsEcran resultatEcranEnCours = ParentProject.DonneesProjet1 == this ? resComb.resultatEcran1 : resComb.resultatEcran2;
+                            ResultatsCombinaisonsEcran resultatEcranEnCours = ParentProject.DonneesProjet1 == this ? resComb.ResultatEcran1 : resComb.ResultatEcran2;
                             for (int j = 0; j < list.Count; j++)
                             {
                                 var lrsc = GetLigneResultatSynthese(forElu, phase.IndexInOrderedPhaseList,
@@ -462,7 +460,7 @@ namespace QuaviFenV5.DonneesInitiales
 
 
                 // On met à jour les data d'ancrages à leur valeur max.
-                SerializableDictionary<QuaviFenV5.Actions.KReaAction, ResultatsEffortsAncrage> Actionsancrages = new SerializableDictionary<KReaAction, ResultatsEffortsAncrage>();
+                SerializableDictionary<QuaviFen.Actions.KReaAction, ResultatsEffortsAncrage> Actionsancrages = new SerializableDictionary<KReaAction, ResultatsEffortsAncrage>();
                 foreach (var rek in LstActionsAncrages)
                 {
                     Actionsancrages.Add(rek.Key, rek.Value);
@@ -764,7 +762,8 @@ namespace QuaviFenV5.DonneesInitiales
                                                 bool inclureSolExcaves = false,
                                                 bool forceNiveauBasTalus = false,
                                                 bool ignoreError = false,
-                                                bool inclureRedef = true)
+                                                bool inclureRedef = true,
+                                                int numeroEcran3D = 0)
         {
             List<Soil> listSoils = new List<Soil>();
             // For both sides, only the soils present on both the left and the right lists are
@@ -832,7 +831,7 @@ namespace QuaviFenV5.DonneesInitiales
                                             double niveauToit = listSoils[i].NiveauToitCouche.Value;
                                             listSoils[i].CopyFrom(((ActionRedefinitionCouchesSols)action).SolApresModifications, true, true);
                                             listSoils[i].Identifiant = ((ActionRedefinitionCouchesSols)action).SolApresModifications.Identifiant;
-                                            listSoils[i].isModified = true; // On conserve le niv de toit pour l'affichage à l'identique
+                                            listSoils[i].IsModified = true; // On conserve le niv de toit pour l'affichage à l'identique
                                             listSoils[i].NiveauToitCouche.Value = niveauToit;
                                             trouve = true;
                                         }
@@ -858,22 +857,22 @@ namespace QuaviFenV5.DonneesInitiales
                                     if (remblai.optionTalusRisberme != null && remblai.optionTalusRisberme.IsActif)
                                     {
                                         if (remblai.optionTalusRisberme.TypeTalusRisberme == OptionTalusRisberme.EnumTalusRisberme.Risberme)
-                                            listSoils[0].NiveauToitCouche.Value = remblai.optionTalusRisberme.zTete.Value;
+                                            listSoils[0].NiveauToitCouche.Value = remblai.optionTalusRisberme.ZTete.Value;
                                         else if (forceNiveauBasTalus)
-                                            listSoils[0].NiveauToitCouche.Value = remblai.optionTalusRisberme.zBase.Value;
+                                            listSoils[0].NiveauToitCouche.Value = remblai.optionTalusRisberme.ZBase.Value;
                                         else if (forceNiveauHautTalus)
                                         {
                                             if (ExisteRembApresAction(atPhase, coteParoi, action))
                                             {
-                                                listSoils[0].NiveauToitCouche.Value = remblai.optionTalusRisberme.zBase.Value;
+                                                listSoils[0].NiveauToitCouche.Value = remblai.optionTalusRisberme.ZBase.Value;
                                             }
                                             else
                                             {
-                                                listSoils[0].NiveauToitCouche.Value = remblai.optionTalusRisberme.zTete.Value;
+                                                listSoils[0].NiveauToitCouche.Value = remblai.optionTalusRisberme.ZTete.Value;
                                             }
                                         }
                                         else
-                                            listSoils[0].NiveauToitCouche.Value = remblai.optionTalusRisberme.zBase.Value;
+                                            listSoils[0].NiveauToitCouche.Value = remblai.optionTalusRisberme.ZBase.Value;
                                     }
                                 }
                             }
@@ -892,22 +891,22 @@ namespace QuaviFenV5.DonneesInitiales
                                         if (((ActionExcavationEau)action).optionTalusRisberme != null && ((ActionExcavationEau)action).optionTalusRisberme.IsActif)
                                         {
                                             if (((ActionExcavationEau)action).optionTalusRisberme.TypeTalusRisberme == OptionTalusRisberme.EnumTalusRisberme.Risberme)
-                                                niveauExcavation = new Data(((ActionExcavationEau)action).optionTalusRisberme.zTete);
+                                                niveauExcavation = new Data(((ActionExcavationEau)action).optionTalusRisberme.ZTete);
                                             else if (forceNiveauBasTalus)
-                                                niveauExcavation = new Data(((ActionExcavationEau)action).optionTalusRisberme.zBase);
+                                                niveauExcavation = new Data(((ActionExcavationEau)action).optionTalusRisberme.ZBase);
                                             else if (forceNiveauHautTalus)
                                             {
                                                 if (ExisteRembApresAction(atPhase, coteParoi, action))
                                                 {
-                                                    niveauExcavation = new Data(((ActionExcavationEau)action).optionTalusRisberme.zBase);
+                                                    niveauExcavation = new Data(((ActionExcavationEau)action).optionTalusRisberme.ZBase);
                                                 }
                                                 else
                                                 {
-                                                    niveauExcavation = new Data(((ActionExcavationEau)action).optionTalusRisberme.zTete);
+                                                    niveauExcavation = new Data(((ActionExcavationEau)action).optionTalusRisberme.ZTete);
                                                 }
                                             }
                                             else
-                                                niveauExcavation = new Data(((ActionExcavationEau)action).optionTalusRisberme.zBase);
+                                                niveauExcavation = new Data(((ActionExcavationEau)action).optionTalusRisberme.ZBase);
                                         }
                                         else
                                             niveauExcavation = new Data(((ActionExcavationEau)action).NiveauExcavation);
@@ -1161,7 +1160,7 @@ namespace QuaviFenV5.DonneesInitiales
                                         // With a slope or berm option active, the excavation level
                                         // here is always zTete, unlike GetGeometrieSol.
                                         if (((ActionExcavationEau)action).optionTalusRisberme != null && ((ActionExcavationEau)action).optionTalusRisberme.IsActif)
-                                            niveauExcavation = new Data(((ActionExcavationEau)action).optionTalusRisberme.zTete);
+                                            niveauExcavation = new Data(((ActionExcavationEau)action).optionTalusRisberme.ZTete);
                                         else
                                             niveauExcavation = new Data(((ActionExcavationEau)action).NiveauExcavation);
                                         int nbRemblaisAvantExc = listSoils.Count;
@@ -1226,7 +1225,7 @@ namespace QuaviFenV5.DonneesInitiales
         /// </summary>
         /// <param name="atPhase">Phase de calcul</param>
         /// <returns>DataSol</returns>
-        public Data GetNiveauSolToit(EnumCoteParoi coteParoi, Phase atPhase, bool inclureSolsInitiaux = true, bool inclureRemblais = true, bool forceNivHautTalus = false)
+        public Data GetNiveauSolToit(EnumCoteParoi coteParoi, Phase atPhase, bool inclureSolsInitiaux = true, bool inclureRemblais = true, bool forceNivHautTalus = false, int numeroEcran3D = 0)
         {
             Data zbSol = new Data("NiveauToit", EnumDataType.DistanceCote, false);
 
@@ -1256,7 +1255,7 @@ namespace QuaviFenV5.DonneesInitiales
             Soil solInitialTrouve = new Soil();
             foreach(Soil sol in CouchesSol)
             {
-                if (sol.Identifiant == solModifie.Identifiant && (!sol.isModified))
+                if (sol.Identifiant == solModifie.Identifiant && (!sol.IsModified))
                 {
                     solInitialTrouve.CopyFrom(sol, true, true);
                     return solInitialTrouve;
@@ -1272,7 +1271,7 @@ namespace QuaviFenV5.DonneesInitiales
         /// <param name="includingTopCote">la coteZ est comptée coté Top</param>
         /// <param name="includingBottomCote">la coteZ est comptée coté Bot</param>
         /// <returns></returns>
-        public bool IsCoteOnEcran(Data coteZ, int numeroPhase, bool includingTopCote, bool includingBottomCote, KReaAction excludeCurrentAction = null)
+        public bool IsCoteOnEcran(Data coteZ, int numeroPhase, bool includingTopCote = true, bool includingBottomCote = true, KReaAction excludeCurrentAction = null)
         {
             ActionRehausseEcran excludeAction = null;
             if (excludeCurrentAction != null && excludeCurrentAction is ActionRehausseEcran) 
