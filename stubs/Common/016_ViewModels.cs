@@ -29,13 +29,6 @@ namespace Common
             if (double.IsNaN(other)) return value;
             return Math.Min(value, other);
         }
-
-        /// <summary>
-        /// The value at x on the straight line through (x1, y1) and (x2, y2); also called as an
-        /// extension on y1.
-        /// </summary>
-        public static double LinearInterpolation(this double y1, double y2, double x1, double x2, double x)
-            => y1 + (x - x1) * (y2 - y1) / (x2 - x1);
     }
 
     /// <summary>

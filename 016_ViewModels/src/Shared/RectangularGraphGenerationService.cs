@@ -764,7 +764,7 @@ namespace ViewModels.Shared
             
             var zPrev = i == 0 ? 0 : neededSection[i-1].Item1.Meters;
             var asPrev = i == 0 ? 0 : neededSection[i - 1].Item2.SquareCentimeters;
-            var asInterpol = neededSection[i].Item2.SquareCentimeters.LinearInterpolation(asPrev, neededSection[i].Item1.Meters, zPrev,z);
+            var asInterpol = Utils.LinearInterpolation(neededSection[i].Item2.SquareCentimeters, asPrev, neededSection[i].Item1.Meters, zPrev,z);
             if (neededSection[i].Item2.Value >= 0) return asInterpol < section;
             else return asInterpol > section;
           
