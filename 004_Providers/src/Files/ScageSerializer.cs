@@ -165,6 +165,24 @@ namespace Providers.Files
         }
 
         /// <summary>
+        /// Same as Serialize, with the instance type taken from the proxy.
+        /// </summary>
+        public static void Serialize<TInstanceType>(this ISerializerProxy<TInstanceType> proxy, string filename)
+            where TInstanceType : class
+        {
+            proxy.Serialize<ISerializerProxy<TInstanceType>, TInstanceType>(filename);
+        }
+
+        /// <summary>
+        /// Same as DeserializeFromFile, with the instance type taken from the proxy.
+        /// </summary>
+        public static void DeserializeFromFile<TInstanceType>(this ISerializerProxy<TInstanceType> proxy, string filename)
+            where TInstanceType : class
+        {
+            proxy.DeserializeFromFile<ISerializerProxy<TInstanceType>, TInstanceType>(filename);
+        }
+
+        /// <summary>
         /// Récupération du serializeur d'une classe passée en paramètre
         /// </summary>
         /// <typeparam name="T">Type du paramètre qui sera sérialisée</typeparam>
