@@ -3,6 +3,7 @@ using Providers.DataFormater;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.CalcParameters;
 using ScageBusinessLibrary.Results.Design;
+using ScageBusinessLibrary.Results.Design.Sls.Flexural.Interfaces;
 using ScageBusinessLibrary.Shared;
 using ScageBusinessLibrary.Wall;
 using System.Collections.ObjectModel;

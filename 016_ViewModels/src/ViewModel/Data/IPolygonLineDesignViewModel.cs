@@ -1,5 +1,6 @@
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.Results.Design;
+using ScageBusinessLibrary.Results.Design.Sls.Flexural.Interfaces;
 using ScageBusinessLibrary.Results.Design.Uls;
 using ScageBusinessLibrary.Wall;
 using UnitsNet;

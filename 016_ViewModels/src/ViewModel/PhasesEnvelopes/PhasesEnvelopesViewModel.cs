@@ -1,6 +1,5 @@
 namespace ViewModels.ViewModel.PhasesEnvelopes;
 
-using Common.Constants;
 using CommonServiceLocator;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.CalcParameters;

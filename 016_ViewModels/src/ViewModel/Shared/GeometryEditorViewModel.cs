@@ -1,5 +1,4 @@
 using System;
-using Common.Service;
 using CommonServiceLocator;
 using CommunityToolkit.Mvvm.Messaging;
 using ScageBusinessLibrary;

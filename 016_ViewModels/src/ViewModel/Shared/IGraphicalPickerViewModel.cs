@@ -12,6 +12,7 @@ using ScageBusinessLibrary.Shared;
 using SydeNo.GraphWithTable.ViewModel;
 using ViewModels.Messages;
 using ViewModels.Shared;
+using ScageBusinessLibrary.Options;
 using ViewModels.ViewModel.Cards;
 using ViewModels.ViewModel.Shared;
 using ViewModels.ViewModel.Shared.PhaseEnvelope;

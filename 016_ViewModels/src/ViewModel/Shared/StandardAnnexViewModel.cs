@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using Common.Service;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.Shared;
 using ScageBusinessLibrary.Wall;

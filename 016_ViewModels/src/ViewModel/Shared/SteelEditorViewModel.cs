@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
-using Common.Service;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.Options;
 using ScageBusinessLibrary.Shared;

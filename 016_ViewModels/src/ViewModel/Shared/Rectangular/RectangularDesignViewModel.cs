@@ -1,4 +1,3 @@
-using Common.Service;
 using CommonServiceLocator;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.CalcParameters;
