@@ -31,6 +31,33 @@ namespace Common
         }
     }
 
+    public static partial class EnumerableExtension
+    {
+        /// <summary>
+        /// Runs the action on every item, in order.
+        /// </summary>
+        public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+        {
+            foreach (T item in items)
+            {
+                action(item);
+            }
+        }
+    }
+
+    public static partial class StringExtension
+    {
+        /// <summary>
+        /// The text with its first character in upper case (current culture); null or empty text is
+        /// returned as it is.
+        /// </summary>
+        public static string FirstCharToUpper(this string text)
+        {
+            if (string.IsNullOrEmpty(text)) return text;
+            return char.ToUpper(text[0]) + text.Substring(1);
+        }
+    }
+
     /// <summary>
     /// Observable collection that adds many items with a single Reset notification.
     /// </summary>

@@ -81,8 +81,8 @@ namespace ViewModels.ObservableModels.Cage
             MinimalZoneDistance = CreateObservableProperty<Length>(
                 getter: () => Model.MinimalDistanceBetweenTransversalZoneLevels,
                 setter: length => Model.MinimalDistanceBetweenTransversalZoneLevels = length!,
-                onChanged: () => Validate(true),
-                validationResult: () => _validatableModel.MinimalZoneDistance);
+                validate: () => Validate(true),
+                getValidationResult: () => _validatableModel.MinimalZoneDistance);
 
             // Thickness and Width change the cross-section, so the bar positions must be
             // recomputed after the value is stored.
@@ -97,8 +97,8 @@ namespace ViewModels.ObservableModels.Cage
                     // even for a dimension the validator then rejects.
                     Model.ParentCage.ComputeBarPositions();
                 },
-            onChanged: () => Validate(true),
-            validationResult: () => _validatableModel.Thickness);
+            validate: () => Validate(true),
+            getValidationResult: () => _validatableModel.Thickness);
 
             // This follows the same store-then-recompute order as Thickness.
             Width = CreateObservableProperty<Length>(
@@ -108,8 +108,8 @@ namespace ViewModels.ObservableModels.Cage
                     Model.Width = length;
                     Model.ParentCage.ComputeBarPositions();
                 },
-            onChanged: () => Validate(true),
-            validationResult: () => _validatableModel.Width);
+            validate: () => Validate(true),
+            getValidationResult: () => _validatableModel.Width);
 
             // The group count is not a stored field. It is derived from the live number of bar
             // group items, so the getter always reflects the collection.
@@ -123,46 +123,46 @@ namespace ViewModels.ObservableModels.Cage
                     Model.ParentCage.SetBarItemsCount(length, () => new BarGroupPosition(Model.ParentCage));
 
                 },
-                onChanged: () => Validate(true),
-                validationResult: () => _validatableModel.GroupsCount);
+                validate: () => Validate(true),
+                getValidationResult: () => _validatableModel.GroupsCount);
 
             MaxElementLength = CreateObservableProperty<Length>(
                 getter: () => Model.MaxElementLength,
                 setter: length => Model.MaxElementLength = length,
-                onChanged: () => Validate(true),
-                validationResult: () => _validatableModel.MaxElementLength);
+                validate: () => Validate(true),
+                getValidationResult: () => _validatableModel.MaxElementLength);
 
             MaxLongitudinalBarLength = CreateObservableProperty<Length>(
                 getter: () => Model.MaxLongitudinalBarLength,
                 setter: length => Model.MaxLongitudinalBarLength = length,
-                onChanged: () => Validate(true),
-                validationResult: () => _validatableModel.MaxLongitudinalBarLength);
+                validate: () => Validate(true),
+                getValidationResult: () => _validatableModel.MaxLongitudinalBarLength);
 
             NumberOfBarEndsToBeChecked = CreateObservableProperty<int>(
                 getter: () => Model.NumberOfBarEndsToBeChecked,
                 setter: x => Model.NumberOfBarEndsToBeChecked = x,
-                onChanged: () => Validate(true),
-                validationResult: () => _validatableModel.NumberOfBarEndsToBeChecked);
+                validate: () => Validate(true),
+                getValidationResult: () => _validatableModel.NumberOfBarEndsToBeChecked);
 
             MinimumDistanceBetweenBarBeds = CreateObservableProperty<Length>(
                 getter: () => Model.MinimumDistanceBetweenBarBeds,
                 setter: length => Model.MinimumDistanceBetweenBarBeds = length,
-                onChanged: () => Validate(true),
-                validationResult: () => _validatableModel.MinimumDistanceBetweenBarBeds);
+                validate: () => Validate(true),
+                getValidationResult: () => _validatableModel.MinimumDistanceBetweenBarBeds);
 
             // Offset, DTop and DBottom have no setter and no validator. They are read-only views
             // of values held by the model.
             Offset = CreateObservableProperty<Length>(
                 getter: () => Model.Offset,
-                setter: null, onChanged: null, validationResult: null);
+                setter: null);
 
             DTop= CreateObservableProperty<Length>(
                 getter: () => Model.Dtop,
-                setter: null, onChanged: null, validationResult: null);
+                setter: null);
 
             DBottom = CreateObservableProperty<Length>(
                 getter: () => Model.DBottom,
-                setter: null, onChanged: null, validationResult: null);
+                setter: null);
 
         }
     }

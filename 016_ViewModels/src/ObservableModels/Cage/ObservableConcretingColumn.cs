@@ -38,24 +38,24 @@ namespace ViewModels.ObservableModels.Cage
             XPosition = CreateObservableProperty<Length>(
                 getter: () => Model.XPosition,
                 setter: length => Model.XPosition = length,
-                onChanged: () => Validate(true),
-                validationResult: () => _validatableModel.XPosition);
+                validate: () => Validate(true),
+                getValidationResult: () => _validatableModel.XPosition);
 
             // The vertical position follows the same write-then-validate order as the horizontal
             // one.
             YPosition = CreateObservableProperty<Length>(
                 getter: () => Model.YPosition,
                 setter: length => Model.YPosition = length,
-                onChanged: () => Validate(true),
-                validationResult: () => _validatableModel.YPosition);
+                validate: () => Validate(true),
+                getValidationResult: () => _validatableModel.YPosition);
 
             // The diameter is validated through its own member of the validator, and it is stored
             // as a Length with its unit.
             Diameter = CreateObservableProperty<Length>(
                 getter: () => Model.Diameter,
                 setter: length => Model.Diameter = length,
-                onChanged: () => Validate(true),
-                validationResult: () => _validatableModel.Diameter);
+                validate: () => Validate(true),
+                getValidationResult: () => _validatableModel.Diameter);
         }
     }
 }

@@ -35,14 +35,14 @@ namespace ViewModels.ObservableModels.Cage
             Ztop = CreateObservableProperty<Length>(
                 getter: () => Model.Ztop,
                 setter: length => Model.Ztop = length,
-                onChanged: () => Validate(true),
-                validationResult: () => _validatableModel.Ztop);
+                validate: () => Validate(true),
+                getValidationResult: () => _validatableModel.Ztop);
             // The bottom position uses the same write-then-validate order as the top position.
             Zbottom = CreateObservableProperty<Length>(
                 getter: () => Model.Zbottom,
                 setter: length => Model.Zbottom = length,
-                onChanged: () => Validate(true),
-                validationResult: () => _validatableModel.Zbottom);
+                validate: () => Validate(true),
+                getValidationResult: () => _validatableModel.Zbottom);
         }
     }
 }

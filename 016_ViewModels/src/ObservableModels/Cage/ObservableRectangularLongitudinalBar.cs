@@ -37,14 +37,14 @@ namespace ViewModels.ObservableModels.Cage
             Ztop = CreateObservableProperty<Length>(
                 getter: () => Model.Ztop,
                 setter: length => Model.Ztop = length,
-                onChanged: () => Validate(true),
-                validationResult: () => _validatableModel.Ztop);
+                validate: () => Validate(true),
+                getValidationResult: () => _validatableModel.Ztop);
             // The bottom position mirrors the top position, with its own validator member.
             Zbottom = CreateObservableProperty<Length>(
                 getter: () => Model.Zbottom,
                 setter: length => Model.Zbottom = length,
-                onChanged: () => Validate(true),
-                validationResult: () => _validatableModel.Zbottom);
+                validate: () => Validate(true),
+                getValidationResult: () => _validatableModel.Zbottom);
         }
     }
 }

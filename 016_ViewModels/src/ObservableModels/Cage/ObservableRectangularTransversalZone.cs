@@ -35,16 +35,16 @@ namespace ViewModels.ObservableModels.Cage
             Ztop = CreateObservableProperty<Length>(
                 getter: () => Model.Ztop,
                 setter: length => Model.Ztop = length,
-                onChanged: () => Validate(true),
-                validationResult: () => _validatableModel.Ztop);
+                validate: () => Validate(true),
+                getValidationResult: () => _validatableModel.Ztop);
 
             // The null-forgiving operator only suppresses the compiler's nullable warning. No null
             // check happens on this assignment.
             Spacing = CreateObservableProperty<Length>(
                 getter: () => Model.Spacing,
                 setter: length => Model.Spacing = length!,
-                onChanged: () => Validate(true),
-                validationResult: () => _validatableModel.Spacing);
+                validate: () => Validate(true),
+                getValidationResult: () => _validatableModel.Spacing);
         }
     }
 }

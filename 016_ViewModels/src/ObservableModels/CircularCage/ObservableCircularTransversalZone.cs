@@ -38,8 +38,8 @@ namespace ViewModels.ObservableModels.CircularCage
             Ztop = CreateObservableProperty<Length>(
                 getter: () => Model.Ztop,
                 setter: length => Model.Ztop = length,
-                onChanged: () => Validate(true),
-                validationResult: () => _validatableModel.Ztop);
+                validate: () => Validate(true),
+                getValidationResult: () => _validatableModel.Ztop);
 
             // The null-forgiving operator only silences the compiler on the assignment. Whether a
             // spacing can actually arrive as null depends on the observable property, and it is
@@ -47,8 +47,8 @@ namespace ViewModels.ObservableModels.CircularCage
             Spacing = CreateObservableProperty<Length>(
                 getter: () => Model.Spacing,
                 setter: spacing => Model.Spacing = spacing!,
-                onChanged: () => Validate(true),
-                validationResult: () => _validatableModel.Spacing);
+                validate: () => Validate(true),
+                getValidationResult: () => _validatableModel.Spacing);
         }
     }
 }

@@ -40,24 +40,24 @@ namespace ViewModels.ObservableModels.CircularCage
             N = CreateObservableProperty<int>(
                 getter: () => Model.N,
                 setter: n => Model.N = n,
-                onChanged: () => Validate(true),
-                validationResult: () => _validatableModel.N);
+                validate: () => Validate(true),
+                getValidationResult: () => _validatableModel.N);
 
             // Position and AlphaZero follow the same write-then-validate order as the bar count.
             // The validator result for each is read from its own matching member.
             Position = CreateObservableProperty<Length>(
                 getter: () => Model.Position,
                 setter: pos => Model.Position = pos,
-                onChanged: () => Validate(true),
-                validationResult: () => _validatableModel.Position);
+                validate: () => Validate(true),
+                getValidationResult: () => _validatableModel.Position);
 
             // The angle is stored as a UnitsNet Angle, so the unit travels with the value and no
             // degree or radian conversion is done here.
             AlphaZero = CreateObservableProperty<Angle>(
                 getter: () => Model.AlphaZero,
                 setter: alpha => Model.AlphaZero = alpha,
-                onChanged: () => Validate(true),
-                validationResult: () => _validatableModel.AlphaZero);
+                validate: () => Validate(true),
+                getValidationResult: () => _validatableModel.AlphaZero);
         }
 
     }

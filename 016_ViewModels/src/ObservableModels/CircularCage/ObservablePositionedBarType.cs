@@ -34,16 +34,16 @@ namespace ViewModels.ObservableModels.CircularCage
             EdgeDistance = CreateObservableProperty<Length>(
                 getter: () => Model.EdgeDistance,
                 setter: r => Model.EdgeDistance = r,
-                onChanged: () => Validate(true),
-                validationResult: () => _validatableModel.EdgeDistance);
+                validate: () => Validate(true),
+                getValidationResult: () => _validatableModel.EdgeDistance);
 
             // This property is named Alpha, but it maps to the model's PolarAngle. The validator,
             // however, reports it under Alpha.
             Alpha = CreateObservableProperty<Angle>(
                 getter: () => Model.PolarAngle,
                 setter: alpha => Model.PolarAngle = alpha,
-                onChanged: () => Validate(true),
-                validationResult: () => _validatableModel.Alpha);
+                validate: () => Validate(true),
+                getValidationResult: () => _validatableModel.Alpha);
         }
     }
 }

@@ -266,7 +266,7 @@ public class CageEditorViewModel : CardViewModel, ICageEditorViewModel
     {
         // Validation runs off the UI thread. The continuation only raises ErrorColor, and it may
         // finish after the rest of this method has run.
-        Task.Run(() => _cage.Validate()).ContinueWith(t =>
+        Task.Run(() => _cage.Validate(false)).ContinueWith(t =>
         {
             OnPropertyChanged(nameof(ErrorColor));
         });
@@ -417,7 +417,7 @@ public class CageEditorViewModel : CardViewModel, ICageEditorViewModel
         RefreshResults();
         // Property validation runs in the background. The continuation raises the
         // validity-dependent properties once it completes.
-        Task.Run(() => _cageProperties.Validate()).ContinueWith(t =>
+        Task.Run(() => _cageProperties.Validate(false)).ContinueWith(t =>
         {
             OnPropertyChanged(nameof(ErrorColor));
             OnPropertyChanged(nameof(ArePropertiesValid));

@@ -290,12 +290,12 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<PhasesE
         CalculatorResultsCardViewModel.ShowDetails = false;
         // render empty chart
         await Task.WhenAll(
-            CalculatorResultsCardViewModel.StrainChart.ResetGraphAsync(),
-            CalculatorResultsCardViewModel.StrainChart.ResetGraphAsync(),
-            CalculatorResultsCardViewModel.AsideDrawSls.ResetGraphAsync(),
-            CalculatorResultsCardViewModel.AsideDrawUls.ResetGraphAsync(),
-            CalculatorResultsCardViewModel.StrainChartSls.ResetGraphAsync(),
-            CalculatorResultsCardViewModel.StrainChartUls.ResetGraphAsync());
+            ChartHelper.ResetGraphAsync(CalculatorResultsCardViewModel.StrainChart),
+            ChartHelper.ResetGraphAsync(CalculatorResultsCardViewModel.StrainChart),
+            ChartHelper.ResetGraphAsync(CalculatorResultsCardViewModel.AsideDrawSls),
+            ChartHelper.ResetGraphAsync(CalculatorResultsCardViewModel.AsideDrawUls),
+            ChartHelper.ResetGraphAsync(CalculatorResultsCardViewModel.StrainChartSls),
+            ChartHelper.ResetGraphAsync(CalculatorResultsCardViewModel.StrainChartUls));
 
         // Passing null clears the reinforced-concrete panel when no line is selected.
         CalculatorResultsCardViewModel.ReinforcedConcreteCalcViewModel.Refresh(null, _context);

@@ -71,7 +71,7 @@ namespace ViewModels.ViewModel.Calculator
             {
                 await SelectionChangedAsync();
             });
-            Current.GetInstance<IMessenger>().Register<DataChangedCalculatorMessage>(this, (r, m) =>
+            Current.GetInstance<IMessenger>().Register<ConcreteCalculatorViewModel, DataChangedCalculatorMessage>(this, (r, m) =>
             {
                 r.Refresh();
             });

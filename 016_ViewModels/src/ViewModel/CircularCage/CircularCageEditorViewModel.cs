@@ -408,7 +408,7 @@ namespace ViewModels.ViewModel.CircularCage
 
         public void RefreshResults()
         {
-            _cage.Validate();
+            _cage.Validate(false);
             SetScale();
 
             OnPropertyChanged(nameof(CageElementItems));
@@ -434,11 +434,11 @@ namespace ViewModels.ViewModel.CircularCage
             RefreshResults();
             Task.Run(() =>
             {
-                _cageProperties.Validate();
+                _cageProperties.Validate(false);
                 // The cage wrapper is rebound to the current project's cage and a new validator
                 // before validating, so errors match the current case.
                 _cage.SetModel(Project.CircularCage, new ValidatableCircularCage(Project.CircularCage, Project, ProjectInfos));
-                _cage.Validate();
+                _cage.Validate(false);
             }).ContinueWith(x =>
             {
                 OnPropertyChanged(nameof(CagePropertiesErrorColor));

@@ -194,7 +194,7 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesign
         public override void Refresh()
         {
             base.Refresh();
-            _observableModel.Validate();
+            _observableModel.Validate(false);
             OnPropertyChanged(nameof(SelectedLongitudinalMaxRegulatoryScope));
             OnPropertyChanged(nameof(SelectedLongitudinalMinRegulatoryScope));
             OnPropertyChanged(nameof(SelectedTransversalMinRegulatoryScope));

@@ -57,8 +57,8 @@ namespace ViewModels.ViewModel.PhasesEnvelopes
 
         public List<EnumWallChoice> WallChoiceList { get; } = new()
         {
-            EnumWallChoice.Left,
-            EnumWallChoice.Right
+            EnumWallChoice.Wall1,
+            EnumWallChoice.Wall2
         };
 
         public ObservableCollection<EnumLimitState> LimitStates { get; } = new()

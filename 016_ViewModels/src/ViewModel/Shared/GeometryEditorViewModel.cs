@@ -63,9 +63,9 @@ public abstract class GeometryEditorViewModel : CardViewModel, IGeometryEditorVi
         {
             Parameters.SectionType = value;
             OnPropertyChanged(nameof(SectionType));
-            CircularGeometry.Validate();
-            RectangularGeometry.Validate();
-            TSectionGeometry.Validate();
+            CircularGeometry.Validate(false);
+            RectangularGeometry.Validate(false);
+            TSectionGeometry.Validate(false);
             // Broadcast so other views recompute with the new section type.
             ServiceLocator.Current.GetInstance<IMessenger>().Send(new RefreshMessage());
         }

@@ -259,8 +259,8 @@ namespace ViewModels.ViewModel.SteelSections
         {
             base.Refresh();
 
-            ValidatableEnvelopesViewModelPhasesEnvelopes.Validate();
-            ValidatableEnvelopesViewModelSteelSections.Validate();
+            ValidatableEnvelopesViewModelPhasesEnvelopes.Validate(false);
+            ValidatableEnvelopesViewModelSteelSections.Validate(false);
 
             OnPropertyChanged("LengthUnit");
             OnPropertyChanged("LengthUnitWithNoBracket");
