@@ -277,7 +277,7 @@ namespace ViewModels.ViewModel.Cage
             if (!Project.Phasage.PhasageParameters.ShowPhasesGraph)
             {
                 RectangularGraphGenerationService res =
-                    new RectangularGraphGenerationService(Project, ProjectInfos, null);
+                    new RectangularGraphGenerationService(Project, ProjectInfos, null, EnumSlsUls.Uls);
                 res.GenerateAsTransModule2(TransversalGraph.SeriesCollection, phaseResults, ref _minTrans,
                     ref _maxTrans,
                     ref _globalZMin, ref _globalZMax, _asDiagramTrans);
@@ -412,7 +412,7 @@ namespace ViewModels.ViewModel.Cage
         private void ProcessEnvelope(IEnvelope envelope, List<IPhaseResult> phaseResults)
         {
             double maxZ = double.MaxValue, minZ = double.MinValue;
-            var res = new RectangularGraphGenerationService(Project, ProjectInfos, envelope)
+            var res = new RectangularGraphGenerationService(Project, ProjectInfos, envelope, EnumSlsUls.Uls)
                 .GetGraphResults(null, true, Project.Phasage.PhasageParameters.ShowPhasesGraph, false);
 
             // Envelopes without results or without Module2 results add nothing: no phase series,

@@ -298,7 +298,7 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<PhasesE
             ChartHelper.ResetGraphAsync(CalculatorResultsCardViewModel.StrainChartUls));
 
         // Passing null clears the reinforced-concrete panel when no line is selected.
-        CalculatorResultsCardViewModel.ReinforcedConcreteCalcViewModel.Refresh(null, _context);
+        CalculatorResultsCardViewModel.ReinforcedConcreteCalcViewModel.Refresh(null, _context, null, false);
       }
 
       UpdateAnnotations();

@@ -107,7 +107,7 @@ public abstract class CircularLongitudinalBarViewModel : UndoableDataVm<IScageFi
         CreationWizard.Load(window);
         // Assigned only when no callback is set yet, so reopening the dialog keeps the first
         // callback instead of stacking another.
-        CreationWizard.CloseActionCallback ??= (x) =>
+        CreationWizard.CloseActionCallback ??= (MessageBoxResult x) =>
         {
             if (x == MessageBoxResult.Cancel)
                 return;
