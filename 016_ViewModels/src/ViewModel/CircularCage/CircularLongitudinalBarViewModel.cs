@@ -107,7 +107,7 @@ public abstract class CircularLongitudinalBarViewModel : UndoableDataVm<IScageFi
         CreationWizard.Load(window);
         // Assigned only when no callback is set yet, so reopening the dialog keeps the first
         // callback instead of stacking another.
-        CreationWizard.CloseActionCallback ??= (MessageBoxResult x) =>
+        CreationWizard.CloseActionCallback ??= new Action<MessageBoxResult>(x =>
         {
             if (x == MessageBoxResult.Cancel)
                 return;
@@ -132,7 +132,7 @@ public abstract class CircularLongitudinalBarViewModel : UndoableDataVm<IScageFi
                 }
             }
             Notify();
-        };
+        });
         ServiceLocator.Current.GetInstance<IMessenger>()
             .Send(new OnOpenDialogMessage(CreationWizard, window, true, true, false, false, null));
     }
