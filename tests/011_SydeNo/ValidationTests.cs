@@ -71,4 +71,26 @@ public class ValidationTests
         Assert.False(strict.Check(limit));
         Assert.Equal("above", strict.ValidationMessage);
     }
+
+    private class ThrowingRule : IValidationRule<double>
+    {
+        public bool Throw { get; set; } = true;
+        public string ValidationMessage { get; set; }
+        public bool Check(double value) => Throw ? throw new InvalidOperationException("rule failed") : true;
+    }
+
+    [Fact]
+    public void Validate_AfterARuleThrew_ValidatesAgain()
+    {
+        var wall = new Wall();
+        var validatable = new ValidatableWall(wall);
+        var throwing = new ThrowingRule();
+        validatable.Ratio.Validations.Insert(0, throwing);
+        Assert.Throws<InvalidOperationException>(() => validatable.Validate());
+
+        throwing.Throw = false;
+        wall.Ratio = 0;
+        Assert.False(validatable.Validate());
+        Assert.Equal(new[] { "The value must be greater than zero" }, validatable.Errors);
+    }
 }

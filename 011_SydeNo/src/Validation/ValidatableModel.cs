@@ -142,14 +142,21 @@ namespace SydeNo.Validation
 
             _lastValidationSessionId = currentValidationId;
             // Errors from the properties come first, followed by those from AdditionalValidation.
-            var errors = ValidateModel();
-            errors.AddRange(AdditionalValidation());
-            Errors = errors;
-
-            if (rootValidation.HasValue)
+            List<string> errors;
+            try
             {
-                _currentValidationSession.Value = null;
+                errors = ValidateModel();
+                errors.AddRange(AdditionalValidation());
             }
+            finally
+            {
+                // Closed even when a rule throws, so later calls do not reuse a dead session.
+                if (rootValidation.HasValue)
+                {
+                    _currentValidationSession.Value = null;
+                }
+            }
+            Errors = errors;
 
             return IsValid;
         }

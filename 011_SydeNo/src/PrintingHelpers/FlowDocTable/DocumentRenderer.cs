@@ -37,8 +37,9 @@ public static class DocumentRenderer
             {
                 // Non-last pages take the shared column plus maxColumnsPerPage others, capped at
                 // columnCount. With 7 columns and max 3, pages i = 0 and 1 get 4 columns and the
-                // last gets (7 - 6) % 3 = 1, which is column 0 only.
-                var nColumns = i < pageCountWidth ? Math.Min(maxColumnsPerPage + 1, columnCount) : (columnCount - i * maxColumnsPerPage) % (maxColumnsPerPage);
+                // last gets 7 - 6 = 1, which is column 0 only; with 13 columns and max 13 the one
+                // page gets all 13.
+                var nColumns = i < pageCountWidth ? Math.Min(maxColumnsPerPage + 1, columnCount) : columnCount - i * maxColumnsPerPage;
 
                 // if 0 column, just a info column 
                 var grid = new Grid { Margin = new Thickness(0) };
@@ -90,7 +91,7 @@ public static class DocumentRenderer
 
                 // The loop stops early once the source lines run out, so a short last block gets
                 // fewer rows.
-                for (var l = 0; l < maxLinePerPage + 1; l++)
+                for (var l = 0; l < maxLinePerPage; l++)
                 {
                     var lineNumber = l + p * maxLinePerPage;
                     if (lineNumber >= dataTable.DataLines.Count) break;
