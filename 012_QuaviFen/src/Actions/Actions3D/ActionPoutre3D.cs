@@ -1,8 +1,6 @@
 using QuaviFen.ConvertibleData;
 using QuaviFen.DonneesInitiales;
 using QuaviFen.Localization;
-using QuaviFen.Outils.Carres3D;
-using KReaModelLibraryGeometry3Polar;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -249,8 +247,8 @@ public class ActionPoutre3D : ActionDesactivable, IDoubleCoordinateAction
                     AddError(null, "CommonErrors.EcransIdentiques");
                 }
 
-                _ = Noeud1.CheckIntegrity(ErrorMessages, ParentPhase, "");
-                _ = Noeud2.CheckIntegrity(ErrorMessages, ParentPhase, "");
+                Noeud1.CheckIntegrity(ErrorMessages, ParentPhase, "");
+                Noeud2.CheckIntegrity(ErrorMessages, ParentPhase, "");
 
                 // Other active beams in this phase, with this instance passed to
                 // GetActionsActivesAtPhase so that the beam does not match itself as a duplicate.
