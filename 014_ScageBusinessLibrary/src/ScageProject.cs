@@ -92,7 +92,7 @@ namespace ScageBusinessLibrary
 				return Length.FromMeters(1);
 			}
 
-			return double.IsNaN(multiplicator.Meters) || multiplicator.Meters <= 0 ? Length.FromMeters(double.NaN) : multiplicator;
+			return double.IsNaN(multiplicator.Meters) || multiplicator.Meters <= 0 ? Length.Zero : multiplicator;
 		}
 
 		/// <summary>

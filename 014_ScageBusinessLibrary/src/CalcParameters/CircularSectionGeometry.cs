@@ -9,7 +9,7 @@ namespace ScageBusinessLibrary.CalcParameters
     /// </summary>
     public class CircularSectionGeometry : ICircularSectionGeometry
     {
-        public Length Diameter { get; set; } = Length.FromMeters(double.NaN);
+        public Length Diameter { get; set; } = Length.Zero;
         [InjectionConstructor]
         public CircularSectionGeometry()
         {

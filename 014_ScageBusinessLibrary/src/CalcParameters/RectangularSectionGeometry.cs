@@ -6,14 +6,14 @@ using Unity;
 namespace ScageBusinessLibrary.CalcParameters
 {
     /// <summary>
-    /// Thickness and Width start as NaN until they are set.
+    /// Thickness and Width start at zero until they are set (UnitsNet 5 takes no NaN).
     /// </summary>
     [Serializable]
     public class RectangularSectionGeometry : IRectangularSectionGeometry
     {
 
-        public Length Thickness { get; set; } = Length.FromMeters(double.NaN);
-        public Length Width { get; set; } = Length.FromMeters(double.NaN);
+        public Length Thickness { get; set; } = Length.Zero;
+        public Length Width { get; set; } = Length.Zero;
         [InjectionConstructor]
 
         public RectangularSectionGeometry()

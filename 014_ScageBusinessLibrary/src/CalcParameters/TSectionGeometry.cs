@@ -11,10 +11,10 @@ namespace ScageBusinessLibrary.CalcParameters
     /// </summary>
     public class TSectionGeometry : ITSectionGeometry
     {
-        public Length Bw { get; set; } = Length.FromMeters(double.NaN);
-        public Length Bt { get; set; } = Length.FromMeters(double.NaN);
-        public Length H { get; set; } = Length.FromMeters(double.NaN);
-        public Length Ht { get; set; } = Length.FromMeters(double.NaN);
+        public Length Bw { get; set; } = Length.Zero;
+        public Length Bt { get; set; } = Length.Zero;
+        public Length H { get; set; } = Length.Zero;
+        public Length Ht { get; set; } = Length.Zero;
 
 
         [InjectionConstructor]

@@ -17,10 +17,10 @@ namespace ScageBusinessLibrary.CircularCage
 		ICircularCage
 	{
         /// <summary>
-        /// NaN means that no custom level is selected. It is reset to NaN whenever the last level
+        /// Zero when no custom level is selected (UnitsNet 5 takes no NaN). It is reset to zero whenever the last level
         /// is removed.
         /// </summary>
-        public Length SelectedPersonnalizedLevel { get; set; } = Length.FromMeters(double.NaN);
+        public Length SelectedPersonnalizedLevel { get; set; } = Length.Zero;
 
 		public CircularCage(ICircularSectionGeometry geom)
 		{
@@ -86,7 +86,7 @@ namespace ScageBusinessLibrary.CircularCage
 
 			if (PersonnalizedLevels.Count == 0)
 			{
-				SelectedPersonnalizedLevel = Length.FromMeters(double.NaN);
+				SelectedPersonnalizedLevel = Length.Zero;
 				return;
 			}
 

@@ -4,17 +4,17 @@ using UnitsNet;
 namespace ScageBusinessLibrary.CircularCage
 {
     /// <summary>
-    /// Cage settings default to NaN, which marks them as not set.
+    /// Cage settings default to zero until set (UnitsNet 5 takes no NaN).
     /// </summary>
     public class CircularCageProperties : ICircularCageProperties
     {
-        public Length MaxLongitudinalBarLength { get; set; } = Length.FromMeters(double.NaN);
+        public Length MaxLongitudinalBarLength { get; set; } = Length.Zero;
 
 
-        public Length MinimalDistanceBetweenTransversalZoneLevels { get; set; } = Length.FromMeters(double.NaN);
+        public Length MinimalDistanceBetweenTransversalZoneLevels { get; set; } = Length.Zero;
 
 
-        public Length MinimalDistanceWithWall { get; set; } = Length.FromMeters(double.NaN);
+        public Length MinimalDistanceWithWall { get; set; } = Length.Zero;
 
 
         public CircularCageProperties(ICircularCage parent)

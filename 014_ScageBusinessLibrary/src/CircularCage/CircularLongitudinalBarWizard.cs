@@ -5,15 +5,15 @@ namespace ScageBusinessLibrary.CircularCage
 {
 	/// <summary>
 	/// Default values mark the input as unset: N is int.MaxValue and the lengths and angles are
-	/// NaN.
+	/// zero (UnitsNet 5 takes no NaN).
 	/// </summary>
 	public class CircularLongitudinalBarWizard : ICircularLongitudinalBarWizard
 	{
 
 		public int N { get; set; } = int.MaxValue;
 
-		public Length Position { get; set; } = Length.FromMeters(double.NaN);
-		public Angle AlphaZero { get; set; } = Angle.FromDegrees(double.NaN);
+		public Length Position { get; set; } = Length.Zero;
+		public Angle AlphaZero { get; set; } = Angle.Zero;
 		public CircularLongitudinalBarWizard(IBarType barType)
 		{
 			BarType = barType;

@@ -12,9 +12,9 @@ namespace ScageBusinessLibrary.CircularCage
 	{
 		#region Properties
 
-		public Length EdgeDistance { get; set; } = Length.FromMeters(double.NaN);
+		public Length EdgeDistance { get; set; } = Length.Zero;
 		public int Number { get; set; } = default;
-		public Angle PolarAngle { get; set; } = Angle.FromDegrees(double.NaN);
+		public Angle PolarAngle { get; set; } = Angle.Zero;
 
 		private readonly ICircularLongitudinalBar _longitudinalBarParent;
 

@@ -27,26 +27,38 @@ namespace ScageBusinessLibrary.Loads
             this.Vy = load.Vy;
             this.VyPos = load.VyPos;
             this.VyNeg = load.VyNeg;
+            this._isEmpty = load.IsEmpty;
         }
-        public Force N { get; set; }
+
+        // UnitsNet 5 takes no NaN, so an empty (cleared) torsor is marked here: setting N, Vx, Vy
+        // or a moment makes it non-empty.
+        private bool _isEmpty;
+        private Force _n;
+        private Force _vx;
+        private Force _vy;
+        private Torque _mxPos;
+        private Torque _mxNeg;
+        private Torque _myPos;
+        private Torque _myNeg;
+        public Force N { get => _n; set { _n = value; _isEmpty = false; } }
 
         public Force NPos { get; set; }
 
         public Force NNeg { get; set; }
 
 
-        public Torque MxPos { get; set; }
+        public Torque MxPos { get => _mxPos; set { _mxPos = value; _isEmpty = false; } }
 
-        public Torque MxNeg { get; set; }
+        public Torque MxNeg { get => _mxNeg; set { _mxNeg = value; _isEmpty = false; } }
 
-        public Torque MyPos { get; set; }
+        public Torque MyPos { get => _myPos; set { _myPos = value; _isEmpty = false; } }
 
-        public Torque MyNeg { get; set; }
+        public Torque MyNeg { get => _myNeg; set { _myNeg = value; _isEmpty = false; } }
 
         /// <summary>
         /// Exact sign combinations are checked first. After that come the cases where one component
-        /// is zero, which fall back to a Pos side. If every component is zero or NaN, the result is
-        /// MxPosMyPos, because comparisons with NaN are false.
+        /// is zero, which fall back to a Pos side. If every component is zero, the result is
+        /// MxPosMyPos.
         /// </summary>
         public EnumCombinationMxMy CombinationMxMy
         {
@@ -89,7 +101,7 @@ namespace ScageBusinessLibrary.Loads
 
         /// <summary>
         /// Each axis sums Pos+Neg before the vector norm. For example, Mx 3+(-1)=2 and My 0 give
-        /// Mres 2 kN·m. A NaN in any component makes the result NaN.
+        /// Mres 2 kN·m.
         /// </summary>
         public Torque Mres
         {
@@ -99,33 +111,28 @@ namespace ScageBusinessLibrary.Loads
             }
         }
 
-        public Force Vx { get; set; }
+        public Force Vx { get => _vx; set { _vx = value; _isEmpty = false; } }
 
         public Force VxPos { get; set; }
 
         public Force VxNeg { get; set; }
 
-        public Force Vy { get; set; }
+        public Force Vy { get => _vy; set { _vy = value; _isEmpty = false; } }
 
         public Force VyPos { get; set; }
 
         public Force VyNeg { get; set; }
 
         /// <summary>
-        /// Empty means N, Vx, Vy and all four moments are NaN. The Pos/Neg N and V values are not
-        /// checked.
+        /// Empty means N, Vx, Vy and all four moments were cleared and not set since. The Pos/Neg N
+        /// and V values are not checked.
         /// </summary>
-        public bool IsEmpty
-        {
-            get
-            {
-                return double.IsNaN(this.N.Value) && double.IsNaN(this.Vx.Value) && double.IsNaN(this.Vy.Value) && double.IsNaN(this.MxPos.Value) && double.IsNaN(this.MxNeg.Value) && double.IsNaN(this.MyPos.Value) && double.IsNaN(this.MyNeg.Value);
-            }
-        }
+        public bool IsEmpty => _isEmpty;
 
         public void Clear()
         {
-            this.FillWith(double.NaN);
+            this.FillWith(0);
+            this._isEmpty = true;
         }
 
         /// <summary>

@@ -21,13 +21,13 @@ namespace ScageBusinessLibrary.Loads
             this.Sls = loadsSection.Sls.GetClone();
         }
         /// <summary>
-        /// Unity builds the object through this constructor. Level starts as NaN, and the given
+        /// Unity builds the object through this constructor. Level starts at zero (UnitsNet 5 takes no NaN), and the given
         /// torsors are stored without cloning.
         /// </summary>
         [InjectionConstructor]
         public LoadsSection(ITorsor uls, ITorsor sls)
         {
-            this.Level = Length.FromMeters(double.NaN);
+            this.Level = Length.Zero;
             this.Uls = uls;
             this.Sls = sls;
         }

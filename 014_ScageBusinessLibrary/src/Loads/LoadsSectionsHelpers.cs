@@ -255,7 +255,7 @@ public static class LoadsSectionsHelpers
 
 	/// <summary>
 	/// Same linear rule as above. Equal points give a clone of the start values. The Pos/Neg N, Vx
-	/// and Vy values are not interpolated and stay NaN from the constructor.
+	/// and Vy values are not interpolated and stay zero from the constructor.
 	/// </summary>
 	public static ICircularTorsor Interpolate(double atPoint, double startPoint, double endPoint, ICircularTorsor startValues, ICircularTorsor endValues)
 	{

@@ -21,15 +21,24 @@ namespace ScageBusinessLibrary.Loads
 			VNeg = loads.VNeg;
 			NPos = loads.NPos;
 			NNeg = loads.NNeg;
+			_isEmpty = loads.IsEmpty;
 		}
 
-		public Force N { get; set; }
+		// UnitsNet 5 takes no NaN, so an empty (cleared) torsor is marked here: setting N, MPos,
+		// MNeg or V makes it non-empty.
+		private bool _isEmpty;
+		private Force _n;
+		private Torque _mPos;
+		private Torque _mNeg;
+		private Force _v;
 
-		public Torque MPos { get; set; }
+		public Force N { get => _n; set { _n = value; _isEmpty = false; } }
 
-		public Torque MNeg { get; set; }
+		public Torque MPos { get => _mPos; set { _mPos = value; _isEmpty = false; } }
 
-		public Force V { get; set; }
+		public Torque MNeg { get => _mNeg; set { _mNeg = value; _isEmpty = false; } }
+
+		public Force V { get => _v; set { _v = value; _isEmpty = false; } }
 
 		public Force VPos { get; set; }
 
@@ -42,21 +51,15 @@ namespace ScageBusinessLibrary.Loads
 		/// <summary>
 		/// Only N, MPos, MNeg and V are checked. The Pos/Neg N and V values do not count.
 		/// </summary>
-		public bool IsEmpty
-		{
-			get
-			{
-				if (double.IsNaN(N.Value) && double.IsNaN(MPos.Value) && double.IsNaN(MNeg.Value))
-				{
-					return double.IsNaN(V.Value);
-				}
-				return false;
-			}
-		}
+		public bool IsEmpty => _isEmpty;
 
+		/// <summary>
+		/// N, MPos, MNeg and V go to zero and the torsor is empty.
+		/// </summary>
 		public void Clear()
 		{
-			FillWith(double.NaN);
+			FillWith(0);
+			_isEmpty = true;
 		}
 
 		/// <summary>
@@ -72,7 +75,7 @@ namespace ScageBusinessLibrary.Loads
 		}
 
 		/// <summary>
-		/// Scales every component, including the Pos/Neg values. NaN stays NaN.
+		/// Scales every component, including the Pos/Neg values.
 		/// </summary>
 		public void Multiply(double multiplicator)
 		{

@@ -35,13 +35,13 @@ namespace ScageBusinessLibrary.Phasage
 
         /// <summary>
         /// Zones are sorted from top to bottom. A level above the highest zone gives zero stress,
-        /// and having no zones at all gives NaN.
+        /// and having no zones at all gives zero too (UnitsNet 5 takes no NaN).
         /// </summary>
         public Pressure GetSigmaSls(WallSectionType sectionType, Length atLevel, EnumSide onSide)
         {
             if (SigmaSlsZones.Count == 0)
             {
-                return Pressure.FromMegapascals(double.NaN);
+                return Pressure.Zero;
             }
             var zonesOrderByDescending = SigmaSlsZones.OrderByDescending(n => n.Level).ToList();
             if (atLevel > zonesOrderByDescending[0].Level)
@@ -70,14 +70,14 @@ namespace ScageBusinessLibrary.Phasage
         }
 
         /// <summary>
-        /// Uses the same zone lookup as GetSigmaSls, but for the allowed crack width: NaN when
+        /// Uses the same zone lookup as GetSigmaSls, but for the allowed crack width: zero when
         /// there are no zones, zero above the top zone.
         /// </summary>
         public Length GetWkMax(WallSectionType sectionType, Length atLevel, EnumSide onSide)
         {
             if (SigmaSlsZones.Count == 0)
             {
-                return Length.FromMeters(double.NaN);
+                return Length.Zero;
             }
             var zonesOrderByDescending = SigmaSlsZones.OrderByDescending(n => n.Level).ToList();
             if (atLevel > zonesOrderByDescending[0].Level)

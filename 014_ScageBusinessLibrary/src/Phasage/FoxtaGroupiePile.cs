@@ -10,7 +10,7 @@ public class FoxtaGroupiePile : IFoxtaGroupiePile
     public Length Z { get; set; }
     
     /// <summary>
-    /// Matches only the exact values that GetDefaultVariant sets: an empty name and NaN for every
+    /// Matches only the exact values that GetDefaultVariant sets: an empty name and zero for every
     /// coordinate.
     /// </summary>
     public bool IsDefaultVariant()
@@ -39,8 +39,6 @@ public class FoxtaGroupiePile : IFoxtaGroupiePile
             return false;
         }
 
-        // NaN coordinates may not compare equal under Equals, so two default piles are not
-        // guaranteed to be equal.
         return other.Name == Name && other.X.Equals(X) && other.Y.Equals(Y) && other.Z.Equals(Z);
     }
 
@@ -49,9 +47,9 @@ public class FoxtaGroupiePile : IFoxtaGroupiePile
         return new FoxtaGroupiePile
         {
             Name = "",
-            X = Length.FromMeters(double.NaN),
-            Y = Length.FromMeters(double.NaN),
-            Z = Length.FromMeters(double.NaN)
+            X = Length.Zero,
+            Y = Length.Zero,
+            Z = Length.Zero
         };
     }
 }

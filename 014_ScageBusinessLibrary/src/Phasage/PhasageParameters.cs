@@ -11,12 +11,12 @@ public class PhasageParameters : IPhasageParameters
         RightLegendOfGraph = "B";
         // Default spacing between calculation points along the wall, 0.5 m.
         MaxCalculationStep = Length.FromMeters(0.5);
-        // NaN marks a wall depth, elevation or import bound that has not been set yet.
-        Dbottom = Length.FromMeters(double.NaN);
-        Dtop = Length.FromMeters(double.NaN);
+        // Zero marks a wall depth, elevation or import bound that has not been set yet (UnitsNet 5 takes no NaN).
+        Dbottom = Length.Zero;
+        Dtop = Length.Zero;
         Offset = Length.FromMeters(0);
-        KreaImportZTop = Length.FromMeters(double.NaN);
-        KreaImportZBottom = Length.FromMeters(double.NaN);
+        KreaImportZTop = Length.Zero;
+        KreaImportZBottom = Length.Zero;
     }
 
     public string LeftLegendOfGraph { get; set; }

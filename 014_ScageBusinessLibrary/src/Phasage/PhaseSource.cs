@@ -16,12 +16,12 @@ public class PhaseSource : IPhaseSource
     public EnumWallChoice KreaWallChoice { get; set; }
     public bool ImportEnvelopesFromKrea { get; set; }
     /// <summary>
-    /// NaN marks the spacing as not set yet, which 0 could not do because 0 is a real length.
+    /// Zero until set: UnitsNet 5 takes no NaN, so an unset spacing cannot be told from 0.
     /// </summary>
-    public Length PileSpacing { get; set; } = Length.FromMeters(double.NaN);
+    public Length PileSpacing { get; set; } = Length.Zero;
     public string ExcelUlsPhaseSourceFile { get; set; } = "";
     public string ExcelSlsPhaseSourceFile { get; set; } = "";
-    public Length ExcelRefLevel { get; set; } = Length.FromMeters(double.NaN);
+    public Length ExcelRefLevel { get; set; } = Length.Zero;
     public EnumLimitState LimitState { get; set; }
     public EnumPhaseSourceType PhaseSourceType { get; set; }
     public System.Collections.Generic.List<IPhase> PhasesRef { get; set; } = new ();

@@ -19,17 +19,17 @@ public class SigmaSlsZone : ISigmaSlsZone
 	public Length WkMaxRight { get; set; }
 
 	/// <summary>
-	/// Every field starts as NaN so that "not computed" can be told apart from a real zero stress
-	/// or crack width.
+	/// Every field starts at zero: UnitsNet 5 takes no NaN, so "not computed" cannot be told apart
+	/// from a real zero stress or crack width.
 	/// </summary>
 	public SigmaSlsZone()
 	{
-		Level = Length.FromMeters(double.NaN);
-		WkMax = Length.FromMeters(double.NaN);
-		WkMaxLeft = Length.FromMeters(double.NaN);
-		WkMaxRight = Length.FromMeters(double.NaN);
-		SigmaSls = Pressure.FromMegapascals(double.NaN);
-		SigmaSlsLeft = Pressure.FromMegapascals(double.NaN);
-		SigmaSlsRight = Pressure.FromMegapascals(double.NaN);
+		Level = Length.Zero;
+		WkMax = Length.Zero;
+		WkMaxLeft = Length.Zero;
+		WkMaxRight = Length.Zero;
+		SigmaSls = Pressure.Zero;
+		SigmaSlsLeft = Pressure.Zero;
+		SigmaSlsRight = Pressure.Zero;
 	}
 }

@@ -5,8 +5,8 @@ namespace ScageBusinessLibrary.PreliminaryDesign
     public class Diameter : IDiameter
     {
         /// <summary>
-        /// NaN marks a diameter that has not been entered.
+        /// Zero marks a diameter that has not been entered (UnitsNet 5 takes no NaN).
         /// </summary>
-        public Length Value { get; set; } = Length.FromMeters(double.NaN);
+        public Length Value { get; set; } = Length.Zero;
     }
 }

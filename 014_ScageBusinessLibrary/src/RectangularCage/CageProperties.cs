@@ -5,17 +5,17 @@ namespace ScageBusinessLibrary.RectangularCage;
 public class CageProperties : ICageProperties
 {
     /// <summary>
-    /// NaN until set, so sizes computed before setting Width or Thickness come out NaN rather than
-    /// silently 0.
+    /// Zero until set (UnitsNet 5 takes no NaN), so sizes computed before setting Width or
+    /// Thickness come out from 0.
     /// </summary>
-    public UnitsNet.Length Width { get; set; } = UnitsNet.Length.FromMeters(double.NaN);
+    public UnitsNet.Length Width { get; set; } = UnitsNet.Length.Zero;
 
     //Soffit + Roof
-    public UnitsNet.Length Thickness { get; set; } = UnitsNet.Length.FromMeters(double.NaN);
+    public UnitsNet.Length Thickness { get; set; } = UnitsNet.Length.Zero;
 
-    public UnitsNet.Length MaxElementLength { get; set; } = UnitsNet.Length.FromMeters(double.NaN);
+    public UnitsNet.Length MaxElementLength { get; set; } = UnitsNet.Length.Zero;
 
-    public UnitsNet.Length MaxLongitudinalBarLength { get; set; } = UnitsNet.Length.FromMeters(double.NaN);
+    public UnitsNet.Length MaxLongitudinalBarLength { get; set; } = UnitsNet.Length.Zero;
     public UnitsNet.Length MinimalDistanceBetweenTransversalZoneLevels { get; set; } = UnitsNet.Length.FromMeters(0.1);
 
     /// <summary>

@@ -183,9 +183,9 @@ public class RectangularCage : Cage<IRectangularCageElement, IRectangularTransve
     {
         if (bar.BarGroupPosition == null)
         {
-            // NaN marks a bar that belongs to no group, so it is never compared as a real
+            // Zero (UnitsNet 5 takes no NaN) marks a bar that belongs to no group, so it is never compared as a real
             // distance.
-            return Length.FromMeters(double.NaN);
+            return Length.Zero;
         }
         var index = BarGroupPositionItems.IndexOf(bar.BarGroupPosition);
         

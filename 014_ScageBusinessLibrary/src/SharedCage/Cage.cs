@@ -63,7 +63,7 @@ namespace ScageBusinessLibrary.SharedCage
         /// <returns>a list of transversal zones sorted out by the descending height of the top of the zone</returns>
         public List<ITransversalZone> GetSortedTransversalZones()
         {
-            // Zones with a NaN Ztop or a NaN Spacing are left out, so the result can hold fewer
+            // Zones with a NaN Ztop or a NaN Spacing (read from a file) are left out, so the result can hold fewer
             // zones than the elements do.
             var res = new List<ITransversalZone>();
             this.CageElementItems.ForEach(x =>
@@ -147,9 +147,8 @@ namespace ScageBusinessLibrary.SharedCage
 
                 var currentLevel = currentElementItem.GetTransversalMaximumLevel();
 
-                // Double.Equals treats NaN as equal to NaN, so elements without transversal zones
-                // are skipped.
-                if (!currentLevel.Meters.Equals(Double.NaN))
+                // Elements without transversal zones are skipped.
+                if (currentElementItem.GetTransversalZoneItemsNotOrdered().Count > 0)
                 {
                     res.Add(currentLevel);
                 }
@@ -168,7 +167,7 @@ namespace ScageBusinessLibrary.SharedCage
 
                 var currentLevel = currentElementItem.GetTransversalMinimumLevel();
 
-                if (!currentLevel.Meters.Equals(Double.NaN))
+                if (currentElementItem.GetTransversalZoneItemsNotOrdered().Count > 0)
                 {
                     res.Add(currentLevel);
                 }

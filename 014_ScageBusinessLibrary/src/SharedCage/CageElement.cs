@@ -21,9 +21,9 @@ namespace ScageBusinessLibrary.SharedCage
         #endregion
 
         #region Public Properties
-        public Length Ztop { get; set; } = Length.FromMeters(Double.NaN);
+        public Length Ztop { get; set; } = Length.Zero;
 
-        public Length Zbottom { get; set; } = Length.FromMeters(Double.NaN);
+        public Length Zbottom { get; set; } = Length.Zero;
         #endregion
 
         #region Constructors
@@ -200,10 +200,11 @@ namespace ScageBusinessLibrary.SharedCage
         /// </summary>
         public Length GetTransversalMaximumLevel()
         {
-            // Returns NaN with no zones. The cage-level maximum and minimum queries drop NaN.
+            // Returns zero with no zones (UnitsNet 5 takes no NaN). The cage-level maximum and
+            // minimum queries skip elements without zones.
             if ((_transversalZoneItems == null) || (_transversalZoneItems.Count == 0))
             {
-                return Length.FromMeters(Double.NaN);
+                return Length.Zero;
             }
 
             var res = _transversalZoneItems.Max(x => x.Ztop); 
@@ -215,7 +216,7 @@ namespace ScageBusinessLibrary.SharedCage
 
             if ((_transversalZoneItems == null) || (_transversalZoneItems.Count == 0))
             {
-                return Length.FromMeters(Double.NaN);
+                return Length.Zero;
             }
 
             // The minimum uses the lower transversal level, while the maximum uses Ztop.

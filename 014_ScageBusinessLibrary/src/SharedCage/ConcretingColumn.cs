@@ -30,8 +30,8 @@ namespace ScageBusinessLibrary.SharedCage
         public ConcretingColumn(ICage parentCage)
         {
             this._parentCage = parentCage;
-            this.XPosition = Length.FromMeters(Double.NaN);
-            this.Diameter = Length.FromMeters(Double.NaN);
+            this.XPosition = Length.Zero;
+            this.Diameter = Length.Zero;
         }
 
         /// <summary>

@@ -11,9 +11,9 @@ namespace ScageBusinessLibrary.SharedCage
         #endregion
 
         #region Public Properties
-        public Length Ztop { get; set; } = Length.FromMeters(Double.NaN);
+        public Length Ztop { get; set; } = Length.Zero;
 
-        public Length Zbottom { get; set; } = Length.FromMeters(Double.NaN);
+        public Length Zbottom { get; set; } = Length.Zero;
 
         #endregion
 

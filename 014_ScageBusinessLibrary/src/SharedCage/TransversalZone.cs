@@ -24,16 +24,16 @@ namespace ScageBusinessLibrary.SharedCage
             _parentCageElement = parentCageElement;
         }
 
-        public Length Ztop { get; set; } = Length.FromMeters(Double.NaN);
+        public Length Ztop { get; set; } = Length.Zero;
 
-        public Length Spacing { get; set; } = Length.FromMeters(Double.NaN);
+        public Length Spacing { get; set; } = Length.Zero;
 
         public ICageElement ParentCageElement => _parentCageElement;
 
         public ICage ParentCage => _parentCageElement?.ParentCage;
 
         /// <returns>the levels, sorted by descending level; empty when Ztop, Spacing or the
-        /// element are not set</returns>
+        /// element are not set (a zone without levels has Ztop as upper and lower level)</returns>
         public List<Length> GetTransversalLevels()
         {
             var res = new List<Length>();
@@ -70,13 +70,13 @@ namespace ScageBusinessLibrary.SharedCage
         public Length GetUpperTransversalLevel()
         {
             var levels = GetTransversalLevels();
-            return levels.Count == 0 ? Length.FromMeters(Double.NaN) : levels[0];
+            return levels.Count == 0 ? Ztop : levels[0];
         }
 
         public Length GetLowerTransversalLevel()
         {
             var levels = GetTransversalLevels();
-            return levels.Count == 0 ? Length.FromMeters(Double.NaN) : levels[levels.Count - 1];
+            return levels.Count == 0 ? Ztop : levels[levels.Count - 1];
         }
 
         /// <summary>

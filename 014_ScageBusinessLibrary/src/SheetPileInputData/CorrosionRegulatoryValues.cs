@@ -56,10 +56,10 @@ namespace ScageBusinessLibrary.SheetPileInputData
             var lifeSteps = standard == EnumStandard.EurocodeUk ? ServiceLivesUk : ServiceLivesFrance;
             var lossTable = standard == EnumStandard.EurocodeUk ? LossesUk : LossesFrance;
 
-            // A NaN life or an environment missing from the table gives a NaN length, not an
+            // A NaN life or an environment missing from the table gives a zero length (UnitsNet 5 takes no NaN), not an
             // exception.
             if (double.IsNaN(years) || !lossTable.TryGetValue(environment, out var loss))
-                return Length.FromMillimeters(double.NaN);
+                return Length.Zero;
 
             // Lives at or below 0 are held at the first entry.
             if (years <= lifeSteps[0])

@@ -14,15 +14,15 @@ namespace ScageBusinessLibrary.SheetPileInputData
         /// <summary>
         /// NaN marks a value that has not been set yet, so it is not mistaken for 0.
         /// </summary>
-        public Pressure Fy { get; set; } = Pressure.FromMegapascals(double.NaN);
+        public Pressure Fy { get; set; } = Pressure.Zero;
         /// <summary>
         /// Defaults to reducing fy to the class 3 limit.
         /// </summary>
         public bool ReduceFyToClass3 { get; set; } = true;
 
         public bool HydrostaticEffect { get; set; }
-        public Pressure FyRd { get; set; } = Pressure.FromMegapascals(double.NaN);
-        public Length DifferentialHydrostaticPressure { get; set; } = Length.FromMeters(double.NaN);
+        public Pressure FyRd { get; set; } = Pressure.Zero;
+        public Length DifferentialHydrostaticPressure { get; set; } = Length.Zero;
         public double HydrostaticReductionFactor { get; set; } = double.NaN;
     }
 }

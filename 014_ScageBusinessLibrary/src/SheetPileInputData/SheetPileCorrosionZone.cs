@@ -6,23 +6,23 @@ namespace ScageBusinessLibrary.SheetPileInputData
 {
     /// <summary>
     /// One corrosion zone of a sheet pile, with separate left and right values. An int of
-    /// Int32.MaxValue marks "not set", and a Length of NaN marks "not set".
+    /// Int32.MaxValue marks "not set", and a Length of zero marks "not set" (UnitsNet 5 takes no NaN).
     /// </summary>
     public class SheetPileCorrosionZone
     {
         #region Public Properties
         public int Zone { get; set; } = -1;
-        public Length ZBottom { get; set; } = Length.FromMeters(Double.NaN);
-        public Length LeftCorrosion { get; set; } = Length.FromMillimeters(Double.NaN);
-        public Length RightCorrosion { get; set; } = Length.FromMillimeters(Double.NaN);
-        public Length LeftCorrosionRate { get; set; } = Length.FromMillimeters(Double.NaN);
-        public Length RightCorrosionRate { get; set; } = Length.FromMillimeters(Double.NaN);
+        public Length ZBottom { get; set; } = Length.Zero;
+        public Length LeftCorrosion { get; set; } = Length.Zero;
+        public Length RightCorrosion { get; set; } = Length.Zero;
+        public Length LeftCorrosionRate { get; set; } = Length.Zero;
+        public Length RightCorrosionRate { get; set; } = Length.Zero;
         public EnumCorrosionEnvironment LeftEnvironment { get; set; }
         public EnumCorrosionEnvironment RightEnvironment { get; set; }
 
         /// <summary>
         /// Int32.MaxValue means no protection duration was entered. The regulatory method reads it
-        /// as 0; the specific method returns NaN for it when protection is considered.
+        /// as 0; the specific method returns zero for it when protection is considered.
         /// </summary>
         public int LeftProtection { get; set; } = Int32.MaxValue;
 
@@ -38,7 +38,7 @@ namespace ScageBusinessLibrary.SheetPileInputData
             this.RightProtection, corrosion, standard);
 
         /// <summary>
-        /// ServiceLife of Int32.MaxValue, or no corrosion settings at all, gives NaN rather than a
+        /// ServiceLife of Int32.MaxValue, or no corrosion settings at all, gives zero (UnitsNet 5 takes no NaN) rather than a
         /// loss.
         /// </summary>
         private static Length GetTotalCorrosion(Length corrosionRate, EnumCorrosionEnvironment environment, int protection, 
@@ -46,7 +46,7 @@ namespace ScageBusinessLibrary.SheetPileInputData
         {
             if (corrosion == null || corrosion.ServiceLife == Int32.MaxValue)
             {
-                return Length.FromMillimeters(Double.NaN);
+                return Length.Zero;
             }
 
             if (corrosion.Method == EnumCorrosionMethod.Regulatory)
@@ -80,7 +80,7 @@ namespace ScageBusinessLibrary.SheetPileInputData
         {
             if (Double.IsNaN(corrosionRate.Millimeters))
             {
-                return Length.FromMillimeters(Double.NaN);
+                return Length.Zero;
             }
 
             if (!corrosion.ConsiderProtection)
@@ -89,10 +89,10 @@ namespace ScageBusinessLibrary.SheetPileInputData
             }
             else
             {
-                // An unset protection cannot be deducted, so the loss is reported as NaN.
+                // An unset protection cannot be deducted, so the loss is reported as zero (UnitsNet 5 takes no NaN).
                 if (protection == Int32.MaxValue)
                 {
-                    return Length.FromMillimeters(Double.NaN);
+                    return Length.Zero;
                 }
             }
 

@@ -4,17 +4,17 @@ using UnitsNet;
 namespace ScageBusinessLibrary.SheetPileInputData
 {
     /// <summary>
-    /// NaN defaults flow through arithmetic, so an unset dimension shows as NaN in results instead
+    /// Zero defaults (UnitsNet 5 takes no NaN); an unset dimension gives zero in results instead
     /// of a plausible zero.
     /// </summary>
     public class SheetPileGeometry
     {
         #region Public Properties
-        public Length Zsup { get; set; } = Length.FromMeters(Double.NaN);
-        public Length HSheetPile { get; set; } = Length.FromMeters(Double.NaN);
+        public Length Zsup { get; set; } = Length.Zero;
+        public Length HSheetPile { get; set; } = Length.Zero;
 
         public bool CheckBuckling { get; set; }
-        public Length LBuckling { get; set; } = Length.FromMeters(Double.NaN);
+        public Length LBuckling { get; set; } = Length.Zero;
         #endregion
 
         #region Public Methods

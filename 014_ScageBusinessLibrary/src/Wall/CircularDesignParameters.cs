@@ -34,13 +34,13 @@ public class CircularDesignParameters : DesignParameters, ICircularDesignParamet
 
     public string Name { get; set; } = string.Empty;
 
-    public Pressure SlsSigma { get; set; } = Pressure.FromMegapascals(double.NaN);
+    public Pressure SlsSigma { get; set; } = Pressure.Zero;
 
-    public Length PhiEq { get; set; } = Length.FromMeters(double.NaN);
+    public Length PhiEq { get; set; } = Length.Zero;
 
-    public Length MinimalDistanceWithWall { get; set; } = Length.FromMeters(double.NaN);
+    public Length MinimalDistanceWithWall { get; set; } = Length.Zero;
 
-    public Length WkMax { get; set; } = Length.FromMeters(double.NaN);
+    public Length WkMax { get; set; } = Length.Zero;
 
     public List<ICircularLoadsSection> Loads { get; set; } = new List<ICircularLoadsSection>();
 

@@ -35,29 +35,29 @@ public class ConcreteDesignParameters : IConcreteDesignParameters {
 		_wallMaterial = wallMaterial;
 		// Each derived strength is a lambda evaluated on demand, so it follows later changes to
 		// K1, K2, K3, Kf, AlphaCc, AlphaCt, Cmax and Fck.
-		SlsSigmaMeanAllowedFrequent = new LockableValue<Pressure>(() => Pressure.FromMegapascals(0.3 * K3 * FckStar.Value.Megapascals), Pressure.FromKilopascals(double.NaN));
+		SlsSigmaMeanAllowedFrequent = new LockableValue<Pressure>(() => Pressure.FromMegapascals(0.3 * K3 * FckStar.Value.Megapascals), Pressure.Zero);
 		// The limit is the smaller of K3·FckStar and Fck; with K3 = 1 and FckStar below Fck,
 		// FckStar governs.
-		SlsSigmaMaxAllowedFrequent = new LockableValue<Pressure>(() => Pressure.FromMegapascals(0.6 * Math.Min(K3 * FckStar.Value.Megapascals, Fck.Value.Megapascals)), Pressure.FromKilopascals(double.NaN));
-		SlsSigmaMaxAllowedQuasiPermanent = new LockableValue<Pressure>(() => Pressure.FromMegapascals(0.45 * K3 * FckStar.Value.Megapascals), Pressure.FromKilopascals(double.NaN));
+		SlsSigmaMaxAllowedFrequent = new LockableValue<Pressure>(() => Pressure.FromMegapascals(0.6 * Math.Min(K3 * FckStar.Value.Megapascals, Fck.Value.Megapascals)), Pressure.Zero);
+		SlsSigmaMaxAllowedQuasiPermanent = new LockableValue<Pressure>(() => Pressure.FromMegapascals(0.45 * K3 * FckStar.Value.Megapascals), Pressure.Zero);
 		// The partial factor set is looked up when the value is evaluated, not here, so a missing
 		// situation key only fails at first read.
-		UlsFcd = new LockableValue<Pressure>(() => CalculateEc2Fcd(AlphaCc, PartialFactors[EnumUlsSituation.Transient].GammaC), Pressure.FromKilopascals(double.NaN));
-		UlsFctd = new LockableValue<Pressure>(() => CalculateEc2Fctd(AlphaCt, PartialFactors[EnumUlsSituation.Transient].GammaC), Pressure.FromKilopascals(double.NaN));
-		UlsAccFcd = new LockableValue<Pressure>(() => CalculateEc2Fcd(1, PartialFactors[EnumUlsSituation.Accidental].GammaC), Pressure.FromKilopascals(double.NaN));
-		UlsAccFctd = new LockableValue<Pressure>(() => CalculateEc2Fctd(1, PartialFactors[EnumUlsSituation.Accidental].GammaC), Pressure.FromKilopascals(double.NaN));
-		UlsSeismicFcd = new LockableValue<Pressure>(() => CalculateEc2Fcd(1, PartialFactors[EnumUlsSituation.Seismic].GammaC), Pressure.FromKilopascals(double.NaN));
-		UlsSeismicFctd = new LockableValue<Pressure>(() => CalculateEc2Fctd(1, PartialFactors[EnumUlsSituation.Seismic].GammaC), Pressure.FromKilopascals(double.NaN));
-		Fck = new LockableValue<Pressure>(() => Concrete.Fck, Pressure.FromKilopascals(double.NaN));
+		UlsFcd = new LockableValue<Pressure>(() => CalculateEc2Fcd(AlphaCc, PartialFactors[EnumUlsSituation.Transient].GammaC), Pressure.Zero);
+		UlsFctd = new LockableValue<Pressure>(() => CalculateEc2Fctd(AlphaCt, PartialFactors[EnumUlsSituation.Transient].GammaC), Pressure.Zero);
+		UlsAccFcd = new LockableValue<Pressure>(() => CalculateEc2Fcd(1, PartialFactors[EnumUlsSituation.Accidental].GammaC), Pressure.Zero);
+		UlsAccFctd = new LockableValue<Pressure>(() => CalculateEc2Fctd(1, PartialFactors[EnumUlsSituation.Accidental].GammaC), Pressure.Zero);
+		UlsSeismicFcd = new LockableValue<Pressure>(() => CalculateEc2Fcd(1, PartialFactors[EnumUlsSituation.Seismic].GammaC), Pressure.Zero);
+		UlsSeismicFctd = new LockableValue<Pressure>(() => CalculateEc2Fctd(1, PartialFactors[EnumUlsSituation.Seismic].GammaC), Pressure.Zero);
+		Fck = new LockableValue<Pressure>(() => Concrete.Fck, Pressure.Zero);
 		// With Fck 30 MPa: 0.30 × 30^(2/3) ≈ 0.30 × 9.65 ≈ 2.90 MPa, and Fctk005 ≈ 2.03 MPa.
-		Fctm = new LockableValue<Pressure>(() => Pressure.FromMegapascals(0.30 * Math.Pow(Concrete.Fck.Megapascals, 2 / 3.0)), Pressure.FromKilopascals(double.NaN));
-		Fctk005 = new LockableValue<Pressure>(() => 0.7 * Fctm.Value, Pressure.FromKilopascals(double.NaN));
+		Fctm = new LockableValue<Pressure>(() => Pressure.FromMegapascals(0.30 * Math.Pow(Concrete.Fck.Megapascals, 2 / 3.0)), Pressure.Zero);
+		Fctk005 = new LockableValue<Pressure>(() => 0.7 * Fctm.Value, Pressure.Zero);
 		FckStar = new LockableValue<Pressure>(() => {
 			// Under the Eurocode annex the divider is K1·K2, otherwise Kf. With Fck 30 MPa, Cmax
 			// 35 MPa, K1 1.3 and K2 1, FckStar = 30 / 1.3 ≈ 23.1 MPa.
 			double divider = _wallMaterial.StandardAnnex == StandardAnnexEnum.Eurocode ? K1 * K2 : Kf;
 			return Pressure.FromMegapascals(Math.Min(Fck.Value.Megapascals, Cmax.Megapascals) / divider);
-		}, Pressure.FromKilopascals(double.NaN));
+		}, Pressure.Zero);
 	}
 
 	/// <summary>

@@ -29,7 +29,7 @@ public class SectionCalculationParameters : DesignParameters, ISectionCalculatio
 	}
 
 	/// <summary>
-	/// WkMaxLeft and WkMaxRight are not set here and keep their NaN defaults.
+	/// WkMaxLeft and WkMaxRight are not set here and keep their zero defaults.
 	/// </summary>
 	public SectionCalculationParameters(EnumBendingMode bendingMode, ISteelPositions steelPosition, EnumUlsSituation ulsSituation, EnumSlsSituation slsSituation, EnumLimitState limitState, Pressure slsSigmaLeft,
 		Pressure slsSigmaRight, ICrackOpeningInputParameters crackOpeningInputParameters) {
@@ -72,12 +72,12 @@ public class SectionCalculationParameters : DesignParameters, ISectionCalculatio
 	public EnumBendingMode BendingMode { get; set; }
 	public ICrackOpeningInputParameters CrackOpeningInputParameters { get; set; }
 	/// <summary>
-	/// NaN marks the stress and crack-width limits as unset until a caller assigns them.
+	/// The stress and crack-width limits start at zero until a caller assigns them (UnitsNet 5 takes no NaN).
 	/// </summary>
-	public Pressure SlsSigmaLeft { get; set; } = Pressure.FromMegapascals(double.NaN);
-	public Pressure SlsSigmaRight { get; set; } = Pressure.FromMegapascals(double.NaN);
-	public Length WkMaxLeft { get; set; } = Length.FromMeters(double.NaN);
-	public Length WkMaxRight { get; set; } = Length.FromMeters(double.NaN);
+	public Pressure SlsSigmaLeft { get; set; } = Pressure.Zero;
+	public Pressure SlsSigmaRight { get; set; } = Pressure.Zero;
+	public Length WkMaxLeft { get; set; } = Length.Zero;
+	public Length WkMaxRight { get; set; } = Length.Zero;
 	public EnumLimitState LimitState { get; set; }
 
 	public ISteelSectionsSet PracticalSteelSectionsSet { get; set; }

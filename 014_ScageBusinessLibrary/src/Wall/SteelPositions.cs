@@ -11,11 +11,11 @@ namespace ScageBusinessLibrary.Wall;
 public class SteelPositions : ISteelPositions {
 
 	/// <summary>
-	/// NaN marks the positions as not yet entered.
+	/// The positions start at zero until entered (UnitsNet 5 takes no NaN).
 	/// </summary>
 	public SteelPositions() {
-		Dbottom = Length.FromMeters(double.NaN);
-		Dtop = Length.FromMeters(double.NaN);
+		Dbottom = Length.Zero;
+		Dtop = Length.Zero;
 	}
 
 	public Length Dbottom { get; set; }

@@ -1,0 +1,90 @@
+using ScageBusinessLibrary.CalcParameters;
+using ScageBusinessLibrary.KernelExchange;
+using ScageBusinessLibrary.Loads;
+using ScageBusinessLibrary.Results.Circular;
+using ScageBusinessLibrary.Results.Design;
+using ScageBusinessLibrary.Serialization;
+using ScageBusinessLibrary.Wall;
+using UnitsNet;
+
+namespace Tests.ScageBusinessLibrary;
+
+public class SerializationTests
+{
+    private static T RoundTrip<T>(Action<BinaryWriter> write, Func<BinaryReader, T> read)
+    {
+        using var stream = new MemoryStream();
+        using (var writer = new BinaryWriter(stream, System.Text.Encoding.UTF8, true))
+        {
+            write(writer);
+        }
+
+        stream.Position = 0;
+        using var reader = new BinaryReader(stream);
+        var result = read(reader);
+        Assert.Equal(stream.Length, stream.Position);
+        return result;
+    }
+
+    [Fact]
+    public void KernelInput_RoundTrip_KeepsMaterialValuesAndSharedObjects()
+    {
+        var wall = new WallMaterial(new Concrete { Fck = Pressure.FromMegapascals(35) }, new Steel());
+        wall.ConcreteDesignParameters.SlsSigmaMaxAllowedFrequent.IsLocked = false;
+        wall.ConcreteDesignParameters.SlsSigmaMaxAllowedFrequent.Value = Pressure.FromMegapascals(12);
+        var geometry = new RectangularSectionGeometry { Thickness = Length.FromMeters(0.6), Width = Length.FromMeters(2.4) };
+        IRectangularDesignCalculationInput input = new RectangularDesignCalculationInput
+        {
+            Geometry = geometry,
+            WallMaterial = wall,
+            DesignParameters = new List<ISectionCalculationParameters>(),
+            DefaultCalculation = true
+        };
+
+        var read = RoundTrip(w => SerializationUtils.Serialize(input, w), SerializationUtils.DeSerializeDesignCalculationInput);
+
+        Assert.Equal(0.6, read.Geometry.Thickness.Meters);
+        Assert.True(read.DefaultCalculation);
+        var design = new ConcreteDesign(read.WallMaterial.Concrete, read.WallMaterial.ConcreteDesignParameters);
+        Assert.Equal(new ConcreteDesign(wall.Concrete, wall.ConcreteDesignParameters).GetFcd(EnumUlsSituation.Transient), design.GetFcd(EnumUlsSituation.Transient));
+        Assert.Equal(12, design.SlsSigmaMaxAllowedFrequent.Megapascals);
+        Assert.False(read.WallMaterial.ConcreteDesignParameters.SlsSigmaMaxAllowedFrequent.IsLocked);
+        Assert.Same(read.WallMaterial.Concrete, read.WallMaterial.ConcreteDesignParameters.Concrete);
+        Assert.Equal(1.5, read.WallMaterial.PartialFactors[EnumUlsSituation.Transient].GammaC);
+    }
+
+    [Fact]
+    public void Results_RoundTrip_SectionAndCircular()
+    {
+        ISectionResults section = new SectionResults { IsUlsValid = true, DeltaPrime = 0.1 };
+        section.Design.Uls = new global::ScageBusinessLibrary.Results.Design.Uls.SectionDesignResultsUls();
+        section.Design.Uls.PositiveFlexural.AsTop = Area.FromSquareCentimeters(12);
+
+        var readSection = RoundTrip(w => SerializationUtils.Serialize(section, w), SerializationUtils.DeSerializeDesignRectangularSectionResults);
+        Assert.True(readSection.IsUlsValid);
+        Assert.Equal(12, readSection.Design.Uls.PositiveFlexural.AsTop.SquareCentimeters, 9);
+
+        var uls = new CircularResultsUls { AllowableBending = Torque.FromKilonewtonMeters(800), MobilizationRateOfBendingStrength = 50 };
+        uls.UlsInteractionDiagram.UlsPositiveInteractionDiagram.Add(new InteractionDiagramSegment
+        {
+            Points = { new ResistantResultantTorsor { N = Force.FromMeganewtons(1), M = Torque.FromMeganewtonMeters(2) } }
+        });
+        ICircularLoadSectionResult result = new CircularLoadSectionResult
+        {
+            Loads = new CircularLoadsSection { Level = Length.FromMeters(-3) },
+            UlsCircularResults = uls,
+            UlsCircularResultsRegularFlexion = uls
+        };
+
+        var full = RoundTrip(w => SerializationUtils.Serialize(result, true, true, w), r => SerializationUtils.DeSerializeCircularLoadSectionResults(r, true, true));
+        Assert.Equal(-3, full.Loads.Level.Meters);
+        Assert.Same(full.UlsCircularResults, full.UlsCircularResultsRegularFlexion);
+        Assert.Equal(2, full.UlsCircularResults.UlsInteractionDiagram.UlsPositiveInteractionDiagram[0].Points[0].M.MeganewtonMeters);
+        Assert.Null(full.SlsCircularResults);
+
+        var light = RoundTrip(w => SerializationUtils.Serialize(result, false, false, w), r => SerializationUtils.DeSerializeCircularLoadSectionResults(r, false, false));
+        Assert.Equal(800, light.UlsCircularResults.AllowableBending.KilonewtonMeters, 9);
+        Assert.Null(light.UlsCircularResults.UlsInteractionDiagram);
+        Assert.Null(light.UlsCircularResultsRegularFlexion);
+    }
+}
