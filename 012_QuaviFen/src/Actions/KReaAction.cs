@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using QuaviFen.ConvertibleData;
+using QuaviFen.DonneesInitiales;
 using QuaviFen.ExtensionMethods;
 using QuaviFen.Helpers;
 using static QuaviFen.Project;
@@ -108,7 +109,7 @@ namespace QuaviFen.Actions
         /// Initialisation de l'action à partir d'une ligne de données
         /// </summary>
         /// <param name="oLine"></param>
-        public abstract void InitFromDataLineDescriptor(IDataLineDescriptor oLine);
+        public virtual void InitFromDataLineDescriptor(IDataLineDescriptor oLine) { }
 
         /// <summary>
         /// Transposition des cotes de l'action

@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using QuaviFen.ConvertibleData;
+
+namespace QuaviFen.Actions
+{
+    /// <summary>
+    /// Surcharge de Boussinesq
+    /// </summary>
+    public class ActionSurchargeBoussinesq : ActionDesactivableCombinable
+    {
+        public ActionSurchargeBoussinesq()
+        {
+            TypeAction = EnumActions.SurchargeBoussinesq;
+            InitValues();
+        }
+
+        public ActionSurchargeBoussinesq(Phase parentPhase) : this()
+        {
+            ParentPhase = parentPhase;
+        }
+
+        public Data NiveauApplication { get; set; }
+
+        public Data ValeurSurcharge { get; set; }
+
+        public Data ParametreCorrecteur { get; set; }
+
+        public EnumNatureChargePermanenteVariable NatureSurcharge { get; set; }
+
+        /// <summary>
+        /// Valeurs initiales
+        /// </summary>
+        protected void InitValues()
+        {
+                NiveauApplication = DataHelper.GetInitializedData(NiveauApplication, "z", EnumDataType.DistanceCote);
+                ValeurSurcharge = DataHelper.GetInitializedData(ValeurSurcharge, "q", EnumDataType.Pression);
+                ParametreCorrecteur = DataHelper.GetInitializedData(ParametreCorrecteur, "a", EnumDataType.SansUnite);
+        }
+
+        public override bool CheckIntegrity()
+        {
+            ErrorMessages.Clear();
+            return !ErrorMessages.HasError;
+        }
+
+        public override string GetLocalizedActionName()
+        {
+            return Project.Localizer[string.Format("Actions.{0}", GetType().Name), Localization.LocalizedGroup.Enumerations];
+        }
+
+        public override List<string> GetStringToPrint(bool forElu)
+        {
+            return new List<string> { GetLocalizedActionName() };
+        }
+
+        public override void InitFromDataLineDescriptor(IDataLineDescriptor oLine)
+        {
+        }
+
+        public override void Transpose(double refValue)
+        {
+        }
+    }
+}
