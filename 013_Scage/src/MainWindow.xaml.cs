@@ -22,6 +22,13 @@ public partial class MainWindow : Window
 
         DialogHandler.Init();
         this.DataContext = Bootstrap.Bootstrap.MainViewModel;
+        // The main view model's keyboard commands (save, open, new, print, undo, redo) reach it
+        // through the window, and its undo stacks are watched once the window is loaded.
+        if (this.DataContext is SydeNo.ViewModels.UndoRedoVm mainViewModel)
+        {
+            this.CommandBindings.AddRange(mainViewModel.CommandBindings);
+            this.Loaded += (s, e) => mainViewModel.WindowLoadedCommand.Execute(null);
+        }
         ServiceLocator.Current.GetInstance<IMessenger>().Register<MainWindow, UserErrorMessage>(this, (r, m) => r.OnUserErrorMessage(m));
     }
 
