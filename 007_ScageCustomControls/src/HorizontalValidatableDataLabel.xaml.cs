@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using SydeNo.ModelUtils;
 using ViewModels.Shared;
-using ZoomAndPan;
 
 namespace ScageCustomControls
 {

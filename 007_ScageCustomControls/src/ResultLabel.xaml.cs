@@ -3,9 +3,7 @@ using System.ComponentModel;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using SydeNo.Units;
 using SydeNo.ModelUtils;
-using ViewModels.UserSettings;
 using Providers.DataFormater;
 using ViewModels.Shared;
 

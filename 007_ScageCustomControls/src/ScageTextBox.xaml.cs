@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using ZoomAndPan;
 
 namespace ScageCustomControls
 {
@@ -209,10 +208,10 @@ namespace ScageCustomControls
             GotFocus += (s, e) => {
                 // Sets the enclosing ListView's SelectedItem to this row's data item. With no
                 // ListViewItem or ListView ancestor nothing changes.
-                ListViewItem? _parentListViewItem = this.FindParentControl<ListViewItem>();
+                ListViewItem? _parentListViewItem = SydeNo.InteractiveDrawing.Control.UIHelper.FindVisualParent<ListViewItem>(this);
                 if(_parentListViewItem != null)
                 {
-                    ListView? _parentListView = _parentListViewItem.FindParentControl<ListView>();
+                    ListView? _parentListView = SydeNo.InteractiveDrawing.Control.UIHelper.FindVisualParent<ListView>(_parentListViewItem);
                     if(_parentListView != null)
                         _parentListView.SelectedItem = _parentListViewItem.DataContext;
                 }

@@ -4,7 +4,7 @@ using System.Windows.Controls;
 
 
 using SydeNo.ModelUtils;
-using Providers;
+using DataFormater = Providers.DataFormater;
 using ViewModels.Shared;
 using CommunityToolkit.Mvvm.Input;
 
