@@ -169,7 +169,7 @@ namespace Scage
                         // shown.
                         if (mainViewModel.PhasesEnvelopesViewModel?.PhasesViewModel?.FirstPhaseSource?.PhaseSource != null)
                         {
-                            mainViewModel.PhasesEnvelopesViewModel.PhasesViewModel.FirstPhaseSource.SelectedSource = EnumPhaseSourceType.Report;
+                            mainViewModel.PhasesEnvelopesViewModel.PhasesViewModel.FirstPhaseSource.SelectedSource = EnumPhaseSourceType.Krea;
                             mainViewModel.PhasesEnvelopesViewModel.PhasesViewModel.FirstPhaseSource.InternalEffortFile = filename;
 
                             KReaProjectCreationWizard window = new KReaProjectCreationWizard() { DataContext = mainViewModel };

@@ -1,6 +1,5 @@
 using CommonServiceLocator;
 using CommunityToolkit.Mvvm.Messaging;
-using ScageCustomControls.Elements.Event;
 using Scage.Utils;
 using System.Windows;
 using ViewModels.Messages;

@@ -300,7 +300,7 @@ namespace Scage.Controls
                                 printer = new RectangularPrinter(
                                     printWizard, calculator, flowToPrint, progressCallback, Dispatcher);
                             }
-                            else if (calculator.Case.ScageProject.CalculationParameters.ProjectType == ProjectType.Circular)
+                            else if (calculator.Case.ScageProject.CalculationParameters.ProjectType == ProjectType.DetailedDesign)
                             {
                                 printer = new CircularPrinter(
                                     printWizard, calculator, flowToPrint, progressCallback, Dispatcher);

@@ -150,7 +150,7 @@ namespace Scage.Printing
             // Open the DrawingGroup in order to access the DrawingContext.
             using (DrawingContext drawingContext = drawingGroup.Open())
             {
-                var typeface = new Typeface(new System.Windows.Media.FontFamily("Segoe UI"), FontStyles.Normal, FontWeights.Normal, FontStretches.Normal);
+                var typeface = new Typeface(new System.Windows.Media.FontFamily("Segoe UI"), FontStyles.Normal, System.Windows.FontWeights.Normal, FontStretches.Normal);
                 var formattedText = new FormattedText(watermarkValue, System.Globalization.CultureInfo.CurrentCulture, System.Windows.FlowDirection.LeftToRight, typeface, 48, System.Windows.Media.Brushes.Black, pixelPerDip);
                 var geometry = formattedText.BuildGeometry(new Point(0, 0));
                 // −15° about the text's top-left corner makes it rise to the right, since the y
@@ -173,7 +173,7 @@ namespace Scage.Printing
         public static DataPointSeries CreateNormalDistributionSeries(double x0, double x1,
         double mean, double variance, int n = 1000)
         {
-            var s = new LineSeries() { Title = $"μ={mean}, σ²={variance}" };
+            var s = new OxyPlot.Series.LineSeries() { Title = $"μ={mean}, σ²={variance}" };
 
             for (var i = 0; i < n; i++)
             {
@@ -305,7 +305,7 @@ namespace Scage.Printing
 
             var maxWidth = chartWidth - 60; // padding na bokach
             var typeface = new Typeface(new System.Windows.Media.FontFamily(model.DefaultFont ?? "Segoe UI"),
-                FontStyles.Normal, FontWeights.Bold, FontStretches.Normal);
+                FontStyles.Normal, System.Windows.FontWeights.Bold, FontStretches.Normal);
 
             // The width is estimated in DefaultFont, bold, at TitleFontSize and 1.0 pixels per
             // DIP.

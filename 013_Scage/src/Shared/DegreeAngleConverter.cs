@@ -27,7 +27,7 @@ namespace Scage.Shared
             // same unit system.
             _unitSystem = enumUnitSystem;
 
-            return DataFormatter.Formater(angle, EnumDataFormat.Angle).Get(_unitSystem);
+            return DataFormatter.Formater(angle, EnumDataFormat.DegreeAngle).Get(_unitSystem);
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
@@ -37,7 +37,7 @@ namespace Scage.Shared
             if (_unitSystem == 0)
                 return null;
 
-            return [DataFormatter.Formater(Angle.Zero, EnumDataFormat.Angle).FromString(value.ToString(), _unitSystem)];
+            return [DataFormatter.Formater(Angle.Zero, EnumDataFormat.DegreeAngle).FromString(value.ToString(), _unitSystem)];
         }
     }
 }

@@ -35,9 +35,9 @@ namespace Scage.Shared
             // Stored for consistency with the other converters, though ConvertBack never reads it.
             _unitSystem = enumUnitSystem;
 
-            IDataFormater<Length> xFormater = DataFormatter.Formater<Length>(pile.X, EnumDataFormat.MeterLenght);
-            IDataFormater<Length> yFormater = DataFormatter.Formater<Length>(pile.Y, EnumDataFormat.MeterLenght);
-            IDataFormater<Length> zFormater = DataFormatter.Formater<Length>(pile.Z, EnumDataFormat.MeterLenght);
+            IDataFormater<Length> xFormater = DataFormatter.Formater<Length>(pile.X, EnumDataFormat.MeterLength);
+            IDataFormater<Length> yFormater = DataFormatter.Formater<Length>(pile.Y, EnumDataFormat.MeterLength);
+            IDataFormater<Length> zFormater = DataFormatter.Formater<Length>(pile.Z, EnumDataFormat.MeterLength);
 
             // The unit label is looked up for each axis, so all three use the same unit as the
             // numbers.

@@ -27,7 +27,7 @@ namespace Scage.Shared
             // same unit system.
             _unitSystem = enumUnitSystem;
 
-            return DataFormatter.Formater(force, EnumDataFormat.MeterForce).Get(_unitSystem);
+            return DataFormatter.Formater(force, EnumDataFormat.KiloNewtonForce).Get(_unitSystem);
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
@@ -37,7 +37,7 @@ namespace Scage.Shared
             if (_unitSystem == 0)
                 return null;
 
-            return [DataFormatter.Formater(Force.Zero, EnumDataFormat.MeterForce).FromString(value.ToString(), _unitSystem)];
+            return [DataFormatter.Formater(Force.Zero, EnumDataFormat.KiloNewtonForce).FromString(value.ToString(), _unitSystem)];
         }
     }
 }

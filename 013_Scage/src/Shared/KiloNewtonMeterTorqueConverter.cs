@@ -27,7 +27,7 @@ namespace Scage.Shared
             // same unit system.
             _unitSystem = enumUnitSystem;
 
-            return DataFormatter.Formater(torque, EnumDataFormat.MeterTorque).Get(_unitSystem);
+            return DataFormatter.Formater(torque, EnumDataFormat.KiloNewtonMeterTorque).Get(_unitSystem);
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
@@ -37,7 +37,7 @@ namespace Scage.Shared
             if (_unitSystem == 0)
                 return null;
 
-            return [DataFormatter.Formater(Torque.Zero, EnumDataFormat.MeterTorque).FromString(value.ToString(), _unitSystem)];
+            return [DataFormatter.Formater(Torque.Zero, EnumDataFormat.KiloNewtonMeterTorque).FromString(value.ToString(), _unitSystem)];
         }
     }
 }

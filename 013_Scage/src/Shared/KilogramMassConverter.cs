@@ -27,7 +27,7 @@ namespace Scage.Shared
             // same unit system.
             _unitSystem = enumUnitSystem;
 
-            return DataFormatter.Formater(mass, EnumDataFormat.MeterMass).Get(_unitSystem);
+            return DataFormatter.Formater(mass, EnumDataFormat.KilogramMass).Get(_unitSystem);
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
@@ -37,7 +37,7 @@ namespace Scage.Shared
             if (_unitSystem == 0)
                 return null;
 
-            return [DataFormatter.Formater(Mass.Zero, EnumDataFormat.MeterMass).FromString(value.ToString(), _unitSystem)];
+            return [DataFormatter.Formater(Mass.Zero, EnumDataFormat.KilogramMass).FromString(value.ToString(), _unitSystem)];
         }
     }
 }

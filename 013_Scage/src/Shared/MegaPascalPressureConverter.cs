@@ -29,7 +29,7 @@ namespace Scage.Shared
 
             // A string converter parameter is passed on to the formatter, with an empty string
             // when it is missing or not a string.
-            return DataFormatter.Formater(pressure, EnumDataFormat.Megapascal).Get(_unitSystem, parameter as string ?? string.Empty);
+            return DataFormatter.Formater(pressure, EnumDataFormat.MegaPascalPressure).Get(_unitSystem, parameter as string ?? string.Empty);
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
@@ -39,7 +39,7 @@ namespace Scage.Shared
             if (_unitSystem == 0)
                 return null;
 
-            return [DataFormatter.Formater(Pressure.Zero, EnumDataFormat.Megapascal).FromString(value.ToString(), _unitSystem)];
+            return [DataFormatter.Formater(Pressure.Zero, EnumDataFormat.MegaPascalPressure).FromString(value.ToString(), _unitSystem)];
         }
     }
 }

@@ -29,7 +29,7 @@ namespace Scage.Shared
                 _unitSystem = unit;
             } else return System.Windows.DependencyProperty.UnsetValue;
             
-            return DataFormatter.Formater(longitude, EnumDataFormat.Meter).Get(_unitSystem);
+            return DataFormatter.Formater(longitude, EnumDataFormat.MeterLength).Get(_unitSystem);
         }
         /// <summary>
         /// Returns null while the remembered system is Undefined. The array holds one element, the
@@ -37,8 +37,8 @@ namespace Scage.Shared
         /// </summary>
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
         {
-            if (_unitSystem == EnumUnitSystem.Undefined) return null;
-            return new object[1] { DataFormatter.Formater(Length.Zero, EnumDataFormat.Meter).FromString(value.ToString(), _unitSystem) };
+            if (_unitSystem == EnumUnitSystem.None) return null;
+            return new object[1] { DataFormatter.Formater(Length.Zero, EnumDataFormat.MeterLength).FromString(value.ToString(), _unitSystem) };
         }
     }
 
@@ -56,12 +56,12 @@ namespace Scage.Shared
                 _unitSystem = unit;
             } else return System.Windows.DependencyProperty.UnsetValue;
             
-            return DataFormatter.Formater(longitude, EnumDataFormat.Cm).Get(_unitSystem);
+            return DataFormatter.Formater(longitude, EnumDataFormat.CentimeterLength).Get(_unitSystem);
         }
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
         {
-            if (_unitSystem == EnumUnitSystem.Undefined) return null;
-            return new object[1] { DataFormatter.Formater(Length.Zero, EnumDataFormat.Cm).FromString(value.ToString(), _unitSystem) };
+            if (_unitSystem == EnumUnitSystem.None) return null;
+            return new object[1] { DataFormatter.Formater(Length.Zero, EnumDataFormat.CentimeterLength).FromString(value.ToString(), _unitSystem) };
         }
     }
 
@@ -79,12 +79,12 @@ namespace Scage.Shared
                 _unitSystem = unit;
             } else return System.Windows.DependencyProperty.UnsetValue;
             
-            return DataFormatter.Formater(longitude, EnumDataFormat.Millimeter).Get(_unitSystem);
+            return DataFormatter.Formater(longitude, EnumDataFormat.MilimeterLength).Get(_unitSystem);
         }
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
         {
-            if (_unitSystem == EnumUnitSystem.Undefined) return null;
-            return new object[1] { DataFormatter.Formater(Length.Zero, EnumDataFormat.Millimeter).FromString(value.ToString(), _unitSystem) };
+            if (_unitSystem == EnumUnitSystem.None) return null;
+            return new object[1] { DataFormatter.Formater(Length.Zero, EnumDataFormat.MilimeterLength).FromString(value.ToString(), _unitSystem) };
         }
     }
 
@@ -103,12 +103,12 @@ namespace Scage.Shared
                 _unitSystem = unit;
             } else return System.Windows.DependencyProperty.UnsetValue;
             
-            return DataFormatter.Formater(longitude, EnumDataFormat.InchesWithStringFraction).Get(_unitSystem);
+            return DataFormatter.Formater(longitude, EnumDataFormat.D2MilimeterLength).Get(_unitSystem);
         }
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
         {
-            if (_unitSystem == EnumUnitSystem.Undefined) return null;
-            return new object[1] { DataFormatter.Formater(Length.Zero, EnumDataFormat.InchesWithStringFraction).FromString(value.ToString(), _unitSystem) };
+            if (_unitSystem == EnumUnitSystem.None) return null;
+            return new object[1] { DataFormatter.Formater(Length.Zero, EnumDataFormat.D2MilimeterLength).FromString(value.ToString(), _unitSystem) };
         }
     }
 
@@ -127,12 +127,12 @@ namespace Scage.Shared
                 _unitSystem = unit;
             } else return System.Windows.DependencyProperty.UnsetValue;
             
-            return DataFormatter.Formater(area, EnumDataFormat.SquareCentimeter).Get(_unitSystem);
+            return DataFormatter.Formater(area, EnumDataFormat.SquareCentimeterArea).Get(_unitSystem);
         }
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
         {
-            if (_unitSystem == EnumUnitSystem.Undefined) return null;
-            return new object[1] { DataFormatter.Formater(Area.Zero, EnumDataFormat.SquareCentimeter).FromString(value.ToString(), _unitSystem) };
+            if (_unitSystem == EnumUnitSystem.None) return null;
+            return new object[1] { DataFormatter.Formater(Area.Zero, EnumDataFormat.SquareCentimeterArea).FromString(value.ToString(), _unitSystem) };
         }
     }
 

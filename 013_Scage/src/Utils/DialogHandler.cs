@@ -56,15 +56,15 @@ namespace Scage.Utils
 
             if (result == MessageBoxResult.Yes)
             {
-                message.ViewModel.DialogResult = DialogResult.YesResult;
+                message.ViewModel.DialogResult = DialogResult.Yes;
             }
             else if (result == MessageBoxResult.No)
             {
-                message.ViewModel.DialogResult = DialogResult.NoResult;
+                message.ViewModel.DialogResult = DialogResult.No;
             }
             else
             {
-                message.ViewModel.DialogResult = DialogResult.CancelResult;
+                message.ViewModel.DialogResult = DialogResult.Cancel;
             }
         }
 
@@ -128,11 +128,11 @@ namespace Scage.Utils
 
             if (result == true)
             {
-                message.ViewModel.DialogResult = DialogResult.YesResult;
+                message.ViewModel.DialogResult = DialogResult.Yes;
             }
             else
             {
-                message.ViewModel.DialogResult = DialogResult.NoResult;
+                message.ViewModel.DialogResult = DialogResult.No;
             }
         }
 

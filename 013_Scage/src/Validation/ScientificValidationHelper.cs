@@ -361,7 +361,7 @@ namespace Scage.Validation
                     }
                     break;
 
-                case ScageBusinessLibrary.CalcParameters.WallSectionType.T:
+                case ScageBusinessLibrary.CalcParameters.WallSectionType.TSection:
                     if (calculator.DesignParameters?.Count > 0)
                     {
                         provider.CalculateTSectionDesignLines(
@@ -376,7 +376,7 @@ namespace Scage.Validation
                     }
                     break;
 
-                case ScageBusinessLibrary.CalcParameters.WallSectionType.Round:
+                case ScageBusinessLibrary.CalcParameters.WallSectionType.Circular:
                     if (calculator.CircularDesignParameters?.Count > 0)
                     {
                         foreach (ScageBusinessLibrary.Wall.ICircularDesignParameters designParameter in calculator.CircularDesignParameters)

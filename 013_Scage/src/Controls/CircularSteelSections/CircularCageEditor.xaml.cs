@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using ViewModels.Design.Steel;
 
 namespace Scage.Controls.CircularSteelSections;
 

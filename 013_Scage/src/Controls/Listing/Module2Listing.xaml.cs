@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using System.Windows;
-using ScageBusinessLibrary.Listing.Module2;
 
 namespace Scage.Controls.Listing
 {

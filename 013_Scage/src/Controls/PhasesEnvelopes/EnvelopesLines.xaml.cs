@@ -1,6 +1,4 @@
 using System.Windows.Controls;
-using ScageBusinessLibrary.Base;
-using ScageBusinessLibrary.Envelopes.Results;
 
 namespace Scage.Controls.PhasesEnvelopes
 {

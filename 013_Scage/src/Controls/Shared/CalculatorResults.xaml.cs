@@ -1,9 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using ScageBusinessLibrary.ViewModel.Shared;
-using SydeNo.Dialogs;
 using SydeNo.ViewModels;
-using Scage.DataAccess;
 
 namespace Scage.Controls.Shared
 {

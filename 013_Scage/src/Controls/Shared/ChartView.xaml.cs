@@ -5,11 +5,8 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using OxyPlot;
-using Scage.DialogsView;
-using SydeNo.CommandHelpers;
+using CommunityToolkit.Mvvm.Input;
 using SydeNo.GraphWithTable.ViewModel;
-using ScageBusinessLibrary.ViewModel.Shared;
-using ScageBusinessLibrary.DesignServiceLibrary.Compression;
 using SydeNo.ViewModels;
 using System.Windows.Input;
 
@@ -85,7 +82,7 @@ namespace Scage.Controls.Shared
             get
             {
                 if (_saveCommand == null)
-                    _saveCommand = new RelayCommand(_ => Utils.ExportBitmap(PlotView, (IGraphWithTableViewModel)DataContext),
+                    _saveCommand = new RelayCommand<object>(_ => SydeNo.Utils.ExportBitmap(PlotView, (IGraphWithTableViewModel)DataContext),
                         x => CanExport());
 
                 return _saveCommand;

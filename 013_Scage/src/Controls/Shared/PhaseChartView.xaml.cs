@@ -84,7 +84,7 @@ namespace Scage.Controls.Shared
 
         void ExportBitmap()
         {
-            Utils.ExportBitmap(Chart, (IGraphWithTableViewModel)DataContext);
+            SydeNo.Utils.ExportBitmap(Chart, (IGraphWithTableViewModel)DataContext);
         }
         #endregion // Command handlers
 

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using SydeNo.Units;
 
 namespace Scage.Controls.SteelSections
 {

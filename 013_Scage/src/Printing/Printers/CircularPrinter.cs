@@ -28,6 +28,7 @@ using System.Windows;
 using System.Windows.Controls;
 using SydeNo.Validation;
 using ViewModels.ViewModel.Print;
+using ViewModels.ViewModel.Shared.PhaseEnvelope;
 using System.Linq;
 using System.Windows.Threading;
 using UnitsNet;
@@ -94,10 +95,10 @@ namespace Scage.Printing.Printers
                 // Each limit state prints only when the envelope has at least one phase for it,
                 // Both counting for either. CountItemsToPrint still adds one per envelope, so
                 // skipped envelopes leave progress short of the total.
-                if (PrintCase.UlsResult && currentProject.Phasage.GetPhasesForEnvelope(envelope).Any(x => x.LimitState == EnumLimitState.Uls || x.LimitState == EnumLimitState.Both))
+                if (PrintCase.UlsResult && currentProject.Phasage.GetPhasesForEnvelope(envelope).Any(x => x.LimitState == EnumLimitState.Uls || x.LimitState == EnumLimitState.Sls_Uls))
                     PrintUlsResults(currentFile, envelope, itemsToPrint, ref printedItems);
 
-                if (PrintCase.SlsResult && currentProject.Phasage.GetPhasesForEnvelope(envelope).Any(x => x.LimitState == EnumLimitState.Sls || x.LimitState == EnumLimitState.Both))
+                if (PrintCase.SlsResult && currentProject.Phasage.GetPhasesForEnvelope(envelope).Any(x => x.LimitState == EnumLimitState.Sls || x.LimitState == EnumLimitState.Sls_Uls))
                     PrintSlsResults(currentFile, envelope, itemsToPrint, ref printedItems);
             }
 
@@ -187,7 +188,7 @@ namespace Scage.Printing.Printers
             var currentProject = currentFile.ProjectCaseManager.CurrentCase.ScageProject;
             var envelope = currentProject.Phasage.SelectedEnvelope;
 
-            if (currentProject.Phasage.GetPhasesForEnvelope(envelope).Any(x => x.LimitState == EnumLimitState.Uls || x.LimitState == EnumLimitState.Both))
+            if (currentProject.Phasage.GetPhasesForEnvelope(envelope).Any(x => x.LimitState == EnumLimitState.Uls || x.LimitState == EnumLimitState.Sls_Uls))
             {
                 var vm = ServiceLocator.Current.GetInstance<IPhasesEnvelopesViewModel>();
                 vm.SetDatas(currentFile);
@@ -270,7 +271,7 @@ namespace Scage.Printing.Printers
                 }
             }
 
-            if (currentProject.Phasage.GetPhasesForEnvelope(envelope).Any(x => x.LimitState == EnumLimitState.Sls || x.LimitState == EnumLimitState.Both))
+            if (currentProject.Phasage.GetPhasesForEnvelope(envelope).Any(x => x.LimitState == EnumLimitState.Sls || x.LimitState == EnumLimitState.Sls_Uls))
             {
                 var vm = ServiceLocator.Current.GetInstance<IPhasesEnvelopesViewModel>();
                 vm.SetDatas(currentFile);
@@ -634,9 +635,9 @@ namespace Scage.Printing.Printers
                 var slsCrackGraphVm = slsCrackGraphs;
                 slsCrackGraphVm.SetEnvelope(envelope);
 
-                // Only the Long SLS situation adds the crack graph, and then three graphs share
+                // Only the Permanent SLS situation adds the crack graph, and then three graphs share
                 // the row at 240 each; otherwise two at 360.
-                var displayCrackGraph = envelope.SlsSituation == EnumSlsSituation.Long;
+                var displayCrackGraph = envelope.SlsSituation == EnumSlsSituation.Permanent;
                 if (displayCrackGraph)
                 {
                     width = 240;
@@ -713,8 +714,8 @@ namespace Scage.Printing.Printers
                         : LocalizationProvider.Get("Sls") + " - " + LocalizationProvider.Get("EnumSlsSituation_" + envelope.SlsSituation);
 
                     foreach (var phase in phases.Where(p => isUls
-                        ? p.LimitState == EnumLimitState.Uls || p.LimitState == EnumLimitState.Both
-                        : p.LimitState == EnumLimitState.Sls || p.LimitState == EnumLimitState.Both))
+                        ? p.LimitState == EnumLimitState.Uls || p.LimitState == EnumLimitState.Sls_Uls
+                        : p.LimitState == EnumLimitState.Sls || p.LimitState == EnumLimitState.Sls_Uls))
                     {
                         var loadResults = phase.CircularPhaseResult?.LoadResults;
 
@@ -766,7 +767,7 @@ namespace Scage.Printing.Printers
                                 chartTitle = LocalizationProvider.Get("SlsStressDiagram");
                             }
 
-                            var levelFormated = DataFormatter.Formater(currentLevel, EnumDataFormat.Level).Get(projectInfos.UnitSystem, "");
+                            var levelFormated = DataFormatter.Formater(currentLevel, EnumDataFormat.MeterLength).Get(projectInfos.UnitSystem, "");
                             // Adds " (name)" only when a non-blank name exists at the same index;
                             // otherwise nothing is appended.
                             var service = i < personalizedLevelNames.Count && !string.IsNullOrWhiteSpace(personalizedLevelNames[i]) ? " (" + personalizedLevelNames[i] + ")" : "";

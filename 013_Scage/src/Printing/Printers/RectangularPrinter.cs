@@ -133,7 +133,7 @@ public class RectangularPrinter : CasePrinter
                 // ultimate or full limit state; an envelope with none adds nothing even though the
                 // item count reserved a slot for it.
                 var hasUlsPhases = scageProject.Phasage.GetPhasesForEnvelope(envelope)
-                    .Any(x => x.LimitState is EnumLimitState.Ultimate or EnumLimitState.Full);
+                    .Any(x => x.LimitState is EnumLimitState.Uls or EnumLimitState.Sls_Uls);
                 if (hasUlsPhases)
                 {
                     PrintCageUlsResults(currentFile, itemsToPrint, ref printedItems);
@@ -145,7 +145,7 @@ public class RectangularPrinter : CasePrinter
                 // Service checks need a phase in the service or full limit state; full phases
                 // count for both checks.
                 var hasSlsPhases = scageProject.Phasage.GetPhasesForEnvelope(envelope)
-                    .Any(x => x.LimitState is EnumLimitState.ServiceLimit or EnumLimitState.Full);
+                    .Any(x => x.LimitState is EnumLimitState.Sls or EnumLimitState.Sls_Uls);
                 if (hasSlsPhases)
                 {
                     PrintCageSlsResults(currentFile, itemsToPrint, ref printedItems);
@@ -324,7 +324,7 @@ public class RectangularPrinter : CasePrinter
         var envelope = currentFile.ProjectCaseManager.CurrentCase.ScageProject.Phasage.SelectedEnvelope;
 
         var hasUlsPhases = currentFile.ProjectCaseManager.CurrentCase.ScageProject.Phasage
-            .GetPhasesForEnvelope(envelope).Any(x => x.LimitState is EnumLimitState.Ultimate or EnumLimitState.Full);
+            .GetPhasesForEnvelope(envelope).Any(x => x.LimitState is EnumLimitState.Uls or EnumLimitState.Sls_Uls);
         if (hasUlsPhases)
         {
             PhaseDesignGraphSection envelopeGraphs;
@@ -335,7 +335,7 @@ public class RectangularPrinter : CasePrinter
             // values.
             vm.ChangeSlsUlsToUlsCommand.Execute(null);
             vm.ReloadResultsSync();
-            vm.ShowGraphTable = EnumGraphTable.Chart;
+            vm.ShowGraphTable = EnumGraphTable.Graph;
 
             if (printPhaseDesignGraph)
             {
@@ -384,7 +384,7 @@ public class RectangularPrinter : CasePrinter
         }
 
         var hasSlsPhases = currentFile.ProjectCaseManager.CurrentCase.ScageProject.Phasage
-            .GetPhasesForEnvelope(envelope).Any(x => x.LimitState is EnumLimitState.ServiceLimit or EnumLimitState.Full);
+            .GetPhasesForEnvelope(envelope).Any(x => x.LimitState is EnumLimitState.Sls or EnumLimitState.Sls_Uls);
         if (hasSlsPhases)
         {
             PhaseDesignGraphSection envelopeGraphsSls;
@@ -393,7 +393,7 @@ public class RectangularPrinter : CasePrinter
             vm.Update();
             vm.ChangeSlsUlsToSlsCommand.Execute(null);
             vm.ReloadResultsSync();
-            vm.ShowGraphTable = EnumGraphTable.Chart;
+            vm.ShowGraphTable = EnumGraphTable.Graph;
             vm.Refresh();
 
             if (printPhaseDesignGraph)
@@ -446,7 +446,7 @@ public class RectangularPrinter : CasePrinter
         var envelope = currentFile.ProjectCaseManager.CurrentCase.ScageProject.Phasage.SelectedEnvelope;
 
         var hasUlsPhases = currentFile.ProjectCaseManager.CurrentCase.ScageProject.Phasage
-            .GetPhasesForEnvelope(envelope).Any(x => x.LimitState is EnumLimitState.Ultimate or EnumLimitState.Full);
+            .GetPhasesForEnvelope(envelope).Any(x => x.LimitState is EnumLimitState.Uls or EnumLimitState.Sls_Uls);
         if (hasUlsPhases)
         {
             var vm = CommonServiceLocator.ServiceLocator.Current.GetInstance<ISteelSectionsTabViewModel>();
@@ -455,7 +455,7 @@ public class RectangularPrinter : CasePrinter
 
             vm.ChangeSlsUlsToUlsCommand.Execute(null);
             vm.ReloadResultsSync();
-            vm.ShowGraphTable = EnumGraphTable.Chart;
+            vm.ShowGraphTable = EnumGraphTable.Graph;
             vm.Refresh();
 
             // The section is created on the UI thread and kept in this local so the later
@@ -488,7 +488,7 @@ public class RectangularPrinter : CasePrinter
         }
 
         var hasSlsPhases = currentFile.ProjectCaseManager.CurrentCase.ScageProject.Phasage
-            .GetPhasesForEnvelope(envelope).Any(x => x.LimitState is EnumLimitState.ServiceLimit or EnumLimitState.Full);
+            .GetPhasesForEnvelope(envelope).Any(x => x.LimitState is EnumLimitState.Sls or EnumLimitState.Sls_Uls);
         if (hasSlsPhases)
         {
             var vm = CommonServiceLocator.ServiceLocator.Current.GetInstance<ISteelSectionsTabViewModel>();
@@ -497,7 +497,7 @@ public class RectangularPrinter : CasePrinter
 
             vm.ChangeSlsUlsToSlsCommand.Execute(null);
             vm.ReloadResultsSync();
-            vm.ShowGraphTable = EnumGraphTable.Chart;
+            vm.ShowGraphTable = EnumGraphTable.Graph;
             vm.Refresh();
 
             SteelDesignGraphSection? steelDesignGraphs = null;
@@ -714,7 +714,7 @@ public class RectangularPrinter : CasePrinter
             // The drawing service is resolved by the section drawing zone name as key.
             var drawingVM = CommonServiceLocator.ServiceLocator.Current.GetInstance<IDrawingService<Tuple<IRectangularCage, UnitsNet.Length>, IScageProject>>(EnumSectionZone.SectionDrawing.ToString());
             drawingVM.SetModel(new Tuple<IRectangularCage, UnitsNet.Length>(rCage, level), scageProject, scale, infos) ;
-            string formatedLevel = DataFormatter.Formater(level, EnumDataFormat.Length).Get(infos.UnitSystem, "");
+            string formatedLevel = DataFormatter.Formater(level, EnumDataFormat.MeterLength).Get(infos.UnitSystem, "");
 
             PrintSectionVm vmPrintSection = new PrintSectionVm
             {

@@ -1,11 +1,9 @@
 #region
 
 using Providers.DataFormater;
-using ScageBusinessLibrary.Common;
 using ScageBusinessLibrary.Options;
 using Scage.Printing;
 using Scage.Printing.Sections;
-using Scage.Printing.Renderer;
 using SydeNo.PrintingHelpers.FlowDocTable;
 using ViewModels.ViewModel.CircularCage;
 

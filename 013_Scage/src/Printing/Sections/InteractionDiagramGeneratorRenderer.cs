@@ -2,7 +2,6 @@
 
 using ScageBusinessLibrary.Options;
 using Scage.Printing;
-using Scage.Printing.Renderer;
 using ScageBusinessLibrary.Shared;
 using SydeNo.PrintingHelpers.FlowDocTable;
 using ViewModels.ViewModel.CircularPreliminaryDesign;

@@ -4,13 +4,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
-using Scage.DesignGeneral;
 using ScageBusinessLibrary.Options;
 using Providers.DataFormater;
 using SydeNo.Localisation;
 using SydeNo.PrintingHelpers.FlowDocTable;
-using ScageBusinessLibrary.Envelopes;
-using ScageBusinessLibrary.Utilities;
 using UnitsNet;
 
 namespace Scage.Printing.Sections;
@@ -155,7 +152,7 @@ internal static class Renderer
         // pass one only when a column needs another length format.
         if (formater is null)
         {
-            formater = x => DataFormatter.Formater<Length>(x, EnumDataFormat.DesignLength);
+            formater = x => DataFormatter.Formater<Length>(x, EnumDataFormat.MeterLength);
         }
                                                             
         // The text depends on the project's unit system, so the same Length prints differently in
@@ -184,7 +181,7 @@ internal static class Renderer
             FontSize = 10,
             FontWeight = FontWeights.Normal,
             Foreground = Brushes.Black,
-            Text = DataFormatter.Formater<Mass>(m, EnumDataFormat.Mass).Get(projectInfos.UnitSystem),
+            Text = DataFormatter.Formater<Mass>(m, EnumDataFormat.KilogramMass).Get(projectInfos.UnitSystem),
         };
     }
 
@@ -199,7 +196,7 @@ internal static class Renderer
             FontSize = 10,
             FontWeight = FontWeights.Normal,
             Foreground = Brushes.Black,
-            Text = DataFormatter.Formater<Torque>(t, EnumDataFormat.Torque).Get(projectInfos.UnitSystem),
+            Text = DataFormatter.Formater<Torque>(t, EnumDataFormat.KiloNewtonMeterTorque).Get(projectInfos.UnitSystem),
         };
     }
 
@@ -214,7 +211,7 @@ internal static class Renderer
             FontSize = 10,
             FontWeight = FontWeights.Normal,
             Foreground = Brushes.Black,
-            Text = DataFormatter.Formater<Force>(f, EnumDataFormat.Force).Get(projectInfos.UnitSystem),
+            Text = DataFormatter.Formater<Force>(f, EnumDataFormat.KiloNewtonForce).Get(projectInfos.UnitSystem),
         };
     }
 }

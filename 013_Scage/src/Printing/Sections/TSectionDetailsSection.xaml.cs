@@ -1,16 +1,12 @@
 using System.Windows;
 using System.Windows.Controls;
-using Scage.DesignGeneral;
 using SydeNo.ModelUtils;
-using SydeNo.Utilities;
 using UnitsNet;
 using SydeNo.GraphWithTable;
 using static Scage.Printing.Sections.TSectionDetailsSection;
 using OxyPlot;
 using ScageBusinessLibrary.Options;
 using OxyPlot.Series;
-using SydeNo.GraphWithTable.SeriesUtils;
-using Scage.DesignGeneral.UnitsNetExtensions.Quantity;
 using UnitsNet.Units;
 using static ScageBusinessLibrary.Utilities.ScageEnvelopeUtilities;
 using SydeNo.Localisation;

@@ -1,9 +1,6 @@
 using System.Windows.Controls;
-using SydeNo.PrintingHelpers.Rendering;
 using UnitsNet;
-using BusinessResources.OutsideUnitsList;
 using ViewModels.ViewModel.Calculator.Rectangular;
-using BusinessResources;
 
 namespace Scage.Printing.Sections.Calculator
 {

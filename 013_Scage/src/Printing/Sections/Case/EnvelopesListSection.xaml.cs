@@ -3,13 +3,8 @@ using System.Windows.Controls;
 using System.Windows.Media.Media3D;
 using Bootstrap;
 using CommunityToolkit.Mvvm.ComponentModel;
-using Scage.DesignGeneral;
-using ScageBusinessLibrary.Envelopes;
-using ScageBusinessLibrary.Envelopes.Rectangular;
-using ScageCustomControls.Printing;
 using SydeNo.Localisation;
 using SydeNo.PrintingHelpers.FlowDocTable;
-using UltimatePrinting;
 using static SydeNo.PrintingHelpers.FlowDocTable.Renderer;
 
 namespace Scage.Printing.Sections.Case;

@@ -2,9 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using CommunityToolkit.Mvvm.ComponentModel;
 using ScageBusinessLibrary.Phasage;
-using ScageBusinessLibrary.PhaseResults;
 using SydeNo.GraphWithTable;
-using SydeNo.ScageGraphWithTable;
 using static ScageBusinessLibrary.Utilities.ScageEnvelopeUtilities;
 
 namespace Scage.Printing.Sections.Case;

@@ -5,7 +5,6 @@ using SydeNo.PrintingHelpers.FlowDocTable;
 using SydeNo.Localisation;
 using UnitsNet;
 using UnitsNet.Units;
-using Scage.DesignGeneral.UnitsNetExtensions.Quantity;
 using static Scage.Printing.Sections.Renderer;
 
 namespace Scage.Printing.Sections.Case;

@@ -1,9 +1,6 @@
-using SydeNo.PrintingHelpers.Rendering;
 using System.Windows.Controls;
 using static ScageBusinessLibrary.Shared.LitteralDataHelper;
 using ViewModels.ViewModel.Calculator.Circular;
-using BusinessResources;
-using BusinessResources.OutsideUnitsList;
 
 namespace Scage.Printing.Sections.Calculator.Circular
 {

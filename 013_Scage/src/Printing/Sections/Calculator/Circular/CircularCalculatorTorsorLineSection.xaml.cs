@@ -1,11 +1,8 @@
 using ScageBusinessLibrary.Options;
 using System.Windows.Controls;
 
-using SydeNo.PrintingHelpers.Rendering;
 using ViewModels.ViewModel.Calculator.Circular;
 using ScageBusinessLibrary.Shared;
-using BusinessResources;
-using BusinessResources.OutsideUnitsList;
 
 namespace Scage.Printing.Sections.Calculator.Circular
 {

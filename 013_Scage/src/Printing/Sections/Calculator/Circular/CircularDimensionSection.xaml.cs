@@ -1,10 +1,7 @@
 using System.Windows.Controls;
 
-using SydeNo.PrintingHelpers.Rendering;
 using UnitsNet;
-using BusinessResources.OutsideUnitsList;
 using ViewModels.ViewModel.Calculator.Circular;
-using BusinessResources;
 
 namespace Scage.Printing.Sections.Calculator.Circular
 {

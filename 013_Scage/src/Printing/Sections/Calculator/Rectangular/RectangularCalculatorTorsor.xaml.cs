@@ -1,11 +1,8 @@
 using ScageBusinessLibrary.Options;
 using System.Windows.Controls;
 
-using SydeNo.PrintingHelpers.Rendering;
 using ViewModels.ViewModel.Calculator.Circular;
 using ScageBusinessLibrary.Shared;
-using BusinessResources;
-using BusinessResources.OutsideUnitsList;
 using ViewModels.ViewModel.Calculator.Rectangular;
 
 namespace Scage.Printing.Sections.Calculator.Rectangular

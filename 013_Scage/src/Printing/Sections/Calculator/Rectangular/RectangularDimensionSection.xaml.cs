@@ -1,7 +1,5 @@
 using System.Windows.Controls;
-using SydeNo.PrintingHelpers.Rendering;
 using UnitsNet;
-using BusinessResources.OutsideUnitsList;
 using ViewModels.ViewModel.Calculator.Rectangular;
 
 namespace Scage.Printing.Sections.Calculator.Rectangular

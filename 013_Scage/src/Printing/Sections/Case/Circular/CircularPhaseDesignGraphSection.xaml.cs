@@ -3,7 +3,6 @@ using ScageBusinessLibrary.Phasage;
 using ScageCustomControls;
 using SydeNo.GraphWithTable;
 using ViewModels.ViewModel.Charts;
-using ViewModels.ViewModel.Design.Circular;
 
 namespace Scage.Printing.Sections.Case.Circular;
 

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using SydeNo.PrintingHelpers.FlowDocTable;
-using SydeNo.PrintingHelpers.Rendering;
-using ViewModels.Interfaces.Units.Mergeable;
 using ViewModels.ViewModel.CircularPreliminaryDesign;
 
 namespace Scage.Printing.Sections.Case.Circular

@@ -1,12 +1,8 @@
 using ScageBusinessLibrary.Options;
 using System.Windows.Controls;
 
-using PrintingBase;
-using SydeNo.PrintingHelpers.Rendering;
 using ViewModels.ViewModel.CircularPreliminaryDesign;
 using ScageBusinessLibrary.Shared;
-using BusinessResources;
-using BusinessResources.OutsideUnitsList;
 
 namespace Scage.Printing.Sections.Case.Circular
 {

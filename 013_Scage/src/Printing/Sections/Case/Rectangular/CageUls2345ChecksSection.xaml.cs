@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using CommunityToolkit.Mvvm.ComponentModel;
 using SydeNo.GraphWithTable;
-using SydeNo.ScageGraphWithTable;
 
 namespace Scage.Printing.Sections.Case.Rectangular;
 

@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using ScageBusinessLibrary.Phasage;
-using ViewModels.ViewModel.Result;
 
 namespace Scage.Printing.Sections.Case.Rectangular;
 

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using ScageBusinessLibrary.Phasage;
-using ViewModels.ViewModel.Result;
 
 namespace Scage.Printing.Sections.Case.Rectangular;
 

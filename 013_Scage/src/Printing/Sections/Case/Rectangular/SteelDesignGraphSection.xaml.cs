@@ -4,8 +4,6 @@ using ScageCustomControls;
 using SydeNo.GraphWithTable;
 using ViewModels;
 using ViewModels.ViewModel.Charts;
-using ViewModels.ViewModel.Design.Rectangular;
-using ViewModels.ViewModel.Result;
 namespace Scage.Printing.Sections.Case.Rectangular;
 
 /// <summary>
