@@ -61,6 +61,8 @@ using UnitsNet;
 using SydeNo.InteractiveDrawing.Utils;
 using SydeNo.Licence;
 using SydeNo.GraphWithTable.ViewModel;
+using SydeNo.Message;
+using ViewModels.Other;
 
 namespace Bootstrap;
 
@@ -117,6 +119,7 @@ public static class Bootstrap
         // reach all registered recipients. A StrongReferenceMessenger keeps recipients alive until
         // they unregister, because it holds strong references.
         container.RegisterType<IMessenger, StrongReferenceMessenger>(new ContainerControlledLifetimeManager());
+        container.RegisterType<IMessageService, WpfMessageService>(new ContainerControlledLifetimeManager());
         // This is a singleton, so every consumer sees the same project workflow state.
         container.RegisterType<IProjectWorkflowService, ProjectWorkflowService>(new ContainerControlledLifetimeManager());
 
@@ -141,8 +144,8 @@ public static class Bootstrap
         // consumer must resolve them with that same name. Renaming an enum member changes the key
         // and breaks those lookups.
         container.RegisterType<IDrawingService<IRectangularCageElement, IScageProject>, CurrentElementScageDrawingService>(EnumSectionZone.CurrentElement.ToString());
-        container.RegisterType<IDrawingService<IRectangularTransversalZone, IScageProject>, CurrentRectangularTransversalZoneScageDrawingService>(EnumSectionZone.CurrentRectangularTransversalZone.ToString());
-        container.RegisterType<IDrawingService<IRectangularLongitudinalBar, IScageProject>, CurrentRectangularLongitudinalBarScageDrawingService>(EnumSectionZone.CurrentRectangularLongitudinalBar.ToString());
+        container.RegisterType<IDrawingService<IRectangularTransversalZone, IScageProject>, CurrentRectangularTransversalZoneScageDrawingService>(EnumSectionZone.CurrentTransversalZone.ToString());
+        container.RegisterType<IDrawingService<IRectangularLongitudinalBar, IScageProject>, CurrentRectangularLongitudinalBarScageDrawingService>(EnumSectionZone.CurrentLongitudinalBar.ToString());
         // The type argument pairs a cage with a Length level, so this service draws the cage at a
         // chosen level.
         container.RegisterType<IDrawingService<Tuple<IRectangularCage, Length>, IScageProject>, PersonnalizedLevelScageDrawingService>(EnumSectionZone.PersonnalizedLevel.ToString());
@@ -153,6 +156,14 @@ public static class Bootstrap
 
         //ModuleView
         container.RegisterType<IGraphWithTableViewModel, GraphWithTableViewModel>();
+        // PhasesEnvelopesViewModel takes one graph per internal effort, each under its own name.
+        container.RegisterType<IGraphWithTableViewModel, GraphWithTableViewModel>(UnityNames.GraphWithTableBendingMomentsGraphType);
+        container.RegisterType<IGraphWithTableViewModel, GraphWithTableViewModel>(UnityNames.GraphWithTableBendingMomentsXGraphType);
+        container.RegisterType<IGraphWithTableViewModel, GraphWithTableViewModel>(UnityNames.GraphWithTableBendingMomentsYGraphType);
+        container.RegisterType<IGraphWithTableViewModel, GraphWithTableViewModel>(UnityNames.GraphWithTableShearForcesGraphType);
+        container.RegisterType<IGraphWithTableViewModel, GraphWithTableViewModel>(UnityNames.GraphWithTableShearForcesXGraphType);
+        container.RegisterType<IGraphWithTableViewModel, GraphWithTableViewModel>(UnityNames.GraphWithTableShearForcesYGraphType);
+        container.RegisterType<IGraphWithTableViewModel, GraphWithTableViewModel>(UnityNames.GraphWithTableAxialForcesGraphType);
 
         //Business Library
         container.RegisterType<IEnvelope, Envelope>();
@@ -278,6 +289,9 @@ public static class Bootstrap
         // first resolve.
         container.RegisterType<ICircularCageResults, CircularCageResults>();
         container.RegisterType<IPhaseResult, PhaseResult>();
+        // Resolved by the result-file serializers (004) when results are read back.
+        container.RegisterType<ISectionValidityDomain, SectionValidityDomain>();
+        container.RegisterType<IResistantResultantTorsor, ResistantResultantTorsor>();
 
         var locator = new UnityServiceLocator(container);
         // Setting the locator provider must stay last. MainViewModel and any other ServiceLocator

@@ -712,7 +712,7 @@ public class RectangularPrinter : CasePrinter
         foreach (var level in rCage.PersonnalizedLevels.OrderByDescending(n => n.Meters))
         {
             // The drawing service is resolved by the section drawing zone name as key.
-            var drawingVM = CommonServiceLocator.ServiceLocator.Current.GetInstance<IDrawingService<Tuple<IRectangularCage, UnitsNet.Length>, IScageProject>>(EnumSectionZone.SectionDrawing.ToString());
+            var drawingVM = CommonServiceLocator.ServiceLocator.Current.GetInstance<IDrawingService<Tuple<IRectangularCage, UnitsNet.Length>, IScageProject>>(EnumSectionZone.PersonnalizedLevel.ToString());
             drawingVM.SetModel(new Tuple<IRectangularCage, UnitsNet.Length>(rCage, level), scageProject, scale, infos) ;
             string formatedLevel = DataFormatter.Formater(level, EnumDataFormat.MeterLength).Get(infos.UnitSystem, "");
 
