@@ -66,14 +66,14 @@ namespace Scage.Printing.Printers
         {
             var currentCase = currentFile.ProjectCaseManager.CurrentCase;
             var projectPath = currentFile.ProjectInfos.ProjectFilePath;
-            var pilePreliminaryDesignResults = new CircularPrelimDesignFileResultProvider(projectPath, currentCase.Id).GetResults();
+            var pilePreliminaryDesignResults = new CircularPrelimDesignFileResultProvider(projectPath, currentCase.Id).GetResults(null);
 
             if (pilePreliminaryDesignResults == null)
                 return false;
 
             currentCase.ScageProject.CircularPreliminaryDesign.PilePreliminaryDesignResults = pilePreliminaryDesignResults;
 
-            var interactionDiagramGeneratorPreliminaryDesignResults = new CircularInteractionDiagramFileResultProvider(projectPath, currentCase.Id).GetResults();
+            var interactionDiagramGeneratorPreliminaryDesignResults = new CircularInteractionDiagramFileResultProvider(projectPath, currentCase.Id).GetResults(null);
 
             if (interactionDiagramGeneratorPreliminaryDesignResults == null)
                 return false;

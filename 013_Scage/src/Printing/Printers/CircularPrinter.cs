@@ -125,7 +125,7 @@ namespace Scage.Printing.Printers
             var currentCase = currentFile.ProjectCaseManager.CurrentCase;
 
             var resultProvider = new RectangularCageFileResultProvider(currentFile.ProjectInfos.ProjectFilePath, currentCase.Id);
-            var results = resultProvider.GetResults();
+            var results = resultProvider.GetResults(null);
 
             // Without stored results nothing is linked and the caller is told loading failed.
             if (results == null)

@@ -184,7 +184,7 @@ public class RectangularPrinter : CasePrinter
     {
         // Results are read from the project file location and keyed by the case id.
         var cageResultProvider = new RectangularCageFileResultProvider(projectFilePath, currentCase.Id);
-        var cageResults = cageResultProvider.GetResults();
+        var cageResults = cageResultProvider.GetResults(null);
 
         if (cageResults != null)
         {
@@ -207,7 +207,7 @@ public class RectangularPrinter : CasePrinter
     private bool LoadResultsModule1(IScageCase currentCase, string projectFilePath)
     {
         var phMod1ResultProvider = new Module1RectangularFileResultProvider(projectFilePath, currentCase.Id);
-        var phM1Results = phMod1ResultProvider.GetResults();
+        var phM1Results = phMod1ResultProvider.GetResults(null);
         // An empty or null result set counts as a failed load, so the caller treats the file as
         // having no usable results.
         if (phM1Results != null && phM1Results.Count > 0)
