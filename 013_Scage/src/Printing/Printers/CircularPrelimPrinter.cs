@@ -426,8 +426,8 @@ namespace Scage.Printing.Printers
                 return;
 
             // ULS torsors are printed before SLS torsors. Each call reports its own progress step.
-            PrintInteractionDiagramGeneratorResultsTorsors(currentFile, vm.Results, EnumSlsUls.ULS, LocalizationProvider.Get("UlsTorsors"), itemsToPrint, ref printedItems);
-            PrintInteractionDiagramGeneratorResultsTorsors(currentFile, vm.Results, EnumSlsUls.SLS, LocalizationProvider.Get("SlsTorsors"), itemsToPrint, ref printedItems);
+            PrintInteractionDiagramGeneratorResultsTorsors(currentFile, vm.Results, EnumSlsUls.Uls, LocalizationProvider.Get("UlsTorsors"), itemsToPrint, ref printedItems);
+            PrintInteractionDiagramGeneratorResultsTorsors(currentFile, vm.Results, EnumSlsUls.Sls, LocalizationProvider.Get("SlsTorsors"), itemsToPrint, ref printedItems);
             PrintInteractionDiagramGeneratorResults(currentFile, vm.Results, itemsToPrint, ref printedItems);
         }
 

@@ -29,7 +29,7 @@ internal static class InteractionDiagramGeneratorRenderer
         table.Columns.Add(Renderer.GetTitle("My", parent.TorqueUnit, 60));
 
         // Any value other than SLS reads the ULS list.
-        foreach (var x in slsUls == EnumSlsUls.SLS ? parent.SlsTorsorList : parent.UlsTorsorList)
+        foreach (var x in slsUls == EnumSlsUls.Sls ? parent.SlsTorsorList : parent.UlsTorsorList)
             table.DataLines.Add(GetResultTorsorTableLine(x, slsUls, projectInfos));
 
         return table;
@@ -44,7 +44,7 @@ internal static class InteractionDiagramGeneratorRenderer
         var line = new Row { Cells = [] };
 
         // Same test as the list choice, so an ULS table never shows SLS situation names.
-        if (slsUls == EnumSlsUls.SLS)
+        if (slsUls == EnumSlsUls.Sls)
             line.Cells.Add(Renderer.GetFormattedCell(element.SelectedSlsSituationName));
         else
             line.Cells.Add(Renderer.GetFormattedCell(element.SelectedUlsSituationName));

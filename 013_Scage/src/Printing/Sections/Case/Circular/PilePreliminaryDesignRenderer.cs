@@ -89,7 +89,7 @@ namespace Scage.Printing.Sections.Case.Circular
             line.Cells.Add(Renderer.GetFormattedCell(element.SelectedCombinationName));
             // Any value other than SLS falls to the ULS situation name, so the situation cell is
             // never left out.
-            if (element.SelectedCombination == ScageBusinessLibrary.Shared.EnumSlsUls.SLS)
+            if (element.SelectedCombination == ScageBusinessLibrary.Shared.EnumSlsUls.Sls)
             {
                 line.Cells.Add(Renderer.GetFormattedCell(element.SelectedSlsSituationName));
             }
@@ -102,7 +102,7 @@ namespace Scage.Printing.Sections.Case.Circular
             line.Cells.Add(Renderer.GetFormattedCell(element.My.Value, projectInfos));
             // Shear forces are printed only for ULS; every other combination gets dashes, which
             // still keeps the row at eight cells.
-            if (element.SelectedCombination == ScageBusinessLibrary.Shared.EnumSlsUls.ULS)
+            if (element.SelectedCombination == ScageBusinessLibrary.Shared.EnumSlsUls.Uls)
             {
                 line.Cells.Add(Renderer.GetFormattedCell(element.Vx.Value, projectInfos));
                 line.Cells.Add(Renderer.GetFormattedCell(element.Vy.Value, projectInfos));
