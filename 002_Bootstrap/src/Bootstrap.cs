@@ -292,6 +292,7 @@ public static class Bootstrap
         // Resolved by the result-file serializers (004) when results are read back.
         container.RegisterType<ISectionValidityDomain, SectionValidityDomain>();
         container.RegisterType<IResistantResultantTorsor, ResistantResultantTorsor>();
+        container.RegisterType<IInteractionDiagramSegment, InteractionDiagramSegment>();
 
         var locator = new UnityServiceLocator(container);
         // Setting the locator provider must stay last. MainViewModel and any other ServiceLocator
