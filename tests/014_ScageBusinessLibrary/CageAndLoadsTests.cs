@@ -2,6 +2,7 @@ using ScageBusinessLibrary.CalcParameters;
 using ScageBusinessLibrary.CircularCage;
 using ScageBusinessLibrary.Loads;
 using ScageBusinessLibrary.Phasage;
+using ScageBusinessLibrary.RectangularCage;
 using ScageBusinessLibrary.SharedCage;
 using UnitsNet;
 
@@ -49,6 +50,29 @@ public class CageAndLoadsTests
         Assert.True(ringMass > 0);
         Assert.Equal(ringMass * 2 * 29, cage.GetTransversalBarsMass().Kilograms, 9);
         Assert.Equal(cage.GetMass().Kilograms, cage.GetTransversalBarsMass().Kilograms + cage.GetLongitudinalBarsMass().Kilograms, 9);
+    }
+
+    [Fact]
+    public void BarOverlapDetector_ReportsPenetrationBeyondTolerance_NotTouchingBars()
+    {
+        PositionedBar Bar(EnumInGroupPosition position, double xMm) =>
+            new(position, null, Length.FromMillimeters(xMm), Length.Zero, Length.FromMillimeters(10));
+
+        var overlapping = new Dictionary<EnumInGroupPosition, PositionedBar>
+        {
+            [EnumInGroupPosition.LowerLeft] = Bar(EnumInGroupPosition.LowerLeft, 0),
+            [EnumInGroupPosition.LowerRight] = Bar(EnumInGroupPosition.LowerRight, 15)
+        };
+        var touching = new Dictionary<EnumInGroupPosition, PositionedBar>
+        {
+            [EnumInGroupPosition.LowerLeft] = Bar(EnumInGroupPosition.LowerLeft, 0),
+            [EnumInGroupPosition.LowerRight] = Bar(EnumInGroupPosition.LowerRight, 20)
+        };
+
+        var overlap = Assert.Single(BarOverlapDetector.Detect(overlapping, CageOverlapChecker.DefaultTolerance));
+        Assert.Equal(5, overlap.Penetration.Millimeters, 9);
+        Assert.Equal(7.5, overlap.ContactX.Millimeters, 9);
+        Assert.Empty(BarOverlapDetector.Detect(touching, CageOverlapChecker.DefaultTolerance));
     }
 
     [Fact]
