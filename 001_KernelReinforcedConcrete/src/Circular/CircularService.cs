@@ -174,16 +174,16 @@ namespace KernelReinforcedConcrete.Circular
 
 			switch (circularTorsor.CombinationMxMy)
 			{
-				case EnumCombinationMxMy.MxPos_MyPos:
+				case EnumCombinationMxMy.MxPosMyPos:
 					mx = circularTorsor.MxPos; my = circularTorsor.MyPos;
 					break;
-				case EnumCombinationMxMy.MxPos_MyNeg:
+				case EnumCombinationMxMy.MxPosMyNeg:
 					mx = circularTorsor.MxPos; my = circularTorsor.MyNeg;
 					break;
-				case EnumCombinationMxMy.MxNeg_MyPos:
+				case EnumCombinationMxMy.MxNegMyPos:
 					mx = circularTorsor.MxNeg; my = circularTorsor.MyPos;
 					break;
-				case EnumCombinationMxMy.MxNeg_MyNeg:
+				case EnumCombinationMxMy.MxNegMyNeg:
 					mx = circularTorsor.MxNeg; my = circularTorsor.MyNeg;
 					break;
 				default:
@@ -196,15 +196,15 @@ namespace KernelReinforcedConcrete.Circular
 			// non-zero.
 			switch (bendingMode)
 			{
-				case EnumBendingMode.BendingTraction_Mx:
+				case EnumBendingMode.SimpleFlexionX:
 					n = Force.Zero; my = Torque.Zero; break;
-				case EnumBendingMode.BendingTraction_My:
+				case EnumBendingMode.SimpleFlexionY:
 					n = Force.Zero; mx = Torque.Zero; break;
-				case EnumBendingMode.BendingTraction_MxAndMy:
+				case EnumBendingMode.CompoundFlexionX:
 					my = Torque.Zero; break;
-				case EnumBendingMode.BendingTraction_MyAndMx:
+				case EnumBendingMode.CompoundFlexionY:
 					mx = Torque.Zero; break;
-				case EnumBendingMode.BendingTraction_N:
+				case EnumBendingMode.BiaxialFlexion:
 					n = Force.Zero; break;
 			}
 
@@ -225,16 +225,16 @@ namespace KernelReinforcedConcrete.Circular
 			// combination, including the default case.
 			switch (circularTorsor.CombinationMxMy)
 			{
-				case EnumCombinationMxMy.MxPos_MyPos:
+				case EnumCombinationMxMy.MxPosMyPos:
 					mx = circularTorsor.MxNeg; my = circularTorsor.MyNeg;
 					break;
-				case EnumCombinationMxMy.MxPos_MyNeg:
+				case EnumCombinationMxMy.MxPosMyNeg:
 					mx = circularTorsor.MxNeg; my = circularTorsor.MyPos;
 					break;
-				case EnumCombinationMxMy.MxNeg_MyPos:
+				case EnumCombinationMxMy.MxNegMyPos:
 					mx = circularTorsor.MxPos; my = circularTorsor.MyNeg;
 					break;
-				case EnumCombinationMxMy.MxNeg_MyNeg:
+				case EnumCombinationMxMy.MxNegMyNeg:
 					mx = circularTorsor.MxPos; my = circularTorsor.MyPos;
 					break;
 				default:
@@ -246,15 +246,15 @@ namespace KernelReinforcedConcrete.Circular
 			// signs.
 			switch (bendingMode)
 			{
-				case EnumBendingMode.BendingTraction_Mx:
+				case EnumBendingMode.SimpleFlexionX:
 					n = Force.Zero; my = Torque.Zero; break;
-				case EnumBendingMode.BendingTraction_My:
+				case EnumBendingMode.SimpleFlexionY:
 					n = Force.Zero; mx = Torque.Zero; break;
-				case EnumBendingMode.BendingTraction_MxAndMy:
+				case EnumBendingMode.CompoundFlexionX:
 					my = Torque.Zero; break;
-				case EnumBendingMode.BendingTraction_MyAndMx:
+				case EnumBendingMode.CompoundFlexionY:
 					mx = Torque.Zero; break;
-				case EnumBendingMode.BendingTraction_N:
+				case EnumBendingMode.BiaxialFlexion:
 					n = Force.Zero; break;
 			}
 
@@ -378,10 +378,10 @@ namespace KernelReinforcedConcrete.Circular
 			bool calculateSlsInteractionDiagrams)
 		{
 			Pressure steelHomogenizedSlsAllowedStress = steelSlsAllowedStress / 1000 * 600;
-			Pressure sigmaMaxAllowed = slsSituation == EnumSlsSituation.SlsFrequent
+			Pressure sigmaMaxAllowed = slsSituation == EnumSlsSituation.Frequent
 				? concreteDesignParameters.SlsSigmaMaxAllowedFrequent.Value
 				: concreteDesignParameters.SlsSigmaMaxAllowedQuasiPermanent.Value;
-			Pressure sigmaMeanAllowed = slsSituation == EnumSlsSituation.SlsFrequent
+			Pressure sigmaMeanAllowed = slsSituation == EnumSlsSituation.Frequent
 				? concreteDesignParameters.SlsSigmaMeanAllowedFrequent.Value
 				: concreteDesignParameters.SlsSigmaMaxAllowedQuasiPermanent.Value;
 
@@ -505,7 +505,7 @@ namespace KernelReinforcedConcrete.Circular
 			// Only the quasi-permanent SLS situation gets a crack width. The null returned
 			// otherwise leaves IsThereSlsCrackSideResults false in the caller, and Wk is then not
 			// part of validity.
-			if (slsSituation != EnumSlsSituation.SlsQuasiPermanente)
+			if (slsSituation != EnumSlsSituation.Permanent)
 				return null;
 
 			// With no bars there is nothing to crack-check. Wk = 0 keeps the result non-null and
@@ -585,7 +585,7 @@ namespace KernelReinforcedConcrete.Circular
 				circularWithPseudoRectangularSectionGeometry.Thickness / 2,
 				circularSection.Diameter.Meters);
 
-			KernelReinforcedConcrete.Rectangular.SectionCheckResultsSlsFlexural sectionCheckResultsSlsFlexuraleft = new()
+			ScageBusinessLibrary.Results.Checks.SectionCheckResultsSlsFlexural sectionCheckResultsSlsFlexuraleft = new()
 			{
 				CompressedHeightNotCracked = slsSingleDiagramResults.SlsStressDiagram.SlsStressDiagramLine.CompressedHeigth,
 				SigmaS1 = Pressure.FromMegapascals(

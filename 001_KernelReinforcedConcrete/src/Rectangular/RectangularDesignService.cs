@@ -68,7 +68,7 @@ namespace KernelReinforcedConcrete.Rectangular
         private EnumCalculationSide IdentifyCalculationSide()
         {
             if (SidesToBeCalculated.Positive && SidesToBeCalculated.Negative)
-                return EnumCalculationSide.All;
+                return EnumCalculationSide.Both;
             if (SidesToBeCalculated.Positive)
                 return EnumCalculationSide.Positive;
             if (SidesToBeCalculated.Negative)

@@ -1,4 +1,5 @@
 using ScageBusinessLibrary.Results;
+using KernelReinforcedConcrete.Rectangular.SlsRectangularFlexural;
 
 namespace KernelReinforcedConcrete.Rectangular
 {

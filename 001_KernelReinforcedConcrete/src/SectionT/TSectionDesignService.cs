@@ -9,7 +9,6 @@ using KernelReinforcedConcrete.Shear;
 using ScageBusinessLibrary.CalcParameters;
 using ScageBusinessLibrary.KernelInputs;
 using ScageBusinessLibrary.Loads;
-using ScageBusinessLibrary.Materials;
 using ScageBusinessLibrary.Results;
 using ScageBusinessLibrary.Results.Design;
 using ScageBusinessLibrary.Results.Design.Shared;

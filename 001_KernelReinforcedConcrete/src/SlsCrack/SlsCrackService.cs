@@ -68,7 +68,7 @@ public class SlsCrackService
             var d1Positive = _designParameters.SteelPositionModule1.Dbottom;
             designParmeters = new DesignParmetersForCrackAnalysis
             {
-                BendingSign = EnumBendingSign.PositiveBending,
+                BendingSign = EnumBendingSign.Positive,
                 SteelPosition = d1Positive,
                 D = _sectionGeometry.Thickness - d1Positive,
                 As1 = asLeft,
@@ -108,7 +108,7 @@ public class SlsCrackService
             var d1Negative = _designParameters.SteelPositionModule1.Dtop;
             designParmeters = new DesignParmetersForCrackAnalysis
             {
-                BendingSign = EnumBendingSign.NegativeBending,
+                BendingSign = EnumBendingSign.Negative,
                 SteelPosition = d1Negative,
                 D = _sectionGeometry.Thickness - d1Negative,
                 As1 = asRight,

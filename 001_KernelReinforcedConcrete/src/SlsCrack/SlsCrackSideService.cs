@@ -132,7 +132,7 @@ public class SlsCrackSideService : ISlsCrackSideService
         // Only the quasi-permanent situation uses 0.6; every other SLS situation uses 0.4.
         return slsSituation switch
         {
-            EnumSlsSituation.Quasi => 0.6,
+            EnumSlsSituation.Permanent => 0.6,
             _ => 0.4
         };
     }

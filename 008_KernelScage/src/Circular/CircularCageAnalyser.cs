@@ -51,7 +51,7 @@ namespace KernelScage.Circular
             double longitudinalRatioSteelMax;
             // The code-based ratio is the 4 % section divided by the area, so it is always 0.04.
             // Any other ratio type takes the caller's value unchanged.
-            if (steelRatioType == EnumSteelRatioType.NF_P_94_262_CODE_6_0_5)
+            if (steelRatioType == EnumSteelRatioType.NFP94262)
             {
                 longitudinalRatioSteelMax = GetMaximalLongitudinalSteelSectionNFP94262(circularSectionArea) / circularSectionArea;
             }
@@ -77,7 +77,7 @@ namespace KernelScage.Circular
             double longitudinalRatioSteelMin;
             // The code-based ratio is the minimum section divided by the area. Between 0.5 and 1
             // m² it falls as the area grows; for example, 0.8 m² gives 0.003125.
-            if (steelRatioType == EnumSteelRatioType.NF_P_94_262_CODE_6_0_5)
+            if (steelRatioType == EnumSteelRatioType.NFP94262)
             {
                 longitudinalRatioSteelMin = GetMinimalLonditudinalSteelSectionNFP94262(circularSectionArea) / circularSectionArea;
             }
@@ -141,8 +141,8 @@ namespace KernelScage.Circular
             // Any situation other than ACCIDENTAL or FUNDAMENTAL falls back to the seismic fctd.
             Pressure fctd = ulsSituation switch
             {
-                EnumUlsSituation.ACCIDENTAL => wallMaterial.ConcreteDesignParameters.UlsAccFctd.Value,
-                EnumUlsSituation.FUNDAMENTAL => wallMaterial.ConcreteDesignParameters.UlsFctd.Value,
+                EnumUlsSituation.Accidental => wallMaterial.ConcreteDesignParameters.UlsAccFctd.Value,
+                EnumUlsSituation.Transient => wallMaterial.ConcreteDesignParameters.UlsFctd.Value,
                 _ => wallMaterial.ConcreteDesignParameters.UlsSeismicFctd.Value,
             };
             Pressure fyk = wallMaterial.Steel.Fyk;
@@ -184,11 +184,11 @@ namespace KernelScage.Circular
             // envelope.
             IStresses stress = new Stresses()
             {
-                Positive = slsSituation == EnumSlsSituation.FREQUENT ?
+                Positive = slsSituation == EnumSlsSituation.Frequent ?
                     wallMaterial.ConcreteDesignParameters.SlsSigmaMaxAllowedFrequent.Value :
                     wallMaterial.ConcreteDesignParameters.SlsSigmaMaxAllowedQuasiPermanent.Value,
 
-                Negative = slsSituation == EnumSlsSituation.QUASI_PERMANENT ?
+                Negative = slsSituation == EnumSlsSituation.Permanent ?
                     -wallMaterial.ConcreteDesignParameters.SlsSigmaMaxAllowedFrequent.Value :
                     -wallMaterial.ConcreteDesignParameters.SlsSigmaMaxAllowedQuasiPermanent.Value,
             };

@@ -80,7 +80,7 @@ namespace KernelScage.Circular
                     #endregion
 
                     #region Quasi permanent SLS assumptions
-                    double quasiPermanentAlphaE = input.WallMaterial.PartialFactors[EnumSlsSituation.QuasiPermanent].AlphaE;
+                    double quasiPermanentAlphaE = input.WallMaterial.PartialFactors[EnumSlsSituation.Permanent].AlphaE;
                     // The quasi-permanent steel limit is the allowed SLS stress scaled by
                     // 600/1000, so it is 0.6 times the frequent limit. For example, 500 MPa gives
                     // 300 MPa.
@@ -89,7 +89,7 @@ namespace KernelScage.Circular
 
                     // The concrete max stress is passed for both the max and the mean limit, and
                     // the mean-stress check is switched off in this situation.
-                    IInteractionDiagramSls slsInteractionDiagramQuasiPermanent = new CircularSlsFlexuralService(circularSection, centralSteelReinforcement, quasiPermanentAlphaE, EnumSlsSituation.QuasiPermanent, concreteSlsStressMaxQuasiPermanent, concreteSlsStressMaxQuasiPermanent, input.ResearchParameters.SteelSlsAllowedStress, steelSlsStressMaxQuasiPermanent, false).GetInteractionDiagramResultsWithoutIteration();
+                    IInteractionDiagramSls slsInteractionDiagramQuasiPermanent = new CircularSlsFlexuralService(circularSection, centralSteelReinforcement, quasiPermanentAlphaE, EnumSlsSituation.Permanent, concreteSlsStressMaxQuasiPermanent, concreteSlsStressMaxQuasiPermanent, input.ResearchParameters.SteelSlsAllowedStress, steelSlsStressMaxQuasiPermanent, false).GetInteractionDiagramResultsWithoutIteration();
 
                     circularPreliminaryDesignSteelRatioAnalysisResults.SlsQuasiPermanentInteractionDiagram = new List<IInteractionDiagramSegment>() { slsInteractionDiagramQuasiPermanent.SlsPositiveInteractionDiagram };
 

@@ -87,9 +87,9 @@ public class CircularPhaseAnalyser
             var loadSectionLevel = loadSection.Loads.Level;
             // Design tensile strength by ULS situation. Fundamental and accidental have their own
             // values; every other situation takes the seismic value.
-            var digd = ulsSituation == EnumUlsSituation.SituationFondamentale ?
+            var digd = ulsSituation == EnumUlsSituation.Transient ?
                 wallMaterial.ConcreteDesignParameters.UlsFctd.Value :
-                    ulsSituation == EnumUlsSituation.SituationAccidentelle ?
+                    ulsSituation == EnumUlsSituation.Accidental ?
                     wallMaterial.ConcreteDesignParameters.UlsAccFctd.Value :
                     wallMaterial.ConcreteDesignParameters.UlsSeismicFctd.Value;
             var digyk = wallMaterial.Steel.Fyk;

@@ -222,10 +222,10 @@ public class CircularPreliminaryDesignCalculator
         Area min = Area.Zero;
         switch (minimumTransversalSteelRatioType)
         {
-            case EnumSteelRatioType.ECDefault:
+            case EnumSteelRatioType.NFP94262:
                 min = Area.FromSquareMeters(0.08 * System.Math.Sqrt(concreteDesignParameters.FckStar.Value.Megapascals) / steel.Fyk.Megapascals * 0.6 * pileDiameter.Meters);
                 break;
-            case EnumSteelRatioType.Custom:
+            case EnumSteelRatioType.Personalized:
                 min = Area.FromSquareMeters(transversalRatioMin * 0.6 * pileDiameter.Meters);
                 break;
         }
@@ -447,7 +447,7 @@ public class CircularPreliminaryDesignCalculator
                     case ScageBusinessLibrary.Wall.EnumSlsSituation.Frequent:
                         circularPreliminaryDesignPileAnalysisResults.SlsFrequentResultantTorsorItems.Add(torsor);
                         break;
-                    case ScageBusinessLibrary.Wall.EnumSlsSituation.QuasiPermanent:
+                    case ScageBusinessLibrary.Wall.EnumSlsSituation.Permanent:
                         circularPreliminaryDesignPileAnalysisResults.SlsQuasiPermanentResultantTorsorItems.Add(torsor);
                         break;
                 }
@@ -468,19 +468,19 @@ public class CircularPreliminaryDesignCalculator
         // leaves both moments at zero.
         switch (currentTorsor.CircularTorsor.CombinationMxMy)
         {
-            case EnumCombinationMxMy.Both:
+            case EnumCombinationMxMy.MxPosMyPos:
                 mxApplied = currentTorsor.CircularTorsor.MxPos;
                 myApplied = currentTorsor.CircularTorsor.MyPos;
                 break;
-            case EnumCombinationMxMy.BothPositiveAndMxNegative:
+            case EnumCombinationMxMy.MxPosMyNeg:
                 mxApplied = currentTorsor.CircularTorsor.MxPos;
                 myApplied = currentTorsor.CircularTorsor.MyNeg;
                 break;
-            case EnumCombinationMxMy.MxNegative:
+            case EnumCombinationMxMy.MxNegMyPos:
                 mxApplied = currentTorsor.CircularTorsor.MxNeg;
                 myApplied = currentTorsor.CircularTorsor.MyPos;
                 break;
-            case EnumCombinationMxMy.BothNegative:
+            case EnumCombinationMxMy.MxNegMyNeg:
                 mxApplied = currentTorsor.CircularTorsor.MxNeg;
                 myApplied = currentTorsor.CircularTorsor.MyNeg;
                 break;

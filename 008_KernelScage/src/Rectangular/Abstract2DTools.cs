@@ -51,7 +51,7 @@ namespace KernelScage.Rectangular
         internal static double GetInterpolatedEffort(Length level, List<ILoadsSectionResults> list, EnumSlsUls combination, Func<ILoadsSectionResults, double> getUlsValue, Func<ILoadsSectionResults, double> getSlsValue, int indexInTheList)
         {
             double effort;
-            if (combination.Equals(EnumSlsUls.uls))
+            if (combination.Equals(EnumSlsUls.Uls))
             {
                 var minuseffortValue = getUlsValue.Invoke(list[indexInTheList - 1]);
                 var effortValue = getUlsValue.Invoke(list[indexInTheList]);
@@ -197,7 +197,7 @@ namespace KernelScage.Rectangular
             List<double> values = new List<double>(); // value may be either sollicitation value either quantitative results
             if (level >= list[0].Loads.Level)
             {
-                if (combination.Equals(EnumSlsUls.uls))
+                if (combination.Equals(EnumSlsUls.Uls))
                 {
                     return getUlsValue.Invoke(list[0]);
                 }
@@ -208,7 +208,7 @@ namespace KernelScage.Rectangular
             }
             else if (level < list[list.Count - 1].Loads.Level)
             {
-                if (combination.Equals(EnumSlsUls.uls))
+                if (combination.Equals(EnumSlsUls.Uls))
                 {
                     return getUlsValue.Invoke(list[list.Count - 1]);
                 }
@@ -231,7 +231,7 @@ namespace KernelScage.Rectangular
                             // one is greater, the value at loadSectionIndex is used instead.
                             if (Math.Abs(list[i].Loads.Level.Meters - list[i + 1].Loads.Level.Meters) < Constants.ToleranceDouble)
                             {
-                                if (combination.Equals(EnumSlsUls.uls))
+                                if (combination.Equals(EnumSlsUls.Uls))
                                 {
                                     var previousValue = getUlsValue.Invoke(list[i]);
                                     var nextValue = getUlsValue.Invoke(list[i + 1]);
@@ -291,7 +291,7 @@ namespace KernelScage.Rectangular
             Torque mDown;
             Torque mRef;
             Torque mUp;
-            if(bendingSign.Equals(EnumBendingSign.positiveBending))
+            if(bendingSign.Equals(EnumBendingSign.Positive))
             {
                 mDown = Torque.FromKilonewtonMeters(FindEffortValue(level, offsetDiagrams.DownDiagram, combination, loadsSection.DiagramIndex, n => n.Loads.Uls.MPos.KilonewtonMeters, n => n.Loads.Sls.MPos.KilonewtonMeters));
                 mRef = Torque.FromKilonewtonMeters(FindEffortValue(level, offsetDiagrams.RefDiagram, combination, loadsSection.DiagramIndex, n => n.Loads.Uls.MPos.KilonewtonMeters, n => n.Loads.Sls.MPos.KilonewtonMeters));

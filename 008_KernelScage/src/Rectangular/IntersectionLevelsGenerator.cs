@@ -50,8 +50,8 @@ internal class IntersectionLevelsGenerator : Abstract2DTools, IIntersectionLevel
 
         // Positive moments are done first, so when a negative-side level falls on an existing
         // level only its MNeg values are written into that entry.
-        FindAndAddOnlyNewIntersectionLevelsFromASide(EnumBendingSign.Pos, ref intersectionLevels);
-        FindAndAddOnlyNewIntersectionLevelsFromASide(EnumBendingSign.Neg, ref intersectionLevels);
+        FindAndAddOnlyNewIntersectionLevelsFromASide(EnumBendingSign.Positive, ref intersectionLevels);
+        FindAndAddOnlyNewIntersectionLevelsFromASide(EnumBendingSign.Negative, ref intersectionLevels);
 
         return intersectionLevels;
     }
@@ -117,7 +117,7 @@ internal class IntersectionLevelsGenerator : Abstract2DTools, IIntersectionLevel
             }
             if (index1 >= 0)
             {
-                if (bendingSign == EnumBendingSign.Pos)
+                if (bendingSign == EnumBendingSign.Positive)
                 {
                     intersectionLevels[index1].Loads.Uls.MPos = item.Loads.Uls.MPos;
                     intersectionLevels[index1].Loads.Sls.MPos = item.Loads.Sls.MPos;
@@ -154,7 +154,7 @@ internal class IntersectionLevelsGenerator : Abstract2DTools, IIntersectionLevel
     {
         if (combination == EnumSlsUls.Uls)
         {
-            if (side == EnumBendingSign.Neg)
+            if (side == EnumBendingSign.Negative)
                 return IntersectionLevel(sectionA1.Loads.Level, sectionA1.Loads.Uls.MNeg,
                     sectionA2.Loads.Level, sectionA2.Loads.Uls.MNeg,
                     sectionB1.Loads.Level, sectionB1.Loads.Uls.MNeg,
@@ -165,7 +165,7 @@ internal class IntersectionLevelsGenerator : Abstract2DTools, IIntersectionLevel
                 sectionB2.Loads.Level, sectionB2.Loads.Uls.MPos);
         }
             
-        if (side == EnumBendingSign.Neg)
+        if (side == EnumBendingSign.Negative)
             return IntersectionLevel(sectionA1.Loads.Level, sectionA1.Loads.Sls.MNeg,
                 sectionA2.Loads.Level, sectionA2.Loads.Sls.MNeg,
                 sectionB1.Loads.Level, sectionB1.Loads.Sls.MNeg,

@@ -269,7 +269,7 @@ internal class LoadsSectionByInterpolationGenerator : EffortAccesor
         var newSection = new LoadsSectionResults
         {
             Loads = new LoadsSection(eq, eq2) { Level = _zinter },
-            OriginalDiagram = EnumDiagram.Sls
+            OriginalDiagram = EnumDiagram.Interpolated
         };
 
         return newSection;

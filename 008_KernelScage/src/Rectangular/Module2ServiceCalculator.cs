@@ -122,8 +122,8 @@ internal class Module2ServiceCalculator : IModule2ServiceCalculator
             RectangularSectionGeometry = rectangularSection,
             SteelPosition = steelPositions,
             SteelSectionsSet = practicalSteelSections,
-            SlsSteelStressLeft = refEnvelope.GetSigmaSls(WallSectionType.Band, level, EnumSide.Left),
-            SlsSteelStressRight = refEnvelope.GetSigmaSls(WallSectionType.Band, level, EnumSide.Right),
+            SlsSteelStressLeft = refEnvelope.GetSigmaSls(WallSectionType.Rectangular, level, EnumSide.Left),
+            SlsSteelStressRight = refEnvelope.GetSigmaSls(WallSectionType.Rectangular, level, EnumSide.Right),
         };
 
         return _resistantBendingService.GetResistantBendingMoments(input);
@@ -138,11 +138,11 @@ internal class Module2ServiceCalculator : IModule2ServiceCalculator
 
         // Left is mapped to the negative moment side and Right to the positive side, the same as
         // the crack-opening lookups below.
-        var currentSteelNegativeStress = refEnvelope.GetSigmaSls(WallSectionType.Band, currentLoadsResults.Loads.Level, EnumSide.Left);
-        var currentSteelPositiveStress = refEnvelope.GetSigmaSls(WallSectionType.Band, currentLoadsResults.Loads.Level, EnumSide.Right);
+        var currentSteelNegativeStress = refEnvelope.GetSigmaSls(WallSectionType.Rectangular, currentLoadsResults.Loads.Level, EnumSide.Left);
+        var currentSteelPositiveStress = refEnvelope.GetSigmaSls(WallSectionType.Rectangular, currentLoadsResults.Loads.Level, EnumSide.Right);
 
-        var allowedNegativeCrackOpening = refEnvelope.GetWkMax(WallSectionType.Band, currentLoadsResults.Loads.Level, EnumSide.Left);
-        var allowedPositiveCrackOpening = refEnvelope.GetWkMax(WallSectionType.Band, currentLoadsResults.Loads.Level, EnumSide.Right);
+        var allowedNegativeCrackOpening = refEnvelope.GetWkMax(WallSectionType.Rectangular, currentLoadsResults.Loads.Level, EnumSide.Left);
+        var allowedPositiveCrackOpening = refEnvelope.GetWkMax(WallSectionType.Rectangular, currentLoadsResults.Loads.Level, EnumSide.Right);
 
         // One allowed concrete stress is used for both the negative and the positive sign.
         return new SectionValidityDomainSls
@@ -198,7 +198,7 @@ internal class Module2ServiceCalculator : IModule2ServiceCalculator
         var steelFyk = wallMaterial.Steel.Fyk;
         // The steel partial factor always comes from the Fundamental ULS situation, whatever the
         // envelope situation is.
-        var steelGammaS = wallMaterial.PartialFactors[EnumUlsSituation.Fundamental].GammaS;
+        var steelGammaS = wallMaterial.PartialFactors[EnumUlsSituation.Transient].GammaS;
 
         var availableLongitudinalSteelSectionLeftDiagram = CageHelpers.GetCageLongitudinalAvailableSectionDiagram(cage, EnumSide.Left, uls_fctd.Value, steelFyk, steelGammaS);
         var availableLongitudinalSteelSectionRightDiagram = CageHelpers.GetCageLongitudinalAvailableSectionDiagram(cage, EnumSide.Right, uls_fctd.Value, steelFyk, steelGammaS);

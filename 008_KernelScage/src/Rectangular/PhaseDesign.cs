@@ -62,7 +62,7 @@ namespace KernelScage.Rectangular
             // Shear is zeroed on the SLS loads only; ULS shear is kept as given.
             var results = new LoadsSectionResults()
             {
-                OriginalDiagram = ScageBusinessLibrary.Loads.EnumDiagram.Real,
+                OriginalDiagram = ScageBusinessLibrary.Loads.EnumDiagram.Ref,
                 DiagramIndex = diagramIndex
             };
             (results as LoadsSectionResultsModule1).Loads.Level = item.Level;

@@ -105,7 +105,7 @@ namespace KernelScage.Rectangular
                     // offset from the steel edge.
                     double dMeters = 0;
 
-                    if (steelArmatureItem.Side == EnumSide.SideA)
+                    if (steelArmatureItem.Side == EnumSide.Left)
                     {
                         var relativeDistanceFromSteelEdgeToAxisMeters = steelArmatureItem.ParentRectangularCageElement.GetDistanceFromSteelEdgeToCenterOfBar(singleBarItem.BarGroupPosition, singleBarItem.PositionInGroup, steelArmatureItem.Side, singleBarItem.BedNumber, level).Meters;
                         dMeters = coating + relativeDistanceFromSteelEdgeToAxisMeters;
@@ -243,8 +243,8 @@ namespace KernelScage.Rectangular
                 var designInput = new DesignRectangularSectionInput()
                 {
                     DesignParameters = new SectionCalculationParameters(phases[i].Phase.BendingMode, null, phases[i].Phase.RefEnvelope.UlsSituation, phases[i].Phase.RefEnvelope.SlsSituation, phases[i].Phase.LimitState,
-                            phases[i].Phase.RefEnvelope.GetSigmaSls(ScageBusinessLibrary.CalcParameters.WallSectionType.Enveloppe, actualShiftedPhaseItem.LoadResults[0].Loads.Level, EnumSide.SideA),
-                            phases[i].Phase.RefEnvelope.GetSigmaSls(ScageBusinessLibrary.CalcParameters.WallSectionType.Enveloppe, actualShiftedPhaseItem.LoadResults[0].Loads.Level, EnumSide.SideB),
+                            phases[i].Phase.RefEnvelope.GetSigmaSls(ScageBusinessLibrary.CalcParameters.WallSectionType.Rectangular, actualShiftedPhaseItem.LoadResults[0].Loads.Level, EnumSide.Left),
+                            phases[i].Phase.RefEnvelope.GetSigmaSls(ScageBusinessLibrary.CalcParameters.WallSectionType.Rectangular, actualShiftedPhaseItem.LoadResults[0].Loads.Level, EnumSide.Right),
                             null),
 
                     SectionGeometry = input.RectangularSection,
@@ -267,8 +267,8 @@ namespace KernelScage.Rectangular
 
                     designInput.DesignParameters.CrackOpeningInputParameters = GetCrackOpeningInputParameters(crackOpeningRequested, sectionCharacterization);
 
-                    designInput.DesignParameters.SlsSigmaLeft = phases[i].Phase.RefEnvelope.GetSigmaSls(ScageBusinessLibrary.CalcParameters.WallSectionType.Enveloppe, itemLoadSectionResults.Loads.Level, EnumSide.SideA);
-                    designInput.DesignParameters.SlsSigmaRight = phases[i].Phase.RefEnvelope.GetSigmaSls(ScageBusinessLibrary.CalcParameters.WallSectionType.Enveloppe, itemLoadSectionResults.Loads.Level, EnumSide.SideB);
+                    designInput.DesignParameters.SlsSigmaLeft = phases[i].Phase.RefEnvelope.GetSigmaSls(ScageBusinessLibrary.CalcParameters.WallSectionType.Rectangular, itemLoadSectionResults.Loads.Level, EnumSide.Left);
+                    designInput.DesignParameters.SlsSigmaRight = phases[i].Phase.RefEnvelope.GetSigmaSls(ScageBusinessLibrary.CalcParameters.WallSectionType.Rectangular, itemLoadSectionResults.Loads.Level, EnumSide.Right);
 
                     // Required steel is read from the results just computed, so the extraction
                     // must follow Calculate.
@@ -306,7 +306,7 @@ namespace KernelScage.Rectangular
         {
             var result = loads.Copy();
 
-            if (bendingMode == EnumBendingMode.SimpleBending)
+            if (bendingMode == EnumBendingMode.Simple)
             {
                 result.Uls.N = Force.Zero;
                 result.Uls.NPos = Force.Zero;

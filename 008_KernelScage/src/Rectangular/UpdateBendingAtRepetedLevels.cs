@@ -61,7 +61,7 @@ internal class UpdateBendingAtRepetedLevels : Abstract2DTools
     private List<Torque> Get4UlsBending(ILoadsSectionResults loadsSection, List<ILoadsSectionResults> listLoads, EnumBendingSign bendingSign, EnumSlsUls combination)
     {
         List<Torque> listMomentum = new List<Torque>(4);
-        if (bendingSign == EnumBendingSign.Pos)
+        if (bendingSign == EnumBendingSign.Positive)
         {
             Torque expectedTorqueValue;
             Torque actualTorqueValue;
@@ -151,19 +151,19 @@ internal class UpdateBendingAtRepetedLevels : Abstract2DTools
     private List<Torque> GetListBendingForABendingSignAndCombination(ILoadsSectionResults loadsSection, EnumBendingSign bendingSign, EnumSlsUls combination)
     {
         List<Torque> bendings = new List<Torque>(4);
-        if (bendingSign == EnumBendingSign.Pos)
+        if (bendingSign == EnumBendingSign.Positive)
         {
             if (loadsSection.OriginalDiagram == EnumDiagram.Down)
             {
-                bendings = Get4UlsBending(loadsSection, _downLevels, EnumBendingSign.Pos, combination);
+                bendings = Get4UlsBending(loadsSection, _downLevels, EnumBendingSign.Positive, combination);
             }
             else if (loadsSection.OriginalDiagram == EnumDiagram.Ref)
             {
-                bendings = Get4UlsBending(loadsSection, _refLevels, EnumBendingSign.Pos, combination);
+                bendings = Get4UlsBending(loadsSection, _refLevels, EnumBendingSign.Positive, combination);
             }
             else if (loadsSection.OriginalDiagram == EnumDiagram.Up)
             {
-                bendings = Get4UlsBending(loadsSection, _upLevels, EnumBendingSign.Pos, combination);
+                bendings = Get4UlsBending(loadsSection, _upLevels, EnumBendingSign.Positive, combination);
             }
             else
             {
@@ -179,15 +179,15 @@ internal class UpdateBendingAtRepetedLevels : Abstract2DTools
         {
             if (loadsSection.OriginalDiagram == EnumDiagram.Down)
             {
-                bendings = Get4UlsBending(loadsSection, _downLevels, EnumBendingSign.Neg, combination);
+                bendings = Get4UlsBending(loadsSection, _downLevels, EnumBendingSign.Negative, combination);
             }
             else if (loadsSection.OriginalDiagram == EnumDiagram.Ref)
             {
-                bendings = Get4UlsBending(loadsSection, _refLevels, EnumBendingSign.Neg, combination);
+                bendings = Get4UlsBending(loadsSection, _refLevels, EnumBendingSign.Negative, combination);
             }
             else if (loadsSection.OriginalDiagram == EnumDiagram.Up)
             {
-                bendings = Get4UlsBending(loadsSection, _upLevels, EnumBendingSign.Neg, combination);
+                bendings = Get4UlsBending(loadsSection, _upLevels, EnumBendingSign.Negative, combination);
             }
             else
             {
@@ -224,17 +224,17 @@ internal class UpdateBendingAtRepetedLevels : Abstract2DTools
             // DiagramIndex + 1 inside the item's own diagram in Get4UlsBending.
             if (!HasThisLevelBeenRepeted(i) && WillThisLevelBeRepeted(i) && !IsLastLevelOnHisDiagram(_orderedLevelsExtremeBending[i].OriginalDiagram, _orderedLevelsExtremeBending[i].DiagramIndex))
             {
-                posUlsBendings = GetListBendingForABendingSignAndCombination(_orderedLevelsExtremeBending[i], EnumBendingSign.Pos, EnumSlsUls.Uls);
-                negUlsBendings = GetListBendingForABendingSignAndCombination(_orderedLevelsExtremeBending[i], EnumBendingSign.Neg, EnumSlsUls.Uls);
-                posSlsBendings = GetListBendingForABendingSignAndCombination(_orderedLevelsExtremeBending[i], EnumBendingSign.Pos, EnumSlsUls.Sls);
-                negSlsBendings = GetListBendingForABendingSignAndCombination(_orderedLevelsExtremeBending[i], EnumBendingSign.Neg, EnumSlsUls.Sls);
+                posUlsBendings = GetListBendingForABendingSignAndCombination(_orderedLevelsExtremeBending[i], EnumBendingSign.Positive, EnumSlsUls.Uls);
+                negUlsBendings = GetListBendingForABendingSignAndCombination(_orderedLevelsExtremeBending[i], EnumBendingSign.Negative, EnumSlsUls.Uls);
+                posSlsBendings = GetListBendingForABendingSignAndCombination(_orderedLevelsExtremeBending[i], EnumBendingSign.Positive, EnumSlsUls.Sls);
+                negSlsBendings = GetListBendingForABendingSignAndCombination(_orderedLevelsExtremeBending[i], EnumBendingSign.Negative, EnumSlsUls.Sls);
 
                 // Each call writes only its own sign and state field, so the order of these four
                 // calls does not change the outcome.
-                UpdateRepetedLevel(i, EnumBendingSign.Pos, EnumSlsUls.Uls, posUlsBendings, _orderedLevelsExtremeBending, resultStock);
-                UpdateRepetedLevel(i, EnumBendingSign.Pos, EnumSlsUls.Sls, posSlsBendings, _orderedLevelsExtremeBending, resultStock);
-                UpdateRepetedLevel(i, EnumBendingSign.Neg, EnumSlsUls.Uls, negUlsBendings, _orderedLevelsExtremeBending, resultStock);
-                UpdateRepetedLevel(i, EnumBendingSign.Neg, EnumSlsUls.Sls, negSlsBendings, _orderedLevelsExtremeBending, resultStock);
+                UpdateRepetedLevel(i, EnumBendingSign.Positive, EnumSlsUls.Uls, posUlsBendings, _orderedLevelsExtremeBending, resultStock);
+                UpdateRepetedLevel(i, EnumBendingSign.Positive, EnumSlsUls.Sls, posSlsBendings, _orderedLevelsExtremeBending, resultStock);
+                UpdateRepetedLevel(i, EnumBendingSign.Negative, EnumSlsUls.Uls, negUlsBendings, _orderedLevelsExtremeBending, resultStock);
+                UpdateRepetedLevel(i, EnumBendingSign.Negative, EnumSlsUls.Sls, negSlsBendings, _orderedLevelsExtremeBending, resultStock);
             }
         }
         return resultStock;
@@ -270,7 +270,7 @@ internal class UpdateBendingAtRepetedLevels : Abstract2DTools
         // If offset algorithm did not find the averaged top, update actual level
         if (!CalculationTools2D.IsSameValue(newAverage.KilonewtonMeters, bendingFromOffsetAlgorithm.KilonewtonMeters))
         {
-            if (bendingSign == EnumBendingSign.Pos)
+            if (bendingSign == EnumBendingSign.Positive)
             {
                 if (combination == EnumSlsUls.Uls)
                 {
@@ -297,7 +297,7 @@ internal class UpdateBendingAtRepetedLevels : Abstract2DTools
         }
 
         // The moment at i + 2 is read the same way as GetBending would read it.
-        Torque expectedBottomTorque = (bendingSign == EnumBendingSign.Pos) ? (combination == EnumSlsUls.Uls ? list[i + 2].Loads.Uls.MPos : list[i + 2].Loads.Sls.MPos) : (combination == EnumSlsUls.Uls ? list[i + 2].Loads.Uls.MNeg : list[i + 2].Loads.Sls.MNeg);
+        Torque expectedBottomTorque = (bendingSign == EnumBendingSign.Positive) ? (combination == EnumSlsUls.Uls ? list[i + 2].Loads.Uls.MPos : list[i + 2].Loads.Sls.MPos) : (combination == EnumSlsUls.Uls ? list[i + 2].Loads.Uls.MNeg : list[i + 2].Loads.Sls.MNeg);
 
         Torque actualBottomTorque = GetBending(bendingSign, combination, list, i + 1);
         levelOffSet = (list[i + 1].Loads.Level + list[i + 2].Loads.Level) / 2;
@@ -307,7 +307,7 @@ internal class UpdateBendingAtRepetedLevels : Abstract2DTools
         //If offset algorithm did not find the averaged bottom, update next level
         if (!CalculationTools2D.IsSameValue(newAverage.KilonewtonMeters, bendingFromOffsetAlgorithm.KilonewtonMeters))
         {
-            if (bendingSign == EnumBendingSign.Pos)
+            if (bendingSign == EnumBendingSign.Positive)
             {
                 if (combination == EnumSlsUls.Uls)
                 {
@@ -342,7 +342,7 @@ internal class UpdateBendingAtRepetedLevels : Abstract2DTools
     /// </summary>
     private Torque GetBending(EnumBendingSign bendingSign, EnumSlsUls combination, List<ILoadsSectionResults> list, int index)
     {
-        return bendingSign == EnumBendingSign.Pos
+        return bendingSign == EnumBendingSign.Positive
             ? (combination == EnumSlsUls.Uls
                 ? list[index].Loads.Uls.MPos
                 : list[index].Loads.Sls.MPos)

@@ -94,7 +94,7 @@ namespace KernelScage.Services
             bool isFissurationCalcNeeded = true;
             bool isElementaryStressCalcNeeded = true;
             bool isReducedElementaryStressCalcNeeded = true;
-            var results = circularService.GetResults(enumUlsSituation, enumSlsSituation, EnumBendingMode.Six,
+            var results = circularService.GetResults(enumUlsSituation, enumSlsSituation, EnumBendingMode.CombinedBiaxialFlexion,
                 circularTorsorUls, circularTorsorSls, concreteDesignParameters, alphaE, gammaS,
                 availableCircularReinforcement, slsSigma, wkMax, isNotCrackedCalcNeeded,
                 isFissurationCalcNeeded, isElementaryStressCalcNeeded,

@@ -118,7 +118,7 @@ namespace KernelScage.Services
             var ratioService = new RectangularCompoundBendingSlsCheckService(concreteDesignParameters,
              rectangularSectionGeometry, steelDesignSls, designParameters.PracticalSteelSectionsSet.AsRight.Section, designParameters.PracticalSteelSectionsSet.AsLeft.Section, geometry.Thickness / 2.0);
             var ratios =
-                ratioService.GetResults(enumBendingSignSls, EnumCalculationType.Fissuration);
+                ratioService.GetResults(enumBendingSignSls, EnumCalculationType.Check);
 
             // The computed stresses overwrite the SLS flexural result for the governing sign only.
             // The result for the other sign is left as the design produced it.
@@ -178,7 +178,7 @@ namespace KernelScage.Services
             // combination and once for the SLS combination.
             var nmResult = nmCalculator.GetResistantBendingMoments(new ResistantMomentsRectangularSectionInput()
             {
-                Combination = EnumSlsUls.Elu,
+                Combination = EnumSlsUls.Uls,
                 DesignMaterials = designMaterials,
                 SteelSectionsSet = designParameters.PracticalSteelSectionsSet,
                 SteelPosition = designParameters.SteelPositionModule1,
@@ -193,7 +193,7 @@ namespace KernelScage.Services
 
             var nmAtIn = nmCalculator.GetResistantBendingMoments(new ResistantMomentsRectangularSectionInput()
             {
-                Combination = EnumSlsUls.Els,
+                Combination = EnumSlsUls.Sls,
                 DesignMaterials = designMaterials,
                 SteelSectionsSet = designParameters.PracticalSteelSectionsSet,
                 SteelPosition = designParameters.SteelPositionModule1,

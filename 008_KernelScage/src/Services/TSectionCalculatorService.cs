@@ -131,7 +131,7 @@ public class TSectionCalculatorService
                     designParameters.PracticalSteelSectionsSet.AsRight.Section,
                     designParameters.PracticalSteelSectionsSet.AsLeft.Section,
                     tGeometry.YcdgFromBottomOfSection)
-                .GetResults(bendingSign, EnumCalculationType.WithHomothety);
+                .GetResults(bendingSign, EnumCalculationType.Check);
         var partial = (bendingSign == EnumBendingSign.Positive)
             ? sectionResults.Design.Sls.PositiveFlexural
             : sectionResults.Design.Sls.NegativeFlexural;
@@ -205,15 +205,15 @@ public class TSectionCalculatorService
     /// </summary>
     private EnumCalculationSide IdentifyCalculationSide(FlexuralCalculationSidesToBeCalculated sidesToBeCalculated) {
         if (sidesToBeCalculated.Positive && sidesToBeCalculated.Negative) {
-            return EnumCalculationSide.PosAndNeg;
+            return EnumCalculationSide.Both;
         }
 
         if (sidesToBeCalculated.Positive) {
-            return EnumCalculationSide.PosOnly;
+            return EnumCalculationSide.Positive;
         }
 
         if (sidesToBeCalculated.Negative) {
-            return EnumCalculationSide.NegOnly;
+            return EnumCalculationSide.Negative;
         }
 
         return EnumCalculationSide.None;

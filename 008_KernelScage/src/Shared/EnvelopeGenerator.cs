@@ -355,25 +355,25 @@ namespace KernelScage.Shared
             if (interpolMxPos.MeganewtonMeters > 0
                 && interpolMyPos.MeganewtonMeters > 0) 
             {
-                return EnumCombinationMxMy.PosMxPosMy;
+                return EnumCombinationMxMy.MxPosMyPos;
             }
             if (interpolMxPos.MeganewtonMeters > 0
                 && interpolMyNeg.MeganewtonMeters < 0)
             {
-                return EnumCombinationMxMy.PosMxNegMy;
+                return EnumCombinationMxMy.MxPosMyNeg;
             }
             if (interpolMxNeg.MeganewtonMeters < 0
                 && interpolMyPos.MeganewtonMeters > 0)
             {
-                return EnumCombinationMxMy.NegMxPosMy;
+                return EnumCombinationMxMy.MxNegMyPos;
             }
             if (interpolMxNeg.MeganewtonMeters < 0
                 && interpolMyNeg.MeganewtonMeters < 0)
             {
-                return EnumCombinationMxMy.NegMxNegMy;
+                return EnumCombinationMxMy.MxNegMyNeg;
             }
 
-            return EnumCombinationMxMy.PosMxPosMy;
+            return EnumCombinationMxMy.MxPosMyPos;
         }
 
         /// <summary>

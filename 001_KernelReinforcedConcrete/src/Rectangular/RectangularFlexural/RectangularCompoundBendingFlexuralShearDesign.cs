@@ -274,11 +274,11 @@ public class RectangularCompoundBendingFlexuralShearDesign
         var equivalentWidth = Length.Zero;
         switch (sectionGeometry.GetSectionType())
         {
-            case WallSectionType.Rectangle:
+            case WallSectionType.Rectangular:
                 equivalentHeight = sectionGeometry.Thickness;
                 equivalentWidth = sectionGeometry.Width;
                 break;
-            case WallSectionType.T:
+            case WallSectionType.TSection:
                 if (sectionGeometry is ITSectionGeometry tSectionGeometry)
                 {
                     equivalentHeight = tSectionGeometry.H;

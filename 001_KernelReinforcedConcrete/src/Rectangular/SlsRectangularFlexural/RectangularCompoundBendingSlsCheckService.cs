@@ -6,7 +6,6 @@ using ScageBusinessLibrary.Loads;
 using ScageBusinessLibrary.Results.Checks;
 using ScageBusinessLibrary.Results.Checks.Shared;
 using ScageBusinessLibrary.Shared;
-using ScageBusinessLibrary.Steel;
 
 namespace KernelReinforcedConcrete.Rectangular.SlsRectangularFlexural
 {
@@ -192,10 +191,10 @@ namespace KernelReinforcedConcrete.Rectangular.SlsRectangularFlexural
             };
             // SigmaS1 is the steel on the tension side for the sign being checked: top steel for
             // negative bending, bottom steel for positive bending.
-            sectionCheck.SigmaS1 = bendingSign != EnumBendingSign.BendingPositive ? Pressure.FromMegapascals(Math.Abs(sectionCheck.SteelTopStress.Megapascals)) : Pressure.FromMegapascals(Math.Abs(sectionCheck.SteelBottomStress.Megapascals));
-            sectionCheck.SigmaS2 = bendingSign != EnumBendingSign.BendingPositive ? Pressure.FromMegapascals(Math.Abs(sectionCheck.SteelBottomStress.Megapascals)) : Pressure.FromMegapascals(Math.Abs(sectionCheck.SteelTopStress.Megapascals));
+            sectionCheck.SigmaS1 = bendingSign != EnumBendingSign.Positive ? Pressure.FromMegapascals(Math.Abs(sectionCheck.SteelTopStress.Megapascals)) : Pressure.FromMegapascals(Math.Abs(sectionCheck.SteelBottomStress.Megapascals));
+            sectionCheck.SigmaS2 = bendingSign != EnumBendingSign.Positive ? Pressure.FromMegapascals(Math.Abs(sectionCheck.SteelBottomStress.Megapascals)) : Pressure.FromMegapascals(Math.Abs(sectionCheck.SteelTopStress.Megapascals));
             // SigmaC is the compressed-face stress, with tension clipped to zero.
-            sectionCheck.SigmaC = bendingSign != EnumBendingSign.BendingPositive ? Pressure.FromMegapascals(Math.Max(0, sectionCheck.ConcreteBottomStress.Megapascals)) : Pressure.FromMegapascals(Math.Max(0, sectionCheck.ConcreteTopStress.Megapascals));
+            sectionCheck.SigmaC = bendingSign != EnumBendingSign.Positive ? Pressure.FromMegapascals(Math.Max(0, sectionCheck.ConcreteBottomStress.Megapascals)) : Pressure.FromMegapascals(Math.Max(0, sectionCheck.ConcreteTopStress.Megapascals));
             sectionCheck.BendingStatus = GetSlsBendingStatus(sectionCheck);
             return sectionCheck;
         }
@@ -280,7 +279,7 @@ namespace KernelReinforcedConcrete.Rectangular.SlsRectangularFlexural
         private Torque CalculateSlsM(EnumBendingSign bendingSign)
         {
             return Torque.FromMeganewtonMeters(
-                (bendingSign == EnumBendingSign.BendingPositive
+                (bendingSign == EnumBendingSign.Positive
                     ? _designParameters.LoadSection.Sls.MPos.MeganewtonMeters
                     : _designParameters.LoadSection.Sls.MNeg.MeganewtonMeters) +
                 _n.Meganewtons * _distanceBetweenCgdAndBottomLevel.Meters);

@@ -108,10 +108,10 @@ namespace KernelReinforcedConcrete.Rectangular.SlsRectangularFlexural
       var sbvalue = Area.Zero;
       switch (sectionGeometry.GetSectionType())
       {
-        case WallSectionType.RectangularSection:
+        case WallSectionType.Rectangular:
           sbvalue = sectionGeometry.Width * (x2 - x1);
           break;
-        case WallSectionType.ArbitraryCircularSection:
+        case WallSectionType.Circular:
           break;
         case WallSectionType.TSection:
           if (sectionGeometry is ITSectionGeometry tSectionGeometry)
@@ -150,10 +150,10 @@ namespace KernelReinforcedConcrete.Rectangular.SlsRectangularFlexural
       var x2 = x2Length.Meters;
       switch (sectionGeometry.GetSectionType())
       {
-        case WallSectionType.RectangularSection:
+        case WallSectionType.Rectangular:
           mbvalue = sectionGeometry.Width.Meters / 2 * (Math.Pow(x2, 2) - Math.Pow(x1, 2));
           break;
-        case WallSectionType.ArbitraryCircularSection:
+        case WallSectionType.Circular:
           break;
         case WallSectionType.TSection:
           if (sectionGeometry is ITSectionGeometry tSectionGeometry)
@@ -189,10 +189,10 @@ namespace KernelReinforcedConcrete.Rectangular.SlsRectangularFlexural
       var x2 = x2Length.Meters;
       switch (sectionGeometry.GetSectionType())
       {
-        case WallSectionType.RectangularSection:
+        case WallSectionType.Rectangular:
           ibvalue = sectionGeometry.Width.Meters / 3 * (Math.Pow(x2, 3) - Math.Pow(x1, 3));
           break;
-        case WallSectionType.ArbitraryCircularSection:
+        case WallSectionType.Circular:
           break;
         case WallSectionType.TSection:
           if (sectionGeometry is ITSectionGeometry tSectionGeometry)
@@ -223,12 +223,12 @@ namespace KernelReinforcedConcrete.Rectangular.SlsRectangularFlexural
       var xValue = Length.Zero;
       switch (sectionGeometry.GetSectionType())
       {
-        case WallSectionType.RectangularSection:
+        case WallSectionType.Rectangular:
           // Zero-stress level clamped to [0, thickness], e.g. σ0 = -3 MPa, k = 10 MPa/m gives 0.3
           // m.
           xValue = Length.FromMeters(Math.Max(0, Math.Min(-_concreteBottomStress.Megapascals / _slopeStressDiagram, _sectionGeometry.Thickness.Meters)));
           break;
-        case WallSectionType.ArbitraryCircularSection:
+        case WallSectionType.Circular:
           break;
         case WallSectionType.TSection:
           if (sectionGeometry is ITSectionGeometry tSectionGeometry)

@@ -1,6 +1,4 @@
 using KernelReinforcedConcrete.Rectangular.RectangularFlexural;
-using KernelReinforcedConcrete.Rectangular.RectangularFlexural.FlexuralCalculation;
-using KernelReinforcedConcrete.Rectangular.RectangularFlexural.FlexuralStatusAnalysis;
 using KernelReinforcedConcrete.SectionT.TSectionUlsFlexural.FlexuralCalculation;
 using KernelReinforcedConcrete.SectionT.TSectionUlsFlexural.FlexuralReinforcementCalculator;
 using KernelReinforcedConcrete.SectionT.TSectionUlsFlexural.FlexuralStatusAnalysis;

@@ -1,6 +1,4 @@
 using KernelReinforcedConcrete.Rectangular.RectangularFlexural;
-using KernelReinforcedConcrete.Rectangular.RectangularFlexural.FlexuralCalculation;
-using KernelReinforcedConcrete.Rectangular.Shear;
 using KernelReinforcedConcrete.SectionT.StatusAnalysis;
 using KernelReinforcedConcrete.SectionT.TSectionUlsFlexural.FlexuralReinforcementCalculator;
 using KernelReinforcedConcrete.SectionT.TSectionUlsFlexural.FlexuralStatusAnalysis;

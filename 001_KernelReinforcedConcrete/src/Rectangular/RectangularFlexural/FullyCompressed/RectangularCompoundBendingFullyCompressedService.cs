@@ -60,8 +60,8 @@ internal class RectangularCompoundBendingFullyCompressedService
             case EnumSlsUls.Uls:
                 // The created object is discarded, so it has no effect on the results.
                 _ = new FlexuralCalculationSidesToBeCalculated(
-                    bendingSign == EnumBendingSign.PositiveBending,
-                    bendingSign == EnumBendingSign.NegativeBending);
+                    bendingSign == EnumBendingSign.Positive,
+                    bendingSign == EnumBendingSign.Negative);
 
                 // m1, fcu and xi are stored in fields because the zone methods read them. They
                 // must therefore be set before either zone is called.
@@ -100,14 +100,14 @@ internal class RectangularCompoundBendingFullyCompressedService
                 var ulsDesignSectionRectangularResults = GetCompletFlexuralResults(
                     bendingSign, ulsDesignFlexuralResults);
 
-                var ulsCalculationSide = bendingSign == EnumBendingSign.PositiveBending 
+                var ulsCalculationSide = bendingSign == EnumBendingSign.Positive 
                     ? EnumCalculationSide.Positive 
                     : EnumCalculationSide.Negative;
 
                 // Only the side that matches the bending sign gets results; the other argument
                 // stays null.
-                sectionDesignResults.Design.Uls = bendingSign == EnumBendingSign.PositiveBending
-                    ? new SectionDesignResultsUls(ulsCalculationSide, ulsDesignSectionRectangularResults)
+                sectionDesignResults.Design.Uls = bendingSign == EnumBendingSign.Positive
+                    ? new SectionDesignResultsUls(ulsCalculationSide, ulsDesignSectionRectangularResults, null)
                     : new SectionDesignResultsUls(ulsCalculationSide, null, ulsDesignSectionRectangularResults);
 
                 break;
@@ -130,7 +130,7 @@ internal class RectangularCompoundBendingFullyCompressedService
                 // Both branches pass the Positive side; only the argument slot changes with the
                 // sign.
                 sectionDesignResults.Design.Sls = 
-                    bendingSign == EnumBendingSign.PositiveBending
+                    bendingSign == EnumBendingSign.Positive
                     ? new SectionDesignResultsSls(EnumCalculationSide.Positive, ulsDesignFlexuralResultsSls)
                     : new SectionDesignResultsSls(EnumCalculationSide.Positive, null, ulsDesignFlexuralResultsSls);
                 break;
@@ -150,7 +150,7 @@ internal class RectangularCompoundBendingFullyCompressedService
         var compoundBendingStatus = EnumCompoundBendingStatus.Undefined;
         switch (bendingSign)
         {
-            case EnumBendingSign.PositiveBending:
+            case EnumBendingSign.Positive:
                 switch (combination)
                 {
                     case EnumSlsUls.Uls:
@@ -162,7 +162,7 @@ internal class RectangularCompoundBendingFullyCompressedService
                 }
 
                 break;
-            case EnumBendingSign.NegativeBending:
+            case EnumBendingSign.Negative:
                 switch (combination)
                 {
                     case EnumSlsUls.Uls:
@@ -378,14 +378,14 @@ internal class RectangularCompoundBendingFullyCompressedService
                 // The moment is transferred to the bottom steel level. N times the distance from
                 // the centroid level to the steel is added, so m1 is the moment about that steel.
                 // Negative bending uses minus MNeg so that m1 keeps the same sign convention.
-                m1 = bendingSign == EnumBendingSign.PositiveBending
+                m1 = bendingSign == EnumBendingSign.Positive
                     ? _designParameters.LoadSection.Uls.MPos +
                       _designParameters.LoadSection.Uls.N * (bottomSteelPositionFromTop - _distanceBetweenCgdAndBottomLevel)
                     : -_designParameters.LoadSection.Uls.MNeg +
                       _designParameters.LoadSection.Uls.N * (bottomSteelPositionFromTop - _distanceBetweenCgdAndBottomLevel);
                 break;
             case EnumSlsUls.Sls:
-                m1 = bendingSign == EnumBendingSign.PositiveBending
+                m1 = bendingSign == EnumBendingSign.Positive
                     ? _designParameters.LoadSection.Sls.MPos +
                       _designParameters.LoadSection.Sls.N * (bottomSteelPositionFromTop - _distanceBetweenCgdAndBottomLevel)
                     : -_designParameters.LoadSection.Sls.MNeg +
@@ -405,12 +405,12 @@ internal class RectangularCompoundBendingFullyCompressedService
             CompressedConcreteHeightReal = _sectionGeometry.Thickness,
             MuCuFirstValue = _muCu,
             MuR = MuR,
-            Pivot = EnumPivot.Two,
+            Pivot = EnumPivot.C,
         };
 
         switch (bendingSign)
         {
-            case EnumBendingSign.PositiveBending:
+            case EnumBendingSign.Positive:
                 // Layer 2 is the compressed side of the bending sign. Under positive bending it is
                 // the top layer, and EpsilonS1 takes a negated sign for the report convention.
                 ulsDesignSectionRectangularResults.CompoundBendingStatus =
@@ -425,7 +425,7 @@ internal class RectangularCompoundBendingFullyCompressedService
                 ulsDesignSectionRectangularResults.EpsilonConcreteMin =
                     ulsDesignFlexuralResults.EpsilonConcreteMin;
                 break;
-            case EnumBendingSign.NegativeBending:
+            case EnumBendingSign.Negative:
                 ulsDesignSectionRectangularResults.CompoundBendingStatus =
                     EnumCompoundBendingStatus.FullCompression;
                 // Under negative bending the layers swap: the compressed layer 2 becomes the

@@ -68,7 +68,7 @@ public class RectangularCompoundBendingPartiallyCompressedService
     {
         // The sides object is built but never read.
         FlexuralCalculationSidesToBeCalculated _ = new(bendingSign is EnumBendingSign.Positive, bendingSign is EnumBendingSign.Negative);
-        EnumCalculationSide calculationSide = bendingSign == EnumBendingSign.Positive ? EnumCalculationSide.Plus : EnumCalculationSide.Minus;
+        EnumCalculationSide calculationSide = bendingSign == EnumBendingSign.Positive ? EnumCalculationSide.Positive : EnumCalculationSide.Negative;
         SectionResults sectionResults = new();
         IGeometryAnalysis geometryAnalysis = new GeometryAnalysis(DesignParameters.SteelPositionModule1, _sectionGeometry.Thickness, bendingSign);
         Force n = GetN(combination);
@@ -207,7 +207,7 @@ public class RectangularCompoundBendingPartiallyCompressedService
         // or above μAB the concrete sits at εcu2 and the steel strain is derived instead.
         if (result.MuCu < muAB)
         {
-            result.Pivot = EnumPivot.A1B;
+            result.Pivot = EnumPivot.A;
             result.Zc = bottomSteelPositionFromTop
                         * (1 - _designMaterials.ConcreteDesignUls.Lambda * result.AlphaU / 2);
             result.EpsilonS1 = _designMaterials.SteelDesignUls.EpsilonUd;
@@ -221,7 +221,7 @@ public class RectangularCompoundBendingPartiallyCompressedService
         }
         else
         {
-            result.Pivot = EnumPivot.B1;
+            result.Pivot = EnumPivot.B;
             result.EpsilonConcreteMax = _designMaterials.ConcreteDesignUls.EpsilonCu2;
             result.Zc = bottomSteelPositionFromTop
                         * (1 - _designMaterials.ConcreteDesignUls.Lambda * result.AlphaU / 2);
@@ -279,7 +279,7 @@ public class RectangularCompoundBendingPartiallyCompressedService
         };
         Pressure fcu = _designMaterials.ConcreteDesignUls.GetFcu(DesignParameters.UlsSituation);
 
-        result.Pivot = EnumPivot.B1;
+        result.Pivot = EnumPivot.B;
         result.EpsilonConcreteMax = _designMaterials.ConcreteDesignUls.EpsilonCu2;
         result.EpsilonS1 = _designMaterials.SteelDesignUls.EpsilonE;
         result.SigmaAs1 = _designMaterials.SteelDesignUls.Sigma(result.EpsilonS1);

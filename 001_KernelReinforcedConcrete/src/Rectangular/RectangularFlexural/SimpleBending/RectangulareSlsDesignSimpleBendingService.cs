@@ -36,7 +36,7 @@ namespace KernelReinforcedConcrete.Rectangular.RectangularFlexural.SimpleBending
             _designParameters = designParameters;
             // Positive bending takes the left SLS steel stress limit and any other sign takes the
             // right one; every later step uses this choice.
-            _steelSlsStressS1 = _bendingSign == EnumBendingSign.Positif ? _designParameters.SlsSigmaLeft : _designParameters.SlsSigmaRight;
+            _steelSlsStressS1 = _bendingSign == EnumBendingSign.Positive ? _designParameters.SlsSigmaLeft : _designParameters.SlsSigmaRight;
             _sectionGeometry = sectionGeometry;
             _steelDesign = steelDesign;
             _concreteDesignSls = concreteDesignSls;
@@ -70,7 +70,7 @@ namespace KernelReinforcedConcrete.Rectangular.RectangularFlexural.SimpleBending
 
         private Torque GetSlsDrivingBending()
         {
-            if (_bendingSign == EnumBendingSign.Positif)
+            if (_bendingSign == EnumBendingSign.Positive)
                 return _designParameters.LoadSection.Sls.MPos;
 
             // The negative moment is negated so the driving moment has the same sign convention as
@@ -80,7 +80,7 @@ namespace KernelReinforcedConcrete.Rectangular.RectangularFlexural.SimpleBending
 
         private Length GetDBottomFromTop()
         {
-            if (_bendingSign == EnumBendingSign.Positif)
+            if (_bendingSign == EnumBendingSign.Positive)
                 return _geometryAnalysis.BottomSteelPositionFromTop;
 
             // For negative bending the section is mirrored, so depths are measured from the bottom
@@ -90,7 +90,7 @@ namespace KernelReinforcedConcrete.Rectangular.RectangularFlexural.SimpleBending
 
         private Length GetDTop()
         {
-            if (_bendingSign == EnumBendingSign.Positif)
+            if (_bendingSign == EnumBendingSign.Positive)
                 return _designParameters.SteelPositionModule1.Dtop;
 
             // This mirrors the compression steel cover, so for negative bending the bottom layer
@@ -340,7 +340,7 @@ namespace KernelReinforcedConcrete.Rectangular.RectangularFlexural.SimpleBending
         {
             // The tension and compression areas are mapped back to physical faces from the bending
             // sign.
-            if (_bendingSign == EnumBendingSign.Positif)
+            if (_bendingSign == EnumBendingSign.Positive)
                 return AsTraction;
 
             return AsCompression;
@@ -350,7 +350,7 @@ namespace KernelReinforcedConcrete.Rectangular.RectangularFlexural.SimpleBending
 
         private Area GetAsTop()
         {
-            if (_bendingSign == EnumBendingSign.Positif)
+            if (_bendingSign == EnumBendingSign.Positive)
                 return AsCompression;
 
             return AsTraction;

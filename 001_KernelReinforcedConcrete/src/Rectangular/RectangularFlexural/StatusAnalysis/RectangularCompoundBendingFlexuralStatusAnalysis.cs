@@ -3,7 +3,6 @@ using ScageBusinessLibrary.Shared;
 using ScageBusinessLibrary.Wall;
 using ScageBusinessLibrary.CalcParameters;
 using UnitsNet;
-using ScageBusinessLibrary.Exceptions;
 
 namespace KernelReinforcedConcrete.Rectangular.RectangularFlexural.StatusAnalysis;
 

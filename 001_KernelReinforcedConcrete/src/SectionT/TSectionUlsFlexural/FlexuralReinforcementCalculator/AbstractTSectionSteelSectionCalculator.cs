@@ -1,5 +1,4 @@
 using KernelReinforcedConcrete.SectionT.TSectionUlsFlexural.FlexuralCalculation;
-using KernelReinforcedConcrete.SectionT.TSectionUlsFlexural.FlexuralReinforcementCalculator.Interfaces;
 using ScageBusinessLibrary.CalcParameters;
 using ScageBusinessLibrary.KernelInputs;
 using ScageBusinessLibrary.Results.Design;
@@ -18,6 +17,11 @@ namespace KernelReinforcedConcrete.SectionT.TSectionUlsFlexural.FlexuralReinforc
     /// </summary>
     public abstract class AbstractTSectionSteelSectionCalculator
     {
+        /// <summary>
+        /// Marker for "no compressed height found" (UnitsNet 5 has no Length.MaxValue), in metres so that Equals matches.
+        /// </summary>
+        internal static readonly Length NoCompressedHeight = Length.FromMeters(double.MaxValue);
+
         /// <summary>
         /// Get the strain of the PLS diagram at the target level from the top of the section (targetLevelFromTop is always with positive value).
         /// The +/- conventional sign is set in the method.
@@ -47,7 +51,7 @@ namespace KernelReinforcedConcrete.SectionT.TSectionUlsFlexural.FlexuralReinforc
 
         /// <summary>
         /// Searches for the compressed height at which the concrete alone balances the load about
-        /// the steel arm, with no bottom steel. It returns Length.MaxValue when no height is found
+        /// the steel arm, with no bottom steel. It returns NoCompressedHeight when no height is found
         /// within 100 steps.
         /// </summary>
         internal Length GetCompressedHeightIfThereIsNoBottomSteelSection(IDesignTSectionInput input, Length steelArmLevel, Force torseurBottomSteelLevelAxialLoad, Torque torseurBottomSteelLevelBending, Length xStart, Length xStep, out Force nc, out Torque mc)
@@ -93,7 +97,7 @@ namespace KernelReinforcedConcrete.SectionT.TSectionUlsFlexural.FlexuralReinforc
                     return xValue;
             }
 
-            return Length.MaxValue;
+            return NoCompressedHeight;
         }
     }
 }

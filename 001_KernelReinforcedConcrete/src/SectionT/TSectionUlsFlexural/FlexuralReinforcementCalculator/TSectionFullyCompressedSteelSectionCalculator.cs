@@ -56,7 +56,7 @@ namespace KernelReinforcedConcrete.SectionT.TSectionUlsFlexural.FlexuralReinforc
             Area As1 = Area.Zero;
             // A found height means the case with no bottom steel holds, so only the top steel is
             // sized.
-            if (!Equals(xValue, Length.MaxValue)) // Calcul is fully compressed with As1 = 0.
+            if (!Equals(xValue, NoCompressedHeight)) // Calcul is fully compressed with As1 = 0.
             {
                 // The strains are set by a pivot at 3h/7 from the top, which takes the strain
                 // EpsilonC2.

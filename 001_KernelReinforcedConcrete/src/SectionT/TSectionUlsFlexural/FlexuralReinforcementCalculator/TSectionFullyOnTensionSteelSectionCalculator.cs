@@ -51,10 +51,10 @@ namespace KernelReinforcedConcrete.SectionT.TSectionUlsFlexural.FlexuralReinforc
             var sigmaAs2 = steelDesign.Sigma(epsilonAs2);
             var sigmaAs1 = steelDesign.Sigma(epsilonAs1);
 
-            var asTop = GetAsForFullyOnTraction(axialLoad, ea1_prime, ea2_prime, sigmaAs2, EnumSide.Top);
+            var asTop = GetAsForFullyOnTraction(axialLoad, ea1_prime, ea2_prime, sigmaAs2, EnumSide.Left);
             // Both layers use sigmaAs2. Since both strains are EpsilonUd, the two stresses come
             // from the same strain.
-            var asBottom = GetAsForFullyOnTraction(axialLoad, ea1_prime, ea2_prime, sigmaAs2, EnumSide.Bottom);
+            var asBottom = GetAsForFullyOnTraction(axialLoad, ea1_prime, ea2_prime, sigmaAs2, EnumSide.Right);
 
             var ulsResults = new UlsDesignSectionFlexuralResults()
             {
@@ -85,7 +85,7 @@ namespace KernelReinforcedConcrete.SectionT.TSectionUlsFlexural.FlexuralReinforc
         {
             // Each layer takes the share of N given by the opposite lever arm, using the rule of
             // moments about the other layer.
-            Length ser = steelSide == EnumSide.Bottom
+            Length ser = steelSide == EnumSide.Right
                 ? ea2
                 : ea1;
             // The result is rounded up to 1e-6 m² before the sign is dropped. For example,

@@ -1,6 +1,7 @@
 using KernelReinforcedConcrete.SectionT.TSectionUlsFlexural.FlexuralCalculation;
 using ScageBusinessLibrary.CalcParameters;
 using ScageBusinessLibrary.KernelInputs;
+using ScageBusinessLibrary.Results.Design;
 using ScageBusinessLibrary.Results.Design.Uls;
 using ScageBusinessLibrary.Wall;
 using UnitsNet;
@@ -147,9 +148,9 @@ namespace KernelReinforcedConcrete.SectionT.TSectionUlsFlexural.FlexuralReinforc
                 // zero with a step of 5% of the total height.
                 xFirstTry = GetCompressedHeightIfThereIsNoBottomSteelSection(input, steelArmLevel, torseurBottomSteelLevelAxialLoad, torseurBottomSteelLevelBending, Length.Zero, 0.05 * h, out nc2, out mc2);
 
-                // Length.MaxValue is the marker for no solution; in that case the areas computed
+                // NoCompressedHeight is the marker for no solution; in that case the areas computed
                 // first are returned unchanged.
-                if (!Equals(xFirstTry, Length.MaxValue))
+                if (!Equals(xFirstTry, NoCompressedHeight))
                 {
                     // else, it means the load exerted is not enough to compress the mid-section of the beam for the soluce to exist :
                     // the default result is ok
@@ -211,7 +212,7 @@ namespace KernelReinforcedConcrete.SectionT.TSectionUlsFlexural.FlexuralReinforc
             var calc = new UlsDesignSectionFlexuralResults()
             {
                 CompoundBendingStatus = EnumCompoundBendingStatus.MBtmCompressedTopWithSmallLoad,
-                Pivot = EnumPivot.O,
+                Pivot = EnumPivot.A,
                 CompressedConcreteHeightReal = x,
                 Zc = mc / nc,
                 As2Needed = false,

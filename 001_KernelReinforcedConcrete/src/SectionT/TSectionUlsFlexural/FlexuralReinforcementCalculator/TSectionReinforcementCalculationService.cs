@@ -1,5 +1,6 @@
 using KernelReinforcedConcrete.SectionT.TSectionUlsFlexural.FlexuralCalculation;
 using ScageBusinessLibrary.KernelInputs;
+using ScageBusinessLibrary.Results.Design;
 using ScageBusinessLibrary.Results.Design.Uls;
 using ScageBusinessLibrary.Wall;
 using UnitsNet;

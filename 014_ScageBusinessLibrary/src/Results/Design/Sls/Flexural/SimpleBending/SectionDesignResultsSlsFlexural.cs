@@ -37,6 +37,17 @@ public class SectionDesignResultsSlsFlexural : ISectionDesignResultsSlsFlexural
 
     public Length X { get; set; } = Length.Zero;
 
+    // Complementary values of the rectangular SLS design (001 RectangularSlsDesignService).
+    public double AlphaS { get; set; }
+
+    public double AlphaSLimite { get; set; }
+
+    public Torque Mrc { get; set; } = Torque.Zero;
+
+    public double MuCs { get; set; }
+
+    public Length Zc { get; set; } = Length.Zero;
+
     public ISectionDesignResultsSlsFlexural Copy()
     {
         return (ISectionDesignResultsSlsFlexural)MemberwiseClone();
