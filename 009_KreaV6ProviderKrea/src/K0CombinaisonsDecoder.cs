@@ -27,7 +27,7 @@ namespace KreaV6Provider.Krea
         private K0CombinaisonsDecoder(Project projet)
         {
             _project = projet;
-            _isDoubleWall = _project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleParoi;
+            _isDoubleWall = _project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleEcran;
             _firstWallPhases = _project.DonneesProjet1.Phasage.GetPhasesOrderedByBranchHierarchy();
             _secondWallPhases = _isDoubleWall == true ? _project.DonneesProjet2.Phasage.GetPhasesOrderedByBranchHierarchy() : null;
         }
@@ -118,7 +118,7 @@ namespace KreaV6Provider.Krea
             {
                 equi.CalculeMinMax();
             }
-            if (_project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleParoi)
+            if (_project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleEcran)
             {
                 foreach (ResultatsELS equi in result.ResultatEcran2.ResultatsELS)
                 {
@@ -176,7 +176,7 @@ namespace KreaV6Provider.Krea
                                 ELUConv = resultComb.ResultatEcran1.ResultatsELU[iPhaseUtile].AConverge;
                             }
                             //Pour les doubles parois, on duplique le résultat du premier écran sur le second.
-                            if (_project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleParoi)
+                            if (_project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleEcran)
                             {
                                 resultComb.ResultatEcran2.ResultatsELS[iPhaseUtile].NbIterations = resultComb.ResultatEcran1.ResultatsELS[iPhaseUtile].NbIterations;
                                 resultComb.ResultatEcran2.ResultatsELS[iPhaseUtile].AConverge = resultComb.ResultatEcran1.ResultatsELS[iPhaseUtile].AConverge;
@@ -207,7 +207,7 @@ namespace KreaV6Provider.Krea
                 else
                     result.ResultatEcran1.ResultatsELU.Add(new ResultatsELUMISS());
 
-                if (_project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleParoi)
+                if (_project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleEcran)
                 {
                     if (_secondWallPhases[phase.IndexInOrderedPhaseList].EcranConsole == true)
                         result.ResultatEcran2.ResultatsELU.Add(new ResultatsELUMEL());
@@ -248,7 +248,7 @@ namespace KreaV6Provider.Krea
                 equi.UpdateMinMaxValeurCalcul();
             }
 
-            if (_project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleParoi)
+            if (_project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleEcran)
             {
                 foreach (ResultatsELU equi in result.ResultatEcran2.ResultatsELU)
                 {
@@ -264,7 +264,7 @@ namespace KreaV6Provider.Krea
             // new entries are appended to the lists instead.
             if (_estBinaire == true)
             {
-                bool isDouble = _project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleParoi;
+                bool isDouble = _project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleEcran;
 
                 int index = -1;
                 foreach (int numeroPhasePourCombinaison in listePhasesCombinaisons)
@@ -382,7 +382,7 @@ namespace KreaV6Provider.Krea
                     {
                         //L'entête du fichier contient la première valeur. On peut l'ignorer. Mais doit s'en servir pour arriver au bon endroit.
                         reader.BaseStream.Seek(4, SeekOrigin.Begin);
-                        if (_project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleParoi)
+                        if (_project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleEcran)
                         {
                             reader.BaseStream.Seek(4, SeekOrigin.Current);
                         }
@@ -669,7 +669,7 @@ namespace KreaV6Provider.Krea
 
                             // Only MonoParoi passes a null screen 2 dictionary; every other
                             // project type needs ResultatEcran2 to exist.
-                            SerializableDictionary<KReaAction, ResultatsEffortsAncrage> ecran2Dico = _project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.MonoParoi ? null : result.ResultatEcran2.ResultatsELU[index].ResultatsEffortsAncrages;
+                            SerializableDictionary<KReaAction, ResultatsEffortsAncrage> ecran2Dico = _project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.SimpleEcran ? null : result.ResultatEcran2.ResultatsELU[index].ResultatsEffortsAncrages;
 
                             K0Tools.ReadBinaryPhaseok1525(reader, _project, ecran1Dico, ecran2Dico, iPhase);
                         }
@@ -766,7 +766,7 @@ namespace KreaV6Provider.Krea
                             K0Tools.ChargeResultatsELU_ChargeTableauxok061(reader, phase, resultatsELU, coteButee, 1, iPhase);
 
                             //ECRAN 2
-                            if (_project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleParoi)
+                            if (_project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleEcran)
                             {
                                 phase = _secondWallPhases[phaseMere.IndexInOrderedPhaseList];
                                 resultatsELU = result.ResultatEcran2.ResultatsELU[idxResultatsELU];
@@ -830,7 +830,7 @@ namespace KreaV6Provider.Krea
                             K0Tools.ChargeResultatsELU_ChargeTableauxok081(reader, phase, resultatsELU, 1, iPhase);
 
                             //ECRAN 2
-                            if (_project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleParoi)
+                            if (_project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleEcran)
                             {
                                 phase = _secondWallPhases[phaseMere.IndexInOrderedPhaseList];
                                 resultatsELU = result.ResultatEcran2.ResultatsELU[idxResultatsELU];
@@ -895,7 +895,7 @@ namespace KreaV6Provider.Krea
                             K0Tools.ChargeResultatsELU_ChargeTableauxok071(reader, phase, resultatsELU, 1, iPhase);
 
                             //ECRAN 2
-                            if (_project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleParoi)
+                            if (_project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleEcran)
                             {
                                 phase = _secondWallPhases[phaseMere.IndexInOrderedPhaseList];
                                 resultatsELU = result.ResultatEcran2.ResultatsELU[idxResultatsELU];
@@ -949,7 +949,7 @@ namespace KreaV6Provider.Krea
                 {
                     using (System.IO.BinaryReader reader = new System.IO.BinaryReader(fichStreamP))
                     {
-                        bool isDouble = _project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleParoi;
+                        bool isDouble = _project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleEcran;
 
                         foreach (int iPhase in listePhasesCombinaisons)
                         {
@@ -1008,7 +1008,7 @@ namespace KreaV6Provider.Krea
                     int index = -1;
                     using (System.IO.BinaryReader reader = new System.IO.BinaryReader(fichStreamP))
                     {
-                        bool isDouble = _project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleParoi;
+                        bool isDouble = _project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleEcran;
                         foreach (int iPhase in listePhasesCombinaisons)
                         {
                             index++;
@@ -1082,7 +1082,7 @@ namespace KreaV6Provider.Krea
             {
                 using (System.IO.BinaryReader reader = new System.IO.BinaryReader(fichStreamP, Encoding.UTF8, true))
                 {
-                    bool isDouble = _project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleParoi;
+                    bool isDouble = _project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleEcran;
 
                     reader.BaseStream.Seek(0, SeekOrigin.Begin);
                     reader.ReadInt16();

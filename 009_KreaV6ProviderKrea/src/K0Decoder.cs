@@ -13,7 +13,6 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using SydeNo.Compression;
-using SydeNo.Excavation.ExtensionMethods;
 
 namespace KreaV6Provider.Krea
 {
@@ -48,7 +47,7 @@ namespace KreaV6Provider.Krea
                     if (KeepTempFiles || _project.LastCalculation == strCalculDate || strCalculDate == "None")
                     {
                         _project.ClearAllResults(false);
-                        _isDoubleWall = _project.ProjectOptions.TypeProjet == EnumTypeProjet.Double;
+                        _isDoubleWall = _project.ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran;
                         _firstWallPhases = _project.DonneesProjet1.Phasage.GetPhasesOrderedByBranchHierarchy();
                         _secondWallPhases = _isDoubleWall ? _project.DonneesProjet2.Phasage.GetPhasesOrderedByBranchHierarchy() : null;
                         // Each step runs only if the previous one succeeded. Later readers depend
@@ -119,7 +118,7 @@ namespace KreaV6Provider.Krea
 
                                 ChargeResultatsEluCalculMinMax(_project.DonneesProjet1);
 
-                                if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.Double)
+                                if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
                                 {
                                     ChargeResultatsEluCalculMinMax(_project.DonneesProjet2);
                                 }
@@ -188,7 +187,7 @@ namespace KreaV6Provider.Krea
         private void PostProdCleanUselessEmptyLines()
         {
             PostProdCleanUselessEmptyLines(_project.DonneesProjet1);
-            if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.Double)
+            if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
             {
                 PostProdCleanUselessEmptyLines(_project.DonneesProjet2);
             }
@@ -242,7 +241,7 @@ namespace KreaV6Provider.Krea
         private void PostProdEqualizeELULevels()
         {
             PostProdEqualizeELULevelsOnWall(_project.DonneesProjet1);
-            if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.Double)
+            if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
             {
                 PostProdEqualizeELULevelsOnWall(_project.DonneesProjet2);
             }
@@ -379,7 +378,7 @@ namespace KreaV6Provider.Krea
             }
 
             availableZ.Sort();
-            if (_project.ProjectOptions.TypeProjetCotesProfondeurs == EnumTypeProjetCotesProfondeurs.Emergence)
+            if (_project.ProjectOptions.TypeProjetCotesProfondeurs == EnumTypeProjetCotesProfondeurs.Cotes)
             {
                 availableZ.Reverse();
             }
@@ -438,7 +437,7 @@ namespace KreaV6Provider.Krea
                         iPhase.ResultatsELU.AConverge = iPhase.ResultatsELU.AConverge && converge;
                     }
                     // special case of double diaphragm
-                    if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.Double)
+                    if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
                     {
                         // The second wall's phases are indexed with the first wall's position.
                         // Both orderings must have the same length and order.
@@ -503,7 +502,7 @@ namespace KreaV6Provider.Krea
                         // Any read error is swallowed. Actions processed before the error keep
                         // their values, and the rest stay unset.
                         List<KReaAction> listModifcouche = _project.DonneesProjet1.Phasage.GetAllActionsOfType(EnumActions.ModificationCouche, false);
-                        if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.Double)
+                        if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
                         {
                             listModifcouche.AddRange(_project.DonneesProjet2.Phasage.GetAllActionsOfType(EnumActions.ModificationCouche, false));
                         }
@@ -526,7 +525,7 @@ namespace KreaV6Provider.Krea
                     using (StreamReader sr = new StreamReader(ms, Encoding.GetEncoding(1252)))
                     {
                         List<KReaAction> listFracagehydro = _project.DonneesProjet1.Phasage.GetAllActionsOfType(EnumActions.ApplicationFrac, false);
-                        if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.Double)
+                        if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
                         {
                             listFracagehydro.AddRange(_project.DonneesProjet2.Phasage.GetAllActionsOfType(EnumActions.ApplicationFrac, false));
                         }
@@ -593,7 +592,7 @@ namespace KreaV6Provider.Krea
                             sol1.DesignValues.Miss.Kac.Value = arrInfos[6];
                             sol1.DesignValues.Miss.Kpc.Value = arrInfos[7];
                         }
-                        if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.Double)
+                        if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
                         {
                             foreach (Soil sol2 in _project.DonneesProjet2.CouchesSol)
                             {
@@ -620,7 +619,7 @@ namespace KreaV6Provider.Krea
                             sol1.DesignValues.Mel.Kac.Value = arrInfos[6];
                             sol1.DesignValues.Mel.Kpc.Value = arrInfos[7];
                         }
-                        if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.Double)
+                        if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
                         {
                             foreach (Soil sol2 in _project.DonneesProjet2.CouchesSol)
                             {
@@ -733,7 +732,7 @@ namespace KreaV6Provider.Krea
 
                                 break;
                         }
-                        if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.Double)
+                        if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
                         {
                             // The second wall has no rows of its own here. It copies the first
                             // wall's phase at the same index.
@@ -872,7 +871,7 @@ namespace KreaV6Provider.Krea
                 iPhase.ResultatsELS?.CalculeMinMax();
             });
 
-            if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.Double)
+            if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
             {
                 Parallel.ForEach(_secondWallPhases, iPhase =>
                 {
@@ -1027,7 +1026,7 @@ namespace KreaV6Provider.Krea
                         // Pour les calculs de diaphragmes double
                         // On a un second entier à relire
                         br.BaseStream.Seek(4, SeekOrigin.Begin);
-                        if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.Double)
+                        if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
                         {
                             br.BaseStream.Seek(4, SeekOrigin.Current);
                         }
@@ -1289,7 +1288,7 @@ namespace KreaV6Provider.Krea
                     {
                         Phase phase = _firstWallPhases[iPhase];
                         this.ChargeResultatsELU_ChargeTableauxok061(sr, phase);
-                        if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.Double)
+                        if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
                         {
                             phase = _secondWallPhases[iPhase];
                             this.ChargeResultatsELU_ChargeTableauxok061(sr, phase);
@@ -1309,7 +1308,7 @@ namespace KreaV6Provider.Krea
                     {
                         Phase phase = _firstWallPhases[iPhase];
                         this.ChargeResultatsELU_ChargeTableauxok071(sr, phase);
-                        if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.Double)
+                        if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
                         {
                             phase = _secondWallPhases[iPhase];
                             this.ChargeResultatsELU_ChargeTableauxok071(sr, phase);
@@ -1329,7 +1328,7 @@ namespace KreaV6Provider.Krea
                     {
                         Phase phase = _firstWallPhases[iPhase];
                         this.ChargeResultatsELU_ChargeTableauxok081(sr, phase);
-                        if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.Double)
+                        if (_project.ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran)
                         {
                             phase = _secondWallPhases[iPhase];
                             this.ChargeResultatsELU_ChargeTableauxok081(sr, phase);

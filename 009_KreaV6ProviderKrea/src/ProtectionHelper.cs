@@ -24,13 +24,13 @@ namespace KreaV6Provider.Krea
         public static bool ConnectProtectionKRea()
         {
             // Tries a local key first and only on failure tries one over the network.
-            bool status = Protection.LogINLegacy(ModeConnexion.OPTIMISTE, ScopeConnexion.LOCAL);
+            bool status = Protection.LogINLegacy(ModeConnexion.Monoposte, ScopeConnexion.LocalOnly);
 
             //Si echec sur le poste actuel, et que protection hasp, on test via le réseau
             if (!status)
             {
                 //on test sur le serveur
-                status = Protection.LogINLegacy(ModeConnexion.OPTIMISTE, ScopeConnexion.NETWORK);
+                status = Protection.LogINLegacy(ModeConnexion.Reseaux, ScopeConnexion.RemoteOnly);
             }
             return status;
         }

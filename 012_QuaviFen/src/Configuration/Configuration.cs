@@ -24,11 +24,11 @@ namespace QuaviFen
         }
 
         /// <summary>
-        /// Extension des fichiers projet de la version précédente
+        /// Extension des fichiers projet de la version 2 (mis à niveau en mémoire)
         /// </summary>
         public static string GetOldProjectFileExtension()
         {
-            return "K5P";
+            return "K2P";
         }
 
         /// <summary>

@@ -12,7 +12,12 @@ namespace QuaviFen.DonneesInitiales
     {
         SimpleEcran,
         DoubleEcran,
-        Ecran3D
+        Ecran3D,
+
+        /// <summary>
+        /// Projet repris d'une version antérieure, sans résultats à relire
+        /// </summary>
+        Migration
     }
 
     /// <summary>

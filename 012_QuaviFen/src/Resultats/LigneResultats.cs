@@ -21,7 +21,16 @@ namespace QuaviFen.Resultats
             ValeurCaracteristiqueEffortNormal,
             ValeurCalculMomentFlechissant,
             ValeurCalculEffortTranchant,
-            ValeurCalculEffortNormal
+            ValeurCalculEffortNormal,
+
+            // Colonnes des enregistrements du moteur comparées pour écarter les lignes répétées
+            N_Ctr,
+            CaseGaucheMatricielle,
+            CalculType,
+            SpecType,
+            PosLat,
+            Longueur,
+            PosVert
         }
 
         public LigneResultatsELS()
@@ -117,6 +126,13 @@ namespace QuaviFen.Resultats
                 case EnumColonnesResultats.ValeurCaracteristiqueMomentFlechissant: return ValeurCaracteristiqueMomentFlechissant;
                 case EnumColonnesResultats.ValeurCaracteristiqueEffortTranchant: return ValeurCaracteristiqueEffortTranchant;
                 case EnumColonnesResultats.ValeurCaracteristiqueEffortNormal: return ValeurCaracteristiqueEffortNormal;
+                case EnumColonnesResultats.PosVert: return Niveau;
+                case EnumColonnesResultats.PosLat: return Deplacement;
+                case EnumColonnesResultats.Longueur: return Rotation;
+                case EnumColonnesResultats.N_Ctr: return ValeurCaracteristiqueEffortNormal;
+                case EnumColonnesResultats.CaseGaucheMatricielle: return ValeurCaracteristiqueMomentFlechissant;
+                case EnumColonnesResultats.CalculType: return ValeurCaracteristiqueEffortTranchant;
+                case EnumColonnesResultats.SpecType: return ValeurCaracteristiquePressionDifferentielle;
                 default: return null;
             }
         }

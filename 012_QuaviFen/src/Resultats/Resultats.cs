@@ -23,12 +23,19 @@ namespace QuaviFen.Resultats
     {
         public ResultatsEffortsAncrage()
         {
-            EffortCaracteristique = new Data("F", EnumDataType.Effort);
-            EffortCalcul = new Data("Fd", EnumDataType.Effort);
+            Effort = new Data("F", EnumDataType.Effort);
+            Moment = new Data("M", EnumDataType.Moment);
         }
 
-        public Data EffortCaracteristique { get; set; }
-        public Data EffortCalcul { get; set; }
+        /// <summary>
+        /// Effort dans l'ancrage
+        /// </summary>
+        public Data Effort { get; set; }
+
+        /// <summary>
+        /// Moment de rappel de l'ancrage (encastrement)
+        /// </summary>
+        public Data Moment { get; set; }
 
         /// <summary>
         /// Efforts vides du même ancrage
@@ -45,8 +52,8 @@ namespace QuaviFen.Resultats
         {
             if (other == null) return this;
             ResultatsEffortsAncrage max = new ResultatsEffortsAncrage();
-            max.EffortCaracteristique.CopyFrom(DataHelper.GetMinOrMaxData(EffortCaracteristique, other.EffortCaracteristique, true));
-            max.EffortCalcul.CopyFrom(DataHelper.GetMinOrMaxData(EffortCalcul, other.EffortCalcul, true));
+            max.Effort.CopyFrom(DataHelper.GetMinOrMaxData(Effort, other.Effort, true));
+            max.Moment.CopyFrom(DataHelper.GetMinOrMaxData(Moment, other.Moment, true));
             return max;
         }
     }
@@ -315,6 +322,46 @@ namespace QuaviFen.Resultats
         public ResultatsCombinaisonsEcran ResultatEcran1 { get; set; }
 
         public ResultatsCombinaisonsEcran ResultatEcran2 { get; set; }
+
+        /// <summary>
+        /// Enveloppe des combinaisons de l'écran 1 (ELS, ELU)
+        /// </summary>
+        public ResultatsELS EnveloppeELSEcran1 { get; private set; }
+        public ResultatsELU EnveloppeELUEcran1 { get; private set; }
+        public ResultatsELS EnveloppeELSEcran2 { get; private set; }
+        public ResultatsELU EnveloppeELUEcran2 { get; private set; }
+
+        /// <summary>
+        /// Enveloppes des combinaisons : à chaque niveau, la ligne de plus grand moment
+        /// </summary>
+        public void CalculeEnveloppe()
+        {
+            EnveloppeELSEcran1 = EnveloppeELS(ResultatEcran1);
+            EnveloppeELUEcran1 = EnveloppeELU(ResultatEcran1);
+            EnveloppeELSEcran2 = EnveloppeELS(ResultatEcran2);
+            EnveloppeELUEcran2 = EnveloppeELU(ResultatEcran2);
+        }
+
+        private static ResultatsELS EnveloppeELS(ResultatsCombinaisonsEcran ecran)
+        {
+            if (ecran == null || ecran.ResultatsELS.Count == 0) return null;
+            ResultatsELS env = new ResultatsELS();
+            env.LignesResultats.AddRange(ecran.ResultatsELS.SelectMany(r => r.LignesResultats).GroupBy(l => l.Niveau.Value)
+                .Select(g => g.OrderByDescending(l => Math.Abs(l.ValeurCaracteristiqueMomentFlechissant.Value)).First()));
+            env.CalculeMinMax();
+            return env;
+        }
+
+        private static ResultatsELU EnveloppeELU(ResultatsCombinaisonsEcran ecran)
+        {
+            if (ecran == null || ecran.ResultatsELU.Count == 0) return null;
+            ResultatsELU env = new ResultatsELU();
+            env.LignesResultats.AddRange(ecran.ResultatsELU.SelectMany(r => r.LignesResultats).GroupBy(l => l.Niveau.Value)
+                .Select(g => g.OrderByDescending(l => Math.Abs(l.ValeurCalculMomentFlechissant.Value)).First()));
+            env.CalculeMinMax();
+            env.UpdateMinMaxValeurCalcul();
+            return env;
+        }
     }
 
     /// <summary>

@@ -16,7 +16,7 @@ namespace QuaviFen.Actions
     /// </summary>
     public interface ISoilAction
     {
-        SoilDesignValues DesignValues { get; }
+        SoilDesignValues DesignValues { get; set; }
     }
 
     /// <summary>
