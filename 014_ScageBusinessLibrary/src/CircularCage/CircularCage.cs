@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ScageBusinessLibrary.SharedCage;
-using ScageBusinessLibrary.Slabs;
 using ScageBusinessLibrary.CalcParameters;
 using UnitsNet;
 using Unity;
-using ScageBusinessLibrary.Common;
 
 namespace ScageBusinessLibrary.CircularCage
 {
@@ -19,10 +17,10 @@ namespace ScageBusinessLibrary.CircularCage
 		ICircularCage
 	{
         /// <summary>
-        /// NaN means that no custom level is selected. It is reset to NaN whenever the last level
+        /// Zero when no custom level is selected (UnitsNet 5 takes no NaN). It is reset to zero whenever the last level
         /// is removed.
         /// </summary>
-        public Length SelectedPersonnalizedLevel { get; set; } = Length.FromMeters(double.NaN);
+        public Length SelectedPersonnalizedLevel { get; set; } = Length.Zero;
 
 		public CircularCage(ICircularSectionGeometry geom)
 		{
@@ -88,7 +86,7 @@ namespace ScageBusinessLibrary.CircularCage
 
 			if (PersonnalizedLevels.Count == 0)
 			{
-				SelectedPersonnalizedLevel = Length.FromMeters(double.NaN);
+				SelectedPersonnalizedLevel = Length.Zero;
 				return;
 			}
 
