@@ -1,10 +1,5 @@
-global using ScageBusinessLibrary.Classes;
 global using ScageBusinessLibrary.Results;
 global using ScageBusinessLibrary.Results.Circular;
-global using SydeNo.CollectionExtension;
-global using SydeNo.IOExtension;
-global using SydeNo.Serialization;
-global using SydeNo.XmlExtension;
 global using UnitsNet;
 global using UnitsNet.Units;
 global using XElement = System.Xml.Linq.XElement;

@@ -1,5 +1,4 @@
 using System.Globalization;
-using Common.DataFormater;
 using SydeNo.ModelUtils;
 using UnitsNet;
 using UnitsNet.Units;

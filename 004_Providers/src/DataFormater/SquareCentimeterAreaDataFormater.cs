@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using Common.DataFormater;
 using SydeNo.ModelUtils;
 using UnitsNet;
 using UnitsNet.Units;

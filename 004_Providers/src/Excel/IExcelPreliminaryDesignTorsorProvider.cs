@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ScageBusinessLibrary.Loads;
-using SydeNo.CrossCutting;
 
 namespace Providers.Excel
 {

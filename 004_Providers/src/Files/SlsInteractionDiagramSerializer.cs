@@ -3,8 +3,6 @@ using System.Xml.Serialization;
 using System.Xml;
 using System.Xml.XPath;
 
-using KreaV6Provider;
-using KreaV6Provider.Resources;
 using ScageBusinessLibrary.Phasage;
 
 using ScageBusinessLibrary.Results;

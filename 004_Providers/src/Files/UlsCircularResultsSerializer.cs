@@ -4,8 +4,6 @@ using System.Xml;
 using System.Xml.XPath;
 using System.Globalization;
 
-using KreaV6Provider;
-using KreaV6Provider.Resources;
 using ScageBusinessLibrary.Phasage;
 
 using ScageBusinessLibrary.Results;
@@ -13,7 +11,6 @@ using ScageBusinessLibrary.Results.Circular;
 using System.Xml.Linq;
 using UnitsNet;
 using System.Runtime.CompilerServices;
-using ScageBusinessLibrary.TomFox;
 
 namespace Providers.Files
 {

@@ -5,7 +5,6 @@ using ScageBusinessLibrary.Wall;
 using SydeNo.InteractiveDrawing.Utils;
 using SydeNo.ModelUtils;
 using UnitsNet;
-using Utils.DrawingMessages;
 
 namespace Providers.DrawingService.CircularSection;
 

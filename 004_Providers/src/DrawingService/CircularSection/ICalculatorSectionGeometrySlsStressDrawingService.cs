@@ -1,7 +1,6 @@
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.CalcParameters;
 using ScageBusinessLibrary.Results.Circular;
-using ScageBusinessLibrary.Results.Circular.SlsCrackWidth;
 using ScageBusinessLibrary.Wall;
 using SydeNo.InteractiveDrawing.Utils;
 using SydeNo.ModelUtils;

@@ -4,7 +4,6 @@ using ScageBusinessLibrary.Wall;
 using SydeNo.InteractiveDrawing.Utils;
 using SydeNo.ModelUtils;
 using ScageBusinessLibrary.Results.Circular;
-using ScageBusinessLibrary.Results.Circular.SlsCrackWidth;
 
 namespace Providers.DrawingService.CircularSection
 {

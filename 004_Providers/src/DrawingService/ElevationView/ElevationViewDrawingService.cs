@@ -7,7 +7,6 @@ using CommonServiceLocator;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.CalcParameters;
 using ScageBusinessLibrary.Options;
-using ScageBusinessLibrary.Results.Rectangular;
 using ScageBusinessLibrary.RectangularCage;
 using ScageBusinessLibrary.Shared;
 using ScageBusinessLibrary.SharedCage;

@@ -1,5 +1,4 @@
 using SydeNo.Validation;
-using SydeNo.CrossCutting;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.CalcParameters;
 

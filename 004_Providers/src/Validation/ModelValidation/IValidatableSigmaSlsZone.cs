@@ -1,7 +1,6 @@
 using SydeNo.Validation;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.Phasage;
-using SydeNo.CrossCutting;
 using UnitsNet;
 
 namespace Providers.Validation.ModelValidation;

@@ -1,5 +1,4 @@
 using SydeNo.Validation;
-using SydeNo.CrossCutting;
 using UnitsNet;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.Wall;

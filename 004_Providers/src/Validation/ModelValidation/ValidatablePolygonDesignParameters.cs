@@ -1,4 +1,3 @@
-using ScageBusinessLibrary.Geometry.Segments;
 using ScageBusinessLibrary.Wall;
 using SydeNo.Localisation;
 using SydeNo.Validation;

@@ -1,6 +1,5 @@
 using ScageBusinessLibrary.RectangularCage;
 using SydeNo.Validation;
-using SydeNo.CrossCutting;
 using UnitsNet;
 
 namespace Providers.Validation.ModelValidation.Cage;

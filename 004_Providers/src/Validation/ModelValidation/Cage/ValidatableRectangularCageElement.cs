@@ -4,7 +4,6 @@ using ScageBusinessLibrary.Options;
 using ScageBusinessLibrary.RectangularCage;
 using ScageBusinessLibrary.Shared;
 using SydeNo.Localisation;
-using SydeNo.Parameters.ColumnsDescription;
 using SydeNo.Validation;
 using SydeNo.Validation.Rules;
 using UnitsNet;

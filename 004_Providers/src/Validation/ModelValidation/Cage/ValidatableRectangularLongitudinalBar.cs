@@ -4,7 +4,6 @@ using ScageBusinessLibrary.RectangularCage;
 using ScageBusinessLibrary.Shared;
 using ScageBusinessLibrary.SharedCage;
 using SydeNo.Localisation;
-using SydeNo.Parameters.ColumnsDescription;
 using SydeNo.Validation;
 using SydeNo.Validation.Rules;
 using UnitsNet;

@@ -13,7 +13,6 @@ using System.Diagnostics.CodeAnalysis;
 using UnitsNet;
 using UnitsNet.Units;
 using Providers.DataFormater;
-using ScageBusinessLibrary.Localisation;
 using System.Linq.Expressions;
 
 namespace Providers.Validation.ModelValidation.Cage

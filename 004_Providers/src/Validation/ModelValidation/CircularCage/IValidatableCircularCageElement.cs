@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using ScageBusinessLibrary.CircularCage;
 using SydeNo.Validation;
-using SydeNo.CrossCutting;
 using UnitsNet;
 
 namespace Providers.Validation.ModelValidation.CircularCage;
