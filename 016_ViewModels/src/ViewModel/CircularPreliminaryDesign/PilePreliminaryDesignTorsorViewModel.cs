@@ -6,23 +6,14 @@ using UnitsNet.Units;
 using ViewModels.ObservableModels.CircularPreliminaryDesign;
 using Providers.Validation.ModelValidation.CircularPreliminaryDesign;
 using Providers.DataFormater;
-using Providers.Validation.ModelValidation.VerificationCondition;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.Loads;
 using ScageBusinessLibrary.Shared;
 using ScageBusinessLibrary.Wall;
-using ScageBusinessLibrary.Wall.Circular;
 using SydeNo.Localisation;
 using SydeNo.ViewModels;
 using ViewModels.ObservableModels;
-using ViewModels.ViewModel.Shared.Wall;
 using ViewModels.Messages;
-using ScageBusinessLibrary.Geometry;
-using ScageBusinessLibrary.Geometry.Circle;
-using SydeNo.CalculationFileExport;
-using ScageBusinessLibrary.Geometry.Rectangle;
-using ScageBusinessLibrary.Wall.Rectangular;
-using ViewModels.ObservableModels.RectangularPreliminaryDesign;
 using CommonServiceLocator;
 using CommunityToolkit.Mvvm.Messaging;
 
@@ -60,7 +51,7 @@ public class PilePreliminaryDesignTorsorViewModel : UndoableDataVm<IScageFile>, 
         {
             // StackEnumUndo records the old value on the undo stack and returns the new one to
             // store.
-            Torsor.Combination = StackEnumUndo(value, Torsor.Combination);
+            Torsor.Combination = StackEnumUndo(value, Torsor.Combination, nameof(SelectedCombination));
             OnPropertyChanged(nameof(SelectedCombination));
             // Switching combination changes whether the SLS situation column applies.
             OnPropertyChanged(nameof(ShowSlsSituation));
@@ -78,7 +69,7 @@ public class PilePreliminaryDesignTorsorViewModel : UndoableDataVm<IScageFile>, 
 
     public EnumSlsSituation SelectedSlsSituation { get => Torsor.SlsSituation; set
         {
-            Torsor.SlsSituation = StackEnumUndo(value, Torsor.SlsSituation);
+            Torsor.SlsSituation = StackEnumUndo(value, Torsor.SlsSituation, nameof(SelectedSlsSituation));
             OnPropertyChanged(nameof(SelectedSlsSituation));
             RefreshValues();
         }
@@ -87,7 +78,7 @@ public class PilePreliminaryDesignTorsorViewModel : UndoableDataVm<IScageFile>, 
 
     public EnumUlsSituation SelectedUlsSituation { get => Torsor.UlsSituation; set
         {
-            Torsor.UlsSituation = StackEnumUndo(value, Torsor.UlsSituation);
+            Torsor.UlsSituation = StackEnumUndo(value, Torsor.UlsSituation, nameof(SelectedUlsSituation));
             OnPropertyChanged(nameof(SelectedUlsSituation));
             RefreshValues();
         }
@@ -106,7 +97,7 @@ public class PilePreliminaryDesignTorsorViewModel : UndoableDataVm<IScageFile>, 
         {
             // Edits are pushed to undo before being written, so one undo restores the previous
             // name.
-            Torsor.PileName = StackUndoString(value, Torsor.PileName);
+            Torsor.PileName = StackUndoString(value, Torsor.PileName, nameof(PileName));
             OnPropertyChanged(nameof(PileName));
             RefreshValues();
         }

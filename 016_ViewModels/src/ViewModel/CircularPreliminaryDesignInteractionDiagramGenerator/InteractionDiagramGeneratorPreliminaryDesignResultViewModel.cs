@@ -3,7 +3,6 @@ using ScageBusinessLibrary;
 using ScageBusinessLibrary.Loads;
 using ScageBusinessLibrary.PreliminaryDesign;
 using ScageBusinessLibrary.Results.Circular;
-using ScageBusinessLibrary.Results.Pile;
 using ScageBusinessLibrary.Wall;
 using SydeNo.ViewModels;
 using System.Collections.Generic;
@@ -18,13 +17,9 @@ using GongSolutions.Wpf.DragDrop;
 using Microsoft.Win32;
 using Providers;
 using Providers.Excel;
-using ScageBusinessLibrary.PreliminaryDesign.Circular;
-using ScageBusinessLibrary.PreliminaryDesign.Rectangular;
-using ScageBusinessLibrary.Results.Rectangular;
 using SydeNo.GraphWithTable.ViewModel;
 using ViewModels.Helpers;
 using ViewModels.Messages;
-using ViewModels.Pilier;
 using SydeNo.Helpers;
 using SydeNo.Localisation;
 using SydeNo.Logging;
@@ -35,18 +30,12 @@ using DynamicData.Binding;
 using OxyPlot;
 using SydeNo.ModelUtils;
 using SydeNo.ViewModels;
-using ViewModels.Interface.PreliminaryDesign.Circular;
 using ViewModels.Shared;
 using ViewModels.ViewModel.Charts;
 using ViewModels.ViewModel.CircularPreliminaryDesign;
 using ViewModels.ViewModel.CircularPreliminaryDesignInteractionDiagramGenerator;
-using ViewModels.ViewModel.PreliminaryDesignLateralLoads.Circular;
-using ViewModels.ViewModel.PreliminaryDesignLateralLoads.Rectangular;
-using ViewModels.ViewModel.PreliminaryDesignVerticalLoads.Circular;
-using ViewModels.ViewModel.PreliminaryDesignVerticalLoads.Rectangular;
 using Providers.DataFormater;
 using ScageBusinessLibrary.Options;
-using DalveNo.ScageKernel;
 using ViewModels.Shared;
 using System.Windows;
 using System.Collections.Generic;
@@ -60,7 +49,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using GongSolutions.Wpf.DragDrop;
 using SydeNo.ViewModels;
-using ViewModels.Interface.PreliminaryDesign.Circular;
 using ViewModels.ViewModel.CircularPreliminaryDesignInteractionDiagramGenerator;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
@@ -73,10 +61,7 @@ using Providers.Excel;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.Loads;
 using ScageBusinessLibrary.Options;
-using ScageBusinessLibrary.PreliminaryDesign.Circular;
-using ScageBusinessLibrary.PreliminaryDesign.Rectangular;
 using ScageBusinessLibrary.Results.Circular;
-using ScageBusinessLibrary.Results.Rectangular;
 using ScageBusinessLibrary.Wall;
 using SydeNo.GraphWithTable.ViewModel;
 using SydeNo.Helpers;
@@ -84,11 +69,7 @@ using SydeNo.Localisation;
 using SydeNo.ViewModels;
 using ViewModels.Shared;
 using ViewModels.ViewModel.Charts;
-using DalveNo.ScageKernel;
 using Providers.Excel;
-using ScageBusinessLibrary.PreliminaryDesign.Circular;
-using ScageBusinessLibrary.PreliminaryDesign.Rectangular;
-using ScageBusinessLibrary.Results.Rectangular;
 using SydeNo.GraphWithTable.ViewModel;
 using SydeNo.Logging;
 using UnitsNet;
@@ -97,14 +78,9 @@ using DynamicData;
 using DynamicData.Binding;
 using SydeNo.ModelUtils;
 using SydeNo.ViewModels;
-using ViewModels.Interface.PreliminaryDesign.Circular;
 using ViewModels.Shared;
 using ViewModels.ViewModel.Charts;
 using ViewModels.ViewModel.CircularPreliminaryDesignInteractionDiagramGenerator;
-using ViewModels.ViewModel.PreliminaryDesignLateralLoads.Circular;
-using ViewModels.ViewModel.PreliminaryDesignLateralLoads.Rectangular;
-using ViewModels.ViewModel.PreliminaryDesignVerticalLoads.Circular;
-using ViewModels.ViewModel.PreliminaryDesignVerticalLoads.Rectangular;
 using Providers.DataFormater;
 using Resources;
 
@@ -148,7 +124,7 @@ public class InteractionDiagramGeneratorPreliminaryDesignResultViewModel
     } = new();
 
     public ObservableCollection<EnumSlsSituation> SlsSituationList { get; } =
-        new() { EnumSlsSituation.Frequent, EnumSlsSituation.QuasiPermanent };
+        new() { EnumSlsSituation.Frequent, EnumSlsSituation.Permanent };
 
     public ObservableCollection<EnumUlsSituation> UlsSituationList { get; } =
         new()
@@ -489,8 +465,8 @@ public class InteractionDiagramGeneratorPreliminaryDesignResultViewModel
     public EnumUnitSystem UnitSystem => _context.ProjectInfos.UnitSystem;
 
     public string LengthUnit => MeterLengthDataFormater.GetUnit(_context.ProjectInfos.UnitSystem) ?? "";
-    public string ForceUnit => DataFormatToStringConverter.Convert(EnumDataFormat.Force, _context.ProjectInfos.UnitSystem);
-    public string TorqueUnit => DataFormatToStringConverter.Convert(EnumDataFormat.Torque, _context.ProjectInfos.UnitSystem);
+    public string ForceUnit => DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonForce, _context.ProjectInfos.UnitSystem);
+    public string TorqueUnit => DataFormatToStringConverter.Convert(EnumDataFormat.KiloNewtonMeterTorque, _context.ProjectInfos.UnitSystem);
 
     public IInteractionDiagramGeneratorPreliminaryDesignResultLineViewModel SelectedResultLine
     {
@@ -505,7 +481,7 @@ public class InteractionDiagramGeneratorPreliminaryDesignResultViewModel
             // The current sub-line is captured before the line changes, because SubLines then
             // reads from the new line.
             var currentSelectedSubLine = _selectedResultSubLine;
-            _selectedResultLine = StackUndo(value, _selectedResultLine);
+            _selectedResultLine = StackUndo(value, _selectedResultLine, nameof(SelectedResultLine));
             
             // Keeps the same steel ratio when the new line offers it; otherwise picks its first
             // sub-line, or null when that line has none.
@@ -532,7 +508,7 @@ public class InteractionDiagramGeneratorPreliminaryDesignResultViewModel
         {
             if (_selectedResultSubLine == value) return;
 
-            _selectedResultSubLine = StackUndo(value, _selectedResultSubLine);
+            _selectedResultSubLine = StackUndo(value, _selectedResultSubLine, nameof(SelectedResultSubLine));
 
             ReloadInteractionDiagrams();
             Refresh();
@@ -552,7 +528,7 @@ public class InteractionDiagramGeneratorPreliminaryDesignResultViewModel
         {
             // The setter has no equality check, so setting the same situation still stacks an undo
             // entry and reloads the charts.
-            _selectedSlsSituation = StackEnumUndo(value, _selectedSlsSituation);
+            _selectedSlsSituation = StackEnumUndo(value, _selectedSlsSituation, nameof(SelectedSlsSituation));
 
             ReloadInteractionDiagrams();
             Refresh();
@@ -566,7 +542,7 @@ public class InteractionDiagramGeneratorPreliminaryDesignResultViewModel
         get => _selectedUlsSituation;
         set
         {
-            _selectedUlsSituation = StackEnumUndo(value, _selectedUlsSituation);
+            _selectedUlsSituation = StackEnumUndo(value, _selectedUlsSituation, nameof(SelectedUlsSituation));
 
             ReloadInteractionDiagrams();
             Refresh();
