@@ -359,7 +359,7 @@ namespace Providers
             }
 
             // Runs on the raw levels, before any depth conversion and before sorting.
-            localsections.InterpolateEmptyTorsors();
+            LoadsSectionsHelpers.InterpolateEmptyTorsors(localsections);
 
             // The depth test needs more than three sections. With three or fewer, the levels are
             // kept as read.
@@ -523,7 +523,7 @@ namespace Providers
                 nLevel++;
             }
 
-            localsections.InterpolateEmptyTorsors();
+            LoadsSectionsHelpers.InterpolateEmptyTorsors(localsections);
 
             // As in the circular version, depth conversion is attempted only for more than three
             // sections.

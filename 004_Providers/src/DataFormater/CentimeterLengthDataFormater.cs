@@ -27,7 +27,7 @@ public class CentimeterLengthDataFormater : IDataFormater<Length>
         }
 
         // The default format gives one decimal, for example "12.5 cm".
-        return Value.ToString(GetUnitType(unitSystem), CultureInfo.CurrentCulture, format);
+        return string.Format(CultureInfo.CurrentCulture, format, Value.As(GetUnitType(unitSystem)), GetUnit(unitSystem));
     }
 
     public static string GetUnit(EnumUnitSystem unitSystem)

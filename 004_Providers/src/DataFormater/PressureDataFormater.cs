@@ -18,12 +18,12 @@ namespace Providers.DataFormater
 
         private static PressureUnit GetUnitType(EnumUnitSystem unitSystem)
         {
-            return unitSystem == EnumUnitSystem.SI ? PressureUnit.Megapascal : PressureUnit.KilopoundForcePerSquareFoot;
+            return unitSystem == EnumUnitSystem.Metric ? PressureUnit.Megapascal : PressureUnit.KilopoundForcePerSquareFoot;
         }
 
         public double GetDouble(EnumUnitSystem unitSystem)
         {
-            return unitSystem == EnumUnitSystem.SI ? Value.Megapascals : Value.KilopoundsForcePerSquareFoot;
+            return unitSystem == EnumUnitSystem.Metric ? Value.Megapascals : Value.KilopoundsForcePerSquareFoot;
         }
 
         public Pressure Value { get; set; }
@@ -32,8 +32,8 @@ namespace Providers.DataFormater
         {
             if (IsNan) return string.Empty;
             if (string.IsNullOrEmpty(format))
-                format = unitSystem == EnumUnitSystem.SI ? "{0:0.0}" : "{0:0}";
-            return Value.ToString(GetUnitType(unitSystem), CultureInfo.CurrentCulture, format);
+                format = unitSystem == EnumUnitSystem.Metric ? "{0:0.0}" : "{0:0}";
+            return string.Format(CultureInfo.CurrentCulture, format, Value.As(GetUnitType(unitSystem)), GetUnit(unitSystem));
         }
 
         public Pressure FromString(string newValue, EnumUnitSystem unitSystem)
@@ -46,7 +46,7 @@ namespace Providers.DataFormater
                 return Value;
             // The typed number is read in the unit currently shown, so the same text means
             // different pressures in each system.
-            return unitSystem == EnumUnitSystem.SI
+            return unitSystem == EnumUnitSystem.Metric
                 ? Pressure.FromMegapascals(result)
                 : Pressure.FromKilopoundsForcePerSquareFoot(result);
         }

@@ -18,12 +18,12 @@ namespace Providers.DataFormater
 
         private static AreaUnit GetUnitType(EnumUnitSystem unitSystem)
         {
-            return unitSystem == EnumUnitSystem.SI ? AreaUnit.SquareCentimeter : AreaUnit.SquareInch;
+            return unitSystem == EnumUnitSystem.Metric ? AreaUnit.SquareCentimeter : AreaUnit.SquareInch;
         }
 
         public double GetDouble(EnumUnitSystem unitSystem)
         {
-            return unitSystem == EnumUnitSystem.SI ? Value.SquareCentimeters : Value.SquareInches;
+            return unitSystem == EnumUnitSystem.Metric ? Value.SquareCentimeters : Value.SquareInches;
         }
 
         public Area Value { get; set; }
@@ -32,9 +32,8 @@ namespace Providers.DataFormater
         {
             if (IsNan) return String.Empty;
             if (string.IsNullOrEmpty(format))
-                format = unitSystem == EnumUnitSystem.SI ? "{0:0.00}" : "{0:0.000}";
-            return Value.ToString(GetUnitType(unitSystem),
-                CultureInfo.CurrentCulture, format);
+                format = unitSystem == EnumUnitSystem.Metric ? "{0:0.00}" : "{0:0.000}";
+            return string.Format(CultureInfo.CurrentCulture, format, Value.As(GetUnitType(unitSystem)), GetUnit(unitSystem));
         }
 
         public Area FromString(string newValue, EnumUnitSystem unitSystem)
@@ -47,7 +46,7 @@ namespace Providers.DataFormater
                 return Value;
             // The input is taken in the displayed unit; 1 in imperial means 1 in², which is about
             // 6.45 cm².
-            return unitSystem == EnumUnitSystem.SI
+            return unitSystem == EnumUnitSystem.Metric
                 ? Area.FromSquareCentimeters(result)
                 : Area.FromSquareInches(result);
         }

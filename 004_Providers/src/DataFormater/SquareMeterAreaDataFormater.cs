@@ -18,12 +18,12 @@ namespace Providers.DataFormater
 
         private static AreaUnit GetUnitType(EnumUnitSystem unitSystem)
         {
-            return unitSystem == EnumUnitSystem.SI ? AreaUnit.SquareMeter : AreaUnit.SquareFoot;
+            return unitSystem == EnumUnitSystem.Metric ? AreaUnit.SquareMeter : AreaUnit.SquareFoot;
         }
 
         public double GetDouble(EnumUnitSystem unitSystem)
         {
-            return unitSystem == EnumUnitSystem.SI ? Value.SquareMeters : Value.SquareFeet;
+            return unitSystem == EnumUnitSystem.Metric ? Value.SquareMeters : Value.SquareFeet;
         }
 
         public Area Value { get; set; }
@@ -32,9 +32,8 @@ namespace Providers.DataFormater
         {
             if (IsNan) return String.Empty;
             if (string.IsNullOrEmpty(format))
-                format = unitSystem == EnumUnitSystem.SI ? "{0:0.00}" : "{0:0.0}";
-            return Value.ToString(GetUnitType(unitSystem),
-                CultureInfo.CurrentCulture, format);
+                format = unitSystem == EnumUnitSystem.Metric ? "{0:0.00}" : "{0:0.0}";
+            return string.Format(CultureInfo.CurrentCulture, format, Value.As(GetUnitType(unitSystem)), GetUnit(unitSystem));
         }
 
         public Area FromString(string newValue, EnumUnitSystem unitSystem)
@@ -45,7 +44,7 @@ namespace Providers.DataFormater
                 return Area.FromSquareMeters(double.NaN);
             if (!double.TryParse(newValue, out var result))
                 return Value;
-            return unitSystem == EnumUnitSystem.SI ? Area.FromSquareMeters(result) : Area.FromSquareFeet(result);
+            return unitSystem == EnumUnitSystem.Metric ? Area.FromSquareMeters(result) : Area.FromSquareFeet(result);
         }
 
         public bool IsNan => double.IsNaN(Value.SquareMeters);

@@ -17,12 +17,12 @@ namespace Providers.DataFormater
 
         private static TorqueUnit GetUnitType(EnumUnitSystem unitSystem)
         {
-            return unitSystem == EnumUnitSystem.SI ? TorqueUnit.KilonewtonMeter : TorqueUnit.KilopoundForceFoot;
+            return unitSystem == EnumUnitSystem.Metric ? TorqueUnit.KilonewtonMeter : TorqueUnit.KilopoundForceFoot;
         }
 
         public double GetDouble(EnumUnitSystem unitSystem)
         {
-            return unitSystem == EnumUnitSystem.SI ? Value.KilonewtonMeters : Value.KilopoundForceFeet;
+            return unitSystem == EnumUnitSystem.Metric ? Value.KilonewtonMeters : Value.KilopoundForceFeet;
         }
 
         public Torque Value { get; set; }
@@ -31,9 +31,8 @@ namespace Providers.DataFormater
         {
             if (IsNan) return string.Empty;
             if (string.IsNullOrEmpty(format))
-                format = unitSystem == EnumUnitSystem.SI ? "{0:0.00}" : "{0:0.000}";
-            return Value.ToString(GetUnitType(unitSystem),
-                CultureInfo.CurrentCulture, format);
+                format = unitSystem == EnumUnitSystem.Metric ? "{0:0.00}" : "{0:0.000}";
+            return string.Format(CultureInfo.CurrentCulture, format, Value.As(GetUnitType(unitSystem)), GetUnit(unitSystem));
         }
 
         public Torque FromString(string newValue, EnumUnitSystem unitSystem)
@@ -46,7 +45,7 @@ namespace Providers.DataFormater
                 return Value;
             // The number is read in whichever unit system the screen is using at the time of
             // entry.
-            return unitSystem == EnumUnitSystem.SI
+            return unitSystem == EnumUnitSystem.Metric
                 ? Torque.FromKilonewtonMeters(result)
                 : Torque.FromKilopoundForceFeet(result);
         }

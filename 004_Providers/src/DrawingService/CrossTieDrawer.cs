@@ -35,7 +35,7 @@ namespace Providers.DrawingService
             SolidColorBrush c2 = Brushes.DimGray;
 
             // A tie that fails validation is drawn in red tones instead of grey.
-            ValidatableCrossTie tmpSta = new ValidatableCrossTie(item: Item, _transversalZone, _geometry, _hasEnumSystem);
+            ValidatableCrossTie tmpSta = new ValidatableCrossTie(Item, _transversalZone, _geometry, _hasEnumSystem);
             if (!tmpSta.Validate())
             {
                 c1 = Brushes.OrangeRed;
@@ -115,17 +115,17 @@ namespace Providers.DrawingService
 
             if (_hasEnumSystem.UnitSystem == EnumUnitSystem.SI)
             {
-                _toolTip.AddValue(LocalizationProvider.Get(nameof(ScageBusinessLibrary.RectangularCage.ICrossTie.Width)), Providers.DataFormater.DataFormatter.Formater<UnitsNet.Length>
+                _toolTip.AddValue(LocalizationProvider.Get("Width"), Providers.DataFormater.DataFormatter.Formater<UnitsNet.Length>
                     (Item.GetAxialWidth(), Providers.DataFormater.EnumDataFormat.MeterLength).Get(_hasEnumSystem.UnitSystem, ""), "m");
                 // The available section counts two legs, hence the nominal section doubled.
-                _toolTip.AddValue(LocalizationProvider.Get(nameof(ScageBusinessLibrary.Shared.IBar.AvailableSection)), Providers.DataFormater.DataFormatter.Formater<UnitsNet.Area>
+                _toolTip.AddValue(LocalizationProvider.Get("AvailableSection"), Providers.DataFormater.DataFormatter.Formater<UnitsNet.Area>
                     (Item.BarType.NominalSection * 2, Providers.DataFormater.EnumDataFormat.SquareCentimeterArea).Get(_hasEnumSystem.UnitSystem, ""), "cm²");
             }
             else
             {
-                _toolTip.AddValue(LocalizationProvider.Get(nameof(ScageBusinessLibrary.RectangularCage.ICrossTie.Width)), Providers.DataFormater.DataFormatter.Formater<UnitsNet.Length>
+                _toolTip.AddValue(LocalizationProvider.Get("Width"), Providers.DataFormater.DataFormatter.Formater<UnitsNet.Length>
                     (Item.GetAxialWidth(), Providers.DataFormater.EnumDataFormat.MeterLength).Get(_hasEnumSystem.UnitSystem, ""), "ft");
-                _toolTip.AddValue(LocalizationProvider.Get(nameof(ScageBusinessLibrary.Shared.IBar.AvailableSection)), Providers.DataFormater.DataFormatter.Formater<UnitsNet.Area>
+                _toolTip.AddValue(LocalizationProvider.Get("AvailableSection"), Providers.DataFormater.DataFormatter.Formater<UnitsNet.Area>
                     (Item.BarType.NominalSection * 2, Providers.DataFormater.EnumDataFormat.SquareCentimeterArea).Get(_hasEnumSystem.UnitSystem, ""), "in²");
             }
         }

@@ -77,7 +77,7 @@ namespace Providers.Files.Results
                 Results.Delete(new BsonValue(item));
         }
 
-        public TOutput GetResults(int? envelopeNumber)
+        public TOutput GetResults(int? envelopeNumber = null)
         {
             var bytes = GetResultFromStream(envelopeNumber);
             // Returns null when nothing is stored or the database is absent.

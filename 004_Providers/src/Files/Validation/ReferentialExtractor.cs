@@ -175,10 +175,9 @@ public static class ReferentialExtractor
         AddTorsor(section.Values, "LoadsUls", lsr.Loads?.Uls);
         AddTorsor(section.Values, "LoadsSls", lsr.Loads?.Sls);
 
-        // Crack widths are recorded only when a crack check was requested. Without one, the Wk
-        // keys are absent rather than zero.
-        if (lsr.Results.SlsCheck.CrackResults != null
-            && lsr.Results.SlsCheck.CrackResults.CrackRequested)
+        // Crack widths are recorded only when a crack check was requested: the kernel leaves the
+        // crack results null otherwise, and the Wk keys are then absent rather than zero.
+        if (lsr.Results.SlsCheck.CrackResults != null)
         {
             section.Values["SlsCrackResults_Pos_Wk"] = Scalar(lsr.Results.SlsCheck.CrackResults.Positive.Wk.Millimeters, "mm");
             section.Values["SlsCrackResults_Neg_Wk"] = Scalar(lsr.Results.SlsCheck.CrackResults.Negative.Wk.Millimeters, "mm");

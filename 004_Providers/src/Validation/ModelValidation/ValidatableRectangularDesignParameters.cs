@@ -21,12 +21,12 @@ namespace Providers.Validation.ModelValidation
             // The limit is read from the geometry on every validation, so a thickness change is
             // taken into account; with thickness 0.40 m, d must be strictly under 0.20 m, and 0.20
             // m itself fails.
-            Dtop.Validations.Add(new LengthIsBelowValueRule(() => _geometry.Thickness / 2, includingEquality: false,
+            Dtop.Validations.Add(new LengthIsBelowValueRule(() => _geometry.Thickness / 2, allowEquality: false,
                 () => string.Format(LocalizationProvider.Get("ShouldBeLesserErrorMessage"),
                     "d " + LocalizationProvider.Get("Right"), LocalizationProvider.Get("Thickness") + " / 2")));
 
             // Same strict half-thickness bound for the left-hand d.
-            Dbottom.Validations.Add(new LengthIsBelowValueRule(() => _geometry.Thickness / 2, includingEquality: false,
+            Dbottom.Validations.Add(new LengthIsBelowValueRule(() => _geometry.Thickness / 2, allowEquality: false,
                 () => string.Format(LocalizationProvider.Get("ShouldBeLesserErrorMessage"),
                     "d " + LocalizationProvider.Get("Left"), LocalizationProvider.Get("Thickness") + " / 2")));
         }

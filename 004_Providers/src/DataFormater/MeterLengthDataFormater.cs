@@ -1,0 +1,51 @@
+using System.Globalization;
+using SydeNo.ModelUtils;
+using UnitsNet;
+using UnitsNet.Units;
+
+namespace Providers.DataFormater
+{
+    /// <summary>
+    /// Levels and lengths: meters in metric, feet otherwise.
+    /// </summary>
+    public class MeterLengthDataFormater : IDataFormater<Length>
+    {
+        public static string GetUnit(EnumUnitSystem unitSystem)
+        {
+            return Length.GetAbbreviation(GetUnitType(unitSystem), CultureInfo.CurrentCulture);
+        }
+
+        private static LengthUnit GetUnitType(EnumUnitSystem unitSystem)
+        {
+            return unitSystem == EnumUnitSystem.Metric ? LengthUnit.Meter : LengthUnit.Foot;
+        }
+
+        public Length Value { get; set; }
+
+        public double GetDouble(EnumUnitSystem unitSystem)
+        {
+            return unitSystem == EnumUnitSystem.Metric ? Value.Meters : Value.Feet;
+        }
+
+        public string Get(EnumUnitSystem unitSystem, string format = "")
+        {
+            if (IsNan) return string.Empty;
+            if (string.IsNullOrEmpty(format))
+                format = unitSystem == EnumUnitSystem.Metric ? "{0:0.00}" : "{0:0.00}";
+            return string.Format(CultureInfo.CurrentCulture, format, Value.As(GetUnitType(unitSystem)), GetUnit(unitSystem));
+        }
+
+        public Length FromString(string newValue, EnumUnitSystem unitSystem)
+        {
+            // An empty field gives NaN (see IsNan); text that does not parse keeps the current
+            // value.
+            if (newValue == string.Empty)
+                return Length.FromMeters(double.NaN);
+            if (!double.TryParse(newValue, NumberStyles.Float, CultureInfo.CurrentCulture, out var result))
+                return Value;
+            return unitSystem == EnumUnitSystem.Metric ? Length.FromMeters(result) : Length.FromFeet(result);
+        }
+
+        public bool IsNan => double.IsNaN(Value.Meters);
+    }
+}
