@@ -27,7 +27,7 @@ namespace Providers
             PhaseSource = phaseSource;
 
 
-            if (PhaseSource.LimitState == EnumLimitState.Both || PhaseSource.LimitState == EnumLimitState.Sls)
+            if (PhaseSource.LimitState == EnumLimitState.Sls_Uls || PhaseSource.LimitState == EnumLimitState.Sls)
             {
                 var slsFIs = new FileStream(PhaseSource.ExcelSlsPhaseSourceFile, FileMode.Open, FileAccess.Read,
                     FileShare.ReadWrite);
@@ -35,12 +35,12 @@ namespace Providers
                 _slsWb = WorkbookFactory.Create(slsFIs);
             }
 
-            if (PhaseSource.LimitState == EnumLimitState.Both || PhaseSource.LimitState == EnumLimitState.Uls)
+            if (PhaseSource.LimitState == EnumLimitState.Sls_Uls || PhaseSource.LimitState == EnumLimitState.Uls)
             {
                 // When both limit states point to one file, the ULS workbook is the SLS workbook
                 // itself. The early return matters because the code below would open the same file
                 // a second time.
-                if (PhaseSource.LimitState == EnumLimitState.Both &&
+                if (PhaseSource.LimitState == EnumLimitState.Sls_Uls &&
                     PhaseSource.ExcelSlsPhaseSourceFile == PhaseSource.ExcelUlsPhaseSourceFile)
                 {
                     _ulsWb = _slsWb;
@@ -62,7 +62,7 @@ namespace Providers
         /// and the ULS workbook is only read alongside it.
         /// </summary>
         private IWorkbook MainWb =>
-            PhaseSource.LimitState == EnumLimitState.Both || PhaseSource.LimitState == EnumLimitState.Sls
+            PhaseSource.LimitState == EnumLimitState.Sls_Uls || PhaseSource.LimitState == EnumLimitState.Sls
                 ? _slsWb
                 : _ulsWb;
 
@@ -77,7 +77,7 @@ namespace Providers
             PhaseSource.PhasesRef.Clear();
             // Sheets are paired by index across the two workbooks, so both must hold the same
             // number of sheets. A workbook with no sheets yields no phases and is rejected.
-            if ((PhaseSource.LimitState == EnumLimitState.Both && (_slsWb.NumberOfSheets != _ulsWb.NumberOfSheets)) ||
+            if ((PhaseSource.LimitState == EnumLimitState.Sls_Uls && (_slsWb.NumberOfSheets != _ulsWb.NumberOfSheets)) ||
                 MainWb.NumberOfSheets == 0)
             {
                 throw new
@@ -87,20 +87,20 @@ namespace Providers
 
             for (var i = 0; i < MainWb.NumberOfSheets; i++)
             {
-                if (PhaseSource.LimitState == EnumLimitState.Both || PhaseSource.LimitState == EnumLimitState.Sls)
+                if (PhaseSource.LimitState == EnumLimitState.Sls_Uls || PhaseSource.LimitState == EnumLimitState.Sls)
                     slsSheet = _slsWb.GetSheetAt(i);
-                if (PhaseSource.LimitState == EnumLimitState.Both || PhaseSource.LimitState == EnumLimitState.Uls)
+                if (PhaseSource.LimitState == EnumLimitState.Sls_Uls || PhaseSource.LimitState == EnumLimitState.Uls)
                     ulsSheet = _ulsWb.GetSheetAt(i);
                 // Each sheet pair must carry the same unit label and the same level column.
                 // Otherwise SLS and ULS values read from the same row index would belong to
                 // different levels.
-                if (PhaseSource.LimitState == EnumLimitState.Both && !CheckSheetsSynchro(slsSheet, ulsSheet))
+                if (PhaseSource.LimitState == EnumLimitState.Sls_Uls && !CheckSheetsSynchro(slsSheet, ulsSheet))
                 {
                     throw new
                         FileProviderException(FileProviderExceptionType.WrongInformations);
                 }
 
-                var thisSheet = PhaseSource.LimitState == EnumLimitState.Both ||
+                var thisSheet = PhaseSource.LimitState == EnumLimitState.Sls_Uls ||
                                 PhaseSource.LimitState == EnumLimitState.Sls
                     ? slsSheet
                     : ulsSheet;
@@ -250,15 +250,15 @@ namespace Providers
                 return new List<ICircularLoadsSection>();
             }
 
-            if (PhaseSource.LimitState == EnumLimitState.Both || PhaseSource.LimitState == EnumLimitState.Sls)
+            if (PhaseSource.LimitState == EnumLimitState.Sls_Uls || PhaseSource.LimitState == EnumLimitState.Sls)
             {
                 slsSheet = _slsWb.GetSheetAt(j);
             }
 
-            if (PhaseSource.LimitState == EnumLimitState.Both || PhaseSource.LimitState == EnumLimitState.Uls)
+            if (PhaseSource.LimitState == EnumLimitState.Sls_Uls || PhaseSource.LimitState == EnumLimitState.Uls)
                 ulsSheet = _ulsWb.GetSheetAt(j);
 
-            var thisSheet = PhaseSource.LimitState == EnumLimitState.Both ||
+            var thisSheet = PhaseSource.LimitState == EnumLimitState.Sls_Uls ||
                             PhaseSource.LimitState == EnumLimitState.Sls
                 ? slsSheet
                 : ulsSheet;
@@ -266,12 +266,12 @@ namespace Providers
             // Row 1, column 0 holds the unit label. "ft" in any letter case selects foot-pound,
             // and anything else is read as metric.
             var unitSystem = thisSheet.GetRow(1).GetCell(0).ToString().ToLower() == "ft"
-                ? EnumUnitSystem.FootPound
-                : EnumUnitSystem.MeterKilonewton;
+                ? EnumUnitSystem.Imperial
+                : EnumUnitSystem.Metric;
             // The length multiplicator is reduced to a plain number in the sheet's own length
             // unit. For example, 2 m gives 2.0 for a metric sheet and about 6.56 for a foot sheet.
             // Every force and moment read from the sheet is scaled by this number.
-            var multiplicator = unitSystem == EnumUnitSystem.MeterKilonewton
+            var multiplicator = unitSystem == EnumUnitSystem.Metric
                 ? lengthMultiplicator.Meters
                 : lengthMultiplicator.Feet;
 
@@ -301,7 +301,7 @@ namespace Providers
                 ICircularTorsor uls = ulsSheet != null ? GetCircularTorsor(ulsSheet.GetRow(nLevel), unitSystem, multiplicator) : new CircularTorsor();
                 var ls = new CircularLoadsSection() { UlsTorsor = uls, SlsTorsor = sls};
 
-                if (PhaseSource.LimitState == EnumLimitState.Both)
+                if (PhaseSource.LimitState == EnumLimitState.Sls_Uls)
                 {
                     // With both states loaded, the level must exist in both sheets and be
                     // numerically equal. Any mismatch, or a cell that is not numeric, rejects the
@@ -327,7 +327,7 @@ namespace Providers
                                 return new List<ICircularLoadsSection>();
                             }
 
-                            ls.Level = unitSystem == EnumUnitSystem.MeterKilonewton
+                            ls.Level = unitSystem == EnumUnitSystem.Metric
                                 ? Length.FromMeters(value1)
                                 : Length.FromFeet(value1);
                         }
@@ -347,7 +347,7 @@ namespace Providers
                 else
                 {
                     var value1 = thisSheet.GetRow(nLevel).GetCell(0).NumericCellValue;
-                    ls.Level = unitSystem == EnumUnitSystem.MeterKilonewton
+                    ls.Level = unitSystem == EnumUnitSystem.Metric
                         ? Length.FromMeters(value1)
                         : Length.FromFeet(value1);
                 }
@@ -425,23 +425,23 @@ namespace Providers
                 return new List<ILoadsSection>();
             }
 
-            if (PhaseSource.LimitState == EnumLimitState.Both || PhaseSource.LimitState == EnumLimitState.Sls)
+            if (PhaseSource.LimitState == EnumLimitState.Sls_Uls || PhaseSource.LimitState == EnumLimitState.Sls)
             {
                 slsSheet = _slsWb.GetSheetAt(j);
             }
 
-            if (PhaseSource.LimitState == EnumLimitState.Both || PhaseSource.LimitState == EnumLimitState.Uls)
+            if (PhaseSource.LimitState == EnumLimitState.Sls_Uls || PhaseSource.LimitState == EnumLimitState.Uls)
                 ulsSheet = _ulsWb.GetSheetAt(j);
 
-            var thisSheet = PhaseSource.LimitState == EnumLimitState.Both ||
+            var thisSheet = PhaseSource.LimitState == EnumLimitState.Sls_Uls ||
                             PhaseSource.LimitState == EnumLimitState.Sls
                 ? slsSheet
                 : ulsSheet;
 
             var unitSystem = thisSheet.GetRow(1).GetCell(0).ToString().ToLower() == "ft"
-                ? EnumUnitSystem.FootPound
-                : EnumUnitSystem.MeterKilonewton;
-            var multiplicator2 = unitSystem == EnumUnitSystem.MeterKilonewton
+                ? EnumUnitSystem.Imperial
+                : EnumUnitSystem.Metric;
+            var multiplicator2 = unitSystem == EnumUnitSystem.Metric
                 ? multiplicator.Meters
                 : multiplicator.Feet;
 
@@ -470,7 +470,7 @@ namespace Providers
                 ITorsor uls = ulsSheet != null ? GetTorsor(ulsSheet.GetRow(nLevel), unitSystem, multiplicator2) : new Torsor();
                 var ls = new LoadsSection(uls, sls);
 
-                if (PhaseSource.LimitState == EnumLimitState.Both)
+                if (PhaseSource.LimitState == EnumLimitState.Sls_Uls)
                 {
                     if (slsSheet.GetRow(nLevel)?.GetCell(0) != null)
                         try
@@ -493,7 +493,7 @@ namespace Providers
                                 return new List<ILoadsSection>();
                             }
 
-                            ls.Level = unitSystem == EnumUnitSystem.MeterKilonewton
+                            ls.Level = unitSystem == EnumUnitSystem.Metric
                                 ? Length.FromMeters(value1)
                                 : Length.FromFeet(value1);
                         }
@@ -512,7 +512,7 @@ namespace Providers
                 else
                 {
                     var value1 = thisSheet.GetRow(nLevel).GetCell(0).NumericCellValue;
-                    ls.Level = unitSystem == EnumUnitSystem.MeterKilonewton
+                    ls.Level = unitSystem == EnumUnitSystem.Metric
                         ? Length.FromMeters(value1)
                         : Length.FromFeet(value1);
                 }
@@ -578,14 +578,14 @@ namespace Providers
                     // gives Neg = -24 kN·m and Pos = 0.
                     if (value1 < 0)
                     {
-                        torsor.MxNeg = unitSystem == EnumUnitSystem.MeterKilonewton
+                        torsor.MxNeg = unitSystem == EnumUnitSystem.Metric
                             ? Torque.FromKilonewtonMeters(value1 * multiplicator)
                             : Torque.FromKilopoundForceFeet(value1 * multiplicator);
                         torsor.MxPos = Torque.Zero;
                     }
                     else if (value1 > 0)
                     {
-                        torsor.MxPos = unitSystem == EnumUnitSystem.MeterKilonewton
+                        torsor.MxPos = unitSystem == EnumUnitSystem.Metric
                             ? Torque.FromKilonewtonMeters(value1 * multiplicator)
                             : Torque.FromKilopoundForceFeet(value1 * multiplicator);
                         torsor.MxNeg = Torque.Zero;
@@ -616,14 +616,14 @@ namespace Providers
                     value1 = row.GetCell(3).NumericCellValue;
                     if (value1 < 0)
                     {
-                        torsor.MyNeg = unitSystem == EnumUnitSystem.MeterKilonewton
+                        torsor.MyNeg = unitSystem == EnumUnitSystem.Metric
                             ? Torque.FromKilonewtonMeters(value1 * multiplicator)
                             : Torque.FromKilopoundForceFeet(value1 * multiplicator);
                         torsor.MyPos = Torque.Zero;
                     }
                     else if (value1 > 0)
                     {
-                        torsor.MyPos = unitSystem == EnumUnitSystem.MeterKilonewton
+                        torsor.MyPos = unitSystem == EnumUnitSystem.Metric
                             ? Torque.FromKilonewtonMeters(value1 * multiplicator)
                             : Torque.FromKilopoundForceFeet(value1 * multiplicator);
                         torsor.MyNeg = Torque.Zero;
@@ -654,7 +654,7 @@ namespace Providers
                     value1 = row.GetCell(4).NumericCellValue;
                     // In foot-pound sheets, forces are built in kiloponds and moments in
                     // kilopound-force feet.
-                    torsor.Vx = unitSystem == EnumUnitSystem.MeterKilonewton
+                    torsor.Vx = unitSystem == EnumUnitSystem.Metric
                         ? Force.FromKilonewtons(value1 * multiplicator)
                         : Force.FromKiloPonds(value1 * multiplicator);
                 }
@@ -674,7 +674,7 @@ namespace Providers
                 try
                 {
                     value1 = row.GetCell(5).NumericCellValue;
-                    torsor.Vy = unitSystem == EnumUnitSystem.MeterKilonewton
+                    torsor.Vy = unitSystem == EnumUnitSystem.Metric
                         ? Force.FromKilonewtons(value1 * multiplicator)
                         : Force.FromKiloPonds(value1 * multiplicator);
                 }
@@ -694,7 +694,7 @@ namespace Providers
                 try
                 {
                     value1 = row.GetCell(7).NumericCellValue;
-                    torsor.N = unitSystem == EnumUnitSystem.MeterKilonewton
+                    torsor.N = unitSystem == EnumUnitSystem.Metric
                         ? Force.FromKilonewtons(value1 * multiplicator)
                         : Force.FromKiloPonds(value1 * multiplicator);
                 }
@@ -732,14 +732,14 @@ namespace Providers
                     // Only one of MNeg and MPos is non-zero. A value of zero sets both to zero.
                     if (value1 < 0)
                     {
-                        torsor.MNeg = unitSystem == EnumUnitSystem.MeterKilonewton
+                        torsor.MNeg = unitSystem == EnumUnitSystem.Metric
                             ? Torque.FromKilonewtonMeters(value1 * multiplicator)
                             : Torque.FromKilopoundForceFeet(value1 * multiplicator);
                         torsor.MPos = Torque.Zero;
                     }
                     else if (value1 > 0)
                     {
-                        torsor.MPos = unitSystem == EnumUnitSystem.MeterKilonewton
+                        torsor.MPos = unitSystem == EnumUnitSystem.Metric
                             ? Torque.FromKilonewtonMeters(value1 * multiplicator)
                             : Torque.FromKilopoundForceFeet(value1 * multiplicator);
                         torsor.MNeg = Torque.Zero;
@@ -768,7 +768,7 @@ namespace Providers
                 try
                 {
                     value1 = row.GetCell(3).NumericCellValue;
-                    torsor.V = unitSystem == EnumUnitSystem.MeterKilonewton
+                    torsor.V = unitSystem == EnumUnitSystem.Metric
                         ? Force.FromKilonewtons(value1 * multiplicator)
                         : Force.FromKiloPonds(value1 * multiplicator);
                 }
@@ -788,7 +788,7 @@ namespace Providers
                 try
                 {
                     value1 = row.GetCell(7).NumericCellValue;
-                    torsor.N = unitSystem == EnumUnitSystem.MeterKilonewton
+                    torsor.N = unitSystem == EnumUnitSystem.Metric
                         ? Force.FromKilonewtons(value1 * multiplicator)
                         : Force.FromKiloPonds(value1 * multiplicator);
                 }

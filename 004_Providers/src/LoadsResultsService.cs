@@ -93,7 +93,7 @@ namespace Providers
                                 // Only a source that supplies both ULS and SLS leaves the limit
                                 // state editable; any other value, None included, locks it to that
                                 // value.
-                                phase.IsLimitStateLocked = limitstate != ScageBusinessLibrary.Phasage.EnumLimitState.ULSandSLS;
+                                phase.IsLimitStateLocked = limitstate != ScageBusinessLibrary.Phasage.EnumLimitState.Sls_Uls;
                                 if (phase.IsLimitStateLocked) phase.LimitState = limitstate;
                             }
                         }
@@ -117,7 +117,7 @@ namespace Providers
         /// </summary>
         private static IList<ScageBusinessLibrary.Loads.ILoadsSection> ClampToKreaImportRange(ScageBusinessLibrary.Phasage.IPhaseSource phaseSource, ScageBusinessLibrary.Phasage.IPhasage phasage, IList<ScageBusinessLibrary.Loads.ILoadsSection> loads)
         {
-            if (phaseSource == null || phaseSource.PhaseSourceType != ScageBusinessLibrary.Phasage.EnumPhaseSourceType.KReaRES)
+            if (phaseSource == null || phaseSource.PhaseSourceType != ScageBusinessLibrary.Phasage.EnumPhaseSourceType.Krea)
             {
                 return loads;
             }
@@ -130,7 +130,7 @@ namespace Providers
 
         private static IList<ScageBusinessLibrary.Loads.ICircularLoadsSection> ClampToKreaImportRange(ScageBusinessLibrary.Phasage.IPhaseSource phaseSource, ScageBusinessLibrary.Phasage.IPhasage phasage, IList<ScageBusinessLibrary.Loads.ICircularLoadsSection> loads)
         {
-            if (phaseSource == null || phaseSource.PhaseSourceType != ScageBusinessLibrary.Phasage.EnumPhaseSourceType.KReaRES)
+            if (phaseSource == null || phaseSource.PhaseSourceType != ScageBusinessLibrary.Phasage.EnumPhaseSourceType.Krea)
             {
                 return loads;
             }

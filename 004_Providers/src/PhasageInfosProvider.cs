@@ -29,7 +29,7 @@ namespace Providers
             {
                 // Krea results are read only when the matching result file
                 // (last letter of the phase file replaced by "R") exists.
-                if (phaseSource.PhaseSourceType == EnumPhaseSourceType.KReaRES
+                if (phaseSource.PhaseSourceType == EnumPhaseSourceType.Krea
                     && phaseSource.KreaPhaseSourceFile.Length > 0
                     && File.Exists(phaseSource.KreaPhaseSourceFile.Substring(0, phaseSource.KreaPhaseSourceFile.Length - 1) + "R"))
                 {
@@ -39,7 +39,7 @@ namespace Providers
                 {
                     return new ExcelPhasageInfosProvider(phaseSource);
                 }
-                else if (phaseSource.PhaseSourceType == EnumPhaseSourceType.FoxtaRES)
+                else if (phaseSource.PhaseSourceType == EnumPhaseSourceType.Foxta)
                 {
                     return new FoxtaPhasageInfosProvider(phaseSource);
                 }
@@ -62,12 +62,12 @@ namespace Providers
                 return false;
 
             var isSls = phaseSource.ExcelSlsPhaseSourceFile.ToLowerInvariant().EndsWith(".xls") || phaseSource.ExcelSlsPhaseSourceFile.ToLowerInvariant().EndsWith(".xlsx");
-            if (phaseSource.LimitState == EnumLimitState.SLS && isSls) return true;
+            if (phaseSource.LimitState == EnumLimitState.Sls && isSls) return true;
 
             var isUls = phaseSource.ExcelUlsPhaseSourceFile.ToLowerInvariant().EndsWith(".xls") || phaseSource.ExcelUlsPhaseSourceFile.ToLowerInvariant().EndsWith(".xlsx");
-            if (phaseSource.LimitState == EnumLimitState.ULS && isUls) return true;
+            if (phaseSource.LimitState == EnumLimitState.Uls && isUls) return true;
 
-            if (phaseSource.LimitState == EnumLimitState.ULSandSLS && isSls && isUls) return true;
+            if (phaseSource.LimitState == EnumLimitState.Sls_Uls && isSls && isUls) return true;
 
             return false;
         }

@@ -61,7 +61,7 @@ internal class ConcretingColumnDrawer : DrawingObject<IConcretingColumn>
         _shapes.Add(sha);
 
         // Any system other than SI is shown in feet.
-        if (_hasEnumSystem.UnitSystem == EnumUnitSystem.SI)
+        if (_hasEnumSystem.UnitSystem == EnumUnitSystem.Metric)
         {
             _toolTip.AddValue("x", Item.XPosition.Meters.ToString(), "m");
             _toolTip.AddValue("y", Item.YPosition.Meters.ToString(), "m");

@@ -69,8 +69,8 @@ namespace Providers.DrawingService
                 double a = Item.Position.GetMaxGroupOverallWidthForBothSide(_transversalZone.Ztop,
                     _transversalZone.GetLowerTransversalLevel()).Centimeters;
                 s = (Item.Position?.LeftPosition.Centimeters ?? default) + a / 2 -
-                    System.Math.Max(Item.Position.GetMaxOverallDiameterForBothSide(EnumInGroupPosition.Right).Centimeters,
-                    Item.Position.GetMaxOverallDiameterForBothSide(EnumInGroupPosition.Left).Centimeters) / 2 - m - n / 2;
+                    System.Math.Max(Item.Position.GetMaxOverallDiameterForBothSide(EnumInGroupPosition.LowerRight).Centimeters,
+                    Item.Position.GetMaxOverallDiameterForBothSide(EnumInGroupPosition.LowerLeft).Centimeters) / 2 - m - n / 2;
                 double q = Item.GetAdditionnalWidthWhenDoubleGroupBar().Centimeters;
 
                 v -= q / 2;
@@ -113,7 +113,7 @@ namespace Providers.DrawingService
                 _toolTip.AddValue(LocalizationProvider.Get(nameof(Item.Folding.Mandrel)), Item.Folding.Name ?? "", "");
             }
 
-            if (_hasEnumSystem.UnitSystem == EnumUnitSystem.SI)
+            if (_hasEnumSystem.UnitSystem == EnumUnitSystem.Metric)
             {
                 _toolTip.AddValue(LocalizationProvider.Get("Width"), Providers.DataFormater.DataFormatter.Formater<UnitsNet.Length>
                     (Item.GetAxialWidth(), Providers.DataFormater.EnumDataFormat.MeterLength).Get(_hasEnumSystem.UnitSystem, ""), "m");

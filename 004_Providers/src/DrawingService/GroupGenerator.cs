@@ -61,7 +61,7 @@ namespace Providers.DrawingService
             items.AddRange(_thirdItemsToDraw);
 
             // The group marker and its number are added only for the VuePleine side.
-            if (_side == EnumSide.VuePleine)
+            if (_side == EnumSide.Left)
             {
                 items.Add(new PositionMarkerDrawer(_position, _cage, _scale, _groupNumber));
             }
@@ -92,10 +92,10 @@ namespace Providers.DrawingService
             // VueFacePleine starts at the inner thickness and stacks downward by subtracting.
             // VuePleine starts at 0 and stacks upward by adding. Both sides therefore fill inward
             // from their own face.
-            double y = _side == EnumSide.VueFacePleine ? _cage.GetInnerThickness().Centimeters : 0;
+            double y = _side == EnumSide.Right ? _cage.GetInnerThickness().Centimeters : 0;
             double radiusYAndNextY = 0;
             Func<double, double, double> yBarFunction;
-            if (_side == EnumSide.VueFacePleine)
+            if (_side == EnumSide.Right)
             {
                 yBarFunction = SoustractValues;
             }

@@ -91,13 +91,13 @@ namespace Providers.DrawingService
 
                     // Généré le group: plein pleine face vue
                     var levelBarGroupGeneratorTop = new LevelBarGroupGenerator(barGroup, Cage, Level,
-                        EnumSide.VueFacePleine, j, _scale, i + 1);
+                        EnumSide.Right, j, _scale, i + 1);
 
                     listObject.AddRange(levelBarGroupGeneratorTop.GetDrawers());
 
                     // Généré le group: plein pleine vue
                     var levelBarGroupGeneratorBottom = new LevelBarGroupGenerator(barGroup, Cage, Level,
-                        EnumSide.VuePleine, j, _scale, i + 1);
+                        EnumSide.Left, j, _scale, i + 1);
                     listObject.AddRange(levelBarGroupGeneratorBottom.GetDrawers());
                 }
             }

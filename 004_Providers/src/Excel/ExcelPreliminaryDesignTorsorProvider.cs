@@ -103,8 +103,8 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
             // The unit system comes from row 1, column 3, compared without regard to case. Any
             // value other than "kp" means SI. This expects row 1 to exist with that cell.
             var unitSystem = aSheet.GetRow(1).GetCell(3).ToString().ToLower() == "kp"
-                ? EnumUnitSystem.KP
-                : EnumUnitSystem.SI;
+                ? EnumUnitSystem.Imperial
+                : EnumUnitSystem.Metric;
 
             int i0 = firstRow;
             int lastReportedPercent = -1;
@@ -177,7 +177,7 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                         switch (situation)
                         {
                             case 1:
-                                torsor.UlsSituation = EnumUlsSituation.Fundamental;
+                                torsor.UlsSituation = EnumUlsSituation.Transient;
                                 break;
                             case 2:
                                 torsor.UlsSituation = EnumUlsSituation.Seismic;
@@ -186,10 +186,10 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                                 torsor.UlsSituation = EnumUlsSituation.Accidental;
                                 break;
                             case 4:
-                                torsor.SlsSituation = EnumSlsSituation.Quasipermanent;
+                                torsor.SlsSituation = EnumSlsSituation.Permanent;
                                 break;
                             case 5:
-                                torsor.SlsSituation = EnumSlsSituation.Caracteristic;
+                                torsor.SlsSituation = EnumSlsSituation.Frequent;
                                 break;
                         }
                     }
@@ -205,7 +205,7 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                         var n = row.GetCell(3).NumericCellValue;
                         // Forces are read as kN in SI and as kilopond otherwise. A non-numeric
                         // cell gives zero.
-                        torsor.CircularTorsor.N = unitSystem == EnumUnitSystem.SI
+                        torsor.CircularTorsor.N = unitSystem == EnumUnitSystem.Metric
                             ? Force.FromKilonewtons(n)
                             : Force.FromKiloPonds(n);
                     }
@@ -227,14 +227,14 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                         {
                             // In the non-SI system, moments go through kilopound-force-feet while
                             // forces go through kilopond.
-                            torsor.CircularTorsor.MxNeg = unitSystem == EnumUnitSystem.SI
+                            torsor.CircularTorsor.MxNeg = unitSystem == EnumUnitSystem.Metric
                                 ? Torque.FromKilonewtonMeters(mx)
                                 : Torque.FromKilopoundForceFeet(mx);
                             torsor.CircularTorsor.MxPos = Torque.Zero;
                         }
                         else if (mx > 0)
                         {
-                            torsor.CircularTorsor.MxPos = unitSystem == EnumUnitSystem.SI
+                            torsor.CircularTorsor.MxPos = unitSystem == EnumUnitSystem.Metric
                                 ? Torque.FromKilonewtonMeters(mx)
                                 : Torque.FromKilopoundForceFeet(mx);
                             torsor.CircularTorsor.MxNeg = Torque.Zero;
@@ -259,14 +259,14 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                         var my = row.GetCell(5).NumericCellValue;
                         if (my < 0)
                         {
-                            torsor.CircularTorsor.MyNeg = unitSystem == EnumUnitSystem.SI
+                            torsor.CircularTorsor.MyNeg = unitSystem == EnumUnitSystem.Metric
                                 ? Torque.FromKilonewtonMeters(my)
                                 : Torque.FromKilopoundForceFeet(my);
                             torsor.CircularTorsor.MyPos = Torque.Zero;
                         }
                         else if (my > 0)
                         {
-                            torsor.CircularTorsor.MyPos = unitSystem == EnumUnitSystem.SI
+                            torsor.CircularTorsor.MyPos = unitSystem == EnumUnitSystem.Metric
                                 ? Torque.FromKilonewtonMeters(my)
                                 : Torque.FromKilopoundForceFeet(my);
                             torsor.CircularTorsor.MyNeg = Torque.Zero;
@@ -289,7 +289,7 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                     try
                     {
                         var vx = row.GetCell(6).NumericCellValue;
-                        torsor.CircularTorsor.Vx = unitSystem == EnumUnitSystem.SI
+                        torsor.CircularTorsor.Vx = unitSystem == EnumUnitSystem.Metric
                             ? Force.FromKilonewtons(vx)
                             : Force.FromKiloPonds(vx);
                     }
@@ -304,7 +304,7 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                     try
                     {
                         var vy = row.GetCell(7).NumericCellValue;
-                        torsor.CircularTorsor.Vy = unitSystem == EnumUnitSystem.SI
+                        torsor.CircularTorsor.Vy = unitSystem == EnumUnitSystem.Metric
                             ? Force.FromKilonewtons(vy)
                             : Force.FromKiloPonds(vy);
                     }
@@ -376,8 +376,8 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
             }
 
             var unitSystem = aSheet.GetRow(1).GetCell(3).ToString().ToLower() == "kp"
-                ? EnumUnitSystem.KP
-                : EnumUnitSystem.SI;
+                ? EnumUnitSystem.Imperial
+                : EnumUnitSystem.Metric;
 
             int i0 = firstRow;
             int lastReportedPercent = -1;
@@ -396,7 +396,7 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                         switch (combination)
                         {
                             case 1:
-                                torsor.UlsSituation = EnumUlsSituation.Fundamental;
+                                torsor.UlsSituation = EnumUlsSituation.Transient;
                                 break;
                             case 2:
                                 torsor.UlsSituation = EnumUlsSituation.Seismic;
@@ -416,7 +416,7 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                     try
                     {
                         var n = row.GetCell(1).NumericCellValue;
-                        torsor.CircularTorsor.N = unitSystem == EnumUnitSystem.SI
+                        torsor.CircularTorsor.N = unitSystem == EnumUnitSystem.Metric
                             ? Force.FromKilonewtons(n)
                             : Force.FromKiloPonds(n);
                     }
@@ -433,14 +433,14 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                         var mx = row.GetCell(2).NumericCellValue;
                         if (mx < 0)
                         {
-                            torsor.CircularTorsor.MxNeg = unitSystem == EnumUnitSystem.SI
+                            torsor.CircularTorsor.MxNeg = unitSystem == EnumUnitSystem.Metric
                                 ? Torque.FromKilonewtonMeters(mx)
                                 : Torque.FromKilopoundForceFeet(mx);
                             torsor.CircularTorsor.MxPos = Torque.Zero;
                         }
                         else if (mx > 0)
                         {
-                            torsor.CircularTorsor.MxPos = unitSystem == EnumUnitSystem.SI
+                            torsor.CircularTorsor.MxPos = unitSystem == EnumUnitSystem.Metric
                                 ? Torque.FromKilonewtonMeters(mx)
                                 : Torque.FromKilopoundForceFeet(mx);
                             torsor.CircularTorsor.MxNeg = Torque.Zero;
@@ -465,14 +465,14 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                         var my = row.GetCell(3).NumericCellValue;
                         if (my < 0)
                         {
-                            torsor.CircularTorsor.MyNeg = unitSystem == EnumUnitSystem.SI
+                            torsor.CircularTorsor.MyNeg = unitSystem == EnumUnitSystem.Metric
                                 ? Torque.FromKilonewtonMeters(my)
                                 : Torque.FromKilopoundForceFeet(my);
                             torsor.CircularTorsor.MyPos = Torque.Zero;
                         }
                         else if (my > 0)
                         {
-                            torsor.CircularTorsor.MyPos = unitSystem == EnumUnitSystem.SI
+                            torsor.CircularTorsor.MyPos = unitSystem == EnumUnitSystem.Metric
                                 ? Torque.FromKilonewtonMeters(my)
                                 : Torque.FromKilopoundForceFeet(my);
                             torsor.CircularTorsor.MyNeg = Torque.Zero;
@@ -549,8 +549,8 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
             }
 
             var unitSystem = aSheet.GetRow(1).GetCell(3).ToString().ToLower() == "kp"
-                ? EnumUnitSystem.KP
-                : EnumUnitSystem.SI;
+                ? EnumUnitSystem.Imperial
+                : EnumUnitSystem.Metric;
 
             int i0 = firstRow;
             int lastReportedPercent = -1;
@@ -571,10 +571,10 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                         switch (situation)
                         {
                             case 3:
-                                torsor.SlsSituation = EnumSlsSituation.Quasipermanent;
+                                torsor.SlsSituation = EnumSlsSituation.Permanent;
                                 break;
                             case 4:
-                                torsor.SlsSituation = EnumSlsSituation.Caracteristic;
+                                torsor.SlsSituation = EnumSlsSituation.Frequent;
                                 break;
                         }
                     }
@@ -588,7 +588,7 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                     try
                     {
                         var n = row.GetCell(1).NumericCellValue;
-                        torsor.CircularTorsor.N = unitSystem == EnumUnitSystem.SI
+                        torsor.CircularTorsor.N = unitSystem == EnumUnitSystem.Metric
                             ? Force.FromKilonewtons(n)
                             : Force.FromKiloPonds(n);
                     }
@@ -605,14 +605,14 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                         var mx = row.GetCell(2).NumericCellValue;
                         if (mx < 0)
                         {
-                            torsor.CircularTorsor.MxNeg = unitSystem == EnumUnitSystem.SI
+                            torsor.CircularTorsor.MxNeg = unitSystem == EnumUnitSystem.Metric
                                 ? Torque.FromKilonewtonMeters(mx)
                                 : Torque.FromKilopoundForceFeet(mx);
                             torsor.CircularTorsor.MxPos = Torque.Zero;
                         }
                         else if (mx > 0)
                         {
-                            torsor.CircularTorsor.MxPos = unitSystem == EnumUnitSystem.SI
+                            torsor.CircularTorsor.MxPos = unitSystem == EnumUnitSystem.Metric
                                 ? Torque.FromKilonewtonMeters(mx)
                                 : Torque.FromKilopoundForceFeet(mx);
                             torsor.CircularTorsor.MxNeg = Torque.Zero;
@@ -637,14 +637,14 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                         var my = row.GetCell(3).NumericCellValue;
                         if (my < 0)
                         {
-                            torsor.CircularTorsor.MyNeg = unitSystem == EnumUnitSystem.SI
+                            torsor.CircularTorsor.MyNeg = unitSystem == EnumUnitSystem.Metric
                                 ? Torque.FromKilonewtonMeters(my)
                                 : Torque.FromKilopoundForceFeet(my);
                             torsor.CircularTorsor.MyPos = Torque.Zero;
                         }
                         else if (my > 0)
                         {
-                            torsor.CircularTorsor.MyPos = unitSystem == EnumUnitSystem.SI
+                            torsor.CircularTorsor.MyPos = unitSystem == EnumUnitSystem.Metric
                                 ? Torque.FromKilonewtonMeters(my)
                                 : Torque.FromKilopoundForceFeet(my);
                             torsor.CircularTorsor.MyNeg = Torque.Zero;

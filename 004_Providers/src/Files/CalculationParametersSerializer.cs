@@ -55,7 +55,7 @@ namespace Providers.Files
             Value.SectionType = item.EnumAttributeValue("SectionType", Value.SectionType);
             // A missing ProjectType falls back to Foundation rather than the current value, unlike
             // SectionType.
-            Value.ProjectType = item.EnumAttributeValue("ProjectType", ProjectType.Foundation);
+            Value.ProjectType = item.EnumAttributeValue("ProjectType", ProjectType.DetailedDesign);
 
             // Each geometry proxy searches inside this CalculationParameters element, not the
             // parent.

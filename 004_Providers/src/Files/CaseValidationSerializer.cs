@@ -32,7 +32,7 @@ public class CaseValidationSerializer : ISerializerProxy<CaseValidation>
         writer.WriteStartElement("case");
         writer.WriteAttributeString("name", Value.Name);
         // Any status other than VALID is written as NOK.
-        writer.WriteAttributeString("status", Value.Status == EnumValid.VALID ? "OK" : "NOK");
+        writer.WriteAttributeString("status", Value.Status == EnumValid.Ok ? "OK" : "NOK");
         // Each value writes its own element inside this one, so the end element must follow the
         // loop.
         foreach (ValueValidation v in Value.Values)

@@ -93,11 +93,11 @@ namespace Providers.Files
             Value.BendingMode = fromItem.EnumAttributeValue("BendingMode", Value.BendingMode);
             // Missing LimitState falls back to a fixed default rather than the current value,
             // unlike the attributes above.
-            Value.LimitState = fromItem.EnumAttributeValue("LimitState", EnumLimitState.ElasticRectangularStressDiagram);
+            Value.LimitState = fromItem.EnumAttributeValue("LimitState", EnumLimitState.Sls_Uls);
             Value.IsLimitStateLocked = fromItem.BoolAttributeValue("IsLimitStateLocked", false);
             // Missing InitialUlsSituation and the two flags below also take fixed defaults, so
             // older files load as persistent with no lock and no ULS miss.
-            Value.InitialUlsSituation = fromItem.EnumAttributeValue("InitialUlsSituation", ScageBusinessLibrary.Wall.EnumUlsSituation.Persistent);
+            Value.InitialUlsSituation = fromItem.EnumAttributeValue("InitialUlsSituation", ScageBusinessLibrary.Wall.EnumUlsSituation.Transient);
             Value.IsUlsMiss = fromItem.BoolAttributeValue("IsUlsMiss", false);
             Value.FrontSide = fromItem.EnumAttributeValue("FrontSide", Value.FrontSide);
             var loadsSections = fromItem

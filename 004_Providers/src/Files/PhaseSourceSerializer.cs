@@ -71,7 +71,7 @@ namespace Providers.Files
             Value.ExcelUlsPhaseSourceFile = fromItem.StringAttributeValue("ExcelUlsPhaseSourceFile", Value.ExcelUlsPhaseSourceFile);
             Value.ExcelSlsPhaseSourceFile = fromItem.StringAttributeValue("ExcelSlsPhaseSourceFile", Value.ExcelSlsPhaseSourceFile);
             Value.ExcelRefLevel = UnitsNet.Length.FromMeters(fromItem.DoubleAttributeValue("ExcelRefLevel", Value.ExcelRefLevel.Meters));
-            Value.LimitState = fromItem.EnumAttributeValue("LimitState", EnumLimitState.ElasticRectangularStressDiagram);
+            Value.LimitState = fromItem.EnumAttributeValue("LimitState", EnumLimitState.Sls_Uls);
             Value.ImportEnvelopesFromKrea = fromItem.BoolAttributeValue("ImportEnvelopesFromKrea", false);
             var ulsConfig = fromItem.XPathSelectElement("FoxtaUlsConfig");
             if (ulsConfig != null)

@@ -32,7 +32,7 @@ public class ProjectValidationSerializer : ISerializerProxy<ProjectValidation>
         writer.WriteStartElement("project");
         writer.WriteAttributeString("path", Value.Path);
         // Any status other than VALID is written as NOK.
-        writer.WriteAttributeString("status", Value.Status == EnumValid.VALID ? "OK" : "NOK");
+        writer.WriteAttributeString("status", Value.Status == EnumValid.Ok ? "OK" : "NOK");
         // Cases nest inside the project element, so the end element is written only after all of
         // them.
         foreach (CaseValidation v in Value.Cases)

@@ -86,10 +86,10 @@ namespace Providers.Files
 
             // Only these five situations are read; elements for any other key are ignored.
             ReadPartialFactorsPair(partialFactors, EnumSlsSituation.Frequent, fromItem);
-            ReadPartialFactorsPair(partialFactors, EnumSlsSituation.QuasiPermanent, fromItem);
+            ReadPartialFactorsPair(partialFactors, EnumSlsSituation.Permanent, fromItem);
 
-            ReadPartialFactorsPair(partialFactors, EnumUlsSituation.Fundamental, fromItem);
-            ReadPartialFactorsPair(partialFactors, EnumUlsSituation.FundamentalTorsion, fromItem);
+            ReadPartialFactorsPair(partialFactors, EnumUlsSituation.Transient, fromItem);
+            ReadPartialFactorsPair(partialFactors, EnumUlsSituation.Seismic, fromItem);
             ReadPartialFactorsPair(partialFactors, EnumUlsSituation.Accidental, fromItem);
         }
 

@@ -30,7 +30,7 @@ internal class CircularBarItemDrawer : DrawingObject<IPositionedBarType>
 
     protected override void Draw()
     {
-        var diameterUsedForSteelBarRepresentation = ServiceLocator.Current.GetInstance<IOptionFile>().DiameterUsedForSteelBarRepresentation == EnumDiameterSteelBarRepresentation.Overall ? Item.BarType.OverallDiameter.Centimeters : Item.BarType.NominalDiameter.Centimeters;
+        var diameterUsedForSteelBarRepresentation = ServiceLocator.Current.GetInstance<IOptionFile>().DiameterUsedForSteelBarRepresentation == EnumDiameterSteelBarRepresentation.OverallDiameter ? Item.BarType.OverallDiameter.Centimeters : Item.BarType.NominalDiameter.Centimeters;
         // A bar type with no overall diameter, or with an unknown angle or edge distance, is not
         // drawn.
         var isSectionExist = Item.BarType.OverallDiameter.Centimeters > 0;

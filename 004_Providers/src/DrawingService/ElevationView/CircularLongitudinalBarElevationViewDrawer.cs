@@ -55,7 +55,7 @@ public class CircularLongitudinalBarElevationViewDrawer : DrawingObject<ScageBus
 		{
 			// The representation option picks which diameter drives the drawn width; the choice is
 			// applied per bar before averaging.
-			if (file.DiameterUsedForSteelBarRepresentation == EnumDiameterSteelBarRepresentation.NominalDiameterSteelBar)
+			if (file.DiameterUsedForSteelBarRepresentation == EnumDiameterSteelBarRepresentation.NominalDiameter)
 			{
 				diameter += barItem.BarType.OverallDiameter.Centimeters;
 			}
@@ -115,7 +115,7 @@ public class CircularLongitudinalBarElevationViewDrawer : DrawingObject<ScageBus
 			i++;
 		}
 		barCount += " ";
-		if (_hasEnumSystem.UnitSystem == EnumUnitSystem.SI)
+		if (_hasEnumSystem.UnitSystem == EnumUnitSystem.Metric)
 		{
 			barCount += $"L = {Item.GetHeight().Formater(EnumDataFormat.MeterLength).Get(_hasEnumSystem.UnitSystem, "")} m, Z = {Item.Ztop.Formater(EnumDataFormat.MeterLength).Get(_hasEnumSystem.UnitSystem, "")} m / {Item.Zbottom.Formater(EnumDataFormat.MeterLength).Get(_hasEnumSystem.UnitSystem, "")} m";
 		}
@@ -123,12 +123,12 @@ public class CircularLongitudinalBarElevationViewDrawer : DrawingObject<ScageBus
 		{
 			barCount += $"L = {Item.GetHeight().Formater(EnumDataFormat.MeterLength).Get(_hasEnumSystem.UnitSystem, "")} ft, Z = {Item.Ztop.Formater(EnumDataFormat.MeterLength).Get(_hasEnumSystem.UnitSystem, "")} ft / {Item.Zbottom.Formater(EnumDataFormat.MeterLength).Get(_hasEnumSystem.UnitSystem, "")} ft";
 		}
-		TextVerticalAlignment textAlignment = TextVerticalAlignment.Center;
+		TextVerticalAlignment textAlignment = TextVerticalAlignment.Middle;
 		// A single element centres its label; otherwise the last is bottom-aligned and the first
 		// top-aligned so labels stay inside the drawing.
 		if (_isFirst && _isLast)
 		{
-			textAlignment = TextVerticalAlignment.Center;
+			textAlignment = TextVerticalAlignment.Middle;
 		}
 		else if (_isLast)
 		{

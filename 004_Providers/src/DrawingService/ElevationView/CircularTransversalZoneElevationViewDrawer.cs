@@ -76,7 +76,7 @@ public class CircularTransversalZoneElevationViewDrawer : DrawingObject<ICircula
 		if (levels.Count > 1)
 		{
 			string distance;
-			if (_hasEnumSystem.UnitSystem == EnumUnitSystem.SI)
+			if (_hasEnumSystem.UnitSystem == EnumUnitSystem.Metric)
 			{
 				distance = $"{levels.Count} x {Item.Spacing.Meters} m";
 			}
@@ -85,7 +85,7 @@ public class CircularTransversalZoneElevationViewDrawer : DrawingObject<ICircula
 				distance = $"{levels.Count} x {Item.Spacing.Feet} ft";
 			}
 			DrawDistanceOnZ(_zTopCage - levels[0].Meters, _zTopCage - levels[^1].Meters, endX,
-				distance, false, 10, false, TextVerticalAlignment.Center);
+				distance, false, 10, false, TextVerticalAlignment.Middle);
 		}
 	}
 }

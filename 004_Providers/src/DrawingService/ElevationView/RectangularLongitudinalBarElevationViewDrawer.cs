@@ -52,7 +52,7 @@ public class RectangularLongitudinalBarElevationViewDrawer : DrawingObject<IRect
     protected override void Draw()
     {
         double diameterUsedForSteelBarRepresentation;
-        if (ServiceLocator.Current.GetInstance<IOptionFile>().DiameterUsedForSteelBarRepresentation == EnumDiameterSteelBarRepresentation.Overall)
+        if (ServiceLocator.Current.GetInstance<IOptionFile>().DiameterUsedForSteelBarRepresentation == EnumDiameterSteelBarRepresentation.OverallDiameter)
             diameterUsedForSteelBarRepresentation = Item.BarType.OverallDiameter.Centimeters;
         else
             diameterUsedForSteelBarRepresentation = Item.BarType.NominalDiameter.Centimeters;
@@ -90,14 +90,14 @@ public class RectangularLongitudinalBarElevationViewDrawer : DrawingObject<IRect
         // suffix changes.
         var text = $"{Item.BarItems.Count} {Item.BarType.Name}   L = ";
 
-        if (_hasEnumSystem.UnitSystem == EnumUnitSystem.International)
+        if (_hasEnumSystem.UnitSystem == EnumUnitSystem.Metric)
             text += $"{Providers.DataFormater.DataFormatter.Formater(Item.GetHeight(), EnumDataFormat.MeterLength).Get(_hasEnumSystem.UnitSystem, "")} m, Z = {Providers.DataFormater.DataFormatter.Formater(Item.Ztop, EnumDataFormat.MeterLength).Get(_hasEnumSystem.UnitSystem, "")} m / {Providers.DataFormater.DataFormatter.Formater(Item.Zbottom, EnumDataFormat.MeterLength).Get(_hasEnumSystem.UnitSystem, "")} m";
         else
             text += $"{Providers.DataFormater.DataFormatter.Formater(Item.GetHeight(), EnumDataFormat.MeterLength).Get(_hasEnumSystem.UnitSystem, "")} ft, Z = {Providers.DataFormater.DataFormatter.Formater(Item.Ztop, EnumDataFormat.MeterLength).Get(_hasEnumSystem.UnitSystem, "")} ft / {Providers.DataFormater.DataFormatter.Formater(Item.Zbottom, EnumDataFormat.MeterLength).Get(_hasEnumSystem.UnitSystem, "")} ft";
 
-        var cartoucheDisplay = TextVerticalAlignment.Center;
+        var cartoucheDisplay = TextVerticalAlignment.Middle;
         if (_isFirst && _isLast)
-            cartoucheDisplay = TextVerticalAlignment.Center;
+            cartoucheDisplay = TextVerticalAlignment.Middle;
         else if (_isLast)
             cartoucheDisplay = TextVerticalAlignment.Bottom;
         else if (_isFirst)

@@ -84,7 +84,7 @@ public class RectangularTransversalZoneElevationViewDrawer : DrawingObject<IRect
         if (transversalLevels.Count > 1)
         {
             string text;
-            if (_hasEnumSystem.UnitSystem == EnumUnitSystem.International)
+            if (_hasEnumSystem.UnitSystem == EnumUnitSystem.Metric)
                 text = $"{transversalLevels.Count} x {Item.Spacing.Meters} m";
             else
                 text = $"{transversalLevels.Count} x {Item.Spacing.Feet} ft";
@@ -94,7 +94,7 @@ public class RectangularTransversalZoneElevationViewDrawer : DrawingObject<IRect
                 xStart, 
                 text,
                 false,
-                10, false, TextVerticalAlignment.Center);
+                10, false, TextVerticalAlignment.Middle);
         }
     }
 }

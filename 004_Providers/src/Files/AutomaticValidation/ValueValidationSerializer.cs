@@ -37,7 +37,7 @@ public class ValueValidationSerializer : ISerializerProxy<ValueValidation>
         // Error uses the current culture's number format, unlike the invariant format in the pile
         // results.
         writer.WriteAttributeString("error", Value.Error.ToString());
-        writer.WriteAttributeString("status", Value.Status == EnumValid.VALID ? "OK" : "NOK");
+        writer.WriteAttributeString("status", Value.Status == EnumValid.Ok ? "OK" : "NOK");
         writer.WriteEndElement();
     }
 }

@@ -68,13 +68,13 @@ namespace Providers.Files.Validation
 
          if (reference == null)
          {
-            diff.Status = EnumReferentialValueStatus.OnlyInCurrent;
+            diff.Status = EnumReferentialValueStatus.New;
             return (diff);
          }
 
          if (current == null)
          {
-            diff.Status = EnumReferentialValueStatus.OnlyInReference;
+            diff.Status = EnumReferentialValueStatus.Missing;
             return (diff);
          }
 
@@ -83,14 +83,14 @@ namespace Providers.Files.Validation
 
          if (double.IsNaN(referenceValue) && double.IsNaN(currentValue))
          {
-            diff.Status = EnumReferentialValueStatus.Matching;
+            diff.Status = EnumReferentialValueStatus.Ok;
             return (diff);
          }
 
          // Any two infinities match, including +∞ against −∞, since only IsInfinity is tested.
          if (double.IsInfinity(referenceValue) && double.IsInfinity(currentValue))
          {
-            diff.Status = EnumReferentialValueStatus.Matching;
+            diff.Status = EnumReferentialValueStatus.Ok;
             return (diff);
          }
 
@@ -98,7 +98,7 @@ namespace Providers.Files.Validation
          // and yields an infinite absolute error.
          if (double.IsNaN(referenceValue) != double.IsNaN(currentValue))
          {
-            diff.Status = EnumReferentialValueStatus.Differing;
+            diff.Status = EnumReferentialValueStatus.Drift;
             return (diff);
          }
 
@@ -108,8 +108,8 @@ namespace Providers.Files.Validation
          {
             // Avoid divide-by-zero; a zero reference value cannot yield a meaningful relative error.
             diff.Status = diff.AbsoluteError.Value <= 0.0
-               ? EnumReferentialValueStatus.Matching
-               : EnumReferentialValueStatus.Differing;
+               ? EnumReferentialValueStatus.Ok
+               : EnumReferentialValueStatus.Drift;
             return (diff);
          }
 
@@ -118,8 +118,8 @@ namespace Providers.Files.Validation
          // example reference 2.0 and current 2.001 give absolute 0.001, relative 0.0005, so
          // Differing.
          diff.Status = diff.RelativeError.Value <= 0.0
-            ? EnumReferentialValueStatus.Matching
-            : EnumReferentialValueStatus.Differing;
+            ? EnumReferentialValueStatus.Ok
+            : EnumReferentialValueStatus.Drift;
 
          return (diff);
       }

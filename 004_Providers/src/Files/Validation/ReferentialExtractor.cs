@@ -63,10 +63,10 @@ public static class ReferentialExtractor
         // cases matches the file.
         if (project == null) return refCase;
 
-        // When calculation parameters are missing, the section type defaults to Full and the
-        // project type to Default. With those defaults, circular pre-design is skipped.
-        var sectionType = project.CalculationParameters?.SectionType ?? WallSectionType.Full;
-        var projectType = project.CalculationParameters?.ProjectType ?? ProjectType.Default;
+        // When calculation parameters are missing, the section type defaults to Rectangular and
+        // the project type to DetailedDesign. With those defaults, circular pre-design is skipped.
+        var sectionType = project.CalculationParameters?.SectionType ?? WallSectionType.Rectangular;
+        var projectType = project.CalculationParameters?.ProjectType ?? ProjectType.DetailedDesign;
         // scageFile may be null here when ExtractCase is called directly. In that case the path is
         // null and the calculator step is skipped.
         var projectFilePath = scageFile?.ProjectInfos?.ProjectFilePath;
@@ -75,7 +75,7 @@ public static class ReferentialExtractor
         ExtractPhasedProject(refCase, project);
 
         // 2) Circular preliminary design results
-        if (projectType == ProjectType.Default
+        if (projectType == ProjectType.PreliminaryDesign
             && sectionType == WallSectionType.Circular
             && project.CircularPreliminaryDesign != null)
         {
@@ -553,7 +553,7 @@ public static class ReferentialExtractor
 
             // Bending Side Negative or Composed
             if (results.Design.Sls.CalculationSide == ScageBusinessLibrary.Results.Design.Shared.EnumCalculationSide.Negative ||
-                results.Design.Sls.CalculationSide == ScageBusinessLibrary.Results.Design.Shared.EnumCalculationSide.Composed)
+                results.Design.Sls.CalculationSide == ScageBusinessLibrary.Results.Design.Shared.EnumCalculationSide.Both)
             {
                 values[p + "Sls_NegFlex_SigmaC_Max_MPa"] = Scalar(results.Design.Sls.NegativeFlexural.SigmaConcreteMax.Megapascals, "MPa");
                 values[p + "Sls_NegFlex_SigmaC_Min_MPa"] = Scalar(results.Design.Sls.NegativeFlexural.SigmaConcreteMin.Megapascals, "MPa");
@@ -563,7 +563,7 @@ public static class ReferentialExtractor
 
             // Bending Side Positive or Composed
             if (results.Design.Sls.CalculationSide == ScageBusinessLibrary.Results.Design.Shared.EnumCalculationSide.Positive ||
-                results.Design.Sls.CalculationSide == ScageBusinessLibrary.Results.Design.Shared.EnumCalculationSide.Composed)
+                results.Design.Sls.CalculationSide == ScageBusinessLibrary.Results.Design.Shared.EnumCalculationSide.Both)
             {
                 values[p + "Sls_PosFlex_SigmaC_Max_MPa"] = Scalar(results.Design.Sls.PositiveFlexural.SigmaConcreteMax.Megapascals, "MPa");
                 values[p + "Sls_PosFlex_SigmaC_Min_MPa"] = Scalar(results.Design.Sls.PositiveFlexural.SigmaConcreteMin.Megapascals, "MPa");

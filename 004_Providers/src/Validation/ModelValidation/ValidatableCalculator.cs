@@ -23,7 +23,7 @@ namespace Providers.Validation.ModelValidation
             RectangularSection = new ValidatableRectangularSectionGeometry(model.CalculationParameters, model.CalculationParameters.RectangularSectionGeometry, infos, () => { return Model.CalculationParameters.SectionType == ScageBusinessLibrary.CalcParameters.WallSectionType.Rectangular; });
             CircularSection = new ValidatableCircularSectionGeometry(model.CalculationParameters, model.CalculationParameters.CircularSectionGeometry, infos, () => { return Model.CalculationParameters.SectionType == ScageBusinessLibrary.CalcParameters.WallSectionType.Circular; });
             // The T-section validator takes no project infos, unlike the other two.
-            TSection = new ValidatableTSectionGeometry(model.CalculationParameters, Model.CalculationParameters.TSectionGeometry, () => { return Model.CalculationParameters.SectionType == ScageBusinessLibrary.CalcParameters.WallSectionType.TBeam; });
+            TSection = new ValidatableTSectionGeometry(model.CalculationParameters, Model.CalculationParameters.TSectionGeometry, () => { return Model.CalculationParameters.SectionType == ScageBusinessLibrary.CalcParameters.WallSectionType.TSection; });
 
         }
     }

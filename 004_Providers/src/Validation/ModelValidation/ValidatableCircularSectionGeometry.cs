@@ -25,7 +25,7 @@ namespace Providers.Validation.ModelValidation
             // other case its rules do not run.
             Diameter = new ValidatableProperty<UnitsNet.Length>(() => Model.Diameter, () =>
             {
-                return _calculationParameters.SectionType == WallSectionType.Circular && calculationParameters.ProjectType == ProjectType.Isolated;
+                return _calculationParameters.SectionType == WallSectionType.Circular && calculationParameters.ProjectType == ProjectType.DetailedDesign;
             });
 
             Diameter.Validations.Add(new LengthMandatoryRule(() => string.Format(LocalizationProvider.Get("IsNeededErrorMessage"), LocalizationProvider.Get("Diameter")), () => true));

@@ -137,7 +137,7 @@ namespace Providers.Validation.ModelValidation
 
             // K1 is only validated under the French annex; the condition is passed to the
             // property, while the mandatory rule itself always applies.
-            K1 = new ValidatableProperty<double>(() => Model.K1, () => _wallMaterial.StandardAnnex == StandardAnnexEnum.French);
+            K1 = new ValidatableProperty<double>(() => Model.K1, () => _wallMaterial.StandardAnnex == StandardAnnexEnum.Eurocode);
             K1.Validations.Add(new DoubleMandatoryRule(() => string.Format(LocalizationProvider.Get("IsNeededErrorMessage"), "k1"), () => true));
             // K1, K2, K3 and Kf share the same range of 1 to 2, with the inclusive flag passed as
             // true on both ends.
@@ -145,7 +145,7 @@ namespace Providers.Validation.ModelValidation
             K1.Validations.Add(new DoubleIsBelowRule(() => 2d, true, () => string.Format(LocalizationProvider.Get("ShouldBeBelowErrorMessage"), "k1", "2"), null));
 
             // K2 is only validated under the French annex, like K1.
-            K2 = new ValidatableProperty<double>(() => Model.K2, () => _wallMaterial.StandardAnnex == StandardAnnexEnum.French);
+            K2 = new ValidatableProperty<double>(() => Model.K2, () => _wallMaterial.StandardAnnex == StandardAnnexEnum.Eurocode);
             K2.Validations.Add(new DoubleMandatoryRule(() => string.Format(LocalizationProvider.Get("IsNeededErrorMessage"), "k2"), () => true));
             K2.Validations.Add(new DoubleIsAboveRule(() => 1d, true, () => string.Format(LocalizationProvider.Get("ShouldBeGreaterThan"), "k2", "1"), null));
             K2.Validations.Add(new DoubleIsBelowRule(() => 2d, true, () => string.Format(LocalizationProvider.Get("ShouldBeBelowErrorMessage"), "k2", "2"), null));

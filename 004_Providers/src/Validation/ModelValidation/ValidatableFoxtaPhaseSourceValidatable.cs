@@ -37,10 +37,10 @@ public class ValidatableFoxtaPhaseSourceValidatable : ValidatableModel<IPhaseSou
 
         // None means both limit states apply, so with None the SLS and ULS configurations are each
         // checked and their messages are added one after the other.
-        if (Model.LimitState is EnumLimitState.SLS or EnumLimitState.None)
+        if (Model.LimitState is EnumLimitState.Sls or EnumLimitState.None)
             additionalValidationMessages.AddRange(CheckConfig(Model.FoxtaSlsConfig));
 
-        if (Model.LimitState is EnumLimitState.ULS or EnumLimitState.None)
+        if (Model.LimitState is EnumLimitState.Uls or EnumLimitState.None)
             additionalValidationMessages.AddRange(CheckConfig(Model.FoxtaUlsConfig));
 
         return additionalValidationMessages;
@@ -50,7 +50,7 @@ public class ValidatableFoxtaPhaseSourceValidatable : ValidatableModel<IPhaseSou
     {
         List<string> additionalValidationMessages = new List<string>();
 
-        if (config.FoxtaPhaseSourceModelType == EnumFoxtaPhaseSourceModelType.Piecoef)
+        if (config.FoxtaPhaseSourceModelType == EnumFoxtaPhaseSourceModelType.Piecoef_Taspie)
         {
             // The error is raised only when both directions are set and both still hold the
             // default variant; a null direction suppresses it.

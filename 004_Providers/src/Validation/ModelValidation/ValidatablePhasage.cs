@@ -27,7 +27,7 @@ public class ValidatablePhasage : ValidatableModel<IPhasage>, IValidatablePhasag
         // Dtop and Dbottom are validated only for fixed diaphragm walls, and only when the caller
         // has not turned this off.
         Dtop = new ValidatableProperty<Length>(() => { return Model.PhasageParameters.Dtop; },
-            () => validateDTopandDBottom && _calcParameters.SectionType == WallSectionType.FixedDiaphragmWall);
+            () => validateDTopandDBottom && _calcParameters.SectionType == WallSectionType.Rectangular);
 
         Dtop.Validations.Add(new LengthMandatoryRule(
             () => string.Format(LocalizationProvider.Get("IsNeededErrorMessage"), $"d{LocalizationProvider.Get("Right")}"),
@@ -41,7 +41,7 @@ public class ValidatablePhasage : ValidatableModel<IPhasage>, IValidatablePhasag
         // Dbottom carries the "Left" label and Dtop the "Right" label. The error messages use
         // these labels, not the property names.
         Dbottom = new ValidatableProperty<Length>(() => { return Model.PhasageParameters.Dbottom; },
-            () => validateDTopandDBottom && _calcParameters.SectionType == WallSectionType.FixedDiaphragmWall);
+            () => validateDTopandDBottom && _calcParameters.SectionType == WallSectionType.Rectangular);
 
         Dbottom.Validations.Add(new LengthMandatoryRule(
             () => string.Format(LocalizationProvider.Get("IsNeededErrorMessage"), $"d{LocalizationProvider.Get("Left")}"),

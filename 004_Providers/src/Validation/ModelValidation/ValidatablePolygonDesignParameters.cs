@@ -91,18 +91,18 @@ namespace Providers.Validation.ModelValidation
             // The top diameter reads the right-hand value of the equivalent diameter set,
             // following the top/right convention.
             PhiEqTop = new ValidatableProperty<Length>(() => Model.CrackOpeningInputParameters.EquivalentDiametersSet.Right);
-            // Required only when the SLS situation includes crack opening; in other situations a
-            // missing diameter is not an error.
+            // Required only when a crack opening is asked; otherwise a missing diameter is not an
+            // error.
             PhiEqTop.Validations.Add(new LengthMandatoryRule(() =>
-                string.Format(LocalizationProvider.Get("IsNeededErrorMessage"), "Φ eq"), () => Model.SlsSituation == EnumSlsSituation.WithCrackOpening));
+                string.Format(LocalizationProvider.Get("IsNeededErrorMessage"), "Φ eq"), () => Model.CrackOpeningInputParameters.CrackOpeningRequested));
             // Zero is rejected here, unlike d and σ, because a crack-opening diameter must be
             // strictly positive; the check applies under the same crack-opening condition.
-            PhiEqTop.Validations.Add(new LengthGreaterThanZeroValidationRule(null, () => Model.SlsSituation == EnumSlsSituation.WithCrackOpening));
+            PhiEqTop.Validations.Add(new LengthGreaterThanZeroValidationRule(null, () => Model.CrackOpeningInputParameters.CrackOpeningRequested));
 
             PhiEqBottom = new ValidatableProperty<Length>(() => Model.CrackOpeningInputParameters.EquivalentDiametersSet.Left);
             PhiEqBottom.Validations.Add(new LengthMandatoryRule(() =>
-                string.Format(LocalizationProvider.Get("IsNeededErrorMessage"), "Φ eq"), () => Model.SlsSituation == EnumSlsSituation.WithCrackOpening));
-            PhiEqBottom.Validations.Add(new LengthGreaterThanZeroValidationRule(null, () => Model.SlsSituation == EnumSlsSituation.WithCrackOpening));
+                string.Format(LocalizationProvider.Get("IsNeededErrorMessage"), "Φ eq"), () => Model.CrackOpeningInputParameters.CrackOpeningRequested));
+            PhiEqBottom.Validations.Add(new LengthGreaterThanZeroValidationRule(null, () => Model.CrackOpeningInputParameters.CrackOpeningRequested));
 
             // Only presence is checked for the practical steel areas; zero or negative values pass
             // these rules.

@@ -40,14 +40,15 @@ namespace Providers.Validation.ModelValidation
 
             #region SigmaSls
 
-            // The single stress applies only to a wall project with a rectangular section; any
-            // other project or section type skips it.
+            // The single stress applies only to a circular section of a detailed design, the one
+            // section whose envelopes read a single value; any other project or section type skips
+            // it.
             SigmaSls = new ValidatableProperty<UnitsNet.Pressure>(() => Model.SigmaSls,
                                                                   () => validateSigmaZones
-                                                                      && calculationParameters.ProjectType == ProjectType.Wall
-                                                                      && calculationParameters.SectionType == WallSectionType.Rectangular);
-            // A stress value is required and must be strictly positive whenever the rectangular
-            // case is active.
+                                                                      && calculationParameters.ProjectType == ProjectType.DetailedDesign
+                                                                      && calculationParameters.SectionType == WallSectionType.Circular);
+            // A stress value is required and must be strictly positive whenever the circular case
+            // is active.
             SigmaSls.Validations.Add(new PressureMandatoryRule(() => string.Format(LocalizationProvider.Get("IsNeededErrorMessage"),
                                                                                    "σ " + LocalizationProvider.Get("Sls")),
                                                                () => true));
@@ -57,13 +58,13 @@ namespace Providers.Validation.ModelValidation
 
 			#region SigmaSlsLeft
 
-			// Left and right stresses apply only to a U section of a wall project, so exactly one
-			// of the two stress groups is active for a given section type, and neither for other
-			// types.
+			// Left and right stresses apply only to a rectangular section of a detailed design, so
+			// exactly one of the two stress groups is active for a given section type, and neither
+			// for other types.
 			SigmaSlsLeft = new ValidatableProperty<UnitsNet.Pressure>(() => Model.SigmaSlsLeft,
 																	  () => validateSigmaZones
-                                                                          && _calculationParameters.ProjectType == ProjectType.Wall
-                                                                          && _calculationParameters.SectionType == WallSectionType.U);
+                                                                          && _calculationParameters.ProjectType == ProjectType.DetailedDesign
+                                                                          && _calculationParameters.SectionType == WallSectionType.Rectangular);
 			SigmaSlsLeft.Validations.Add(new PressureMandatoryRule(() => string.Format(LocalizationProvider.Get("IsNeededErrorMessage"),
 																					   "σ " + LocalizationProvider.Get("Sls") + " " + LocalizationProvider.Get("Left")),
 																   () => true));
@@ -75,8 +76,8 @@ namespace Providers.Validation.ModelValidation
 
 			SigmaSlsRight = new ValidatableProperty<UnitsNet.Pressure>(() => Model.SigmaSlsRight,
 																	   () => validateSigmaZones
-                                                                           && _calculationParameters.ProjectType == ProjectType.Wall
-                                                                           && _calculationParameters.SectionType == WallSectionType.U);
+                                                                           && _calculationParameters.ProjectType == ProjectType.DetailedDesign
+                                                                           && _calculationParameters.SectionType == WallSectionType.Rectangular);
 			SigmaSlsRight.Validations.Add(new PressureMandatoryRule(() => string.Format(LocalizationProvider.Get("IsNeededErrorMessage"),
 																						"σ " + LocalizationProvider.Get("Sls") + " " + LocalizationProvider.Get("Right")),
 																	() => true));
@@ -88,8 +89,8 @@ namespace Providers.Validation.ModelValidation
 
 			WkMax = new ValidatableProperty<UnitsNet.Length>(() => Model.WkMax,
 													() => validateSigmaZones
-                                                          && _calculationParameters.ProjectType == ProjectType.Wall
-                                                          && _calculationParameters.SectionType == WallSectionType.Rectangular);
+                                                          && _calculationParameters.ProjectType == ProjectType.DetailedDesign
+                                                          && _calculationParameters.SectionType == WallSectionType.Circular);
 			// Crack width has no mandatory rule, so an empty value passes; only a negative one is
 			// rejected, and zero is allowed.
 			WkMax.Validations.Add(new LengthGreaterOrEqualToZeroValidationRule());
@@ -100,8 +101,8 @@ namespace Providers.Validation.ModelValidation
 
 			WkMaxLeft = new ValidatableProperty<UnitsNet.Length>(() => Model.WkMaxLeft,
 														 () => validateSigmaZones
-                                                             && _calculationParameters.ProjectType == ProjectType.Wall
-                                                             && _calculationParameters.SectionType == WallSectionType.U);
+                                                             && _calculationParameters.ProjectType == ProjectType.DetailedDesign
+                                                             && _calculationParameters.SectionType == WallSectionType.Rectangular);
 			WkMaxLeft.Validations.Add(new LengthGreaterOrEqualToZeroValidationRule());
 
 			#endregion
@@ -110,8 +111,8 @@ namespace Providers.Validation.ModelValidation
 
 			WkMaxRight = new ValidatableProperty<UnitsNet.Length>(() => Model.WkMaxRight,
 														  () => validateSigmaZones
-                                                              && _calculationParameters.ProjectType == ProjectType.Wall
-                                                              && _calculationParameters.SectionType == WallSectionType.U);
+                                                              && _calculationParameters.ProjectType == ProjectType.DetailedDesign
+                                                              && _calculationParameters.SectionType == WallSectionType.Rectangular);
 			WkMaxRight.Validations.Add(new LengthGreaterOrEqualToZeroValidationRule());
 
 			#endregion

@@ -48,9 +48,9 @@ namespace Providers.Validation.ModelValidation
 
 			#region EpsilonUdEpsilonUk
 
-			// The ratio is labelled ε ud / ε uk under the Bp annex and ε ud / A gt under every
-			// other annex.
-			var epsilonUdEpsilonUkName = standard == StandardAnnexEnum.Bp ? "ε ud / ε uk" : "ε ud / A gt";
+			// The ratio is labelled ε ud / ε uk under the Eurocode annex and ε ud / A gt under
+			// every other annex.
+			var epsilonUdEpsilonUkName = standard == StandardAnnexEnum.Eurocode ? "ε ud / ε uk" : "ε ud / A gt";
 			EpsilonUdEpsilonUk = new ValidatableProperty<double>(() => Model.EpsilonUdEpsilonUk);
 			EpsilonUdEpsilonUk.Validations.Add(new DoubleMandatoryRule(() => string.Format(LocalizationProvider.Get("IsNeededErrorMessage"),
 																						   epsilonUdEpsilonUkName),

@@ -35,7 +35,7 @@ namespace Providers.Validation.ModelValidation
             // The active condition reads the section type on each check, not at construction, so
             // later changes to the calculation parameters take effect.
             Bw = new ValidatableProperty<UnitsNet.Length>(() => Model.Bw,
-                                                          () => _calculationParameters.SectionType == WallSectionType.T);
+                                                          () => _calculationParameters.SectionType == WallSectionType.TSection);
 			// Mandatory and strictly positive: zero width or height is rejected, unlike the covers
 			// and crack limits elsewhere that accept zero.
 			Bw.Validations.Add(new LengthMandatoryRule(() => string.Format(LocalizationProvider.Get("IsNeededErrorMessage"),
@@ -48,7 +48,7 @@ namespace Providers.Validation.ModelValidation
 			#region Bt
 
 			Bt = new ValidatableProperty<UnitsNet.Length>(() => Model.Bt,
-														  () => _calculationParameters.SectionType == WallSectionType.T);
+														  () => _calculationParameters.SectionType == WallSectionType.TSection);
 			Bt.Validations.Add(new LengthMandatoryRule(() => string.Format(LocalizationProvider.Get("IsNeededErrorMessage"),
 																		   "Bt"),
 													   () => true));
@@ -59,7 +59,7 @@ namespace Providers.Validation.ModelValidation
 			#region H
 
 			H = new ValidatableProperty<UnitsNet.Length>(() => Model.H,
-														 () => _calculationParameters.SectionType == WallSectionType.T);
+														 () => _calculationParameters.SectionType == WallSectionType.TSection);
 			H.Validations.Add(new LengthMandatoryRule(() => string.Format(LocalizationProvider.Get("IsNeededErrorMessage"),
 																		  "H"),
 													  () => true));
@@ -70,7 +70,7 @@ namespace Providers.Validation.ModelValidation
 			#region Ht
 
 			Ht = new ValidatableProperty<UnitsNet.Length>(() => Model.Ht,
-														  () => _calculationParameters.SectionType == WallSectionType.T);
+														  () => _calculationParameters.SectionType == WallSectionType.TSection);
 			Ht.Validations.Add(new LengthMandatoryRule(() => string.Format(LocalizationProvider.Get("IsNeededErrorMessage"),
 																		   "Ht"),
 													   () => true));

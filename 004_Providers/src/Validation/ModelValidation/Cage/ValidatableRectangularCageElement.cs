@@ -74,8 +74,8 @@ namespace Providers.Validation.ModelValidation.Cage
 
             // At least one longitudinal group is needed on each side. A single side alone, or none
             // at all, adds one message.
-            if (Model.GetLongitudinalBarItems().Where(n => n.Side == EnumSide.Internal).ToList().Count < 1 ||
-                Model.GetLongitudinalBarItems().Where(n => n.Side == EnumSide.External).ToList().Count < 1)
+            if (Model.GetLongitudinalBarItems().Where(n => n.Side == EnumSide.Left).ToList().Count < 1 ||
+                Model.GetLongitudinalBarItems().Where(n => n.Side == EnumSide.Right).ToList().Count < 1)
             {
                 errors.Add(LocalizationProvider.Get("OneLongitudinalGroupEachSideErrorMessage"));
             }

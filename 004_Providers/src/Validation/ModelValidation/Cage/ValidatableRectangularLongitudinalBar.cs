@@ -230,16 +230,16 @@ namespace Providers.Validation.ModelValidation.Cage
                 // same group position and bed, and an internal Landmine bar needs an AnglePiece.
                 // An external NearAxis bar needs an Away bar, and an external AnglePiece needs a
                 // Landmine. The list includes this bar's own items.
-                if ((Model.Side == EnumSide.Internal
-                    && ((bar.PositionInGroup == EnumInGroupPosition.Away
-                        && !barsAtPosition.Exists(x => x.PositionInGroup == EnumInGroupPosition.NearAxis))
-                        || (bar.PositionInGroup == EnumInGroupPosition.Landmine
-                            && !barsAtPosition.Exists(x => x.PositionInGroup == EnumInGroupPosition.AnglePiece))))
-                    || (Model.Side == EnumSide.External
-                        && ((bar.PositionInGroup == EnumInGroupPosition.NearAxis
-                            && !barsAtPosition.Exists(x => x.PositionInGroup == EnumInGroupPosition.Away))
-                            || (bar.PositionInGroup == EnumInGroupPosition.AnglePiece
-                                && !barsAtPosition.Exists(x => x.PositionInGroup == EnumInGroupPosition.Landmine)))))
+                if ((Model.Side == EnumSide.Left
+                    && ((bar.PositionInGroup == EnumInGroupPosition.UpperLeft
+                        && !barsAtPosition.Exists(x => x.PositionInGroup == EnumInGroupPosition.LowerLeft))
+                        || (bar.PositionInGroup == EnumInGroupPosition.UpperRight
+                            && !barsAtPosition.Exists(x => x.PositionInGroup == EnumInGroupPosition.LowerRight))))
+                    || (Model.Side == EnumSide.Right
+                        && ((bar.PositionInGroup == EnumInGroupPosition.LowerLeft
+                            && !barsAtPosition.Exists(x => x.PositionInGroup == EnumInGroupPosition.UpperLeft))
+                            || (bar.PositionInGroup == EnumInGroupPosition.LowerRight
+                                && !barsAtPosition.Exists(x => x.PositionInGroup == EnumInGroupPosition.UpperRight)))))
                 {
                     // Consumes the single allowed end. The bottom check below then sees false and
                     // reports only if the bottom end also fails.
@@ -285,16 +285,16 @@ namespace Providers.Validation.ModelValidation.Cage
                 }
 
                 // Same pairing rule as at the top, evaluated on the bars present at Zbottom.
-                if ((Model.Side == EnumSide.Internal
-                    && ((bar.PositionInGroup == EnumInGroupPosition.Away
-                        && !barsAtBottomPosition.Exists(x => x.PositionInGroup == EnumInGroupPosition.NearAxis))
-                        || (bar.PositionInGroup == EnumInGroupPosition.Landmine
-                            && !barsAtBottomPosition.Exists(x => x.PositionInGroup == EnumInGroupPosition.AnglePiece))))
-                    || (Model.Side == EnumSide.External
-                        && ((bar.PositionInGroup == EnumInGroupPosition.NearAxis
-                            && !barsAtBottomPosition.Exists(x => x.PositionInGroup == EnumInGroupPosition.Away))
-                            || (bar.PositionInGroup == EnumInGroupPosition.AnglePiece
-                                && !barsAtBottomPosition.Exists(x => x.PositionInGroup == EnumInGroupPosition.Landmine)))))
+                if ((Model.Side == EnumSide.Left
+                    && ((bar.PositionInGroup == EnumInGroupPosition.UpperLeft
+                        && !barsAtBottomPosition.Exists(x => x.PositionInGroup == EnumInGroupPosition.LowerLeft))
+                        || (bar.PositionInGroup == EnumInGroupPosition.UpperRight
+                            && !barsAtBottomPosition.Exists(x => x.PositionInGroup == EnumInGroupPosition.LowerRight))))
+                    || (Model.Side == EnumSide.Right
+                        && ((bar.PositionInGroup == EnumInGroupPosition.LowerLeft
+                            && !barsAtBottomPosition.Exists(x => x.PositionInGroup == EnumInGroupPosition.UpperLeft))
+                            || (bar.PositionInGroup == EnumInGroupPosition.LowerRight
+                                && !barsAtBottomPosition.Exists(x => x.PositionInGroup == EnumInGroupPosition.UpperRight)))))
                 {
                     // Reports when every end is checked, or when one end is checked and the top
                     // end already failed.
