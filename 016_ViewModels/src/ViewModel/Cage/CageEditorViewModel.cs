@@ -3,8 +3,6 @@ using System;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
-using Providers.ActionDispatcherProvider;
-using Providers.Cage;
 using Providers.DataFormater;
 using Providers.Module2;
 using Providers.Validation;
@@ -14,7 +12,6 @@ using ScageBusinessLibrary.Options;
 using ScageBusinessLibrary.RectangularCage;
 using ScageBusinessLibrary.Shared;
 using ScageBusinessLibrary.SharedCage;
-using ScageBusinessLibrary.Units;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Input;
@@ -199,10 +196,10 @@ public class CageEditorViewModel : CardViewModel, ICageEditorViewModel
     /// shown unchanged.
     /// </summary>
     private double UnitConversionRatio =>
-    DataFormatter.Formater(Mass.FromKilograms(1), EnumDataFormat.Kilogram)
+    DataFormatter.Formater(Mass.FromKilograms(1), EnumDataFormat.KilogramMass)
     .GetDouble(ProjectInfos.UnitSystem) /
     System.Math.Pow(
-        DataFormatter.Formater(Length.FromMeters(1), EnumDataFormat.Meter)
+        DataFormatter.Formater(Length.FromMeters(1), EnumDataFormat.MeterLength)
         .GetDouble(ProjectInfos.UnitSystem), 3);
     /// <summary>
     /// Rounded to one decimal after conversion, so 78.46 becomes 78.5. A NaN ratio stays NaN
@@ -211,7 +208,7 @@ public class CageEditorViewModel : CardViewModel, ICageEditorViewModel
     /// </summary>
     private double SteelConcreteRatioValue => System.Math.Round(_cage.Model.SteelConcreteRatio * UnitConversionRatio, 1);
 
-    public string SteelConcreteRatio => $"{SteelConcreteRatioValue} {MassUnit} {LocalizationProvider.Get(nameof(LocalKeys.Steel)).ToLowerInvariant()}/ {LengthUnit}³ {LocalizationProvider.Get("Concrete").ToLowerInvariant()}";
+    public string SteelConcreteRatio => $"{SteelConcreteRatioValue} {MassUnit} {LocalizationProvider.Get(nameof(Resources.Strings.Steel)).ToLowerInvariant()}/ {LengthUnit}³ {LocalizationProvider.Get("Concrete").ToLowerInvariant()}";
 
     public bool ShowSteelConcreteRatio => !double.IsNaN(SteelConcreteRatioValue);
 

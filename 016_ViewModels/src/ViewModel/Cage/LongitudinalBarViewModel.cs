@@ -18,7 +18,7 @@ public class LongitudinalBarViewModel : UndoableDataVm<IScageFile>, ILongitudina
 {
     private ScageBusinessLibrary.Options.IProjectInfos ProjectInfos => _context.ProjectInfos;
 
-    public LongitudinalBarViewModel(RectangularCage.IRectangularLongitudinalBar longitudinalBar, IScageFile scageFile) : base(scageFile)
+    public LongitudinalBarViewModel(ScageBusinessLibrary.RectangularCage.IRectangularLongitudinalBar longitudinalBar, IScageFile scageFile) : base(scageFile)
     {
         LongitudinalBar = longitudinalBar;
         _longitudinalBar = new ViewModels.ObservableModels.Cage.ObservableRectangularLongitudinalBar(longitudinalBar, RefreshValues, new Providers.Validation.ModelValidation.Cage.ValidatableRectangularLongitudinalBar(longitudinalBar, ProjectInfos));
@@ -96,13 +96,13 @@ public class LongitudinalBarViewModel : UndoableDataVm<IScageFile>, ILongitudina
 
     public SydeNo.ModelUtils.EnumUnitSystem UnitSystem => ProjectInfos.UnitSystem;
     public string LengthUnit => MeterLengthDataFormater.GetUnit(ProjectInfos.UnitSystem) ?? "";
-    public RectangularCage.IRectangularLongitudinalBar LongitudinalBar { get; }
+    public ScageBusinessLibrary.RectangularCage.IRectangularLongitudinalBar LongitudinalBar { get; }
 
     public void RefreshResults()
     {
         // Validation runs on a background task; the error colour and text are notified only after
         // it completes, so they may lag the other notifications sent right after.
-        Task.Run(() => { _longitudinalBar.Validate(updateErrors: false); }).ContinueWith(
+        Task.Run(() => { _longitudinalBar.Validate(fireOnChangedEvent: false); }).ContinueWith(
            t =>
            {
                OnPropertyChanged(nameof(ErrorColor));

@@ -12,17 +12,11 @@ using System.Diagnostics;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
-using ScageBusinessLibrary.Materials.Concrete;
-using ScageBusinessLibrary.Materials.Steel;
 using ScageBusinessLibrary.PreliminaryDesign;
-using ScageBusinessLibrary.ProgramOptions.CircularPreliminaryDesign;
-using ScageBusinessLibrary.Results.Shared;
 using SydeNo.ModelUtils;
 using SydeNo.ObservableObjects;
-using SydeNo.Values;
 using UnitsNet;
 using UnitsNet.Units;
-using ViewModels.ViewModel.CircularPreliminaryDesign.SearchParameters;
 using System.Collections.ObjectModel;
 using Common;
 using CommonServiceLocator;
@@ -51,15 +45,15 @@ public class PilePreliminaryDesignTabViewModel : UndoableDataVm<IScageFile>, IPi
 
     public ObservableCollection<EnumSlsSituation> SlsSituationList { get; } =
     [
-        EnumSlsSituation.Rare,
-        EnumSlsSituation.Quasipermanente
+        EnumSlsSituation.Frequent,
+        EnumSlsSituation.Permanent
     ];
 
     public ObservableCollection<EnumUlsSituation> UlsSituationList { get; } =
     [
-        EnumUlsSituation.Persistente,
-        EnumUlsSituation.Transitoire,
-        EnumUlsSituation.Accidentelle
+        EnumUlsSituation.Transient,
+        EnumUlsSituation.Transient,
+        EnumUlsSituation.Accidental
     ];
 
     public RangeObservableCollection<IPilePreliminaryDesignTorsorViewModel> TorsorList { get; protected set; } = new();

@@ -79,6 +79,21 @@ namespace ViewModels.ViewModel.Data
         }
         public bool IsFrequent => SlsSituation == EnumSlsSituation.Frequent;
 
+        /// <summary>
+        /// Undoable edit of a value held by the model: the change is stacked for undo under the
+        /// property of this row that shows it, applied to the model, then notified to the row and
+        /// to its owner.
+        /// </summary>
+        protected void Set<TModel, TValue>(TModel model, TValue value, Action<TModel> apply, string propertyName)
+        {
+            var actualValue = (TValue)GetType().GetProperty(propertyName).GetValue(this);
+            if (EqualityComparer<TValue>.Default.Equals(StackUndo(value, actualValue, propertyName), actualValue))
+                return;
+            apply(model);
+            OnPropertyChanged(propertyName);
+            _onChanged?.Invoke();
+        }
+
         public abstract bool ShowSls { get; }
 
         public abstract bool ShowUls { get; }
@@ -152,7 +167,7 @@ namespace ViewModels.ViewModel.Data
         /// </summary>
         public string AsTrans => Results?.Design?.Uls?.Shear == null ? 
             string.Empty : 
-            Results?.Design?.Uls?.Shear.Astrans.Formater(EnumDataFormat.Area).Get(ProjectInfos.UnitSystem);
+            Results?.Design?.Uls?.Shear.Astrans.Formater(EnumDataFormat.SquareCentimeterArea).Get(ProjectInfos.UnitSystem);
         public string Wk
         {
             get
@@ -165,13 +180,13 @@ namespace ViewModels.ViewModel.Data
                 if (!double.IsNaN(MUls.Value.Value))
                 {
                     return !(MSls.Value.KilonewtonMeters > 0) ? 
-                        Results.SlsCheck.CrackResults.Negative.Wk.Formater(EnumDataFormat.Length).Get(ProjectInfos.UnitSystem) : 
-                        Results.SlsCheck.CrackResults.Positive.Wk.Formater(EnumDataFormat.Length).Get(ProjectInfos.UnitSystem);
+                        Results.SlsCheck.CrackResults.Negative.Wk.Formater(EnumDataFormat.MeterLength).Get(ProjectInfos.UnitSystem) : 
+                        Results.SlsCheck.CrackResults.Positive.Wk.Formater(EnumDataFormat.MeterLength).Get(ProjectInfos.UnitSystem);
                 }
 
                 // When MUls is NaN, only positive crack results are shown, and the value stays
                 // empty if there are none.
-                return Results.SlsCheck.CrackResults.Positive == null ? string.Empty : Results.SlsCheck.CrackResults.Positive.Wk.Formater(EnumDataFormat.Length).Get(ProjectInfos.UnitSystem);
+                return Results.SlsCheck.CrackResults.Positive == null ? string.Empty : Results.SlsCheck.CrackResults.Positive.Wk.Formater(EnumDataFormat.MeterLength).Get(ProjectInfos.UnitSystem);
             }
         }
 

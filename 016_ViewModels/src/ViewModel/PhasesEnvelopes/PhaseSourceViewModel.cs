@@ -3,12 +3,9 @@ using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using Common.Exceptions;
 using Microsoft.Win32;
-using ModelUtils;
-using ModelUtils.Projects.Phasages;
 using Providers;
 using Providers.DataFormater;
 using Resources;
-using Resources.CalcParameters;
 using ScageBusinessLibrary.Phasage;
 using System;
 using System.Linq;
@@ -17,16 +14,12 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 using ViewModels.Messages;
-using ModelUtils.Caisson;
 using ViewModels.Shared;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.GenericProviders;
 using ScageBusinessLibrary.Options;
-using ViewModels.Validation;
 using SydeNo.Validation;
 using SydeNo.Validation.Rules;
-using ModelUtils.Structure;
-using ModelUtils.Utils;
 using SydeNo.Localisation;
 using UnitsNet;
 using SydeNo.ObservableObjects;
@@ -70,9 +63,9 @@ namespace ViewModels.ViewModel.PhasesEnvelopes
 
         public ObservableCollection<EnumLimitState> LimitStates { get; } = new()
         {
-            EnumLimitState.ULS,
-            EnumLimitState.SLS,
-            EnumLimitState.Combined
+            EnumLimitState.Uls,
+            EnumLimitState.Sls,
+            EnumLimitState.Sls_Uls
         };
 
 
@@ -185,7 +178,7 @@ namespace ViewModels.ViewModel.PhasesEnvelopes
         /// condition switches its two validation rules on and off, so a hidden field never reports
         /// errors.
         /// </summary>
-        public bool ShowPileSpacing => Project!.CalculationParameters.SectionType == WallSectionType.CIRCULAR
+        public bool ShowPileSpacing => Project!.CalculationParameters.SectionType == WallSectionType.Circular
                                        && PhaseSource.PhaseSourceType is EnumPhaseSourceType.Excel
                                            or EnumPhaseSourceType.Krea;
 
@@ -202,15 +195,15 @@ namespace ViewModels.ViewModel.PhasesEnvelopes
         /// </summary>
         public bool ShowUlsFile => PhaseSource.PhaseSourceType == EnumPhaseSourceType.Foxta ||
             (PhaseSource.PhaseSourceType == EnumPhaseSourceType.Excel 
-                && (PhaseSource.LimitState == EnumLimitState.ULS || PhaseSource.LimitState == EnumLimitState.Combined));
+                && (PhaseSource.LimitState == EnumLimitState.Uls || PhaseSource.LimitState == EnumLimitState.Sls_Uls));
 
         /// <summary>
         /// Excel with Combined hides the main file and uses only the ULS file. Every other source
         /// always shows it.
         /// </summary>
         public bool ShowSlsFile => PhaseSource.PhaseSourceType != EnumPhaseSourceType.Excel 
-            || PhaseSource.LimitState == EnumLimitState.ULS
-            || PhaseSource.LimitState == EnumLimitState.SLS;
+            || PhaseSource.LimitState == EnumLimitState.Uls
+            || PhaseSource.LimitState == EnumLimitState.Sls;
 
         public bool ShowLabelSls => PhaseSource.PhaseSourceType != EnumPhaseSourceType.Krea;
         public bool ShowImportEnvelopesFromKrea => PhaseSource.PhaseSourceType == EnumPhaseSourceType.Krea;
@@ -296,7 +289,7 @@ namespace ViewModels.ViewModel.PhasesEnvelopes
         /// <summary>
         /// Circular sections also offer Foxta; rectangular sections offer only Krea and Excel.
         /// </summary>
-        public ObservableCollection<EnumPhaseSourceType> SourceList => Project!.CalculationParameters.SectionType == WallSectionType.CIRCULAR
+        public ObservableCollection<EnumPhaseSourceType> SourceList => Project!.CalculationParameters.SectionType == WallSectionType.Circular
             ? CircularSourceList
             : RectangularSourceList;
 
@@ -360,10 +353,10 @@ namespace ViewModels.ViewModel.PhasesEnvelopes
                 // need the main (SLS) file; for non-Krea sources, Combined and ULS also need the
                 // ULS file. Krea never checks the ULS file.
                 if (InfosProvider == null
-                    || (((PhaseSource.LimitState == EnumLimitState.ULS) || (PhaseSource.LimitState == EnumLimitState.SLS))
+                    || (((PhaseSource.LimitState == EnumLimitState.Uls) || (PhaseSource.LimitState == EnumLimitState.Sls))
                         && !FileExistsAbsoluteOrLocally(InternalEffortFile, true))
                     || ((PhaseSource.PhaseSourceType != EnumPhaseSourceType.Krea)
-                        && ((PhaseSource.LimitState == EnumLimitState.Combined) || (PhaseSource.LimitState == EnumLimitState.ULS))
+                        && ((PhaseSource.LimitState == EnumLimitState.Sls_Uls) || (PhaseSource.LimitState == EnumLimitState.Uls))
                         && !FileExistsAbsoluteOrLocally(UlsInternalEffortFile, false)))
                 {
                     // A null provider with an existing Krea main file means the file was found but

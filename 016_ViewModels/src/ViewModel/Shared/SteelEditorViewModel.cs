@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
-using Common.Service;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.Options;
-using ScageBusinessLibrary.Result;
 using ScageBusinessLibrary.Shared;
 using ScageBusinessLibrary.Wall;
 using SydeNo.Localisation;
@@ -31,12 +29,12 @@ public abstract class SteelEditorViewModel : CardViewModel, ISteelEditorViewMode
 
     private static readonly List<EnumSteelClass> SteelClasses = new List<EnumSteelClass>
     {
-        EnumSteelClass.FA, EnumSteelClass.FB, EnumSteelClass.FC
+        EnumSteelClass.A, EnumSteelClass.B, EnumSteelClass.C
     };
     private static readonly List<EnumSteelBranch> SteelBranches = new List<EnumSteelBranch>
     { 
         EnumSteelBranch.Horizontal,
-        EnumSteelBranch.Vertical
+        EnumSteelBranch.Inclined
     };
     /// <summary>
     /// Each read returns a new collection, so bound lists never share or change the static lists.
@@ -90,7 +88,7 @@ public abstract class SteelEditorViewModel : CardViewModel, ISteelEditorViewMode
         get => Steel.Class;
         set
         {
-            Steel.Class = StackEnumUndo(value,Steel.Class);
+            Steel.Class = StackEnumUndo(value,Steel.Class, nameof(Class));
             OnPropertyChanged(nameof(Class));
             Notify();
         }
@@ -103,7 +101,7 @@ public abstract class SteelEditorViewModel : CardViewModel, ISteelEditorViewMode
         get => Steel.Branch;
         set
         {
-            Steel.Branch = StackEnumUndo(value, Steel.Branch);
+            Steel.Branch = StackEnumUndo(value, Steel.Branch, nameof(Branch));
             OnPropertyChanged(nameof(Branch));
             Notify();
         }

@@ -17,8 +17,8 @@ public class RectangularBarElementListingLine(IRectangularLongitudinalBar longit
     public string Number => number;
     public string Type => longitudinalBar.BarType?.Type??"–";
     public string Name => longitudinalBar.BarType?.Name ?? "–";
-    public string ElementType => LocalizationProvider.Get(nameof(Localization.Bar));
-    public string Diameter => (longitudinalBar.BarType == null ? null : DataFormatter.Formater(longitudinalBar.BarType.NominalDiameter, EnumDataFormat.LengthInMillimeter).Get(unitSystem))??"–";
+    public string ElementType => LocalizationProvider.Get(nameof(Resources.Strings.Bar));
+    public string Diameter => (longitudinalBar.BarType == null ? null : DataFormatter.Formater(longitudinalBar.BarType.NominalDiameter, EnumDataFormat.MilimeterLength).Get(unitSystem))??"–";
     public string Amount => longitudinalBar.BarItems?.Count.ToString()?? "-";
     /// <summary>
     /// Shown length is Ztop minus Zbottom, the bar's vertical extent, which can differ from the
@@ -27,7 +27,7 @@ public class RectangularBarElementListingLine(IRectangularLongitudinalBar longit
     public string Length =>  DataFormatter.Formater(longitudinalBar.Ztop-longitudinalBar.Zbottom).Get(unitSystem);
     public ObservableCollection<string> Dimensions => new(new List<string> 
         { 
-            $"{LocalizationProvider.Get(nameof(Localization.Length))} = {Length}" 
+            $"{LocalizationProvider.Get(nameof(Resources.Strings.Length))} = {Length}" 
         });
     /// <summary>
     /// Straight longitudinal bars have no mandrel.
