@@ -2,7 +2,7 @@ using CommonServiceLocator;
 using QuaviFen;
 using QuaviFen.DonneesInitiales;
 using QuaviFen.Resultats;
-using KreaV4Provider.Krea;
+using KreaV6Provider.Krea;
 using ScageBusinessLibrary.GenericProviders;
 using ScageBusinessLibrary.Loads;
 using ScageBusinessLibrary.Phasage;
@@ -33,7 +33,7 @@ public class KreaPhasageProvider : IPhasagesInfosProvider
 	/// <summary>
 	/// True only for double-wall projects; it controls whether the wall 2 data can be read.
 	/// </summary>
-	public bool IsDoubleWall => _kreaProject.ProjectOptions.TypeProjet == ProjectOptions.EnumTypeProjet.TypeParoiDouble;
+	public bool IsDoubleWall => _kreaProject.ProjectOptions.TypeProjet == EnumTypeProjet.DoubleEcran;
 
 	/// <summary>
 	/// From remote source, provides a list of useable phases
@@ -82,13 +82,13 @@ public class KreaPhasageProvider : IPhasagesInfosProvider
 				scagePhase.Name = phase.NomPhase;
 			else
 				scagePhase.Name = _kreaProject.DonneesProjet1.Phasage.Phases[i].NomPhase;
-			if (phase.EstDynamique) scagePhase.InitialUlsSituation = EnumUlsSituation.Situation2;
+			if (phase.EstDynamique) scagePhase.InitialUlsSituation = EnumUlsSituation.Seismic;
 			scagePhase.Number = phase.NumeroPhase;
 			PhaseSource.PhasesRef.Add(scagePhase);
 			// When load combinations are enabled, each requested combination adds one extra phase
 			// sharing the phase number, with its CombinaisonNumber set.
-			var listCombi = QuaviFen.Project.ActiveProject.ProjectOptions.CombinaisonsDeCharges.IsEnabled
-				? QuaviFen.Project.ActiveProject.ProjectOptions.CombinaisonsDeCharges
+			var listCombi = _kreaProject.ProjectOptions.CombinaisonsDeCharges.IsEnabled
+				? _kreaProject.ProjectOptions.CombinaisonsDeCharges
 					.GetCombinaisonsDemandeesForPhase(phase.NumeroPhase)
 				: new List<QuaviFen.CasDeCharges.Combinaison>();
 			foreach (var combi in listCombi)
@@ -99,7 +99,7 @@ public class KreaPhasageProvider : IPhasagesInfosProvider
 				combiPhase.Name = phase.NomPhase + " - " + combi.Nom;
 				combiPhase.CombinaisonNumber = combi.Numero;
 				combiPhase.Number = phase.NumeroPhase;
-				if (phase.EstDynamique) combiPhase.InitialUlsSituation = EnumUlsSituation.Situation2;
+				if (phase.EstDynamique) combiPhase.InitialUlsSituation = EnumUlsSituation.Seismic;
 				PhaseSource.PhasesRef.Add(combiPhase);
 			}
 			// A phase flagged as an envelope closes the current envelope. Its name covers the
@@ -170,19 +170,19 @@ public class KreaPhasageProvider : IPhasagesInfosProvider
 				K0CombinaisonsDecoder.GetNewInstance(_kreaProject)
 					.GetResultatsCombinaisonsForPhase(kreaPhasage.Phases[phase.Number]);
 			var combinationResults = PhaseSource.KreaWallChoice == EnumWallChoice.Wall1 || !IsDoubleWall
-				? allCombinationsForPhase.resultatEcran1
-				: allCombinationsForPhase.resultatEcran2;
+				? allCombinationsForPhase.ResultatEcran1
+				: allCombinationsForPhase.ResultatEcran2;
 			if (combinationResults.ResultatsELU == null || combinationResults.ResultatsELU.Count == 0)
 			{
 				kreaResultsUls = new List<LigneResultatsELU>();
-				limitState = EnumLimitState.SlsOnly;
+				limitState = EnumLimitState.Sls;
 			}
 			else if (phase.CombinaisonNumber <= combinationResults.ResultatsELU.Count)
 			{
 				kreaResultsUls =
 					KreaProjectProvider.GetFilteredUlsResults(
 						combinationResults.ResultatsELU[phase.CombinaisonNumber - 1]);
-				limitState = EnumLimitState.UlsOnly;
+				limitState = EnumLimitState.Uls;
 			}
 			else
 			{
@@ -194,19 +194,19 @@ public class KreaPhasageProvider : IPhasagesInfosProvider
 			// Situation1 drops the SLS results here, while the non-combination path below drops
 			// them for Situation2.
 			if (combinationResults.ResultatsELS == null || combinationResults.ResultatsELS.Count == 0 ||
-			    phase.InitialUlsSituation == EnumUlsSituation.Situation1)
+			    phase.InitialUlsSituation == EnumUlsSituation.Accidental)
 			{
 				kreaResultsSls = new List<LigneResultatsELS>();
 				// The limit state is built in two steps: the ULS branch sets UlsOnly or SlsOnly,
 				// then this step either keeps ULS or drops to None when neither list has data.
-				limitState = limitState == EnumLimitState.SlsOnly ? EnumLimitState.None : EnumLimitState.UlsOnly;
+				limitState = limitState == EnumLimitState.Sls ? EnumLimitState.None : EnumLimitState.Uls;
 			}
 			else if (phase.CombinaisonNumber <= combinationResults.ResultatsELS.Count)
 			{
 				kreaResultsSls =
 					KreaProjectProvider.GetFilteredSlsResults(
 						combinationResults.ResultatsELS[phase.CombinaisonNumber - 1]);
-				limitState = limitState == EnumLimitState.UlsOnly ? EnumLimitState.UlsAndSls : EnumLimitState.SlsOnly;
+				limitState = limitState == EnumLimitState.Uls ? EnumLimitState.Sls_Uls : EnumLimitState.Sls;
 			}
 			else
 			{
@@ -222,33 +222,33 @@ public class KreaPhasageProvider : IPhasagesInfosProvider
 			{
 				kreaResultsUls =
 					KreaProjectProvider.GetFilteredUlsResults(kreaPhasage.Phases[phase.Number].ResultatsELU);
-				limitState = EnumLimitState.UlsOnly;
+				limitState = EnumLimitState.Uls;
 			}
 			else
 			{
 				kreaResultsUls = new List<LigneResultatsELU>();
-				limitState = EnumLimitState.SlsOnly;
+				limitState = EnumLimitState.Sls;
 			}
 			if (kreaPhasage.Phases[phase.Number].ResultatsELS is not null &&
-			    phase.InitialUlsSituation != EnumUlsSituation.Situation2)
+			    phase.InitialUlsSituation != EnumUlsSituation.Seismic)
 			{
 				kreaResultsSls =
 					KreaProjectProvider.GetFilteredSlsResults(kreaPhasage.Phases[phase.Number].ResultatsELS);
-				limitState = limitState == EnumLimitState.UlsOnly ? EnumLimitState.UlsAndSls : EnumLimitState.SlsOnly;
+				limitState = limitState == EnumLimitState.Uls ? EnumLimitState.Sls_Uls : EnumLimitState.Sls;
 			}
 			else
 			{
 				kreaResultsSls = new List<LigneResultatsELS>();
-				limitState = limitState == EnumLimitState.SlsOnly ? EnumLimitState.None : EnumLimitState.UlsOnly;
+				limitState = limitState == EnumLimitState.Sls ? EnumLimitState.None : EnumLimitState.Uls;
 			}
 		}
 		// Reads ResultatsELS even when the SLS list above was replaced by an empty one, so the
 		// phase's SLS results must exist here. An Aval passive side maps to BackSide, anything
 		// else to FrontSide.
-		phase.FrontSide = kreaPhasage.Phases[phase.Number].ResultatsELS.coteButee ==
-		                  QuaviFen.Actions.KReaAction.EnumCoteParoi.Aval
-			? EnumSide.BackSide
-			: EnumSide.FrontSide;
+		phase.FrontSide = kreaPhasage.Phases[phase.Number].ResultatsELS.CoteButee ==
+		                  QuaviFen.Actions.EnumCoteParoi.Gauche
+			? EnumSide.Left
+			: EnumSide.Right;
 
 		var endOfResult = false;
 		var indexSls = 0;
@@ -383,34 +383,34 @@ public class KreaPhasageProvider : IPhasagesInfosProvider
 		if (kreaPhasage.Phases[phase.Number].ResultatsELU is not null)
 		{
 			kreaResultsUls = KreaProjectProvider.GetFilteredUlsResults(kreaPhasage.Phases[phase.Number].ResultatsELU);
-			limitState = EnumLimitState.UlsOnly;
+			limitState = EnumLimitState.Uls;
 		}
 		else
 		{
 			kreaResultsUls = new List<LigneResultatsELU>();
-			limitState = EnumLimitState.SlsOnly;
+			limitState = EnumLimitState.Sls;
 		}
 		List<LigneResultatsELS> kreaResultsSls;
 		if (kreaPhasage.Phases[phase.Number].ResultatsELS is not null &&
-		    phase.InitialUlsSituation != EnumUlsSituation.Situation2)
+		    phase.InitialUlsSituation != EnumUlsSituation.Seismic)
 		{
 			kreaResultsSls = KreaProjectProvider.GetFilteredSlsResults(kreaPhasage.Phases[phase.Number].ResultatsELS);
-			limitState = limitState == EnumLimitState.UlsOnly ? EnumLimitState.UlsAndSls : EnumLimitState.SlsOnly;
+			limitState = limitState == EnumLimitState.Uls ? EnumLimitState.Sls_Uls : EnumLimitState.Sls;
 		}
 		else
 		{
 			kreaResultsSls = new List<LigneResultatsELS>();
 			// Unlike GetCircularResults, this never drops to None: with no ULS and no SLS the
 			// state stays SlsOnly.
-			limitState = limitState == EnumLimitState.UlsOnly ? EnumLimitState.UlsOnly : EnumLimitState.SlsOnly;
+			limitState = limitState == EnumLimitState.Uls ? EnumLimitState.Uls : EnumLimitState.Sls;
 		}
 		// Reads ResultatsELS even when the SLS list above was replaced by an empty one, so the
 		// phase's SLS results must exist here. An Aval passive side maps to BackSide, anything
 		// else to FrontSide.
-		phase.FrontSide = kreaPhasage.Phases[phase.Number].ResultatsELS.coteButee ==
-		                  QuaviFen.Actions.KReaAction.EnumCoteParoi.Aval
-			? EnumSide.BackSide
-			: EnumSide.FrontSide;
+		phase.FrontSide = kreaPhasage.Phases[phase.Number].ResultatsELS.CoteButee ==
+		                  QuaviFen.Actions.EnumCoteParoi.Gauche
+			? EnumSide.Left
+			: EnumSide.Right;
 
 		var endOfResult = false;
 		var indexSls = 0;
