@@ -8,12 +8,15 @@ public class SectionCheckResultsSlsCrackResults : ISectionCheckResultsSlsCrackRe
 
     public ISlsCrackSideResults Negative { get; set; }
 
+    public bool CrackRequested { get; set; }
+
     public ISectionCheckResultsSlsCrackResults Copy()
     {
         return new SectionCheckResultsSlsCrackResults
         {
             Positive = Positive?.Copy(),
-            Negative = Negative?.Copy()
+            Negative = Negative?.Copy(),
+            CrackRequested = CrackRequested
         };
     }
 }

@@ -9,5 +9,10 @@ public interface ISectionCheckResultsSlsCrackResults
 
     ISlsCrackSideResults Negative { get; set; }
 
+    /// <summary>
+    /// Whether a crack width check was asked for this section.
+    /// </summary>
+    bool CrackRequested { get; set; }
+
     ISectionCheckResultsSlsCrackResults Copy();
 }

@@ -39,5 +39,20 @@ public interface ISectionDesignResultsSlsFlexural
 
     Length X { get; set; }
 
+    double AlphaS { get; set; }
+
+    double AlphaSLimite { get; set; }
+
+    double MuCs { get; set; }
+
+    Torque Mrc { get; set; }
+
+    Length Zc { get; set; }
+
+    /// <summary>
+    /// Resistant moment with the practical steel sections.
+    /// </summary>
+    Torque MR { get; set; }
+
     ISectionDesignResultsSlsFlexural Copy();
 }

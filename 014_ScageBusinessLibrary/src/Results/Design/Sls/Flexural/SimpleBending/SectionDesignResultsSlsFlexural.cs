@@ -37,6 +37,18 @@ public class SectionDesignResultsSlsFlexural : ISectionDesignResultsSlsFlexural
 
     public Length X { get; set; } = Length.Zero;
 
+    public double AlphaS { get; set; }
+
+    public double AlphaSLimite { get; set; }
+
+    public double MuCs { get; set; }
+
+    public Torque Mrc { get; set; } = Torque.Zero;
+
+    public Length Zc { get; set; } = Length.Zero;
+
+    public Torque MR { get; set; } = Torque.Zero;
+
     public ISectionDesignResultsSlsFlexural Copy()
     {
         return (ISectionDesignResultsSlsFlexural)MemberwiseClone();
