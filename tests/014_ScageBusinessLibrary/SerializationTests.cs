@@ -1,3 +1,9 @@
+using ScageBusinessLibrary;
+using ScageBusinessLibrary.KernelInputs;
+using ScageBusinessLibrary.Phasage;
+using ScageBusinessLibrary.PreliminaryDesign;
+using ScageBusinessLibrary.RectangularCage;
+using ScageBusinessLibrary.SharedCage;
 using ScageBusinessLibrary.CalcParameters;
 using ScageBusinessLibrary.KernelExchange;
 using ScageBusinessLibrary.Loads;
@@ -86,5 +92,38 @@ public class SerializationTests
         Assert.Equal(800, light.UlsCircularResults.AllowableBending.KilonewtonMeters, 9);
         Assert.Null(light.UlsCircularResults.UlsInteractionDiagram);
         Assert.Null(light.UlsCircularResultsRegularFlexion);
+    }
+
+    [Fact]
+    public void Module2Input_RoundTrip_KeepsCageGraphAndEmptyTorsors()
+    {
+        var calc = new CalculationParameters(new RectangularSectionGeometry { Thickness = Length.FromMeters(0.6), Width = Length.FromMeters(2) }, new CircularSectionGeometry(), new TSectionGeometry());
+        var wall = new WallMaterial(new Concrete(), new Steel());
+        var project = new ScageProject(calc, new Phasage(), wall, new ReinforcedConcreteCalculator(calc, wall),
+            new CircularPreliminaryDesign(new CircularPreliminaryDesignResearchParameters(), new InteractionDiagramGeneratorCircularPreliminaryDesignResearchParameters()));
+        var cage = project.Cage;
+        cage.SetBarItemsCount(2, () => new BarGroupPosition(cage));
+        var element = new RectangularCageElement(cage) { Ztop = Length.FromMeters(0), Zbottom = Length.FromMeters(-10) };
+        cage.AddCageElement(element);
+        var bt = new BarType("HA16", "HA", Length.FromMillimeters(16), Length.FromMillimeters(19), Length.FromMillimeters(100), Area.FromSquareCentimeters(2.01), Mass.FromKilograms(1.58));
+        var bar = new RectangularLongitudinalBar(element, bt) { Side = global::ScageBusinessLibrary.Shared.EnumSide.Left };
+        element.AddLongitudinalBar(bar, true);
+        var zone = new RectangularTransversalZone(element) { Ztop = Length.FromMeters(0), Spacing = Length.FromMeters(0.2) };
+        zone.HoopItems.Add(new Hoop(cage, new HoopFolding("h", Length.FromMeters(0.2), Length.FromMillimeters(40)), bt));
+        element.AddTransversalZone(zone);
+        var phase = new Phase();
+        phase.LoadsSection.Add(new LoadsSection { Level = Length.FromMeters(-1) });
+        IModule2RectangularInput input = new Module2RectangularInput { Cage = cage, WallMaterial = wall, RectangularSection = calc.RectangularSectionGeometry, PhasesItems = new List<IPhase> { phase }, SteelPosition = new SteelPositions() };
+
+        using var ms = new MemoryStream();
+        using (var w = new BinaryWriter(ms, System.Text.Encoding.UTF8, true)) SerializationUtils.Serialize(input, w);
+        ms.Position = 0;
+        var read = SerializationUtils.DeSerializeModule2Input(new BinaryReader(ms));
+        Assert.Equal(ms.Length, ms.Position);
+        Assert.Equal(cage.GetMass().Kilograms, read.Cage.GetMass().Kilograms, 9);
+        Assert.Equal(51, read.Cage.CageElementItems[0].GetTransversalZoneItems()[0].GetTransversalLevels().Count);
+        Assert.Same(read.Cage, read.Cage.CageElementItems[0].ParentCage);
+        Assert.Equal(-1, read.PhasesItems[0].LoadsSection[0].Level.Meters);
+        Assert.True(read.PhasesItems[0].LoadsSection[0].Uls.IsEmpty);
     }
 }
