@@ -66,14 +66,14 @@ namespace Scage.Printing.Printers
         {
             var currentCase = currentFile.ProjectCaseManager.CurrentCase;
             var projectPath = currentFile.ProjectInfos.ProjectFilePath;
-            var pilePreliminaryDesignResults = new CircularPrelimDesignFileResultProvider(projectPath, currentCase.Id).GetResults();
+            var pilePreliminaryDesignResults = new CircularPrelimDesignFileResultProvider(projectPath, currentCase.Id).GetResults(null);
 
             if (pilePreliminaryDesignResults == null)
                 return false;
 
             currentCase.ScageProject.CircularPreliminaryDesign.PilePreliminaryDesignResults = pilePreliminaryDesignResults;
 
-            var interactionDiagramGeneratorPreliminaryDesignResults = new CircularInteractionDiagramFileResultProvider(projectPath, currentCase.Id).GetResults();
+            var interactionDiagramGeneratorPreliminaryDesignResults = new CircularInteractionDiagramFileResultProvider(projectPath, currentCase.Id).GetResults(null);
 
             if (interactionDiagramGeneratorPreliminaryDesignResults == null)
                 return false;
@@ -426,8 +426,8 @@ namespace Scage.Printing.Printers
                 return;
 
             // ULS torsors are printed before SLS torsors. Each call reports its own progress step.
-            PrintInteractionDiagramGeneratorResultsTorsors(currentFile, vm.Results, EnumSlsUls.ULS, LocalizationProvider.Get("UlsTorsors"), itemsToPrint, ref printedItems);
-            PrintInteractionDiagramGeneratorResultsTorsors(currentFile, vm.Results, EnumSlsUls.SLS, LocalizationProvider.Get("SlsTorsors"), itemsToPrint, ref printedItems);
+            PrintInteractionDiagramGeneratorResultsTorsors(currentFile, vm.Results, EnumSlsUls.Uls, LocalizationProvider.Get("UlsTorsors"), itemsToPrint, ref printedItems);
+            PrintInteractionDiagramGeneratorResultsTorsors(currentFile, vm.Results, EnumSlsUls.Sls, LocalizationProvider.Get("SlsTorsors"), itemsToPrint, ref printedItems);
             PrintInteractionDiagramGeneratorResults(currentFile, vm.Results, itemsToPrint, ref printedItems);
         }
 

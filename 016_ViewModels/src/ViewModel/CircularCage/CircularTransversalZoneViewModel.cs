@@ -5,7 +5,6 @@ using Providers.Validation.ModelValidation.CircularCage;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.CircularCage;
 using ScageBusinessLibrary.Options;
-using ScageBusinessLibrary.ScageFile;
 using ScageBusinessLibrary.Shared;
 using System.Collections.ObjectModel;
 using System.Windows.Media;
@@ -95,7 +94,7 @@ public abstract class CircularTransversalZoneViewModel : UndoableDataVm<IScageFi
     public override void Refresh()
     {
         base.Refresh();
-        Task.Run(() => _transversalZone.Validate(touch: false))
+        Task.Run(() => _transversalZone.Validate(fireOnChangedEvent: false))
            .ContinueWith(t =>
            {
                OnPropertyChanged(nameof(Errors));

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Input;
@@ -5,7 +6,6 @@ using CommonServiceLocator;
 using CommunityToolkit.Mvvm.Input;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.Options;
-using SydeNo.DataAccess;
 using SydeNo.Licence;
 using SydeNo.Localisation;
 using SydeNo.ViewModels;
@@ -38,7 +38,7 @@ public class KeysLicencesInformationWizardViewModel : UndoRedoVm, IKeysLicencesI
             {
                 var optionFile = ServiceLocator.Current.GetInstance<IOptionFile>();
                 optionFile.SelectedKey = _selectedLicenceKey.KeyId;
-                optionFile.GetSerializerProxy().Serialize(optionFile.DestPath);
+                optionFile.GetSerializerProxy().Serialize<ISerializerProxy<IOptionFile>, IOptionFile>(optionFile.DestPath);
             }
 
             Refresh();

@@ -4,7 +4,6 @@ using CommunityToolkit.Mvvm.Input;
 using Microsoft.Win32;
 using Providers.Files;
 using Resources;
-using ScageBusinessLibrary.Finalyzing;
 using ScageBusinessLibrary.Options;
 using System;
 using System.Globalization;
@@ -46,7 +45,7 @@ public class FooterViewModel : ObservableRecipient, IFooterViewModel
 
     private void ChangeCustormerImage()
     {
-        var openFileDialog = new OpenFileDialog() { Filter = $"{Strings.ScageFiles} (*.png)|*.png" };
+        var openFileDialog = new OpenFileDialog() { Filter = $"{Strings.PngImages} (*.png)|*.png" };
 
         if (openFileDialog.ShowDialog() == true)
         {
