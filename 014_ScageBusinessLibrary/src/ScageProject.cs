@@ -70,7 +70,8 @@ namespace ScageBusinessLibrary
 		/// <summary>
 		/// Length the imported loads (given per metre of wall) are multiplied by: the pile spacing
 		/// of the source for a circular section, the cage width for a rectangular section worked
-		/// on the cage width, none (1 m) per unit length. An unusable width or spacing gives NaN.
+		/// on the cage width, none (1 m) per unit length. An unusable width or spacing
+		/// (unset, zero or negative) gives zero, since UnitsNet 5 takes no NaN.
 		/// </summary>
 		/// <param name="isMultiplicatorUsed">whether a width or a spacing is applied</param>
 		public Length GetMultiplicator(IPhaseSource phaseSource, out bool isMultiplicatorUsed)
@@ -92,7 +93,7 @@ namespace ScageBusinessLibrary
 				return Length.FromMeters(1);
 			}
 
-			return double.IsNaN(multiplicator.Meters) || multiplicator.Meters <= 0 ? Length.Zero : multiplicator;
+			return multiplicator.Meters <= 0 ? Length.Zero : multiplicator;
 		}
 
 		/// <summary>
