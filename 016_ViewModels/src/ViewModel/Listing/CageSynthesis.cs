@@ -13,7 +13,7 @@ namespace ViewModels.ViewModel.Listing;
 public class CageSynthesis(ICage cage, IProjectInfos infos) : ICageSynthesis
 {
     public string AverageDiameter => DataFormatter.Formater(cage.GetAverageDiameter(), EnumDataFormat.D2MilimeterLength).Get(infos.UnitSystem);
-    public string TotalMass => DataFormatter.Formater(cage.GetMass()).Get(infos.UnitSystem);
+    public string TotalMass => DataFormatter.Formater(cage.GetMass(), EnumDataFormat.KilogramMass).Get(infos.UnitSystem);
     public string LengthUnit => MeterLengthDataFormater.GetUnit(infos.UnitSystem) ?? "";
     public string MillimeterLengthUnit => MilimeterLengthDataFormater.GetUnit(infos.UnitSystem) ?? "";
     public string MassUnit => KilogramMassDataFormater.GetUnit(infos.UnitSystem) ?? "";
@@ -32,11 +32,11 @@ public class CageSynthesis(ICage cage, IProjectInfos infos) : ICageSynthesis
         get
         {
             var massToKgquantity = Mass.FromKilograms(1);
-            var kGToUnitQuantity = DataFormatter.Formater(massToKgquantity);
+            var kGToUnitQuantity = DataFormatter.Formater(massToKgquantity, EnumDataFormat.KilogramMass);
             var massUnitRatio = kGToUnitQuantity.GetDouble(infos.UnitSystem);
 
             var lengthToMeterQuantity = Length.FromMeters(1);
-            var meterToUnitQuantity=DataFormatter.Formater(lengthToMeterQuantity);
+            var meterToUnitQuantity=DataFormatter.Formater(lengthToMeterQuantity, EnumDataFormat.MeterLength);
             var lengthUnitRatio = meterToUnitQuantity.GetDouble(infos.UnitSystem);
 
             // Length enters cubed because the ratio is per volume: if 1 kg shows as 2 and 1 m as

@@ -23,15 +23,15 @@ public class CrossTieElementListingLine(ICrossTie crossTie, int count, string nu
     public string ElementType => LocalizationProvider.Get(nameof(Resources.Strings.CrossTie));
     public string Diameter => (crossTie.BarType == null ? null : DataFormatter.Formater(crossTie.BarType.NominalDiameter, EnumDataFormat.MilimeterLength).Get(unitSystem))??"–";
     public string Amount => count.ToString();
-    public string Length => DataFormatter.Formater(crossTie.GetTotalNeededBarLength()).Get(unitSystem);
+    public string Length => DataFormatter.Formater(crossTie.GetTotalNeededBarLength(), EnumDataFormat.MeterLength).Get(unitSystem);
     public ObservableCollection<string> Dimensions => new(new List<string>
     {
-        $"{LocalizationProvider.Get(nameof(Resources.Strings.Height))} = {DataFormatter.Formater(crossTie.GetAxialHeight()).Get(unitSystem)}",
+        $"{LocalizationProvider.Get(nameof(Resources.Strings.Height))} = {DataFormatter.Formater(crossTie.GetAxialHeight(), EnumDataFormat.MeterLength).Get(unitSystem)}",
     });
     /// <summary>
     /// Without a folding the mandrel cell is empty, not a dash.
     /// </summary>
     public string Mandrel => (crossTie.Folding == null ? null : DataFormatter.Formater(crossTie.Folding.Mandrel, EnumDataFormat.MilimeterLength).Get(unitSystem)) ?? "";
-    public string TotalLength => DataFormatter.Formater(crossTie.GetTotalNeededBarLength() * count).Get(unitSystem);
-    public string TotalMass => DataFormatter.Formater(crossTie.GetMass() * count).Get(unitSystem, "{0:0.#}");
+    public string TotalLength => DataFormatter.Formater(crossTie.GetTotalNeededBarLength() * count, EnumDataFormat.MeterLength).Get(unitSystem);
+    public string TotalMass => DataFormatter.Formater(crossTie.GetMass() * count, EnumDataFormat.KilogramMass).Get(unitSystem, "{0:0.#}");
 }

@@ -19,19 +19,19 @@ public class HoopElementListingLine(IHoop hoop, int count, string number, EnumUn
     public string ElementType => LocalizationProvider.Get(nameof(Resources.Strings.Hoop));
     public string Diameter => (hoop.BarType == null ? null : DataFormatter.Formater(hoop.BarType.NominalDiameter, EnumDataFormat.MilimeterLength).Get(unitSystem))??"–";
     public string Amount => count.ToString();
-    public string Length => DataFormatter.Formater(hoop.GetTotalNeededBarLength()).Get(unitSystem);
+    public string Length => DataFormatter.Formater(hoop.GetTotalNeededBarLength(), EnumDataFormat.MeterLength).Get(unitSystem);
     /// <summary>
     /// A hoop lists its axial width and height, while a cross tie has only a height.
     /// </summary>
     public ObservableCollection<string> Dimensions => new(new List<string>
     {
-        $"{LocalizationProvider.Get(nameof(Resources.Strings.Width))} = {DataFormatter.Formater(hoop.GetAxialWidth()).Get(unitSystem)}",
-        $"{LocalizationProvider.Get(nameof(Resources.Strings.Height))} = {DataFormatter.Formater(hoop.GetAxialHeight()).Get(unitSystem)}",
+        $"{LocalizationProvider.Get(nameof(Resources.Strings.Width))} = {DataFormatter.Formater(hoop.GetAxialWidth(), EnumDataFormat.MeterLength).Get(unitSystem)}",
+        $"{LocalizationProvider.Get(nameof(Resources.Strings.Height))} = {DataFormatter.Formater(hoop.GetAxialHeight(), EnumDataFormat.MeterLength).Get(unitSystem)}",
     });
     /// <summary>
     /// Without a folding the mandrel cell is left empty.
     /// </summary>
     public string Mandrel => (hoop.Folding == null ? null : DataFormatter.Formater(hoop.Folding.Mandrel, EnumDataFormat.MilimeterLength).Get(unitSystem))??"";
-    public string TotalLength => DataFormatter.Formater(hoop.GetTotalNeededBarLength()*count).Get(unitSystem);
-    public string TotalMass => DataFormatter.Formater(hoop.GetMass()*count).Get(unitSystem,"{0:0.#}");
+    public string TotalLength => DataFormatter.Formater(hoop.GetTotalNeededBarLength()*count, EnumDataFormat.MeterLength).Get(unitSystem);
+    public string TotalMass => DataFormatter.Formater(hoop.GetMass()*count, EnumDataFormat.KilogramMass).Get(unitSystem,"{0:0.#}");
 }

@@ -24,7 +24,7 @@ public class RectangularBarElementListingLine(IRectangularLongitudinalBar longit
     /// Shown length is Ztop minus Zbottom, the bar's vertical extent, which can differ from the
     /// needed bar length used for the totals.
     /// </summary>
-    public string Length =>  DataFormatter.Formater(longitudinalBar.Ztop-longitudinalBar.Zbottom).Get(unitSystem);
+    public string Length =>  DataFormatter.Formater(longitudinalBar.Ztop-longitudinalBar.Zbottom, EnumDataFormat.MeterLength).Get(unitSystem);
     public ObservableCollection<string> Dimensions => new(new List<string> 
         { 
             $"{LocalizationProvider.Get(nameof(Resources.Strings.Length))} = {Length}" 
@@ -36,6 +36,6 @@ public class RectangularBarElementListingLine(IRectangularLongitudinalBar longit
     /// <summary>
     /// Here the totals come straight from the bar object, so no count multiplier is applied.
     /// </summary>
-    public string TotalLength => DataFormatter.Formater(longitudinalBar.GetTotalNeededBarLength()).Get(unitSystem);
-    public string TotalMass => DataFormatter.Formater(longitudinalBar.GetMass()).Get(unitSystem,"{0:0.#}");
+    public string TotalLength => DataFormatter.Formater(longitudinalBar.GetTotalNeededBarLength(), EnumDataFormat.MeterLength).Get(unitSystem);
+    public string TotalMass => DataFormatter.Formater(longitudinalBar.GetMass(), EnumDataFormat.KilogramMass).Get(unitSystem,"{0:0.#}");
 }
