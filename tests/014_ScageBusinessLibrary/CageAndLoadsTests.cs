@@ -120,5 +120,13 @@ public class CageAndLoadsTests
 
         phasage.RemoveEnvelope(used);
         Assert.Null(inEnvelope.RefEnvelope);
+
+        // Each SLS zone holds from its level down to the next zone; above the top zone, no stress.
+        used.SigmaSlsZones.Add(new SigmaSlsZone { Level = Length.FromMeters(0), SigmaSlsLeft = Pressure.FromMegapascals(300) });
+        used.SigmaSlsZones.Add(new SigmaSlsZone { Level = Length.FromMeters(-5), SigmaSlsLeft = Pressure.FromMegapascals(250) });
+        Pressure At(double z) => used.GetSigmaSls(WallSectionType.Rectangular, Length.FromMeters(z), global::ScageBusinessLibrary.Shared.EnumSide.Left);
+        Assert.Equal(300, At(-3).Megapascals);
+        Assert.Equal(250, At(-7).Megapascals);
+        Assert.Equal(0, At(1).Megapascals);
     }
 }
