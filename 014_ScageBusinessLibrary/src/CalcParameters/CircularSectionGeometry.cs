@@ -5,7 +5,7 @@ using Unity;
 namespace ScageBusinessLibrary.CalcParameters
 {
     /// <summary>
-    /// A diameter of NaN means unset, and all derived values are then NaN as well.
+    /// A diameter of zero means unset (UnitsNet 5 takes no NaN); the derived values are then zero.
     /// </summary>
     public class CircularSectionGeometry : ICircularSectionGeometry
     {
@@ -33,7 +33,7 @@ namespace ScageBusinessLibrary.CalcParameters
         /// <summary>
         /// For a circle this equals D / 4, for example 0.25 m for D = 1 m.
         /// </summary>
-        public Length GirationRadius => Length.FromMeters(Math.Sqrt(Inertia.MetersToTheFourth / Area.SquareMeters));
+        public Length GirationRadius => Area.SquareMeters == 0 ? Length.Zero : Length.FromMeters(Math.Sqrt(Inertia.MetersToTheFourth / Area.SquareMeters));
         #endregion
 
         public WallSectionType GetSectionType()

@@ -33,9 +33,12 @@ namespace ScageBusinessLibrary.CalcParameters
         /// Centroid measured from the bottom. For Bw = 0.5, H = 1, Ht = 0.2, Bt = 1: (0.16 + 0.18)
         /// / 0.6 = 0.567 m.
         /// </summary>
-        public Length YcdgFromBottomOfSection => Length.FromMeters((0.5 * Bw.Meters * Math.Pow(H.Meters - Ht.Meters, 2)
+        // An empty section (0/0) gives zero, UnitsNet 5 taking no NaN.
+        public Length YcdgFromBottomOfSection => Length.FromMeters(NaNToZero((0.5 * Bw.Meters * Math.Pow(H.Meters - Ht.Meters, 2)
                                                                    + (Bt.Meters * Ht.Meters) * (H.Meters - (Ht.Meters / 2))) /
-                                                                   (Bw.Meters * (H.Meters - Ht.Meters) + Bt.Meters * Ht.Meters));
+                                                                   (Bw.Meters * (H.Meters - Ht.Meters) + Bt.Meters * Ht.Meters)));
+
+        private static double NaNToZero(double value) => double.IsNaN(value) ? 0 : value;
 
         /// <summary>
         /// A positive value means the centroid lies above mid-height.

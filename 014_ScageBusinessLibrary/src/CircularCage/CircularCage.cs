@@ -116,7 +116,7 @@ namespace ScageBusinessLibrary.CircularCage
 
 		/// <summary>
 		/// Average bar section taken from mass ÷ (7850 kg/m³ × total bar length). Example: 785 kg
-		/// over 1000 m gives 1e-4 m², i.e. 1 cm². Zero length gives infinity or NaN.
+		/// over 1000 m gives 1e-4 m², i.e. 1 cm². Zero length gives zero (UnitsNet 5 takes no NaN).
 		/// </summary>
 		protected override Area GetAverageSection()
 		{
@@ -134,7 +134,7 @@ namespace ScageBusinessLibrary.CircularCage
 					tmpSteelLength += zone.Ring.GetTotalNeededBarLength().Meters * nbTrans;
 				}
 			}
-			return Area.FromSquareMeters(GetMass().Kilograms / (7850 * tmpSteelLength));
+			return tmpSteelLength == 0 ? Area.Zero : Area.FromSquareMeters(GetMass().Kilograms / (7850 * tmpSteelLength));
 		}
 
 		public void CopyFrom(ICircularCage cage)
