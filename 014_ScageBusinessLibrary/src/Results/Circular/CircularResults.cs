@@ -71,5 +71,5 @@ public class CircularResultsSls : CircularResults, ICircularResultsSls
     public Length LowerStressLevel { get; set; } = Length.Zero;
     public bool IsThereSlsCrackSideResults { get; set; }
     public ISlsCrackSideResults SlsCrackSideResults { get; set; }
-    public IInteractionDiagramSls SlsInteractionDiagram { get; set; }
+    public IInteractionDiagramSls SlsInteractionDiagram { get; set; } = new InteractionDiagramSls();
 }
