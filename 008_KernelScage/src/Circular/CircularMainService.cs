@@ -1,8 +1,6 @@
 using ScageBusinessLibrary.Wall;
-using KernelReinforcedConcrete.Circular.ReinforcementCage;
 using KernelReinforcedConcrete.Circular.Shared;
 using KernelReinforcedConcrete.Circular.SlsFlexural;
-using KernelReinforcedConcrete.Circular.SlsStress;
 using KernelReinforcedConcrete.Circular.UlsFlexural;
 using Common;
 using ScageBusinessLibrary.Phasage;

@@ -1,6 +1,4 @@
 using KernelReinforcedConcrete.Circular;
-using KernelReinforcedConcrete.Flexural;
-using KernelReinforcedConcrete.Square;
 using KernelScage.Shared;
 using ScageBusinessLibrary.CircularCage;
 using ScageBusinessLibrary.CalcParameters;
@@ -8,14 +6,11 @@ using ScageBusinessLibrary.KernelInputs;
 using ScageBusinessLibrary.Results;
 using ScageBusinessLibrary.Results.Circular;
 using ScageBusinessLibrary.Phasage;
-using ScageBusinessLibrary.Results.Flexural;
-using ScageBusinessLibrary.SquareCage;
 using ScageBusinessLibrary.Wall;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using SydeNo.CustomExceptions;
 using UnitsNet;
 
 namespace KernelScage.Circular;

@@ -1,4 +1,3 @@
-using ScageBusinessLibrary.Combination;
 using ScageBusinessLibrary.PreliminaryDesign;
 using ScageBusinessLibrary.Results.Circular;
 using UnitsNet;

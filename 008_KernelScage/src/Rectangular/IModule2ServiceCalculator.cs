@@ -3,7 +3,6 @@ using ScageBusinessLibrary.Results;
 
 using ScageBusinessLibrary.Shared;
 
-using ScageBusinessLibrary.Utils.PrintData;
 
 namespace KernelScage.Rectangular;
 

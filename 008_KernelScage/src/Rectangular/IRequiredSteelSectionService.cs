@@ -1,4 +1,3 @@
-using ScageBusinessLibrary.Combination;
 using ScageBusinessLibrary.KernelInputs;
 using ScageBusinessLibrary.Results;
 

@@ -1,11 +1,7 @@
 using ScageBusinessLibrary.Loads;
-using ScageBusinessLibrary.Materials.Concretes;
-using ScageBusinessLibrary.Materials.Reinforcements;
 using ScageBusinessLibrary.Results;
 using ScageBusinessLibrary.Shared;
 using UnitsNet;
-using UnitsNet.NumberExtensions.NumberToForce;
-using UnitsNet.NumberExtensions.NumberToTorque;
 
 namespace KernelScage.Rectangular;
 
@@ -195,37 +191,35 @@ internal class LoadsSectionByInterpolationGenerator : EffortAccesor
         {
             if (_side == EnumBendingSign.Negative)
             {
-                eq = new Torsor { MNeg = xp, MPos = 0.KilonewtonMeters() };
+                eq = new Torsor { MNeg = xp, MPos = Torque.FromKilonewtonMeters(0) };
             }
             else
             {
-                eq = new Torsor { MNeg = 0.KilonewtonMeters(), MPos = xp };
+                eq = new Torsor { MNeg = Torque.FromKilonewtonMeters(0), MPos = xp };
             }
 
             // The Uls flag with these selectors should take the Uls axial force. The Sls selector
             // is passed alongside it.
-            eq.N = EffortAccesor.FindEffortValue(_zinter, _zref, EnumSlsUls.Uls, n => n.Loads.Uls.N.Kilonewtons,
-                n => n.Loads.Sls.N.Kilonewtons).Kilonewtons();
-            eq.V = EffortAccesor.FindEffortValue(_zinter, _zref, EnumSlsUls.Uls, n => n.Loads.Uls.V.Kilonewtons,
-                n => n.Loads.Sls.V.Kilonewtons).Kilonewtons();
+            eq.N = Force.FromKilonewtons(EffortAccesor.FindEffortValue(_zinter, _zref, EnumSlsUls.Uls, n => n.Loads.Uls.N.Kilonewtons,
+                n => n.Loads.Sls.N.Kilonewtons));
+            eq.V = Force.FromKilonewtons(EffortAccesor.FindEffortValue(_zinter, _zref, EnumSlsUls.Uls, n => n.Loads.Uls.V.Kilonewtons,
+                n => n.Loads.Sls.V.Kilonewtons));
             // The Sls torsor keeps only the moment of the same bending side as the Uls one; the
             // other side is Torque.Zero.
             eq2 = new Torsor
             {
                 MNeg = _side == EnumBendingSign.Negative
-                    ? EffortAccesor.FindEffortValue(_zinter, _zref, EnumSlsUls.Sls,
-                        n => n.Loads.Uls.MNeg.KilonewtonMeters, n => n.Loads.Sls.MNeg.KilonewtonMeters)
-                        .KilonewtonMeters()
+                    ? Torque.FromKilonewtonMeters(EffortAccesor.FindEffortValue(_zinter, _zref, EnumSlsUls.Sls,
+                        n => n.Loads.Uls.MNeg.KilonewtonMeters, n => n.Loads.Sls.MNeg.KilonewtonMeters))
                     : Torque.Zero,
                 MPos = _side == EnumBendingSign.Positive
-                    ? EffortAccesor.FindEffortValue(_zinter, _zref, EnumSlsUls.Sls,
-                        n => n.Loads.Uls.MPos.KilonewtonMeters, n => n.Loads.Sls.MPos.KilonewtonMeters)
-                        .KilonewtonMeters()
+                    ? Torque.FromKilonewtonMeters(EffortAccesor.FindEffortValue(_zinter, _zref, EnumSlsUls.Sls,
+                        n => n.Loads.Uls.MPos.KilonewtonMeters, n => n.Loads.Sls.MPos.KilonewtonMeters))
                     : Torque.Zero,
-                N = EffortAccesor.FindEffortValue(_zinter, _zref, EnumSlsUls.Sls, n => n.Loads.Uls.N.Kilonewtons,
-                    n => n.Loads.Sls.N.Kilonewtons).Kilonewtons(),
-                V = EffortAccesor.FindEffortValue(_zinter, _zref, EnumSlsUls.Sls, n => n.Loads.Uls.V.Kilonewtons,
-                    n => n.Loads.Sls.V.Kilonewtons).Kilonewtons()
+                N = Force.FromKilonewtons(EffortAccesor.FindEffortValue(_zinter, _zref, EnumSlsUls.Sls, n => n.Loads.Uls.N.Kilonewtons,
+                    n => n.Loads.Sls.N.Kilonewtons)),
+                V = Force.FromKilonewtons(EffortAccesor.FindEffortValue(_zinter, _zref, EnumSlsUls.Sls, n => n.Loads.Uls.V.Kilonewtons,
+                    n => n.Loads.Sls.V.Kilonewtons))
             };
         }
         else
@@ -233,37 +227,35 @@ internal class LoadsSectionByInterpolationGenerator : EffortAccesor
             eq = new Torsor
             {
                 MNeg = _side == EnumBendingSign.Negative
-                    ? EffortAccesor.FindEffortValue(_zinter, _zref, EnumSlsUls.Uls,
-                        n => n.Loads.Uls.MNeg.KilonewtonMeters, n => n.Loads.Sls.MNeg.KilonewtonMeters)
-                        .KilonewtonMeters()
+                    ? Torque.FromKilonewtonMeters(EffortAccesor.FindEffortValue(_zinter, _zref, EnumSlsUls.Uls,
+                        n => n.Loads.Uls.MNeg.KilonewtonMeters, n => n.Loads.Sls.MNeg.KilonewtonMeters))
                     : Torque.Zero,
                 MPos = _side == EnumBendingSign.Positive
-                    ? EffortAccesor.FindEffortValue(_zinter, _zref, EnumSlsUls.Uls,
-                        n => n.Loads.Uls.MPos.KilonewtonMeters, n => n.Loads.Sls.MPos.KilonewtonMeters)
-                        .KilonewtonMeters()
+                    ? Torque.FromKilonewtonMeters(EffortAccesor.FindEffortValue(_zinter, _zref, EnumSlsUls.Uls,
+                        n => n.Loads.Uls.MPos.KilonewtonMeters, n => n.Loads.Sls.MPos.KilonewtonMeters))
                     : Torque.Zero,
-                N = EffortAccesor.FindEffortValue(_zinter, _zref, EnumSlsUls.Uls, n => n.Loads.Uls.N.Kilonewtons,
-                    n => n.Loads.Sls.N.Kilonewtons).Kilonewtons(),
-                V = EffortAccesor.FindEffortValue(_zinter, _zref, EnumSlsUls.Uls, n => n.Loads.Uls.V.Kilonewtons,
-                    n => n.Loads.Sls.V.Kilonewtons).Kilonewtons()
+                N = Force.FromKilonewtons(EffortAccesor.FindEffortValue(_zinter, _zref, EnumSlsUls.Uls, n => n.Loads.Uls.N.Kilonewtons,
+                    n => n.Loads.Sls.N.Kilonewtons)),
+                V = Force.FromKilonewtons(EffortAccesor.FindEffortValue(_zinter, _zref, EnumSlsUls.Uls, n => n.Loads.Uls.V.Kilonewtons,
+                    n => n.Loads.Sls.V.Kilonewtons))
             };
 
             // In the Sls case the roles swap: the interpolated Uls torsor is built first, and the
             // crossing moment goes into the Sls torsor.
             if (_side == EnumBendingSign.Negative)
             {
-                eq2 = new Torsor { MNeg = xp, MPos = 0.KilonewtonMeters() };
+                eq2 = new Torsor { MNeg = xp, MPos = Torque.FromKilonewtonMeters(0) };
             }
             else
             {
-                eq2 = new Torsor { MNeg = 0.KilonewtonMeters(), MPos = xp };
+                eq2 = new Torsor { MNeg = Torque.FromKilonewtonMeters(0), MPos = xp };
             }
 
 
-            eq2.N = EffortAccesor.FindEffortValue(_zinter, _zref, EnumSlsUls.Sls, n => n.Loads.Uls.N.Kilonewtons,
-                n => n.Loads.Sls.N.Kilonewtons).Kilonewtons();
-            eq2.V = EffortAccesor.FindEffortValue(_zinter, _zref, EnumSlsUls.Sls, n => n.Loads.Uls.V.Kilonewtons,
-                n => n.Loads.Sls.V.Kilonewtons).Kilonewtons();
+            eq2.N = Force.FromKilonewtons(EffortAccesor.FindEffortValue(_zinter, _zref, EnumSlsUls.Sls, n => n.Loads.Uls.N.Kilonewtons,
+                n => n.Loads.Sls.N.Kilonewtons));
+            eq2.V = Force.FromKilonewtons(EffortAccesor.FindEffortValue(_zinter, _zref, EnumSlsUls.Sls, n => n.Loads.Uls.V.Kilonewtons,
+                n => n.Loads.Sls.V.Kilonewtons));
         }
 
         var newSection = new LoadsSectionResults

@@ -6,7 +6,6 @@ using ScageBusinessLibrary.RectangularCage;
 using ScageBusinessLibrary.Results;
 using ScageBusinessLibrary.Shared;
 using ScageBusinessLibrary.Wall;
-using DalveNo.Loads;
 using UnitsNet;
 
 namespace KernelScage.Rectangular;

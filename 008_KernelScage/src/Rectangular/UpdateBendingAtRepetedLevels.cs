@@ -1,5 +1,4 @@
 using ScageBusinessLibrary.Loads;
-using ScageBusinessLibrary.Maths.Tools;
 using ScageBusinessLibrary.Results;
 using ScageBusinessLibrary.Shared;
 using DalveNo.DiagramManager;

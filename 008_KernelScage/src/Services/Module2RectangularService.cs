@@ -1,5 +1,4 @@
 using KernelScage.Rectangular;
-using KernelScage.Rectangular.Exceptions;
 using ScageBusinessLibrary.KernelInputs;
 using ScageBusinessLibrary.Results;
 using ScageBusinessLibrary.Serialization;

@@ -7,7 +7,6 @@ using ScageBusinessLibrary.Loads;
 using ScageBusinessLibrary.Results;
 using ScageBusinessLibrary.Results.Design;
 using ScageBusinessLibrary.Results.Design.Sls.Flexural.Interfaces;
-using ScageBusinessLibrary.Results.Module1;
 using ScageBusinessLibrary.Serialization;
 using ScageBusinessLibrary.Shared;
 using ScageBusinessLibrary.Wall;

@@ -6,7 +6,6 @@ using KernelReinforcedConcrete.SectionT;
 using KernelReinforcedConcrete.SlsCrack;
 using ScageBusinessLibrary.CalcParameters;
 using ScageBusinessLibrary.KernelExchange;
-using ScageBusinessLibrary.Kernels.CircularKernel;
 using ScageBusinessLibrary.KernelInputs;
 using ScageBusinessLibrary.Loads;
 using ScageBusinessLibrary.Results;
