@@ -188,7 +188,7 @@ namespace KernelScage.Circular
                     wallMaterial.ConcreteDesignParameters.SlsSigmaMaxAllowedFrequent.Value :
                     wallMaterial.ConcreteDesignParameters.SlsSigmaMaxAllowedQuasiPermanent.Value,
 
-                Negative = slsSituation == EnumSlsSituation.Permanent ?
+                Negative = slsSituation == EnumSlsSituation.Frequent ?
                     -wallMaterial.ConcreteDesignParameters.SlsSigmaMaxAllowedFrequent.Value :
                     -wallMaterial.ConcreteDesignParameters.SlsSigmaMaxAllowedQuasiPermanent.Value,
             };

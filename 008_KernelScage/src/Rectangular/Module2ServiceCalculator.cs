@@ -31,7 +31,7 @@ internal class Module2ServiceCalculator : IModule2ServiceCalculator
         _shifterDiagramService = new BendingMomentDiagramShiftService();
 
         //Crée 3 diagrammes de results	 pour chaque phases de départs auquel sont appliqués à chacun, l'offset + ou - la longeur de cage/2 (algo algo)
-        var shiftedPhasesItems = _shifterDiagramService.GetShiftedPhasesItems(ShiftLoadSignForCageGeneration:true, input.PhasesItems, input.Cage.CageProperties.Offset);
+        var shiftedPhasesItems = _shifterDiagramService.GetShiftedPhasesItems(recalculateShiftedDiagrams:true, input.PhasesItems, input.Cage.CageProperties.Offset);
 
         //Recupere les niveaux de barres
         var currentAvailableSteelSectionDiagrams = GetAvailableSteelSectionsDiagrams(input.Cage, input.WallMaterial);
@@ -217,7 +217,9 @@ internal class Module2ServiceCalculator : IModule2ServiceCalculator
     private void CalculateOffsetAndSetLeftRightSteelPosition(IRectangularCage cage, IConcreteDesignParameters concreteDesignParameters, Length offsetModule1, Length dbottomModule1, Length dtopModule1)
     {
         //module2 only: link to module1
-        ((List<ScageBusinessLibrary.Phasage.IPhase>)cage.PhaseItems).Add((ScageBusinessLibrary.Phasage.IPhase)cage.Module1.Phase);
+        // The cage of this version has no module-1 link nor phase list (nothing sets or reads them), so
+        // this line of another version stays out:
+        // ((List<ScageBusinessLibrary.Phasage.IPhase>)cage.PhaseItems).Add((ScageBusinessLibrary.Phasage.IPhase)cage.Module1.Phase);
 
         cage.CalculateOffsetLength(concreteDesignParameters.CotgTheta, out Length offset, out Length dBottom, out Length dTop);
 

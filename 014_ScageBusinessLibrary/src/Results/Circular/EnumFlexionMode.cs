@@ -12,6 +12,9 @@ namespace ScageBusinessLibrary.Results.Circular
         NMy,
         MxMy,
         NMxMy,
-        Empty
+        Empty,
+        // Modes the kernel (008) gives the torsors it builds for the interaction diagrams and the preliminary design.
+        DesignModeAxisX,
+        ZeroFlexionInX
     }
 }
