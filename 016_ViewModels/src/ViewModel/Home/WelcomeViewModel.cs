@@ -1,3 +1,4 @@
+using CommunityToolkit.Mvvm.Messaging;
 using System;
 using ScageBusinessLibrary;
 using System.Collections.ObjectModel;
@@ -5,7 +6,6 @@ using System.Windows;
 using Unity;
 using Unity.Resolution;
 using ScageBusinessLibrary.Options;
-using ScageBusinessLibrary.Options.ProjectFile;
 using System.Diagnostics.CodeAnalysis;
 using SydeNo.Localisation;
 using SydeNo.ViewModels;

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Input;
@@ -6,7 +7,6 @@ using Microsoft.Win32;
 using Providers.Foxta;
 using Providers.Validation.ModelValidation;
 using ScageBusinessLibrary;
-using ScageBusinessLibrary.Extensions;
 using ScageBusinessLibrary.Options;
 using ScageBusinessLibrary.Phasage;
 using SydeNo.ModelUtils;
@@ -15,7 +15,7 @@ using SydeNo.Validation;
 using SydeNo.ViewModels;
 using Path = System.IO.Path;
 using static SydeNo.Localisation.LocalizationProvider;
-using Resources = Resources.Strings;
+using Strings = Resources.Strings;
 
 namespace ViewModels.ViewModel.PhasesEnvelopes;
 
@@ -82,7 +82,7 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
         Model != null && (Model.FoxtaSlsConfig.DirectionYPiecoefVariant?.LoadCases != null &&
                           Model.FoxtaSlsConfig.DirectionYPiecoefVariant.LoadCases.Count > 0);
     public bool IsSlsPiecoefTaspie => Model != null && Model.FoxtaSlsConfig.FoxtaPhaseSourceModelType ==
-        EnumFoxtaPhaseSourceModelType.PiecoefTaspie;
+        EnumFoxtaPhaseSourceModelType.Piecoef_Taspie;
     #endregion
     #region uls phase source
     public bool CanChangePhaseSourceModelTypeUls => Model.FoxtaUlsConfig.CanChangePhaseSourceModelType;
@@ -95,7 +95,7 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
         Model != null && (Model.FoxtaUlsConfig.DirectionYPiecoefVariant?.LoadCases != null &&
                           Model.FoxtaUlsConfig.DirectionYPiecoefVariant.LoadCases.Count > 0);
     public bool IsUlsPiecoefTaspie => Model != null && Model.FoxtaUlsConfig.FoxtaPhaseSourceModelType ==
-        EnumFoxtaPhaseSourceModelType.PiecoefTaspie;
+        EnumFoxtaPhaseSourceModelType.Piecoef_Taspie;
     #endregion
     public IObservableProperty<double> PartialFactor { get; set; }
 
@@ -113,7 +113,7 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
     /// </summary>
     public bool ImportSlsLoads
     {
-        get => Model.LimitState is EnumLimitState.Sls or EnumLimitState.SlsAndUls;
+        get => Model.LimitState is EnumLimitState.Sls or EnumLimitState.Sls_Uls;
         set
         {
             if (value)
@@ -121,12 +121,12 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
                 switch (Model.LimitState)
                 {
                     case EnumLimitState.Sls:
-                    case EnumLimitState.SlsAndUls:
+                    case EnumLimitState.Sls_Uls:
                         // Already includes SLS, so nothing changes and the Update and Refresh
                         // calls are skipped.
                         return;
                     case EnumLimitState.Uls:
-                        Model.LimitState = EnumLimitState.SlsAndUls;
+                        Model.LimitState = EnumLimitState.Sls_Uls;
                         break;
                     case EnumLimitState.None:
                         Model.LimitState = EnumLimitState.Sls;
@@ -137,7 +137,7 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
             {
                 switch (Model.LimitState)
                 {
-                    case EnumLimitState.SlsAndUls:
+                    case EnumLimitState.Sls_Uls:
                     case EnumLimitState.Sls:
                         // Clearing SLS always leaves Uls, even from plain Sls. Both checkboxes can
                         // therefore never be cleared from here, because None is reached only if
@@ -189,7 +189,7 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
                 {
                     // The model type decides which pickers apply. Refresh re-notifies the Is flags
                     // and starts validation against the new type.
-                    Model.FoxtaSlsConfig.FoxtaPhaseSourceModelType = EnumFoxtaPhaseSourceModelType.PiecoefTaspie;
+                    Model.FoxtaSlsConfig.FoxtaPhaseSourceModelType = EnumFoxtaPhaseSourceModelType.Piecoef_Taspie;
                     Refresh();
                 });
         }
@@ -346,7 +346,7 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
     /// </summary>
     public bool ImportUlsLoads
     {
-        get => Model.LimitState is EnumLimitState.Uls or EnumLimitState.SlsAndUls;
+        get => Model.LimitState is EnumLimitState.Uls or EnumLimitState.Sls_Uls;
         set
         {
             if (value)
@@ -354,10 +354,10 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
                 switch (Model.LimitState)
                 {
                     case EnumLimitState.Uls:
-                    case EnumLimitState.SlsAndUls:
+                    case EnumLimitState.Sls_Uls:
                         return;
                     case EnumLimitState.Sls:
-                        Model.LimitState = EnumLimitState.SlsAndUls;
+                        Model.LimitState = EnumLimitState.Sls_Uls;
                         break;
                     case EnumLimitState.None:
                         Model.LimitState = EnumLimitState.Uls;
@@ -368,7 +368,7 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
             {
                 switch (Model.LimitState)
                 {
-                    case EnumLimitState.SlsAndUls:
+                    case EnumLimitState.Sls_Uls:
                     case EnumLimitState.Uls:
                         // Mirrors the SLS setter. Clearing ULS always leaves Sls, even when the
                         // state was Uls alone.
@@ -415,7 +415,7 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
             return _changeUlsCalculationModelToTPiecoefTaspieCommand ??=
                 new RelayCommand(() =>
                 {
-                    Model.FoxtaUlsConfig.FoxtaPhaseSourceModelType = EnumFoxtaPhaseSourceModelType.PiecoefTaspie;
+                    Model.FoxtaUlsConfig.FoxtaPhaseSourceModelType = EnumFoxtaPhaseSourceModelType.Piecoef_Taspie;
                     Refresh();
                 });
         }
@@ -557,10 +557,10 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
     #endregion
     private void SelectFileSls()
     {
-        string filter = PhaseSource.GetFilter(EnumPhaseSourceType.InternalEffort);
+        string filter = PhaseSource.GetFilter(EnumPhaseSourceType.Excel);
         var openFileDialog = new OpenFileDialog
                              {
-                                 Filter = $"{Resources.InternalEffortFile} {filter}"
+                                 Filter = $"{Strings.InternalEffortFile} {filter}"
                              };
 
         // This only seeds the dialog's starting folder. When the stored file is found next to the
@@ -584,10 +584,10 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
 
     private void SelectFileUls()
     {
-        string filter = PhaseSource.GetFilter(EnumPhaseSourceType.InternalEffort);
+        string filter = PhaseSource.GetFilter(EnumPhaseSourceType.Excel);
         var openFileDialog = new OpenFileDialog
                              {
-                                 Filter = $"{Resources.InternalEffortFile} {filter}"
+                                 Filter = $"{Strings.InternalEffortFile} {filter}"
                              };
 
         if (FileExistsAbsoluteOrLocally(UlsInternalEffortFile, false))

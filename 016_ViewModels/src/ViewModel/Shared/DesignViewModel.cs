@@ -42,7 +42,7 @@ public abstract class DesignViewModel<TDesignParameters, TLineDesignViewModel> :
         DesignLinesViewSource = new CollectionViewSource { Source = DesignLines };
         // This sort does not re-run when a line's level is edited. A ReorderCollectionMessage
         // triggers the refresh instead.
-        DesignLinesViewSource.SortDescriptions.Add(new SortDescription(nameof(ILevel.Level), ListSortDirection.Descending));
+        DesignLinesViewSource.SortDescriptions.Add(new SortDescription(nameof(Resources.Strings.Level), ListSortDirection.Descending));
         // The registration is bound to this instance through the messenger; r is the recipient, so
         // the lambda does not capture this.
         CommunityToolkit.Mvvm.Messaging.IMessengerExtensions.Register<DesignViewModel<TDesignParameters, TLineDesignViewModel>, ReorderCollectionMessage>(ServiceLocator.Current.GetInstance<IMessenger>(), this, (r, m) => r.OnReorderMessage());
@@ -60,17 +60,17 @@ public abstract class DesignViewModel<TDesignParameters, TLineDesignViewModel> :
 
     private static readonly ObservableCollection<EnumUlsSituation> ScageUlsSituations =
     [
-        EnumUlsSituation.Permanent,
-        EnumUlsSituation.Curving,
-        EnumUlsSituation.Exceptional
+        EnumUlsSituation.Transient,
+        EnumUlsSituation.Accidental,
+        EnumUlsSituation.Seismic
     ];
 
     public static ObservableCollection<EnumSlsSituation> SlsSituations => new(ScageSlsSituations);
 
     private static readonly ObservableCollection<EnumSlsSituation> ScageSlsSituations =
     [
-        EnumSlsSituation.Longterm,
-        EnumSlsSituation.Instantaneous
+        EnumSlsSituation.Permanent,
+        EnumSlsSituation.Frequent
     ];
 
 
@@ -84,7 +84,7 @@ public abstract class DesignViewModel<TDesignParameters, TLineDesignViewModel> :
             if (ReferenceEquals(value, _selectedLineDesignViewModel)) return;
             // The previous selection is read through the getter before assignment. StackUndo
             // receives both values and its result becomes the new selection.
-            _selectedLineDesignViewModel = StackUndo(value, SelectedLineDesignViewModel);
+            _selectedLineDesignViewModel = StackUndo(value, SelectedLineDesignViewModel, nameof(SelectedLineDesignViewModel));
             OnPropertyChanged();
             ServiceLocator.Current.GetInstance<IMessenger>().Send(new SelectionChangedMessage());
         }

@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using Common.Service;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.Shared;
 using ScageBusinessLibrary.Wall;
@@ -34,7 +33,7 @@ public abstract class StandardAnnexViewModel : CardViewModel, IStandardAnnexView
         // settings before observers are notified.
         set
         {
-            WallMaterial.StandardAnnex = StackUndo(value, SelectedStandardAnnex);
+            WallMaterial.StandardAnnex = StackUndo(value, SelectedStandardAnnex, nameof(SelectedStandardAnnex));
             WallMaterial.ChangeNationalAnnex(value);
             OnPropertyChanged(nameof(SelectedStandardAnnex));
             Notify();
