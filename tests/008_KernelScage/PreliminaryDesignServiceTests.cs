@@ -1,0 +1,75 @@
+using KernelScage.Services;
+using ScageBusinessLibrary.KernelInputs;
+using ScageBusinessLibrary.Loads;
+using ScageBusinessLibrary.PreliminaryDesign;
+using ScageBusinessLibrary.Serialization;
+using ScageBusinessLibrary.Shared;
+using ScageBusinessLibrary.Wall;
+using UnitsNet;
+using ScageBusinessLibrary.Results.Circular;
+
+namespace Tests.KernelScage;
+
+public class PreliminaryDesignServiceTests
+{
+    [Fact]
+    public void Service6_BuildsTheDiagramsOfEachDiameterAndSteelRatio()
+    {
+        IModule1CircularInteractionDiagramInput input = new Module1CircularInteractionDiagramInput
+        {
+            WallMaterial = CircularFixture.Material(),
+            ResearchParameters = new InteractionDiagramGeneratorCircularPreliminaryDesignResearchParameters
+            {
+                DiameterItems = [new Diameter { Value = Length.FromMeters(1) }],
+                RatioSteelNumberOfValues = 2
+            }
+        };
+
+        var (version, code, reply) = KernelRequest.Send(new CircularInteractionDiagramService(0), 1, w => SerializationUtils.Serialize(input, w));
+
+        Assert.Equal((1, 1), (version, code));
+        var results = SerializationUtils.DeserializeModule1CircularInteractionDiagramResults(reply);
+        var diameter = Assert.Single(results.DiameterAnalysisResultItems);
+        Assert.Equal(1, diameter.Diameter.Meters);
+        // Two ratios from the minimum up to the 4 % maximum; each has the five ULS regions and one
+        // SLS segment, and more steel resists a larger moment.
+        var (low, high) = (diameter.SteelRatioAnalysisResults[0], diameter.SteelRatioAnalysisResults[1]);
+        Assert.Equal(0.04, high.SteelRatio, 9);
+        Assert.True(low.SteelRatio < high.SteelRatio);
+        Assert.Equal(5, high.UlsTransientInteractionDiagram.Count);
+        Assert.Single(high.SlsFrequentInteractionDiagram);
+        static double MaxM(List<IInteractionDiagramSegment> diagram) => diagram.Max(s => s.Points.Max(p => p.M.MeganewtonMeters));
+        Assert.True(MaxM(high.UlsTransientInteractionDiagram) > MaxM(low.UlsTransientInteractionDiagram));
+        Assert.True(MaxM(high.SlsQuasiPermanentInteractionDiagram) > MaxM(low.SlsQuasiPermanentInteractionDiagram));
+    }
+
+    [Fact]
+    public void Service5_FindsTheSmallestDiameterThatCarriesTheTorsors()
+    {
+        IModule1CircularPreliminaryDesignInput input = new Module1CircularPreliminaryDesignInput
+        {
+            WallMaterial = CircularFixture.Material(),
+            ResearchParameters = new CircularPreliminaryDesignResearchParameters { RatioSteelNumberOfValues = 2 },
+            CircularTorsorItems =
+            [
+                new CircularTorsorPreliminaryDesign
+                {
+                    PileName = "P1", Combination = EnumSlsUls.Uls, UlsSituation = EnumUlsSituation.Transient,
+                    CircularTorsor = CircularFixture.Torsor(2, 0.8, 0.3)
+                }
+            ]
+        };
+
+        var (version, code, reply) = KernelRequest.Send(new CircularPreliminaryDesignService(0), 1, w => SerializationUtils.Serialize(input, w));
+
+        Assert.Equal((1, 1), (version, code));
+        var results = SerializationUtils.DeserializeModule1CircularPreliminaryDesignResults(reply);
+        var pile = Assert.Single(results.PileAnalysisResultItems);
+        // The default diameters are tried from the smallest; 0.8 m at 4 % carries N = 2 MN with
+        // M = 0.8 MN·m, so As = 0.04 · π · 0.8² / 4 = 0.020106 m².
+        Assert.Equal("P1", pile.PileName);
+        Assert.True(pile.IsThereASolution);
+        Assert.Equal(0.8, pile.MinimumDiameter.Meters, 9);
+        Assert.Equal(0.020106, pile.LongitudinalMinimumSteelSection.SquareMeters, 6);
+    }
+}
