@@ -46,7 +46,7 @@ namespace QuaviFen
     {
         public static IExceptionManager Manager { get; set; }
 
-        public static void ManageException(Exception e, LogLevel level = LogLevel.ERROR)
+        public static void ManageException(Exception e, LogLevel level = LogLevel.Warning)
         {
             if (Manager != null)
                 Manager.ManageException(e, level);

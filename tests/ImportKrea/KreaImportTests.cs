@@ -1,0 +1,170 @@
+using System.IO.Compression;
+using System.Text;
+using System.Xml.Serialization;
+using CommonServiceLocator;
+using QuaviFen;
+using QuaviFen.DonneesInitiales;
+using ScageBusinessLibrary.Phasage;
+using UnitsNet;
+using KreaProject = QuaviFen.Project;
+using KreaPhase = QuaviFen.Phase;
+
+namespace Tests.ImportKrea;
+
+[CollectionDefinition("ImportKrea", DisableParallelization = true)]
+public class ImportKreaCollection
+{
+}
+
+/// <summary>
+/// Job 7: a project file of the other program (.K6P, XML) and its result archive (.K6R, binary records) made here, then
+/// read through 005's provider the way 004 builds it, down to the phases and the ULS/SLS efforts per level.
+/// </summary>
+[Collection("ImportKrea")]
+public class KreaImportTests : IDisposable
+{
+    private readonly string _dir = Directory.CreateTempSubdirectory("krea").FullName;
+
+    public void Dispose() => Directory.Delete(_dir, true);
+
+    // Levels of the result lines, top first, and their characteristic (SLS) M, V, N; the design (ULS) values are 1.35 times.
+    private static readonly double[] Levels = { 0, -5, -10 };
+    private static readonly double[,] Sls = { { 5, 10, -5 }, { 40, -8, -20 }, { -12, 3, -35 } };
+
+    [Fact]
+    public void PhasesAndEffortsOfAProjectLandInTheProgramPhases()
+    {
+        string file = WriteProject(ulsTable: true);
+        var source = new PhaseSource { KreaPhaseSourceFile = file, Number = 2, PhaseSourceType = EnumPhaseSourceType.Krea };
+        ServiceLocator.SetLocatorProvider(() => new PhaseLocator());
+
+        var provider = new KreaV6Provider.KreaPhasageProvider(source);
+        var phases = provider.ExtractPhases(null, out _);
+
+        Assert.Equal(new[] { "Excavation", "Earthquake" }, phases.Select(p => p.Name));
+        Assert.Equal(new[] { 1, 2 }, phases.Select(p => p.Number));
+        Assert.All(phases, p => Assert.Equal("KR2", p.PhaseSourceId));
+        Assert.Equal(global::ScageBusinessLibrary.Wall.EnumUlsSituation.Seismic, phases[1].InitialUlsSituation);
+
+        var sections = provider.GetResults(phases[0], Length.FromMeters(2), out string error, out var limitState);
+        Assert.Equal("", error);
+        Assert.Equal(EnumLimitState.Sls_Uls, limitState);
+        // The zero-moment point between -5 (M 40) and -10 (M -12) is added: -5 - 5 * 40 / 52.
+        Assert.Equal(new[] { 0, -5, Math.Round(-5 - 5 * 40 / 52.0, 6), -10 }, sections.Select(s => Math.Round(s.Level.Meters, 6)));
+        var at5 = sections[1];
+        Assert.Equal(40 * 2, at5.Sls.MPos.KilonewtonMeters, 6);
+        Assert.Equal(-8 * 2, at5.Sls.V.Kilonewtons, 6);
+        Assert.Equal(-20 * 2, at5.Sls.N.Kilonewtons, 6);
+        Assert.Equal(40 * 1.35 * 2, at5.Uls.MPos.KilonewtonMeters, 6);
+        Assert.Equal(-12 * 1.35 * 2, sections[3].Uls.MNeg.KilonewtonMeters, 6);
+
+        // A dynamic phase takes no SLS efforts.
+        provider.GetResults(phases[1], Length.FromMeters(1), out _, out var dynamicState);
+        Assert.Equal(EnumLimitState.Uls, dynamicState);
+    }
+
+    [Fact]
+    public void AnArchiveWithoutTheUlsTableGivesSlsOnly()
+    {
+        string file = WriteProject(ulsTable: false);
+        var provider = new KreaV6Provider.KreaPhasageProvider(new PhaseSource { KreaPhaseSourceFile = file });
+        var phase = new global::ScageBusinessLibrary.Phasage.Phase { Number = 1, Name = "Excavation" };
+
+        var sections = provider.GetResults(phase, Length.FromMeters(1), out _, out var limitState);
+
+        Assert.Equal(EnumLimitState.Sls, limitState);
+        Assert.Equal(-35, sections.Last().Sls.N.Kilonewtons, 6);
+    }
+
+    private sealed class PhaseLocator : ServiceLocatorImplBase
+    {
+        protected override object DoGetInstance(Type serviceType, string key)
+            => serviceType == typeof(IPhase) ? new global::ScageBusinessLibrary.Phasage.Phase() : new Envelope();
+
+        protected override IEnumerable<object> DoGetAllInstances(Type serviceType) => Array.Empty<object>();
+    }
+
+    private string WriteProject(bool ulsTable)
+    {
+        string path = Path.Combine(_dir, "wall.K6P");
+        var project = new KreaProject(new ProjectOptions { EffectuerVerificationsELU = true }, null) { ProjectFilePath = path, LastCalculation = "2026-01-01 10:00" };
+        var wall = project.DonneesProjet1;
+        wall.ProprietesEcran.CoteTeteEcran.Value = 0;
+        wall.ProprietesEcran.Sections.Add(new SectionEcran { CoteSection = { Value = -10 } });
+        var initial = new KreaPhase { NumeroPhase = 0, NomPhase = "Initial" };
+        var excavation = new KreaPhase { NumeroPhase = 1, NomPhase = "Excavation", PreviousPhaseID = initial.Identifiant };
+        var earthquake = new KreaPhase { NumeroPhase = 2, NomPhase = "Earthquake", PreviousPhaseID = excavation.Identifiant, EstDynamique = true };
+        wall.Phasage.Phases.AddRange(new[] { initial, excavation, earthquake });
+        using (var stream = File.Create(path))
+            new XmlSerializer(typeof(KreaProject)).Serialize(stream, project);
+
+        using var zip = ZipFile.Open(Path.Combine(_dir, "wall.K6R"), ZipArchiveMode.Create);
+        Entry(zip, "file.time", Encoding.ASCII.GetBytes(project.LastCalculation));
+        Entry(zip, "file.info", Encoding.ASCII.GetBytes("1 1 3\n1 2 3\n"));
+        Entry(zip, "file.ok011", Records(w => { w.Write(0); Phases(w, p => { w.Write((short)1); w.Write((short)p); w.Write(Levels.Length); Lines(w, i => SlsLine(i)); }); }));
+        Entry(zip, "file.ok013", Records(w => Phases(w, p => { w.Write((short)p); w.Write((short)1); w.Write((short)1); w.Write((short)3); Doubles(w, 100, 50, 300, 200, 3, 4); })));
+        Entry(zip, "file.ok015", Records(w => Phases(w, p => { w.Write((short)p); w.Write((short)0); })));
+        Entry(zip, "file.ok065", Records(w => Phases(w, p => { w.Write((short)p); w.Write((short)0); })));
+        foreach (string name in new[] { "file.ok061", "file.ok081", "file.ok071" })
+            Entry(zip, name, Records(w => Phases(w, p => { w.Write((short)p); w.Write((short)1); w.Write((short)2); Doubles(w, 1, 250); })));
+        if (ulsTable)
+            Entry(zip, "file.ok062", Records(w => Phases(w, p => { w.Write((short)p); w.Write((short)1); w.Write(Levels.Length); Lines(w, i => UlsLine(w, i)); })));
+        Entry(zip, "file.ok021", Records(w => w.Write(0)));
+        Entry(zip, "file.ok023", Records(w => Phases(w, p => { w.Write((short)p); w.Write((short)1); Doubles(w, 100, 50, 300, 200, 3, 4); })));
+        Entry(zip, "file.okz01", Array.Empty<byte>());
+        return path;
+    }
+
+    // One SLS line (ok011): the 21 values of the line, here level, rotation, displacement, M, V, two soil states, ..., N.
+    private static double[] SlsLine(int i)
+    {
+        var v = new double[21];
+        v[0] = Levels[i];
+        v[3] = Sls[i, 0];
+        v[4] = Sls[i, 1];
+        v[19] = Sls[i, 2];
+        return v;
+    }
+
+    // One ULS line (316 bytes): two soil states, the 20 SLS values, then design M, V, ..., N among 39 doubles.
+    private static double[] UlsLine(BinaryWriter w, int i)
+    {
+        w.Write((short)0);
+        w.Write((short)0);
+        var v = new double[39];
+        v[0] = Levels[i];
+        v[20] = Sls[i, 0] * 1.35;
+        v[21] = Sls[i, 1] * 1.35;
+        v[24] = Sls[i, 2] * 1.35;
+        return v;
+    }
+
+    private static void Phases(BinaryWriter w, Action<int> phase)
+    {
+        phase(1);
+        phase(2);
+    }
+
+    private static void Lines(BinaryWriter w, Func<int, double[]> line)
+    {
+        for (int i = 0; i < Levels.Length; i++) Doubles(w, line(i));
+    }
+
+    private static void Doubles(BinaryWriter w, params double[] values)
+    {
+        foreach (double v in values) w.Write(v);
+    }
+
+    private static byte[] Records(Action<BinaryWriter> write)
+    {
+        using var ms = new MemoryStream();
+        using (var w = new BinaryWriter(ms)) write(w);
+        return ms.ToArray();
+    }
+
+    private static void Entry(ZipArchive zip, string name, byte[] content)
+    {
+        using var stream = zip.CreateEntry(name).Open();
+        stream.Write(content);
+    }
+}
