@@ -105,7 +105,7 @@ namespace ViewModels.ViewModel
         /// Steel sections are shown for every rectangular wall, and for circular sections only in
         /// Module2.
         /// </summary>
-        public bool ShowSteelSectionsTab => CurrentProject.CalculationParameters.SectionType == CalcParameters.WallSectionType.Rectangular || CurrentProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.Module2;
+        public bool ShowSteelSectionsTab => CurrentProject.CalculationParameters.SectionType == CalcParameters.WallSectionType.Rectangular || CurrentProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.DetailedDesign;
 
         #endregion
 
@@ -125,7 +125,7 @@ namespace ViewModels.ViewModel
                 bool result = rectangularGeometryValidatable.Validate() && circularGeometryValidatable.Validate();
                 if (_context.ProjectCaseManager.CurrentCase.ScageProject.CalculationParameters.SectionType
                     == CalcParameters.WallSectionType.Rectangular
-                    && _context.ProjectCaseManager.CurrentCase.ScageProject.WorkWidth == ScageBusinessLibrary.Options.EnumWorkWidth.GlobalWallWidth
+                    && _context.ProjectCaseManager.CurrentCase.ScageProject.WorkWidth == ScageBusinessLibrary.Options.EnumWorkWidth.UnitLength
                     && rectangularGeometryValidatable.Thickness.IsValid)
                 {
                     return true;
@@ -146,7 +146,7 @@ namespace ViewModels.ViewModel
         /// <summary>
         /// The pile preliminary design tab exists only for circular sections in Module1.
         /// </summary>
-        public bool ShowPilePreliminaryDesignTab => CurrentProject.CalculationParameters.SectionType == CalcParameters.WallSectionType.Circular && CurrentProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.Module1;
+        public bool ShowPilePreliminaryDesignTab => CurrentProject.CalculationParameters.SectionType == CalcParameters.WallSectionType.Circular && CurrentProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.PreliminaryDesign;
 
         #endregion
 
@@ -158,7 +158,7 @@ namespace ViewModels.ViewModel
 
         #region public bool ShowInteractionDiagramGeneratorPreliminaryDesignTab
 
-        public bool ShowInteractionDiagramGeneratorPreliminaryDesignTab => CurrentProject.CalculationParameters.SectionType == CalcParameters.WallSectionType.Circular && CurrentProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.Module1;
+        public bool ShowInteractionDiagramGeneratorPreliminaryDesignTab => CurrentProject.CalculationParameters.SectionType == CalcParameters.WallSectionType.Circular && CurrentProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.PreliminaryDesign;
 
         #endregion
 
@@ -238,7 +238,7 @@ namespace ViewModels.ViewModel
                 {
                     return ShowModule2;
                 }
-                return CurrentProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.Module2;
+                return CurrentProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.DetailedDesign;
             }
         }
 
@@ -271,7 +271,7 @@ namespace ViewModels.ViewModel
             get
             {
                 if (!EnableCageTabs) return false;
-                return CurrentProject.Phasage.Envelopes.Any(x => CurrentProject.Phasage.GetPhasesForEnvelope(x).Any(y => y.LimitState == EnumLimitState.Ultimate || y.LimitState == EnumLimitState.Both));
+                return CurrentProject.Phasage.Envelopes.Any(x => CurrentProject.Phasage.GetPhasesForEnvelope(x).Any(y => y.LimitState == EnumLimitState.Uls || y.LimitState == EnumLimitState.Sls_Uls));
             }
         }
 
@@ -296,7 +296,7 @@ namespace ViewModels.ViewModel
                 if (CurrentProject.CalculationParameters.SectionType == CalcParameters.WallSectionType.Rectangular)
                 {
                     if (!EnableCageTabs) return false;
-                    return CurrentProject.Phasage.Envelopes.Any(x => CurrentProject.Phasage.GetPhasesForEnvelope(x).Any(y => y.LimitState == EnumLimitState.ServiceAbility || y.LimitState == EnumLimitState.Both));
+                    return CurrentProject.Phasage.Envelopes.Any(x => CurrentProject.Phasage.GetPhasesForEnvelope(x).Any(y => y.LimitState == EnumLimitState.Sls || y.LimitState == EnumLimitState.Sls_Uls));
                 }
                 return EnableSteelSectionsTab;
             }
@@ -323,7 +323,7 @@ namespace ViewModels.ViewModel
 
         #region public bool ShowPhaseEnvelopeTab
 
-        public bool ShowPhaseEnvelopeTab => CurrentProject.CalculationParameters.SectionType == CalcParameters.WallSectionType.Rectangular || CurrentProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.Module2;
+        public bool ShowPhaseEnvelopeTab => CurrentProject.CalculationParameters.SectionType == CalcParameters.WallSectionType.Rectangular || CurrentProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.DetailedDesign;
 
 
         #endregion
@@ -343,7 +343,7 @@ namespace ViewModels.ViewModel
                 bool result = rectangularGeometryValidatable.Validate() && circularGeometryValidatable.Validate();
                 if (_context.ProjectCaseManager.CurrentCase.ScageProject.CalculationParameters.SectionType
                     == CalcParameters.WallSectionType.Rectangular
-                    && _context.ProjectCaseManager.CurrentCase.ScageProject.WorkWidth == ScageBusinessLibrary.Options.EnumWorkWidth.GlobalWallWidth
+                    && _context.ProjectCaseManager.CurrentCase.ScageProject.WorkWidth == ScageBusinessLibrary.Options.EnumWorkWidth.UnitLength
                     && rectangularGeometryValidatable.Thickness.IsValid)
                 {
                     return true;
@@ -389,7 +389,7 @@ namespace ViewModels.ViewModel
                 }
                 // Only the very first assignment bypasses StackUndo. Every later switch pushes the
                 // outgoing view model so the undo stack can restore it.
-                _currentViewModel = _currentViewModel == null ? value : StackUndo(value, _currentViewModel);
+                _currentViewModel = _currentViewModel == null ? value : StackUndo(value, _currentViewModel, nameof(CurrentViewModel));
                 // The incoming page is connected before Update and Refresh, so messages raised
                 // while it refreshes reach it.
                 if (_currentViewModel != null)
@@ -814,29 +814,7 @@ namespace ViewModels.ViewModel
 
             PrintWizardViewModel.MainViewModel = this;
             ProjectViewModel = projectViewModel;
-            ViewModels = new ObservableCollection<IViewModelBased>
-            {
-                Module2EditorViewModel,
-                Module2ChecksViewModel,
-                Module2UlsChecks,
-                Module2ListingViewModel,
-                CircularCageListingViewModel,
-                PhasesEnvelopesViewModel,
-                ProjectViewModel,
-                ProjectViewModel.PropertyEditor,
-
-                PhasesEnvelopesSteelDesignViewModel,
-                CircularSteelSectionsViewModel,
-                PilePreliminaryDesignViewModel,
-                InteractionDiagramGeneratorPreliminaryDesignViewModel,
-                ConcreteCalculatorViewModel,
-                MaterialsViewModel,
-                WelcomeViewModel,
-                CalculationDetailsViewModel,
-                PrintWizardViewModel,
-                HelpViewModel,
-                AboutViewModel,
-            };
+            ViewModels = new ObservableCollection<IViewModelBased>(Pages());
 
             ShowWelcome();
 
@@ -1738,7 +1716,7 @@ namespace ViewModels.ViewModel
             {
                 ServiceLocator.Current.GetInstance<ILoggerService>().Info("Save project " + _context.ProjectInfos.ProjectFilePath);
 
-                _context.GetSerializerProxy().Serialize(_context.ProjectInfos.ProjectFilePath);
+                _context.GetSerializerProxy().Serialize<ISerializerProxy<IScageFile>, IScageFile>(_context.ProjectInfos.ProjectFilePath);
                 Providers.RecentFileListProvider.UpdateRencentFiles(_context.ProjectInfos.ProjectFilePath);
                 // A successful save makes a read-only project writable, so the next Save writes in
                 // place instead of asking for a path.
@@ -1915,7 +1893,7 @@ namespace ViewModels.ViewModel
                 // deserialising, so only the cases stored in the file remain.
                 _context = ServiceLocator.Current.GetInstance<IScageFile>();
                 _context.ProjectCaseManager.Cases.Clear();
-                _context.GetSerializerProxy().DeserializeFromFile(filePath);
+                _context.GetSerializerProxy().DeserializeFromFile<ISerializerProxy<IScageFile>, IScageFile>(filePath);
 
                 _context.ProjectInfos.ProjectFilePath = filePath;
                 // A file with no cases gets one empty case, so Cases[0] below always exists and
@@ -1945,7 +1923,7 @@ namespace ViewModels.ViewModel
                 }
                 // In Module1 the preliminary-design dirty flags that the All message just set are
                 // cleared, so opening a file alone does not rerun those tools.
-                if (_context.ProjectCaseManager.CurrentCase.ScageProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.Module1)
+                if (_context.ProjectCaseManager.CurrentCase.ScageProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.PreliminaryDesign)
                 {
                     _context.ProjectCaseManager.CurrentCase.ScageProject.CircularPreliminaryDesign.PilePreliminaryDesignHasChanged = false;
                     _context.ProjectCaseManager.CurrentCase.ScageProject.CircularPreliminaryDesign.CircularPreliminaryDesignInteractionDiagramHasChanged = false;
@@ -1963,7 +1941,7 @@ namespace ViewModels.ViewModel
         /// design.
         /// </summary>
         public bool OnlyReinforcedConcreteCalculator => _context.ProjectCaseManager.Cases.Count <= 1
-            && _context.ProjectCaseManager.CurrentCase.ScageProject.CalculationParameters.ProjectType != CalcParameters.ProjectType.Module1
+            && _context.ProjectCaseManager.CurrentCase.ScageProject.CalculationParameters.ProjectType != CalcParameters.ProjectType.PreliminaryDesign
             && (_context.ProjectCaseManager.CurrentCase?.ScageProject?.Phasage?.Phases == null
                 || _context.ProjectCaseManager.CurrentCase.ScageProject.Phasage.Phases.Count == 0)
             && (_context.ReinforcedConcreteCalculator.CircularDesignParameters.Count > 0 || _context.ReinforcedConcreteCalculator.DesignParameters.Count > 0);
@@ -2018,6 +1996,34 @@ namespace ViewModels.ViewModel
         #endregion public bool CanBeClosed
 
         public ObservableCollection<IViewModelBased> ViewModels { get; }
+
+        /// <summary>
+        /// The page view models in the order of the bound page list.
+        /// </summary>
+        private IViewModelBased[] Pages() =>
+            [
+                Module2EditorViewModel,
+                Module2ChecksViewModel,
+                Module2UlsChecks,
+                Module2ListingViewModel,
+                CircularCageListingViewModel,
+                PhasesEnvelopesViewModel,
+                ProjectViewModel,
+                ProjectViewModel.PropertyEditor,
+
+                PhasesEnvelopesSteelDesignViewModel,
+                CircularSteelSectionsViewModel,
+                PilePreliminaryDesignViewModel,
+                InteractionDiagramGeneratorPreliminaryDesignViewModel,
+                ConcreteCalculatorViewModel,
+                MaterialsViewModel,
+                WelcomeViewModel,
+                CalculationDetailsViewModel,
+                PrintWizardViewModel,
+                HelpViewModel,
+                AboutViewModel,
+            ];
+
         /// <summary>
         /// Every page view model is disposed and replaced with a new instance bound to the current
         /// context. A null context first gets a new project.
@@ -2035,8 +2041,8 @@ namespace ViewModels.ViewModel
             // cached result.
             RefreshCageValidation();
 
-            // The pages are replaced through their property setters. ViewModels, however, still
-            // holds the instances added in the constructor.
+            // The pages are replaced through their property setters; ViewModels and the shown page
+            // follow at the end.
             ProjectViewModel?.Dispose();
             ProjectViewModel = ServiceLocator.Current.GetInstance<IProjectViewModel>();
             ProjectViewModel.CaseManagerViewModel.SetDatas(_context);
@@ -2102,6 +2108,19 @@ namespace ViewModels.ViewModel
             AboutViewModel?.Dispose();
             AboutViewModel = ServiceLocator.Current.GetInstance<IAboutViewModel>();
             AboutViewModel.SetDatas(_context);
+
+            // The bound page list holds the new instances, and a shown page that was replaced is
+            // shown again through its replacement.
+            int shownPage = ViewModels.IndexOf(_currentViewModel as IViewModelBased);
+            ViewModels.Clear();
+            foreach (IViewModelBased page in Pages())
+            {
+                ViewModels.Add(page);
+            }
+            if (shownPage >= 0 && ViewModels[shownPage] != _currentViewModel)
+            {
+                CurrentViewModel = ViewModels[shownPage] as IUndoableDataVm<IScageFile>;
+            }
         }
 
         /// <summary>

@@ -1,9 +1,7 @@
 using CommonServiceLocator;
 using CommunityToolkit.Mvvm.Messaging;
-using GongSolutions.Wpf.DragDrop.Utilities;
 using Providers.Calculation;
 using Providers.DataFormater;
-using Providers.Files.Project;
 using Providers.Files.Results;
 using Providers.Validation.ModelValidation;
 using ScageBusinessLibrary;
@@ -17,11 +15,9 @@ using ScageBusinessLibrary.Shared;
 using ScageBusinessLibrary.Wall;
 using System.Collections.ObjectModel;
 using SydeNo.GraphWithTable.ViewModel;
-using SydeNo.InterProcessCommunication.ProcessSolicitor;
 using SydeNo.InterProcessCommunication.UserInterface;
 using SydeNo.Logging;
 using SydeNo.ModelUtils;
-using SydeNo.Properties.Hermitage.SolnerexComponents;
 using SydeNo.Validation;
 using SydeNo.ViewModels;
 using Unity;
@@ -37,11 +33,11 @@ using Point = System.Windows.Point;
 
 namespace ViewModels.ViewModel.CalculationDetails;
 
-public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<IEnvelopesViewModel>, ICalculationDetailsViewModel
+public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<PhasesEnvelopes.IEnvelopesViewModel>, ICalculationDetailsViewModel
 {
   private EnumGraph _selectedGraph;
 
-  public System.Collections.Generic.IReadOnlyList<EnumGraph> Graphs { get; } = new System.Collections.Generic.List<EnumGraph> { EnumGraph.M };
+  public System.Collections.Generic.IReadOnlyList<EnumGraph> Graphs { get; } = new System.Collections.Generic.List<EnumGraph> { EnumGraph.Bending };
 
   public Action<Point, OxyPlot.DataPoint, int> SelectLevel { get; set; }
 
@@ -57,12 +53,12 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<IEnvelo
     CalculatorResultsCardViewModel = calculatorResultsCardViewModel;
     Design = new CalculationDetailsDesignViewModel(_context) { IsReadOnly = true };
     Design.DesignLines.Clear();
-    GraphTypes = [new GraphVisibilityViewModel(scageFile, EnumGraph.M, true)];
+    GraphTypes = [new GraphVisibilityViewModel(scageFile, EnumGraph.Bending, true)];
     SelectLevel = (point, p, numEnv) =>
     {
       try
       {
-        if (SelectedGraph != EnumGraph.M)
+        if (SelectedGraph != EnumGraph.Bending)
         {
           return;
         }
@@ -71,7 +67,7 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<IEnvelo
         // The chart's Y axis is in meters for SI projects and feet otherwise, so the clicked value
         // is converted back to a Length in the matching unit before being compared with stored
         // levels.
-        var level = ProjectInfos.UnitSystem == EnumUnitSystem.Si ? Length.FromMeters(p.Y) : Length.FromFeet(p.Y);
+        var level = ProjectInfos.UnitSystem == EnumUnitSystem.Metric ? Length.FromMeters(p.Y) : Length.FromFeet(p.Y);
         var phaseResults = Project.Phasage
           .GetPhasesForEnvelope(Project.Phasage.SelectedEnvelope)
           .Select(x => x.PhaseResult)
@@ -89,7 +85,7 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<IEnvelo
         // convention option is on, the chart is mirrored, so the roles of MPos and MNeg swap.
         if (p.X < 0)
         {
-          if (SelectedGraph == EnumGraph.M && optionFile.ChangeBendingMomentSignConvention)
+          if (SelectedGraph == EnumGraph.Bending && optionFile.ChangeBendingMomentSignConvention)
           {
             loadsSectionResults.Loads.Sls.MNeg = Torque.Zero;
             loadsSectionResults.Loads.Uls.MNeg = Torque.Zero;
@@ -102,7 +98,7 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<IEnvelo
         }
         else
         {
-          if (SelectedGraph == EnumGraph.M && optionFile.ChangeBendingMomentSignConvention)
+          if (SelectedGraph == EnumGraph.Bending && optionFile.ChangeBendingMomentSignConvention)
           {
             loadsSectionResults.Loads.Sls.MPos = Torque.Zero;
             loadsSectionResults.Loads.Uls.MPos = Torque.Zero;
@@ -124,7 +120,7 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<IEnvelo
         var bendingMode = phaseResults[numEnv].Phase.BendingMode;
         // In simple bending without axial force, every normal-force component is cleared for both
         // limit states so the section is computed under moment alone.
-        if (bendingMode == EnumBendingMode.SimpleNoN)
+        if (bendingMode == EnumBendingMode.Simple)
         {
           loadsSectionResults.Loads.Sls.N = Force.Zero;
           loadsSectionResults.Loads.Sls.NPos = Force.Zero;
@@ -328,7 +324,7 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<IEnvelo
     try
     {
       var chartHelper = new ChartHelper(Project, Project.Phasage.SelectedEnvelope, ProjectInfos);
-      await chartHelper.UpdateChartsAsync(ChartViewModel, results, SelectedGraph, Project.CalculationParameters.SectionType == WallSectionType.Polygon);
+      await chartHelper.UpdateChartsAsync(ChartViewModel, results, SelectedGraph, Project.CalculationParameters.SectionType == WallSectionType.Circular);
       UpdateAnnotations();
 
       OnPropertyChanged(nameof(ChartViewModel));
@@ -363,7 +359,7 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<IEnvelo
 
         annotationsCollection.Add(new Annotation
         {
-          Y = double.Parse(DataFormatter.Formater<Length>(lineDesignViewModel.Level.Value, EnumDataFormat.Segment2).Get(ProjectInfos.UnitSystem)!),
+          Y = double.Parse(DataFormatter.Formater<Length>(lineDesignViewModel.Level.Value, EnumDataFormat.MeterLength).Get(ProjectInfos.UnitSystem)!),
           X = GetXValueForSelectedGraph(lineDesignViewModel),
           Color = color,
           Fill = color
@@ -381,35 +377,35 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<IEnvelo
 
     switch (SelectedGraph)
     {
-      case EnumGraph.V:
+      case EnumGraph.Shear:
         // Shear has no SLS value here, so the SLS view places the marker at NaN.
         return GetUlsOrSlsValue(
-          double.Parse(DataFormatter.Formater<Force>(line.VUls.Value, EnumDataFormat.Force).Get(ProjectInfos.UnitSystem)!),
+          double.Parse(DataFormatter.Formater<Force>(line.VUls.Value, EnumDataFormat.KiloNewtonForce).Get(ProjectInfos.UnitSystem)!),
           double.NaN);
-      case EnumGraph.N:
+      case EnumGraph.Axial:
         return GetUlsOrSlsValue(
-          double.Parse(DataFormatter.Formater<Force>(line.NUls.Value, EnumDataFormat.Force).Get(ProjectInfos.UnitSystem)!),
-          double.Parse(DataFormatter.Formater<Force>(line.NSls.Value, EnumDataFormat.Force).Get(ProjectInfos.UnitSystem)!));
-      case EnumGraph.Asfinal:
+          double.Parse(DataFormatter.Formater<Force>(line.NUls.Value, EnumDataFormat.KiloNewtonForce).Get(ProjectInfos.UnitSystem)!),
+          double.Parse(DataFormatter.Formater<Force>(line.NSls.Value, EnumDataFormat.KiloNewtonForce).Get(ProjectInfos.UnitSystem)!));
+      case EnumGraph.Longitudinal:
         // A negative moment for the displayed limit state puts the marker on the right steel area
         // at positive X. Otherwise the left area is plotted mirrored to negative X.
         if (line.MUls.Value.Value < 0 && ShowElsElu == EnumSlsUls.Uls || line.MSls.Value.Value < 0 && ShowElsElu == EnumSlsUls.Sls)
         {
           return GetUlsOrSlsValue(
-            double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Uls.AsRight, EnumDataFormat.Area).Get(ProjectInfos.UnitSystem)!),
-            double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Sls.AsRight, EnumDataFormat.Area).Get(ProjectInfos.UnitSystem)!));
+            double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Uls.AsRight, EnumDataFormat.SquareCentimeterArea).Get(ProjectInfos.UnitSystem)!),
+            double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Sls.AsRight, EnumDataFormat.SquareCentimeterArea).Get(ProjectInfos.UnitSystem)!));
         }
         return GetUlsOrSlsValue(
-            -double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Uls.AsLeft, EnumDataFormat.Area).Get(ProjectInfos.UnitSystem)!),
-            -double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Sls.AsLeft, EnumDataFormat.Area).Get(ProjectInfos.UnitSystem)!));
-      case EnumGraph.AslBriquette:
+            -double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Uls.AsLeft, EnumDataFormat.SquareCentimeterArea).Get(ProjectInfos.UnitSystem)!),
+            -double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Sls.AsLeft, EnumDataFormat.SquareCentimeterArea).Get(ProjectInfos.UnitSystem)!));
+      case EnumGraph.Transversal:
         return GetUlsOrSlsValue(
-          double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Uls.Shear.Astrans, EnumDataFormat.Area).Get(ProjectInfos.UnitSystem)!),
-          double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Uls.Shear.Astrans, EnumDataFormat.Area).Get(ProjectInfos.UnitSystem)!));
+          double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Uls.Shear.Astrans, EnumDataFormat.SquareCentimeterArea).Get(ProjectInfos.UnitSystem)!),
+          double.Parse(DataFormatter.Formater<Area>(line.Results.Design.Uls.Shear.Astrans, EnumDataFormat.SquareCentimeterArea).Get(ProjectInfos.UnitSystem)!));
       default:
         var m = GetUlsOrSlsValue(
-          double.Parse(DataFormatter.Formater<Torque>(line.MUls.Value, EnumDataFormat.Torque).Get(ProjectInfos.UnitSystem)!),
-          double.Parse(DataFormatter.Formater<Torque>(line.MSls.Value, EnumDataFormat.Torque).Get(ProjectInfos.UnitSystem)!));
+          double.Parse(DataFormatter.Formater<Torque>(line.MUls.Value, EnumDataFormat.KiloNewtonMeterTorque).Get(ProjectInfos.UnitSystem)!),
+          double.Parse(DataFormatter.Formater<Torque>(line.MSls.Value, EnumDataFormat.KiloNewtonMeterTorque).Get(ProjectInfos.UnitSystem)!));
         // Mirrors the moment to match the chart when the sign convention option is on, consistent
         // with the side test in SelectLevel.
         return optionFile.ChangeBendingMomentSignConvention ? -m : m;
@@ -455,7 +451,7 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<IEnvelo
     try
     {
       var fileManager = new RectangularFileResultProvider(_context.ProjectInfos.ProjectFilePath, _context.ProjectCaseManager.CurrentCase.Id);
-      var results = fileManager.GetResults();
+      var results = fileManager.GetResults(null);
       if (results?.Count > 0)
       {
         foreach (var lineDesignViewModel in Design.DesignLines)

@@ -34,7 +34,7 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesign
         private readonly IObversableCircularPreliminaryDesignResearchParameters _observableModel;
 
         public ObservableCollection<IPilePreliminaryDesignDiameterViewModel> Diameters { get; } = [];
-        public ObservableCollection<EnumSteelRatioType> RegulatoryScopeList { get; } = [EnumSteelRatioType.Regulatory, EnumSteelRatioType.UserSpecified];
+        public ObservableCollection<EnumSteelRatioType> RegulatoryScopeList { get; } = [EnumSteelRatioType.NFP94262, EnumSteelRatioType.Personalized];
 
         private ICommand? _addDiameterCommand;
         public ICommand AddDiameterCommand
@@ -86,7 +86,7 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesign
             {
                 // StackEnumUndo records the old value on the undo stack and returns the value to
                 // store, so the model is only changed through it.
-                Model.MaximumLongitudinalSteelRatioType = StackEnumUndo(value, Model.MaximumLongitudinalSteelRatioType);
+                Model.MaximumLongitudinalSteelRatioType = StackEnumUndo(value, Model.MaximumLongitudinalSteelRatioType, nameof(SelectedLongitudinalMaxRegulatoryScope));
                 OnPropertyChanged(nameof(SelectedLongitudinalMaxRegulatoryScope));
                 // The custom value field is shown only for UserSpecified, so visibility must be
                 // re-raised whenever the scope changes.
@@ -95,7 +95,7 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesign
             }
         }
         public IObservableProperty<double> LongitudinalRatioSteelMax => _observableModel.LongitudinalRatioSteelMax;
-        public bool ShowLongitudinalRatioSteelMax => Model.MaximumLongitudinalSteelRatioType == EnumSteelRatioType.UserSpecified;
+        public bool ShowLongitudinalRatioSteelMax => Model.MaximumLongitudinalSteelRatioType == EnumSteelRatioType.Personalized;
 
         // Longitudinal Min
         public string SelectedLongitudinalMinRegulatoryScopeName => LocalizationProvider.Get($"{nameof(EnumSteelRatioType)}_{SelectedLongitudinalMinRegulatoryScope}");
@@ -104,14 +104,14 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesign
             get => Model.MinimumLongitudinalSteelRatioType;
             set
             {
-                Model.MinimumLongitudinalSteelRatioType = StackEnumUndo(value, Model.MinimumLongitudinalSteelRatioType);
+                Model.MinimumLongitudinalSteelRatioType = StackEnumUndo(value, Model.MinimumLongitudinalSteelRatioType, nameof(SelectedLongitudinalMinRegulatoryScope));
                 OnPropertyChanged(nameof(SelectedLongitudinalMinRegulatoryScope));
                 OnPropertyChanged(nameof(ShowLongitudinalRatioSteelMin));
                 ServiceLocator.Current.GetInstance<IMessenger>().Send(new DataChangedMessage(DataChangedType.PilePreliminaryDesign));
             }
         }
         public IObservableProperty<double> LongitudinalRatioSteelMin => _observableModel.LongitudinalRatioSteelMin;
-        public bool ShowLongitudinalRatioSteelMin => Model.MinimumLongitudinalSteelRatioType == EnumSteelRatioType.UserSpecified;
+        public bool ShowLongitudinalRatioSteelMin => Model.MinimumLongitudinalSteelRatioType == EnumSteelRatioType.Personalized;
 
         // Transversal Min
         public string SelectedTransversalMinRegulatoryScopeName => LocalizationProvider.Get($"{nameof(EnumSteelRatioType)}_{SelectedTransversalMinRegulatoryScope}");
@@ -120,14 +120,14 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesign
             get => Model.MinimumTransversalSteelRatioType;
             set
             {
-                Model.MinimumTransversalSteelRatioType = StackEnumUndo(value, Model.MinimumTransversalSteelRatioType);
+                Model.MinimumTransversalSteelRatioType = StackEnumUndo(value, Model.MinimumTransversalSteelRatioType, nameof(SelectedTransversalMinRegulatoryScope));
                 OnPropertyChanged(nameof(SelectedTransversalMinRegulatoryScope));
                 OnPropertyChanged(nameof(ShowTransversalRatioSteelMin));
                 ServiceLocator.Current.GetInstance<IMessenger>().Send(new DataChangedMessage(DataChangedType.PilePreliminaryDesign));
             }
         }
         public IObservableProperty<double> TransversalRatioMin => _observableModel.TransversalRatioMin;
-        public bool ShowTransversalRatioSteelMin => Model.MinimumTransversalSteelRatioType == EnumSteelRatioType.UserSpecified;
+        public bool ShowTransversalRatioSteelMin => Model.MinimumTransversalSteelRatioType == EnumSteelRatioType.Personalized;
 
         // Others
         public IObservableProperty<Length> SteelPositionFromEdge => _observableModel.SteelPositionFromEdge;

@@ -6,7 +6,6 @@ using CommonServiceLocator;
 using Providers.Validation.ModelValidation;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.Loads;
-using ScageBusinessLibrary.Reports;
 using ScageBusinessLibrary.Wall;
 using SydeNo.InteractiveDrawing.Utils;
 using SydeNo.Localisation;
@@ -188,7 +187,7 @@ namespace ViewModels.ViewModel.Calculator.Circular
         public bool IsResultShear => ResultType == CalculatorCircularDesignResultType.Shear;
         public bool IsResultBending => ResultType == CalculatorCircularDesignResultType.Bending;
         public bool IsResultCrackOpening => ResultType == CalculatorCircularDesignResultType.CrackOpening;
-        public bool ShowCrackOpeningResults => DesignParameters.SlsSituation == EnumSlsSituation.CrackOpening;
+        public bool ShowCrackOpeningResults => DesignParameters.SlsSituation == EnumSlsSituation.Permanent;
 
         public override bool ShowSls => true;
 
