@@ -84,5 +84,9 @@ namespace QuaviFen.Actions
     /// </summary>
     public interface IChoiceMultipleScreen
     {
+        /// <summary>
+        /// Ecrans de la fouille 3D sur lesquels l'action s'applique
+        /// </summary>
+        List<int> NumerosEcrans { get; set; }
     }
 }
