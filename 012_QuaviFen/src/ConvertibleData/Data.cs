@@ -39,7 +39,7 @@ namespace QuaviFen.ConvertibleData
 
     /// <summary>
     /// Donnée numérique nommée, typée, éventuellement vide, avec ses messages d'erreur de validation.
-    /// Sérialisée comme le texte invariant de sa valeur (vide si la donnée est vide).
+    /// Sérialisée avec son nom et son type en attributs et le texte invariant de sa valeur (vide si la donnée est vide).
     /// </summary>
     public class Data : ITransposable
     {
@@ -72,7 +72,7 @@ namespace QuaviFen.ConvertibleData
         [XmlAttribute("name")]
         public string Name { get; set; }
 
-        [XmlIgnore]
+        [XmlAttribute("type")]
         public EnumDataType DataType { get; set; }
 
         /// <summary>
