@@ -318,8 +318,8 @@ public class RectangularCompoundBendingFlexuralShearDesign
         ISectionResults? flexuralDesign = null;
         switch (bendingStatus)
         {
-            case EnumCompoundBendingStatus.PartiallyCompressed:
-            case EnumCompoundBendingStatus.PartiallyWithSegmentedAs:
+            case EnumCompoundBendingStatus.PartiallyCompressedBottomFibersAreStretched:
+            case EnumCompoundBendingStatus.PartiallyCompressedTopFibersAreStretched:
             {
                 var rectangularCompoundBendingPartiallyCompressedService =
                     new RectangularCompoundBendingPartiallyCompressedService(_designParametersInitial,
@@ -340,9 +340,9 @@ public class RectangularCompoundBendingFlexuralShearDesign
                     combination);
                 break;
             }
-            case EnumCompoundBendingStatus.CompoundBendingFullyCompressed:
-            // This status is designed in the same way as a fully compressed section.
-            case EnumCompoundBendingStatus.BentingWithNormalForceIdentifiesWithToMinimumCompressionAndBending:
+            case EnumCompoundBendingStatus.EntirelyCompressedOnTop:
+            // Fully compressed with the compressed fibres on either face: the same design.
+            case EnumCompoundBendingStatus.EntirelyCompressedOnBottom:
             {
                 var rectangularCompoundBendingFullyCompressedService =
                     new RectangularCompoundBendingFullyCompressedService(_designParametersInitial,
@@ -353,7 +353,7 @@ public class RectangularCompoundBendingFlexuralShearDesign
                     combination);
                 break;
             }
-            case EnumCompoundBendingStatus.SimpleTension:
+            case EnumCompoundBendingStatus.Tensile:
             {
                 var rectangularCompoundBendingSimpleTensionDesign =
                     new RectangularCompoundBendingSimpleTensionDesign(_designParametersInitial,
@@ -364,7 +364,7 @@ public class RectangularCompoundBendingFlexuralShearDesign
             }
             // Designed as fully compressed. At ULS the status is then overwritten so the results
             // report CompressionUnderRareCharacteristic and not the solver's own status.
-            case EnumCompoundBendingStatus.CompressionUnderRareCharacteristic:
+            case EnumCompoundBendingStatus.FullyCompressed:
             {
                 var rectangularCompoundBendingFullyCompressedService =
                     new RectangularCompoundBendingFullyCompressedService(_designParametersInitial,

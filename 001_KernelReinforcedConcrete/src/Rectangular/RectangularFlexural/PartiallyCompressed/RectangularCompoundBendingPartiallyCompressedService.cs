@@ -135,7 +135,7 @@ public class RectangularCompoundBendingPartiallyCompressedService
             #endregion
 
             case EnumSlsUls.Sls:
-                EnumCompoundBendingStatus bendingStatus = bendingSign == EnumBendingSign.Positive ? EnumCompoundBendingStatus.PositiveBending : EnumCompoundBendingStatus.NegativeBending;
+                EnumCompoundBendingStatus bendingStatus = bendingSign == EnumBendingSign.Positive ? EnumCompoundBendingStatus.PcOnTop : EnumCompoundBendingStatus.PcOnBottom;
 
                 RectangularSlsDesignService rectangularSlsDesignManagerNormalBending =
                     new(DesignParameters, _sectionGeometry,

@@ -62,7 +62,7 @@ public class RectangularCompoundBendingFlexuralStatusAnalysis
     }
 
     /// <summary>
-    /// A side classified as pure Tensile or Compression, meaning it has zero moment, becomes
+    /// A side classified as pure Tensile or FullyCompressed, meaning it has zero moment, becomes
     /// Unexplored when the opposite sign carries a moment. The other side's bending then governs.
     /// </summary>
     private EnumCompoundBendingStatus GetStatusOnOneSide(EnumBendingSign bendingSign, EnumSlsUls combination,
@@ -74,13 +74,13 @@ public class RectangularCompoundBendingFlexuralStatusAnalysis
 
         if (bendingSign == EnumBendingSign.Positive)
         {
-            return statusOnPositive is EnumCompoundBendingStatus.Tensile or EnumCompoundBendingStatus.Compression &&
+            return statusOnPositive is EnumCompoundBendingStatus.Tensile or EnumCompoundBendingStatus.FullyCompressed &&
                    negativeSide.BendingFromCentreOfGravity.MeganewtonMeters != 0
                 ? EnumCompoundBendingStatus.Unexplored
                 : statusOnPositive;
         }
 
-        return statusOnNegative is EnumCompoundBendingStatus.Tensile or EnumCompoundBendingStatus.Compression &&
+        return statusOnNegative is EnumCompoundBendingStatus.Tensile or EnumCompoundBendingStatus.FullyCompressed &&
                positiveSide.BendingFromCentreOfGravity.MeganewtonMeters != 0
             ? EnumCompoundBendingStatus.Unexplored
             : statusOnNegative;
@@ -98,7 +98,7 @@ public class RectangularCompoundBendingFlexuralStatusAnalysis
             if (IsFullyOnTension(combination))
                 status = EnumCompoundBendingStatus.FullyOnTension;
             else if (combination == EnumSlsUls.Uls ? IsFullyCompressedUls(bendingSign, side) : IsFullyCompressedSls(bendingSign))
-                status = bendingSign == EnumBendingSign.Positive ? EnumCompoundBendingStatus.CompressionBottomFibers : EnumCompoundBendingStatus.CompressionTopFibers;
+                status = bendingSign == EnumBendingSign.Positive ? EnumCompoundBendingStatus.EntirelyCompressedOnTop : EnumCompoundBendingStatus.EntirelyCompressedOnBottom;
             else if (combination == EnumSlsUls.Uls ? IsPartiallyCompressedUls(bendingSign, side) : IsPartiallyOnTensionSls(bendingSign, side))
                 status = bendingSign == EnumBendingSign.Positive
                     ? EnumCompoundBendingStatus.PartiallyCompressedBottomFibersAreStretched
@@ -113,7 +113,7 @@ public class RectangularCompoundBendingFlexuralStatusAnalysis
             status = AxialLoad.Meganewtons == 0
                 ? EnumCompoundBendingStatus.Unexplored
                 : AxialLoad.Meganewtons > 0
-                    ? EnumCompoundBendingStatus.Compression
+                    ? EnumCompoundBendingStatus.FullyCompressed
                     : EnumCompoundBendingStatus.Tensile;
         }
 

@@ -23,20 +23,20 @@ namespace KernelReinforcedConcrete.SectionT.TSectionUlsFlexural.FlexuralReinforc
             ISectionDesignResultsUlsFlexural result = new UlsDesignSectionFlexuralResults();
             switch (flexuralBendingStatus)
             {
-                case EnumCompoundBendingStatus.MBtmCompressedTopWithSmallLoad:
+                case EnumCompoundBendingStatus.CompleteCompression:
                     {
                         var calculator = new TSectionPartiallyCompressedSteelSectionCalculator();
                         result = calculator.GetResults(input);
                         break;
                     }
-                case EnumCompoundBendingStatus.MSignedWithHighLoad:
-                case EnumCompoundBendingStatus.MBtmCompressedTopCompressedWithHighLoad:
+                case EnumCompoundBendingStatus.FullyCompressed:
+                case EnumCompoundBendingStatus.CompressedNoBottomSteel:
                     {
                         var calculator = new TSectionFullyCompressedSteelSectionCalculator();
                         result = calculator.GetResults(input);
                         break;
                     }
-                case EnumCompoundBendingStatus.MSignedWithSmallLoad:
+                case EnumCompoundBendingStatus.FullyOnTension:
                     {
                         var calculator = new TSectionFullyOnTensionSteelSectionCalculator();
                         result = calculator.GetResults(input);
