@@ -240,12 +240,13 @@ namespace KreaV6Provider.Krea
         #region Binaire
 
         /// <summary>
-        /// Lignes ELS d'une phase et d'un écran (ok011) : le lecteur avance jusqu'au bloc demandé ; au début du flux
-        /// l'en-tête est passé
+        /// Lignes ELS d'une phase et d'un écran (ok011). Les appelants laissent le lecteur au début du flux ou après
+        /// leur sonde de l'en-tête et demandent des phases dans des ordres différents : le bloc est cherché depuis la fin
+        /// de l'en-tête, et le lecteur reste après lui
         /// </summary>
         public static List<LigneResultatsELS> ReadBinaryPhaseok11(BinaryReader br, int phase, int ecran, bool isDouble)
         {
-            if (br.BaseStream.Position == 0) br.BaseStream.Seek(isDouble ? 8 : 4, SeekOrigin.Begin);
+            br.BaseStream.Seek(isDouble ? 8 : 4, SeekOrigin.Begin);
             List<LigneResultatsELS> lignes = new List<LigneResultatsELS>();
             while (br.BaseStream.Position < br.BaseStream.Length)
             {
@@ -270,10 +271,11 @@ namespace KreaV6Provider.Krea
         }
 
         /// <summary>
-        /// Butées, convergence et itérations d'une phase et d'un écran (ok013)
+        /// Butées, convergence et itérations d'une phase et d'un écran (ok013), cherchées depuis le début du flux
         /// </summary>
         public static void ReadBinaryPhaseok13(BinaryReader br, ResultatsELS resultats, int phase, int ecran, bool isDouble)
         {
+            br.BaseStream.Seek(0, SeekOrigin.Begin);
             while (br.BaseStream.Position < br.BaseStream.Length)
             {
                 int blocPhase = br.ReadInt16();
@@ -291,13 +293,14 @@ namespace KreaV6Provider.Krea
         }
 
         /// <summary>
-        /// Efforts d'ancrage d'une phase (ok015 en ELS, ok065 en ELU), rangés dans l'écran de l'ancrage ; liaisons et
-        /// dalles (codes 4 et 7) dans les deux écrans
+        /// Efforts d'ancrage d'une phase (ok015 en ELS, ok065 en ELU), cherchés depuis le début du flux et rangés dans
+        /// l'écran de l'ancrage ; liaisons et dalles (codes 4 et 7) dans les deux écrans
         /// </summary>
         public static void ReadBinaryPhaseok1525(BinaryReader br, Project project, SerializableDictionary<KReaAction, ResultatsEffortsAncrage> ecran1,
             SerializableDictionary<KReaAction, ResultatsEffortsAncrage> ecran2, int phase)
         {
             ProjectAnchorData anchorData = new ProjectAnchorData(project);
+            br.BaseStream.Seek(0, SeekOrigin.Begin);
             while (br.BaseStream.Position < br.BaseStream.Length)
             {
                 int blocPhase = br.ReadInt16();
@@ -357,10 +360,12 @@ namespace KreaV6Provider.Krea
         }
 
         /// <summary>
-        /// Bloc (int16 phase, int16 écran, int16 n, n doubles) de la phase et de l'écran demandés ; null si absent
+        /// Bloc (int16 phase, int16 écran, int16 n, n doubles) de la phase et de l'écran demandés, cherché depuis le
+        /// début du flux ; null si absent
         /// </summary>
         private static double[] ReadBloc(BinaryReader br, int ecran, int phase)
         {
+            br.BaseStream.Seek(0, SeekOrigin.Begin);
             while (br.BaseStream.Position < br.BaseStream.Length)
             {
                 int blocPhase = br.ReadInt16();

@@ -64,6 +64,26 @@ public class KreaImportTests : IDisposable
     }
 
     [Fact]
+    public void ARequestedLoadCombinationBecomesAPhaseWithItsOwnEfforts()
+    {
+        string file = WriteProject(ulsTable: true, combination: true);
+        var source = new PhaseSource { KreaPhaseSourceFile = file, Number = 1 };
+        ServiceLocator.SetLocatorProvider(() => new PhaseLocator());
+        var provider = new KreaV6Provider.KreaPhasageProvider(source);
+
+        var phases = provider.ExtractPhases(null, out _);
+        Assert.Equal(new[] { "Excavation", "Excavation - Fundamental", "Earthquake" }, phases.Select(p => p.Name));
+        var combination = phases[1];
+        Assert.Equal((1, 1), (combination.Number, combination.CombinaisonNumber));
+
+        // The combination is computed as phase 3 of the archive, whose efforts are twice those of phase 1.
+        var sections = provider.GetCircularResults(combination, Length.FromMeters(1), Length.FromMeters(1), out _, out var limitState);
+        Assert.Equal(EnumLimitState.Sls_Uls, limitState);
+        Assert.Equal(40 * 2, sections[1].SlsTorsor.MyPos.KilonewtonMeters, 6);
+        Assert.Equal(40 * 2 * 1.35, sections[1].UlsTorsor.MyPos.KilonewtonMeters, 6);
+    }
+
+    [Fact]
     public void AnArchiveWithoutTheUlsTableGivesSlsOnly()
     {
         string file = WriteProject(ulsTable: false);
@@ -84,10 +104,22 @@ public class KreaImportTests : IDisposable
         protected override IEnumerable<object> DoGetAllInstances(Type serviceType) => Array.Empty<object>();
     }
 
-    private string WriteProject(bool ulsTable)
+    private int[] _archivePhases = { 1, 2 };
+
+    private string WriteProject(bool ulsTable, bool combination = false)
     {
         string path = Path.Combine(_dir, "wall.K6P");
         var project = new KreaProject(new ProjectOptions { EffectuerVerificationsELU = true }, null) { ProjectFilePath = path, LastCalculation = "2026-01-01 10:00" };
+        if (combination)
+        {
+            // Combination 1 requested for phase 1: the engine computes it as the phase after the last one, 3.
+            var table = project.ProjectOptions.CombinaisonsDeCharges;
+            table.IsEnabled = true;
+            table.Combinaisons.Add(new QuaviFen.CasDeCharges.Combinaison { Numero = 1, Nom = "Fundamental" });
+            table.PhasageCombinaisons.Add(new QuaviFen.CasDeCharges.TableauPhasageRow { NumPhase = 1, CombinaisonsDemandees = { 1 } });
+            table.PhasageCombinaisons.Add(new QuaviFen.CasDeCharges.TableauPhasageRow { NumPhase = 2 });
+            _archivePhases = new[] { 1, 2, 3 };
+        }
         var wall = project.DonneesProjet1;
         wall.ProprietesEcran.CoteTeteEcran.Value = 0;
         wall.ProprietesEcran.Sections.Add(new SectionEcran { CoteSection = { Value = -10 } });
@@ -100,15 +132,15 @@ public class KreaImportTests : IDisposable
 
         using var zip = ZipFile.Open(Path.Combine(_dir, "wall.K6R"), ZipArchiveMode.Create);
         Entry(zip, "file.time", Encoding.ASCII.GetBytes(project.LastCalculation));
-        Entry(zip, "file.info", Encoding.ASCII.GetBytes("1 1 3\n1 2 3\n"));
-        Entry(zip, "file.ok011", Records(w => { w.Write(0); Phases(w, p => { w.Write((short)1); w.Write((short)p); w.Write(Levels.Length); Lines(w, i => SlsLine(i)); }); }));
+        Entry(zip, "file.info", Encoding.ASCII.GetBytes(string.Concat(_archivePhases.Select(p => $"1 {p} 3\n"))));
+        Entry(zip, "file.ok011", Records(w => { w.Write(0); Phases(w, p => { w.Write((short)1); w.Write((short)p); w.Write(Levels.Length); Lines(w, i => SlsLine(i, p)); }); }));
         Entry(zip, "file.ok013", Records(w => Phases(w, p => { w.Write((short)p); w.Write((short)1); w.Write((short)1); w.Write((short)3); Doubles(w, 100, 50, 300, 200, 3, 4); })));
         Entry(zip, "file.ok015", Records(w => Phases(w, p => { w.Write((short)p); w.Write((short)0); })));
         Entry(zip, "file.ok065", Records(w => Phases(w, p => { w.Write((short)p); w.Write((short)0); })));
         foreach (string name in new[] { "file.ok061", "file.ok081", "file.ok071" })
             Entry(zip, name, Records(w => Phases(w, p => { w.Write((short)p); w.Write((short)1); w.Write((short)2); Doubles(w, 1, 250); })));
         if (ulsTable)
-            Entry(zip, "file.ok062", Records(w => Phases(w, p => { w.Write((short)p); w.Write((short)1); w.Write(Levels.Length); Lines(w, i => UlsLine(w, i)); })));
+            Entry(zip, "file.ok062", Records(w => Phases(w, p => { w.Write((short)p); w.Write((short)1); w.Write(Levels.Length); Lines(w, i => UlsLine(w, i, p)); })));
         Entry(zip, "file.ok021", Records(w => w.Write(0)));
         Entry(zip, "file.ok023", Records(w => Phases(w, p => { w.Write((short)p); w.Write((short)1); Doubles(w, 100, 50, 300, 200, 3, 4); })));
         Entry(zip, "file.okz01", Array.Empty<byte>());
@@ -116,33 +148,35 @@ public class KreaImportTests : IDisposable
     }
 
     // One SLS line (ok011): the 21 values of the line, here level, rotation, displacement, M, V, two soil states, ..., N.
-    private static double[] SlsLine(int i)
+    // Phase 3 (the combination) has twice the efforts of the others.
+    private static double[] SlsLine(int i, int phase)
     {
         var v = new double[21];
         v[0] = Levels[i];
-        v[3] = Sls[i, 0];
-        v[4] = Sls[i, 1];
-        v[19] = Sls[i, 2];
+        v[3] = Sls[i, 0] * Factor(phase);
+        v[4] = Sls[i, 1] * Factor(phase);
+        v[19] = Sls[i, 2] * Factor(phase);
         return v;
     }
 
+    private static double Factor(int phase) => phase == 3 ? 2 : 1;
+
     // One ULS line (316 bytes): two soil states, the 20 SLS values, then design M, V, ..., N among 39 doubles.
-    private static double[] UlsLine(BinaryWriter w, int i)
+    private static double[] UlsLine(BinaryWriter w, int i, int phase)
     {
         w.Write((short)0);
         w.Write((short)0);
         var v = new double[39];
         v[0] = Levels[i];
-        v[20] = Sls[i, 0] * 1.35;
-        v[21] = Sls[i, 1] * 1.35;
-        v[24] = Sls[i, 2] * 1.35;
+        v[20] = Sls[i, 0] * 1.35 * Factor(phase);
+        v[21] = Sls[i, 1] * 1.35 * Factor(phase);
+        v[24] = Sls[i, 2] * 1.35 * Factor(phase);
         return v;
     }
 
-    private static void Phases(BinaryWriter w, Action<int> phase)
+    private void Phases(BinaryWriter w, Action<int> phase)
     {
-        phase(1);
-        phase(2);
+        foreach (int p in _archivePhases) phase(p);
     }
 
     private static void Lines(BinaryWriter w, Func<int, double[]> line)
