@@ -84,11 +84,13 @@ namespace QuaviFen
         }
 
         /// <summary>
-        /// Toutes les actions d'un type, dans l'ordre des phases
+        /// Toutes les actions d'un type, dans l'ordre des phases ; sans les désactivations si onlyEnabled
         /// </summary>
         public List<KReaAction> GetAllActionsOfType(EnumActions type, bool onlyEnabled)
         {
-            return GetPhasesOrderedByBranchHierarchy().SelectMany(p => p.Actions).Where(a => a.TypeAction == type).ToList();
+            return GetPhasesOrderedByBranchHierarchy().SelectMany(p => p.Actions)
+                .Where(a => a.TypeAction == type && !(onlyEnabled && a is ActionDesactivable d && d.TypeActivation == EnumActiverDesactiver.Desactiver))
+                .ToList();
         }
 
         /// <summary>
