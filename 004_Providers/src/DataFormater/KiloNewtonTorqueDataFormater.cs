@@ -37,10 +37,8 @@ namespace Providers.DataFormater
 
         public Torque FromString(string newValue, EnumUnitSystem unitSystem)
         {
-            // An empty field gives NaN (see IsNan); text that does not parse keeps the current
-            // value.
-            if (newValue == string.Empty)
-                return Torque.FromKilonewtonMeters(double.NaN);
+            // Text that does not parse, an empty field included, keeps the current value (a
+            // quantity holds no NaN).
             if (!double.TryParse(newValue, NumberStyles.Float, CultureInfo.CurrentCulture, out var result))
                 return Value;
             return unitSystem == EnumUnitSystem.Metric ? Torque.FromKilonewtonMeters(result) : Torque.FromKilopoundForceFeet(result);

@@ -8,8 +8,7 @@ namespace Providers.Validation.ModelValidation.CircularPreliminaryDesign
 {
     /// <summary>
     /// Every component of a pile torsor must be given. A moment reads as its positive side when
-    /// positive, else its negative side when negative, zero when both are zero, and is missing
-    /// otherwise.
+    /// positive, else as its negative side.
     /// </summary>
     public class ValidatableCircularTorsorPreliminaryDesign : ValidatableModel<ICircularTorsorPreliminaryDesign>, IValidatableCircularTorsorPreliminaryDesign
     {
@@ -39,19 +38,7 @@ namespace Providers.Validation.ModelValidation.CircularPreliminaryDesign
 
         private static Torque GetMoment(Torque positive, Torque negative)
         {
-            if (positive > Torque.Zero)
-            {
-                return positive;
-            }
-            if (negative < Torque.Zero)
-            {
-                return negative;
-            }
-            if (positive.KilonewtonMeters == 0 && negative.KilonewtonMeters == 0)
-            {
-                return Torque.Zero;
-            }
-            return Torque.FromKilonewtonMeters(double.NaN);
+            return positive > Torque.Zero ? positive : negative;
         }
     }
 }
