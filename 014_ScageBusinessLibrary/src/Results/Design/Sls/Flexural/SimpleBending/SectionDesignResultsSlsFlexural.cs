@@ -42,11 +42,13 @@ public class SectionDesignResultsSlsFlexural : ISectionDesignResultsSlsFlexural
 
     public double AlphaSLimite { get; set; }
 
-    public Torque Mrc { get; set; } = Torque.Zero;
-
     public double MuCs { get; set; }
 
+    public Torque Mrc { get; set; } = Torque.Zero;
+
     public Length Zc { get; set; } = Length.Zero;
+
+    public Torque MR { get; set; } = Torque.Zero;
 
     public ISectionDesignResultsSlsFlexural Copy()
     {
