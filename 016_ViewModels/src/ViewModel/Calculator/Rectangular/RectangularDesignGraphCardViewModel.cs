@@ -101,8 +101,8 @@ namespace ViewModels.ViewModel.Calculator.Rectangular
                     // Under negative flexure both steel strains flip sign whenever the section is
                     // partially or fully compressed. The compressed concrete face is the bottom
                     // (-thickness/2), and its limit moves upward from there.
-                    espSteelTop = results.Design.Uls.NegativeFlexural.EpsilonS2 * 1000 * (results.Design.Uls.NegativeFlexural.CompoundBendingStatus == EnumCompoundBendingStatus.PartiallyCompressed || results.Design.Uls.NegativeFlexural.CompoundBendingStatus == EnumCompoundBendingStatus.FullyCompressed ? -1 : 1);
-                    espSteelBottom = results.Design.Uls.NegativeFlexural.EpsilonS1 * 1000 * (results.Design.Uls.NegativeFlexural.CompoundBendingStatus == EnumCompoundBendingStatus.PartiallyCompressed || results.Design.Uls.NegativeFlexural.CompoundBendingStatus == EnumCompoundBendingStatus.FullyCompressed ? -1 : 1);
+                    espSteelTop = results.Design.Uls.NegativeFlexural.EpsilonS2 * 1000 * (results.Design.Uls.NegativeFlexural.CompoundBendingStatus == EnumCompoundBendingStatus.PartialyCompressedRectangularSection || results.Design.Uls.NegativeFlexural.CompoundBendingStatus == EnumCompoundBendingStatus.FullyCompressed ? -1 : 1);
+                    espSteelBottom = results.Design.Uls.NegativeFlexural.EpsilonS1 * 1000 * (results.Design.Uls.NegativeFlexural.CompoundBendingStatus == EnumCompoundBendingStatus.PartialyCompressedRectangularSection || results.Design.Uls.NegativeFlexural.CompoundBendingStatus == EnumCompoundBendingStatus.FullyCompressed ? -1 : 1);
                     concreteTop = -rectangularGeometry.Thickness.Meters / 2;
                     concreteTopLimit = (-rectangularGeometry.Thickness.Meters / 2) + results.Design.Uls.NegativeFlexural.CompressedConcreteHeightReal.Meters;
 
@@ -118,7 +118,7 @@ namespace ViewModels.ViewModel.Calculator.Rectangular
                 if (designParameters.LoadSection.Sls.MPos.Value > 0)
                 {
                     espSteelTop = results.Design.Sls.PositiveFlexural.SigmaS2.Megapascals / results.Design.Sls.PositiveFlexural.AlphaE * (results.Design.Sls.PositiveFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.PartialyTensioned || results.Design.Sls.PositiveFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.FullyCompressedShortSpanWebs ? -1 : 1);
-                    espSteelBottom = results.Design.Sls.PositiveFlexural.SigmaS1.Megapascals / results.Design.Sls.PositiveFlexural.AlphaE * (results.Design.Sls.PositiveFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.PartiallyCompressed || results.Design.Sls.PositiveFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.FullyCompressedShortSpanWebs ? -1 : 1);
+                    espSteelBottom = results.Design.Sls.PositiveFlexural.SigmaS1.Megapascals / results.Design.Sls.PositiveFlexural.AlphaE * (results.Design.Sls.PositiveFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.PartialyCompressedRectangularSection || results.Design.Sls.PositiveFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.FullyCompressedShortSpanWebs ? -1 : 1);
                     concreteTop = (rectangularGeometry.Thickness.Meters / 2);
                     concreteTopLimit = (rectangularGeometry.Thickness.Meters / 2) - results.Design.Sls.PositiveFlexural.X.Meters;
 
@@ -130,7 +130,7 @@ namespace ViewModels.ViewModel.Calculator.Rectangular
                     // Under negative SLS flexure, the top and bottom bars take SigmaS1 and SigmaS2
                     // respectively, the reverse of the positive case.
                     espSteelTop = results.Design.Sls.NegativeFlexural.SigmaS1.Megapascals / results.Design.Sls.NegativeFlexural.AlphaE * (results.Design.Sls.NegativeFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.PartialyTensioned || results.Design.Sls.NegativeFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.FullyCompressedShortSpanWebs ? -1 : 1);
-                    espSteelBottom = results.Design.Sls.NegativeFlexural.SigmaS2.Megapascals / results.Design.Sls.NegativeFlexural.AlphaE * (results.Design.Sls.NegativeFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.PartiallyCompressed || results.Design.Sls.NegativeFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.FullyCompressedShortSpanWebs ? -1 : 1);
+                    espSteelBottom = results.Design.Sls.NegativeFlexural.SigmaS2.Megapascals / results.Design.Sls.NegativeFlexural.AlphaE * (results.Design.Sls.NegativeFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.PartialyCompressedRectangularSection || results.Design.Sls.NegativeFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.FullyCompressedShortSpanWebs ? -1 : 1);
                     concreteTop = -(rectangularGeometry.Thickness.Meters / 2);
                     concreteTopLimit = -(rectangularGeometry.Thickness.Meters / 2) + results.Design.Sls.NegativeFlexural.X.Meters;
 
