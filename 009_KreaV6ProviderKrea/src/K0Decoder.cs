@@ -773,7 +773,7 @@ namespace KreaV6Provider.Krea
                     msOpened.CopyTo(ms);
                     ms.Position = 0;
 
-                    using (BinaryReader br = new BinaryReader(ms))
+                    using (BinaryReader br = new BinaryReader(ms, Encoding.UTF8, true))
                     {
                         // passage des 4 premiers octets du fichier inutiles 
                         br.BaseStream.Seek(4, SeekOrigin.Current);

@@ -84,6 +84,20 @@ public class KreaImportTests : IDisposable
     }
 
     [Fact]
+    public void ATextArchiveIsReadToo()
+    {
+        string file = WriteProject(ulsTable: false, text: true);
+        var provider = new KreaV6Provider.KreaPhasageProvider(new PhaseSource { KreaPhaseSourceFile = file });
+        var phase = new global::ScageBusinessLibrary.Phasage.Phase { Number = 1, Name = "Excavation" };
+
+        var sections = provider.GetResults(phase, Length.FromMeters(1), out _, out var limitState);
+
+        Assert.Equal(EnumLimitState.Sls, limitState);
+        Assert.Equal(new[] { 0.0, -5, -10 }, sections.Where(s => s.Sls.MPos.KilonewtonMeters + s.Sls.MNeg.KilonewtonMeters != 0).Select(s => s.Level.Meters));
+        Assert.Equal(-8, sections[1].Sls.V.Kilonewtons, 6);
+    }
+
+    [Fact]
     public void AnArchiveWithoutTheUlsTableGivesSlsOnly()
     {
         string file = WriteProject(ulsTable: false);
@@ -106,10 +120,10 @@ public class KreaImportTests : IDisposable
 
     private int[] _archivePhases = { 1, 2 };
 
-    private string WriteProject(bool ulsTable, bool combination = false)
+    private string WriteProject(bool ulsTable, bool combination = false, bool text = false)
     {
         string path = Path.Combine(_dir, "wall.K6P");
-        var project = new KreaProject(new ProjectOptions { EffectuerVerificationsELU = true }, null) { ProjectFilePath = path, LastCalculation = "2026-01-01 10:00" };
+        var project = new KreaProject(new ProjectOptions { EffectuerVerificationsELU = !text }, null) { ProjectFilePath = path, LastCalculation = "2026-01-01 10:00" };
         if (combination)
         {
             // Combination 1 requested for phase 1: the engine computes it as the phase after the last one, 3.
@@ -133,6 +147,15 @@ public class KreaImportTests : IDisposable
         using var zip = ZipFile.Open(Path.Combine(_dir, "wall.K6R"), ZipArchiveMode.Create);
         Entry(zip, "file.time", Encoding.ASCII.GetBytes(project.LastCalculation));
         Entry(zip, "file.info", Encoding.ASCII.GetBytes(string.Concat(_archivePhases.Select(p => $"1 {p} 3\n"))));
+        if (text)
+        {
+            // Text records: phase, wall, two columns, then the 21 values of a line at columns 4 to 23 and 26.
+            Entry(zip, "file.ok011", Encoding.ASCII.GetBytes(string.Concat(_archivePhases.SelectMany(p => Enumerable.Range(0, Levels.Length).Select(i =>
+                $"{p} 1 0 0 {string.Join(" ", SlsLine(i, p).Take(20).Select(v => v.ToString(System.Globalization.CultureInfo.InvariantCulture)))} 0 0 0\n")))));
+            Entry(zip, "file.ok013", Encoding.ASCII.GetBytes(string.Concat(_archivePhases.Select(p => $"{p} 1 100 50 300 200 3 4\n"))));
+            Entry(zip, "file.ok015", Array.Empty<byte>());
+            return path;
+        }
         Entry(zip, "file.ok011", Records(w => { w.Write(0); Phases(w, p => { w.Write((short)1); w.Write((short)p); w.Write(Levels.Length); Lines(w, i => SlsLine(i, p)); }); }));
         Entry(zip, "file.ok013", Records(w => Phases(w, p => { w.Write((short)p); w.Write((short)1); w.Write((short)1); w.Write((short)3); Doubles(w, 100, 50, 300, 200, 3, 4); })));
         Entry(zip, "file.ok015", Records(w => Phases(w, p => { w.Write((short)p); w.Write((short)0); })));
