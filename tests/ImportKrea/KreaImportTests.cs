@@ -18,7 +18,8 @@ public class ImportKreaCollection
 
 /// <summary>
 /// Job 7: a project file of the other program (.K6P, XML) and its result archive (.K6R, binary records) made here, then
-/// read through 005's provider the way 004 builds it, down to the phases and the ULS/SLS efforts per level.
+/// read through 004's KreaPhasageInfosProvider (which picks 005's V6 provider by the extension), down to the phases and
+/// the ULS/SLS efforts per level.
 /// </summary>
 [Collection("ImportKrea")]
 public class KreaImportTests : IDisposable
@@ -38,7 +39,7 @@ public class KreaImportTests : IDisposable
         var source = new PhaseSource { KreaPhaseSourceFile = file, Number = 2, PhaseSourceType = EnumPhaseSourceType.Krea };
         ServiceLocator.SetLocatorProvider(() => new PhaseLocator());
 
-        var provider = new KreaV6Provider.KreaPhasageProvider(source);
+        var provider = new global::Providers.KreaPhasageInfosProvider(source);
         var phases = provider.ExtractPhases(null, out _);
 
         Assert.Equal(new[] { "Excavation", "Earthquake" }, phases.Select(p => p.Name));
