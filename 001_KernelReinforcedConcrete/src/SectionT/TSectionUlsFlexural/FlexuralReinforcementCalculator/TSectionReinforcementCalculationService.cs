@@ -23,13 +23,13 @@ namespace KernelReinforcedConcrete.SectionT.TSectionUlsFlexural.FlexuralReinforc
             ISectionDesignResultsUlsFlexural result = new UlsDesignSectionFlexuralResults();
             switch (flexuralBendingStatus)
             {
-                case EnumCompoundBendingStatus.CompleteCompression:
+                case EnumCompoundBendingStatus.FullyCompressed:
                     {
                         var calculator = new TSectionPartiallyCompressedSteelSectionCalculator();
                         result = calculator.GetResults(input);
                         break;
                     }
-                case EnumCompoundBendingStatus.FullyCompressed:
+                case EnumCompoundBendingStatus.CompleteCompression:
                 case EnumCompoundBendingStatus.CompressedNoBottomSteel:
                     {
                         var calculator = new TSectionFullyCompressedSteelSectionCalculator();
