@@ -37,6 +37,7 @@ public class SectionDesignResultsSlsFlexural : ISectionDesignResultsSlsFlexural
 
     public Length X { get; set; } = Length.Zero;
 
+    // Complementary values of the rectangular SLS design (001 RectangularSlsDesignService).
     public double AlphaS { get; set; }
 
     public double AlphaSLimite { get; set; }
