@@ -242,7 +242,7 @@ public class CircularPhaseAnalyser
             // last zone extends to negative infinity, so any level below the first zone's top
             // finds a zone. A level above the first Level matches nothing and returns the
             // default-constructed domain.
-            var zbottom = iStep + 1 < Input.SigmaSlsZones.Count ? Input.SigmaSlsZones[iStep+1].Level : Length.FromMeters(double.NegativeInfinity);
+            var zbottom = iStep + 1 < Input.SigmaSlsZones.Count ? Input.SigmaSlsZones[iStep+1].Level : Length.FromMeters(double.MinValue);
 
             // For example, zones at levels 0 m and -5 m give (-5, 0] for the first and (-inf, -5]
             // for the second. A level of -5 m falls in the second zone.

@@ -109,8 +109,8 @@ namespace KernelScage.Rectangular
 
             double a1 = double.NaN;
             double a2 = double.NaN;
-            Length b1 = Length.FromMeters(double.NaN);
-            Length b2 = Length.FromMeters(double.NaN);
+            Length b1 = Length.Zero;
+            Length b2 = Length.Zero;
             if (Math.Abs(mA1.KilonewtonMeters - mA2.KilonewtonMeters) < Constants.ToleranceDouble) //Segment A1A2 is vertical
             {
                 segment1IsVertical = true;
@@ -139,10 +139,11 @@ namespace KernelScage.Rectangular
                 b2 = Length.FromMeters(zB1.Meters - a2 * mB1.KilonewtonMeters);
             }
 
-            // Two constant-moment segments give NaN; callers receive NaN rather than an exception.
+            // Two constant-moment segments do not cross: the level returned lies beyond every interval
+            // (UnitsNet 5 takes no NaN), so callers find it outside rather than get an exception.
             if (segment1IsVertical && segment2IsVertical)//This situation should not occur
             {
-                z = Length.FromMeters(double.NaN);
+                z = Length.FromMeters(double.MaxValue);
             }
             else if (segment1IsVertical)
             {

@@ -47,8 +47,8 @@ internal class LoadsSectionByInterpolationGenerator : EffortAccesor
         var xv2 = false;
         double q = double.NaN;
         double w = double.NaN;
-        var zCa = Length.FromMeters(double.NaN);
-        var zcb = Length.FromMeters(double.NaN);
+        var zCa = Length.Zero;
+        var zcb = Length.Zero;
         var z1 = _sectionA1.Loads.Level;
         var z2 = _sectionA2.Loads.Level;
         var z3 = _sectionB1.Loads.Level;
@@ -114,12 +114,12 @@ internal class LoadsSectionByInterpolationGenerator : EffortAccesor
             zcb = Length.FromMeters(z3.Meters - w * m3.KilonewtonMeters);
         }
 
-        // With both segments at constant moment there is no single crossing. NaN flows into the
-        // returned section as its chosen moment.
+        // With both segments at constant moment there is no single crossing: a zero moment at a level
+        // beyond the wall (UnitsNet 5 takes no NaN).
         if (xCa && xCb)
         {
-            xp = Torque.FromKilonewtonMeters(double.NaN);
-            l = Length.FromMeters(double.NaN);
+            xp = Torque.Zero;
+            l = Length.FromMeters(double.MaxValue);
         }
         else if (xCa)
         {

@@ -185,7 +185,7 @@ namespace KernelScage.Rectangular
 
         /// <summary>
         /// Reads a level-to-area diagram: an exact level match returns its value, otherwise linear
-        /// interpolation is used. NaN marks a level outside the diagram.
+        /// interpolation is used. A level outside the diagram has no steel (zero; UnitsNet 5 takes no NaN).
         /// </summary>
         private static Area GetValueAt(Length level, List<Tuple<Length, Area>> diagram)
         {
@@ -202,7 +202,7 @@ namespace KernelScage.Rectangular
 
             if (first == null)
             {
-                return Area.FromSquareCentimeters(double.NaN);
+                return Area.Zero;
             }
 
             int indexBefore = diagram.IndexOf(first);
@@ -211,7 +211,7 @@ namespace KernelScage.Rectangular
             // interpolated.
             if (indexBefore == 0) //First element
             {
-                return Area.FromSquareCentimeters(double.NaN);
+                return Area.Zero;
             }
 
             var before = diagram[indexBefore - 1];

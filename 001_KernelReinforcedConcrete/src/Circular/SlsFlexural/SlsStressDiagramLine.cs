@@ -58,12 +58,12 @@ public class SlsStressDiagramLine {
 	}
 
 	/// <summary>
-	/// Distance (m) from the tangent where the concrete stress is y (MPa); infinite for a uniform
-	/// diagram.
+	/// Distance (m) from the tangent where the concrete stress is y (MPa). A uniform diagram has
+	/// that stress everywhere: the bottom fibre (0) is returned.
 	/// </summary>
 	public double GetXFromY(double y) {
 		if(Slope == 0)
-			return y >= OrdinateAtOrigin ? double.PositiveInfinity : double.NegativeInfinity;
+			return 0;
 		return (y - OrdinateAtOrigin) / Slope;
 	}
 }

@@ -20,7 +20,7 @@ public class NeutralAxis {
 
 	internal NeutralAxis(AppliedTorsor appliedTorsor, double level) {
 		Direction = CircularSectionModel.GetDirection(appliedTorsor);
-		Level = Length.FromMeters(level);
+		_level = level;
 		// N = 0 and M = 0: there is no stress, hence no side.
 		IsEmpty = double.IsNaN(level);
 	}
@@ -30,11 +30,10 @@ public class NeutralAxis {
 	}
 
 	/// <summary>
-	/// Level of the axis from the centre along the bending direction.
+	/// Level of the axis from the centre along the bending direction, in m; ±∞ when the whole
+	/// section has one sign (kept as a double: UnitsNet 5 takes no infinity).
 	/// </summary>
-	public Length Level {
-		get;
-	}
+	private readonly double _level;
 
 	private bool IsEmpty {
 		get;
@@ -48,7 +47,7 @@ public class NeutralAxis {
 			return Length.Zero;
 
 		double h = point.X.Meters * Direction.Ux + point.Y.Meters * Direction.Uy;
-		return Length.FromMeters(h - Level.Meters);
+		return Length.FromMeters(double.IsInfinity(_level) ? Math.Sign(h - _level) * double.MaxValue : h - _level);
 	}
 
 	public EnumStressStatus GetPointStatus(Point2D point) {
@@ -56,9 +55,9 @@ public class NeutralAxis {
 			return EnumStressStatus.None;
 
 		double h = point.X.Meters * Direction.Ux + point.Y.Meters * Direction.Uy;
-		if(h > Level.Meters)
+		if(h > _level)
 			return EnumStressStatus.Compression;
-		return h < Level.Meters ? EnumStressStatus.Traction : EnumStressStatus.None;
+		return h < _level ? EnumStressStatus.Traction : EnumStressStatus.None;
 	}
 
 	private static double GetHomogeneousLevel(AppliedTorsor appliedTorsor, CircularSection circularSection) {
