@@ -612,15 +612,15 @@ namespace KernelScage.Shared
         /// <summary>
         /// The top is the highest first section and the bottom is the lowest last section across
         /// all phases. Each phase must hold at least one section. With no phases, the results stay
-        /// at the infinities.
+        /// at the extreme doubles (UnitsNet 5 holds no infinity).
         /// </summary>
         internal void GetTopAndBottomLevel(
             List<IPhase> phases
             , out Length topLevel
             , out Length bottomLevel)
         {
-            topLevel = Length.FromMeters(double.NegativeInfinity);
-            bottomLevel = Length.FromMeters(double.PositiveInfinity);
+            topLevel = Length.FromMeters(double.MinValue);
+            bottomLevel = Length.FromMeters(double.MaxValue);
 
             foreach (var phase in phases)
             {

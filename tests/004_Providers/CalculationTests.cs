@@ -1,0 +1,172 @@
+using CommonServiceLocator;
+using Providers.Calculation;
+using Providers.Files;
+using Providers.Files.Results;
+using ScageBusinessLibrary;
+using ScageBusinessLibrary.CalcParameters;
+using ScageBusinessLibrary.KernelExchange;
+using ScageBusinessLibrary.Loads;
+using ScageBusinessLibrary.Phasage;
+using ScageBusinessLibrary.Wall;
+using SydeNo.InterProcessCommunication.UserInterface;
+using UnitsNet;
+
+namespace Tests.Providers;
+
+/// <summary>
+/// Calculations through ScageCalculationProvider with the real kernel program, which the build
+/// puts beside the tests (the test project references 008).
+/// </summary>
+public class CalculationTests
+{
+    private static readonly double[] Levels = { 0, -2, -4, -6 };
+    private static readonly double[] Moments = { 0, 300, 200, 0 };
+
+    /// <summary>
+    /// A saved project with one envelope holding one phase; the phase's loads are set by the caller.
+    /// </summary>
+    private static (IScageFile file, IScageProject project, IPhase phase, string path) NewProject(WallSectionType sectionType)
+    {
+        ProvidersLocator.Install();
+        var file = ServiceLocator.Current.GetInstance<IScageFile>();
+        var project = file.ProjectCaseManager.CurrentCase.ScageProject;
+        project.CalculationParameters.SectionType = sectionType;
+        project.CalculationParameters.ProjectType = ProjectType.DetailedDesign;
+        project.CalculationParameters.RectangularSectionGeometry.Thickness = Length.FromMeters(0.6);
+        project.CalculationParameters.RectangularSectionGeometry.Width = Length.FromMeters(1);
+        project.CalculationParameters.CircularSectionGeometry.Diameter = Length.FromMeters(1);
+        var parameters = project.Phasage.PhasageParameters;
+        parameters.MaxCalculationStep = Length.FromMeters(0.5);
+        parameters.Dtop = parameters.Dbottom = Length.FromMeters(0.06);
+
+        var envelope = ServiceLocator.Current.GetInstance<IEnvelope>();
+        envelope.Number = 1;
+        envelope.UlsSituation = EnumUlsSituation.Transient;
+        envelope.SlsSituation = EnumSlsSituation.Permanent;
+        var zone = ServiceLocator.Current.GetInstance<ISigmaSlsZone>();
+        zone.SigmaSls = zone.SigmaSlsLeft = zone.SigmaSlsRight = Pressure.FromMegapascals(300);
+        envelope.SigmaSlsZones.Add(zone);
+        project.Phasage.AddEnvelope(envelope);
+        var phase = ServiceLocator.Current.GetInstance<IPhase>();
+        phase.Name = "P1";
+        phase.Number = 1;
+        phase.RefEnvelope = envelope;
+        project.Phasage.AddPhase(phase);
+
+        var path = Path.Combine(Path.GetTempPath(), $"h004_{Guid.NewGuid():N}.scg");
+        file.ProjectInfos.ProjectFilePath = path;
+        file.GetSerializerProxy().Serialize(path);
+        return (file, project, phase, path);
+    }
+
+    private static void Delete(string path)
+    {
+        File.Delete(path);
+        File.Delete(ResultFilePathResolver.GetResultFilePath(path));
+    }
+
+    /// <summary>
+    /// Job 8: module 1 of a rectangular wall gives results along the whole wall, stored for the
+    /// envelope in the project's result file where the steel-sections tab reads them.
+    /// </summary>
+    [Fact]
+    public async Task RectangularWallModule1StoresRequiredSteel()
+    {
+        var (file, project, phase, path) = NewProject(WallSectionType.Rectangular);
+        try
+        {
+            for (var i = 0; i < Levels.Length; i++)
+            {
+                var loads = ServiceLocator.Current.GetInstance<ILoadsSection>();
+                loads.Level = Length.FromMeters(Levels[i]);
+                loads.Uls.MPos = Torque.FromKilonewtonMeters(Moments[i] * 1.35);
+                loads.Sls.MPos = Torque.FromKilonewtonMeters(Moments[i]);
+                phase.LoadsSection.Add(loads);
+            }
+
+            await new ScageCalculationProvider().Calculate(false, file, false);
+
+            var results = new Module1RectangularFileResultProvider(path, file.ProjectCaseManager.CurrentCase.Id).GetResults(1);
+            var levels = Assert.Single(results).LoadResults.Select(r => r.Loads.Level.Meters).ToList();
+            Assert.Equal((0d, -6d), (levels.Max(), levels.Min()));
+        }
+        finally
+        {
+            ScageCalculationProvider.Shutdown();
+            Delete(path);
+        }
+    }
+
+    /// <summary>
+    /// Job 9: module 1 of a circular pile gives one result per phase of the envelope.
+    /// </summary>
+    [Fact]
+    public async Task CircularPileModule1StoresResults()
+    {
+        var (file, project, phase, path) = NewProject(WallSectionType.Circular);
+        try
+        {
+            for (var i = 0; i < Levels.Length; i++)
+            {
+                var loads = ServiceLocator.Current.GetInstance<ICircularLoadsSection>();
+                loads.Level = Length.FromMeters(Levels[i]);
+                loads.Number = i + 1;
+                loads.UlsTorsor.FillWith(0);
+                loads.SlsTorsor.FillWith(0);
+                loads.UlsTorsor.N = Force.FromKilonewtons(1500);
+                loads.UlsTorsor.MxPos = Torque.FromKilonewtonMeters(Moments[i] * 1.35);
+                loads.SlsTorsor.N = Force.FromKilonewtons(1100);
+                loads.SlsTorsor.MxPos = Torque.FromKilonewtonMeters(Moments[i]);
+                phase.CircularLoadsSection.Add(loads);
+            }
+
+            await new ScageCalculationProvider().Calculate(false, file, false);
+
+            var results = new Module1CircularFileResultProvider(path, file.ProjectCaseManager.CurrentCase.Id, false).GetResults(1);
+            Assert.NotNull(results);
+            Assert.NotEmpty(Assert.Single(results.CircularPhaseResults).LoadResults);
+        }
+        finally
+        {
+            ScageCalculationProvider.Shutdown();
+            Delete(path);
+        }
+    }
+
+    /// <summary>
+    /// Job 11: the section calculator sends its line to service 0, gets one result back and finds
+    /// it again in the result file.
+    /// </summary>
+    [Fact]
+    public void SectionCalculationGivesSteelForTheLine()
+    {
+        var (file, project, _, path) = NewProject(WallSectionType.Rectangular);
+        try
+        {
+            var line = ServiceLocator.Current.GetInstance<ISectionCalculationParameters>();
+            line.UlsSituation = EnumUlsSituation.Transient;
+            line.SlsSituation = EnumSlsSituation.Permanent;
+            line.SteelPositionModule1.Dbottom = line.SteelPositionModule1.Dtop = Length.FromMeters(0.06);
+            line.SlsSigmaLeft = line.SlsSigmaRight = Pressure.FromMegapascals(300);
+            line.LoadSection.Uls.MPos = Torque.FromKilonewtonMeters(400);
+            line.LoadSection.Sls.MPos = Torque.FromKilonewtonMeters(300);
+            var save = new SaveResultsParameters { FilePath = path, ResultFilePath = ResultFilePathResolver.GetResultFilePath(path), CaseId = file.ProjectCaseManager.CurrentCase.Id };
+
+            var results = new ScageCalculationProvider().CalculateDesignLines(save, new RectangularDesignCalculationInput
+            {
+                DesignParameters = [line],
+                Geometry = project.CalculationParameters.RectangularSectionGeometry,
+                WallMaterial = project.WallMaterial,
+                DefaultCalculation = false,
+            });
+
+            Assert.Single(results);
+            Assert.Single(new RectangularFileResultProvider(path, file.ProjectCaseManager.CurrentCase.Id).GetResults());
+        }
+        finally
+        {
+            ScageCalculationProvider.Shutdown();
+            Delete(path);
+        }
+    }
+}
