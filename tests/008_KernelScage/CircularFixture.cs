@@ -51,6 +51,21 @@ internal static class CircularFixture
         return parameters;
     }
 
+    /// <summary>
+    /// The same bars and rings as a cage from 0 m down to −10 m.
+    /// </summary>
+    public static ICircularCage Cage(CircularSectionGeometry geometry)
+    {
+        var parameters = DesignParameters(geometry);
+        var bar = parameters.LongitudinalBar;
+        var element = bar.ParentCircularCageElement;
+        element.Ztop = bar.Ztop = parameters.TransversalZone.Ztop = Length.Zero;
+        element.Zbottom = bar.Zbottom = Length.FromMeters(-10);
+        element.GetTransversalZoneItemsNotOrdered().Clear();
+        element.AddTransversalZone(parameters.TransversalZone);
+        return bar.ParentCircularCage;
+    }
+
     public static CircularTorsor Torsor(double nMn, double mxMnm, double vyMn = 0) => new()
     {
         N = Force.FromMeganewtons(nMn),

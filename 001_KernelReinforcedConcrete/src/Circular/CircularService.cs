@@ -684,7 +684,8 @@ namespace KernelReinforcedConcrete.Circular
 
 			// Equivalent diameter = Σφ² / Σφ over the retained bars. Example: φ 0.025 and 0.032 m
 			// give (0.000625 + 0.001024) / 0.057 ≈ 0.0289 m.
-			Length equivalentDiameter = Length.FromMeters(sumSquareDiameters / sumDiameters);
+			// Without any retained bar there is no diameter: zero (UnitsNet 5 takes no NaN).
+			Length equivalentDiameter = Length.FromMeters(sumDiameters > 0 ? sumSquareDiameters / sumDiameters : 0);
 
 			if (totalSteelTensionArea > Area.Zero)
 				return new BarAnalyseResultsForCrackOpening

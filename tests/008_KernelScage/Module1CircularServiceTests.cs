@@ -1,0 +1,58 @@
+using KernelScage.Services;
+using ScageBusinessLibrary.CalcParameters;
+using ScageBusinessLibrary.KernelInputs;
+using ScageBusinessLibrary.Loads;
+using ScageBusinessLibrary.Phasage;
+using ScageBusinessLibrary.Serialization;
+using ScageBusinessLibrary.Wall;
+using UnitsNet;
+
+namespace Tests.KernelScage;
+
+public class Module1CircularServiceTests
+{
+    [Fact]
+    public void Service4_ChecksThePileAlongEachPhase()
+    {
+        var geometry = new CircularSectionGeometry { Diameter = Length.FromMeters(1) };
+        var phase = new Phase
+        {
+            RefEnvelope = Module1RectangularServiceTests.Envelope(),
+            BendingMode = EnumBendingMode.CombinedBiaxialFlexion,
+            CircularLoadsSection =
+            [
+                new CircularLoadsSection { Level = Length.Zero, UlsTorsor = CircularFixture.Torsor(2, 0.2, 0.1), SlsTorsor = CircularFixture.Torsor(1.5, 0.15) },
+                new CircularLoadsSection { Level = Length.FromMeters(-5), UlsTorsor = CircularFixture.Torsor(2, 0.8, 0.3), SlsTorsor = CircularFixture.Torsor(1.5, 0.5) },
+                new CircularLoadsSection { Level = Length.FromMeters(-10), UlsTorsor = CircularFixture.Torsor(2, 0.1, 0.1), SlsTorsor = CircularFixture.Torsor(1.5, 0.05) }
+            ]
+        };
+        IModule1CircularInput input = new Module1CircularInput
+        {
+            UlsSituation = EnumUlsSituation.Transient,
+            SlsSituation = EnumSlsSituation.Permanent,
+            WallMaterial = CircularFixture.Material(),
+            CircularSection = geometry,
+            CircularCage = CircularFixture.Cage(geometry),
+            PhasesItems = [phase],
+            SigmaSlsZones = Module1RectangularServiceTests.Envelope().SigmaSlsZones,
+            PersonnalizedLevels = [],
+            OffsetLength = Length.Zero,
+            MaxCalculationStep = Length.FromMeters(2.5),
+            RecalculateShiftedDiagrams = true,
+            DoReinforcedConcreteCalculation = true
+        };
+
+        var (version, code, reply) = KernelRequest.Send(new Module1CircularService(0), 2, w => SerializationUtils.Serialize(input, w));
+
+        Assert.Equal((1, 1), (version, code));
+        var results = SerializationUtils.DeSerializeModule1CircularResults(reply, true);
+        Assert.True(results.IsReinforcedConcreteCalculationDone);
+        // NF P 94-262 maximum: 4 % of π · 1² / 4 = 0.031416 m².
+        Assert.Equal(0.031416, results.CircularCageResults.MaximalLongitudinalSteelSection.SquareMeters, 6);
+        var levels = Assert.Single(results.CircularPhaseResults).LoadResults;
+        // Every 2.5 m from 0 to −10 m; the most loaded level (−5 m, 0.8 MN·m) mobilises the most.
+        Assert.Equal([0, -2.5, -5, -7.5, -10], levels.Select(l => l.Loads.Level.Meters));
+        Assert.All(levels, l => Assert.True(l.UlsCircularResults.IsValid && l.SlsCircularResults.IsValid));
+        Assert.Equal(levels.Max(l => l.UlsCircularResults.MobilizationRateOfBendingStrength), levels[2].UlsCircularResults.MobilizationRateOfBendingStrength);
+    }
+}
