@@ -299,19 +299,25 @@ namespace Providers.Calculation
         }
 
         /// <summary>
-        /// The kernel folder if set, the program folder, then the kernel project's build output
+        /// The kernel's launcher, else its assembly (started through the dotnet host), looked for
+        /// in the kernel folder if set, the program folder, then the kernel project's build output
         /// (008_KernelScage/bin/&lt;configuration&gt;/&lt;framework&gt;) in a folder above the program,
         /// preferring the program's own configuration and framework.
         /// </summary>
         private static string FindKernelPath()
         {
+            return FindKernelFile(ProcessName) ?? FindKernelFile(KernelAssemblyName + ".dll");
+        }
+
+        private static string FindKernelFile(string fileName)
+        {
             var baseDirectory = AppContext.BaseDirectory;
             var candidates = new List<string>();
             if (!string.IsNullOrEmpty(KernelFolder))
             {
-                candidates.Add(Path.Combine(KernelFolder, ProcessName));
+                candidates.Add(Path.Combine(KernelFolder, fileName));
             }
-            candidates.Add(Path.Combine(baseDirectory, ProcessName));
+            candidates.Add(Path.Combine(baseDirectory, fileName));
 
             var found = candidates.FirstOrDefault(File.Exists);
             if (found != null)
@@ -327,7 +333,7 @@ namespace Providers.Calculation
                 {
                     continue;
                 }
-                return Directory.GetFiles(kernelBin, ProcessName, SearchOption.AllDirectories)
+                return Directory.GetFiles(kernelBin, fileName, SearchOption.AllDirectories)
                     .OrderByDescending(p => p.Split(Path.DirectorySeparatorChar).Count(part => baseParts.Contains(part)))
                     .ThenByDescending(File.GetLastWriteTimeUtc)
                     .FirstOrDefault();

@@ -216,6 +216,13 @@ namespace SydeNo.InterProcessCommunication.UserInterface
 
 
                 _kernelServer.StartInfo.FileName = this._processName;
+                // A kernel built without its own launcher (a .dll) is started through the dotnet
+                // host, with the assembly path ahead of the ports.
+                if (this._processName.EndsWith(".dll", StringComparison.OrdinalIgnoreCase))
+                {
+                    _kernelServer.StartInfo.FileName = "dotnet";
+                    _kernelServer.StartInfo.Arguments = "\"" + this._processName + "\" " + _kernelServer.StartInfo.Arguments;
+                }
 
                 _kernelServer.Start();
                 // Asynchronous reads drain the redirected output and error streams so the child
