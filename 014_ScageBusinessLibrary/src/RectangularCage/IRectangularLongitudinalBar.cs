@@ -8,7 +8,7 @@ namespace ScageBusinessLibrary.RectangularCage
     /// <summary>
     /// Longitudinal bar on one side of a rectangular element.
     /// </summary>
-    public interface IRectangularLongitudinalBar : ILongitudinalBar, IPositionnableObject
+    public interface IRectangularLongitudinalBar : ILongitudinalBar, IPositionnableObject, ISteelBarObject
     {
         IRectangularCage ParentRectangularCage { get; }
 
@@ -23,6 +23,10 @@ namespace ScageBusinessLibrary.RectangularCage
         EnumSide Side { get; set; }
 
         IBarType BarType { get; set; }
+
+        new Mass GetMass();
+
+        new Length GetTotalNeededBarLength();
 
         List<IBar> BarItems { get; }
 

@@ -10,6 +10,15 @@ namespace ScageBusinessLibrary.Wall;
 [Serializable]
 public class Concrete : IConcrete
 {
+    /// <summary>
+    /// Strength classes of EN 1992-1-1 Table 3.1, offered when a concrete is chosen.
+    /// </summary>
+    public static IEnumerable<string> ConcreteClassesNames { get; } = new[]
+    {
+        "C12/15", "C16/20", "C20/25", "C25/30", "C30/37", "C35/45", "C40/50", "C45/55",
+        "C50/60", "C55/67", "C60/75", "C70/85", "C80/95", "C90/105"
+    };
+
     public string ConcreteName { get; set; } = "C30/37";
 
     public Pressure Fck { get; set; } = Pressure.FromMegapascals(30);

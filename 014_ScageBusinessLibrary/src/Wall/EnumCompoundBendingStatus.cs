@@ -53,7 +53,8 @@ namespace ScageBusinessLibrary.Wall
         BendingTraction_N,
         BendingTraction_Mx,
         BendingTraction_And_Compression_Mx,
-        BendingCompression_Mx
+        BendingCompression_Mx,
+        CompressedDoublyReinforcedSymmetricalFlexure
     }
 
 }

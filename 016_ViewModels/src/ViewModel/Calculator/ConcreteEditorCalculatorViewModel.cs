@@ -24,7 +24,7 @@ namespace ViewModels.ViewModel.Calculator
 		/// picked up.
 		/// </summary>
 		protected override IWallMaterial Source => _context.ReinforcedConcreteCalculator.WallMaterial;
-		public override bool IsStandardAnnexFrench => _context.ReinforcedConcreteCalculator.WallMaterial.StandardAnnex == StandardAnnexEnum.Francaise;
+		public override bool IsStandardAnnexFrench => _context.ReinforcedConcreteCalculator.WallMaterial.StandardAnnex == StandardAnnexEnum.Eurocode;
 
 		protected override void Notify()
 			=> ServiceLocator.Current.GetInstance<IMessenger>().Send(new DataChangedCalculatorMessage());

@@ -192,8 +192,8 @@ namespace ViewModels.ViewModel.Calculator
                 }
                 else
                 {
-                    steelValue2 = results.Design.Uls.NegativeFlexural.EpsilonS2 * 1000 * ((results.Design.Uls.NegativeFlexural.CompoundBendingStatus == EnumCompoundBendingStatus.CompressedBottom || results.Design.Uls.NegativeFlexural.CompoundBendingStatus == EnumCompoundBendingStatus.CompressedDoublyReinforcedSymmetricalFlexure) ? -1 : 1);
-                    steelValue1 = results.Design.Uls.NegativeFlexural.EpsilonS1 * 1000 * ((results.Design.Uls.NegativeFlexural.CompoundBendingStatus == EnumCompoundBendingStatus.CompressedBottom || results.Design.Uls.NegativeFlexural.CompoundBendingStatus == EnumCompoundBendingStatus.CompressedDoublyReinforcedSymmetricalFlexure) ? -1 : 1);
+                    steelValue2 = results.Design.Uls.NegativeFlexural.EpsilonS2 * 1000 * ((results.Design.Uls.NegativeFlexural.CompoundBendingStatus == EnumCompoundBendingStatus.PcOnBottom || results.Design.Uls.NegativeFlexural.CompoundBendingStatus == EnumCompoundBendingStatus.CompressedDoublyReinforcedSymmetricalFlexure) ? -1 : 1);
+                    steelValue1 = results.Design.Uls.NegativeFlexural.EpsilonS1 * 1000 * ((results.Design.Uls.NegativeFlexural.CompoundBendingStatus == EnumCompoundBendingStatus.PcOnBottom || results.Design.Uls.NegativeFlexural.CompoundBendingStatus == EnumCompoundBendingStatus.CompressedDoublyReinforcedSymmetricalFlexure) ? -1 : 1);
                     concreteCenter = -tSection.H.Meters / 2;
                     concreteFader = -tSection.H.Meters / 2 + results.Design.Uls.NegativeFlexural.CompressedConcreteHeightReal.Meters;
                     concreteMax = results.Design.Uls.NegativeFlexural.EpsilonConcreteMax * 1000;
@@ -206,8 +206,8 @@ namespace ViewModels.ViewModel.Calculator
                 {
                     // SLS steel stress is divided by AlphaE, which brings it to the same scale as
                     // the concrete stress on the shared axis.
-                    steelValue2 = results.Design.Sls.PositiveFlexural.SigmaS2.Megapascals / results.Design.Sls.PositiveFlexural.AlphaE * ((results.Design.Sls.PositiveFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.CompressedTop || results.Design.Sls.PositiveFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.FullyCompressed) ? -1 : 1);
-                    steelValue1 = results.Design.Sls.PositiveFlexural.SigmaS1.Megapascals / results.Design.Sls.PositiveFlexural.AlphaE * ((results.Design.Sls.PositiveFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.CompressedBottom || results.Design.Sls.PositiveFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.FullyCompressed) ? -1 : 1);
+                    steelValue2 = results.Design.Sls.PositiveFlexural.SigmaS2.Megapascals / results.Design.Sls.PositiveFlexural.AlphaE * ((results.Design.Sls.PositiveFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.PcOnTop || results.Design.Sls.PositiveFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.FullyCompressed) ? -1 : 1);
+                    steelValue1 = results.Design.Sls.PositiveFlexural.SigmaS1.Megapascals / results.Design.Sls.PositiveFlexural.AlphaE * ((results.Design.Sls.PositiveFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.PcOnBottom || results.Design.Sls.PositiveFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.FullyCompressed) ? -1 : 1);
                     concreteCenter = tSection.H.Meters / 2;
                     concreteFader = tSection.H.Meters / 2 - results.Design.Sls.PositiveFlexural.X.Meters;
                     concreteMax = results.Design.Sls.PositiveFlexural.SigmaConcreteMax.Megapascals;
@@ -217,8 +217,8 @@ namespace ViewModels.ViewModel.Calculator
                 {
                     // In the negative-moment case SigmaS1 is drawn at the top steel and SigmaS2 at
                     // the bottom steel, the reverse of the positive case.
-                    steelValue2 = results.Design.Sls.NegativeFlexural.SigmaS1.Megapascals / results.Design.Sls.NegativeFlexural.AlphaE * ((results.Design.Sls.NegativeFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.CompressedTop || results.Design.Sls.NegativeFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.FullyCompressed) ? -1 : 1);
-                    steelValue1 = results.Design.Sls.NegativeFlexural.SigmaS2.Megapascals / results.Design.Sls.NegativeFlexural.AlphaE * ((results.Design.Sls.NegativeFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.CompressedBottom || results.Design.Sls.NegativeFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.FullyCompressed) ? -1 : 1);
+                    steelValue2 = results.Design.Sls.NegativeFlexural.SigmaS1.Megapascals / results.Design.Sls.NegativeFlexural.AlphaE * ((results.Design.Sls.NegativeFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.PcOnTop || results.Design.Sls.NegativeFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.FullyCompressed) ? -1 : 1);
+                    steelValue1 = results.Design.Sls.NegativeFlexural.SigmaS2.Megapascals / results.Design.Sls.NegativeFlexural.AlphaE * ((results.Design.Sls.NegativeFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.PcOnBottom || results.Design.Sls.NegativeFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.FullyCompressed) ? -1 : 1);
                     concreteCenter = -tSection.H.Meters / 2;
                     concreteFader = -tSection.H.Meters / 2 + results.Design.Sls.NegativeFlexural.X.Meters;
                     concreteMax = results.Design.Sls.NegativeFlexural.SigmaConcreteMax.Megapascals;

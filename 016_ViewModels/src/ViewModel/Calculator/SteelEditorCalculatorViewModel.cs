@@ -23,7 +23,7 @@ namespace ViewModels.ViewModel.Calculator
         /// <summary>
         /// True only when the calculator's wall material uses the French annex.
         /// </summary>
-        public override bool IsStandardAnnexFrench => _context.ReinforcedConcreteCalculator.WallMaterial.StandardAnnex == ScageBusinessLibrary.Shared.StandardAnnexEnum.FRENCH;
+        public override bool IsStandardAnnexFrench => _context.ReinforcedConcreteCalculator.WallMaterial.StandardAnnex == ScageBusinessLibrary.Shared.StandardAnnexEnum.Eurocode;
 
 
         #region Methods

@@ -33,7 +33,7 @@ namespace ViewModels.ViewModel.Materials
         /// <summary>
         /// Read from the current case on each access, so it follows case switches.
         /// </summary>
-        public override bool IsStandardAnnexFrench => _context.ProjectCaseManager.CurrentCase.ScageProject.WallMaterial.StandardAnnex == StandardAnnexEnum.French;
+        public override bool IsStandardAnnexFrench => _context.ProjectCaseManager.CurrentCase.ScageProject.WallMaterial.StandardAnnex == StandardAnnexEnum.Eurocode;
 
         #endregion
 

@@ -32,7 +32,7 @@ namespace ViewModels.ViewModel.Materials
         /// <inheritdoc cref="SteelEditorViewModel.IsStandardAnnexFrench"/>
         /// <para>In materials, french SAME</para>
         /// </summary>
-        public override bool IsStandardAnnexFrench => _context.ProjectCaseManager.CurrentCase.ScageProject.WallMaterial.StandardAnnex == StandardAnnexEnum.Same;
+        public override bool IsStandardAnnexFrench => _context.ProjectCaseManager.CurrentCase.ScageProject.WallMaterial.StandardAnnex == StandardAnnexEnum.Eurocode;
 
         /// <summary>
         /// <inheritdoc cref="ViewModels.ViewModel.Shared.ISteelEditorViewModel.Notify"/>

@@ -16,7 +16,7 @@ public abstract class StandardAnnexViewModel : CardViewModel, IStandardAnnexView
     public ObservableCollection<StandardAnnexEnum> StandardAnnexes { get; } =
         new ObservableCollection<StandardAnnexEnum>
         {
-            StandardAnnexEnum.NationalAnnexFrench, StandardAnnexEnum.NationalAnnexTechnical
+            StandardAnnexEnum.Eurocode, StandardAnnexEnum.Belgian
         };
     public StandardAnnexViewModel(IScageFile scageFile) : base(scageFile)
     {

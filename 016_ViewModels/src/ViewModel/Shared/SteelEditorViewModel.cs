@@ -54,7 +54,7 @@ public abstract class SteelEditorViewModel : CardViewModel, ISteelEditorViewMode
     }
 
     private StandardAnnexEnum Standard =>
-        IsStandardAnnexFrench ? StandardAnnexEnum.NationalAnnexFrench : StandardAnnexEnum.NationalAnnexTechnical;
+        IsStandardAnnexFrench ? StandardAnnexEnum.Eurocode : StandardAnnexEnum.Belgian;
     
     public override void SetDatas(IScageFile scageFile)
     {

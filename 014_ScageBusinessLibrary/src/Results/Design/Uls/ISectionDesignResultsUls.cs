@@ -5,7 +5,7 @@ using UnitsNet;
 
 namespace ScageBusinessLibrary.Results.Design.Uls
 {
-    public interface ISectionDesignResultsUls
+    public interface ISectionDesignResultsUls : IDesign
     {
         EnumCalculationSide CalculationSide { get; set; }
 
@@ -14,10 +14,6 @@ namespace ScageBusinessLibrary.Results.Design.Uls
         ISectionDesignResultsUlsFlexural NegativeFlexural { get; set; }
 
         ISectionDesignResultsUlsShear Shear { get; set; }
-
-        Area AsRight { get; }
-
-        Area AsLeft { get; }
 
         ISectionDesignResultsUls Copy();
     }

@@ -117,8 +117,8 @@ namespace ViewModels.ViewModel.Calculator.Rectangular
                 // in the given section status.
                 if (designParameters.LoadSection.Sls.MPos.Value > 0)
                 {
-                    espSteelTop = results.Design.Sls.PositiveFlexural.SigmaS2.Megapascals / results.Design.Sls.PositiveFlexural.AlphaE * (results.Design.Sls.PositiveFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.PartialyTensioned || results.Design.Sls.PositiveFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.FullyCompressedShortSpanWebs ? -1 : 1);
-                    espSteelBottom = results.Design.Sls.PositiveFlexural.SigmaS1.Megapascals / results.Design.Sls.PositiveFlexural.AlphaE * (results.Design.Sls.PositiveFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.PartialyCompressedRectangularSection || results.Design.Sls.PositiveFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.FullyCompressedShortSpanWebs ? -1 : 1);
+                    espSteelTop = results.Design.Sls.PositiveFlexural.SigmaS2.Megapascals / results.Design.Sls.PositiveFlexural.AlphaE * (results.Design.Sls.PositiveFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.PcOnTop || results.Design.Sls.PositiveFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.FullyCompressed ? -1 : 1);
+                    espSteelBottom = results.Design.Sls.PositiveFlexural.SigmaS1.Megapascals / results.Design.Sls.PositiveFlexural.AlphaE * (results.Design.Sls.PositiveFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.PcOnBottom || results.Design.Sls.PositiveFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.FullyCompressed ? -1 : 1);
                     concreteTop = (rectangularGeometry.Thickness.Meters / 2);
                     concreteTopLimit = (rectangularGeometry.Thickness.Meters / 2) - results.Design.Sls.PositiveFlexural.X.Meters;
 
@@ -129,8 +129,8 @@ namespace ViewModels.ViewModel.Calculator.Rectangular
                 {
                     // Under negative SLS flexure, the top and bottom bars take SigmaS1 and SigmaS2
                     // respectively, the reverse of the positive case.
-                    espSteelTop = results.Design.Sls.NegativeFlexural.SigmaS1.Megapascals / results.Design.Sls.NegativeFlexural.AlphaE * (results.Design.Sls.NegativeFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.PartialyTensioned || results.Design.Sls.NegativeFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.FullyCompressedShortSpanWebs ? -1 : 1);
-                    espSteelBottom = results.Design.Sls.NegativeFlexural.SigmaS2.Megapascals / results.Design.Sls.NegativeFlexural.AlphaE * (results.Design.Sls.NegativeFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.PartialyCompressedRectangularSection || results.Design.Sls.NegativeFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.FullyCompressedShortSpanWebs ? -1 : 1);
+                    espSteelTop = results.Design.Sls.NegativeFlexural.SigmaS1.Megapascals / results.Design.Sls.NegativeFlexural.AlphaE * (results.Design.Sls.NegativeFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.PcOnTop || results.Design.Sls.NegativeFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.FullyCompressed ? -1 : 1);
+                    espSteelBottom = results.Design.Sls.NegativeFlexural.SigmaS2.Megapascals / results.Design.Sls.NegativeFlexural.AlphaE * (results.Design.Sls.NegativeFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.PcOnBottom || results.Design.Sls.NegativeFlexural.FlexuralSectionStatus == EnumCompoundBendingStatus.FullyCompressed ? -1 : 1);
                     concreteTop = -(rectangularGeometry.Thickness.Meters / 2);
                     concreteTopLimit = -(rectangularGeometry.Thickness.Meters / 2) + results.Design.Sls.NegativeFlexural.X.Meters;
 

@@ -117,7 +117,7 @@ public class LinePhaseViewModel : UndoableDataVm<IScageFile>, ILinePhaseViewMode
     /// Warns only when the phase had an initial ULS situation and its assigned envelope now uses a
     /// different one; an unassigned phase never warns.
     /// </summary>
-    public bool HasWarning => Phase.InitialUlsSituation != EnumUlsSituation.NotSelected && Phase.RefEnvelope != null && Phase.InitialUlsSituation != Phase.RefEnvelope.UlsSituation;
+    public bool HasWarning => Phase.InitialUlsSituation != EnumUlsSituation.Transient && Phase.RefEnvelope != null && Phase.InitialUlsSituation != Phase.RefEnvelope.UlsSituation;
     public string WarningMessage
     {
         get

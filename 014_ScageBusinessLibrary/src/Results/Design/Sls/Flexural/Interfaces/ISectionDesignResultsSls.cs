@@ -6,17 +6,13 @@ namespace ScageBusinessLibrary.Results.Design.Sls.Flexural.Interfaces;
 /// <summary>
 /// SLS design of a section for positive and negative bending.
 /// </summary>
-public interface ISectionDesignResultsSls
+public interface ISectionDesignResultsSls : IDesign
 {
     EnumCalculationSide CalculationSide { get; set; }
 
     ISectionDesignResultsSlsFlexural PositiveFlexural { get; set; }
 
     ISectionDesignResultsSlsFlexural NegativeFlexural { get; set; }
-
-    Area AsRight { get; }
-
-    Area AsLeft { get; }
 
     ISectionDesignResultsSls Copy();
 }
