@@ -86,8 +86,8 @@ public class SlsCrackService
             // where RhoPeff would reach zero.
             if (designParmeters.As1.SquareMeters < Constants.ToleranceDouble ||
                 designParmeters.SigmaS1.Megapascals < Constants.ToleranceDouble ||
-                positiveSlsCheck.BendingStatus == EnumCompoundBendingStatus.CompressedUncracked ||
-                positiveSlsCheck.BendingStatus == EnumCompoundBendingStatus.UncompressedUncracked)
+                positiveSlsCheck.BendingStatus == EnumCompoundBendingStatus.SectionFullyCompressed ||
+                positiveSlsCheck.BendingStatus == EnumCompoundBendingStatus.UncompressedAndUntractionedDueToShear)
             {
                 ISlsCrackSideResults zeroWk = new SlsCrackSideResults { Wk = Length.Zero };
                 slsCheckResult.Positive = zeroWk;
@@ -125,8 +125,8 @@ public class SlsCrackService
             // Same zero-Wk short cut as the positive side, for the same reasons.
             if (designParmeters.As1.SquareMeters < Constants.ToleranceDouble ||
                 designParmeters.SigmaS1.Megapascals < Constants.ToleranceDouble ||
-                negativeSlsCheck.BendingStatus == EnumCompoundBendingStatus.CompressedUncracked ||
-                negativeSlsCheck.BendingStatus == EnumCompoundBendingStatus.UncompressedUncracked)
+                negativeSlsCheck.BendingStatus == EnumCompoundBendingStatus.SectionFullyCompressed ||
+                negativeSlsCheck.BendingStatus == EnumCompoundBendingStatus.UncompressedAndUntractionedDueToShear)
             {
                 ISlsCrackSideResults zeroWk = new SlsCrackSideResults { Wk = Length.Zero };
                 slsCheckResult.Negative = zeroWk;
