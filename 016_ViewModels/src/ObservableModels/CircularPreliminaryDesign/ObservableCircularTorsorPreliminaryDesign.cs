@@ -43,16 +43,14 @@ namespace ViewModels.ObservableModels.CircularPreliminaryDesign
                     if(Model.CircularTorsor.MxNeg < Torque.Zero) { return Model.CircularTorsor.MxNeg; }
 
                     // Both sides exactly zero reads as zero; any other combination that reaches
-                    // here, such as a NaN on either side, reads as NaN.
+                    // here also reads as zero (UnitsNet 5 takes no NaN).
                     if(Model.CircularTorsor.MxNeg.KilonewtonMeters == Torque.Zero.KilonewtonMeters && 
                         Model.CircularTorsor.MxPos.KilonewtonMeters == Torque.Zero.KilonewtonMeters)
                     {
                         return Torque.Zero;
                     }
                     
-                    // NaN here makes an inconsistent pair visible to validation instead of showing
-                    // a value that could be mistaken for a real moment.
-                    return Torque.FromKilonewtonMeters(double.NaN);
+                    return Torque.Zero;
                 },
                 v => 
                 {
@@ -73,8 +71,8 @@ namespace ViewModels.ObservableModels.CircularPreliminaryDesign
                     }
                     else
                     {
-                        Model.CircularTorsor.MxPos = Torque.FromKilonewtonMeters(double.NaN);
-                        Model.CircularTorsor.MxNeg = Torque.FromKilonewtonMeters(double.NaN);
+                        Model.CircularTorsor.MxPos = Torque.Zero;
+                        Model.CircularTorsor.MxNeg = Torque.Zero;
                     }
                 },
                 () => Validate(true),
@@ -95,7 +93,7 @@ namespace ViewModels.ObservableModels.CircularPreliminaryDesign
                         return Torque.Zero;
                     }
                     
-                    return Torque.FromKilonewtonMeters(double.NaN);
+                    return Torque.Zero;
                 },
                 v => 
                 {
@@ -116,8 +114,8 @@ namespace ViewModels.ObservableModels.CircularPreliminaryDesign
                     }
                     else
                     {
-                        Model.CircularTorsor.MyPos = Torque.FromKilonewtonMeters(double.NaN);
-                        Model.CircularTorsor.MyNeg = Torque.FromKilonewtonMeters(double.NaN);
+                        Model.CircularTorsor.MyPos = Torque.Zero;
+                        Model.CircularTorsor.MyNeg = Torque.Zero;
                     }
                 },
                 () => Validate(true),

@@ -135,9 +135,9 @@ namespace ViewModels.ViewModel.Cage
 
             RemoveLevel = new RelayCommand(() =>
             {
-                // NaN means no level is selected (see SelectedPersonnalizedLevelLength), so there
+                // Zero means no level is selected (see SelectedPersonnalizedLevelLength), so there
                 // is nothing to remove.
-                if (double.IsNaN(SelectedPersonnalizedLevelLength.Meters))
+                if (SelectedPersonnalizedLevelLength.Meters == 0)
                     return;
                 Element.ParentCage.PersonnalizedLevels.Remove(SelectedPersonnalizedLevelLength);
                 RefreshPersonnalizedLevels();
@@ -206,11 +206,11 @@ namespace ViewModels.ViewModel.Cage
         {
             get
             {
-                // An index of -1 means no level is selected; NaN meters is the sentinel that
+                // An index of -1 means no level is selected; zero meters (UnitsNet 5 takes no NaN) is the sentinel that
                 // RemoveLevel and RefreshDrawing test for.
                 if (SelectedPersonnalizedLevelIndex == -1)
                 {
-                    return Length.FromMeters(double.NaN);
+                    return Length.Zero;
 
                 }
                 // Levels are matched by their formatted text, not by value, because
@@ -286,7 +286,7 @@ namespace ViewModels.ViewModel.Cage
                     break;
 
                 case EnumSectionZone.PersonnalizedLevel:
-                    if (double.IsNaN(SelectedPersonnalizedLevelLength.Meters))
+                    if (SelectedPersonnalizedLevelLength.Meters == 0)
                         SetDrawingCurrentElement();
                     else
                     {

@@ -114,7 +114,7 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<PhasesE
         var crackOpening = new CrackOpeningInputParameters
         {
           CrackOpeningRequested = loadsSectionResults.Results.SlsCheck?.CrackResults?.CrackRequested == true,
-          EquivalentDiametersSet = { Left = Length.FromMeters(double.NaN), Right = Length.FromMeters(double.NaN) }
+          EquivalentDiametersSet = { Left = Length.Zero, Right = Length.Zero }
         };
 
         var bendingMode = phaseResults[numEnv].Phase.BendingMode;

@@ -44,7 +44,7 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
     private readonly ObservableCollection<IGraphVisibilityViewModel> _slsGraphTypes = new();
     private readonly ObservableCollection<IGraphVisibilityViewModel> _slsGraphTypesWithCrack = new();
     private CircularSteelSectionInputMode _inputMode;
-    private UnitsNet.Length _newLevel = UnitsNet.Length.FromMeters(double.NaN);
+    private UnitsNet.Length _newLevel = UnitsNet.Length.Zero;
     public ObservableCollection<CircularResultsUlsViewModel> PersonalizedLevelUlsShearForceVerification { get; } = new();
 
     public RangeObservableCollection<PersonnalizedLevelRowViewModel> PersonnalizedLevelRows { get; } = new();
@@ -269,9 +269,9 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
     public bool IsInputModeCage => _inputMode == CircularSteelSectionInputMode.Cage;
     public bool IsInputModePhasesEnvelopes => _inputMode == CircularSteelSectionInputMode.PhasesEnvelopes;
     /// <summary>
-    /// Results at a level need a chosen level (not NaN) and a selected phase.
+    /// Results at a level need a chosen level (not zero) and a selected phase.
     /// </summary>
-    public bool ShowInteractionDiagramResults => !double.IsNaN(Project.CircularCage.SelectedPersonnalizedLevel.Meters) && SelectedPhase != null;
+    public bool ShowInteractionDiagramResults => Project.CircularCage.SelectedPersonnalizedLevel.Meters != 0 && SelectedPhase != null;
     public bool ShowInteractionDiagramDrawingResults => ShowInteractionDiagramResults && ShowElsElu == EnumSlsUls.Uls;
     /// <summary>
     /// The interaction diagram is offered for every SLS graph, but in ULS not for the two shear
@@ -615,12 +615,12 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
 
     public RelayCommand AddLevelCommand { get; }
     /// <summary>
-    /// NaN means no level was entered, so nothing happens. A level already in the list is not added
+    /// Zero means no level was entered, so nothing happens. A level already in the list is not added
     /// again, but a calculation is still requested if it has no results.
     /// </summary>
     private void AddPersonnalizedLevel(UnitsNet.Length level)
     {
-        if (double.IsNaN(level.Meters))
+        if (level.Meters == 0)
         {
             return;
         }
@@ -641,7 +641,7 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
     /// </summary>
     private void RequestCalculationIfLevelNotComputed(UnitsNet.Length level)
     {
-        if (double.IsNaN(level.Meters))
+        if (level.Meters == 0)
         {
             return;
         }
@@ -719,7 +719,7 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
     }
 
     /// <summary>
-    /// With no valid selection, an empty view model at a NaN level is returned so the binding
+    /// With no valid selection, an empty view model at a zero level is returned so the binding
     /// always has an object.
     /// </summary>
     public CircularResultsUlsViewModel SelectedUlsShearForceVerification
@@ -729,7 +729,7 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
             // The index is -1 when the selected level is not in the list.
             if (SelectedPersonnalizedLevelIndex == -1 || SelectedPersonnalizedLevelIndex >= Project.CircularCage.PersonnalizedLevels.Count)
             {
-                return new CircularResultsUlsViewModel(_context, null, null, UnitsNet.Length.FromMeters(double.NaN));
+                return new CircularResultsUlsViewModel(_context, null, null, UnitsNet.Length.Zero);
             }
             var selectedLevel = Project.CircularCage.PersonnalizedLevels[SelectedPersonnalizedLevelIndex];
             return GetUlsShearForceVerificationForLevel(selectedLevel);
@@ -772,10 +772,10 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
         }
         set
         {
-            // -1 clears the selection by setting a NaN level; indices past the end are ignored.
+            // -1 clears the selection by setting a zero level; indices past the end are ignored.
             if (value == -1)
             {
-                Project.CircularCage.SelectedPersonnalizedLevel = UnitsNet.Length.FromMeters(double.NaN);
+                Project.CircularCage.SelectedPersonnalizedLevel = UnitsNet.Length.Zero;
             }
             else if (value < Project.CircularCage.PersonnalizedLevels.Count)
             {
@@ -799,12 +799,12 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
     }
 
     /// <summary>
-    /// Adds a placeholder level with a NaN depth and no name; the user then types the depth in the
+    /// Adds a placeholder level with a zero depth and no name; the user then types the depth in the
     /// new row.
     /// </summary>
     public ICommand AddPersonnalizedLevelCommand => _addPersonnalizedLevelCommand ??= new RelayCommand(() =>
     {
-        Project.CircularCage.AddPersonnalizedLevel(UnitsNet.Length.FromMeters(double.NaN), "");
+        Project.CircularCage.AddPersonnalizedLevel(UnitsNet.Length.Zero, "");
         RefreshPersonnalizedLevelRows();
         Task.Run(ReloadResults);
         RefreshResults();

@@ -32,9 +32,9 @@ namespace ViewModels.ViewModel.Listing.RectangularCage
 
         public ObservableCollection<Length> Levels { get; } = new ObservableCollection<Length>();
         /// <summary>
-        /// NaN marks "no level entered" and AddLevel ignores it.
+        /// Zero marks "no level entered" and AddLevel ignores it.
         /// </summary>
-        private Length _newLevel = Length.FromMeters(double.NaN);
+        private Length _newLevel = Length.Zero;
 
         /// <summary>
         /// Initialise une nouvelle instance de <see cref="SectionDrawingsViewModel"/> avec le fichier Scage spécifié.
@@ -91,7 +91,7 @@ namespace ViewModels.ViewModel.Listing.RectangularCage
         /// <param name="level">La valeur du niveau à ajouter.</param>
         public void AddLevel(Length level)
         {
-            if (double.IsNaN(level.Meters))
+            if (level.Meters == 0)
                 return;
 
             // The duplicate check uses Length equality on the stored levels, so only an exactly
