@@ -1,7 +1,9 @@
 using ScageBusinessLibrary.CalcParameters;
 using ScageBusinessLibrary.CircularCage;
 using UnitsNet;
+using ScageBusinessLibrary.SharedCage;
 using ViewModels.Shared;
+using ViewModels.ViewModel.Listing.CircularCage;
 
 namespace Tests.ViewModels;
 
@@ -45,5 +47,28 @@ public class CageTests
         Assert.False(RectangularGraphGenerationService.IsAsInError(available, 14, -2));
         Assert.True(RectangularGraphGenerationService.IsAsInError(available, 16, -2));
         Assert.True(RectangularGraphGenerationService.IsAsInError(available, 1, -5));
+    }
+
+    /// <summary>
+    /// Job 13: the circular cage listing's steel total counts every ring of every level, as the
+    /// cage's own mass does.
+    /// </summary>
+    [Fact]
+    public void CircularListingTotalCountsEveryRing()
+    {
+        var cage = new CircularCage(new CircularSectionGeometry { Diameter = Length.FromMeters(1) });
+        var element = new CircularCageElement(cage) { Ztop = Length.FromMeters(10), Zbottom = Length.Zero };
+        cage.AddCageElement(element);
+        var barType = new BarType("HA10", "HA", Length.FromMillimeters(10), Length.FromMillimeters(12), Length.FromMillimeters(40),
+            Area.FromSquareCentimeters(0.785), Mass.FromKilograms(0.617));
+        element.AddTransversalZone(new CircularTransversalZone(element, new Ring(cage, new RingFolding("R", Length.FromMeters(0.3), Length.FromMillimeters(40)), barType))
+        {
+            Ztop = Length.FromMeters(10),
+            Spacing = Length.FromMeters(0.5),
+            NumberOfBars = 2
+        });
+
+        var total = Assert.Single(new CircularBarTotalSynthesis(cage, global::SydeNo.ModelUtils.EnumUnitSystem.Metric).BarSynthesis);
+        Assert.Equal(cage.GetTransversalBarsMass().Kilograms, total.TotalMass.Kilograms, 9);
     }
 }

@@ -30,9 +30,9 @@ internal class CircularBarTotalSynthesis
         obj.GetTransversalZoneItems().ForEach(n =>
         {
             var howMuchFollowed = n.GetTransversalLevels().Count;
-            // A ring is counted once per transversal level of its zone, so a zone with 4 levels
-            // adds the ring four times.
-            HandleSteelBarObject(n.Ring, howMuchFollowed);
+            // A ring is counted NumberOfBars times per transversal level of its zone, as in the
+            // element listing lines, so a zone with 4 levels of 2 rings adds the ring eight times.
+            HandleSteelBarObject(n.Ring, howMuchFollowed * n.NumberOfBars);
         });
     }
 }
