@@ -40,7 +40,7 @@ namespace Providers.Excel
         internal static double Number(IRow row, int column)
         {
             var cell = row.GetCell(column);
-            return cell == null ? double.NaN : cell.CellType == CellType.Numeric ? cell.NumericCellValue
+            return cell == null ? 0 : cell.CellType == CellType.Numeric ? cell.NumericCellValue
                 : double.Parse(cell.ToString(), System.Globalization.CultureInfo.InvariantCulture);
         }
     }

@@ -76,7 +76,7 @@ public class CircularPreliminaryDesignResearchParametersSerializer : ISerializer
             foreach (var diameterElement in diameters.Elements("Diameter"))
             {
                 IDiameter diameter = ServiceLocator.Current.GetInstance<IDiameter>();
-                diameter.Value = UnitsNet.Length.FromMeters(diameterElement.DoubleAttributeValue("Diameter", double.NaN));
+                diameter.Value = UnitsNet.Length.FromMeters(diameterElement.DoubleAttributeValue("Diameter", 0));
                 Value.DiameterItems.Add(diameter);
             }
         }

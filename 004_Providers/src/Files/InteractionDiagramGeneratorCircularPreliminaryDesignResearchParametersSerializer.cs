@@ -58,13 +58,13 @@ namespace Providers.Files
             }
             Value.MaximumLongitudinalSteelRatioType = resultElement.EnumAttributeValue("MaximumLongitudinalSteelRatioType", Value.MaximumLongitudinalSteelRatioType);
             Value.MinimumLongitudinalSteelRatioType = resultElement.EnumAttributeValue("MinimumLongitudinalSteelRatioType", Value.MinimumLongitudinalSteelRatioType);
-            // Missing attributes become NaN, or 0 for the step count, instead of keeping the
+            // Missing ratios become NaN, the step count and quantities 0, instead of keeping the
             // previous values. This differs from the other serializers in this folder.
             Value.MaxRatio = resultElement.DoubleAttributeValue("MaxRatio", double.NaN);
             Value.MinRatio = resultElement.DoubleAttributeValue("MinRatio", double.NaN);
             Value.RatioSteelNumberOfValues = resultElement.IntAttributeValue("RatioSteelNumberOfValues", 0);
-            Value.SteelPositionFromEdge = UnitsNet.Length.FromMeters(resultElement.DoubleAttributeValue("SteelPositionFromEdge", double.NaN));
-            Value.SteelSlsAllowedStress = UnitsNet.Pressure.FromMegapascals(resultElement.DoubleAttributeValue("SteelSlsAllowedStress", double.NaN));
+            Value.SteelPositionFromEdge = UnitsNet.Length.FromMeters(resultElement.DoubleAttributeValue("SteelPositionFromEdge", 0));
+            Value.SteelSlsAllowedStress = UnitsNet.Pressure.FromMegapascals(resultElement.DoubleAttributeValue("SteelSlsAllowedStress", 0));
             XElement diametersElement = resultElement.XPathSelectElement("DiameterItems");
             // The list is cleared before reading so a reload does not duplicate diameters. It is
             // cleared even when no DiameterItems element exists, which leaves the list empty.
@@ -75,8 +75,8 @@ namespace Providers.Files
                 {
                     IDiameter value = ServiceLocator.Current.GetInstance<IDiameter>();
                     // Diameters are stored in meters; a Diameter element without the attribute
-                    // yields a NaN length.
-                    value.Value = UnitsNet.Length.FromMeters(diameterElement.DoubleAttributeValue("Diameter", double.NaN));
+                    // yields a zero length.
+                    value.Value = UnitsNet.Length.FromMeters(diameterElement.DoubleAttributeValue("Diameter", 0));
                     Value.DiameterItems.Add(value);
                 }
             }

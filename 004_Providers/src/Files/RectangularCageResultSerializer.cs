@@ -21,8 +21,8 @@ public class RectangularCageResultSerializer : ISerializerProxy<IRectangularCage
     public IRectangularCageResults Value { get; set; }
 
     /// <summary>
-    /// A missing attribute reads as NaN rather than a default, so absent values show up as NaN
-    /// quantities instead of silently becoming zero.
+    /// A missing attribute reads as zero rather than keeping the current value (a quantity holds
+    /// no NaN).
     /// </summary>
     public void ContinueDeserialization(XElement fromItem)
     {
@@ -49,22 +49,22 @@ public class RectangularCageResultSerializer : ISerializerProxy<IRectangularCage
             Value.PracticalSteelSections = new AvailableSteelSectionsDiagrams();
             foreach (var item in sections.Elements("Left"))
             {
-                var m = UnitsNet.Length.FromMeters(item.DoubleAttributeValue("Meters", double.NaN));
-                var s = UnitsNet.Area.FromSquareMeters(item.DoubleAttributeValue("Area", double.NaN));
+                var m = UnitsNet.Length.FromMeters(item.DoubleAttributeValue("Meters", 0));
+                var s = UnitsNet.Area.FromSquareMeters(item.DoubleAttributeValue("Area", 0));
                 Value.PracticalSteelSections.LongitudinalDiagramLeft.Add(new Tuple<UnitsNet.Length, UnitsNet.Area>(m, s));
             }
 
             foreach (var item in sections.Elements("Right"))
             {
-                var m = UnitsNet.Length.FromMeters(item.DoubleAttributeValue("Meters", double.NaN));
-                var s = UnitsNet.Area.FromSquareMeters(item.DoubleAttributeValue("Area", double.NaN));
+                var m = UnitsNet.Length.FromMeters(item.DoubleAttributeValue("Meters", 0));
+                var s = UnitsNet.Area.FromSquareMeters(item.DoubleAttributeValue("Area", 0));
                 Value.PracticalSteelSections.LongitudinalDiagramRight.Add(new Tuple<UnitsNet.Length, UnitsNet.Area>(m, s));
             }
 
             foreach (var item in sections.Elements("Transversal"))
             {
-                var m = UnitsNet.Length.FromMeters(item.DoubleAttributeValue("Meters", double.NaN));
-                var s = UnitsNet.Area.FromSquareMeters(item.DoubleAttributeValue("Area", double.NaN));
+                var m = UnitsNet.Length.FromMeters(item.DoubleAttributeValue("Meters", 0));
+                var s = UnitsNet.Area.FromSquareMeters(item.DoubleAttributeValue("Area", 0));
                 Value.PracticalSteelSections.TransversalDiagram.Add(new Tuple<UnitsNet.Length, UnitsNet.Area>(m, s));
             }
         }
@@ -77,21 +77,21 @@ public class RectangularCageResultSerializer : ISerializerProxy<IRectangularCage
             foreach (var item in envelopeResults.Elements("SectionValidity"))
             {
                 var validity = ServiceLocator.Current.GetInstance<ISectionValidityDomain>();
-                validity.Level = UnitsNet.Length.FromMeters(item.DoubleAttributeValue("Level", double.NaN));
-                validity.Sls.ConcreteAllowedStresses.Negative = UnitsNet.Pressure.FromMegapascals(item.DoubleAttributeValue("SlsConcreteStressNegative", double.NaN));
-                validity.Sls.ConcreteAllowedStresses.Positive = UnitsNet.Pressure.FromMegapascals(item.DoubleAttributeValue("SlsConcreteStressPositive", double.NaN));
-                validity.Sls.AllowedCrackOpening.Negative = UnitsNet.Length.FromMeters(item.DoubleAttributeValue("SlsCrackNegative", double.NaN));
-                validity.Sls.AllowedCrackOpening.Positive = UnitsNet.Length.FromMeters(item.DoubleAttributeValue("SlsCrackPositive", double.NaN));
-                validity.Sls.ResistantBending.Negative = UnitsNet.Torque.FromKilonewtonMeters(item.DoubleAttributeValue("SlsResistanceBindingNegative", double.NaN));
-                validity.Sls.ResistantBending.Positive = UnitsNet.Torque.FromKilonewtonMeters(item.DoubleAttributeValue("SlsResistanceBindingPositive", double.NaN));
-                validity.Sls.SteelAllowedStresses.Negative = UnitsNet.Pressure.FromMegapascals(item.DoubleAttributeValue("SlsSteelStressNegative", double.NaN));
-                validity.Sls.SteelAllowedStresses.Positive = UnitsNet.Pressure.FromMegapascals(item.DoubleAttributeValue("SlsSteelStressPositive", double.NaN));
-                validity.Uls.ResistantShear = UnitsNet.Force.FromKilonewtons(item.DoubleAttributeValue("UlsResistantShear", double.NaN));
+                validity.Level = UnitsNet.Length.FromMeters(item.DoubleAttributeValue("Level", 0));
+                validity.Sls.ConcreteAllowedStresses.Negative = UnitsNet.Pressure.FromMegapascals(item.DoubleAttributeValue("SlsConcreteStressNegative", 0));
+                validity.Sls.ConcreteAllowedStresses.Positive = UnitsNet.Pressure.FromMegapascals(item.DoubleAttributeValue("SlsConcreteStressPositive", 0));
+                validity.Sls.AllowedCrackOpening.Negative = UnitsNet.Length.FromMeters(item.DoubleAttributeValue("SlsCrackNegative", 0));
+                validity.Sls.AllowedCrackOpening.Positive = UnitsNet.Length.FromMeters(item.DoubleAttributeValue("SlsCrackPositive", 0));
+                validity.Sls.ResistantBending.Negative = UnitsNet.Torque.FromKilonewtonMeters(item.DoubleAttributeValue("SlsResistanceBindingNegative", 0));
+                validity.Sls.ResistantBending.Positive = UnitsNet.Torque.FromKilonewtonMeters(item.DoubleAttributeValue("SlsResistanceBindingPositive", 0));
+                validity.Sls.SteelAllowedStresses.Negative = UnitsNet.Pressure.FromMegapascals(item.DoubleAttributeValue("SlsSteelStressNegative", 0));
+                validity.Sls.SteelAllowedStresses.Positive = UnitsNet.Pressure.FromMegapascals(item.DoubleAttributeValue("SlsSteelStressPositive", 0));
+                validity.Uls.ResistantShear = UnitsNet.Force.FromKilonewtons(item.DoubleAttributeValue("UlsResistantShear", 0));
                 // ULS bending is stored in kilogram-force metres while SLS bending is in
                 // kilonewton metres; the reader and the writer must keep the same unit per
                 // attribute.
-                validity.Uls.ResistantBending.Negative = UnitsNet.Torque.FromKilogramForceMeters(item.DoubleAttributeValue("UlsResistantNegative", double.NaN));
-                validity.Uls.ResistantBending.Positive = UnitsNet.Torque.FromKilogramForceMeters(item.DoubleAttributeValue("UlsResistantPositive", double.NaN));
+                validity.Uls.ResistantBending.Negative = UnitsNet.Torque.FromKilogramForceMeters(item.DoubleAttributeValue("UlsResistantNegative", 0));
+                validity.Uls.ResistantBending.Positive = UnitsNet.Torque.FromKilogramForceMeters(item.DoubleAttributeValue("UlsResistantPositive", 0));
                 Value.EnvelopeResults.SectionValidityDomain.Add(validity);
             }
         }

@@ -99,11 +99,11 @@ namespace Providers.Files
                 foreach (System.Xml.Linq.XElement circularCageItem in items.Elements("ConcretingColumn"))
                 {
                     ConcretingColumn concretingColumn = new ConcretingColumn(Value);
-                    // A missing coordinate or diameter becomes NaN meters and is not rejected
+                    // A missing coordinate or diameter becomes zero meters and is not rejected
                     // here.
-                    concretingColumn.XPosition = UnitsNet.Length.FromMeters(circularCageItem.DoubleAttributeValue("X", double.NaN));
-                    concretingColumn.YPosition = UnitsNet.Length.FromMeters(circularCageItem.DoubleAttributeValue("Y", double.NaN));
-                    concretingColumn.Diameter = UnitsNet.Length.FromMeters(circularCageItem.DoubleAttributeValue("D", double.NaN));
+                    concretingColumn.XPosition = UnitsNet.Length.FromMeters(circularCageItem.DoubleAttributeValue("X", 0));
+                    concretingColumn.YPosition = UnitsNet.Length.FromMeters(circularCageItem.DoubleAttributeValue("Y", 0));
+                    concretingColumn.Diameter = UnitsNet.Length.FromMeters(circularCageItem.DoubleAttributeValue("D", 0));
                     Value.AddConcretingColumn(concretingColumn);
                 }
             }
@@ -129,8 +129,8 @@ namespace Providers.Files
                 foreach (System.Xml.Linq.XElement levelItem in level.Elements("PersonnalizedLevel"))
                 {
                     // Levels and names are appended together, so the two lists stay the same
-                    // length for every level read; a missing Level becomes NaN.
-                    var lengthValue = UnitsNet.Length.FromMeters(levelItem.DoubleAttributeValue("Level", double.NaN));
+                    // length for every level read; a missing Level becomes zero.
+                    var lengthValue = UnitsNet.Length.FromMeters(levelItem.DoubleAttributeValue("Level", 0));
                     var stringValue = levelItem.StringAttributeValue("Name", "");
                     // Existing levels are not cleared first, so loading into a cage that already
                     // has levels adds to them.

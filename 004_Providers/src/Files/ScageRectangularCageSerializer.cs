@@ -107,10 +107,10 @@ namespace Providers.Files
                 foreach (System.Xml.Linq.XElement cageItem in items.Elements("ConcretingColumn"))
                 {
                     ScageBusinessLibrary.SharedCage.ConcretingColumn concretingColumn = new ScageBusinessLibrary.SharedCage.ConcretingColumn(Value);
-                    // Missing coordinates or diameter load as NaN meters.
-                    concretingColumn.XPosition = UnitsNet.Length.FromMeters(cageItem.DoubleAttributeValue("X", double.NaN));
-                    concretingColumn.YPosition = UnitsNet.Length.FromMeters(cageItem.DoubleAttributeValue("Y", double.NaN));
-                    concretingColumn.Diameter = UnitsNet.Length.FromMeters(cageItem.DoubleAttributeValue("D", double.NaN));
+                    // Missing coordinates or diameter load as zero meters.
+                    concretingColumn.XPosition = UnitsNet.Length.FromMeters(cageItem.DoubleAttributeValue("X", 0));
+                    concretingColumn.YPosition = UnitsNet.Length.FromMeters(cageItem.DoubleAttributeValue("Y", 0));
+                    concretingColumn.Diameter = UnitsNet.Length.FromMeters(cageItem.DoubleAttributeValue("D", 0));
                     Value.AddConcretingColumn(concretingColumn);
                 }
             }
@@ -144,8 +144,8 @@ namespace Providers.Files
             {
                 foreach (System.Xml.Linq.XElement levelItem in level.Elements("PersonnalizedLevel"))
                 {
-                    UnitsNet.Length lengthValue = UnitsNet.Length.FromMeters(levelItem.DoubleAttributeValue("Level", double.NaN));
-                    // Levels are appended without clearing; a missing Level becomes NaN.
+                    UnitsNet.Length lengthValue = UnitsNet.Length.FromMeters(levelItem.DoubleAttributeValue("Level", 0));
+                    // Levels are appended without clearing; a missing Level becomes zero.
                     Value.PersonnalizedLevels.Add(lengthValue);
                 }
             }
