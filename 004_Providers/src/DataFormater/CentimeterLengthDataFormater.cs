@@ -15,7 +15,7 @@ public class CentimeterLengthDataFormater : IDataFormater<Length>
 
     public string Get(EnumUnitSystem unitSystem, string format = "")
     {
-        // A NaN length is shown as an empty field; FromString turns an empty field back into NaN.
+        // FromString turns an empty field into zero (a quantity holds no NaN).
         if (IsNan)
         {
             return string.Empty;
@@ -51,7 +51,7 @@ public class CentimeterLengthDataFormater : IDataFormater<Length>
         // Only an exactly empty string clears the value. Whitespace goes through parsing instead.
         if (newValue == string.Empty)
         {
-            return Length.FromCentimeters(double.NaN);
+            return Length.Zero;
         }
 
         // Parsing follows the current culture, matching how Get formats the value.

@@ -38,10 +38,10 @@ namespace Providers.DataFormater
 
         public Pressure FromString(string newValue, EnumUnitSystem unitSystem)
         {
-            // Empty text gives a NaN pressure so IsNan reports empty; parse failure keeps the
+            // Empty text gives a zero pressure (a quantity holds no NaN); parse failure keeps the
             // previous Value.
             if (newValue == string.Empty)
-                return Pressure.FromMegapascals(double.NaN);
+                return Pressure.Zero;
             if (!double.TryParse(newValue, out var result))
                 return Value;
             // The typed number is read in the unit currently shown, so the same text means

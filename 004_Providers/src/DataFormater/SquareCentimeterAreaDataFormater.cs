@@ -38,10 +38,10 @@ namespace Providers.DataFormater
 
         public Area FromString(string newValue, EnumUnitSystem unitSystem)
         {
-            // Empty text stores NaN, the empty marker checked by IsNan; unparsable text returns
-            // the current Value unchanged.
+            // Empty text stores zero, the "not set" value (a quantity holds no NaN); unparsable
+            // text returns the current Value unchanged.
             if (newValue == string.Empty)
-                return Area.FromSquareCentimeters(double.NaN);
+                return Area.Zero;
             if (!double.TryParse(newValue, out var result))
                 return Value;
             // The input is taken in the displayed unit; 1 in imperial means 1 in², which is about

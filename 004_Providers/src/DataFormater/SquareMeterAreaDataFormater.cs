@@ -38,10 +38,10 @@ namespace Providers.DataFormater
 
         public Area FromString(string newValue, EnumUnitSystem unitSystem)
         {
-            // Empty text means no value and is stored as NaN; text that fails to parse keeps the
+            // Empty text means no value and is stored as zero (a quantity holds no NaN); text that fails to parse keeps the
             // existing Value.
             if (newValue == string.Empty)
-                return Area.FromSquareMeters(double.NaN);
+                return Area.Zero;
             if (!double.TryParse(newValue, out var result))
                 return Value;
             return unitSystem == EnumUnitSystem.Metric ? Area.FromSquareMeters(result) : Area.FromSquareFeet(result);

@@ -37,10 +37,10 @@ namespace Providers.DataFormater
 
         public Torque FromString(string newValue, EnumUnitSystem unitSystem)
         {
-            // NaN marks an empty field, checked by IsNan; unparsable text returns Value so the
+            // An empty field gives zero (a quantity holds no NaN); unparsable text returns Value so the
             // previous entry survives.
             if (newValue == string.Empty)
-                return Torque.FromKilonewtonMeters(double.NaN);
+                return Torque.Zero;
             if (!double.TryParse(newValue, out var result))
                 return Value;
             // The number is read in whichever unit system the screen is using at the time of
