@@ -26,9 +26,9 @@ namespace Providers
                 if (loadInfosProvider?.PhaseSource != null)
                 {
                     var multiplicator = project.GetMultiplicator(loadInfosProvider.PhaseSource, out bool multError);
-                    // A NaN multiplicator with an error flag means the width or spacing is
+                    // A zero multiplicator with an error flag means the width or spacing is
                     // unusable, so this source's phases keep their previous loads.
-                    if (multError && double.IsNaN(multiplicator.Meters))
+                    if (multError && multiplicator.Meters == 0)
                     {
                         if (project.CalculationParameters.SectionType == WallSectionType.Rectangular)
                         {
@@ -142,11 +142,11 @@ namespace Providers
         }
 
         /// <summary>
-        /// A NaN level means no bound on that side of the clamp.
+        /// A zero level, the one not set, means no bound on that side of the clamp.
         /// </summary>
         private static double? ToNullableMeters(UnitsNet.Length length)
         {
-            if (double.IsNaN(length.Meters))
+            if (length.Meters == 0)
             {
                 return null;
             }
