@@ -31,10 +31,10 @@ internal class CircularBarItemDrawer : DrawingObject<IPositionedBarType>
     protected override void Draw()
     {
         var diameterUsedForSteelBarRepresentation = ServiceLocator.Current.GetInstance<IOptionFile>().DiameterUsedForSteelBarRepresentation == EnumDiameterSteelBarRepresentation.OverallDiameter ? Item.BarType.OverallDiameter.Centimeters : Item.BarType.NominalDiameter.Centimeters;
-        // A bar type with no overall diameter, or with an unknown angle or edge distance, is not
-        // drawn.
+        // A bar type with no overall diameter, or with an unknown angle or a zero (not set) edge
+        // distance, is not drawn.
         var isSectionExist = Item.BarType.OverallDiameter.Centimeters > 0;
-        if (!isSectionExist || double.IsNaN(Item.PolarAngle.Degrees) || double.IsNaN(Item.EdgeDistance.Centimeters))
+        if (!isSectionExist || double.IsNaN(Item.PolarAngle.Degrees) || Item.EdgeDistance.Centimeters == 0)
             return;
 
         var diameterTrue = isSectionExist ? diameterUsedForSteelBarRepresentation / 2 : 0.5;

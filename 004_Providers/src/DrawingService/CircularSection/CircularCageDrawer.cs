@@ -20,8 +20,8 @@ public class CircularCageDrawer : DrawingObject<ICircularSectionGeometry>
 
     protected override void Draw()
     {
-        // An unknown diameter draws nothing.
-        if (double.IsNaN(Item.Diameter.Meters))
+        // An unknown (zero) diameter draws nothing.
+        if (Item.Diameter.Meters == 0)
             return;
         
         var radius = Item.Diameter.Centimeters / 2;

@@ -25,9 +25,8 @@ namespace Providers.DrawingService.CircularSection
 
         protected override void Draw()
         {
-            // A NaN diameter or wall distance, or a missing ring, leaves nothing to draw rather
-            // than producing a circle with NaN radius.
-            if (double.IsNaN(Item.Diameter.Meters) || double.IsNaN(_minimalDistanceWithWall.Centimeters) || _ring is null)
+            // A zero (not set) diameter or wall distance, or a missing ring, leaves nothing to draw.
+            if (Item.Diameter.Meters == 0 || _minimalDistanceWithWall.Centimeters == 0 || _ring is null)
             {
                 return;
             }

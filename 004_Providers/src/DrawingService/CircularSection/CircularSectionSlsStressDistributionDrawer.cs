@@ -30,7 +30,7 @@ namespace Providers.DrawingService.CircularSection
         }
         protected override void Draw()
         {
-            if (double.IsNaN(_geometry.Diameter.Meters) || double.IsNaN(_minimalDistanceWithWall.Centimeters))
+            if (_geometry.Diameter.Meters == 0 || _minimalDistanceWithWall.Centimeters == 0)
             {
                 return;
             }

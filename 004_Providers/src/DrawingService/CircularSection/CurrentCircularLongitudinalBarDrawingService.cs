@@ -22,7 +22,7 @@ namespace Providers.DrawingService.CircularSection
             // Without a selected bar, only the cage and ring are drawn.
             if (_model.CurrentElementSelected?.CurrentLongitudinalBarSelected is not null)
             {
-                if (!double.IsNaN(_model.CurrentElementSelected.Ztop.Meters) && !double.IsNaN(_model.CurrentElementSelected.Zbottom.Meters))
+                if (_model.CurrentElementSelected.Ztop.Meters != 0 || _model.CurrentElementSelected.Zbottom.Meters != 0)
                 {
                     foreach (var item in _model.CageElementItems)
                     {
@@ -35,7 +35,7 @@ namespace Providers.DrawingService.CircularSection
                                 continue;
                             }
 
-                            if (!double.IsNaN(longitudinalBar.Ztop.Meters) && !double.IsNaN(longitudinalBar.Zbottom.Meters))
+                            if (longitudinalBar.Ztop.Meters != 0 || longitudinalBar.Zbottom.Meters != 0)
                             {
                                 System.Windows.Media.Brush? color = null;
 

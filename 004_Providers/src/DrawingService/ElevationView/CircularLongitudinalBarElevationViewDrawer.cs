@@ -42,8 +42,8 @@ public class CircularLongitudinalBarElevationViewDrawer : DrawingObject<ScageBus
 
 	protected override void Draw()
 	{
-		// A bar group without both levels cannot be placed, so nothing is drawn for it.
-		if (double.IsNaN(Item.Ztop.Meters) || double.IsNaN(Item.Zbottom.Meters))
+		// A bar group whose levels are both zero (not set) cannot be placed, so nothing is drawn for it.
+		if (Item.Ztop.Meters == 0 && Item.Zbottom.Meters == 0)
 		{
 			return;
 		}
