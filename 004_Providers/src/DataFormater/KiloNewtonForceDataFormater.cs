@@ -37,8 +37,10 @@ namespace Providers.DataFormater
 
         public Force FromString(string newValue, EnumUnitSystem unitSystem)
         {
-            // Text that does not parse, an empty field included, keeps the current value (a
-            // quantity holds no NaN).
+            // An empty field gives zero (a quantity holds no NaN); text that does not parse keeps
+            // the current value.
+            if (newValue == string.Empty)
+                return Force.Zero;
             if (!double.TryParse(newValue, NumberStyles.Float, CultureInfo.CurrentCulture, out var result))
                 return Value;
             return unitSystem == EnumUnitSystem.Metric ? Force.FromKilonewtons(result) : Force.FromKilopoundsForce(result);
