@@ -12,7 +12,7 @@ public class ExcelPhaseImportTests
     /// A workbook with one sheet per phase: unit label in row 1, then rows of level (column 0),
     /// moment (2), shear (3) and normal force (7).
     /// </summary>
-    private static string WriteWorkbook(params double[][] rows)
+    internal static string WriteWorkbook(params double[][] rows)
     {
         var workbook = new XSSFWorkbook();
         var sheet = workbook.CreateSheet("Phase A");
@@ -34,7 +34,7 @@ public class ExcelPhaseImportTests
         return path;
     }
 
-    private static IPhaseSource Source(string path, EnumLimitState limitState)
+    internal static IPhaseSource Source(string path, EnumLimitState limitState)
     {
         var source = ServiceLocator.Current.GetInstance<IPhaseSource>();
         source.PhaseSourceType = EnumPhaseSourceType.Excel;
