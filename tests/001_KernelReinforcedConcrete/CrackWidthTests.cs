@@ -15,11 +15,11 @@ public class CrackWidthTests
     /// hc,eff = min(2.5 · 0.05, 0.45 / 3, 0.3) = 0.125 m, ρp,eff = 13e-4 / 0.125 = 0.0104,
     /// k3 = 3.4 · (25 / 40)^⅔ = 2.4854, sr,max = 2.4854 · 40 + 0.425 · 0.8 · k2 · 20 / 0.0104 mm,
     /// εsm − εcm = max(0.6 · 300 / 200 000, (300 − 0.6 · 2.9 / 0.0104 · (1 + 6.09 · 0.0104)) / 200 000) = 0.0009.
-    /// Bending (k2 = 0.5): sr,max = 426.34 mm, wk = 0.3837 mm; pure tension (k2 = 1): 753.27 mm, 0.6779 mm.
+    /// Bending (k2 = 0.5): sr,max = 426.34 mm, wk = 0.3837 mm; both layers pulled, pivot A (k2 = 1; the SLS check names that state SectionFullyCompressed): 753.27 mm, 0.6779 mm.
     /// </summary>
     [Theory]
     [InlineData(EnumCompoundBendingStatus.UncompressedDueToShear, 0.3837)]
-    [InlineData(EnumCompoundBendingStatus.PivotA, 0.6779)]
+    [InlineData(EnumCompoundBendingStatus.SectionFullyCompressed, 0.6779)]
     public void CrackWidth_OfTheTensionedFace(EnumCompoundBendingStatus status, double wkMm)
     {
         var material = CircularFixture.Material();

@@ -84,9 +84,11 @@ public class SlsCrackService
             // Wk is forced to zero when there is no tensioned steel, no steel tension, or the
             // section is uncracked. This also keeps a zero As1 or SigmaS1 out of the side service,
             // where RhoPeff would reach zero.
+            // Uncracked: both layers compressed (the SLS check names it FullyTractioned..., its
+            // names being reversed) or no stress at all.
             if (designParmeters.As1.SquareMeters < Constants.ToleranceDouble ||
                 designParmeters.SigmaS1.Megapascals < Constants.ToleranceDouble ||
-                positiveSlsCheck.BendingStatus == EnumCompoundBendingStatus.SectionFullyCompressed ||
+                positiveSlsCheck.BendingStatus is EnumCompoundBendingStatus.FullyTractionedSteelBottomLargerButGreaterZeroDueToShear or EnumCompoundBendingStatus.FullyTractionedSteelTopLargerButGreaterZeroDueToShear ||
                 positiveSlsCheck.BendingStatus == EnumCompoundBendingStatus.UncompressedAndUntractionedDueToShear)
             {
                 ISlsCrackSideResults zeroWk = new SlsCrackSideResults { Wk = Length.Zero };
@@ -125,7 +127,7 @@ public class SlsCrackService
             // Same zero-Wk short cut as the positive side, for the same reasons.
             if (designParmeters.As1.SquareMeters < Constants.ToleranceDouble ||
                 designParmeters.SigmaS1.Megapascals < Constants.ToleranceDouble ||
-                negativeSlsCheck.BendingStatus == EnumCompoundBendingStatus.SectionFullyCompressed ||
+                negativeSlsCheck.BendingStatus is EnumCompoundBendingStatus.FullyTractionedSteelBottomLargerButGreaterZeroDueToShear or EnumCompoundBendingStatus.FullyTractionedSteelTopLargerButGreaterZeroDueToShear ||
                 negativeSlsCheck.BendingStatus == EnumCompoundBendingStatus.UncompressedAndUntractionedDueToShear)
             {
                 ISlsCrackSideResults zeroWk = new SlsCrackSideResults { Wk = Length.Zero };

@@ -170,7 +170,11 @@ public class SlsCrackSideService : ISlsCrackSideService
     {
         // 1 for pure tension (pivot A) and 0.5 for bending. The compressed-cracked case uses
         // (e1+e2)/(2·min), which divides by zero when either stress is 0.
-        if (_designParmetersForCrackAnalysis.BendingStatus == EnumCompoundBendingStatus.PivotA)
+        // The rectangular SLS check reports both steel layers pulled as SectionFullyCompressed (its
+        // names are reversed: stresses are positive in compression); a pile is pulled as a whole
+        // under BendingTraction_N or BendingTraction_Mx.
+        if (_designParmetersForCrackAnalysis.BendingStatus is EnumCompoundBendingStatus.SectionFullyCompressed
+            or EnumCompoundBendingStatus.BendingTraction_N or EnumCompoundBendingStatus.BendingTraction_Mx)
         {
             return 1;
         }
@@ -233,7 +237,7 @@ public class SlsCrackSideService : ISlsCrackSideService
 
     private double CalculateRhoPeff()
     {
-        // A zero effective area gives RhoPeff = 0, and CalculateSrmax then divides by zero.
+        // A zero effective area gives RhoPeff = 0, for which CalculateSrmax has no finite spacing.
         if(Aceff.SquareMeters == 0)
         {
             return 0;
@@ -243,6 +247,8 @@ public class SlsCrackSideService : ISlsCrackSideService
 
     private Length CalculateSrmax()
     {
-        return Length.FromMillimeters(K3 * C.Millimeters + K4 * K1 * K2 * _equivalentDiameter.Millimeters / RhoPeff);
+        // A zero RhoPeff gives no finite spacing: the largest length stands for it (UnitsNet 5 takes no
+        // infinity), so the crack check fails as before.
+        return Length.FromMillimeters(RhoPeff > 0 ? K3 * C.Millimeters + K4 * K1 * K2 * _equivalentDiameter.Millimeters / RhoPeff : double.MaxValue);
     }
 }

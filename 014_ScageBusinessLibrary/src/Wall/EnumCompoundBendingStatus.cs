@@ -41,7 +41,6 @@ namespace ScageBusinessLibrary.Wall
         UncompressedDueToShear,
         UncompressedAndUntractionedDueToShear,
         SectionFullyCompressed,
-        PivotA,
         PartiallyCompressedTopFibersAreStretched,
         MinusBtmAndTopSteelLayerAreEnoughConcreteNotNeeded,
         MPlusBtmAndTopSteelLayerAreEnoughConcreteNotNeeded,
