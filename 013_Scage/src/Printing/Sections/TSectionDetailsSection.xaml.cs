@@ -8,7 +8,6 @@ using OxyPlot;
 using ScageBusinessLibrary.Options;
 using OxyPlot.Series;
 using UnitsNet.Units;
-using static ScageBusinessLibrary.Utilities.ScageEnvelopeUtilities;
 using SydeNo.Localisation;
 
 namespace Scage.Printing.Sections;

@@ -5,7 +5,6 @@ using Bootstrap;
 using CommunityToolkit.Mvvm.ComponentModel;
 using SydeNo.Localisation;
 using SydeNo.PrintingHelpers.FlowDocTable;
-using static SydeNo.PrintingHelpers.FlowDocTable.Renderer;
 
 namespace Scage.Printing.Sections.Case;
 

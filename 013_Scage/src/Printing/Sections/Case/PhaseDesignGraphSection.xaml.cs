@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using CommunityToolkit.Mvvm.ComponentModel;
 using ScageBusinessLibrary.Phasage;
 using SydeNo.GraphWithTable;
-using static ScageBusinessLibrary.Utilities.ScageEnvelopeUtilities;
 
 namespace Scage.Printing.Sections.Case;
 

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using static ScageBusinessLibrary.Shared.LitteralDataHelper;
 using ViewModels.ViewModel.Calculator.Circular;
 
 namespace Scage.Printing.Sections.Calculator.Circular
