@@ -179,6 +179,7 @@ public static class Bootstrap
         container.RegisterType<ITorsor, Torsor>();
         container.RegisterType<ILoadsSection, LoadsSection>();
         container.RegisterType<ICircularLoadsSection, CircularLoadsSection>();
+        container.RegisterType<ICircularTorsor, CircularTorsor>();
         container.RegisterType<ISigmaSlsZone, SigmaSlsZone>();
         container.RegisterType<ILoadsSectionResults, LoadsSectionResults>();
         container.RegisterType<ICircularLoadSectionResult, CircularLoadSectionResult>();
@@ -204,6 +205,7 @@ public static class Bootstrap
         container.RegisterType<IRectangularPrintParameters, RectangularPrintParameters>();
         container.RegisterType<ICircularPrintParameters, CircularPrintParameters>();
         container.RegisterType<ICircularPreliminaryDesignPrintParameters, CircularPreliminaryDesignPrintParameters>();
+        container.RegisterType<ISheetPilePrintParameters, SheetPilePrintParameters>();
         container.RegisterType<IBarGroupPosition, BarGroupPosition>();
         container.RegisterType<IRectangularCage, RectangularCage>();
         container.RegisterType<IRectangularCageElement, RectangularCageElement>();
@@ -293,6 +295,8 @@ public static class Bootstrap
         container.RegisterType<ISectionValidityDomain, SectionValidityDomain>();
         container.RegisterType<IResistantResultantTorsor, ResistantResultantTorsor>();
         container.RegisterType<IInteractionDiagramSegment, InteractionDiagramSegment>();
+        container.RegisterType<ICircularResultsUls, CircularResultsUls>();
+        container.RegisterType<ICircularResultsSls, CircularResultsSls>();
 
         var locator = new UnityServiceLocator(container);
         // Setting the locator provider must stay last. MainViewModel and any other ServiceLocator
