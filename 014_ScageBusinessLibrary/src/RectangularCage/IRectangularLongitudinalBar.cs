@@ -22,7 +22,7 @@ namespace ScageBusinessLibrary.RectangularCage
 
         EnumSide Side { get; set; }
 
-        IBarType BarType { get; set; }
+        new IBarType BarType { get; set; }
 
         new Mass GetMass();
 
