@@ -154,6 +154,7 @@ namespace ViewModels.ViewModel.Home
                 // being ignored.
                 LocalizationProvider.ChangeLanguageTo(ProgramLanguageItems[value].Item1);
                 var op = ServiceLocator.Current.GetInstance<IOptionFile>();
+                op.Language = ProgramLanguageItems[value].Item1;
                 // Writes the option file straight away so the chosen language is still set at the
                 // next start.
                 op.GetSerializerProxy().Serialize<ISerializerProxy<IOptionFile>, IOptionFile>(op.DestPath);
