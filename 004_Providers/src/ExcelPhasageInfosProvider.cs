@@ -652,11 +652,11 @@ namespace Providers
                 try
                 {
                     value1 = row.GetCell(4).NumericCellValue;
-                    // In foot-pound sheets, forces are built in kiloponds and moments in
+                    // In foot-pound sheets, forces are built in kips and moments in
                     // kilopound-force feet.
                     torsor.Vx = unitSystem == EnumUnitSystem.Metric
                         ? Force.FromKilonewtons(value1 * multiplicator)
-                        : Force.FromKiloPonds(value1 * multiplicator);
+                        : Force.FromKilopoundsForce(value1 * multiplicator);
                 }
                 catch (Exception e)
                 {
@@ -676,7 +676,7 @@ namespace Providers
                     value1 = row.GetCell(5).NumericCellValue;
                     torsor.Vy = unitSystem == EnumUnitSystem.Metric
                         ? Force.FromKilonewtons(value1 * multiplicator)
-                        : Force.FromKiloPonds(value1 * multiplicator);
+                        : Force.FromKilopoundsForce(value1 * multiplicator);
                 }
                 catch (Exception e)
                 {
@@ -696,7 +696,7 @@ namespace Providers
                     value1 = row.GetCell(7).NumericCellValue;
                     torsor.N = unitSystem == EnumUnitSystem.Metric
                         ? Force.FromKilonewtons(value1 * multiplicator)
-                        : Force.FromKiloPonds(value1 * multiplicator);
+                        : Force.FromKilopoundsForce(value1 * multiplicator);
                 }
                 catch (Exception e)
                 {
@@ -770,7 +770,7 @@ namespace Providers
                     value1 = row.GetCell(3).NumericCellValue;
                     torsor.V = unitSystem == EnumUnitSystem.Metric
                         ? Force.FromKilonewtons(value1 * multiplicator)
-                        : Force.FromKiloPonds(value1 * multiplicator);
+                        : Force.FromKilopoundsForce(value1 * multiplicator);
                 }
                 catch (Exception e)
                 {
@@ -790,7 +790,7 @@ namespace Providers
                     value1 = row.GetCell(7).NumericCellValue;
                     torsor.N = unitSystem == EnumUnitSystem.Metric
                         ? Force.FromKilonewtons(value1 * multiplicator)
-                        : Force.FromKiloPonds(value1 * multiplicator);
+                        : Force.FromKilopoundsForce(value1 * multiplicator);
                 }
                 catch (Exception e)
                 {

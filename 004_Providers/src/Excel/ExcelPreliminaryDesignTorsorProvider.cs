@@ -203,11 +203,11 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                     try
                     {
                         var n = row.GetCell(3).NumericCellValue;
-                        // Forces are read as kN in SI and as kilopond otherwise. A non-numeric
+                        // Forces are read as kN in SI and as kips otherwise. A non-numeric
                         // cell gives zero.
                         torsor.CircularTorsor.N = unitSystem == EnumUnitSystem.Metric
                             ? Force.FromKilonewtons(n)
-                            : Force.FromKiloPonds(n);
+                            : Force.FromKilopoundsForce(n);
                     }
                     catch (Exception)
                     {
@@ -226,7 +226,7 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                         if (mx < 0)
                         {
                             // In the non-SI system, moments go through kilopound-force-feet while
-                            // forces go through kilopond.
+                            // forces go through kips.
                             torsor.CircularTorsor.MxNeg = unitSystem == EnumUnitSystem.Metric
                                 ? Torque.FromKilonewtonMeters(mx)
                                 : Torque.FromKilopoundForceFeet(mx);
@@ -291,7 +291,7 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                         var vx = row.GetCell(6).NumericCellValue;
                         torsor.CircularTorsor.Vx = unitSystem == EnumUnitSystem.Metric
                             ? Force.FromKilonewtons(vx)
-                            : Force.FromKiloPonds(vx);
+                            : Force.FromKilopoundsForce(vx);
                     }
                     catch (Exception)
                     {
@@ -306,7 +306,7 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                         var vy = row.GetCell(7).NumericCellValue;
                         torsor.CircularTorsor.Vy = unitSystem == EnumUnitSystem.Metric
                             ? Force.FromKilonewtons(vy)
-                            : Force.FromKiloPonds(vy);
+                            : Force.FromKilopoundsForce(vy);
                     }
                     catch (Exception)
                     {
@@ -418,7 +418,7 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                         var n = row.GetCell(1).NumericCellValue;
                         torsor.CircularTorsor.N = unitSystem == EnumUnitSystem.Metric
                             ? Force.FromKilonewtons(n)
-                            : Force.FromKiloPonds(n);
+                            : Force.FromKilopoundsForce(n);
                     }
                     catch (Exception)
                     {
@@ -590,7 +590,7 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                         var n = row.GetCell(1).NumericCellValue;
                         torsor.CircularTorsor.N = unitSystem == EnumUnitSystem.Metric
                             ? Force.FromKilonewtons(n)
-                            : Force.FromKiloPonds(n);
+                            : Force.FromKilopoundsForce(n);
                     }
                     catch (Exception)
                     {
