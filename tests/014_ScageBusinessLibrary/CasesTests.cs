@@ -1,6 +1,7 @@
 using CommonServiceLocator;
 using Providers.Files;
 using ScageBusinessLibrary;
+using ScageBusinessLibrary.CalcParameters;
 using ScageBusinessLibrary.Cases;
 using ScageBusinessLibrary.Options;
 using SydeNo.Localisation;
@@ -32,10 +33,13 @@ public class CasesTests
         added.Name = $"{LocalizationProvider.Get("Case")} {manager.Cases.Count + 1}";
         manager.Cases.Add(added);
         var clone = CloneService.Clone(first, () => ServiceLocator.Current.GetInstance<IScageCase>());
+        clone.Id = Guid.NewGuid();
         manager.Cases.Add(clone);
         clone.Name = "Case 1 bis";
         clone.IsFavorite = true;
-        clone.ScageProject.CalculationParameters.RectangularSectionGeometry.Thickness = Length.FromMeters(1);
+        // The case card's section type, project type and work width, edited on the clone.
+        (clone.ScageProject.CalculationParameters.SectionType, clone.ScageProject.CalculationParameters.ProjectType) = (WallSectionType.Circular, ProjectType.PreliminaryDesign);
+        clone.ScageProject.WorkWidth = EnumWorkWidth.UnitLength;
         // The clone dropped onto the first case, then the added case deleted.
         var targetIndex = manager.Cases.IndexOf(first);
         manager.Cases.Remove(clone);
@@ -44,7 +48,8 @@ public class CasesTests
 
         Assert.Equal("Case 2", added.Name);
         Assert.Equal("North wall", clone.Description);
-        Assert.Equal(0.8, first.ScageProject.CalculationParameters.RectangularSectionGeometry.Thickness.Meters, 9);
+        Assert.Equal(0.8, clone.ScageProject.CalculationParameters.RectangularSectionGeometry.Thickness.Meters, 9);
+        Assert.Equal((WallSectionType.Rectangular, EnumWorkWidth.Cage), (first.ScageProject.CalculationParameters.SectionType, first.ScageProject.WorkWidth));
         Assert.Equal(new[] { "Case 1 bis" }, manager.FavoriteCases.Select(c => c.Name));
         Assert.Equal(new[] { "Case 1" }, manager.NotFavoriteCases.Select(c => c.Name));
 
@@ -63,7 +68,9 @@ public class CasesTests
             var cases = opened.ProjectCaseManager.Cases;
             Assert.Equal(new[] { ("Case 1 bis", true), ("Case 1", false) }, cases.Select(c => (c.Name, c.IsFavorite)));
             Assert.Equal(new[] { clone.Id, first.Id }, cases.Select(c => c.Id));
-            Assert.Equal(new[] { 1, 0.8 }, cases.Select(c => Math.Round(c.ScageProject.CalculationParameters.RectangularSectionGeometry.Thickness.Meters, 9)));
+            var p = cases[0].ScageProject;
+            Assert.Equal((WallSectionType.Circular, ProjectType.PreliminaryDesign, EnumWorkWidth.UnitLength), (p.CalculationParameters.SectionType, p.CalculationParameters.ProjectType, p.WorkWidth));
+            Assert.Equal(0.8, p.CalculationParameters.RectangularSectionGeometry.Thickness.Meters, 9);
             var read = opened.ProjectInfos;
             Assert.Equal(("Quay wall", "Section B", "IGN69"), (read.Name, read.CalculationSection, read.PersonnalizedLandmark));
             Assert.Equal((EnumLandmark.Personnalized, EnumUnitSystem.Imperial, ProgramSource.Rido), (read.LandMark, read.UnitSystem, read.ProgramSource));

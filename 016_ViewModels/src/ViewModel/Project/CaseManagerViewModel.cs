@@ -130,6 +130,8 @@ public class CaseManagerViewModel : UndoableDataVm<IScageFile>, ICaseManagerView
     private void CloneCase(IScageCaseViewModel obj)
     {
         var c = CloneService.Clone(obj.Case, () => ServiceLocator.Current.GetInstance<ScageBusinessLibrary.Cases.IScageCase>());
+        // The copy reads the source's Id back; results are stored per case Id, so it gets its own.
+        c.Id = Guid.NewGuid();
         CaseManager.Cases.Add(c);
         UpdateCollections();
     }
