@@ -70,5 +70,12 @@ public class Module2RectangularServiceTests
         Assert.Equal(0, levels[0].PracticalSteelSections.AsLeft.Section.SquareCentimeters, 9);
         // The required ULS steel at the 0.4 MN·m peak stays within the cage's 15.71 cm².
         Assert.True(middle.RequiredSteelSectionsUls.AsLeft.Section.SquareCentimeters <= 15.71);
+        // Resisting moments there, d = 0.6 − (0.05 + 0.024 / 2) = 0.538 m. ULS: the steel at σ(εud = 45 ‰)
+        // = 465.9 MPa, y = 15.71e-4 · 465.9 / (0.8 · 15.385) = 0.05947 m, MRd = 0.7319 · (0.538 − 0.4 y) = 0.3764 MN·m.
+        // SLS quasi-permanent: concrete at 0.45 · 23.08 = 10.385 MPa, steel at 300 MPa, y = 2 · 15.71e-4 · 300 / 10.385
+        // = 0.09077 m, MRs = ½ · y · 10.385 · (0.538 − y / 3) = 0.2393 MN·m (the frequent 13.85 MPa would give 0.2429).
+        var domain = results.EnvelopeResults.SectionValidityDomain.Single(d => d.Level.Meters == -2.5);
+        Assert.Equal(0.3764, domain.Uls.ResistantBending.Positive.MeganewtonMeters, 4);
+        Assert.Equal(0.2393, domain.Sls.ResistantBending.Positive.MeganewtonMeters, 4);
     }
 }

@@ -117,6 +117,7 @@ internal class Module2ServiceCalculator : IModule2ServiceCalculator
         {
             Combination = combination,
             UlsSituation = refEnvelope.UlsSituation,
+            SlsSituation = refEnvelope.SlsSituation,
             DesignMaterials = designMaterials,
             RectangularSectionGeometry = rectangularSection,
             SteelPosition = steelPositions,

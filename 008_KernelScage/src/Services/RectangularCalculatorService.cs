@@ -193,6 +193,7 @@ namespace KernelScage.Services
             var nmAtIn = nmCalculator.GetResistantBendingMoments(new ResistantMomentsRectangularSectionInput()
             {
                 Combination = EnumSlsUls.Sls,
+                SlsSituation = designParameters.SlsSituation,
                 DesignMaterials = designMaterials,
                 SteelSectionsSet = designParameters.PracticalSteelSectionsSet,
                 SteelPosition = designParameters.SteelPositionModule1,
