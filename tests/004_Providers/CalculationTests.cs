@@ -87,8 +87,18 @@ public class CalculationTests
             await new ScageCalculationProvider().Calculate(false, file, false);
 
             var results = new Module1RectangularFileResultProvider(path, file.ProjectCaseManager.CurrentCase.Id).GetResults(1);
-            var levels = Assert.Single(results).LoadResults.Select(r => r.Loads.Level.Meters).ToList();
+            var loadResults = Assert.Single(results).LoadResults;
+            var levels = loadResults.Select(r => r.Loads.Level.Meters).ToList();
             Assert.Equal((0d, -6d), (levels.Max(), levels.Min()));
+            // At −2 m, d = 0.54 m, fcu = 30 / 1.3 / 1.5 = 15.385 MPa. ULS 1.35 · 300 = 405 kN·m:
+            // μ = 0.405 / (0.54² · 15.385) = 0.09028, α = 1.25 (1 − √(1 − 2μ)) = 0.11846, z = d (1 − 0.4α)
+            // = 0.51441 m, As = 0.405 / (z · 434.78) = 18.11 cm². SLS 300 kN·m, αe = 15, σs = 300 MPa:
+            // σc = 300 x / (15 (d − x)) and ½ x σc (d − x / 3) = 0.3 give x = 0.1539 m, σc = 7.98 MPa,
+            // As = ½ x σc / 300 = 20.46 cm².
+            var peak = loadResults.Single(r => r.Loads.Level.Meters == -2);
+            Assert.Equal(18.11, peak.RequiredSteelSectionsUls.AsLeft.Section.SquareCentimeters, 2);
+            Assert.Equal(20.46, peak.RequiredSteelSectionsSls.AsLeft.Section.SquareCentimeters, 1);
+            Assert.Equal(0, peak.RequiredSteelSectionsUls.AsRight.Section.SquareCentimeters, 9);
         }
         finally
         {
@@ -160,7 +170,11 @@ public class CalculationTests
                 DefaultCalculation = false,
             });
 
-            Assert.Single(results);
+            // ULS 400 kN·m, d = 0.54 m: μ = 0.4 / (0.54² · 15.385) = 0.08916, α = 0.11692, z = 0.51474 m,
+            // As = 0.4 / (z · 434.78) = 17.873 cm², rounded up to 0.01 cm²: 17.88 at the bottom (left), none at the top.
+            var uls = Assert.Single(results).Design.Uls;
+            Assert.Equal(17.88, uls.AsLeft.SquareCentimeters, 2);
+            Assert.Equal(0, uls.AsRight.SquareCentimeters, 9);
             Assert.Single(new RectangularFileResultProvider(path, file.ProjectCaseManager.CurrentCase.Id).GetResults());
         }
         finally
