@@ -34,17 +34,20 @@ public class CircularServiceTests
         var result = SerializationUtils.DeSerializeCircularLoadSectionResults(reply, true, true);
         var uls = result.UlsCircularResults;
         var sls = result.SlsCircularResults;
-        // Five regions from full tension to full compression; N = 2 MN lies inside, where the
-        // resisting moment exceeds the applied 0.8 MN·m, and the rate is 100 · 0.8 / MRd.
+        // Five regions from full tension to full compression; N = 2 MN lies inside. By hand (strips of
+        // the circle, parabola-rectangle at fcd = 15.385 MPa, 12 × 4.909 cm² at y = 0.435 cos(30° i), B500B
+        // inclined branch): εcu2 = 3.5 ‰ at the top, x = 0.335 m balances N = 2 MN, MRd = 1.517 MN·m.
         Assert.Equal(5, uls.UlsInteractionDiagram.UlsPositiveInteractionDiagram.Count);
-        Assert.True(uls.AllowableBending.MeganewtonMeters > 0.8);
+        Assert.InRange(uls.AllowableBending.MeganewtonMeters, 1.51, 1.52);
         Assert.True(uls.IsValid);
         Assert.Equal(100 * 0.8 / uls.AllowableBending.MeganewtonMeters, uls.MobilizationRateOfBendingStrength, 6);
         Assert.True(uls.UlsShearResults.IsValid);
         // Quasi-permanent SLS: cracked section with compressed concrete on top and tensioned steel
         // at the bottom, a crack width within 0.3 mm.
-        Assert.True(sls.ConcreteStress.Megapascals > 0);
-        Assert.True(sls.SteelStress.Megapascals < 0);
+        // By hand (linear stresses, concrete in compression only, αe = 15): N = 1.5 MN and M = 0.5 MN·m
+        // give x = 0.559 m, σc = 7.398 MPa at the top, σs = −74.75 MPa in the lowest bar.
+        Assert.Equal(7.40, sls.ConcreteStress.Megapascals, 1);
+        Assert.InRange(sls.SteelStress.Megapascals, -75.0, -74.4);
         Assert.True(sls.IsThereSlsCrackSideResults);
         Assert.True(sls.IsValid);
     }
