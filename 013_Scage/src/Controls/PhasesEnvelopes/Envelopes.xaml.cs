@@ -14,5 +14,15 @@ namespace Scage.Controls.PhasesEnvelopes
     {
       this.InitializeComponent();
     }
+
+    /// <summary>
+    /// The rows selected among the unassigned phases are the ones the envelope's "assign to
+    /// several phases" command moves into it.
+    /// </summary>
+    private void UnassignedPhases_SelectionChanged(object sender, SelectionChangedEventArgs e)
+    {
+      if (this.DataContext is ViewModels.ViewModel.PhasesEnvelopes.EnvelopesViewModel viewModel)
+        viewModel.SelectedUnassignedPhases = ((DataGrid)sender).SelectedItems;
+    }
   }
 }
