@@ -93,4 +93,18 @@ public class KernelIpcTests
             File.Delete(resultFile);
         }
     }
+
+    [Fact]
+    public void StartCalculation_WithAMissingKernel_ThrowsEachTime_AndDisposeDoesNotWait()
+    {
+        TestLocator.Install();
+        var caller = new KernelCaller(Path.Combine(Path.GetTempPath(), $"no-kernel-{Guid.NewGuid()}"), new List<int> { FreePort() });
+        var call = new SumCaller(new SaveResultsParameters(), new SumInput { A = 1, B = 2 });
+
+        // Both calls fail on the start itself (the second does not trip over an unstarted process).
+        Task.Run(() => Assert.ThrowsAny<System.ComponentModel.Win32Exception>(() => caller.StartCalculation(0, call))).Wait();
+        Assert.ThrowsAny<System.ComponentModel.Win32Exception>(() => caller.StartCalculation(0, call));
+        // The mutex was released by the failing thread, so another thread can dispose.
+        Assert.True(Task.Run(caller.Dispose).Wait(5000));
+    }
 }

@@ -192,7 +192,8 @@ namespace SydeNo.InterProcessCommunication.UserInterface
             // The mutex serialises starting the server with Dispose, so only one server process is
             // started at a time.
             _kernelServerMutex.WaitOne();
-
+            try
+            {
             // A new server is started only when none exists or the previous one has exited.
             if (_kernelServer == null || _kernelServer.HasExited)
             {
@@ -224,15 +225,28 @@ namespace SydeNo.InterProcessCommunication.UserInterface
                     _kernelServer.StartInfo.Arguments = "\"" + this._processName + "\" " + _kernelServer.StartInfo.Arguments;
                 }
 
-                _kernelServer.Start();
+                try
+                {
+                    _kernelServer.Start();
+                }
+                catch
+                {
+                    // A server that could not start is forgotten, so the next call tries again.
+                    _kernelServer = null;
+                    throw;
+                }
                 // Asynchronous reads drain the redirected output and error streams so the child
                 // does not block on full pipes.
                 _kernelServer.BeginOutputReadLine();
                 _kernelServer.BeginErrorReadLine();
                 _kernelServer.StandardInput.Close(); //Probably useless
             }
-
-            _kernelServerMutex.ReleaseMutex();
+            }
+            finally
+            {
+                // Released even when the start throws, so Dispose and other callers do not wait forever.
+                _kernelServerMutex.ReleaseMutex();
+            }
         }
 
         public void Dispose()

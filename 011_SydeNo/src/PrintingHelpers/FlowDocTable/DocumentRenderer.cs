@@ -21,12 +21,12 @@ public static class DocumentRenderer
         var columnCount = dataTable.Columns.Count;
 
         // Column 0 is excluded from this count because every page repeats it. For example, 7
-        // columns with maxColumnsPerPage 3 gives floor(6/3) = 2, so there are three horizontal
-        // pages (i = 0, 1, 2).
-        var pageCountWidth = (int)Math.Floor((double)(columnCount - 1) / maxColumnsPerPage);
-        // With 10 lines and maxLinePerPage 4, floor(10/4) = 2, so there are three vertical blocks
-        // (p = 0, 1, 2).
-        var pageCountHeight = (int)Math.Floor((double)dataTable.DataLines.Count / maxLinePerPage);
+        // columns with maxColumnsPerPage 3 gives (7 - 2) / 3 = 1, so there are two horizontal
+        // pages (i = 0, 1).
+        var pageCountWidth = (columnCount - 2) / maxColumnsPerPage;
+        // With 10 lines and maxLinePerPage 4, (10 - 1) / 4 = 2, so there are three vertical blocks
+        // (p = 0, 1, 2); 8 lines give two.
+        var pageCountHeight = (dataTable.DataLines.Count - 1) / maxLinePerPage;
 
 
         var result = new List<Grid>();
@@ -36,9 +36,8 @@ public static class DocumentRenderer
             for (var i = 0; i <= pageCountWidth; i++)
             {
                 // Non-last pages take the shared column plus maxColumnsPerPage others, capped at
-                // columnCount. With 7 columns and max 3, pages i = 0 and 1 get 4 columns and the
-                // last gets 7 - 6 = 1, which is column 0 only; with 13 columns and max 13 the one
-                // page gets all 13.
+                // columnCount. With 7 columns and max 3, page i = 0 gets 4 columns and the last
+                // gets 7 - 3 = 4; with 13 columns and max 13 the one page gets all 13.
                 var nColumns = i < pageCountWidth ? Math.Min(maxColumnsPerPage + 1, columnCount) : columnCount - i * maxColumnsPerPage;
 
                 // if 0 column, just a info column 
