@@ -53,6 +53,17 @@ public class CageAndLoadsTests
     }
 
     [Fact]
+    public void CageHeightAndTop_TakeLevelsEnteredInFeet()
+    {
+        var (cage, element) = NewCage();
+        element.Ztop = Length.FromFeet(10);
+        element.Zbottom = Length.FromFeet(0);
+
+        Assert.Equal(3.048, cage.GetHeight().Meters, 9);
+        Assert.Equal(3.048, cage.GetZTop().Meters, 9);
+    }
+
+    [Fact]
     public void BarOverlapDetector_ReportsPenetrationBeyondTolerance_NotTouchingBars()
     {
         PositionedBar Bar(EnumInGroupPosition position, double xMm) =>

@@ -277,17 +277,19 @@ namespace ScageBusinessLibrary.SharedCage
                 return Length.Zero;
             Length highestLevel = Length.FromMeters(double.MinValue);
             Length theLowestLevel = Length.FromMeters(double.MaxValue);
+            // Compared in meters: a level in another unit would convert the ±double.MaxValue seeds
+            // to an infinity, which UnitsNet 5 refuses.
             foreach (var current in CageElementItems)
             {
-                if (current.Ztop > highestLevel)
+                if (current.Ztop.Meters > highestLevel.Meters)
                     highestLevel = current.Ztop;
-                if (current.Zbottom < theLowestLevel)
+                if (current.Zbottom.Meters < theLowestLevel.Meters)
                     theLowestLevel = current.Zbottom;
                 foreach (var custar in current.GetLongitudinalBarItems())
                 {
-                    if (custar.Ztop > highestLevel)
+                    if (custar.Ztop.Meters > highestLevel.Meters)
                         highestLevel = custar.Ztop;
-                    if (custar.Zbottom < theLowestLevel)
+                    if (custar.Zbottom.Meters < theLowestLevel.Meters)
                         theLowestLevel = custar.Zbottom;
                 }
             }
@@ -304,7 +306,7 @@ namespace ScageBusinessLibrary.SharedCage
             Length highestLevel = Length.FromMeters(double.MinValue);
             foreach (var current in CageElementItems)
             {
-                if (current.Ztop > highestLevel)
+                if (current.Ztop.Meters > highestLevel.Meters)
                     highestLevel = current.Ztop;
             }
             return highestLevel;
