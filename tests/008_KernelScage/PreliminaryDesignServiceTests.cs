@@ -65,11 +65,16 @@ public class PreliminaryDesignServiceTests
         Assert.Equal((1, 1), (version, code));
         var results = SerializationUtils.DeserializeModule1CircularPreliminaryDesignResults(reply);
         var pile = Assert.Single(results.PileAnalysisResultItems);
-        // The default diameters are tried from the smallest; 0.8 m at 4 % carries N = 2 MN with
-        // M = 0.8 MN·m, so As = 0.04 · π · 0.8² / 4 = 0.020106 m².
+        // The default diameters are tried from the smallest, with a ring 0.12 m from the edge. By hand
+        // (parabola-rectangle, B500B inclined), MRd at N = 2 MN: 0.6 m at 4 % gives 0.672 MN·m and 0.8 m
+        // at its minimum 25 cm² (0.497 %) gives 0.698 MN·m, both below 0.8; 0.8 m at 4 % gives 1.93 MN·m,
+        // so As = 0.04 · π · 0.8² / 4 = 0.020106 m².
         Assert.Equal("P1", pile.PileName);
         Assert.True(pile.IsThereASolution);
         Assert.Equal(0.8, pile.MinimumDiameter.Meters, 9);
         Assert.Equal(0.020106, pile.LongitudinalMinimumSteelSection.SquareMeters, 6);
+        // Rings for V = 0.3 MN: 0.3 / (0.9 · (0.8 − 0.12) · 434.78 · 2.5) = 4.51 cm²/m, above the minimum
+        // 0.08 · √23.08 / 500 · 0.6 · 0.8 = 3.69 cm²/m.
+        Assert.Equal(4.51, pile.TransversalSteelSection.SquareCentimeters, 2);
     }
 }
