@@ -114,6 +114,10 @@ public class CalculationTests
     public async Task CircularPileModule1StoresResults()
     {
         var (file, project, phase, path) = NewProject(WallSectionType.Circular);
+        // The pile of the kernel tests: 12 HA25 on a 0.435 m radius, with cage properties that pass validation.
+        project.CircularCage = Tests.KernelScage.CircularFixture.Cage((CircularSectionGeometry)project.CalculationParameters.CircularSectionGeometry);
+        var properties = project.CircularCage.CageProperties;
+        (properties.MaxLongitudinalBarLength, properties.MinimalDistanceBetweenTransversalZoneLevels, properties.MinimalDistanceWithWall) = (Length.FromMeters(12), Length.FromMeters(0.5), Length.FromMeters(0.05));
         try
         {
             for (var i = 0; i < Levels.Length; i++)
@@ -132,9 +136,15 @@ public class CalculationTests
 
             await new ScageCalculationProvider().Calculate(false, file, false);
 
-            var results = new Module1CircularFileResultProvider(path, file.ProjectCaseManager.CurrentCase.Id, false).GetResults(1);
-            Assert.NotNull(results);
-            Assert.NotEmpty(Assert.Single(results.CircularPhaseResults).LoadResults);
+            var results = new Module1CircularFileResultProvider(path, file.ProjectCaseManager.CurrentCase.Id).GetResults(1);
+            Assert.True(results.IsReinforcedConcreteCalculationDone);
+            // At −2 m, N = 1.5 MN: by hand (strips of the circle, parabola-rectangle at fcd = 15.385 MPa,
+            // bars at y = 0.435 cos(30° i), B500B inclined branch, εcu2 = 3.5 ‰ at the top) x = 0.304 m and
+            // MRd = 1.420 MN·m. The kernel reads MRd linearly between the points of its N-M diagram, a little
+            // inside the curve (1.407), and 405 kN·m mobilises 100 · 0.405 / MRd ≈ 28.8 %.
+            var uls = Assert.Single(results.CircularPhaseResults).LoadResults.Single(l => l.Loads.Level.Meters == -2).UlsCircularResults;
+            Assert.InRange(uls.AllowableBending.MeganewtonMeters, 1.40, 1.425);
+            Assert.Equal(100 * 0.405 / uls.AllowableBending.MeganewtonMeters, uls.MobilizationRateOfBendingStrength, 6);
         }
         finally
         {
