@@ -57,4 +57,21 @@ public class RectangularRulesTests
         Assert.Equal(2.5, shear.CotTheta, 9);
         Assert.Equal(5.576, shear.AsTransPerMeter.SquareCentimeters, 3);
     }
+
+    [Fact]
+    public void Shear_NoStrutAngleCarriesIt_TheLineIsNotValid_AndTheDesignGoesOn()
+    {
+        // V = 5 MN: σcp = 0.5 / (0.6 + 15 · 11.86e-4) = 0.8093 MPa, αcw = 1 + σcp / 15.385 = 1.0526,
+        // ν1 = 0.6 (1 − 23.08 / 250) = 0.5446; even at cot θ = 1 VRd,max = 1.0526 · 0.9 · 0.55 · 0.5446 · 15.385 / 2
+        // = 2.183 MN < 5, so no θ is found: the adopted cot θ = 2.5 stays, VRd,max = 1.505 MN, and the check fails.
+        var line = RectangularFixture.Line(RectangularFixture.Torsor(0.5, 0.4, 5), RectangularFixture.Torsor(0.35, 0.28));
+        var shear = new UlsShearService(Area.FromSquareCentimeters(11.86), Area.Zero, Length.FromMeters(0.55), line, Section,
+            new SteelDesign(Material.Steel, 1.15, 15), Concrete);
+
+        shear.Calculate();
+
+        Assert.False(shear.VedLessThanVRdMax);
+        Assert.Equal(2.5, shear.CotTheta, 9);
+        Assert.Equal(1.505, shear.VRdMax.Meganewtons, 3);
+    }
 }

@@ -128,8 +128,9 @@ public class UlsShearService
         IsSuggestedCotThetaProvided = !VedLessThanVRdMax;
         // Only when Ved ≥ VRdMax is a cot θ suggested; otherwise SuggestedCotTheta is NaN.
         SuggestedCotTheta = IsSuggestedCotThetaProvided ? GetSuggestedCotTheta() : double.NaN;
-        // On prend la valeur suggérée de theta si Ved > VRdMax
-        if (!VedLessThanVRdMax)
+        // On prend la valeur suggérée de theta si Ved > VRdMax. When no θ carries Ved (no finite
+        // root), θ stays as adopted and Ved ≥ VRdMax stands (UnitsNet 5 takes no NaN force).
+        if (!VedLessThanVRdMax && double.IsFinite(SuggestedCotTheta))
         {
             CotTheta = SuggestedCotTheta;
             VRdMax = CalculateVRdMax();
