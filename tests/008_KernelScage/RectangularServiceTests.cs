@@ -42,4 +42,24 @@ public class RectangularServiceTests
         Assert.True(line.IsUlsValid);
         Assert.True(line.IsSlsValid);
     }
+
+    [Fact]
+    public void Service0_FullTension_RoundsTheSteelUp_AndTheLineChecksItself()
+    {
+        // N = −1 MN, M = 0.1 MN·m: the pull acts 0.1 m below the centre, between the layers (±0.25 m);
+        // bottom 1 · 0.35 / 0.5 = 0.7 MN, top 0.3 MN. ULS at σ(εud) = 465.93 MPa: 15.024 → 15.03 cm² and
+        // 6.439 → 6.44 cm²; SLS (−0.7 MN, 0.07 MN·m) at 300 MPa: 16.333 → 16.34 cm², 7.00 cm².
+        var line = RectangularFixture.Line(RectangularFixture.Torsor(-1, 0.1), RectangularFixture.Torsor(-0.7, 0.07));
+        var result = new RectangularCalculatorService(0).GetResult(new RectangularDesignCalculationInput
+        {
+            WallMaterial = CircularFixture.Material(),
+            Geometry = new RectangularSectionGeometry { Thickness = Length.FromMeters(0.6), Width = Length.FromMeters(1) },
+            DefaultCalculation = true,
+            DesignParameters = [line]
+        })[0];
+
+        Assert.Equal((15.03, 6.44), (Math.Round(result.Design.Uls.AsLeft.SquareCentimeters, 2), Math.Round(result.Design.Uls.AsRight.SquareCentimeters, 2)));
+        Assert.Equal((16.34, 7.00), (Math.Round(result.Design.Sls.AsLeft.SquareCentimeters, 2), Math.Round(result.Design.Sls.AsRight.SquareCentimeters, 2)));
+        Assert.True(result.IsSlsValid);
+    }
 }

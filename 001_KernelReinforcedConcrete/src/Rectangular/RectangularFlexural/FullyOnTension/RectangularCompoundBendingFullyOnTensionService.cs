@@ -175,10 +175,10 @@ public class RectangularCompoundBendingFullyOnTensionService
         Length eccentricityAs = steelSide == EnumSide.Left ? ea2 : ea1;
         // Lever rule: each layer takes the share of N given by the other layer's eccentricity over
         // the lever arm ea1 + ea2. Values are rounded up to 1e-6 m², e.g. N = 0.5 MN, ea2 = 0.15
-        // m, ea1 = 0.05 m, sigma = 435 MPa gives 0.5 * 0.15 / 0.2 / 435 = 8.62e-4, so 863 mm². Abs
-        // makes the area positive whatever the sign of N. Zero sigma, or ea1 + ea2 of zero,
-        // divides by zero.
-        return Area.FromSquareMeters(Math.Abs(Math.Ceiling(axialLoad.Meganewtons
+        // m, ea1 = 0.05 m, sigma = 435 MPa gives 0.5 * 0.15 / 0.2 / 435 = 8.62e-4, so 863 mm². N is
+        // taken without its sign (a tension is negative), so the area is rounded up, not down.
+        // Zero sigma, or ea1 + ea2 of zero, divides by zero.
+        return Area.FromSquareMeters(Math.Abs(Math.Ceiling(Math.Abs(axialLoad.Meganewtons)
                    * eccentricityAs.Meters
                    / (ea1.Meters + ea2.Meters)
                    / sigma.Megapascals * Math.Pow(10, 6)) / Math.Pow(10, 6)

@@ -88,9 +88,9 @@ namespace KernelReinforcedConcrete.SectionT.TSectionUlsFlexural.FlexuralReinforc
             Length ser = steelSide == EnumSide.Right
                 ? ea2
                 : ea1;
-            // The result is rounded up to 1e-6 m² before the sign is dropped. For example,
-            // 1.2345e-4 m² becomes 1.24e-4 m².
-            return Area.FromSquareMeters(Math.Abs(Math.Ceiling(axialLoad.Meganewtons * ser.Meters / (ea1.Meters + ea2.Meters) / sigma.Megapascals * Math.Pow(10, 6)) / Math.Pow(10, 6)));
+            // The result is rounded up to 1e-6 m², N taken without its sign (a tension is negative).
+            // For example, 1.2345e-4 m² becomes 1.24e-4 m².
+            return Area.FromSquareMeters(Math.Abs(Math.Ceiling(Math.Abs(axialLoad.Meganewtons) * ser.Meters / (ea1.Meters + ea2.Meters) / sigma.Megapascals * Math.Pow(10, 6)) / Math.Pow(10, 6)));
         }
 
         private Length GetEccentricity(Torque bending, Force axialLoad)
