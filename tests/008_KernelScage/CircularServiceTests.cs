@@ -42,6 +42,10 @@ public class CircularServiceTests
         Assert.True(uls.IsValid);
         Assert.Equal(100 * 0.8 / uls.AllowableBending.MeganewtonMeters, uls.MobilizationRateOfBendingStrength, 6);
         Assert.True(uls.UlsShearResults.IsValid);
+        // Shear on the 0.6 D = 0.6 m wide equivalent rectangle, d = 0.5 + 0.435 = 0.935 m: needed
+        // 0.3 / (0.9 · 0.935 · 434.78 · 2.5) = 3.28 cm²/m, below the minimum 0.08 √23.08 / 500 · 0.6 = 4.61 cm²/m;
+        // 2 rings of 2 legs of 0.785 cm² every 0.20 m give 15.70 cm²/m: 100 · 4.61 / 15.70 = 29.37 %.
+        Assert.Equal(29.37, uls.UlsShearResults.MobilizationRateOfShearStrength, 2);
         // Quasi-permanent SLS: cracked section with compressed concrete on top and tensioned steel
         // at the bottom, a crack width within 0.3 mm.
         // By hand (linear stresses, concrete in compression only, αe = 15): N = 1.5 MN and M = 0.5 MN·m
