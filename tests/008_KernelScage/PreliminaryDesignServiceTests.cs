@@ -37,6 +37,10 @@ public class PreliminaryDesignServiceTests
         Assert.Equal(0.04, high.SteelRatio, 9);
         Assert.True(low.SteelRatio < high.SteelRatio);
         Assert.Equal(5, high.UlsTransientInteractionDiagram.Count);
+        // Ends of the 4 % diagram, As = 0.04 · π / 4 = 0.031416 m²: full tension at σ(εud) = 465.93 MPa,
+        // N = −14.638 MN; full compression at 2 ‰, N = 15.385 · 0.785398 + 0.031416 · 400 = 24.650 MN.
+        var points = high.UlsTransientInteractionDiagram.SelectMany(segment => segment.Points).Select(p => p.N.Meganewtons).ToList();
+        Assert.Equal((-14.64, 24.65), (Math.Round(points.Min(), 2), Math.Round(points.Max(), 2)));
         Assert.Single(high.SlsFrequentInteractionDiagram);
         static double MaxM(List<IInteractionDiagramSegment> diagram) => diagram.Max(s => s.Points.Max(p => p.M.MeganewtonMeters));
         Assert.True(MaxM(high.UlsTransientInteractionDiagram) > MaxM(low.UlsTransientInteractionDiagram));
