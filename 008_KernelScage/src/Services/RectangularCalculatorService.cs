@@ -136,11 +136,11 @@ namespace KernelScage.Services
             // face with zero practical steel reports zero stress.
             if (enumBendingSignSls == EnumBendingSign.Positive)
             {
-                if (designParameters.PracticalSteelSectionsSet.AsLeft.Section.Equals(Area.Zero))
+                if (designParameters.PracticalSteelSectionsSet.AsLeft.Section.SquareMeters.Equals(0d))
                 {
                     design.SigmaS1 = Pressure.Zero;
                 }
-                if (designParameters.PracticalSteelSectionsSet.AsRight.Section.Equals(Area.Zero))
+                if (designParameters.PracticalSteelSectionsSet.AsRight.Section.SquareMeters.Equals(0d))
                 {
                     design.SigmaS2 = Pressure.Zero;
                 }
@@ -155,11 +155,11 @@ namespace KernelScage.Services
             }
             else
             {
-                if (designParameters.PracticalSteelSectionsSet.AsRight.Section.Equals(Area.Zero))
+                if (designParameters.PracticalSteelSectionsSet.AsRight.Section.SquareMeters.Equals(0d))
                 {
                     design.SigmaS1 = Pressure.Zero;
                 }
-                if (designParameters.PracticalSteelSectionsSet.AsLeft.Section.Equals(Area.Zero))
+                if (designParameters.PracticalSteelSectionsSet.AsLeft.Section.SquareMeters.Equals(0d))
                 {
                     design.SigmaS2 = Pressure.Zero;
                 }

@@ -147,11 +147,11 @@ public class TSectionCalculatorService
         if (bendingSign == EnumBendingSign.Positive) {
             // In positive bending SigmaS1 is checked against the left limit and SigmaS2 against
             // the right, so a side without practical steel reports zero stress there.
-            if (designParameters.PracticalSteelSectionsSet.AsLeft.Section.Equals(Area.Zero)) {
+            if (designParameters.PracticalSteelSectionsSet.AsLeft.Section.SquareMeters.Equals(0d)) {
                 partial.SigmaS1 = Pressure.Zero;
             }
 
-            if (designParameters.PracticalSteelSectionsSet.AsRight.Section.Equals(Area.Zero)) {
+            if (designParameters.PracticalSteelSectionsSet.AsRight.Section.SquareMeters.Equals(0d)) {
                 partial.SigmaS2 = Pressure.Zero;
             }
 
@@ -163,11 +163,11 @@ public class TSectionCalculatorService
         } else {
             // In negative bending the roles swap: SigmaS1 goes with the right steel and the right
             // limit, SigmaS2 with the left.
-            if (designParameters.PracticalSteelSectionsSet.AsRight.Section.Equals(Area.Zero)) {
+            if (designParameters.PracticalSteelSectionsSet.AsRight.Section.SquareMeters.Equals(0d)) {
                 partial.SigmaS1 = Pressure.Zero;
             }
 
-            if (designParameters.PracticalSteelSectionsSet.AsLeft.Section.Equals(Area.Zero)) {
+            if (designParameters.PracticalSteelSectionsSet.AsLeft.Section.SquareMeters.Equals(0d)) {
                 partial.SigmaS2 = Pressure.Zero;
             }
 
