@@ -1,4 +1,5 @@
 using CommonServiceLocator;
+using Providers;
 using Providers.Calculation;
 using Providers.Files;
 using Providers.Files.Results;
@@ -9,6 +10,7 @@ using ScageBusinessLibrary.Loads;
 using ScageBusinessLibrary.Phasage;
 using ScageBusinessLibrary.Wall;
 using SydeNo.InterProcessCommunication.UserInterface;
+using SydeNo.ModelUtils;
 using UnitsNet;
 
 namespace Tests.Providers;
@@ -104,6 +106,53 @@ public class CalculationTests
         {
             ScageCalculationProvider.Shutdown();
             Delete(path);
+        }
+    }
+
+    /// <summary>
+    /// Jobs 7 and 8 in feet: the rectangular wall of the test above, its geometry in feet and its
+    /// loads read from `ft` sheets (levels in ft, moments in kip·ft per ft, times the 1 m of wall),
+    /// gives the same steel.
+    /// </summary>
+    [Fact]
+    public async Task ImperialWallFromSpreadsheetStoresTheSameSteel()
+    {
+        var (file, project, phase, path) = NewProject(WallSectionType.Rectangular);
+        file.ProjectInfos.UnitSystem = EnumUnitSystem.Imperial;
+        var geometry = project.CalculationParameters.RectangularSectionGeometry;
+        (geometry.Thickness, geometry.Width) = (geometry.Thickness.ToUnit(UnitsNet.Units.LengthUnit.Foot), geometry.Width.ToUnit(UnitsNet.Units.LengthUnit.Foot));
+        var parameters = project.Phasage.PhasageParameters;
+        parameters.MaxCalculationStep = parameters.MaxCalculationStep.ToUnit(UnitsNet.Units.LengthUnit.Foot);
+        parameters.Dtop = parameters.Dbottom = parameters.Dtop.ToUnit(UnitsNet.Units.LengthUnit.Foot);
+        // 1 kip·ft per ft = 4.4482216 kN·m per m.
+        double[][] Rows(double factor) => Levels.Select((z, i) => new[] { z / 0.3048, Moments[i] * factor / 4.4482216152605, 0, 0 }).ToArray();
+        var sls = ExcelPhaseImportTests.WriteWorkbook("ft", Rows(1));
+        var uls = ExcelPhaseImportTests.WriteWorkbook("ft", Rows(1.35));
+        try
+        {
+            project.Phasage.RemovePhase(phase);
+            var source = ExcelPhaseImportTests.Source(sls, EnumLimitState.Sls_Uls);
+            source.ExcelUlsPhaseSourceFile = uls;
+            project.Phasage.AddPhaseSource(source);
+            var imported = PhasageInfosProvider.GetProvider(source).ExtractPhases(project.Phasage, out _);
+            project.Phasage.AddPhaseRange(imported);
+            imported[0].RefEnvelope = phase.RefEnvelope;
+            LoadsResultsService.LoadsResults(project, out var error);
+            Assert.True(string.IsNullOrEmpty(error), error);
+
+            await new ScageCalculationProvider().Calculate(false, file, false);
+
+            var loadResults = Assert.Single(new Module1RectangularFileResultProvider(path, file.ProjectCaseManager.CurrentCase.Id).GetResults(1)).LoadResults;
+            var peak = loadResults.Single(r => Math.Abs(r.Loads.Level.Meters + 2) < 1e-6);
+            Assert.Equal(18.11, peak.RequiredSteelSectionsUls.AsLeft.Section.SquareCentimeters, 2);
+            Assert.Equal(20.46, peak.RequiredSteelSectionsSls.AsLeft.Section.SquareCentimeters, 1);
+        }
+        finally
+        {
+            ScageCalculationProvider.Shutdown();
+            Delete(path);
+            File.Delete(sls);
+            File.Delete(uls);
         }
     }
 

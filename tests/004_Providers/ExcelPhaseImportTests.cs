@@ -12,12 +12,14 @@ public class ExcelPhaseImportTests
     /// A workbook with one sheet per phase: unit label in row 1, then rows of level (column 0),
     /// moment (2), shear (3) and normal force (7).
     /// </summary>
-    internal static string WriteWorkbook(params double[][] rows)
+    internal static string WriteWorkbook(params double[][] rows) => WriteWorkbook("m", rows);
+
+    internal static string WriteWorkbook(string unit, double[][] rows)
     {
         var workbook = new XSSFWorkbook();
         var sheet = workbook.CreateSheet("Phase A");
         sheet.CreateRow(0).CreateCell(0).SetCellValue("Level");
-        sheet.CreateRow(1).CreateCell(0).SetCellValue("m");
+        sheet.CreateRow(1).CreateCell(0).SetCellValue(unit);
         for (var i = 0; i < rows.Length; i++)
         {
             var row = sheet.CreateRow(i + 2);
