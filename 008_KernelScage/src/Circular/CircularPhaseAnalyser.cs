@@ -245,8 +245,9 @@ public class CircularPhaseAnalyser
             var zbottom = iStep + 1 < Input.SigmaSlsZones.Count ? Input.SigmaSlsZones[iStep+1].Level : Length.FromMeters(double.MinValue);
 
             // For example, zones at levels 0 m and -5 m give (-5, 0] for the first and (-inf, -5]
-            // for the second. A level of -5 m falls in the second zone.
-            if (level > zbottom && level <= ztop)
+            // for the second. A level of -5 m falls in the second zone. The bottom is compared in
+            // metres: the sentinel would overflow in a level's feet.
+            if (level.Meters > zbottom.Meters && level <= ztop)
             {
                 validityDomain.Level = sigmaSlsZone.Level;
                 // Concrete limits are equal in both signs and depend only on the SLS situation:
