@@ -23,13 +23,13 @@ namespace KernelScage.Circular
             Module1CircularResults module1CircularResults = new Module1CircularResults();
 
             // Each personalized level is added to every phase before the analyses run, so the
-            // phase results include those levels. Levels that already exist are skipped to avoid
-            // duplicates.
+            // phase results include those levels. Levels that already exist, in whatever unit, are
+            // skipped to avoid duplicates.
             foreach (Length personalizedLevel in input.PersonnalizedLevels)
             {
                 foreach (IPhase phase in input.PhasesItems)
                 {
-                    if (phase.CircularLoadsSection.Any(n => n.Level.Equals(personalizedLevel)) == false)
+                    if (phase.CircularLoadsSection.Any(n => n.Level.Equals(personalizedLevel.ToUnit(n.Level.Unit))) == false)
                     {
                         CircularLoadSectionHelpers.AddCircularLoadSectionByInterpolation(phase.CircularLoadsSection, personalizedLevel);
                     }
