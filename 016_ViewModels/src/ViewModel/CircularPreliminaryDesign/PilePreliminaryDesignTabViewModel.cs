@@ -52,7 +52,6 @@ public class PilePreliminaryDesignTabViewModel : UndoableDataVm<IScageFile>, IPi
     public ObservableCollection<EnumUlsSituation> UlsSituationList { get; } =
     [
         EnumUlsSituation.Transient,
-        EnumUlsSituation.Transient,
         EnumUlsSituation.Accidental
     ];
 
