@@ -560,7 +560,7 @@ namespace ViewModels.ViewModel.SlsChecks
                 lineColorEnumerator.MoveNext();
                 // Traction and compression phases produce no curves in either view. Only their
                 // depth range and colour slot are consumed.
-                if (phaseResult.Phase.LimitState != EnumLimitState.None
+                if (phaseResult.Phase.LimitState != EnumLimitState.Uls
                     && phaseResult.Phase.LimitState != EnumLimitState.None)
                 {
                     var serieSigmaS2Plus = new LineSeries(ChartHelper.FormatNumber, ChartHelper.FormatNumber)

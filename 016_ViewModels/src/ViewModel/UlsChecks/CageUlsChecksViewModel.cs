@@ -371,7 +371,7 @@ namespace ViewModels.ViewModel.UlsChecks {
         colorEnumerator.MoveNext();
 
         // Geotechnical and flood phases are not plotted on these charts.
-        if (phaseResult.Phase.LimitState == EnumLimitState.None || phaseResult.Phase.LimitState == EnumLimitState.None) {
+        if (phaseResult.Phase.LimitState == EnumLimitState.Sls || phaseResult.Phase.LimitState == EnumLimitState.None) {
           continue;
         }
 
