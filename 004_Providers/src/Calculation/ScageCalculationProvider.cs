@@ -49,12 +49,6 @@ namespace Providers.Calculation
         public static string ProcessName => OperatingSystem.IsWindows() ? KernelAssemblyName + ".exe" : KernelAssemblyName;
 
         /// <summary>
-        /// Folder holding the kernel program. When not set, the program folder is used, then the
-        /// kernel project's own build output found above it.
-        /// </summary>
-        public static string KernelFolder { get; set; }
-
-        /// <summary>
         /// Stops the kernel program, if it was ever started.
         /// </summary>
         public static void Shutdown()
@@ -300,7 +294,7 @@ namespace Providers.Calculation
 
         /// <summary>
         /// The kernel's launcher, else its assembly (started through the dotnet host), looked for
-        /// in the kernel folder if set, the program folder, then the kernel project's build output
+        /// in the program folder, then the kernel project's build output
         /// (008_KernelScage/bin/&lt;configuration&gt;/&lt;framework&gt;) in a folder above the program,
         /// preferring the program's own configuration and framework.
         /// </summary>
@@ -312,17 +306,10 @@ namespace Providers.Calculation
         private static string FindKernelFile(string fileName)
         {
             var baseDirectory = AppContext.BaseDirectory;
-            var candidates = new List<string>();
-            if (!string.IsNullOrEmpty(KernelFolder))
+            var inProgramFolder = Path.Combine(baseDirectory, fileName);
+            if (File.Exists(inProgramFolder))
             {
-                candidates.Add(Path.Combine(KernelFolder, fileName));
-            }
-            candidates.Add(Path.Combine(baseDirectory, fileName));
-
-            var found = candidates.FirstOrDefault(File.Exists);
-            if (found != null)
-            {
-                return found;
+                return inProgramFolder;
             }
 
             var baseParts = baseDirectory.Split(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
