@@ -204,7 +204,6 @@ namespace QuaviFen.Assistants
         {
             AngleFrottement = new Data("φ", EnumDataType.Angle);
             CoefficientPousseeTerresRepos = new Data("k0", EnumDataType.SansUnite2Decimales);
-            ErrorMessages = new ErrorMessages();
         }
 
         public AssistantCoefficientPousseeTerresRepos(Data angleFrottement) : this()
@@ -216,9 +215,6 @@ namespace QuaviFen.Assistants
         public Data AngleFrottement { get; set; }
 
         public Data CoefficientPousseeTerresRepos { get; set; }
-
-        [System.Xml.Serialization.XmlIgnore]
-        public ErrorMessages ErrorMessages { get; set; }
 
         private void Calcule()
         {
