@@ -122,14 +122,12 @@ namespace MonitoredUndo
     /// <summary>The changes undone or redone together, with their description.</summary>
     public class ChangeSet
     {
-        public ChangeSet(object document, string description, IEnumerable<Change> changes)
+        public ChangeSet(string description, IEnumerable<Change> changes)
         {
-            Document = document;
             Description = description;
             Changes = changes.ToList();
         }
 
-        public object Document { get; }
         public string Description { get; }
         public IEnumerable<Change> Changes { get; }
 
@@ -149,56 +147,23 @@ namespace MonitoredUndo
     {
         private readonly Stack<ChangeSet> _undoStack = new Stack<ChangeSet>();
         private readonly Stack<ChangeSet> _redoStack = new Stack<ChangeSet>();
-        private List<Change> _batch;
-        private string _batchDescription;
-        private int _batchDepth;
-
-        public UndoRoot(object root)
-        {
-            Root = root;
-        }
-
-        public object Root { get; }
         public IEnumerable<ChangeSet> UndoStack => _undoStack;
         public IEnumerable<ChangeSet> RedoStack => _redoStack;
         public bool CanUndo => _undoStack.Count > 0;
         public bool CanRedo => _redoStack.Count > 0;
-        public bool IsInBatch => _batchDepth > 0;
+        /// <summary>No caller opens a batch of changes, so a root is never in one.</summary>
+        public bool IsInBatch => false;
         public bool IsUndoingOrRedoing { get; private set; }
 
         public event EventHandler UndoStackChanged;
         public event EventHandler RedoStackChanged;
-
-        public void BeginChangeSetBatch(string description)
-        {
-            if (_batchDepth++ == 0)
-            {
-                _batch = new List<Change>();
-                _batchDescription = description;
-            }
-        }
-
-        public void EndChangeSetBatch()
-        {
-            if (_batchDepth == 0 || --_batchDepth > 0)
-                return;
-            var batch = _batch;
-            _batch = null;
-            if (batch.Count > 0)
-                Push(new ChangeSet(Root, _batchDescription, batch));
-        }
 
         /// <summary>Records a change; changes made while undoing or redoing are not recorded.</summary>
         public void AddChange(Change change, string description)
         {
             if (IsUndoingOrRedoing)
                 return;
-            if (IsInBatch)
-            {
-                _batch.Add(change);
-                return;
-            }
-            Push(new ChangeSet(Root, description, new[] { change }));
+            Push(new ChangeSet(description, new[] { change }));
         }
 
         private void Push(ChangeSet changeSet)
@@ -272,7 +237,7 @@ namespace MonitoredUndo
                 lock (_roots)
                 {
                     if (!_roots.TryGetValue(root, out var undoRoot))
-                        _roots[root] = undoRoot = new UndoRoot(root);
+                        _roots[root] = undoRoot = new UndoRoot();
                     return undoRoot;
                 }
             }
