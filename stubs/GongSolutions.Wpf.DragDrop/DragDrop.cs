@@ -8,8 +8,8 @@ namespace GongSolutions.Wpf.DragDrop
 {
     /// <summary>
     /// Attached properties that make an ItemsControl a drag source and a drop target. The item
-    /// dragged and the item under the mouse are handed to the drop handler (DropHandler, else the
-    /// target's DataContext when it is an <see cref="IDropTarget"/>), which allows the drop in
+    /// dragged and the item under the mouse are handed to the drop handler (the target's
+    /// DataContext when it is an <see cref="IDropTarget"/>), which allows the drop in
     /// DragOver and carries it out in Drop.
     /// </summary>
     public static class DragDrop
@@ -20,15 +20,10 @@ namespace GongSolutions.Wpf.DragDrop
         public static readonly DependencyProperty IsDropTargetProperty = DependencyProperty.RegisterAttached(
             "IsDropTarget", typeof(bool), typeof(DragDrop), new PropertyMetadata(false, OnIsDropTargetChanged));
 
-        public static readonly DependencyProperty DropHandlerProperty = DependencyProperty.RegisterAttached(
-            "DropHandler", typeof(IDropTarget), typeof(DragDrop));
-
         public static bool GetIsDragSource(UIElement target) => (bool)target.GetValue(IsDragSourceProperty);
         public static void SetIsDragSource(UIElement target, bool value) => target.SetValue(IsDragSourceProperty, value);
         public static bool GetIsDropTarget(UIElement target) => (bool)target.GetValue(IsDropTargetProperty);
         public static void SetIsDropTarget(UIElement target, bool value) => target.SetValue(IsDropTargetProperty, value);
-        public static IDropTarget GetDropHandler(UIElement target) => (IDropTarget)target.GetValue(DropHandlerProperty);
-        public static void SetDropHandler(UIElement target, IDropTarget value) => target.SetValue(DropHandlerProperty, value);
 
         // One drag runs at a time in the process: the item pressed, where, and the item being dragged.
         private static object _pressedItem;
@@ -74,7 +69,7 @@ namespace GongSolutions.Wpf.DragDrop
         private static DragDropEffects Offer(ItemsControl target, DragEventArgs args, bool drop)
         {
             args.Handled = true;
-            var handler = GetDropHandler(target) ?? target.DataContext as IDropTarget;
+            var handler = target.DataContext as IDropTarget;
             if (handler == null || _draggedItem == null)
                 return DragDropEffects.None;
             var info = new DropInfo(_draggedItem, ItemUnder(target, args.OriginalSource));

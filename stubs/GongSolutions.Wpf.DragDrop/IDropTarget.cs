@@ -7,11 +7,7 @@ namespace GongSolutions.Wpf.DragDrop
     /// </summary>
     public interface IDropTarget
     {
-        void DragEnter(IDropInfo dropInfo);
-
         void DragOver(IDropInfo dropInfo);
-
-        void DragLeave(IDropInfo dropInfo);
 
         void Drop(IDropInfo dropInfo);
     }
