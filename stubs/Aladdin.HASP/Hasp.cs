@@ -23,10 +23,7 @@ namespace Aladdin.HASP
     {
         public HaspFeature(int feature)
         {
-            Feature = feature;
         }
-
-        public int Feature { get; }
 
         public static HaspFeature Default => new HaspFeature(0);
 
@@ -36,13 +33,6 @@ namespace Aladdin.HASP
     /// <summary>A memory file of a logged-in key. With no key, nothing can be read.</summary>
     public class HaspFile
     {
-        internal HaspFile(HaspFileId fileId)
-        {
-            FileId = fileId;
-        }
-
-        public HaspFileId FileId { get; }
-
         public HaspStatus Read(byte[] buffer, int offset, int length) => HaspStatus.HaspNotFound;
     }
 
@@ -57,10 +47,7 @@ namespace Aladdin.HASP
 
         public Hasp(HaspFeature feature)
         {
-            Feature = feature;
         }
-
-        public HaspFeature Feature { get; }
 
         public static HaspStatus GetInfo(string scope, string format, string vendorCode, ref string info)
         {
@@ -82,7 +69,7 @@ namespace Aladdin.HASP
             return HaspStatus.HaspNotFound;
         }
 
-        public HaspFile GetFile(HaspFileId fileId) => new HaspFile(fileId);
+        public HaspFile GetFile(HaspFileId fileId) => new HaspFile();
 
         /// <summary>The text held in a memory file; with no key there is none.</summary>
         public string ReadMemory(HaspFileId fileId) => throw new InvalidOperationException(HaspStatus.HaspNotFound.ToString());
