@@ -11,9 +11,6 @@ namespace OxyPlot.Wpf
         public static readonly DependencyProperty ModelProperty =
             DependencyProperty.Register(nameof(Model), typeof(PlotModel), typeof(PlotView), new PropertyMetadata(null, (d, e) => ((PlotView)d).InvalidatePlot(true)));
 
-        public static readonly DependencyProperty ControllerProperty =
-            DependencyProperty.Register(nameof(Controller), typeof(IPlotController), typeof(PlotView), new PropertyMetadata(null));
-
         private readonly PlotController _defaultController = new PlotController();
 
         public PlotModel Model
@@ -22,15 +19,9 @@ namespace OxyPlot.Wpf
             set => SetValue(ModelProperty, value);
         }
 
-        public IPlotController Controller
-        {
-            get => (IPlotController)GetValue(ControllerProperty);
-            set => SetValue(ControllerProperty, value);
-        }
-
         public PlotModel ActualModel => Model;
 
-        public IPlotController ActualController => Controller ?? _defaultController;
+        public IPlotController ActualController => _defaultController;
 
         /// <summary>Sets every axis of the model back to its initial range.</summary>
         public void ResetAllAxes()
