@@ -63,14 +63,6 @@ namespace Common
     /// </summary>
     public class RangeObservableCollection<T> : ObservableCollection<T>
     {
-        public RangeObservableCollection()
-        {
-        }
-
-        public RangeObservableCollection(IEnumerable<T> collection) : base(collection)
-        {
-        }
-
         public void AddRange(IEnumerable<T> items)
         {
             foreach (T item in items)
