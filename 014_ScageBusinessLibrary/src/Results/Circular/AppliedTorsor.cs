@@ -12,8 +12,6 @@ public interface IAppliedTorsor
     Force Vx { get; }
     Force Vy { get; }
     EnumFlexionMode FlexionMode { get; }
-    bool IsMxInversed { get; }
-    bool IsMyInversed { get; }
 
     /// <summary>
     /// √(Mx² + My²)
@@ -33,6 +31,8 @@ public interface IAppliedTorsor
 
 public class AppliedTorsor : IAppliedTorsor
 {
+    /// <param name="isMxInversed">not kept: no caller reads it</param>
+    /// <param name="isMyInversed">not kept: no caller reads it</param>
     public AppliedTorsor(Force n, Torque mx, Torque my, Force vx, Force vy, EnumFlexionMode flexionMode, bool isMxInversed, bool isMyInversed)
     {
         N = n;
@@ -41,8 +41,6 @@ public class AppliedTorsor : IAppliedTorsor
         Vx = vx;
         Vy = vy;
         FlexionMode = flexionMode;
-        IsMxInversed = isMxInversed;
-        IsMyInversed = isMyInversed;
     }
 
     public Force N { get; }
@@ -51,8 +49,6 @@ public class AppliedTorsor : IAppliedTorsor
     public Force Vx { get; }
     public Force Vy { get; }
     public EnumFlexionMode FlexionMode { get; }
-    public bool IsMxInversed { get; }
-    public bool IsMyInversed { get; }
 
     public Torque Mres => Torque.FromMeganewtonMeters(Math.Sqrt(Math.Pow(Mx.MeganewtonMeters, 2) + Math.Pow(My.MeganewtonMeters, 2)));
 
