@@ -23,12 +23,12 @@ namespace ScageBusinessLibrary
 		/// <summary>
 		/// Default SLS steel stress limit, k3 fyk with k3 = 0.8 (EN 1992-1-1 7.2 (5)).
 		/// </summary>
-		public const double DefaultSlsSteelStressRatio = 0.8;
+		private const double DefaultSlsSteelStressRatio = 0.8;
 
 		/// <summary>
 		/// Default maximal crack width, 0.3 mm (EN 1992-1-1 Table 7.1N).
 		/// </summary>
-		public static readonly Length DefaultWkMax = Length.FromMillimeters(0.3);
+		private static readonly Length DefaultWkMax = Length.FromMillimeters(0.3);
 
 		[InjectionConstructor]
 		public ScageProject(ICalculationParameters calculationParameters, IPhasage phasage, IWallMaterial wallMaterial,
