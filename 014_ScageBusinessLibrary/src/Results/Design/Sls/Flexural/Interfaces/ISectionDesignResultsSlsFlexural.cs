@@ -35,8 +35,6 @@ public interface ISectionDesignResultsSlsFlexural
 
     Pressure SigmaSteelTop { get; set; }
 
-    Pressure SigmaSteelBottom { get; set; }
-
     Length X { get; set; }
 
     double AlphaS { get; set; }

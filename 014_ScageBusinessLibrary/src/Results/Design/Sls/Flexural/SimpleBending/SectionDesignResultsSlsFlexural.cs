@@ -33,8 +33,6 @@ public class SectionDesignResultsSlsFlexural : ISectionDesignResultsSlsFlexural
 
     public Pressure SigmaSteelTop { get; set; } = Pressure.Zero;
 
-    public Pressure SigmaSteelBottom { get; set; } = Pressure.Zero;
-
     public Length X { get; set; } = Length.Zero;
 
     // Complementary values of the rectangular SLS design (001 RectangularSlsDesignService).
