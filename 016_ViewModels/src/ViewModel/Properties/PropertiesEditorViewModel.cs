@@ -159,6 +159,7 @@ namespace ViewModels.ViewModel.Properties
                 SydeNo.Localisation.LocalizationProvider.ChangeLanguageTo(ProgramLanguageItems[value].Item1);
 
                 var options = ServiceLocator.Current.GetInstance<IOptionFile>();
+                options.Language = ProgramLanguageItems[value].Item1;
                 options.GetSerializerProxy().Serialize<ISerializerProxy<IOptionFile>, IOptionFile>(options.DestPath);
                 OnPropertyChanged(nameof(ProgramLanguageIndex));
             }
