@@ -33,12 +33,35 @@ public class LocalizationProviderTests
             Assert.Equal("fr-FR", CultureInfo.CurrentUICulture.Name);
             // Number formatting keeps the culture it had before the change.
             Assert.Equal(culture.Name, CultureInfo.CurrentCulture.Name);
-            // No French strings exist, so the neutral (English) ones are used.
-            Assert.Equal(Resources.Strings.UnexpectedErrorOccurred, LocalizationProvider.Get("UnexpectedErrorOccurred"));
 
             LocalizationProvider.ChangeLanguageTo("not a language!");
             Assert.Equal("en", LocalizationProvider.GetCurrentLanguage());
             Assert.Contains(locator.Messages, m => m.Contains("Changed to default language en"));
+        }
+        finally
+        {
+            LocalizeDictionary.Instance.Culture = dictionaryCulture;
+            CultureInfo.CurrentCulture = culture;
+            CultureInfo.CurrentUICulture = uiCulture;
+        }
+    }
+
+    [Fact]
+    public void ChangeLanguageTo_French_GivesTheFrenchStrings()
+    {
+        TestLocator.Install();
+        var dictionaryCulture = LocalizeDictionary.Instance.Culture;
+        var culture = CultureInfo.CurrentCulture;
+        var uiCulture = CultureInfo.CurrentUICulture;
+        try
+        {
+            LocalizationProvider.ChangeLanguageTo("fr");
+            // Both ways the program reads a string: by key, and through the generated class.
+            Assert.Equal("Le projet a été modifié. Voulez-vous l'enregistrer ?", LocalizationProvider.Get(nameof(Resources.Strings.AskSave)));
+            Assert.Equal("Fichiers Excel", Resources.Strings.ExcelFiles);
+
+            LocalizationProvider.ChangeLanguageTo("en");
+            Assert.Equal("The project has changed. Do you want to save it?", LocalizationProvider.Get(nameof(Resources.Strings.AskSave)));
         }
         finally
         {
