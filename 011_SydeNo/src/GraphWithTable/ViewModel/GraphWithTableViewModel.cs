@@ -182,12 +182,13 @@ namespace SydeNo.GraphWithTable.ViewModel
         /// <summary>
         /// Writes the table as tab-separated text with every cell in double quotes and CRLF line
         /// ends. The header uses column captions, not names, e.g. "Levels" tab "M+" followed by one
-        /// line per row.
+        /// line per row. While the graph is shown no table is built (GenerateModel drops it), so the
+        /// copy builds one from the series.
         /// </summary>
         private void CopyTableToClipboard(object obj)
         {
             var stringTable = new StringBuilder();
-            var dataTable = TableResult;
+            var dataTable = TableResult ?? GenerateTable();
 
             foreach (DataColumn dataColumn in dataTable.Columns)
             {
