@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using OxyPlot;
-using CommunityToolkit.Mvvm.Input;
+using SydeNo.CommandHelpers;
 using SydeNo.GraphWithTable.ViewModel;
 using SydeNo.ViewModels;
 using System.Windows.Input;
@@ -75,14 +75,14 @@ namespace Scage.Controls.Shared
         #region Public properties
         /// <summary>
         /// Built once on first read; export is enabled only while the DataContext is a graph view
-        /// model outside an evaluation licence.
+        /// model outside an evaluation licence that shows its graph (the plot is collapsed under the table).
         /// </summary>
         public ICommand ExportBitmapCommand
         {
             get
             {
                 if (_saveCommand == null)
-                    _saveCommand = new RelayCommand<object>(_ => SydeNo.Utils.ExportBitmap(PlotView, (IGraphWithTableViewModel)DataContext),
+                    _saveCommand = new RelayCommand(_ => SydeNo.Utils.ExportBitmap(PlotView, (IGraphWithTableViewModel)DataContext),
                         x => CanExport());
 
                 return _saveCommand;
@@ -122,7 +122,7 @@ namespace Scage.Controls.Shared
         bool CanExport()
         {
             var model = DataContext as IGraphWithTableViewModel;
-            return model != null && !model.IsEvaluationLicence;
+            return model != null && !model.IsEvaluationLicence && model.ShowGraph;
         }
 
         #region INotifyPropertyChanged
