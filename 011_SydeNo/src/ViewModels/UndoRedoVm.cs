@@ -94,7 +94,7 @@ namespace SydeNo.ViewModels
         #region Commands
         /// <summary>
         /// Undo checks CanUndo when it runs and has no CanExecute, so it stays enabled. Redo
-        /// disables itself through CanExecute instead.
+        /// disables itself through CanExecute instead, asked again whenever the redo stack changes.
         /// </summary>
         public ICommand HandleUndo => _handleUndo ?? (_handleUndo = new RelayCommand(() =>
         {
@@ -171,6 +171,7 @@ namespace SydeNo.ViewModels
         private void OnRedoStackChanged(object sender, EventArgs e)
         {
             RefreshUndoStackList();
+            (_handleRedo as RelayCommand)?.NotifyCanExecuteChanged();
         }
 
         /// <summary>
