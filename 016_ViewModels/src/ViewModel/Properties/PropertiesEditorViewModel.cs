@@ -388,7 +388,7 @@ namespace ViewModels.ViewModel.Properties
 
         private void ChangeCustormerImage()
         {
-            var dlg = new Microsoft.Win32.OpenFileDialog() { Filter = $"{Strings.ScageFiles} (*.png)|*.png" };
+            var dlg = new Microsoft.Win32.OpenFileDialog() { Filter = $"{Strings.PngImages} (*.png)|*.png" };
             // ShowDialog returns a nullable bool, so cancelling the dialog or closing it leaves
             // the path unchanged.
             if (dlg.ShowDialog() == true)

@@ -37,7 +37,7 @@ namespace Providers.Validation.ModelValidation.Cage
             else if (!Model.BarType.IsFoldingCompatible(Model.Folding))
                 errors.Add(string.Format(LocalizationProvider.Get("BarAndFoldingNotCompatible"),
                     Model.Folding.Name, DataFormatter.Formater(Model.Folding.Mandrel, EnumDataFormat.MilimeterLength).Get(_hasEnumSystem.UnitSystem) + " " + MilimeterLengthDataFormater.GetUnit(_hasEnumSystem.UnitSystem),
-                    Model.Folding.Name, DataFormatter.Formater(Model.BarType.MinimalMandrel, EnumDataFormat.MilimeterLength).Get(_hasEnumSystem.UnitSystem) + " " + MilimeterLengthDataFormater.GetUnit(_hasEnumSystem.UnitSystem)));
+                    Model.BarType.Name, DataFormatter.Formater(Model.BarType.MinimalMandrel, EnumDataFormat.MilimeterLength).Get(_hasEnumSystem.UnitSystem) + " " + MilimeterLengthDataFormater.GetUnit(_hasEnumSystem.UnitSystem)));
         }
     }
 }
