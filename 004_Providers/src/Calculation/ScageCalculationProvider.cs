@@ -119,7 +119,13 @@ namespace Providers.Calculation
                     RecalculateShiftedDiagrams = reload || envelope.HasChangedShiftedCurves,
                     RecalculateSteelSections = true,
                 };
-                Run(Module1RectangularService, new Module1CalculationService(GetSaveResultsParameters(file, envelope.Number), input, _ => { }));
+                var service = new Module1CalculationService(GetSaveResultsParameters(file, envelope.Number), input, _ => { });
+                Run(Module1RectangularService, service);
+                // Once the kernel has answered, the envelope's shifted diagrams are up to date.
+                if (service.Output != null)
+                {
+                    envelope.HasChangedShiftedCurves = false;
+                }
             }
         }
 
@@ -167,7 +173,12 @@ namespace Providers.Calculation
                     RecalculateShiftedDiagrams = reload || envelope.HasChangedShiftedCurves,
                     DoReinforcedConcreteCalculation = doReinforcedConcreteCalculation,
                 };
-                Run(Module1CircularService, new Module1CircularCalculationService(GetSaveResultsParameters(file, envelope.Number), input, _ => { }));
+                var service = new Module1CircularCalculationService(GetSaveResultsParameters(file, envelope.Number), input, _ => { });
+                Run(Module1CircularService, service);
+                if (service.Output != null)
+                {
+                    envelope.HasChangedShiftedCurves = false;
+                }
             }
         }
 
