@@ -6,6 +6,8 @@ using ScageBusinessLibrary;
 using ScageBusinessLibrary.CalcParameters;
 using ScageBusinessLibrary.Loads;
 using ScageBusinessLibrary.Phasage;
+using ScageBusinessLibrary.PreliminaryDesign;
+using ScageBusinessLibrary.Shared;
 using ScageBusinessLibrary.Wall;
 using UnitsNet;
 using ViewModels.Helpers;
@@ -71,6 +73,45 @@ public class CalculationFlagsTests
             ResultsLoaderHelper.LoadProjectResults(file);
             Assert.False(envelope.HasChangedShiftedCurves || envelope.HasChanged);
             Assert.NotNull(phase.PhaseResult);
+        }
+        finally
+        {
+            ScageCalculationProvider.Shutdown();
+            File.Delete(path);
+            File.Delete(ResultFilePathResolver.GetResultFilePath(path));
+        }
+    }
+
+    /// <summary>
+    /// Jobs 14 and 15: a preliminary-design project has no envelope; the calculation runs the pile
+    /// design and the interaction diagrams, stores both and clears both changed-flags, which the
+    /// result tabs and the synthesis export wait on.
+    /// </summary>
+    [Fact]
+    public async Task PreliminaryDesignWithoutEnvelopeIsCalculatedAndItsFlagsCleared()
+    {
+        var (file, project, path) = NewProject(WallSectionType.Circular, ProjectType.PreliminaryDesign);
+        var design = project.CircularPreliminaryDesign;
+        design.CircularPreliminaryDesignResearchParameters.RatioSteelNumberOfValues = 2;
+        design.InteractionDiagramGeneratorCircularPreliminaryDesignResearchParameters.RatioSteelNumberOfValues = 2;
+        design.InteractionDiagramGeneratorCircularPreliminaryDesignResearchParameters.DiameterItems = [new Diameter { Value = Length.FromMeters(1) }];
+        design.CircularTorsorPreliminaryDesignItems.Add(new CircularTorsorPreliminaryDesign
+        {
+            PileName = "P1", Combination = EnumSlsUls.Uls, UlsSituation = EnumUlsSituation.Transient,
+            CircularTorsor = Tests.KernelScage.CircularFixture.Torsor(2, 0.8, 0.3)
+        });
+        try
+        {
+            Assert.Empty(project.Phasage.Envelopes);
+
+            await new ScageCalculationProvider().Calculate(false, file, false);
+
+            Assert.False(design.PilePreliminaryDesignHasChanged);
+            Assert.False(design.CircularPreliminaryDesignInteractionDiagramHasChanged);
+            Assert.True(ResultsLoaderHelper.LoadProjectResults(file));
+            // The 0.8 m pile of the kernel's own test of service 5.
+            Assert.Equal(0.8, Assert.Single(design.PilePreliminaryDesignResults.PileAnalysisResultItems).MinimumDiameter.Meters, 9);
+            Assert.Equal(2, Assert.Single(design.InteractionDiagramGeneratorPreliminaryDesignResults.DiameterAnalysisResultItems).SteelRatioAnalysisResults.Count);
         }
         finally
         {

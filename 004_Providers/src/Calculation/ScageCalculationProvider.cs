@@ -191,14 +191,25 @@ namespace Providers.Calculation
                 CircularTorsorItems = preliminaryDesign.CircularTorsorPreliminaryDesignItems,
                 ResearchParameters = preliminaryDesign.CircularPreliminaryDesignResearchParameters,
             };
-            Run(CircularPreliminaryDesignService, new CircularPreliminaryDesignCalculationService(GetSaveResultsParameters(file, null), pileInput, _ => { }));
+            var pileService = new CircularPreliminaryDesignCalculationService(GetSaveResultsParameters(file, null), pileInput, _ => { });
+            Run(CircularPreliminaryDesignService, pileService);
+            // Stored results are no longer stale, so the result tabs show them.
+            if (pileService.Output != null)
+            {
+                preliminaryDesign.PilePreliminaryDesignHasChanged = false;
+            }
 
             var diagramInput = new Module1CircularInteractionDiagramInput
             {
                 WallMaterial = project.WallMaterial,
                 ResearchParameters = preliminaryDesign.InteractionDiagramGeneratorCircularPreliminaryDesignResearchParameters,
             };
-            Run(CircularInteractionDiagramService, new CircularInteractionDiagramCalculationService(GetSaveResultsParameters(file, null), diagramInput, _ => { }));
+            var diagramService = new CircularInteractionDiagramCalculationService(GetSaveResultsParameters(file, null), diagramInput, _ => { });
+            Run(CircularInteractionDiagramService, diagramService);
+            if (diagramService.Output != null)
+            {
+                preliminaryDesign.CircularPreliminaryDesignInteractionDiagramHasChanged = false;
+            }
         }
 
         private static ISteelPositions GetSteelPosition(IPhasageParameters phasageParameters)

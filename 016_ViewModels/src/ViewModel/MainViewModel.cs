@@ -2389,17 +2389,18 @@ namespace ViewModels.ViewModel
 
             // Module1 and PilePreliminaryDesign changes start the Module 1 calculation.
             // Cage-related and All changes start the Module 2 one. Other types recalculate
-            // nothing. Both calls read SelectedEnvelope, so it must be set when automatic
-            // calculation is on.
-            if (optionFile.CalculateAutomatically && !IsWelcomeWithoutProject)
+            // nothing. As on the calculate command, nothing is calculated with no selected
+            // envelope, but for a preliminary-design project, which has none.
+            if (optionFile.CalculateAutomatically && !IsWelcomeWithoutProject
+                && (CurrentProject.Phasage.SelectedEnvelope != null || CurrentProject.CalculationParameters.ProjectType == CalcParameters.ProjectType.PreliminaryDesign))
             {
                 if (dataChangedMessage.DataChangedType == DataChangedType.Module1 || dataChangedMessage.DataChangedType == DataChangedType.PilePreliminaryDesign)
                 {
-                    LaunchCalculation(CurrentProject.Phasage.SelectedEnvelope.HasChangedShiftedCurves);
+                    LaunchCalculation(CurrentProject.Phasage.SelectedEnvelope?.HasChangedShiftedCurves == true);
                 }
                 else if (dataChangedMessage.DataChangedType == DataChangedType.Module1AllCases || dataChangedMessage.DataChangedType == DataChangedType.Cage || dataChangedMessage.DataChangedType == DataChangedType.Module1AndCage || dataChangedMessage.DataChangedType == DataChangedType.All || dataChangedMessage.DataChangedType == DataChangedType.NoImpact)
                 {
-                    LaunchCalculationModule2(CurrentProject.Phasage.SelectedEnvelope.HasChangedShiftedCurves);
+                    LaunchCalculationModule2(CurrentProject.Phasage.SelectedEnvelope?.HasChangedShiftedCurves == true);
                 }
             }
 
@@ -2419,14 +2420,15 @@ namespace ViewModels.ViewModel
 
         /// <summary>
         /// Printing is blocked while the calculation is dispatched and re-enabled in finally, even
-        /// if dispatch throws. With no selected envelope nothing is calculated.
+        /// if dispatch throws. With no selected envelope nothing is calculated, but for a
+        /// preliminary-design project, which has no envelope.
         /// </summary>
         private void OnLaunchCalculation(LaunchCalculationMessage message)
         {
             CanPrint = false;
             IEnvelope loadsEnvScope = CurrentProject.Phasage.SelectedEnvelope;
 
-            if (loadsEnvScope == null)
+            if (loadsEnvScope == null && CurrentProject.CalculationParameters.ProjectType != CalcParameters.ProjectType.PreliminaryDesign)
             {
                 CanPrint = true;
                 return;
@@ -2436,7 +2438,7 @@ namespace ViewModels.ViewModel
             // A full reload is forced when shifted curves changed, when any phase lacks a result,
             // or when any phase has no loads section. Otherwise the provider may reuse earlier
             // results.
-            bool reload = loadsEnvScope.HasChangedShiftedCurves
+            bool reload = loadsEnvScope?.HasChangedShiftedCurves == true
                 || loadsPhases.Any(p => p.PhaseResult == null)
                 || loadsPhases.Any(p => p.LoadsSection == null || p.LoadsSection.Count == 0);
 
