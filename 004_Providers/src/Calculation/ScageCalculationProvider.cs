@@ -119,7 +119,13 @@ namespace Providers.Calculation
                     RecalculateShiftedDiagrams = reload || envelope.HasChangedShiftedCurves,
                     RecalculateSteelSections = true,
                 };
-                Run(Module1RectangularService, new Module1CalculationService(GetSaveResultsParameters(file, envelope.Number), input, _ => { }));
+                var service = new Module1CalculationService(GetSaveResultsParameters(file, envelope.Number), input, _ => { });
+                Run(Module1RectangularService, service);
+                // Once the kernel has answered, the envelope's shifted diagrams are up to date.
+                if (service.Output != null)
+                {
+                    envelope.HasChangedShiftedCurves = false;
+                }
             }
         }
 
@@ -167,7 +173,12 @@ namespace Providers.Calculation
                     RecalculateShiftedDiagrams = reload || envelope.HasChangedShiftedCurves,
                     DoReinforcedConcreteCalculation = doReinforcedConcreteCalculation,
                 };
-                Run(Module1CircularService, new Module1CircularCalculationService(GetSaveResultsParameters(file, envelope.Number), input, _ => { }));
+                var service = new Module1CircularCalculationService(GetSaveResultsParameters(file, envelope.Number), input, _ => { });
+                Run(Module1CircularService, service);
+                if (service.Output != null)
+                {
+                    envelope.HasChangedShiftedCurves = false;
+                }
             }
         }
 
@@ -180,14 +191,25 @@ namespace Providers.Calculation
                 CircularTorsorItems = preliminaryDesign.CircularTorsorPreliminaryDesignItems,
                 ResearchParameters = preliminaryDesign.CircularPreliminaryDesignResearchParameters,
             };
-            Run(CircularPreliminaryDesignService, new CircularPreliminaryDesignCalculationService(GetSaveResultsParameters(file, null), pileInput, _ => { }));
+            var pileService = new CircularPreliminaryDesignCalculationService(GetSaveResultsParameters(file, null), pileInput, _ => { });
+            Run(CircularPreliminaryDesignService, pileService);
+            // Stored results are no longer stale, so the result tabs show them.
+            if (pileService.Output != null)
+            {
+                preliminaryDesign.PilePreliminaryDesignHasChanged = false;
+            }
 
             var diagramInput = new Module1CircularInteractionDiagramInput
             {
                 WallMaterial = project.WallMaterial,
                 ResearchParameters = preliminaryDesign.InteractionDiagramGeneratorCircularPreliminaryDesignResearchParameters,
             };
-            Run(CircularInteractionDiagramService, new CircularInteractionDiagramCalculationService(GetSaveResultsParameters(file, null), diagramInput, _ => { }));
+            var diagramService = new CircularInteractionDiagramCalculationService(GetSaveResultsParameters(file, null), diagramInput, _ => { });
+            Run(CircularInteractionDiagramService, diagramService);
+            if (diagramService.Output != null)
+            {
+                preliminaryDesign.CircularPreliminaryDesignInteractionDiagramHasChanged = false;
+            }
         }
 
         private static ISteelPositions GetSteelPosition(IPhasageParameters phasageParameters)
