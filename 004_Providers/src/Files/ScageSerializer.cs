@@ -58,6 +58,7 @@ namespace Providers.Files
                 { typeof(ICircularLoadSectionResult), new CircularLoadsSectionResultSerializer() },
                 { typeof(ICircularResultsUls), new UlsCircularResultsSerializer() },
                 { typeof(ICircularResultsSls), new SlsCircularResultsSerializer() },
+                { typeof(ISlsCrackSideResults), new SlsCrackSideResultsSerializer() },
                 { typeof(IShearResultsUls), new UlsShearResultsSerializer() },
                 { typeof(IInteractionDiagramUls), new UlsInteractionDiagramSerializer() },
                 { typeof(IInteractionDiagramSegment), new InteractionDiagramSegmentSerializer() },
@@ -252,7 +253,7 @@ namespace Providers.Files
             // CrackOpening is written, in meters, only when crack side results exist.
             if (Value.IsThereSlsCrackSideResults)
             { 
-                writer.WriteAttributeString("CrackOpening", Value.SlsCrackSideResults.Wk.Meters.ToString(CultureInfo.InvariantCulture));
+                Value.SlsCrackSideResults.GetSerializerProxy<ISlsCrackSideResults>().WriteXml(writer);
             }
 
             // The serviceability interaction diagram is written nested inside an
@@ -293,8 +294,14 @@ namespace Providers.Files
             Value.SteelHomogenizedStress = UnitsNet.Pressure.FromMegapascals(fromData.DoubleAttributeValue("SteelHomogenizedStress", Value.SteelHomogenizedStress.Megapascals));
             Value.SteelHomogenizedAllowableStress = UnitsNet.Pressure.FromMegapascals(fromData.DoubleAttributeValue("SteelHomogenizedAllowableStress", Value.SteelHomogenizedAllowableStress.Megapascals));
             // The crack side results and the interaction diagram receive the parent fromItem, not
-            // fromData, so their serializers locate their own child elements.
-            Value.SlsCrackSideResults.GetSerializerProxy<ISlsCrackSideResults>().ContinueDeserialization(fromItem);
+            // fromData, so their serializers locate their own child elements. Crack side results
+            // exist only where a crack opening was written.
+            if (fromData.Attribute("CrackOpening") != null)
+            {
+                Value.IsThereSlsCrackSideResults = true;
+                Value.SlsCrackSideResults ??= new ScageBusinessLibrary.Results.Design.Sls.Crack.SlsCrackSideResults();
+                Value.SlsCrackSideResults.GetSerializerProxy<ISlsCrackSideResults>().ContinueDeserialization(fromItem);
+            }
             Value.SlsInteractionDiagram.GetSerializerProxy<IInteractionDiagramSls>().ContinueDeserialization(fromItem);
         }
         #endregion Methods

@@ -1,0 +1,75 @@
+using CommonServiceLocator;
+using Providers.Files;
+using ScageBusinessLibrary;
+using ScageBusinessLibrary.CalcParameters;
+using ScageBusinessLibrary.Loads;
+using ScageBusinessLibrary.Phasage;
+using ScageBusinessLibrary.Results.Circular;
+using ScageBusinessLibrary.Results.Design.Sls.Crack;
+using Unity;
+using UnitsNet;
+
+namespace Tests.Providers;
+
+public class ProjectFilesIssueTests
+{
+    private static IScageFile Open(string path)
+    {
+        // As MainViewModel.OpenProjectFromFile: a fresh file, its default cases cleared, then read.
+        var opened = ServiceLocator.Current.GetInstance<IScageFile>();
+        opened.ProjectCaseManager.Cases.Clear();
+        opened.GetSerializerProxy().DeserializeFromFile<ISerializerProxy<IScageFile>, IScageFile>(path);
+        return opened;
+    }
+
+    /// <summary>
+    /// Job 3/4: a circular project whose phase holds SLS results (with a crack opening) is saved,
+    /// opened again, and saved again to the same file content.
+    /// </summary>
+    [Fact]
+    public void CircularProjectWithSlsResultsReopens()
+    {
+        var container = ProvidersLocator.Install();
+        container.RegisterType<ICircularResultsUls, CircularResultsUls>();
+        container.RegisterType<ICircularResultsSls, CircularResultsSls>();
+        var file = ServiceLocator.Current.GetInstance<IScageFile>();
+        var project = file.ProjectCaseManager.CurrentCase.ScageProject;
+        project.CalculationParameters.SectionType = WallSectionType.Circular;
+        var phase = ServiceLocator.Current.GetInstance<IPhase>();
+        phase.Name = "P1";
+        phase.FillAvailableBendingModes(true);
+        var loads = ServiceLocator.Current.GetInstance<ICircularLoadsSection>();
+        loads.Level = Length.FromMeters(-2);
+        phase.CircularLoadsSection.Add(loads);
+        phase.CircularPhaseResult = new CircularPhaseResult();
+        foreach (var wk in new double?[] { 0.0002, null })
+        {
+            var sls = new CircularResultsSls { SteelStress = Pressure.FromMegapascals(210) };
+            if (wk.HasValue)
+            {
+                sls.IsThereSlsCrackSideResults = true;
+                sls.SlsCrackSideResults = new SlsCrackSideResults { Wk = Length.FromMeters(wk.Value) };
+            }
+            phase.CircularPhaseResult.LoadResults.Add(new CircularLoadSectionResult { Loads = loads, UlsCircularResults = new CircularResultsUls(), SlsCircularResults = sls });
+        }
+        project.Phasage.AddPhase(phase);
+
+        var path = Path.Combine(Path.GetTempPath(), $"i12_{Guid.NewGuid():N}.scg");
+        var again = Path.ChangeExtension(path, ".2.scg");
+        try
+        {
+            file.GetSerializerProxy().Serialize(path);
+            var opened = Open(path);
+            var results = Assert.Single(opened.ProjectCaseManager.Cases[0].ScageProject.Phasage.Phases).CircularPhaseResult.LoadResults;
+            Assert.Equal(0.0002, results[0].SlsCircularResults.SlsCrackSideResults.Wk.Meters, 12);
+            Assert.Equal((true, false), (results[0].SlsCircularResults.IsThereSlsCrackSideResults, results[1].SlsCircularResults.IsThereSlsCrackSideResults));
+            opened.GetSerializerProxy().Serialize(again);
+            Assert.Equal(File.ReadAllText(path), File.ReadAllText(again));
+        }
+        finally
+        {
+            File.Delete(path);
+            File.Delete(again);
+        }
+    }
+}
