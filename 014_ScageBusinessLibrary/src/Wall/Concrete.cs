@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnitsNet;
 
 namespace ScageBusinessLibrary.Wall;
@@ -19,7 +20,23 @@ public class Concrete : IConcrete
         "C50/60", "C55/67", "C60/75", "C70/85", "C80/95", "C90/105"
     };
 
-    public string ConcreteName { get; set; } = "C30/37";
+    private string _concreteName = "C30/37";
+
+    /// <summary>
+    /// Choosing a class sets its Fck, the first number of its name ("C30/37": 30 MPa).
+    /// </summary>
+    public string ConcreteName
+    {
+        get => _concreteName;
+        set
+        {
+            _concreteName = value;
+            if (double.TryParse(value?.TrimStart('C').Split('/')[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var fck))
+            {
+                Fck = Pressure.FromMegapascals(fck);
+            }
+        }
+    }
 
     public Pressure Fck { get; set; } = Pressure.FromMegapascals(30);
 

@@ -145,7 +145,8 @@ public abstract class ConcreteEditorViewModel : CardViewModel, IConcreteEditorVi
         {
             // StackUndo takes the new and the old value, and the new value is what gets stored.
             ConcreteDesign.Model.ConcreteName = StackUndo(value, SelectedConcreteClasses, nameof(SelectedConcreteClasses));
-            OnPropertyChanged(nameof(SelectedConcreteClasses));
+            // The class sets Fck, and the values derived from it follow.
+            Refresh();
             Notify();
         }
     }
