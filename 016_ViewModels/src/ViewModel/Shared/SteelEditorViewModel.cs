@@ -90,6 +90,9 @@ public abstract class SteelEditorViewModel : CardViewModel, ISteelEditorViewMode
         {
             Steel.Class = StackEnumUndo(value,Steel.Class, nameof(Class));
             OnPropertyChanged(nameof(Class));
+            // The class gives the ultimate strains shown beside it.
+            OnPropertyChanged(nameof(EpsilonUkValue));
+            OnPropertyChanged(nameof(EpsilonUdValue));
             Notify();
         }
     }
