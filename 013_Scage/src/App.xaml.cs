@@ -119,6 +119,7 @@ namespace Scage
                     await ScientificValidationHelper.StartValidationAsync(filteredArgs[1], mainWindow, verbose);
                     // Ends the process once the batch run finishes, so the main window is never
                     // used interactively.
+                    mainWindow.AskToSaveOnClose = false;
                     this.Shutdown();
                 }
                 else if (filteredArgs[0] == "--seal")
@@ -126,6 +127,7 @@ namespace Scage
                     if (verbose)
                         EnsureConsoleAttached();
                     await ScientificValidationHelper.StartSealingAsync(filteredArgs[1], mainWindow, verbose);
+                    mainWindow.AskToSaveOnClose = false;
                     this.Shutdown();
                 }
             }
@@ -178,6 +180,7 @@ namespace Scage
                             if (result == null || !result.Value)
                             {
                                 // Wizard cancelled, close the app
+                                mainWindow.AskToSaveOnClose = false;
                                 this.Shutdown();
                                 return;
                             }

@@ -29,7 +29,23 @@ public partial class MainWindow : Window
             this.Loaded += (s, e) => mainViewModel.WindowLoadedCommand.Execute(null);
         }
         ServiceLocator.Current.GetInstance<IMessenger>().Register<MainWindow, UserErrorMessage>(this, (r, m) => r.OnUserErrorMessage(m));
+        // Closing asks to save unsaved changes; Cancel keeps the window open.
+        if (this.DataContext is ViewModels.ViewModel.IMainViewModel closingViewModel)
+        {
+            this.Closing += (s, e) =>
+            {
+                if (!AskToSaveOnClose) return;
+                closingViewModel.Close();
+                e.Cancel = !closingViewModel.CanBeClosed;
+            };
+        }
     }
+
+    /// <summary>
+    /// Cleared when the program ends itself (the batch runs --seal and --validate, a cancelled
+    /// import wizard), so that closing then asks nothing.
+    /// </summary>
+    public bool AskToSaveOnClose { get; set; } = true;
 
     private void OnUserErrorMessage(UserErrorMessage msg)
     {
