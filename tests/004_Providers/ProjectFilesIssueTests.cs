@@ -72,4 +72,29 @@ public class ProjectFilesIssueTests
             File.Delete(again);
         }
     }
+
+    /// <summary>
+    /// Job 1/4: the example shipped in 013's Exemples folder (copied beside the program, where the
+    /// welcome page's Examples opens) is a rectangular wall with one envelope and its phase loads,
+    /// and opens through the program's open path; each offered language has its manual page.
+    /// </summary>
+    [Fact]
+    public void ShippedExampleOpensAndEachLanguageHasItsManual()
+    {
+        ProvidersLocator.Install();
+        var dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!Directory.Exists(Path.Combine(dir.FullName, "013_Scage", "Exemples")))
+        {
+            dir = dir.Parent;
+        }
+        var program = Path.Combine(dir.FullName, "013_Scage");
+
+        var project = Open(Path.Combine(program, "Exemples", "RectangularWall.scg")).ProjectCaseManager.Cases[0].ScageProject;
+
+        Assert.Equal(WallSectionType.Rectangular, project.CalculationParameters.SectionType);
+        var phases = project.Phasage.GetPhasesForEnvelope(Assert.Single(project.Phasage.Envelopes));
+        Assert.NotEmpty(phases);
+        Assert.All(phases, p => Assert.NotEmpty(p.LoadsSection));
+        Assert.All(global::Providers.Options.ScageOptions.AvailableLanguageCode, language => Assert.True(File.Exists(Path.Combine(program, "Manual", language, "index.html")), language));
+    }
 }
