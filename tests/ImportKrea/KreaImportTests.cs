@@ -18,8 +18,8 @@ public class ImportKreaCollection
 
 /// <summary>
 /// Job 7: a project file of the other program (.K6P, XML) and its result archive (.K6R, binary records) made here, then
-/// read through 004's KreaPhasageInfosProvider (which picks 005's V6 provider by the extension), down to the phases and
-/// the ULS/SLS efforts per level.
+/// read through 004's PhasageInfosProvider (whose KreaPhasageInfosProvider picks 005's provider by the extension), down
+/// to the phases and the ULS/SLS efforts per level. V4 and V5 files (.K4P/.K4R, .K5P/.K5R) are read in the same layout.
 /// </summary>
 [Collection("ImportKrea")]
 public class KreaImportTests : IDisposable
@@ -32,14 +32,17 @@ public class KreaImportTests : IDisposable
     private static readonly double[] Levels = { 0, -5, -10 };
     private static readonly double[,] Sls = { { 5, 10, -5 }, { 40, -8, -20 }, { -12, 3, -35 } };
 
-    [Fact]
-    public void PhasesAndEffortsOfAProjectLandInTheProgramPhases()
+    [Theory]
+    [InlineData("K6P")]
+    [InlineData("K5P")]
+    [InlineData("K4P")]
+    public void PhasesAndEffortsOfAProjectLandInTheProgramPhases(string extension)
     {
-        string file = WriteProject(ulsTable: true);
+        string file = WriteProject(ulsTable: true, extension: extension);
         var source = new PhaseSource { KreaPhaseSourceFile = file, Number = 2, PhaseSourceType = EnumPhaseSourceType.Krea };
         ServiceLocator.SetLocatorProvider(() => new PhaseLocator());
 
-        var provider = new global::Providers.KreaPhasageInfosProvider(source);
+        var provider = global::Providers.PhasageInfosProvider.GetProvider(source);
         var phases = provider.ExtractPhases(null, out _);
 
         Assert.Equal(new[] { "Excavation", "Earthquake" }, phases.Select(p => p.Name));
@@ -121,9 +124,9 @@ public class KreaImportTests : IDisposable
 
     private int[] _archivePhases = { 1, 2 };
 
-    private string WriteProject(bool ulsTable, bool combination = false, bool text = false)
+    private string WriteProject(bool ulsTable, bool combination = false, bool text = false, string extension = "K6P")
     {
-        string path = Path.Combine(_dir, "wall.K6P");
+        string path = Path.Combine(_dir, "wall." + extension);
         var project = new KreaProject(new ProjectOptions { EffectuerVerificationsELU = !text }, null) { ProjectFilePath = path, LastCalculation = "2026-01-01 10:00" };
         if (combination)
         {
@@ -145,7 +148,7 @@ public class KreaImportTests : IDisposable
         using (var stream = File.Create(path))
             new XmlSerializer(typeof(KreaProject)).Serialize(stream, project);
 
-        using var zip = ZipFile.Open(Path.Combine(_dir, "wall.K6R"), ZipArchiveMode.Create);
+        using var zip = ZipFile.Open(Path.ChangeExtension(path, extension[..2] + "R"), ZipArchiveMode.Create);
         Entry(zip, "file.time", Encoding.ASCII.GetBytes(project.LastCalculation));
         Entry(zip, "file.info", Encoding.ASCII.GetBytes(string.Concat(_archivePhases.Select(p => $"1 {p} 3\n"))));
         if (text)

@@ -16,11 +16,16 @@ namespace QuaviFen
         public static EnumProgram ProgramName { get; set; } = EnumProgram.KREA;
 
         /// <summary>
-        /// Extension des fichiers projet de la version courante
+        /// Extension du fichier projet ouvert : K6P, ou K4P / K5P, lus dans la même disposition que K6P
+        /// </summary>
+        public static string ProjectFileExtension { get; set; } = "K6P";
+
+        /// <summary>
+        /// Extension des fichiers projet de la version courante (celle du fichier ouvert)
         /// </summary>
         public static string GetProjectFileExtension()
         {
-            return "K6P";
+            return ProjectFileExtension;
         }
 
         /// <summary>
@@ -40,11 +45,11 @@ namespace QuaviFen
         }
 
         /// <summary>
-        /// Extension de l'archive des résultats
+        /// Extension de l'archive des résultats : celle du projet, finie par R (K6R, K5R, K4R)
         /// </summary>
         public static string GetResultFileExtension()
         {
-            return "K6R";
+            return GetProjectFileExtension().Substring(0, 2) + "R";
         }
 
         private static readonly System.Drawing.Color[] SoilColors =
