@@ -154,12 +154,12 @@ namespace Providers
 
             // Values that increase at any step across the first three rows are taken as depths;
             // otherwise they are taken as elevations. For example, 0, 2, 4 gives isDepth true, and
-            // 10, 8, 6 gives false. Depths need ExcelRefLevel to be converted later, so a zero
-            // (not set) reference is refused here.
+            // 10, 8, 6 gives false. Depths need ExcelRefLevel to be converted later, so a reference
+            // not set (null) is refused here.
             if (value1 < value2 || value2 < value3)
             {
                 isDepth = true;
-                if (PhaseSource.ExcelRefLevel.Value == 0)
+                if (PhaseSource.ExcelRefLevel == null)
                 {
                     throw new FileProviderException(FileProviderExceptionType.MissingExcelRefLevels);
                 }
@@ -374,14 +374,14 @@ namespace Providers
                     // On a deux immégalités csq : l'abscisse est PhaseSource.ExcelRefLevel - lévelLu
 
                     // Si la propriété n'a pas été setté, on préviens
-                    if (PhaseSource.ExcelRefLevel.Value == 0)
+                    if (PhaseSource.ExcelRefLevel == null)
                     {
                         error = LocalizationProvider.Get("ExcelRefLevelShouldBeProvided");
                         limitState = EnumLimitState.None;
                         return new List<ICircularLoadsSection>();
                     }
 
-                    localsections.ForEach(x => x.Level = PhaseSource.ExcelRefLevel - x.Level);
+                    localsections.ForEach(x => x.Level = PhaseSource.ExcelRefLevel.Value - x.Level);
                 }
             }
 
@@ -535,14 +535,14 @@ namespace Providers
                     // On a deux immégalités csq : l'abscisse est PhaseSource.ExcelRefLevel - lévelLu
 
                     // Si la propriété n'a pas été setté, on préviens
-                    if (PhaseSource.ExcelRefLevel.Value == 0)
+                    if (PhaseSource.ExcelRefLevel == null)
                     {
                         error = LocalizationProvider.Get("ExcelRefLevelShouldBeProvided");
                         limitState = EnumLimitState.None;
                         return new List<ILoadsSection>();
                     }
 
-                    localsections.ForEach(x => x.Level = PhaseSource.ExcelRefLevel - x.Level);
+                    localsections.ForEach(x => x.Level = PhaseSource.ExcelRefLevel.Value - x.Level);
                 }
             }
 

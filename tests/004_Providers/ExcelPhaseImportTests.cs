@@ -76,21 +76,25 @@ public class ExcelPhaseImportTests
     }
 
     /// <summary>
-    /// Levels that grow down the sheet are read as depths below the source's reference level.
+    /// Levels that grow down the sheet are read as depths below the source's reference level, which may be 0 m.
     /// </summary>
     [Fact]
     public void IncreasingLevelsAreDepths()
     {
         ProvidersLocator.Install();
-        var path = WriteWorkbook(new[] { 0d, 0, 0, 0 }, new[] { 2d, 0, 0, 0 }, new[] { 4d, 0, 0, 0 });
+        var path = WriteWorkbook(new[] { 0d, 0, 0, 0 }, new[] { 2d, 0, 0, 0 }, new[] { 4d, 0, 0, 0 }, new[] { 6d, 0, 0, 0 });
         try
         {
             var source = Source(path, EnumLimitState.Sls);
-            source.ExcelRefLevel = Length.FromMeters(10);
+            source.ExcelRefLevel = Length.Zero;
+            var provider = PhasageInfosProvider.GetProvider(source);
 
-            PhasageInfosProvider.GetProvider(source).ExtractPhases(ServiceLocator.Current.GetInstance<IPhasage>(), out var isDepth);
+            var phase = Assert.Single(provider.ExtractPhases(ServiceLocator.Current.GetInstance<IPhasage>(), out var isDepth));
+            var loads = provider.GetResults(phase, Length.FromMeters(1), out var error, out _);
 
             Assert.True(isDepth);
+            Assert.True(string.IsNullOrEmpty(error), error);
+            Assert.Equal(new[] { 0d, -2, -4, -6 }, loads.Select(l => l.Level.Meters));
         }
         finally
         {

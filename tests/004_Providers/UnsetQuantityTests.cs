@@ -40,7 +40,7 @@ public class UnsetQuantityTests
     }
 
     /// <summary>
-    /// Depths need a reference level; one not set (zero) is refused.
+    /// Depths need a reference level; one not set (null, saved as NaN) is refused.
     /// </summary>
     [Fact]
     public void DepthsWithoutReferenceLevelAreRefused()
@@ -49,7 +49,9 @@ public class UnsetQuantityTests
         var path = ExcelPhaseImportTests.WriteWorkbook(new[] { 0d, 0, 0, 0 }, new[] { 2d, 0, 0, 0 }, new[] { 4d, 0, 0, 0 });
         try
         {
-            var provider = PhasageInfosProvider.GetProvider(ExcelPhaseImportTests.Source(path, EnumLimitState.Sls));
+            var source = ExcelPhaseImportTests.Source(path, EnumLimitState.Sls);
+            source.GetSerializerProxy().ContinueDeserialization(XElement.Parse("<PhaseSource ExcelRefLevel=\"NaN\" LimitState=\"Sls\"><Phases/></PhaseSource>"));
+            var provider = PhasageInfosProvider.GetProvider(source);
 
             var error = Assert.Throws<FileProviderException>(() => provider.ExtractPhases(ServiceLocator.Current.GetInstance<IPhasage>(), out _));
             Assert.Equal(FileProviderExceptionType.MissingExcelRefLevels, error.ExceptionType);

@@ -34,7 +34,7 @@ namespace Providers.Files
             writer.WriteAttributeString("PileSpacing", Value.PileSpacing.Meters.ToString(System.Globalization.CultureInfo.InvariantCulture));
             writer.WriteAttributeString("ExcelUlsPhaseSourceFile", Value.ExcelUlsPhaseSourceFile.ToString(System.Globalization.CultureInfo.InvariantCulture));
             writer.WriteAttributeString("ExcelSlsPhaseSourceFile", Value.ExcelSlsPhaseSourceFile.ToString(System.Globalization.CultureInfo.InvariantCulture));
-            writer.WriteAttributeString("ExcelRefLevel", Value.ExcelRefLevel.Meters.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            writer.WriteAttributeString("ExcelRefLevel", (Value.ExcelRefLevel?.Meters ?? double.NaN).ToString(System.Globalization.CultureInfo.InvariantCulture));
             writer.WriteAttributeString("LimitState", Value.LimitState.ToString());
             writer.WriteAttributeString("ImportEnvelopesFromKrea", Value.ImportEnvelopesFromKrea.ToString());
 
@@ -70,7 +70,9 @@ namespace Providers.Files
             Value.PileSpacing = UnitsNet.Length.FromMeters(fromItem.DoubleAttributeValue("PileSpacing", Value.PileSpacing.Meters));
             Value.ExcelUlsPhaseSourceFile = fromItem.StringAttributeValue("ExcelUlsPhaseSourceFile", Value.ExcelUlsPhaseSourceFile);
             Value.ExcelSlsPhaseSourceFile = fromItem.StringAttributeValue("ExcelSlsPhaseSourceFile", Value.ExcelSlsPhaseSourceFile);
-            Value.ExcelRefLevel = UnitsNet.Length.FromMeters(fromItem.DoubleAttributeValue("ExcelRefLevel", Value.ExcelRefLevel.Meters));
+            // A reference level not set is saved as NaN (as the first files were), which UnitsNet takes as no quantity.
+            var excelRefLevel = fromItem.DoubleAttributeValue("ExcelRefLevel", Value.ExcelRefLevel?.Meters ?? double.NaN);
+            Value.ExcelRefLevel = double.IsNaN(excelRefLevel) ? null : UnitsNet.Length.FromMeters(excelRefLevel);
             Value.LimitState = fromItem.EnumAttributeValue("LimitState", EnumLimitState.Sls_Uls);
             Value.ImportEnvelopesFromKrea = fromItem.BoolAttributeValue("ImportEnvelopesFromKrea", false);
             var ulsConfig = fromItem.XPathSelectElement("FoxtaUlsConfig");

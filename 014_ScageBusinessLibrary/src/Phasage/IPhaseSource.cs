@@ -28,9 +28,9 @@ namespace ScageBusinessLibrary.Phasage
         string ExcelSlsPhaseSourceFile { get; set; }
 
         /// <summary>
-        /// Reference level for the levels read from Excel files.
+        /// Reference level for the levels read from Excel files; null while not set.
         /// </summary>
-        Length ExcelRefLevel { get; set; }
+        Length? ExcelRefLevel { get; set; }
 
 
         EnumLimitState LimitState { get; set; }

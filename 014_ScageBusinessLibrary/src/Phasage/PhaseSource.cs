@@ -21,7 +21,7 @@ public class PhaseSource : IPhaseSource
     public Length PileSpacing { get; set; } = Length.Zero;
     public string ExcelUlsPhaseSourceFile { get; set; } = "";
     public string ExcelSlsPhaseSourceFile { get; set; } = "";
-    public Length ExcelRefLevel { get; set; } = Length.Zero;
+    public Length? ExcelRefLevel { get; set; }
     public EnumLimitState LimitState { get; set; }
     public EnumPhaseSourceType PhaseSourceType { get; set; }
     public System.Collections.Generic.List<IPhase> PhasesRef { get; set; } = new ();

@@ -110,7 +110,7 @@ namespace ViewModels.ViewModel.PhasesEnvelopes
 
             // The reference level is always mandatory while validated, and its rule has no
             // visibility condition.
-            _refLevelValidatable = new ValidatableProperty<Length>(() => PhaseSource.ExcelRefLevel);
+            _refLevelValidatable = new ValidatableProperty<Length>(() => PhaseSource.ExcelRefLevel ?? Length.Zero);
             _refLevelValidatable.Validations.Add(new LengthMandatoryRule(
                 () => string.Format(LocalizationProvider.Get(nameof(Strings.IsNeededErrorMessage)),
                     LocalizationProvider.Get(nameof(Strings.ReferenceLevel_))),
@@ -118,8 +118,9 @@ namespace ViewModels.ViewModel.PhasesEnvelopes
 
             // After a change, the provider is recreated and the phases are reloaded before others
             // are notified, so listeners see the new phase list.
+            // A level not set shows as 0 in centimetres, which differs from a typed 0 m or 0 ft, so that typing 0 sets it.
             RefLevel = ObservablePropertyFactory.CreateObservableProperty(
-                () => PhaseSource.ExcelRefLevel,
+                () => PhaseSource.ExcelRefLevel ?? Length.FromCentimeters(0),
                 x => PhaseSource.ExcelRefLevel = x,
                 () =>
                 {
