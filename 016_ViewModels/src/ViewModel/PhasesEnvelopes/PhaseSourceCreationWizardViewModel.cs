@@ -557,7 +557,7 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
     #endregion
     private void SelectFileSls()
     {
-        string filter = PhaseSource.GetFilter(EnumPhaseSourceType.Excel);
+        string filter = PhaseSource.GetFilter(EnumPhaseSourceType.Foxta);
         var openFileDialog = new OpenFileDialog
                              {
                                  Filter = $"{Strings.InternalEffortFile} {filter}"
@@ -584,7 +584,7 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
 
     private void SelectFileUls()
     {
-        string filter = PhaseSource.GetFilter(EnumPhaseSourceType.Excel);
+        string filter = PhaseSource.GetFilter(EnumPhaseSourceType.Foxta);
         var openFileDialog = new OpenFileDialog
                              {
                                  Filter = $"{Strings.InternalEffortFile} {filter}"
