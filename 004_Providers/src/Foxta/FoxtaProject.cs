@@ -19,12 +19,17 @@ namespace Providers.Foxta
     /// ".b06" file a variant of the axial analysis (normal force along the pile). A configuration
     /// picks a variant and a load case for the directions X and Y and a variant for Z; the loads
     /// are their combination along the pile, factored by the ULS partial factor for the ULS
-    /// torsor. No reader exists for the group (Groupie) results.
+    /// torsor. A group (Groupie) variant has one ".sci" file per pile, named after the variant then
+    /// the pile ("group.P1.sci", "group.P2.sci": variant "group", piles P1 and P2), whose header
+    /// gives the load cases (head loads) the piles share; a configuration picks a variant, a pile
+    /// and a load case, whose moment and shear are the loads (direction X). These files give no
+    /// pile coordinates, which stay zero.
     /// </summary>
     public class FoxtaProject
     {
         private const string TransversalExtension = "res02";
         private const string AxialExtension = "b06";
+        private const string GroupieExtension = "sci";
 
         private readonly IPhaseSource _phaseSource;
 
@@ -52,6 +57,7 @@ namespace Providers.Foxta
 
             config.PiecoefVariants.AddRange(FindVariants(config.PhaseSourceFile, TransversalExtension, ReadLoadCases));
             config.TaspieVariants.AddRange(FindVariants(config.PhaseSourceFile, AxialExtension, _ => new List<int>()));
+            config.GroupieVariants.AddRange(FindGroupieVariants(config.PhaseSourceFile));
         }
 
         /// <summary>
@@ -109,6 +115,27 @@ namespace Providers.Foxta
         }
 
         /// <summary>
+        /// The files of a variant's piles are grouped by the name before the pile's; a file with
+        /// one head load (its header holds only the number of lines) has the one load case 1.
+        /// </summary>
+        private static List<IFoxtaVariant> FindGroupieVariants(string projectFile)
+        {
+            var folder = Path.GetDirectoryName(Path.GetFullPath(projectFile));
+            var name = Path.GetFileNameWithoutExtension(projectFile);
+            return Directory.GetFiles(folder, name + "*." + GroupieExtension)
+                .OrderBy(f => f, StringComparer.OrdinalIgnoreCase)
+                .GroupBy(f => Path.GetFileNameWithoutExtension(Path.GetFileNameWithoutExtension(f)))
+                .Select((files, index) => (IFoxtaVariant)new FoxtaVariant
+                {
+                    Name = files.Key,
+                    Serial = index + 1,
+                    GroupiePiles = files.Select(f => (IFoxtaGroupiePile)new FoxtaGroupiePile { Name = Path.GetExtension(Path.GetFileNameWithoutExtension(f)).TrimStart('.') }).ToList(),
+                    LoadCases = ReadLoadCases(files.First()) is { Count: > 0 } loadCases ? loadCases : new List<int> { 1 },
+                })
+                .ToList();
+        }
+
+        /// <summary>
         /// A transversal result starts with the number of lines and the number of load cases.
         /// </summary>
         private static List<int> ReadLoadCases(string file)
@@ -134,22 +161,27 @@ namespace Providers.Foxta
         /// </summary>
         private static List<ICircularLoadsSection> ReadConfig(IFoxtaPhaseSourceConfig config, Func<ICircularLoadsSection, ICircularTorsor> torsor, double factor, ref string error)
         {
-            if (config.FoxtaPhaseSourceModelType != EnumFoxtaPhaseSourceModelType.Piecoef_Taspie)
-            {
-                error = LocalizationProvider.Get("GroupieErrorMessage");
-                return null;
-            }
-
             var lists = new List<List<ICircularLoadsSection>>();
-            if (config.DirectionXPiecoefVariant != null && !config.DirectionXPiecoefVariant.IsDefaultVariant())
+            var piecoef = config.FoxtaPhaseSourceModelType == EnumFoxtaPhaseSourceModelType.Piecoef_Taspie;
+            if (!piecoef)
+            {
+                var variant = config.GroupieVariant;
+                if (variant?.GroupiePile == null || variant.GroupiePile.IsDefaultVariant() || variant.LoadCase == -1)
+                {
+                    error = LocalizationProvider.Get("GroupieErrorMessage");
+                    return null;
+                }
+                lists.Add(ReadGroupie(VariantFile(config, variant, variant.GroupiePile.Name + "." + GroupieExtension), variant.LoadCase, torsor));
+            }
+            if (piecoef && config.DirectionXPiecoefVariant != null && !config.DirectionXPiecoefVariant.IsDefaultVariant())
             {
                 lists.Add(ReadTransversal(VariantFile(config, config.DirectionXPiecoefVariant, TransversalExtension), config.SelectedDirectionXPiecoefLoadCase, torsor, true));
             }
-            if (config.DirectionYPiecoefVariant != null && !config.DirectionYPiecoefVariant.IsDefaultVariant())
+            if (piecoef && config.DirectionYPiecoefVariant != null && !config.DirectionYPiecoefVariant.IsDefaultVariant())
             {
                 lists.Add(ReadTransversal(VariantFile(config, config.DirectionYPiecoefVariant, TransversalExtension), config.SelectedDirectionYPiecoefLoadCase, torsor, false));
             }
-            if (config.DirectionZTaspieVariant != null && !config.DirectionZTaspieVariant.IsDefaultVariant())
+            if (piecoef && config.DirectionZTaspieVariant != null && !config.DirectionZTaspieVariant.IsDefaultVariant())
             {
                 var reader = new Res02OutputFile
                 {
@@ -196,6 +228,25 @@ namespace Providers.Foxta
                 GetMoment = load => directionX ? torsor(load).MxPos + torsor(load).MxNeg : torsor(load).MyPos + torsor(load).MyNeg,
                 SetShear = (load, v) => { if (directionX) torsor(load).Vx = v; else torsor(load).Vy = v; },
                 GetShear = load => directionX ? torsor(load).Vx : torsor(load).Vy,
+            };
+            using var stream = new StreamReader(file);
+            return reader.ReadFile(stream);
+        }
+
+        /// <summary>
+        /// A pile's moment and shear for one load case, read as a transversal result in the
+        /// direction X; a header of two fields marks the multiple head loads layout.
+        /// </summary>
+        private static List<ICircularLoadsSection> ReadGroupie(string file, int loadCase, Func<ICircularLoadsSection, ICircularTorsor> torsor)
+        {
+            var multiple = Regex.Split((File.ReadLines(file).FirstOrDefault() ?? "").Trim(), ExchangeFile.TAB).Length > 1;
+            var reader = new SciPiecoefOutputFile
+            {
+                MultipleHeadLoadsIndex = multiple ? loadCase : -1,
+                SetMoment = (load, m) => { if (m >= Torque.Zero) torsor(load).MxPos = m; else torsor(load).MxNeg = m; },
+                GetMoment = load => torsor(load).MxPos + torsor(load).MxNeg,
+                SetShear = (load, v) => torsor(load).Vx = v,
+                GetShear = load => torsor(load).Vx,
             };
             using var stream = new StreamReader(file);
             return reader.ReadFile(stream);

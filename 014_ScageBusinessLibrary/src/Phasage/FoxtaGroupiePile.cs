@@ -15,7 +15,7 @@ public class FoxtaGroupiePile : IFoxtaGroupiePile
     /// </summary>
     public bool IsDefaultVariant()
     {
-        return Name == "" && double.IsNaN(X.Meters) && double.IsNaN(Y.Meters) && double.IsNaN(Z.Meters);
+        return Name == "" && X.Meters == 0 && Y.Meters == 0 && Z.Meters == 0;
     }
 
     /// <summary>
