@@ -38,12 +38,8 @@ namespace KreaV6Provider.Krea
             start = DateTime.Now;
             Logger.Instance.Log(LogLevel.DEBUG, "Durée FactoryFromFile : " + duration.TotalMilliseconds.ToString(CultureInfo.InvariantCulture));
 
-            // V4 and V5 files (K4P, K5P) are read in the K6P layout, their results beside them (K4R, K5R)
-            var extension = Path.GetExtension(filePath).Replace(".", "").ToUpperInvariant();
-            Configuration.ProjectFileExtension = extension is "K4P" or "K5P" ? extension : "K6P";
-
             // Utilisé uniquement lors d'une migration
-            if (Path.GetExtension(filePath).Replace(".", "").ToUpperInvariant() != Configuration.GetProjectFileExtension())
+            if (Path.GetExtension(filePath).Replace(".", "").ToUpperInvariant() != Configuration.GetProjectFileExtension(filePath))
             {
                 //si on a changé le nom on supprime le résultat
                 _project.ClearAllResults(true);

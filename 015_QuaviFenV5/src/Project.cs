@@ -1228,7 +1228,7 @@ namespace QuaviFen
         {
             // Sauvegarde dans un zip de résultats
             // On conserve le nom mais on update l'extension
-            var zipFileName = Tools.GetFilePathWithoutExtension(ProjectFilePath) + "." + Configuration.GetResultFileExtension();
+            var zipFileName = Tools.GetFilePathWithoutExtension(ProjectFilePath) + "." + Configuration.GetResultFileExtension(ProjectFilePath);
             var tmpFolder = Tools.GetCalculationDirectoryPath(ProjectFilePath);
 
             using (var zip = new ZipFile())
@@ -1265,7 +1265,7 @@ namespace QuaviFen
         /// <returns>Retourne le nom de fichier des résultats.</returns>
         public string GetResultFilePath()
         {
-            return Tools.GetFilePathWithoutExtension(ProjectFilePath) + "." + Configuration.GetResultFileExtension();
+            return Tools.GetFilePathWithoutExtension(ProjectFilePath) + "." + Configuration.GetResultFileExtension(ProjectFilePath);
         }
 
         /// <summary>

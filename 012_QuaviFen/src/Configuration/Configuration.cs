@@ -16,16 +16,13 @@ namespace QuaviFen
         public static EnumProgram ProgramName { get; set; } = EnumProgram.KREA;
 
         /// <summary>
-        /// Extension du fichier projet ouvert : K6P, ou K4P / K5P, lus dans la même disposition que K6P
+        /// Extension des fichiers projet de la version courante (K6P), ou celle du fichier donné s'il est
+        /// en version 4 ou 5 (K4P, K5P), lu dans la même disposition que K6P
         /// </summary>
-        public static string ProjectFileExtension { get; set; } = "K6P";
-
-        /// <summary>
-        /// Extension des fichiers projet de la version courante (celle du fichier ouvert)
-        /// </summary>
-        public static string GetProjectFileExtension()
+        public static string GetProjectFileExtension(string projectFilePath = null)
         {
-            return ProjectFileExtension;
+            var extension = (System.IO.Path.GetExtension(projectFilePath) ?? "").TrimStart('.').ToUpperInvariant();
+            return extension is "K4P" or "K5P" ? extension : "K6P";
         }
 
         /// <summary>
@@ -47,9 +44,9 @@ namespace QuaviFen
         /// <summary>
         /// Extension de l'archive des résultats : celle du projet, finie par R (K6R, K5R, K4R)
         /// </summary>
-        public static string GetResultFileExtension()
+        public static string GetResultFileExtension(string projectFilePath = null)
         {
-            return GetProjectFileExtension().Substring(0, 2) + "R";
+            return GetProjectFileExtension(projectFilePath).Substring(0, 2) + "R";
         }
 
         private static readonly System.Drawing.Color[] SoilColors =
