@@ -39,7 +39,7 @@ namespace KreaV6Provider.Krea
             Logger.Instance.Log(LogLevel.DEBUG, "Durée FactoryFromFile : " + duration.TotalMilliseconds.ToString(CultureInfo.InvariantCulture));
 
             // Utilisé uniquement lors d'une migration
-            if (Path.GetExtension(filePath).Replace(".", "").ToUpperInvariant() != Configuration.GetProjectFileExtension())
+            if (Path.GetExtension(filePath).Replace(".", "").ToUpperInvariant() != Configuration.GetProjectFileExtension(filePath))
             {
                 //si on a changé le nom on supprime le résultat
                 _project.ClearAllResults(true);
