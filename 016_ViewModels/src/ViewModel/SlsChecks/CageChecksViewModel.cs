@@ -112,8 +112,8 @@ namespace ViewModels.ViewModel.SlsChecks
             CrackOpeningCheckChart.GraphYTitle = "z [" + DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem) + "]";
             CrackOpeningCheckChart.TableYTitle = $"z\n[" + DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem) + "]";
             CrackOpeningCheckChart.YUnit = DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem) ?? "";
-            CrackOpeningCheckChart.GraphXTitle = $"{LocalizationProvider.Get("CrackOpeningChartTitle")} [{DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem)}]";
-            CrackOpeningCheckChart.XUnit = DataFormatToStringConverter.Convert(EnumDataFormat.MeterLength, ProjectInfos.UnitSystem) ?? "";
+            CrackOpeningCheckChart.GraphXTitle = $"{LocalizationProvider.Get("CrackOpeningChartTitle")} [{DataFormatToStringConverter.Convert(EnumDataFormat.MilimeterLength, ProjectInfos.UnitSystem)}]";
+            CrackOpeningCheckChart.XUnit = DataFormatToStringConverter.Convert(EnumDataFormat.MilimeterLength, ProjectInfos.UnitSystem) ?? "";
             CrackOpeningCheckChart.LeftLegend = Project.Phasage.PhasageParameters.LeftLegendOfGraph;
             CrackOpeningCheckChart.RightLegend = Project.Phasage.PhasageParameters.RightLegendOfGraph;
         }
@@ -434,13 +434,13 @@ namespace ViewModels.ViewModel.SlsChecks
                                 {
                                     if (load.Results?.SlsCheck?.PositiveFlexural == null)
                                         return double.NaN;
-                                    return DataFormatter.Formater(load.Results.SlsCheck.CrackResults.Negative.Wk, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem);
+                                    return DataFormatter.Formater(load.Results.SlsCheck.CrackResults.Negative.Wk, EnumDataFormat.MilimeterLength).GetDouble(ProjectInfos.UnitSystem);
                                 },
                                 (container, load) =>
                                 {
                                     if (load.Results?.SlsCheck?.NegativeFlexural == null)
                                         return double.NaN;
-                                    return -DataFormatter.Formater(load.Results.SlsCheck.CrackResults.Positive.Wk, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem);
+                                    return -DataFormatter.Formater(load.Results.SlsCheck.CrackResults.Positive.Wk, EnumDataFormat.MilimeterLength).GetDouble(ProjectInfos.UnitSystem);
                                 })
                             .Calculate();
                         boundaryDiagramService.GenerateEnvelope(diagramResults, resultsNeg, CrackOpeningCheckChart.SeriesCollection, EnumSlsUls.Sls, letter, "wk",
@@ -739,10 +739,10 @@ namespace ViewModels.ViewModel.SlsChecks
                         // Only CrackResults itself is checked for null. Its Negative and Positive
                         // members are read directly.
                         var serieWkPlusValue = loadResult.Results.SlsCheck.CrackResults != null
-                            ? DataFormatter.Formater(loadResult.Results.SlsCheck.CrackResults.Negative.Wk, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem)
+                            ? DataFormatter.Formater(loadResult.Results.SlsCheck.CrackResults.Negative.Wk, EnumDataFormat.MilimeterLength).GetDouble(ProjectInfos.UnitSystem)
                             : double.NaN;
                         var serieWkMinusValue = loadResult.Results.SlsCheck.CrackResults != null
-                            ? -DataFormatter.Formater(loadResult.Results.SlsCheck.CrackResults.Positive.Wk, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem)
+                            ? -DataFormatter.Formater(loadResult.Results.SlsCheck.CrackResults.Positive.Wk, EnumDataFormat.MilimeterLength).GetDouble(ProjectInfos.UnitSystem)
                             : double.NaN;
                         if (!double.IsNaN(serieWkPlusValue))
                         {
