@@ -20,6 +20,7 @@ using SydeNo.InteractiveDrawing.Utils;
 using SydeNo.Localisation;
 using SydeNo.PrintingHelpers.FlowDocTable;
 using SydeNo.Threading;
+using ViewModels.Helpers;
 using ViewModels.ViewModel.CalculationDetails;
 using ViewModels.ViewModel.Cage;
 using ViewModels.ViewModel.Data;
@@ -175,53 +176,9 @@ public class RectangularPrinter : CasePrinter
     {
         var currentCase = currentFile.ProjectCaseManager.CurrentCase;
         var projectFilePath = currentFile.ProjectInfos.ProjectFilePath;
-        // Module 2 results are attached to phases that module 1 loading has just resolved; the
-        // short-circuit skips module 2 when module 1 returns false.
-        return LoadResultsModule1(currentCase, projectFilePath) && LoadResultsModule2(currentCase, projectFilePath);
-    }
-
-    private bool LoadResultsModule2(IScageCase currentCase, string projectFilePath)
-    {
-        // Results are read from the project file location and keyed by the case id.
-        var cageResultProvider = new RectangularCageFileResultProvider(projectFilePath, currentCase.Id);
-        var cageResults = cageResultProvider.GetResults(null);
-
-        if (cageResults != null)
-        {
-            // Each stored result carries a phase copy; it is swapped for the live phase with the
-            // same source id so the result and the envelope refer to the same object.
-            foreach (var cageResult in cageResults.PhaseResults)
-            {
-                // FindFirst is expected to match; a result whose phase source id is absent from
-                // the phasage would leave phase null and fail on the next lines.
-                var phase = currentCase.ScageProject.Phasage.Phases.FindFirst(x => x.PhaseSourceId == cageResult.Phase.PhaseSourceId);
-                cageResult.Phase = phase;
-                phase.RefEnvelope.Module2Results.Add(cageResult);
-            }
-        }
-        // This returns false whether or not results were found, so LoadResults as written never
-        // returns true.
-        return false;
-    }
-
-    private bool LoadResultsModule1(IScageCase currentCase, string projectFilePath)
-    {
-        var phMod1ResultProvider = new Module1RectangularFileResultProvider(projectFilePath, currentCase.Id);
-        var phM1Results = phMod1ResultProvider.GetResults(null);
-        // An empty or null result set counts as a failed load, so the caller treats the file as
-        // having no usable results.
-        if (phM1Results != null && phM1Results.Count > 0)
-        {
-            foreach (var phaseResult in phM1Results)
-            {
-                // The matching phase receives its module 1 result in place; as above, a missing
-                // source id would fail here.
-                currentCase.ScageProject.Phasage.Phases.FindFirst(x => x.PhaseSourceId == phaseResult.Phase.PhaseSourceId).PhaseResult =
-                     phaseResult;
-            }
-            return true;
-        }
-        return false;
+        // Read as the result screens read them: module 1 per envelope, then the cage (module 2);
+        // the short-circuit skips module 2 when module 1 returns false.
+        return ResultsLoaderHelper.LoadResultsModule1(currentCase, projectFilePath) && ResultsLoaderHelper.LoadResultsModule2(currentCase, projectFilePath);
     }
 
     /// <summary>
