@@ -26,9 +26,9 @@ namespace Providers.Files
 
         public void WriteXml(System.Xml.XmlWriter writer)
         {
-            // Only SelectedPersonnalizedLevel goes on the cage's own element; everything else is
-            // written as child elements.
-            writer.WriteAttributeString("SelectedPersonnalizedLevel", Value.SelectedPersonnalizedLevel.Meters.ToString(CultureInfo.InvariantCulture));
+            // Only SelectedPersonnalizedLevel goes on the cage's own element, NaN when no level is
+            // selected; everything else is written as child elements.
+            writer.WriteAttributeString("SelectedPersonnalizedLevel", (Value.SelectedPersonnalizedLevel?.Meters ?? double.NaN).ToString(CultureInfo.InvariantCulture));
 
             writer.WriteStartElement("CageProperties");
             Value.CageProperties.GetSerializerProxy().WriteXml(writer);
@@ -87,7 +87,8 @@ namespace Providers.Files
                 return;
             }
 
-            Value.SelectedPersonnalizedLevel = UnitsNet.Length.FromMeters(circularCageElement.DoubleAttributeValue("SelectedPersonnalizedLevel", Value.SelectedPersonnalizedLevel.Meters));
+            var selectedLevel = circularCageElement.DoubleAttributeValue("SelectedPersonnalizedLevel", Value.SelectedPersonnalizedLevel?.Meters ?? double.NaN);
+            Value.SelectedPersonnalizedLevel = double.IsNaN(selectedLevel) ? null : UnitsNet.Length.FromMeters(selectedLevel);
 
             // Cage properties are read from attributes or children of the CircularCage node
             // itself, not from a CageProperties child.

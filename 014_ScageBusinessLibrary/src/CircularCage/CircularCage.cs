@@ -17,10 +17,10 @@ namespace ScageBusinessLibrary.CircularCage
 		ICircularCage
 	{
         /// <summary>
-        /// Zero when no custom level is selected (UnitsNet 5 takes no NaN). It is reset to zero whenever the last level
+        /// Null when no custom level is selected (0 m is a level). It is reset to null whenever the last level
         /// is removed.
         /// </summary>
-        public Length SelectedPersonnalizedLevel { get; set; } = Length.Zero;
+        public Length? SelectedPersonnalizedLevel { get; set; }
 
 		public CircularCage(ICircularSectionGeometry geom)
 		{
@@ -86,13 +86,13 @@ namespace ScageBusinessLibrary.CircularCage
 
 			if (PersonnalizedLevels.Count == 0)
 			{
-				SelectedPersonnalizedLevel = Length.Zero;
+				SelectedPersonnalizedLevel = null;
 				return;
 			}
 
 			// If the selected level was removed, selection falls back to the first level that
 			// remains.
-			if (!PersonnalizedLevels.Contains(SelectedPersonnalizedLevel))
+			if (SelectedPersonnalizedLevel is not { } selected || !PersonnalizedLevels.Contains(selected))
 				SelectedPersonnalizedLevel = PersonnalizedLevels[0];
 		}
 

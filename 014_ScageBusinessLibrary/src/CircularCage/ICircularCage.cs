@@ -9,7 +9,7 @@ namespace ScageBusinessLibrary.CircularCage;
 public interface ICircularCage: ICage<ICircularCageElement, ICircularTransversalZone, ICircularLongitudinalBar>
 {
     ICircularCageProperties CageProperties { get; set; }
-    Length SelectedPersonnalizedLevel { get; set; }        
+    Length? SelectedPersonnalizedLevel { get; set; }        
     List<string> PersonnalizedLevelNames { get; }
     
     /// <summary>

@@ -19,7 +19,7 @@ public class CircularCageSectionGeometryDrawingService : DrawingService<ICircula
         var drawings = new List<IDrawingObject>();
         // The ring and stress drawers need the transversal zone at the selected level; where there
         // is none, only the outline and bars are drawn.
-        var circularTransversalZone = _context.CircularCage.GetTransversalZoneAt(_context.CircularCage.SelectedPersonnalizedLevel) as ICircularTransversalZone;
+        var circularTransversalZone = _context.CircularCage.GetTransversalZoneAt(_context.CircularCage.SelectedPersonnalizedLevel.GetValueOrDefault()) as ICircularTransversalZone;
         drawings.Add(new CircularCageDrawer(_context.CalculationParameters.CircularSectionGeometry, _scale));
         if (circularTransversalZone != null)
         {
@@ -29,7 +29,7 @@ public class CircularCageSectionGeometryDrawingService : DrawingService<ICircula
                 drawings.Add(new CircularSectionSlsStressDistributionDrawer(_model, _context.CalculationParameters.CircularSectionGeometry, _context.CircularCage.CageProperties.MinimalDistanceWithWall, _scale));
         }
         // Every longitudinal bar group present at the selected level adds all its bars.
-        foreach (var longitudinalBar in _context.CircularCage.GetLongitudinalBarAt(_context.CircularCage.SelectedPersonnalizedLevel))
+        foreach (var longitudinalBar in _context.CircularCage.GetLongitudinalBarAt(_context.CircularCage.SelectedPersonnalizedLevel.GetValueOrDefault()))
         {
             foreach (var longitudinalBarItem in longitudinalBar.BarItems)
             {

@@ -135,11 +135,11 @@ namespace ViewModels.ViewModel.Cage
 
             RemoveLevel = new RelayCommand(() =>
             {
-                // Zero means no level is selected (see SelectedPersonnalizedLevelLength), so there
+                // Null means no level is selected (see SelectedPersonnalizedLevelLength), so there
                 // is nothing to remove.
-                if (SelectedPersonnalizedLevelLength.Meters == 0)
+                if (SelectedPersonnalizedLevelLength == null)
                     return;
-                Element.ParentCage.PersonnalizedLevels.Remove(SelectedPersonnalizedLevelLength);
+                Element.ParentCage.PersonnalizedLevels.Remove(SelectedPersonnalizedLevelLength.Value);
                 RefreshPersonnalizedLevels();
                 // Because the index setter ignores -1, the old index is kept once the list is
                 // empty; the Show properties depend on the list count, not on the index.
@@ -202,15 +202,16 @@ namespace ViewModels.ViewModel.Cage
             }
         }
 
-        private Length SelectedPersonnalizedLevelLength
+        private Length? SelectedPersonnalizedLevelLength
         {
             get
             {
-                // An index of -1 means no level is selected; zero meters (UnitsNet 5 takes no NaN) is the sentinel that
-                // RemoveLevel and RefreshDrawing test for.
-                if (SelectedPersonnalizedLevelIndex == -1)
+                // An index of -1, or one past the list (the setter keeps the old index once the
+                // last level is removed), means no level is selected: null, which RemoveLevel and
+                // RefreshDrawing test for (0 m is a level).
+                if (SelectedPersonnalizedLevelIndex == -1 || SelectedPersonnalizedLevelIndex >= PersonnalizedLevels.Count)
                 {
-                    return Length.Zero;
+                    return null;
 
                 }
                 // Levels are matched by their formatted text, not by value, because
@@ -286,12 +287,12 @@ namespace ViewModels.ViewModel.Cage
                     break;
 
                 case EnumSectionZone.PersonnalizedLevel:
-                    if (SelectedPersonnalizedLevelLength.Meters == 0)
+                    if (SelectedPersonnalizedLevelLength == null)
                         SetDrawingCurrentElement();
                     else
                     {
                         var drawingPersonnalizedLevel = ServiceLocator.Current.GetInstance<IDrawingService<Tuple<IRectangularCage, Length>, IScageProject>>(CurrentSection.ToString());
-                        drawingPersonnalizedLevel.SetModel(new Tuple<IRectangularCage, Length>(Element.ParentRectangularCage, SelectedPersonnalizedLevelLength), Project, _scale, ProjectInfos);
+                        drawingPersonnalizedLevel.SetModel(new Tuple<IRectangularCage, Length>(Element.ParentRectangularCage, SelectedPersonnalizedLevelLength.Value), Project, _scale, ProjectInfos);
                         DrawingService = drawingPersonnalizedLevel;
                     }
                     Element.CurrentLongitudinalBarSelected = null;

@@ -139,9 +139,8 @@ public class ChartHelper
 			// is circular.
 			if (addPersonalizedLevels && _scageProject.CalculationParameters.SectionType == WallSectionType.Circular)
 			{
-				// A level at zero meters is an unset one (UnitsNet 5 takes no NaN), so it is skipped
-				// rather than drawn.
-				foreach (var level in _scageProject.CircularCage.PersonnalizedLevels.Where(n => n.Meters != 0))
+				// Every level is drawn, 0 m too (a level is never unset: UnitsNet 5 takes no NaN).
+				foreach (var level in _scageProject.CircularCage.PersonnalizedLevels)
 				{
 					// Only the selected level is highlighted. All other levels are drawn gray.
 					AddPersonalizedLevel(vm, level, _scageProject.CircularCage.SelectedPersonnalizedLevel.Equals(level));

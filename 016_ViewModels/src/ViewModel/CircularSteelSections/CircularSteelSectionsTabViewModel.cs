@@ -44,7 +44,7 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
     private readonly ObservableCollection<IGraphVisibilityViewModel> _slsGraphTypes = new();
     private readonly ObservableCollection<IGraphVisibilityViewModel> _slsGraphTypesWithCrack = new();
     private CircularSteelSectionInputMode _inputMode;
-    private UnitsNet.Length _newLevel = UnitsNet.Length.Zero;
+    private UnitsNet.Length? _newLevel;
     public ObservableCollection<CircularResultsUlsViewModel> PersonalizedLevelUlsShearForceVerification { get; } = new();
 
     public RangeObservableCollection<PersonnalizedLevelRowViewModel> PersonnalizedLevelRows { get; } = new();
@@ -105,7 +105,7 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
         SlsStresDiagramOxyModel.GraphXTooltipDataLabel = "X:";
         SlsStresDiagramOxyModel.GraphYTooltipDataLabel = "Z:";
         GraphReloadingVisibility = Visibility.Hidden;
-        AddLevelCommand = new RelayCommand(() => AddPersonnalizedLevel(NewLevel));
+        AddLevelCommand = new RelayCommand(() => { if (NewLevel is { } level) AddPersonnalizedLevel(level); });
         RemoveLevelCommand = new RelayCommand<CircularResultsUlsViewModel>(RemoveLevel);
         ChangeToUlsShearForceVerificationCommand = new RelayCommand(() =>
         {
@@ -134,7 +134,10 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
                                 });
         RemoveSelectedLineCommand = new RelayCommand(() =>
         {
-            Project.CircularCage.RemovePersonnalizedLevel(Project.CircularCage.SelectedPersonnalizedLevel);
+            if (Project.CircularCage.SelectedPersonnalizedLevel is { } selected)
+            {
+                Project.CircularCage.RemovePersonnalizedLevel(selected);
+            }
             RefreshPersonnalizedLevelRows();
             Task.Run(ReloadResults);
             RefreshResults();
@@ -269,9 +272,9 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
     public bool IsInputModeCage => _inputMode == CircularSteelSectionInputMode.Cage;
     public bool IsInputModePhasesEnvelopes => _inputMode == CircularSteelSectionInputMode.PhasesEnvelopes;
     /// <summary>
-    /// Results at a level need a chosen level (not zero) and a selected phase.
+    /// Results at a level need a chosen level (not null) and a selected phase.
     /// </summary>
-    public bool ShowInteractionDiagramResults => Project.CircularCage.SelectedPersonnalizedLevel.Meters != 0 && SelectedPhase != null;
+    public bool ShowInteractionDiagramResults => Project.CircularCage.SelectedPersonnalizedLevel != null && SelectedPhase != null;
     public bool ShowInteractionDiagramDrawingResults => ShowInteractionDiagramResults && ShowElsElu == EnumSlsUls.Uls;
     /// <summary>
     /// The interaction diagram is offered for every SLS graph, but in ULS not for the two shear
@@ -607,7 +610,7 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
         return (verifFormated, equivalentTorsorFormated, allowableBendingFormated, mobilizationRateFormated);
     }
 
-    public UnitsNet.Length NewLevel
+    public UnitsNet.Length? NewLevel
     {
         get => _newLevel;
         set => SetProperty(ref _newLevel, value);
@@ -615,16 +618,11 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
 
     public RelayCommand AddLevelCommand { get; }
     /// <summary>
-    /// Zero means no level was entered, so nothing happens. A level already in the list is not added
-    /// again, but a calculation is still requested if it has no results.
+    /// With no level entered (a null NewLevel) the command does not call this. A level already in
+    /// the list is not added again, but a calculation is still requested if it has no results.
     /// </summary>
     private void AddPersonnalizedLevel(UnitsNet.Length level)
     {
-        if (level.Meters == 0)
-        {
-            return;
-        }
-
         if (!Project.CircularCage.PersonnalizedLevels.Contains(level))
         {
             Project.CircularCage.AddPersonnalizedLevel(level);
@@ -641,11 +639,6 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
     /// </summary>
     private void RequestCalculationIfLevelNotComputed(UnitsNet.Length level)
     {
-        if (level.Meters == 0)
-        {
-            return;
-        }
-
         var loadResults = Project.Phasage.SelectedPhase?.CircularPhaseResult?.LoadResults;
         if (loadResults != null && loadResults.Any(n => n.Loads.Level.Equals(level)))
         {
@@ -687,6 +680,12 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
     /// </summary>
     private void RemoveLevel(CircularResultsUlsViewModel strleveltodelete)
     {
+        // With no level selected the command gets the empty view model, whose level reads 0 m:
+        // nothing is removed (0 m is a level).
+        if (SelectedPersonnalizedLevelIndex == -1)
+        {
+            return;
+        }
         var tb = new List<UnitsNet.Length>();
         foreach (var level in Project.CircularCage.PersonnalizedLevels)
         {
@@ -766,16 +765,16 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
             if (Project.CircularCage.PersonnalizedLevels.Exists(x =>
                     x.Equals(Project.CircularCage.SelectedPersonnalizedLevel)))
             {
-                return Project.CircularCage.PersonnalizedLevels.IndexOf(Project.CircularCage.SelectedPersonnalizedLevel);
+                return Project.CircularCage.PersonnalizedLevels.IndexOf(Project.CircularCage.SelectedPersonnalizedLevel.Value);
             }
             return -1;
         }
         set
         {
-            // -1 clears the selection by setting a zero level; indices past the end are ignored.
+            // -1 clears the selection by setting no (null) level; indices past the end are ignored.
             if (value == -1)
             {
-                Project.CircularCage.SelectedPersonnalizedLevel = UnitsNet.Length.Zero;
+                Project.CircularCage.SelectedPersonnalizedLevel = null;
             }
             else if (value < Project.CircularCage.PersonnalizedLevels.Count)
             {
@@ -938,7 +937,7 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
         OnPropertyChanged(nameof(PersonalizedLevelUlsShearForceVerification));
         // Restores the selection captured before the rows were rebuilt, but only if that level
         // still exists; otherwise the selection is left as the cage holds it.
-        if (levels.Contains(selectedPersonnalizedLevel))
+        if (selectedPersonnalizedLevel is { } selected && levels.Contains(selected))
         {
             Project.CircularCage.SelectedPersonnalizedLevel = selectedPersonnalizedLevel;
         }
@@ -1043,7 +1042,7 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
         }
         else
         {
-            var result = GetLoadSectionResultForLevel(Project.CircularCage.SelectedPersonnalizedLevel);
+            var result = Project.CircularCage.SelectedPersonnalizedLevel is { } level ? GetLoadSectionResultForLevel(level) : null;
             if (result is null)
             {
                 return;

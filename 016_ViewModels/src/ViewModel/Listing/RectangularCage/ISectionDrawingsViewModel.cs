@@ -15,7 +15,7 @@ namespace ViewModels.ViewModel.Listing.RectangularCage
     public interface ISectionDrawingsViewModel : IUndoableDataVm<IScageFile>
     {
         ObservableCollection<Length> Levels { get; }
-        Length NewLevel { get; set; }
+        Length? NewLevel { get; set; }
         /// <summary>
         /// Nullable because there may be no selected level.
         /// </summary>

@@ -32,9 +32,9 @@ namespace ViewModels.ViewModel.Listing.RectangularCage
 
         public ObservableCollection<Length> Levels { get; } = new ObservableCollection<Length>();
         /// <summary>
-        /// Zero marks "no level entered" and AddLevel ignores it.
+        /// Null marks "no level entered" and the add command ignores it (0 m is a level).
         /// </summary>
-        private Length _newLevel = Length.Zero;
+        private Length? _newLevel;
 
         /// <summary>
         /// Initialise une nouvelle instance de <see cref="SectionDrawingsViewModel"/> avec le fichier Scage spécifié.
@@ -42,7 +42,7 @@ namespace ViewModels.ViewModel.Listing.RectangularCage
         /// <param name="scageFile">Le fichier Scage associé.</param>
         public SectionDrawingsViewModel(IScageFile scageFile) : base(scageFile)
         {
-            AddLevelCommand = new RelayCommand(() => AddLevel(NewLevel));
+            AddLevelCommand = new RelayCommand(() => { if (NewLevel is { } level) AddLevel(level); });
             RemoveLevelCommand = new RelayCommand<Length?>(RemoveLevel);
         }
 
@@ -55,7 +55,7 @@ namespace ViewModels.ViewModel.Listing.RectangularCage
 
         public string LengthUnit => Providers.DataFormater.MeterLengthDataFormater.GetUnit(ProjectInfos.UnitSystem);
 
-        public Length NewLevel
+        public Length? NewLevel
         {
             get => _newLevel;
             set => SetProperty(ref _newLevel, value);
@@ -91,9 +91,6 @@ namespace ViewModels.ViewModel.Listing.RectangularCage
         /// <param name="level">La valeur du niveau à ajouter.</param>
         public void AddLevel(Length level)
         {
-            if (level.Meters == 0)
-                return;
-
             // The duplicate check uses Length equality on the stored levels, so only an exactly
             // equal level is rejected.
             if (!Project.Cage.PersonnalizedLevels.Contains(level))
