@@ -80,8 +80,9 @@ namespace SydeNo.ViewModels
         protected T StackUndo<T>(T newValue, T actualValue, [CallerMemberName] string propertyName = "")
         {
             // Comparable values that CompareTo reports as equal return the current value and add
-            // nothing to the undo stack.
-            if (newValue is IComparable newValueIsComparable && newValueIsComparable.CompareTo(actualValue) == 0)
+            // nothing to the undo stack. A null current value (a nullable T) skips this check, as
+            // CompareTo(null) throws.
+            if (newValue is IComparable newValueIsComparable && actualValue is not null && newValueIsComparable.CompareTo(actualValue) == 0)
                 return actualValue;
 
             // Equals covers types that are not comparable. A null current value skips this check.
