@@ -180,13 +180,13 @@ namespace ViewModels.ViewModel.Data
                 if (!double.IsNaN(MUls.Value.Value))
                 {
                     return !(MSls.Value.KilonewtonMeters > 0) ? 
-                        Results.SlsCheck.CrackResults.Negative.Wk.Formater(EnumDataFormat.MeterLength).Get(ProjectInfos.UnitSystem) : 
-                        Results.SlsCheck.CrackResults.Positive.Wk.Formater(EnumDataFormat.MeterLength).Get(ProjectInfos.UnitSystem);
+                        Results.SlsCheck.CrackResults.Negative.Wk.Formater(EnumDataFormat.MilimeterLength).Get(ProjectInfos.UnitSystem) : 
+                        Results.SlsCheck.CrackResults.Positive.Wk.Formater(EnumDataFormat.MilimeterLength).Get(ProjectInfos.UnitSystem);
                 }
 
                 // When MUls is NaN, only positive crack results are shown, and the value stays
                 // empty if there are none.
-                return Results.SlsCheck.CrackResults.Positive == null ? string.Empty : Results.SlsCheck.CrackResults.Positive.Wk.Formater(EnumDataFormat.MeterLength).Get(ProjectInfos.UnitSystem);
+                return Results.SlsCheck.CrackResults.Positive == null ? string.Empty : Results.SlsCheck.CrackResults.Positive.Wk.Formater(EnumDataFormat.MilimeterLength).Get(ProjectInfos.UnitSystem);
             }
         }
 
