@@ -778,11 +778,10 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
             }
             else if (value < Project.CircularCage.PersonnalizedLevels.Count)
             {
-                var selectedLevel = Project.CircularCage.PersonnalizedLevels[value];
-                // The selection is pushed onto the undo stack before the results are reloaded for
-                // the new level.
-                Project.CircularCage.SelectedPersonnalizedLevel = StackUndo(selectedLevel,
-                    Project.CircularCage.SelectedPersonnalizedLevel, nameof(SelectedPersonnalizedLevelIndex));
+                // The selection is pushed onto the undo stack, as the index this property takes back
+                // on undo, before the results are reloaded for the new level.
+                var selectedLevel = Project.CircularCage.PersonnalizedLevels[StackUndo(value, SelectedPersonnalizedLevelIndex)];
+                Project.CircularCage.SelectedPersonnalizedLevel = selectedLevel;
                 Task.Run(ReloadResults);
                 RefreshResults();
                 OnPropertyChanged(nameof(SelectedPersonnalizedLevelIndex));
