@@ -1970,8 +1970,8 @@ namespace ViewModels.ViewModel
 
         private bool _canPrint;
         /// <summary>
-        /// CanBeClosed is false only after Cancel. Answering Yes saves, which for a project with no
-        /// file path opens Save As first.
+        /// CanBeClosed is false after Cancel, or after Yes when nothing was saved. Answering Yes
+        /// saves, which for a project with no file path opens Save As first.
         /// </summary>
         public void Close()
         {
@@ -1984,6 +1984,8 @@ namespace ViewModels.ViewModel
                 if (result == MessageBoxResult.Yes)
                 {
                     SaveFile();
+                    // A Save As cancelled leaves the changes unsaved: the window stays open.
+                    CanBeClosed = !ProjectHasChanged;
                 }
                 else if (result == MessageBoxResult.Cancel)
                 {
