@@ -1,9 +1,11 @@
 using CommonServiceLocator;
+using Providers.Validation.ModelValidation;
 using Providers.Validation.ModelValidation.CircularCage;
 using Providers.Validation.ModelValidation.CircularPreliminaryDesign;
 using ScageBusinessLibrary;
 using ScageBusinessLibrary.CalcParameters;
 using ScageBusinessLibrary.Options;
+using ScageBusinessLibrary.Phasage;
 using ScageBusinessLibrary.PreliminaryDesign;
 using UnitsNet;
 
@@ -68,5 +70,24 @@ public class ValidatorTests
         parameters.LongitudinalRatioSteelMin = 0.005;
         parameters.SteelSlsAllowedStress = project.WallMaterial.Steel.Fyk * 1.1;
         Assert.False(new ValidatableCircularPreliminaryDesignResearchParameters(parameters, infos, project.WallMaterial).Validate());
+    }
+
+    /// <summary>
+    /// A Foxta source for both limit states (Sls_Uls, as the wizard sets it) has both configurations
+    /// checked: a group model with no pile chosen is refused.
+    /// </summary>
+    [Fact]
+    public void FoxtaSourceForBothLimitStatesChecksItsConfigurations()
+    {
+        ProvidersLocator.Install();
+        var source = ServiceLocator.Current.GetInstance<IPhaseSource>();
+        source.PhaseSourceType = EnumPhaseSourceType.Foxta;
+        source.LimitState = EnumLimitState.Sls_Uls;
+        source.FoxtaUlsConfig.FoxtaPhaseSourceModelType = EnumFoxtaPhaseSourceModelType.Groupie;
+
+        var validatable = new ValidatableFoxtaPhaseSourceValidatable(source);
+
+        Assert.False(validatable.Validate());
+        Assert.Contains(global::SydeNo.Localisation.LocalizationProvider.Get("GroupieErrorMessage"), validatable.Errors);
     }
 }

@@ -35,12 +35,12 @@ public class ValidatableFoxtaPhaseSourceValidatable : ValidatableModel<IPhaseSou
     {
         List<string> additionalValidationMessages = base.AdditionalValidation();
 
-        // None means both limit states apply, so with None the SLS and ULS configurations are each
-        // checked and their messages are added one after the other.
-        if (Model.LimitState is EnumLimitState.Sls or EnumLimitState.None)
+        // Sls_Uls (set by the wizard) and None mean both limit states apply: the SLS and ULS
+        // configurations are each checked and their messages are added one after the other.
+        if (Model.LimitState is EnumLimitState.Sls or EnumLimitState.Sls_Uls or EnumLimitState.None)
             additionalValidationMessages.AddRange(CheckConfig(Model.FoxtaSlsConfig));
 
-        if (Model.LimitState is EnumLimitState.Uls or EnumLimitState.None)
+        if (Model.LimitState is EnumLimitState.Uls or EnumLimitState.Sls_Uls or EnumLimitState.None)
             additionalValidationMessages.AddRange(CheckConfig(Model.FoxtaUlsConfig));
 
         return additionalValidationMessages;
