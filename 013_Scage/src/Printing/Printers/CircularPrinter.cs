@@ -12,6 +12,7 @@ using SydeNo.InteractiveDrawing.Utils;
 using SydeNo.Localisation;
 using SydeNo.PrintingHelpers.FlowDocTable;
 using SydeNo.Threading;
+using ViewModels.Helpers;
 using ViewModels.ViewModel;
 using ViewModels.ViewModel.Charts;
 using ViewModels.ViewModel.CircularCage;
@@ -122,29 +123,9 @@ namespace Scage.Printing.Printers
 
         protected override bool LoadResults(IScageFile currentFile)
         {
-            var currentCase = currentFile.ProjectCaseManager.CurrentCase;
-
-            var resultProvider = new RectangularCageFileResultProvider(currentFile.ProjectInfos.ProjectFilePath, currentCase.Id);
-            var results = resultProvider.GetResults(null);
-
-            // Without stored results nothing is linked and the caller is told loading failed.
-            if (results == null)
-                return false;
-
-            // Each stored phase result is relinked to the live phase with the same PhaseSourceId
-            // and added to that phase's envelope results. A missing match would leave phase null
-            // and fail at the Add.
-            foreach (var phaseResult in results.PhaseResults)
-            {
-                var phase = currentCase.ScageProject.Phasage.Phases.FindFirst(p => p.PhaseSourceId == phaseResult.Phase.PhaseSourceId);
-                phaseResult.Phase = phase;
-                phase.RefEnvelope.Module2Results.Add(phaseResult);
-            }
-
-            currentCase.ScageProject.Cage.CageProperties.Offset = results.OffsetLength;
-            currentCase.ScageProject.Cage.CageResults = results;
-
-            return true;
+            // Read as the circular result screens read them: the module 1 circular results of
+            // each envelope (false when an envelope has none, so the case is calculated).
+            return ResultsLoaderHelper.LoadAllResults(currentFile);
         }
 
         /// <summary>
