@@ -68,6 +68,10 @@ public class Module2RectangularServiceTests
         Assert.Equal(15.71, middle.PracticalSteelSections.AsRight.Section.SquareCentimeters, 2);
         Assert.Equal(7.85, middle.PracticalSteelSections.AsTrans.Section.SquareCentimeters, 2);
         Assert.Equal(0, levels[0].PracticalSteelSections.AsLeft.Section.SquareCentimeters, 9);
+        // No negative moment, N = 0.35 MN: both layers compressed alike, σs = 15 · 0.35 / (0.6 + 15 · 31.42e-4)
+        // = 8.11 MPa, so the negative face has no tension and no crack (wk 0).
+        Assert.Equal(8.11, middle.Results.SlsCheck.NegativeFlexural.SteelTopStress.Megapascals, 2);
+        Assert.Equal(0, middle.Results.SlsCheck.CrackResults.Negative.Wk.Millimeters);
         // The required ULS steel at the 0.4 MN·m peak stays within the cage's 15.71 cm².
         Assert.True(middle.RequiredSteelSectionsUls.AsLeft.Section.SquareCentimeters <= 15.71);
         // Resisting moments there, d = 0.6 − (0.05 + 0.024 / 2) = 0.538 m. ULS: the steel at σ(εud = 45 ‰)

@@ -226,7 +226,9 @@ namespace KernelReinforcedConcrete.Rectangular.SlsRectangularFlexural
             if (results.SteelTopStress.Megapascals > 0)
             {
                 if (results.SteelBottomStress.Megapascals > 0)
-                    if (results.SteelBottomStress.Megapascals < results.SteelTopStress.Megapascals)
+                    // Equal stresses of one sign (a uniform compression) belong here too, not to the
+                    // fall-through, which the crack check reads as both layers pulled.
+                    if (results.SteelBottomStress.Megapascals <= results.SteelTopStress.Megapascals)
                         return EnumCompoundBendingStatus.FullyTractionedSteelBottomLargerButGreaterZeroDueToShear;
             }
 
