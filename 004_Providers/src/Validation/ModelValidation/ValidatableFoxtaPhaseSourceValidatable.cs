@@ -28,7 +28,7 @@ public class ValidatableFoxtaPhaseSourceValidatable : ValidatableModel<IPhaseSou
         // Zero itself fails because the bound is exclusive, so the factor must be strictly
         // positive.
         PartialFactor.Validations.Add(new DoubleIsAboveRule(() => { return 0; }, false,
-            () => string.Format(LocalizationProvider.Get("ShouldBeGreaterThan"), "PartialFactor", "0")));
+            () => string.Format(LocalizationProvider.Get("ShouldBeGreaterThan"), LocalizationProvider.Get("PartialFactor"), "0")));
     }
 
     protected override List<string> AdditionalValidation()
