@@ -76,7 +76,8 @@ public class ProjectFilesIssueTests
     /// <summary>
     /// Job 1/4: the example shipped in 013's Exemples folder (copied beside the program, where the
     /// welcome page's Examples opens) is a rectangular wall with one envelope and its phase loads,
-    /// and opens through the program's open path; each offered language has its manual page.
+    /// and opens through the program's open path; each offered language has its manual page, and
+    /// each page a help button opens ships.
     /// </summary>
     [Fact]
     public void ShippedExampleOpensAndEachLanguageHasItsManual()
@@ -96,5 +97,12 @@ public class ProjectFilesIssueTests
         Assert.NotEmpty(phases);
         Assert.All(phases, p => Assert.NotEmpty(p.LoadsSection));
         Assert.All(global::Providers.Options.ScageOptions.AvailableLanguageCode, language => Assert.True(File.Exists(Path.Combine(program, "Manual", language, "index.html")), language));
+        // Every page the help buttons open (OpenManual("...") in the view models, and the concrete coefficients page
+        // named in the strings) ships in English, the folder OpenManual falls back to.
+        var pages = Directory.GetFiles(Path.Combine(dir.FullName, "016_ViewModels"), "*.cs", SearchOption.AllDirectories)
+            .SelectMany(f => System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(f), "OpenManual\\(\"([^\"]+)\"\\)").Select(m => m.Groups[1].Value))
+            .Append(Resources.Strings.ConcreteCoefficientsHelpPage).ToList();
+        Assert.True(pages.Count > 3);
+        Assert.All(pages, page => Assert.True(File.Exists(Path.Combine(program, "Manual", "en", page)), page));
     }
 }

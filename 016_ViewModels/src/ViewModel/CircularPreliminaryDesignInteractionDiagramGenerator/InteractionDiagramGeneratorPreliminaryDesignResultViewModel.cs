@@ -184,7 +184,7 @@ public class InteractionDiagramGeneratorPreliminaryDesignResultViewModel
                     {
                         try
                         {
-                            ProcessHelper.OpenManual("circular_interaction_diagram_torsors_excel_import_description .html");
+                            ProcessHelper.OpenManual("circular_interaction_diagram_torsors_excel_import_description.html");
                         }
                         catch (Exception e)
                         {
