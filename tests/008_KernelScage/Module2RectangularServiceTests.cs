@@ -37,11 +37,11 @@ public class Module2RectangularServiceTests
         return cage;
     }
 
-    /// <summary>The cage above in a 1 m × 0.6 m wall, checked along one phase (module 2 input).</summary>
-    internal static IModule2RectangularInput Input()
+    [Fact]
+    public void Service2_ChecksTheCageAlongThePhases()
     {
         var geometry = new RectangularSectionGeometry { Thickness = Length.FromMeters(0.6), Width = Length.FromMeters(1) };
-        return new Module2RectangularInput
+        IModule2RectangularInput input = new Module2RectangularInput
         {
             RectangularSection = geometry,
             WallMaterial = CircularFixture.Material(),
@@ -53,12 +53,6 @@ public class Module2RectangularServiceTests
             Cage = Cage(geometry),
             PhasesItems = [Module1RectangularServiceTests.Phase(Module1RectangularServiceTests.Envelope())]
         };
-    }
-
-    [Fact]
-    public void Service2_ChecksTheCageAlongThePhases()
-    {
-        var input = Input();
 
         var (version, code, reply) = KernelRequest.Send(new Module2RectangularService(0), 2, w => SerializationUtils.Serialize(input, w));
 

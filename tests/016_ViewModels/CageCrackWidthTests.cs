@@ -23,7 +23,19 @@ public class CageCrackWidthTests
     [Fact]
     public void CageCrackWidthShowsInMillimetres()
     {
-        var input = Module2RectangularServiceTests.Input();
+        var geometry = new RectangularSectionGeometry { Thickness = Length.FromMeters(0.6), Width = Length.FromMeters(1) };
+        IModule2RectangularInput input = new Module2RectangularInput
+        {
+            RectangularSection = geometry,
+            WallMaterial = CircularFixture.Material(),
+            UlsSituation = EnumUlsSituation.Transient,
+            SlsSituation = EnumSlsSituation.Permanent,
+            OffsetLength = Length.FromMeters(0.5),
+            MaxCalculationStep = Length.FromMeters(0.5),
+            SteelPosition = new SteelPositions { Dbottom = Length.FromMeters(0.05), Dtop = Length.FromMeters(0.05) },
+            Cage = Module2RectangularServiceTests.Cage(geometry),
+            PhasesItems = [Module1RectangularServiceTests.Phase(Module1RectangularServiceTests.Envelope())]
+        };
 
         var (_, _, reply) = KernelRequest.Send(new Module2RectangularService(0), 2, w => SerializationUtils.Serialize(input, w));
 
