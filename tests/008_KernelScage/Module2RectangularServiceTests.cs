@@ -14,7 +14,7 @@ public class Module2RectangularServiceTests
     /// <summary>
     /// A 1 m wide, 0.6 m thick cage from 0 to −5 m: 5 HA20 a face (15.7 cm²), HA10 hoops every 0.2 m.
     /// </summary>
-    internal static RectangularCage Cage(RectangularSectionGeometry geometry)
+    private static RectangularCage Cage(RectangularSectionGeometry geometry)
     {
         var cage = new RectangularCage(geometry);
         cage.SetBarItemsCount(5, () => new BarGroupPosition(cage));
