@@ -190,9 +190,8 @@ namespace ViewModels.ViewModel.Properties
             set
             {
                 var options = ServiceLocator.Current.GetInstance<IOptionFile>();
-                // The undo entry stores the bar count itself, not the index, under the index
-                // property's name.
-                options.NumberOfBarsPerGroup = StackUndo(NumberOfBarsPerGroupItems[value], options.NumberOfBarsPerGroup, nameof(NumberOfBarsPerGroupIndex));
+                // The undo entry stores the index, which this property takes back on undo.
+                options.NumberOfBarsPerGroup = NumberOfBarsPerGroupItems[StackUndo(value, NumberOfBarsPerGroupIndex)];
                 options.GetSerializerProxy().Serialize<ISerializerProxy<IOptionFile>, IOptionFile>(options.DestPath);
                 OnPropertyChanged(nameof(NumberOfBarsPerGroupIndex));
                 ServiceLocator.Current.GetInstance<IMessenger>().Send(new RefreshMessage());
