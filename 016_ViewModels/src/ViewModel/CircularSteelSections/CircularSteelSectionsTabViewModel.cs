@@ -649,8 +649,7 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
     }
 
     /// <summary>
-    /// Removes by the row's stored index. That index was set when the row was created, so it must
-    /// still match the level's position in the cage.
+    /// Removes by the row's index, its level's current position in the cage.
     /// </summary>
     private void RemovePersonnalizedLevel(PersonnalizedLevelRowViewModel row)
     {
@@ -916,9 +915,7 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
             {
                 if (!PersonnalizedLevelRows.Any(n => n.Niveau.Equals(levels[i])))
                 {
-                    // The row keeps its index i, which later edits and removal pass back to the
-                    // cage.
-                    PersonnalizedLevelRows.Add(new PersonnalizedLevelRowViewModel(this, i, levels[i], names[i]));
+                    PersonnalizedLevelRows.Add(new PersonnalizedLevelRowViewModel(this, levels[i], names[i]));
                     PersonalizedLevelUlsShearForceVerification.Add(GetUlsShearForceVerificationForLevel(levels[i]));
                 }
                 else

@@ -13,7 +13,6 @@ namespace ViewModels.ViewModel.CircularSteelSections {
     public class PersonnalizedLevelRowViewModel : UndoRedoVm {
 
         private readonly CircularSteelSectionsTabViewModel _parent;
-        private readonly int _index;
         private Length _niveau;
         private string _name;
         private string _nEd;
@@ -23,19 +22,21 @@ namespace ViewModels.ViewModel.CircularSteelSections {
 
         public PersonnalizedLevelRowViewModel(
             CircularSteelSectionsTabViewModel parent,
-            int index,
             Length niveau,
             string name) {
 
             _parent = parent;
-            _index = index;
             _niveau = niveau;
             _name = name;
 
             RefreshComputedValues();
         }
 
-        public int Index => _index;
+        /// <summary>
+        /// Read when used: the rows follow the order of the cage's levels, so this is the level's
+        /// current position, also after an earlier row was removed.
+        /// </summary>
+        public int Index => _parent.PersonnalizedLevelRows.IndexOf(this);
 
         public EnumUnitSystem UnitSystem => _parent.UnitSystem;
 
@@ -45,7 +46,7 @@ namespace ViewModels.ViewModel.CircularSteelSections {
                 if (SetProperty(ref _niveau, value)) {
                     // The parent is told before the row recomputes, so the recomputation reads the
                     // parent's results for the new level.
-                    _parent.UpdatePersonnalizedLevelRowValue(_index, value);
+                    _parent.UpdatePersonnalizedLevelRowValue(Index, value);
                     RefreshComputedValues();
                 }
             }
@@ -57,7 +58,7 @@ namespace ViewModels.ViewModel.CircularSteelSections {
                 // Only a real change reaches the parent. Setting the same name again does not call
                 // the rename.
                 if (SetProperty(ref _name, value)) {
-                    _parent.RenamePersonnalizedLevelRow(_index, value);
+                    _parent.RenamePersonnalizedLevelRow(Index, value);
                 }
             }
         }
