@@ -20,14 +20,15 @@ namespace Scage.Shared
         /// <summary>
         /// Expects values[0] to be a Length and values[1] an EnumUnitSystem. Anything else,
         /// including a binding not yet resolved, gives UnsetValue so the target falls back to its
-        /// fallback or default value.
+        /// fallback or default value. The unit system is noted first, so that a level not set yet
+        /// (null) can still be typed in.
         /// </summary>
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            if (values[0] is Length longitude) { } else return System.Windows.DependencyProperty.UnsetValue;
             if (values[1] is EnumUnitSystem unit) {
                 _unitSystem = unit;
             } else return System.Windows.DependencyProperty.UnsetValue;
+            if (values[0] is Length longitude) { } else return System.Windows.DependencyProperty.UnsetValue;
             
             return DataFormatter.Formater(longitude, EnumDataFormat.MeterLength).Get(_unitSystem);
         }
