@@ -142,16 +142,11 @@ namespace Providers
         }
 
         /// <summary>
-        /// A zero level, the one not set, means no bound on that side of the clamp.
+        /// A level not set (null) means no bound on that side of the clamp.
         /// </summary>
-        private static double? ToNullableMeters(UnitsNet.Length length)
+        private static double? ToNullableMeters(UnitsNet.Length? length)
         {
-            if (length.Meters == 0)
-            {
-                return null;
-            }
-
-            return length.Meters;
+            return length?.Meters;
         }
 
         /// <summary>

@@ -51,8 +51,8 @@ public class PhasageSerializer : ISerializerProxy<IPhasage>, IXmlSerializable
         writer.WriteAttributeString("Dbottom", parameters.Dbottom.Meters.ToString(CultureInfo.InvariantCulture));
         writer.WriteAttributeString("Dtop", parameters.Dtop.Meters.ToString(CultureInfo.InvariantCulture));
         writer.WriteAttributeString("Offset", parameters.Offset.Meters.ToString(CultureInfo.InvariantCulture));
-        writer.WriteAttributeString("KreaImportZTop", parameters.KreaImportZTop.Meters.ToString(CultureInfo.InvariantCulture));
-        writer.WriteAttributeString("KreaImportZBottom", parameters.KreaImportZBottom.Meters.ToString(CultureInfo.InvariantCulture));
+        writer.WriteAttributeString("KreaImportZTop", (parameters.KreaImportZTop?.Meters ?? double.NaN).ToString(CultureInfo.InvariantCulture));
+        writer.WriteAttributeString("KreaImportZBottom", (parameters.KreaImportZBottom?.Meters ?? double.NaN).ToString(CultureInfo.InvariantCulture));
         writer.WriteEndElement();
 
         writer.WriteStartElement("DisplayedGraphs");
@@ -117,8 +117,11 @@ public class PhasageSerializer : ISerializerProxy<IPhasage>, IXmlSerializable
             parameters.Dbottom = Length.FromMeters(parametersElement.DoubleAttributeValue("Dbottom", parameters.Dbottom.Meters));
             parameters.Dtop = Length.FromMeters(parametersElement.DoubleAttributeValue("Dtop", parameters.Dtop.Meters));
             parameters.Offset = Length.FromMeters(parametersElement.DoubleAttributeValue("Offset", parameters.Offset.Meters));
-            parameters.KreaImportZTop = Length.FromMeters(parametersElement.DoubleAttributeValue("KreaImportZTop", parameters.KreaImportZTop.Meters));
-            parameters.KreaImportZBottom = Length.FromMeters(parametersElement.DoubleAttributeValue("KreaImportZBottom", parameters.KreaImportZBottom.Meters));
+            // An import bound not set is written NaN and read back as null.
+            var kreaImportZTop = parametersElement.DoubleAttributeValue("KreaImportZTop", parameters.KreaImportZTop?.Meters ?? double.NaN);
+            parameters.KreaImportZTop = double.IsNaN(kreaImportZTop) ? null : Length.FromMeters(kreaImportZTop);
+            var kreaImportZBottom = parametersElement.DoubleAttributeValue("KreaImportZBottom", parameters.KreaImportZBottom?.Meters ?? double.NaN);
+            parameters.KreaImportZBottom = double.IsNaN(kreaImportZBottom) ? null : Length.FromMeters(kreaImportZBottom);
         }
 
         var graphs = item.XPathSelectElement("DisplayedGraphs");

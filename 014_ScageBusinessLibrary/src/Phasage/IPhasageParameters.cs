@@ -28,10 +28,10 @@ namespace ScageBusinessLibrary.Phasage
 
 
         /// <summary>
-        /// Upper and lower levels kept when importing from a Krea file.
+        /// Upper and lower levels kept when importing from a Krea file; null while not set.
         /// </summary>
-        Length KreaImportZTop { get; set; }
+        Length? KreaImportZTop { get; set; }
 
-        Length KreaImportZBottom { get; set; }
+        Length? KreaImportZBottom { get; set; }
     }
 }

@@ -11,12 +11,13 @@ public class PhasageParameters : IPhasageParameters
         RightLegendOfGraph = "B";
         // Default spacing between calculation points along the wall, 0.5 m.
         MaxCalculationStep = Length.FromMeters(0.5);
-        // Zero marks a wall depth, elevation or import bound that has not been set yet (UnitsNet 5 takes no NaN).
+        // Zero marks a wall depth or elevation that has not been set yet (UnitsNet 5 takes no NaN); an import bound
+        // not set is null, 0 m being a level.
         Dbottom = Length.Zero;
         Dtop = Length.Zero;
         Offset = Length.FromMeters(0);
-        KreaImportZTop = Length.Zero;
-        KreaImportZBottom = Length.Zero;
+        KreaImportZTop = null;
+        KreaImportZBottom = null;
     }
 
     public string LeftLegendOfGraph { get; set; }
@@ -33,6 +34,6 @@ public class PhasageParameters : IPhasageParameters
     public Length Dtop { get; set; } //  Maximum elevation of wall
     public Length Offset { get; set; } //  Offset on the ground level for exceptional situations
 
-    public Length KreaImportZTop { get; set; }
-    public Length KreaImportZBottom { get; set; }
+    public Length? KreaImportZTop { get; set; }
+    public Length? KreaImportZBottom { get; set; }
 }

@@ -64,15 +64,16 @@ public class PhasesViewModel : UndoableDataVm<IScageFile>, IPhasesViewModel
         ReloadPhasesListCommand = new RelayCommand(ReloadPhasesList, () => true);
         ReloadResultsCommand = new RelayCommand(() => { ReloadResults(); }, () => true);
 
-        // Top must lie above bottom; the rule only applies when both levels are set, so a NaN
-        // level raises no range error.
-        _kreaImportZTopValidatable = new ValidatableProperty<Length>(() => PhasageParameters.KreaImportZTop, null);
-        _kreaImportZTopValidatable.Validations.Add(new LengthIsAboveValueRule(() => PhasageParameters.KreaImportZBottom, true, () => LocalizationProvider.Get("KreaImportZRangeError"), () => AreBothImportZLevelsSet));
+        // Top must lie above bottom; the rule only applies when both levels are set, so a level
+        // not set (null) raises no range error.
+        _kreaImportZTopValidatable = new ValidatableProperty<Length>(() => PhasageParameters.KreaImportZTop ?? Length.Zero, null);
+        _kreaImportZTopValidatable.Validations.Add(new LengthIsAboveValueRule(() => PhasageParameters.KreaImportZBottom ?? Length.Zero, true, () => LocalizationProvider.Get("KreaImportZRangeError"), () => AreBothImportZLevelsSet));
         // Editing either level revalidates both, since each rule reads the other value.
-        KreaImportZTop = ObservablePropertyFactory.CreateObservableProperty(() => PhasageParameters.KreaImportZTop, (x) => PhasageParameters.KreaImportZTop = x, OnImportZLevelChanged, () => _kreaImportZTopValidatable,  _disposableGroup);
-        _kreaImportZBottomValidatable = new ValidatableProperty<Length>(() => PhasageParameters.KreaImportZBottom, null);
-        _kreaImportZBottomValidatable.Validations.Add(new LengthIsBelowValueRule(() => PhasageParameters.KreaImportZTop, true, () => LocalizationProvider.Get("KreaImportZRangeError"), () => AreBothImportZLevelsSet));
-        KreaImportZBottom = ObservablePropertyFactory.CreateObservableProperty(() => PhasageParameters.KreaImportZBottom, (x) => PhasageParameters.KreaImportZBottom = x, OnImportZLevelChanged, () => _kreaImportZBottomValidatable, _disposableGroup);
+        // A level not set shows as 0 in centimetres, which differs from a typed 0 m or 0 ft, so that typing 0 sets it.
+        KreaImportZTop = ObservablePropertyFactory.CreateObservableProperty(() => PhasageParameters.KreaImportZTop ?? Length.FromCentimeters(0), (x) => PhasageParameters.KreaImportZTop = x, OnImportZLevelChanged, () => _kreaImportZTopValidatable,  _disposableGroup);
+        _kreaImportZBottomValidatable = new ValidatableProperty<Length>(() => PhasageParameters.KreaImportZBottom ?? Length.Zero, null);
+        _kreaImportZBottomValidatable.Validations.Add(new LengthIsBelowValueRule(() => PhasageParameters.KreaImportZTop ?? Length.Zero, true, () => LocalizationProvider.Get("KreaImportZRangeError"), () => AreBothImportZLevelsSet));
+        KreaImportZBottom = ObservablePropertyFactory.CreateObservableProperty(() => PhasageParameters.KreaImportZBottom ?? Length.FromCentimeters(0), (x) => PhasageParameters.KreaImportZBottom = x, OnImportZLevelChanged, () => _kreaImportZBottomValidatable, _disposableGroup);
 
         Refresh();
     }
@@ -80,10 +81,9 @@ public class PhasesViewModel : UndoableDataVm<IScageFile>, IPhasesViewModel
     private IPhasageParameters PhasageParameters => Project.Phasage.PhasageParameters;
 
     /// <summary>
-    /// Equals(double.NaN) is used because NaN == NaN is false; Equals treats NaN as equal to
-    /// itself.
+    /// A level not set is null, 0 m being a level.
     /// </summary>
-    private bool AreBothImportZLevelsSet => !PhasageParameters.KreaImportZTop.Meters.Equals(double.NaN) && !PhasageParameters.KreaImportZBottom.Meters.Equals(double.NaN);
+    private bool AreBothImportZLevelsSet => PhasageParameters.KreaImportZTop != null && PhasageParameters.KreaImportZBottom != null;
     #endregion
 
     #region KREA Imports Z levels
