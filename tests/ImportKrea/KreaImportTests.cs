@@ -2,8 +2,10 @@ using System.IO.Compression;
 using System.Text;
 using System.Xml.Serialization;
 using CommonServiceLocator;
+using Providers.Files;
 using QuaviFen;
 using QuaviFen.DonneesInitiales;
+using ScageBusinessLibrary;
 using ScageBusinessLibrary.Phasage;
 using UnitsNet;
 using KreaProject = QuaviFen.Project;
@@ -28,8 +30,8 @@ public class KreaImportTests : IDisposable
 
     public void Dispose() => Directory.Delete(_dir, true);
 
-    // Levels of the result lines, top first, and their characteristic (SLS) M, V, N; the design (ULS) values are 1.35 times.
-    private static readonly double[] Levels = { 0, -5, -10 };
+    // Levels of the result lines, top first (the wall head at the first), and their characteristic (SLS) M, V, N; the design (ULS) values are 1.35 times.
+    private double[] Levels = { 0, -5, -10 };
     private static readonly double[,] Sls = { { 5, 10, -5 }, { 40, -8, -20 }, { -12, 3, -35 } };
 
     [Theory]
@@ -114,6 +116,42 @@ public class KreaImportTests : IDisposable
         Assert.Equal(-35, sections.Last().Sls.N.Kilonewtons, 6);
     }
 
+    /// <summary>
+    /// Job 7 through the program's import (LoadsResultsService) of a saved and reopened project, its phase levels from
+    /// 5 m down to -5 m: an import top typed at 0 m, the usual ground level, keeps every level above 0 m out, and
+    /// bounds never set keep every level.
+    /// </summary>
+    [Theory]
+    [InlineData(true, 0)]
+    [InlineData(false, 5)]
+    public void AnImportTopAtZeroMetresKeepsTheLevelsAboveOut(bool topTypedAtZero, double highestLevel)
+    {
+        Levels = new double[] { 5, 0, -5 };
+        string file = WriteProject(ulsTable: true);
+        global::Tests.Providers.ProvidersLocator.Install();
+        var scage = ServiceLocator.Current.GetInstance<IScageFile>();
+        scage.ProjectCaseManager.CurrentCase.ScageProject.CalculationParameters.RectangularSectionGeometry.Width = Length.FromMeters(1);
+        var phasage = scage.ProjectCaseManager.CurrentCase.ScageProject.Phasage;
+        var source = new PhaseSource { KreaPhaseSourceFile = file, PhaseSourceType = EnumPhaseSourceType.Krea };
+        phasage.AddPhaseSource(source);
+        phasage.AddPhaseRange(global::Providers.PhasageInfosProvider.GetProvider(source).ExtractPhases(phasage, out _));
+        if (topTypedAtZero)
+            phasage.PhasageParameters.KreaImportZTop = Length.FromMeters(0);
+        string path = Path.Combine(_dir, "wall.scg");
+        scage.GetSerializerProxy().Serialize(path);
+
+        // As MainViewModel.OpenProjectFromFile: a fresh file, its default cases cleared, then read.
+        var opened = ServiceLocator.Current.GetInstance<IScageFile>();
+        opened.ProjectCaseManager.Cases.Clear();
+        opened.GetSerializerProxy().DeserializeFromFile<ISerializerProxy<IScageFile>, IScageFile>(path);
+        var project = opened.ProjectCaseManager.Cases[0].ScageProject;
+        global::Providers.LoadsResultsService.LoadsResults(project, out string error);
+
+        Assert.Equal("", error);
+        var levels = project.Phasage.Phases[0].LoadsSection.Select(s => s.Level.Meters).ToList();
+        Assert.Equal((highestLevel, -5d), (levels.Max(), levels.Min()));
+    }
+
     private sealed class PhaseLocator : ServiceLocatorImplBase
     {
         protected override object DoGetInstance(Type serviceType, string key)
@@ -139,7 +177,7 @@ public class KreaImportTests : IDisposable
             _archivePhases = new[] { 1, 2, 3 };
         }
         var wall = project.DonneesProjet1;
-        wall.ProprietesEcran.CoteTeteEcran.Value = 0;
+        wall.ProprietesEcran.CoteTeteEcran.Value = Levels[0];
         wall.ProprietesEcran.Sections.Add(new SectionEcran { CoteSection = { Value = -10 } });
         var initial = new KreaPhase { NumeroPhase = 0, NomPhase = "Initial" };
         var excavation = new KreaPhase { NumeroPhase = 1, NomPhase = "Excavation", PreviousPhaseID = initial.Identifiant };
@@ -176,7 +214,7 @@ public class KreaImportTests : IDisposable
 
     // One SLS line (ok011): the 21 values of the line, here level, rotation, displacement, M, V, two soil states, ..., N.
     // Phase 3 (the combination) has twice the efforts of the others.
-    private static double[] SlsLine(int i, int phase)
+    private double[] SlsLine(int i, int phase)
     {
         var v = new double[21];
         v[0] = Levels[i];
@@ -189,7 +227,7 @@ public class KreaImportTests : IDisposable
     private static double Factor(int phase) => phase == 3 ? 2 : 1;
 
     // One ULS line (316 bytes): two soil states, the 20 SLS values, then design M, V, ..., N among 39 doubles.
-    private static double[] UlsLine(BinaryWriter w, int i, int phase)
+    private double[] UlsLine(BinaryWriter w, int i, int phase)
     {
         w.Write((short)0);
         w.Write((short)0);
@@ -206,7 +244,7 @@ public class KreaImportTests : IDisposable
         foreach (int p in _archivePhases) phase(p);
     }
 
-    private static void Lines(BinaryWriter w, Func<int, double[]> line)
+    private void Lines(BinaryWriter w, Func<int, double[]> line)
     {
         for (int i = 0; i < Levels.Length; i++) Doubles(w, line(i));
     }
