@@ -325,7 +325,7 @@ public class RectangularCompoundBendingPartiallyCompressedService
         {
             result.EpsilonS2 = Calculate_EpsilonS2(_designMaterials.ConcreteDesignUls.EpsilonCu2,
                 bottomSteelPositionFromTop,
-                _sectionGeometry.Thickness);
+                bottomSteelPositionFromTop + topSteelPositionFromTop);
             result.SigmaAs2 = _designMaterials.SteelDesignUls.Sigma(result.EpsilonS2);
             result.As2Uls = CalculateAs2Zone3(m1, mab, bottomSteelPositionFromTop, topSteelPositionFromTop,
                 result.SigmaAs2);
@@ -358,8 +358,8 @@ public class RectangularCompoundBendingPartiallyCompressedService
 
     private double Calculate_EpsilonS2(double epsilonCu2, Length bottomSteelPositionFromTop, Length thickness)
     {
-        // The compression strain here comes from the section depth, h − d, and not from the
-        // compression-steel depth d2.
+        // The compression strain here comes from the compression-steel depth d2, taken as the
+        // third argument minus d; the caller passes d + d2 for it.
         return epsilonCu2 - (thickness.Meters - bottomSteelPositionFromTop.Meters)
                * (_designMaterials.SteelDesignUls.EpsilonE + epsilonCu2) / bottomSteelPositionFromTop.Meters;
     }

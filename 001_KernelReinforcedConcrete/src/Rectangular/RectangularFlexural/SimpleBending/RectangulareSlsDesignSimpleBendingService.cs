@@ -93,9 +93,9 @@ namespace KernelReinforcedConcrete.Rectangular.RectangularFlexural.SimpleBending
             if (_bendingSign == EnumBendingSign.Positive)
                 return _designParameters.SteelPositionModule1.Dtop;
 
-            // This mirrors the compression steel cover, so for negative bending the bottom layer
-            // sits at thickness minus its depth from the top.
-            return _sectionGeometry.Thickness - _geometryAnalysis.BottomSteelPositionFromTop;
+            // This mirrors the compression steel cover, so for negative bending the compression
+            // steel is the bottom layer and its depth from the bottom face is Dbottom.
+            return _designParameters.SteelPositionModule1.Dbottom;
         }
 
         /// <summary>

@@ -49,16 +49,16 @@ public class GeometryAnalysis : IGeometryAnalysis
     }
 
     /// <summary>
-    /// Returns the cover itself: Dtop for negative bending, Dbottom otherwise.
+    /// Returns the compression-steel cover d2 for this sign: Dbottom for negative bending, Dtop otherwise.
     /// </summary>
     public Length TopSteelPositionFromTop
     {
         get
         {
             if (_bendingSign == EnumBendingSign.Negative)
-                return _steelPositions.Dtop;
-            else
                 return _steelPositions.Dbottom;
+            else
+                return _steelPositions.Dtop;
         }
     }
 
