@@ -80,6 +80,7 @@ public class RectangularSlsDesignService
             case EnumCompoundBendingStatus.FullyCompressed:
                 results = CalculateSimpleCompression();
                 RectifyOnAsTopAndBotomIdentically(results);
+                results = _currentResults!;
                 SetComplementaryResults(1, 1, Torque.Zero, 0, Length.Zero);
                 break;
             case EnumCompoundBendingStatus.PcOnTop:
@@ -373,12 +374,12 @@ public class RectangularSlsDesignService
     {
         var asTop = Area.Zero;
         var forceMaxAllowableConcrete =
-            _sectionGeometry.Width * _sectionGeometry.Thickness * _concreteDesignSls.SlsSigmaMeanAllowedFrequent;
+            _sectionGeometry.Width * _sectionGeometry.Thickness * _concreteAllowableMeanStress;
         var n = _designParameters.LoadSection.Sls.N - forceMaxAllowableConcrete;
         if (n.Meganewtons > 0) // There is not enough concrete resistance
         {
             asTop = Area.FromSquareMeters(n.Meganewtons /
-                                          (_steelDesign.AlphaE * _concreteDesignSls.SlsSigmaMeanAllowedFrequent
+                                          (_steelDesign.AlphaE * _concreteAllowableMeanStress
                                               .Megapascals));
             // If there is no excess, both faces keep their current areas and AsCompresion becomes
             // zero.
@@ -473,7 +474,9 @@ public class RectangularSlsDesignService
             : AsBottom.SquareMeters != 0
                 ? Pressure.FromMegapascals(Math.Abs(currentResults.SteelBottomStress.Megapascals))
                 : Pressure.Zero;
-        designSlsResults.SigmaSteelTop = designSlsResults.SigmaS2;
+        designSlsResults.SigmaSteelTop = _bendingSign == EnumBendingSign.Positive
+            ? designSlsResults.SigmaS2
+            : designSlsResults.SigmaS1;
         // This is true only when both faces carry steel.
         designSlsResults.As2Needed = AsBottom.SquareCentimeters != 0 && !(AsTop.SquareCentimeters == 0);
         designSlsResults.X = currentResults.CompressedHeightNotCracked;
@@ -893,8 +896,8 @@ public class RectangularSlsDesignService
                     if (Math.Abs(s.Megapascals) - _steelAllowableStressLeftSide.Megapascals >
                         _stressAccuracy.Megapascals)
                     {
-                        // This loop has no iteration cap. It ends only when the bottom steel
-                        // stress comes within the tolerance of the limit.
+                        // This loop is capped at the usual iteration count. Otherwise it ends
+                        // only when the bottom steel stress comes within the tolerance of the limit.
                         do
                         {
                             _iterations += 1;
@@ -929,7 +932,7 @@ public class RectangularSlsDesignService
 
                             s = _currentResults.SteelBottomStress;
                         } while (Math.Abs(Math.Abs(s.Megapascals) - _steelAllowableStressLeftSide.Megapascals) >
-                                 _stressAccuracy.Megapascals);
+                                 _stressAccuracy.Megapascals && _iterations < _numberOfIterations);
 
                         var asf = Math.Ceiling(AsBottom.SquareMeters * Math.Pow(10, 6)) / Math.Pow(10, 6);
                         var asi = Math.Ceiling(AsTop.SquareMeters * Math.Pow(10, 6)) / Math.Pow(10, 6);
