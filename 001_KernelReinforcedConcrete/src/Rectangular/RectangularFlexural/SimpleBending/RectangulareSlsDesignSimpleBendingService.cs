@@ -327,7 +327,9 @@ namespace KernelReinforcedConcrete.Rectangular.RectangularFlexural.SimpleBending
         private Area CalculateAsTraction()
         {
             if (!As2Needed)
-                return Area.FromSquareMeters(_slsDrivingBending.MeganewtonMeters / (Zc.Meters * SigmaS1.Megapascals));
+                return _slsDrivingBending.MeganewtonMeters == 0
+                    ? Area.Zero
+                    : Area.FromSquareMeters(_slsDrivingBending.MeganewtonMeters / (Zc.Meters * SigmaS1.Megapascals));
             else
                 return Area.FromSquareMeters(
                     Mrc.MeganewtonMeters / (Zc.Meters * SigmaS1.Megapascals) +
