@@ -104,7 +104,9 @@ public class RectangularCompoundBendingFlexuralStatusAnalysis
                     ? EnumCompoundBendingStatus.PartiallyCompressedBottomFibersAreStretched
                     : EnumCompoundBendingStatus.PartiallyCompressedTopFibersAreStretched;
             else
-                status = EnumCompoundBendingStatus.PartiallyCompressedBottomFibersAreStretched;
+                status = bendingSign == EnumBendingSign.Positive
+                    ? EnumCompoundBendingStatus.PartiallyCompressedBottomFibersAreStretched
+                    : EnumCompoundBendingStatus.PartiallyCompressedTopFibersAreStretched;
         }
         else
         {
@@ -138,8 +140,8 @@ public class RectangularCompoundBendingFlexuralStatusAnalysis
             : _designParameters.SteelPositionModule1.Dbottom.Meters;
         var hMinD = h - dBottom;
         var normalForce = side.AxialLoad.Meganewtons;
-        // Unlike IsFullyCompressedUls, the moment is not negated for negative bending here.
-        var bendingMoment = side.BendingFromTensionSteel.MeganewtonMeters;
+        // As in IsFullyCompressedUls, the moment is negated for negative bending here.
+        var bendingMoment = bendingSign == EnumBendingSign.Positive ? side.BendingFromTensionSteel.MeganewtonMeters : -side.BendingFromTensionSteel.MeganewtonMeters;
         var fcu = ConcreteDesignUls.GetFcu(_designParameters.UlsSituation).Megapascals;
 
         return (hMinD - dTop) * normalForce - bendingMoment <=
