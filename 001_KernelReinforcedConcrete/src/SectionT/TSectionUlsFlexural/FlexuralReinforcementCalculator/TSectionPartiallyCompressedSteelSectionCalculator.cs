@@ -175,7 +175,7 @@ namespace KernelReinforcedConcrete.SectionT.TSectionUlsFlexural.FlexuralReinforc
                 CompressedConcreteHeightReal = xFirstTry,
                 MR = mc,
                 Zc = mc / nc,
-                As2Needed = false,
+                As2Needed = true,
                 AsTop = steelTopArea,
                 AsBottom = steelBottomArea,
                 As2Uls = steelTopArea,
