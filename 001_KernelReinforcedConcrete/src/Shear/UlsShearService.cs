@@ -244,7 +244,7 @@ public class UlsShearService
     /// </summary>
     public Force CalculateVRds()
     {
-        var temp = _designParameters.PracticalSteelSectionsSet.AsTrans.Section.SquareMeters *
+        var temp = (_designParameters.PracticalSteelSectionsSet?.AsTrans.Section.SquareMeters ?? 0) *
                    0.9 *
                    (_sectionGeometry.Thickness.Meters - _designParameters.SteelPositionModule1.Dbottom.Meters) *
                    _steelDesign.Fyd.MeganewtonsPerSquareMeter * CotTheta;
