@@ -91,6 +91,10 @@ namespace KernelSteel.SteelSheetPile
 
             if (steelSectionEC35.Ncr > 0.0)
             {
+                if (loadCase.NEd / steelSectionEC35.Ncr <= 0.04)
+                {
+                    return (steelSectionEC35.NplRd / loadCase.NEd);
+                }
                 return (Math.Min(steelSectionEC35.NplRd / loadCase.NEd, criterion3RightSide / criterion3LeftSide));
             }
 
