@@ -42,12 +42,13 @@ namespace KernelSteel.SteelSheetPile
 
         /// <summary>
         /// Reads class, Fy and epsilon again from the section, then reduces them again. The
-        /// original Fy captured before reduction is not carried over and stays 0 here.
+        /// original Fy captured before reduction is carried over from the copied section.
         /// </summary>
         public DesignSheetSectionEC35(DesignSheetSectionEC35 designSheetSectionEC35)
         {
             this.SheetSection = designSheetSectionEC35.SheetSection;
             _class = designSheetSectionEC35.SheetSection.Class;
+            _fyReducedBeforeReductionClass3 = designSheetSectionEC35._fyReducedBeforeReductionClass3;
             _fy = designSheetSectionEC35.SheetSection.Grade.Fy;
             _epsilon = designSheetSectionEC35.SheetSection.Epsilon;
             _rhoP = designSheetSectionEC35._rhoP;
