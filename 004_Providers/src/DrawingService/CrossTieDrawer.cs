@@ -106,7 +106,7 @@ namespace Providers.DrawingService
             _shapes.Add(sha2);
 
             //ToolTip
-            _toolTip.AddValue(LocalizationProvider.Get(nameof(Item.BarType)), Item.BarType.Name ?? "", "");
+            _toolTip.AddValue(LocalizationProvider.Get(nameof(Item.BarType)), Item.BarType?.Name ?? "", "");
 
             if (Item.Folding is not null)
             {
@@ -119,14 +119,14 @@ namespace Providers.DrawingService
                     (Item.GetAxialWidth(), Providers.DataFormater.EnumDataFormat.MeterLength).Get(_hasEnumSystem.UnitSystem, ""), "m");
                 // The available section counts two legs, hence the nominal section doubled.
                 _toolTip.AddValue(LocalizationProvider.Get("AvailableSection"), Providers.DataFormater.DataFormatter.Formater<UnitsNet.Area>
-                    (Item.BarType.NominalSection * 2, Providers.DataFormater.EnumDataFormat.SquareCentimeterArea).Get(_hasEnumSystem.UnitSystem, ""), "cm²");
+                    ((Item.BarType?.NominalSection ?? default) * 2, Providers.DataFormater.EnumDataFormat.SquareCentimeterArea).Get(_hasEnumSystem.UnitSystem, ""), "cm²");
             }
             else
             {
                 _toolTip.AddValue(LocalizationProvider.Get("Width"), Providers.DataFormater.DataFormatter.Formater<UnitsNet.Length>
                     (Item.GetAxialWidth(), Providers.DataFormater.EnumDataFormat.MeterLength).Get(_hasEnumSystem.UnitSystem, ""), "ft");
                 _toolTip.AddValue(LocalizationProvider.Get("AvailableSection"), Providers.DataFormater.DataFormatter.Formater<UnitsNet.Area>
-                    (Item.BarType.NominalSection * 2, Providers.DataFormater.EnumDataFormat.SquareCentimeterArea).Get(_hasEnumSystem.UnitSystem, ""), "in²");
+                    ((Item.BarType?.NominalSection ?? default) * 2, Providers.DataFormater.EnumDataFormat.SquareCentimeterArea).Get(_hasEnumSystem.UnitSystem, ""), "in²");
             }
         }
     }

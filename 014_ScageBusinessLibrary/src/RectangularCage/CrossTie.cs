@@ -62,7 +62,7 @@ public class CrossTie : SteelBarObject, ICrossTie
 
     public Length GetAxialWidth()
     {
-        return BarType.OverallDiameter * 2 + ParentRectangularCage.GetInnerThickness() 
+        return (BarType?.OverallDiameter ?? Length.Zero) * 2 + ParentRectangularCage.GetInnerThickness() 
                + GetAdditionnalWidthWhenDoubleGroupBar();
     }
     

@@ -34,7 +34,7 @@ namespace Providers.Validation.ModelValidation.Cage
             // never receives null.
             if (Model.Folding == null)
                 errors.Add(LocalizationProvider.Get("NofoldingCompatible"));
-            else if (!Model.BarType.IsFoldingCompatible(Model.Folding))
+            else if (Model.BarType != null && !Model.BarType.IsFoldingCompatible(Model.Folding))
                 errors.Add(string.Format(LocalizationProvider.Get("BarAndFoldingNotCompatible"),
                     Model.Folding.Name, DataFormatter.Formater(Model.Folding.Mandrel, EnumDataFormat.MilimeterLength).Get(_hasEnumSystem.UnitSystem) + " " + MilimeterLengthDataFormater.GetUnit(_hasEnumSystem.UnitSystem),
                     Model.BarType.Name, DataFormatter.Formater(Model.BarType.MinimalMandrel, EnumDataFormat.MilimeterLength).Get(_hasEnumSystem.UnitSystem) + " " + MilimeterLengthDataFormater.GetUnit(_hasEnumSystem.UnitSystem)));
