@@ -118,10 +118,10 @@ namespace Providers.Files
                 {
                     Value.CircularResults = ServiceLocator.Current.GetInstance<ScageBusinessLibrary.Results.Circular.ICircularCageResults>();
                 }
-                Value.CircularResults.MaximalLongitudinalSteelSection = UnitsNet.Area.FromSquareMeters(fromItem.DoubleAttributeValue("MaximalLongitudinalSteelSection", Value.CircularResults.MaximalLongitudinalSteelSection.SquareMeters));
-                Value.CircularResults.MinimalLongitudinalSteelSection = UnitsNet.Area.FromSquareMeters(fromItem.DoubleAttributeValue("MinimalLongitudinalSteelSection", Value.CircularResults.MinimalLongitudinalSteelSection.SquareMeters));
-                Value.CircularResults.MinimalTransversalSteelSection = UnitsNet.Area.FromSquareMeters(fromItem.DoubleAttributeValue("MinimalTransversalSteelSection", Value.CircularResults.MinimalTransversalSteelSection.SquareMeters));
-                Value.CircularResults.OffsetLength = UnitsNet.Length.FromMeters(fromItem.DoubleAttributeValue("OffsetLength", Value.CircularResults.OffsetLength.Meters));
+                Value.CircularResults.MaximalLongitudinalSteelSection = UnitsNet.Area.FromSquareMeters(fromItem.XPathSelectElement("CircularResult").DoubleAttributeValue("MaximalLongitudinalSteelSection", Value.CircularResults.MaximalLongitudinalSteelSection.SquareMeters));
+                Value.CircularResults.MinimalLongitudinalSteelSection = UnitsNet.Area.FromSquareMeters(fromItem.XPathSelectElement("CircularResult").DoubleAttributeValue("MinimalLongitudinalSteelSection", Value.CircularResults.MinimalLongitudinalSteelSection.SquareMeters));
+                Value.CircularResults.MinimalTransversalSteelSection = UnitsNet.Area.FromSquareMeters(fromItem.XPathSelectElement("CircularResult").DoubleAttributeValue("MinimalTransversalSteelSection", Value.CircularResults.MinimalTransversalSteelSection.SquareMeters));
+                Value.CircularResults.OffsetLength = UnitsNet.Length.FromMeters(fromItem.XPathSelectElement("CircularResult").DoubleAttributeValue("OffsetLength", Value.CircularResults.OffsetLength.Meters));
             }
             
             XElement module2ResultsElement = fromItem.XPathSelectElement("Module2Results");
