@@ -47,11 +47,9 @@ namespace Providers.Files
                 foreach (XElement pointElement in fromSegmentElement.Elements("Point"))
                 {
                     ScageBusinessLibrary.Loads.IResistantResultantTorsor point = ServiceLocator.Current.GetInstance<ScageBusinessLibrary.Loads.IResistantResultantTorsor>();
-                    // The point's own proxy reads the element first. N and M are then read again
-                    // here, falling back to whatever that proxy set.
-                    point.GetSerializerProxy().ContinueDeserialization(pointElement);
                     point.N = UnitsNet.Force.FromMeganewtons(pointElement.DoubleAttributeValue("N", point.N.Meganewtons));
                     point.M = UnitsNet.Torque.FromMeganewtonMeters(pointElement.DoubleAttributeValue("M", point.M.MeganewtonMeters));
+                    Value.Points.Add(point);
                 }
             }
         }
