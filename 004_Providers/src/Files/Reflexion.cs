@@ -12,7 +12,7 @@ public static class Reflexion
     {
         var assemly = Assembly.GetEntryAssembly();
 
-        if (assemly?.Location == null)
+        if (string.IsNullOrEmpty(assemly?.Location))
         {
             return string.Empty;
         }

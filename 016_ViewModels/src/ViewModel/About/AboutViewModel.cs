@@ -72,9 +72,9 @@ public class AboutViewModel : UndoableDataVm<IScageFile>, IAboutViewModel
 
     /// <summary>
     /// Reads the product version of the entry executable's file, so it reflects the running
-    /// application rather than this library.
+    /// application rather than this library; empty when the entry assembly has no file location.
     /// </summary>
-    public string Version => FileVersionInfo.GetVersionInfo(Assembly.GetEntryAssembly()!.Location).ProductVersion!;
+    public string Version => string.IsNullOrEmpty(Assembly.GetEntryAssembly()?.Location) ? string.Empty : FileVersionInfo.GetVersionInfo(Assembly.GetEntryAssembly()!.Location).ProductVersion!;
 
     public string LicenceInformation => ServiceLocator.Current.GetInstance<ILicenceProvider>().CustomerName;
 }
