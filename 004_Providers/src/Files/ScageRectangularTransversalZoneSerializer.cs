@@ -76,7 +76,7 @@ namespace Providers.Files
                 writer.WriteStartElement("Stirrup");
                 writer.WriteAttributeString("BarType", stirrup.BarType.Name);
                 // Stirrup is the only item whose Folding may be null, and then the attribute is
-                // left out; on reload a missing Folding falls back to "Folding_1".
+                // left out; on reload a missing Folding gives a null folding again.
                 if (stirrup.Folding != null)
                 {
                     writer.WriteAttributeString("Folding", stirrup.Folding.Name);
@@ -148,7 +148,7 @@ namespace Providers.Files
                 {
                     var stirrup = new Stirrup(
                         Value.ParentRectangularCage,
-                        ServiceLocator.Current.GetInstance<IStirrupFoldingProvider>().GetFoldingByName(item.StringAttributeValue("Folding", "Folding_1")),
+                        item.Attribute("Folding") != null ? ServiceLocator.Current.GetInstance<IStirrupFoldingProvider>().GetFoldingByName(item.StringAttributeValue("Folding", "Folding_1")) : null,
                         ServiceLocator.Current.GetInstance<IBarTypeProvider>().GetBarTypeByName(item.StringAttributeValue("BarType", "HA16")))
                     {
                         PositionCode = item.StringAttributeValue("PositionCode", "1")
