@@ -77,11 +77,11 @@ namespace Providers.Files
 				Force.FromKilonewtons((double)ulsCircularResults.DoubleAttributeValue("EquivalentTorsor1", this.Value.EquivalentTorsor.Item1.Kilonewtons)),
 				Torque.FromKilonewtonMeters((double)ulsCircularResults.DoubleAttributeValue("EquivalentTorsor2", this.Value.EquivalentTorsor.Item2.KilonewtonMeters)));
 
-			// The nested results get the outer element, not the UlsCircularResults one, so each
-			// one looks up its own child element by name from there.
-			Value.UlsShearResults.GetSerializerProxy().ContinueDeserialization(fromItem);
+			// The nested results get the UlsCircularResults element, where they were written, and
+			// each one looks up its own child element by name from there.
+			Value.UlsShearResults.GetSerializerProxy().ContinueDeserialization(ulsCircularResults);
 
-			Value.UlsInteractionDiagram.GetSerializerProxy().ContinueDeserialization(fromItem);
+			Value.UlsInteractionDiagram.GetSerializerProxy().ContinueDeserialization(ulsCircularResults);
 		}
 	}
 }
