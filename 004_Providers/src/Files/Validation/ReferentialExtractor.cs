@@ -273,12 +273,12 @@ public static class ReferentialExtractor
                 var segment = clsr.UlsCircularResults.UlsInteractionDiagram.UlsPositiveDiagramInteractionOnlyConcrete[segIdx];
 
                 // Add first point
-                section.Values[$"UlsInteractionDiagram_Positive_Seg{segIdx}_First_N"] = Scalar(segment.Points[0].N.Kilonewtons, "kN");
-                section.Values[$"UlsInteractionDiagram_Positive_Seg{segIdx}_First_M"] = Scalar(segment.Points[0].M.KilonewtonMeters, "kNm");
+                section.Values[$"UlsInteractionDiagram_PositiveOnlyConcrete_Seg{segIdx}_First_N"] = Scalar(segment.Points[0].N.Kilonewtons, "kN");
+                section.Values[$"UlsInteractionDiagram_PositiveOnlyConcrete_Seg{segIdx}_First_M"] = Scalar(segment.Points[0].M.KilonewtonMeters, "kNm");
 
                 // Add last point
-                section.Values[$"UlsInteractionDiagram_Positive_Seg{segIdx}_Last_N"] = Scalar(segment.Points[segment.Points.Count - 1].N.Kilonewtons, "kN");
-                section.Values[$"UlsInteractionDiagram_Positive_Seg{segIdx}_Last_M"] = Scalar(segment.Points[segment.Points.Count - 1].M.KilonewtonMeters, "kNm");
+                section.Values[$"UlsInteractionDiagram_PositiveOnlyConcrete_Seg{segIdx}_Last_N"] = Scalar(segment.Points[segment.Points.Count - 1].N.Kilonewtons, "kN");
+                section.Values[$"UlsInteractionDiagram_PositiveOnlyConcrete_Seg{segIdx}_Last_M"] = Scalar(segment.Points[segment.Points.Count - 1].M.KilonewtonMeters, "kNm");
             }
         }
 
@@ -291,12 +291,12 @@ public static class ReferentialExtractor
                 var segment = clsr.UlsCircularResults.UlsInteractionDiagram.UlsNegativeDiagramInteractionOnlyConcrete[segIdx];
 
                 // Add first point
-                section.Values[$"UlsInteractionDiagram_Negative_Seg{segIdx}_First_N"] = Scalar(segment.Points[0].N.Kilonewtons, "kN");
-                section.Values[$"UlsInteractionDiagram_Negative_Seg{segIdx}_First_M"] = Scalar(segment.Points[0].M.KilonewtonMeters, "kNm");
+                section.Values[$"UlsInteractionDiagram_NegativeOnlyConcrete_Seg{segIdx}_First_N"] = Scalar(segment.Points[0].N.Kilonewtons, "kN");
+                section.Values[$"UlsInteractionDiagram_NegativeOnlyConcrete_Seg{segIdx}_First_M"] = Scalar(segment.Points[0].M.KilonewtonMeters, "kNm");
 
                 // Add last point
-                section.Values[$"UlsInteractionDiagram_Negative_Seg{segIdx}_Last_N"] = Scalar(segment.Points[segment.Points.Count - 1].N.Kilonewtons, "kN");
-                section.Values[$"UlsInteractionDiagram_Negative_Seg{segIdx}_Last_M"] = Scalar(segment.Points[segment.Points.Count - 1].M.KilonewtonMeters, "kNm");
+                section.Values[$"UlsInteractionDiagram_NegativeOnlyConcrete_Seg{segIdx}_Last_N"] = Scalar(segment.Points[segment.Points.Count - 1].N.Kilonewtons, "kN");
+                section.Values[$"UlsInteractionDiagram_NegativeOnlyConcrete_Seg{segIdx}_Last_M"] = Scalar(segment.Points[segment.Points.Count - 1].M.KilonewtonMeters, "kNm");
             }
         }
 
