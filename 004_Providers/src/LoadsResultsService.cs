@@ -46,6 +46,7 @@ namespace Providers
                             // The old loads are cleared first, so a failed read leaves the phase
                             // empty rather than stale.
                             phase.LoadsSection.Clear();
+                            phase.CircularLoadsSection.Clear();
                             if (loadInfosProvider is not null)
                             {
                                 string errorMessage;
