@@ -568,16 +568,16 @@ namespace KreaV6Provider.Krea
                             int iCote = reader.ReadInt16();
                             int nbLigne = reader.ReadInt16();
 
-                            // A header with zero lines neither advances the entry index nor
-                            // creates a list.
+                            if (listePhasesCombinaisons.Contains(iPhase) && iPhase != iPhaseCourantDansInfos)
+                            {
+                                idxResultatsELU++;
+                                iPhaseCourantDansInfos = iPhase;
+                            }
+
+                            // A header with zero lines advances the entry index but creates no
+                            // list.
                             if (listePhasesCombinaisons.Contains(iPhase) && nbLigne > 0)
                             {
-                                if (iPhase != iPhaseCourantDansInfos)
-                                {
-                                    idxResultatsELU++;
-                                    iPhaseCourantDansInfos = iPhase;
-                                }
-
                                 resultatsELU = iEcran == 1 ? (ResultatsELUMISS)result.ResultatEcran1.ResultatsELU[idxResultatsELU] : (ResultatsELUMISS)result.ResultatEcran2.ResultatsELU[idxResultatsELU];
 
                                 if (resultatsELU.VerifBilanKranz.LignesVerifBilanKranz == null)

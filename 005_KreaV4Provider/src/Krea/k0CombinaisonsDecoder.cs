@@ -324,22 +324,14 @@ namespace KreaV4Provider.Krea
                                     List<ResultatsELU> lstRenvoi = (numEcranCourant == 1 ? result.resultatEcran1.ResultatsELU : result.resultatEcran2.ResultatsELU);
                                     
                                 
-                                    // This uses the same rule as the ELS tableaux: a new entry
-                                    // starts on a change of block or when wall 2 starts. The entry
-                                    // created here is added after the slots that
-                                    // ChargeResultatsCombinaisonsELU has already made.
+                                    // This uses the same rule as the ELS tableaux: the target entry
+                                    // changes on a change of block or when wall 2 starts. The entry
+                                    // used is the slot that ChargeResultatsCombinaisonsELU has
+                                    // already made for the block.
                                     if (numBloc != numBlocPrec || (numEcran != numEcranCourant && numEcranCourant==2))
                                     {
                                         numBlocPrec = numBloc;
-                                        if (phaseMere.EcranConsole)
-                                        {
-                                            lstRenvoi.Add(new ResultatsELUMEL());
-                                        }
-                                        else
-                                        {
-                                            lstRenvoi.Add(new ResultatsELUMISS());
-                                        }
-                                        index = lstRenvoi.Count - 1;
+                                        index = listePhasesCombinaisons.IndexOf(numBloc);
                                         numEcran = numEcranCourant;
                                     }
 
@@ -610,6 +602,12 @@ namespace KreaV4Provider.Krea
                             int numEcran = (int)b.ReadInt16();
                             int coteParoi = (int)b.ReadInt16();
                             int nbLigneBilan = (int)b.ReadInt16();
+
+                            if (listePhasesCombinaisons.Contains(numBloc) && numBloc != numBlocPrec)
+                            {
+                                index++;
+                                numBlocPrec = numBloc;
+                            }
 
                             // A record with nbLigneBilan = 0 is only the 8-byte header, so nothing
                             // follows it and nothing has to be skipped.
@@ -1086,11 +1084,8 @@ namespace KreaV4Provider.Krea
                             if (isDM)
                             {
                                 // The ELS entries for wall 2 were already added by the tableaux
-                                // step, so this Add makes the list longer than the list for wall
-                                // 1. The index-based loaders after this point use only the first
-                                // entries.
-                                result.resultatEcran2.ResultatsELS.Add(new ResultatsELS());
-                                ecrantemp = result.resultatEcran2.ResultatsELS[result.resultatEcran2.ResultatsELS.Count - 1];
+                                // step, so the entry at the same index is filled here.
+                                ecrantemp = result.resultatEcran2.ResultatsELS[index];
                                 k0Tools.ReadBinaryPhaseok13(b, ecrantemp, numBloc, QuaviFen.Constantes.ECRAN2, isDM);
                             }
 
