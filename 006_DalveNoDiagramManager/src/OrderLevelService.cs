@@ -28,9 +28,9 @@ public class OrderLevelService<TContainer, TLevel>
         List<int> sourceDiagramIndexes;
         double bottomLevel = GetBottomLevel(diagramItems);
         int counter = 0;
-        // Caps the loop at the total vertex count plus one pass, as a limit against never
+        // Caps the loop at the total vertex and crossing level count plus one pass, as a limit against never
         // stopping.
-        int counterBound = GetCounterBound(diagramItems);
+        int counterBound = GetCounterBound(diagramItems) + intersectionLevels.Count;
         do
         {
             // Check if the best level is equal to the bottom level
@@ -185,6 +185,8 @@ public class OrderLevelService<TContainer, TLevel>
             giveninLevelDiagrams = givenInitialDiagram.GetValues();
 
             int pointerIndex = pointerItems[diagramIndex];
+            if (pointerIndex >= giveninLevelDiagrams.Count)
+                continue;
             var nexLevelOfDiagram = giveninLevelDiagrams[pointerIndex].GetZ();
 
             if (CalculationTools2D.IsSameValue(currentLevel, nexLevelOfDiagram))
