@@ -116,15 +116,15 @@ public class CircularPreliminaryDesignCalculator
                 }
             }
 
-            // Neither loop resets indexY when moving to the next diameter, so larger diameters are
-            // scanned from the same ratio index onward.
+            // The ratio index resumes from indexY only for the retained diameter; larger diameters
+            // are scanned from their lowest ratio.
             var foundETProcessResult = false;
             for (int id = indexX; id < diameterAnalysisResultItems.Count; id++)
             {
                 var currentDiameterAnalysisResultsItem = diameterAnalysisResultItems[id];
                 var currentDiameter = currentDiameterAnalysisResultsItem.Diameter;
                 
-                for (int iy = indexY; iy < currentDiameterAnalysisResultsItem.SteelRatioAnalysisResults.Count; iy++)
+                for (int iy = id == indexX ? indexY : 0; iy < currentDiameterAnalysisResultsItem.SteelRatioAnalysisResults.Count; iy++)
                 {
                     ICircularPreliminaryDesignSteelRatioAnalysisResults currentSteelRatioAnalysisResultsItem = currentDiameterAnalysisResultsItem.SteelRatioAnalysisResults[iy];
 
@@ -293,8 +293,8 @@ public class CircularPreliminaryDesignCalculator
                 {
                     var currentN1 = currentSegment.Points[ip].N;
                     var currentN2 = currentSegment.Points[ip + 1].N;
-                    // IsInside is strict, so an axial force exactly on a point's N is not matched
-                    // by either adjacent pair and may fall through to the next segment.
+                    // IsInside includes the end points, so an axial force exactly on a point's N
+                    // is matched by the first adjacent pair with distinct N values.
                     if (IsInside(currentTorsor.CircularTorsor.N.Meganewtons, currentN1.Meganewtons, currentN2.Meganewtons))
                     {
                         var m1 = currentSegment.Points[ip].M;
@@ -355,7 +355,7 @@ public class CircularPreliminaryDesignCalculator
     private Torque GetAllowableBendingByInterpolation(Force n, Force n1, Torque m1, Force n2, Torque m2)
     {
         // Linear interpolation of M at n between (n1, m1) and (n2, m2). Equal n1 and n2 divide by
-        // zero, which IsInside prevents because its range would be empty.
+        // zero, which IsInside prevents by rejecting an empty range.
         var a = (m2 - m1) / (n2 - n1);
         var b = m1 - (a * n1);
         
@@ -371,9 +371,9 @@ public class CircularPreliminaryDesignCalculator
     /// <returns>True if the target value is inside the range, false otherwise.</returns>
     private bool IsInside(double targetValue, double lowerValue, double upperValue)
     {
-        // The product is negative only when the target lies strictly between the two bounds,
-        // whichever bound is larger; the end points are excluded.
-        return (targetValue - lowerValue) * (targetValue - upperValue) < 0;
+        // The product is not positive when the target lies between the two bounds, whichever
+        // bound is larger; the end points are included, and an empty range is rejected.
+        return (targetValue - lowerValue) * (targetValue - upperValue) <= 0 && lowerValue != upperValue;
     }
 
     /// <summary>
