@@ -148,14 +148,14 @@ namespace KernelScage.Rectangular
             else if (segment1IsVertical)
             {
                 // With A at constant moment, B's line is evaluated at that moment; a2 and b2 are
-                // set because B was not vertical.
+                // set unless B is at constant depth, in which case B's depth is taken.
                 m = mA1;
-                z = Length.FromMeters(a2 * m.KilonewtonMeters + b2.Meters);
+                z = segment2IsHorizontal ? zB1 : Length.FromMeters(a2 * m.KilonewtonMeters + b2.Meters);
             }
             else if (segment2IsVertical)
             {
                 m = mB1;
-                z = Length.FromMeters(a1 * m.KilonewtonMeters + b1.Meters);
+                z = segment1IsHorizontal ? zA1 : Length.FromMeters(a1 * m.KilonewtonMeters + b1.Meters);
             }
             else if (Math.Abs(a1 - a2) < Constants.ToleranceDouble)
             {
