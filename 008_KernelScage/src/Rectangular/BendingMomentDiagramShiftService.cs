@@ -44,15 +44,16 @@ namespace KernelScage.Rectangular
         /// <summary>
         /// Pairwise merge of levels, assuming each list is ordered by decreasing level. The lower
         /// phase receives missing levels, or phase i receives phase j's higher level, which is also
-        /// added to levels so indices stay aligned.
+        /// added to levels so indices stay aligned. levels is made again for each phase j, and a
+        /// level above every level of phase j leaves it, for the same reason.
         /// </summary>
         private static void SynchronizePhaseLoadsSectionLevels(IList<IPhase> phasesItems)
         {
             for (var i = 0; i < phasesItems.Count; i++)
             {
-                var levels = phasesItems[i].LoadsSection.Select(l => l.Level).ToList();
                 for (var j = i + 1; j < phasesItems.Count; j++)
                 {
+                    var levels = phasesItems[i].LoadsSection.Select(l => l.Level).ToList();
                     // Always true since j starts at i + 1.
                     if (j != i)
                     {
@@ -66,7 +67,10 @@ namespace KernelScage.Rectangular
                             {
                                 if (levels[l] > phasesItems[j].LoadsSection[l].Level)
                                 {
+                                    var countBefore = phasesItems[j].LoadsSection.Count;
                                     InsertLevel(levels[l], phasesItems[j].LoadsSection, true);
+                                    if (phasesItems[j].LoadsSection.Count == countBefore)
+                                        levels.RemoveAt(l--);
                                 }
                                 else
                                 {

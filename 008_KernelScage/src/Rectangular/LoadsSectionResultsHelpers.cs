@@ -140,12 +140,11 @@ internal static class LoadsSectionResultsHelpers
     {
         for (int i = 0; i < loadSectionsResults.Count; i++)
         {
-            //on parcours les niveaux de la phase courante
-            var levels = loadSectionsResults[i].LoadResults.Select(l => l.Loads.Level).ToList();
-
             //on synchronise les autres phases sur les niveaux de cette phase si necessaire et on synchronise courrament les niveaux aux differentes phases
             for (int j = i + 1; j < loadSectionsResults.Count; j++)
             {
+                //on parcours les niveaux de la phase courante
+                var levels = loadSectionsResults[i].LoadResults.Select(l => l.Loads.Level).ToList();
                 if (j == i)
                     continue;
                 for (int l = 0; l < levels.Count; l++)
@@ -163,14 +162,20 @@ internal static class LoadsSectionResultsHelpers
                         if (levels[l] > loadSectionsResults[j].LoadResults[l].Loads.Level)
                         {
                             //ajoute le niveau manquant
+                            var countBefore = loadSectionsResults[j].LoadResults.Count;
                             InsertLevel(levels[l], loadSectionsResults[j], true);
+                            // A level above every level of phase j is not inserted: it leaves this
+                            // copy, so that l stays on phase j's level.
+                            if (loadSectionsResults[j].LoadResults.Count == countBefore)
+                                levels.RemoveAt(l--);
                         }
                         else
                         {
                             //ajoute le niveau courant dans les autres phases
                             InsertLevel(loadSectionsResults[j].LoadResults[l].Loads.Level, loadSectionsResults[i], true);
-                            // Keeps the local copy in step with phase i after the insert, so the
-                            // index l still points at the same level in both lists.
+                            // Keeps the local copy in step with phase j after the insert, so the
+                            // index l still points at the same level in both lists; a level above
+                            // phase i stays in this copy only, made again for each phase j.
                             levels.Insert(l, loadSectionsResults[j].LoadResults[l].Loads.Level);
                         }
                     }
