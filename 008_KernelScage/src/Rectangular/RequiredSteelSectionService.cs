@@ -114,10 +114,10 @@ namespace KernelScage.Rectangular
 
                         areaLeft += nominalAsItem;
 
-                        // These sums run once per bar yet multiply by the whole bar count, so each
-                        // armature group weighs count² in the equivalent diameter.
-                        nLeft += steelArmatureItem.BarItems.Count * Math.Pow(steelArmatureItem.BarType.NominalDiameter.Meters, 2);
-                        sdyLeft += steelArmatureItem.BarItems.Count * steelArmatureItem.BarType.NominalDiameter.Meters;
+                        // These sums run once per bar, so each armature group weighs its bar
+                        // count in the equivalent diameter.
+                        nLeft += Math.Pow(steelArmatureItem.BarType.NominalDiameter.Meters, 2);
+                        sdyLeft += steelArmatureItem.BarType.NominalDiameter.Meters;
                     }
                     else
                     {
@@ -129,9 +129,9 @@ namespace KernelScage.Rectangular
 
                         areaRight += nominalAsItem;
 
-                        nRight += steelArmatureItem.BarItems.Count * Math.Pow(steelArmatureItem.BarType.NominalDiameter.Meters, 2);
+                        nRight += Math.Pow(steelArmatureItem.BarType.NominalDiameter.Meters, 2);
 
-                        sdyRight += steelArmatureItem.BarItems.Count * steelArmatureItem.BarType.NominalDiameter.Meters;
+                        sdyRight += steelArmatureItem.BarType.NominalDiameter.Meters;
                     }
                 }
             }
