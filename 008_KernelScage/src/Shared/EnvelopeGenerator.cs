@@ -76,6 +76,7 @@ namespace KernelScage.Shared
                     for (int j = 0; j < phases.Count; j++)
                     {
                         IPhase inputPhase = phases[j];
+                        loadSections = new OverridableLoadResults();
 
                         // The mesh is descending, so each phase's search resumes at the interval
                         // where the last level was found. This is only correct because uniqueMesh
@@ -430,7 +431,8 @@ namespace KernelScage.Shared
                     enumMinMax));
             }
 
-            // Lower end of the window, walked toward the bottom section in the same way.
+            // Lower end of the window, walked toward the bottom section in the same way, but each
+            // interval the window end does not reach adds the value of its index-(i + 1) section.
             Length maxOffsetHeight = currentUniqueMeshLevel - offsetLength;
 
             for (int i = upperCircularLoadSectionIndex; i < circularLoadsSection.Count - 1; i++)
@@ -456,7 +458,7 @@ namespace KernelScage.Shared
                     break;
                 }
 
-                Torque currentTorque = targetM(targetTorsor(lowerCircularLoadsSection));
+                Torque currentTorque = targetM(targetTorsor(upperCircularLoadsSection));
 
                 offsetBending = Torque.FromMeganewtonMeters(GetExtremumValue(offsetBending.MeganewtonMeters,
                     currentTorque.MeganewtonMeters,
