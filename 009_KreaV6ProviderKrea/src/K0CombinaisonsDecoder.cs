@@ -260,8 +260,7 @@ namespace KreaV6Provider.Krea
 
         void ChargeResultatsCombinaisonsTableauxELU(ZipArchive zip1, ResultatsCombinaisons result, List<int> listePhasesCombinaisons, QuaviFen.Phase phaseMere)
         {
-            // In binary mode the ELU entries created up front are filled in place; in text mode
-            // new entries are appended to the lists instead.
+            // In both modes the ELU entries created up front are filled in place.
             if (_estBinaire == true)
             {
                 bool isDouble = _project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleEcran;
@@ -315,21 +314,12 @@ namespace KreaV6Provider.Krea
                             {
                                 List<ResultatsELU> resultatElu = tabEcran == 1 ? result.ResultatEcran1.ResultatsELU : result.ResultatEcran2.ResultatsELU;
 
-                                // Same rule as the ELS table: a new entry starts on a phase change
-                                // or when the same phase switches to screen 2.
+                                // Same rule as the ELS table: the target entry changes on a phase
+                                // change or when the same phase switches to screen 2.
                                 if (tabPhaseInt != iPhaseCourantDansInfos || (iEcranCourantDansInfos != tabEcran && tabEcran == 2))
                                 {
                                     iPhaseCourantDansInfos = tabPhaseInt;
-                                    if (phaseMere.EcranConsole == true)
-                                    {
-                                        resultatElu.Add(new ResultatsELUMEL());
-                                    }
-                                    else
-                                    {
-                                        resultatElu.Add(new ResultatsELUMISS());
-                                    }
-
-                                    idxElu = resultatElu.Count - 1;
+                                    idxElu = listePhasesCombinaisons.IndexOf(tabPhaseInt);
                                     iEcranCourantDansInfos = tabEcran;
                                 }
 
