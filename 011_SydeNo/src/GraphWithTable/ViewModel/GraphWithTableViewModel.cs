@@ -195,7 +195,10 @@ namespace SydeNo.GraphWithTable.ViewModel
                 stringTable.Append($"\"{dataColumn.Caption}\"\t");
             }
             // Removes the tab after the last header cell; each row gets the same treatment below.
-            stringTable.Remove(stringTable.Length - 1, 1);
+            if (stringTable.Length > 0)
+            {
+                stringTable.Remove(stringTable.Length - 1, 1);
+            }
 
             stringTable.Append("\r\n");
             foreach (DataRow dataRow in dataTable.Rows)
