@@ -271,9 +271,9 @@ namespace SydeNo.InteractiveDrawing.Utils
             });
 
             var transformGroup = new TransformGroup();
-            // Text positions are already multiplied by the scale, so only the Y margin is scaled
-            // here, matching the path transform in screen units.
-            transformGroup.Children.Add(new TranslateTransform(_scale.Xmargin, _scale.Ymargin * _scale.Scale));
+            // Text positions are already multiplied by the scale, so the margins are applied
+            // unscaled here, matching the path transform in screen units.
+            transformGroup.Children.Add(new TranslateTransform(_scale.Xmargin, _scale.Ymargin));
             style.Setters.Add(new Setter
             {
                 Property = TextBlock.RenderTransformProperty,
