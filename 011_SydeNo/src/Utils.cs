@@ -145,7 +145,7 @@ namespace SydeNo
 				return;
 
 			Size size = new Size(view.ActualWidth, view.ActualHeight);
-			if (size.IsEmpty)
+			if (size.IsEmpty || (int)size.Width == 0 || (int)size.Height == 0)
 				return;
 
 			// Pbgra32 keeps transparency, since no white background is drawn here. Sizes are
