@@ -27,6 +27,8 @@ namespace SydeNo.ViewModels
 
         private readonly CommandBindingCollection _commandBindings = new CommandBindingCollection();
 
+        private static readonly HashSet<Type> _classBindingTypes = new HashSet<Type>();
+
         public object UndoRootValue { get; set; } = DefaultUndoRootValue;
 
         protected readonly IDisposableGroup _disposableGroup = new IDisposableGroup();
@@ -125,8 +127,16 @@ namespace SydeNo.ViewModels
             var undoBinding = new CommandBinding(ApplicationCommands.Undo, UndoExecuted, UndoCanExecute);
             var redoBinding = new CommandBinding(ApplicationCommands.Redo, RedoExecuted, RedoCanExecute);
 
-            CommandManager.RegisterClassCommandBinding(GetType(), undoBinding);
-            CommandManager.RegisterClassCommandBinding(GetType(), redoBinding);
+            lock (_classBindingTypes)
+            {
+                if (_classBindingTypes.Add(GetType()))
+                {
+                    CommandManager.RegisterClassCommandBinding(GetType(), new CommandBinding(ApplicationCommands.Undo,
+                        (s, e) => (s as UndoRedoVm)?.UndoExecuted(s, e), (s, e) => (s as UndoRedoVm)?.UndoCanExecute(s, e)));
+                    CommandManager.RegisterClassCommandBinding(GetType(), new CommandBinding(ApplicationCommands.Redo,
+                        (s, e) => (s as UndoRedoVm)?.RedoExecuted(s, e), (s, e) => (s as UndoRedoVm)?.RedoCanExecute(s, e)));
+                }
+            }
 
             CommandBindings.Add(undoBinding);
             CommandBindings.Add(redoBinding);
