@@ -146,11 +146,12 @@ namespace QuaviFen.Actions
                 IsPositionZdAutomatique = true;
             else
             {
-                // Only parameter 1 is read; the two over-excavation columns of the line are left
-                // at their current values.
+                // Parameter 1 holds zD; the two over-excavation columns are read below.
                 IsPositionZdAutomatique = false;
                 PointEffortTanchantNul.Value = oLine.ParametreValueConverted(1, EnumDataType.DistanceCote);
             }
+            SurExcavationDroite.Value = oLine.ParametreValueConverted(2, EnumDataType.DistanceCote);
+            SurExcavationGauche.Value = oLine.ParametreValueConverted(3, EnumDataType.DistanceCote);
 
         }
 
