@@ -56,7 +56,7 @@ namespace QuaviFen.Actions.Actions3D
                 {
                     // The comparison depends on the project's level-or-depth convention, so it
                     // goes through SoilHelper rather than a plain <.
-                    if (!SoilHelper.Point1EstEnDessousOuMemeNiveauQuePoint2(ParentPhase.ParentPhasage.ParentDonneesProjet.GetNiveauSolToit(EnumCoteParoi.Gauche, ParentPhase, true, true, false, wall.Number), niveauBaseDalle, typeProjetCotesProfondeurs))
+                    if (!SoilHelper.Point1EstEnDessousOuMemeNiveauQuePoint2(niveauBaseDalle, ParentPhase.ParentPhasage.ParentDonneesProjet.GetNiveauSolToit(EnumCoteParoi.Gauche, ParentPhase, true, true, false, wall.Number), typeProjetCotesProfondeurs))
                     {
                         this.AddError(this.NiveauBaseDalle, "ActionRadier.HorsSol");
                         // One failing wall is enough; the error is reported once.
