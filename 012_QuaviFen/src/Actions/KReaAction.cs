@@ -332,7 +332,7 @@ namespace QuaviFen.Actions
         public void OnNeedSaveTo(IEventSinkBase mySinkObject)
         {
             // Object is requesting that all listeners commit their values to model entity
-            SaveTo(this);
+            if (SaveTo != null) SaveTo(this);
             // SaveTo is raised first so listeners have committed their values before Updated tells
             // others the object changed.
             if (Updated != null) Updated(this);

@@ -98,8 +98,7 @@ namespace QuaviFen.Actions.Actions3D
         /// <inheritdoc/>
         public void OnNeedSaveTo(IEventSinkBase i_mySinkObject)
         {
-            // SaveTo is invoked without a null check, so at least one subscriber is needed here.
-            SaveTo(this);
+            SaveTo?.Invoke(this);
             Updated?.Invoke(this);
         }
 
