@@ -113,7 +113,7 @@ namespace QuaviFen.DonneesInitiales.CoefPartiels
         public event Action<CoefficientsPartiels> ShallUnsubscribe;
         public void OnNeedSaveTo(IEventSinkBase mySinkObject)
         {
-            this.SaveTo(this);
+            this.SaveTo?.Invoke(this);
             this.Updated?.Invoke(this);
         }
 
