@@ -286,8 +286,8 @@ namespace QuaviFen.DonneesInitiales
                     this.PoidsVolumiqueHumide.Value = oLine.ParametreValueConverted(5, EnumDataType.PoidsVolumique);
                     this.CoefficientReactionHorizontal.Value = oLine.ParametreValueConverted(7, EnumDataType.CoefficientReaction);
                     this.IncrementCoefficientReactionHorizontalProf.Value = oLine.ParametreValueConverted(8, EnumDataType.IncrementCoefficientReaction);
-                    this.ObliquiteContraintePoussee.Value = oLine.ParametreValueConverted(9, EnumDataType.IncrementCoefficientReaction);
-                    this.ObliquiteContrainteButee.Value = oLine.ParametreValueConverted(10, EnumDataType.IncrementCoefficientReaction);
+                    this.ObliquiteContraintePoussee.Value = oLine.ParametreValueConverted(9, EnumDataType.SansUnite);
+                    this.ObliquiteContrainteButee.Value = oLine.ParametreValueConverted(10, EnumDataType.SansUnite);
                     break;
 
                 case ("COEFF"):
