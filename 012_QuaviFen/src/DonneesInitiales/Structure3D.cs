@@ -154,7 +154,7 @@ namespace QuaviFen.DonneesInitiales
         public event Action<Structure3D> ShallUnsubscribe;
         public void OnNeedSaveTo(IEventSinkBase mySinkObject)
         {
-            this.SaveTo(this);
+            this.SaveTo?.Invoke(this);
             this.Updated?.Invoke(this);
         }
 
