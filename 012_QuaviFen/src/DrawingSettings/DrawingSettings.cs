@@ -649,11 +649,11 @@ namespace QuaviFen.DrawingSettings
         /// </summary>
         public void OnNeedSaveTo(IEventSinkBase mySinkObject)
         {
-            // SaveTo is invoked without a null check, unlike Updated below, so at least one
-            // listener must be subscribed to SaveTo before a save is requested. It runs first so
+            // SaveTo is invoked only when at least one listener is subscribed, like Updated
+            // below. It runs first so
             // listeners can push their edits into DrawSettings before Updated reports the new
             // state.
-            SaveTo(this);
+            SaveTo?.Invoke(this);
             Updated?.Invoke(this);
 
             // Only this method reaches ParentProject, so a DrawingSettings built through the
