@@ -37,7 +37,7 @@ public static class ProjectPhasageHelper
             {
                 // Phase de début de l'enveloppe
                 Phase startPhase = parentList[1];
-                for (int indexEnveloppe = 2; indexEnveloppe < parentList.Count - 2; indexEnveloppe++)
+                for (int indexEnveloppe = 2; indexEnveloppe < parentList.Count - 1; indexEnveloppe++)
                 {
                     if (parentList[indexEnveloppe].Enveloppe)
                     {
