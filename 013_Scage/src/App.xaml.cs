@@ -65,9 +65,10 @@ namespace Scage
         /// </summary>
         private async void AppStartupAsync(object sender, System.Windows.StartupEventArgs e)
         {
+            MainWindow mainWindow = null;
             try
             {
-                var mainWindow = new MainWindow();
+                mainWindow = new MainWindow();
                 // The splash closes only once the main window has actually drawn its content.
                 mainWindow.ContentRendered += (s, args) =>
                 {
@@ -88,6 +89,10 @@ namespace Scage
             catch (Exception ex)
             {
                 HandleError(ex);
+                // The program ends itself here, as after a batch run, so closing asks nothing.
+                if (mainWindow != null)
+                    mainWindow.AskToSaveOnClose = false;
+                this.Shutdown();
             }
         }
 

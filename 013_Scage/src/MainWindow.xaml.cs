@@ -43,7 +43,7 @@ public partial class MainWindow : Window
 
     /// <summary>
     /// Cleared when the program ends itself (the batch runs --seal and --validate, a cancelled
-    /// import wizard), so that closing then asks nothing.
+    /// import wizard, an error on start), so that closing then asks nothing.
     /// </summary>
     public bool AskToSaveOnClose { get; set; } = true;
 
