@@ -17,14 +17,28 @@ namespace Scage.Controls.Shared
             DependencyProperty.Register("MouseLeftButtonDownCommand", typeof(Action<Point, DataPoint, int>), typeof(PickerChartView), new PropertyMetadata(null));
 
         #region Overrides
-        private readonly IDisposable _observeChart;
+        private IDisposable _observeChart;
 
         public PickerChartView() : base()
         {
             Unloaded += OnUnloaded;
+            Loaded += OnLoaded;
+            _observeChart = ObserveChart();
+        }
+
+        private void OnLoaded(object? sender, RoutedEventArgs e)
+        {
+            if (_observeChart != null)
+                return;
+            Unloaded += OnUnloaded;
+            _observeChart = ObserveChart();
+        }
+
+        private IDisposable ObserveChart()
+        {
             // Subscribed after the base constructor's subscription, so for each plot view this
             // binding replaces the base rectangle-zoom binding on the left button.
-            _observeChart = Chart.CurrentPlotViewSubject.AsObservable().Subscribe(plotView =>
+            return Chart.CurrentPlotViewSubject.AsObservable().Subscribe(plotView =>
             {
                 if (plotView != null)
                 {
@@ -88,6 +102,7 @@ namespace Scage.Controls.Shared
         {
             Unloaded -= OnUnloaded;
             _observeChart?.Dispose();
+            _observeChart = null;
 
             var currentPlotView = Chart.CurrentPlotViewSubject.Value;
             if (currentPlotView == null)
