@@ -65,18 +65,18 @@ namespace Scage.Printing
             var blockSize = 13; // Max number of columns in one row
             // k is the index of the last column block. With 30 columns, k = 2, and the blocks show
             // columns 0–12, then 0 and 13–24, then 0 and 25–29.
-            var k = (int)Math.Floor((colCount - 1) / (double)blockSize);
+            var k = colCount == 1 ? 0 : (int)Math.Floor((colCount - 2) / (double)(blockSize - 1));
             var height = table.Rows.Count;
             // h is the index of the last row page. For example, 200 rows give h = 2, with pages
-            // starting at rows 0, 80 and 160.
-            int h = (int)Math.Floor(height / (double)80);
+            // starting at rows 0, 80 and 160; 80 rows give h = 0, one page.
+            int h = (int)Math.Floor(Math.Max(height - 1, 0) / (double)80);
             for (var g = 0; g <= h; g++)
             {
                 for (var j = 0; j <= k; j++)
                 {
                     // Full blocks hold 13 columns: column 0 plus 12 new ones. The last block holds
                     // what remains.
-                    var currentK = j < k ? Math.Min(blockSize, colCount) : (colCount - j * (12)) % 12;
+                    var currentK = j < k ? Math.Min(blockSize, colCount) : colCount - j * (12);
 
                     var section = new TablePrintSection();
                     section.DocSection.DataContext = resultsVm;
@@ -107,7 +107,7 @@ namespace Scage.Printing
 
                         grid.Children.Add(header);
                     }
-                    for (int i = 0; i < 81; i++)
+                    for (int i = 0; i < 80; i++)
                     {
                         var idy = i + (g * 80);
                         if (idy >= table.Rows.Count) break;
