@@ -137,8 +137,8 @@ namespace Scage.Printing
 
         /// <summary>
         /// Runs when either the template name or the source changes, whichever is set last; rows
-        /// are only built once both are non-null. Existing rows are never cleared, so setting
-        /// either property again appends a second copy of every row.
+        /// are only built once both are non-null. Existing rows are cleared before the rows are
+        /// built again, so setting either property again replaces every row.
         /// </summary>
         private static void OnableRowGroupGeneratorChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -154,6 +154,7 @@ namespace Scage.Printing
 
             if (source != null && styleName != null)
             {
+                parent.Rows.Clear();
                 foreach (object item in source)
                 {
                     // The resource is looked up again for each item, so an empty source never
