@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -10,8 +11,16 @@ namespace Scage.Utils
     /// ContentVisibility, and the minimize and maximize commands are supplied by the user and
     /// default to null.
     /// </summary>
-    public class CardControl : ContentControl
+    public class CardControl : ContentControl, INotifyPropertyChanged
     {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        private static void OnToggleStateChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var card = (CardControl)d;
+            card.PropertyChanged?.Invoke(card, new PropertyChangedEventArgs(nameof(MinimizeVisibility)));
+            card.PropertyChanged?.Invoke(card, new PropertyChangedEventArgs(nameof(MaximizeVisibility)));
+        }
         public static readonly DependencyProperty TitleProperty = DependencyProperty.Register(
             "Title", typeof(string), typeof(CardControl), new PropertyMetadata("Default title"));
 
@@ -49,7 +58,7 @@ namespace Scage.Utils
         }
 
         public static readonly DependencyProperty ContentVisibilityProperty = DependencyProperty.Register(
-            "ContentVisibility", typeof(Visibility), typeof(CardControl), new PropertyMetadata(Visibility.Visible));
+            "ContentVisibility", typeof(Visibility), typeof(CardControl), new PropertyMetadata(Visibility.Visible, OnToggleStateChanged));
 
         public Visibility ContentVisibility
         {
@@ -95,7 +104,7 @@ namespace Scage.Utils
         /// When true, both toggle buttons are collapsed whatever ContentVisibility is.
         /// </summary>
         public static readonly DependencyProperty FixedProperty = DependencyProperty.Register(
-            "Fixed", typeof(bool), typeof(CardControl), new PropertyMetadata(false));
+            "Fixed", typeof(bool), typeof(CardControl), new PropertyMetadata(false, OnToggleStateChanged));
 
         public bool Fixed
         {
