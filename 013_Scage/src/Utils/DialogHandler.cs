@@ -31,6 +31,11 @@ namespace Scage.Utils
         private static readonly AutoResetEvent s_event = new AutoResetEvent(false);
 
         /// <summary>
+        /// Dispatcher of the most recently started spinner thread, set before s_event is signalled.
+        /// </summary>
+        private System.Windows.Threading.Dispatcher m_progressBarDispatcher;
+
+        /// <summary>
         /// Private constructor
         /// </summary>
         private DialogHandler()
@@ -217,6 +222,8 @@ namespace Scage.Utils
             {
                 // Blocks until the worker thread has created the VisualTarget.
                 win.Splashscreen.Child = CreateProgressBar(win.MinWidth, win.MinHeight);
+                System.Windows.Threading.Dispatcher progressBarDispatcher = m_progressBarDispatcher;
+                win.Closed += (s, e) => progressBarDispatcher.InvokeShutdown();
                 win.ContentPresenter.Visibility = Visibility.Collapsed;
                 win.BUTTON_PART.Visibility = Visibility.Collapsed;
                 win.Splashscreen.Visibility = Visibility.Visible;
@@ -314,6 +321,8 @@ namespace Scage.Utils
             // as the constructory argument.
             VisualTargetPresentationSource visualTarget
                 = new VisualTargetPresentationSource((System.Windows.Media.HostVisual)arg);
+
+            m_progressBarDispatcher = System.Windows.Threading.Dispatcher.CurrentDispatcher;
 
             // Signal the main thread that VisualTarget has been created, so it can
             // continue execution.
