@@ -164,7 +164,7 @@ namespace Scage.Validation
             catch (Exception ex)
             {
                 ctx.Log.Write($"  Erreur scellement {Path.GetFileName(projectFile)}: {ex.Message}");
-                throw new InvalidOperationException($"Erreur lors du scellement du projet {projectFile}: {ex.Message}", ex);
+                return new ProjectReport(projectFile, "Error", null, ex.Message);
             }
         }
 
