@@ -140,9 +140,9 @@ namespace ScageBusinessLibrary.CircularCage
 		public void CopyFrom(ICircularCage cage)
 		{
 			HasChanged=cage.HasChanged;
-			// Properties are copied against the source cage; that is the argument passed to
+			// Properties are copied against this cage; that is the argument passed to
 			// GetCopy.
-			CageProperties = cage.CageProperties.GetCopy(cage);
+			CageProperties = cage.CageProperties.GetCopy(this);
 			ConcretingColumnItems.Clear();
 			foreach (var col in cage.ConcretingColumnItems)
 			{
