@@ -46,9 +46,9 @@ namespace ScageBusinessLibrary.CircularCage
 			};
 			foreach (var b in BarItems)
 			{
-				// Bars are copied against the source's parent cage, with the new group as their
+				// Bars are copied against the new group's parent cage, with the new group as their
 				// owner.
-				result.BarItems.Add(b.GetCopy(ParentCircularCage, result));
+				result.BarItems.Add(b.GetCopy(result.ParentCircularCage, result));
 			}
 			return result;
 		}
