@@ -64,7 +64,7 @@ namespace ScageBusinessLibrary.CircularCage
 								// anchorage length.
 								if (!barDiagram.Value.ContainsKey(key))
 								{
-									barDiagram.Value.Add(key, GetBarAvailableSection(key, _lbdValues[bar], bar));
+									barDiagram.Value.Add(key, GetBarAvailableSection(key, _lbdValues[barDiagram.Key], barDiagram.Key));
 								}
 							}
 						}
