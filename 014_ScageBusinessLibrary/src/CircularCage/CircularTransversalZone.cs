@@ -36,8 +36,8 @@ namespace ScageBusinessLibrary.CircularCage
 
 		public ICircularTransversalZone GetCopy(ICircularCageElement parent)
 		{
-			// The ring is copied onto the new parent cage, taken from this zone's own parent.
-			return new CircularTransversalZone(parent, Ring.GetCopy(ParentCircularCage))
+			// The ring is copied onto the new parent cage, taken from the new parent element.
+			return new CircularTransversalZone(parent, Ring.GetCopy(parent.ParentCircularCage))
 			{
 				Ztop = Ztop,
 				Spacing = Spacing,
