@@ -10,19 +10,18 @@ using UnitsNet;
 namespace ScageBusinessLibrary.KernelInputs
 {
     /// <summary>
-    /// The first four properties have getters only and no constructor assigns them. They always
-    /// keep their default values.
+    /// The first four properties are set by the caller before the section calculation runs.
     /// </summary>
     [Serializable]
     public class RectangularSectionUlsInput : IRectangularSectionUlsInput
     {
-        public EnumSlsUls Combination { get; }
+        public EnumSlsUls Combination { get; set; }
 
-        public ISectionResults DesignRectangularSectionResults { get; }
+        public ISectionResults DesignRectangularSectionResults { get; set; }
 
-        public IRectangularSectionGeometry RectangularSectionGeometry { get; }
+        public IRectangularSectionGeometry RectangularSectionGeometry { get; set; }
 
-        public IDesignMaterials DesignMaterials { get; }
+        public IDesignMaterials DesignMaterials { get; set; }
 
         public EnumUlsSituation UlsSituation { get; set; }
         /// <summary>
