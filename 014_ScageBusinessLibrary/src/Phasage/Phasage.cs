@@ -152,15 +152,15 @@ public class Phasage : IPhasage
     }
 
     /// <summary>
-    /// Only removes sources of type Foxta, then renumbers every phase from 1.
+    /// Only removes sources of type Foxta, then renumbers the remaining sources from 1.
     /// </summary>
     public void RemoveNonRectangularPhaseSources()
     {
         PhaseSources.RemoveAll(x => x.PhaseSourceType == EnumPhaseSourceType.Foxta);
 
-        for (var i = 0; i < _phases.Count; i++)
+        for (var i = 0; i < PhaseSources.Count; i++)
         {
-            _phases[i].Number = i + 1;
+            PhaseSources[i].Number = i + 1;
         }
     }
 
