@@ -84,33 +84,33 @@ public class BarGroupPosition : IBarGroupPosition
         double yUpperSecond =
             diamUpperInSideSecond > 0 ? diamLowerInSideSecond > 0 ? diamLowerInSideSecond + diamUpperInSideSecond / 2 : diamUpperInSideSecond / 2 : double.NaN;
 
-        // Only the first matching pair sets the width: lower–lower, then upper–upper, then the two
-        // diagonals. Other pairs are not considered, so their clearance is left to
-        // BarOverlapDetector.
+        // Every pair present in both columns is checked: lower–lower, upper–upper and the two
+        // diagonals. The largest tangent distance sets the width, so no pair overlaps.
+        double width = 0;
         if (diamLowerInSideFirst > 0 && diamLowerInSideSecond > 0)
         {
-            return UnitsNet.Length.FromMeters(TangentDx(diamLowerInSideFirst, yLowerFirst, diamLowerInSideSecond,
+            width = Math.Max(width, TangentDx(diamLowerInSideFirst, yLowerFirst, diamLowerInSideSecond,
                 yLowerSecond));
         }
 
         if (diamUpperInSideFirst > 0 && diamUpperInSideSecond > 0)
         {
-            return UnitsNet.Length.FromMeters(TangentDx(diamUpperInSideFirst, yUpperFirst, diamUpperInSideSecond,
+            width = Math.Max(width, TangentDx(diamUpperInSideFirst, yUpperFirst, diamUpperInSideSecond,
                 yUpperSecond));
         }
 
         if (diamLowerInSideFirst > 0 && diamUpperInSideSecond > 0)
         {
-            return UnitsNet.Length.FromMeters(TangentDx(diamLowerInSideFirst, yLowerFirst, diamUpperInSideSecond, yUpperSecond));
+            width = Math.Max(width, TangentDx(diamLowerInSideFirst, yLowerFirst, diamUpperInSideSecond, yUpperSecond));
         }
 
         if (diamUpperInSideFirst > 0 && diamLowerInSideSecond > 0)
         {
-            return UnitsNet.Length.FromMeters(TangentDx(diamUpperInSideFirst, yUpperFirst, diamLowerInSideSecond,
+            width = Math.Max(width, TangentDx(diamUpperInSideFirst, yUpperFirst, diamLowerInSideSecond,
                 yLowerSecond));
         }
 
-        return UnitsNet.Length.FromMeters(0);
+        return UnitsNet.Length.FromMeters(width);
     }
 
     /// <summary>
