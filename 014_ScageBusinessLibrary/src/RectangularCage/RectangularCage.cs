@@ -37,7 +37,7 @@ public class RectangularCage : Cage<IRectangularCageElement, IRectangularTransve
     public void CopyFrom(IRectangularCage cage)
     {
         HasChanged = cage.HasChanged;
-        CageProperties = cage.CageProperties.GetCopy(cage);
+        CageProperties = cage.CageProperties.GetCopy(this);
 
         // Only the count of group positions is copied, and new ones are created for this cage, so
         // the copied elements must resolve positions by code afterwards.
@@ -138,9 +138,8 @@ public class RectangularCage : Cage<IRectangularCageElement, IRectangularTransve
         // The first group centre sits past the outer bar and half the mandrel; e.g. 0.012 m
         // diameter and 0.04 m mandrel give 0.032 m.
         var firstBarCenter = maxOverallDiameter + maxMandrel / 2;
-        // With exactly one group position this divides by zero, giving an infinite step; index 0
-        // still multiplies it.
-        var step = availableWidth.Meters / (BarGroupPositionItems.Count - 1);
+        // With exactly one group position the step is zero, so that group sits at the first centre.
+        var step = BarGroupPositionItems.Count > 1 ? availableWidth.Meters / (BarGroupPositionItems.Count - 1) : 0.0;
         for (int i = 0; i < BarGroupPositionItems.Count; i++)
         {
             BarGroupPositionItems[i].LeftPosition = Length.FromMeters(firstBarCenter + i * step);
