@@ -107,12 +107,11 @@ public class RectangularCageElement : CageElement<IRectangularTransversalZone, I
         }
         if (positionInGroup == positionOrder[1])
         {
-            // This assumes a bar exists at the first slot; a missing one throws instead of
-            // returning zero.
+            // A missing bar at the first slot counts as zero width.
             double barMaxdlb0 = barGroupPosition
                 .GetLongitudinalBarWithMaxOverallDiameter(positionOrder[0], onSide, bedNumber, zLevel, zLevel)
-                .BarType
-                .OverallDiameter.Centimeters;
+                ?.BarType
+                .OverallDiameter.Centimeters ?? 0;
             IRectangularLongitudinalBar barMaxdlb1 = barGroupPosition.
                 GetLongitudinalBarWithMaxOverallDiameter(positionOrder[1], onSide, bedNumber, zLevel, zLevel);
             if (barMaxdlb1 != null)
@@ -135,11 +134,11 @@ public class RectangularCageElement : CageElement<IRectangularTransversalZone, I
         {
             IRectangularLongitudinalBar barMaxdlb3 = barGroupPosition.
                 GetLongitudinalBarWithMaxOverallDiameter(positionOrder[3], onSide, bedNumber, zLevel, zLevel);
-            // Same assumption for the third slot when measuring the fourth.
+            // Same for the third slot when measuring the fourth.
             double barMaxdlb2 = barGroupPosition
                 .GetLongitudinalBarWithMaxOverallDiameter(positionOrder[2], onSide, bedNumber, zLevel, zLevel)
-                .BarType
-                .OverallDiameter.Centimeters;
+                ?.BarType
+                .OverallDiameter.Centimeters ?? 0;
             if (barMaxdlb3 != null)
             {
                 distanceFromSteelEdgeToCenterOfBar = spaceLength + barMaxdlb2 + barMaxdlb3.BarType.OverallDiameter.Centimeters/2;
