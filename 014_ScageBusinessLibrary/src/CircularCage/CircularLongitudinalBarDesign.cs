@@ -179,9 +179,9 @@ namespace ScageBusinessLibrary.CircularCage
 			}
 			var lbd1 = In * result1 * alpha3 * lbdRef;
 
-			// Minimum anchorage length in mm: min(0.6 lbdRef, 10 phi, 100). For a 20 mm bar, 10
-			// phi = 200, so the 100 mm cap applies.
-			var lbd2 = Math.Min(Math.Min(0.6 * lbdRef.Millimeters, 10 * bar.BarType.NominalDiameter.Millimeters), 100);
+			// Minimum anchorage length in mm: max(0.6 lbdRef, 10 phi, 100). For a 20 mm bar, 10
+			// phi = 200, so at least 200 mm applies.
+			var lbd2 = Math.Max(Math.Max(0.6 * lbdRef.Millimeters, 10 * bar.BarType.NominalDiameter.Millimeters), 100);
 
 			return Length.FromMillimeters(Math.Max(lbd1.Millimeters, lbd2));
 		}
@@ -238,13 +238,24 @@ namespace ScageBusinessLibrary.CircularCage
 		private Dictionary<Length, Area> GetLoadingDiagram(Length lbd, IPositionedBarType bar)
 		{
 			// The section of the bar rises linearly from zero at each end of the bar to its full
-			// value one anchorage length inside.
+			// value one anchorage length inside; when lbd reaches half the bar length, the diagram is
+			// a triangle peaking at mid-length.
 			var barF = bar.BarType.NominalSection;
 			var diagram = new Dictionary<Length, Area>();
 			// If either end or the anchorage length is NaN, the diagram is left empty.
 			if (!double.IsNaN(_bars.Ztop.Value))
 			{
-				if (!double.IsNaN(_bars.Zbottom.Value) && !double.IsNaN(lbd.Value))
+				if (!double.IsNaN(_bars.Zbottom.Value) && !double.IsNaN(lbd.Value) && lbd * 2 >= _bars.Ztop - _bars.Zbottom)
+				{
+					var zMiddle = (_bars.Ztop + _bars.Zbottom) / 2;
+					diagram = new Dictionary<Length, Area>
+					{
+						{_bars.Ztop, Area.Zero},
+						{zMiddle, GetBarAvailableSection(zMiddle, lbd, bar)},
+						{_bars.Zbottom, Area.Zero}
+					};
+				}
+				else if (!double.IsNaN(_bars.Zbottom.Value) && !double.IsNaN(lbd.Value))
 				{
 					diagram = new Dictionary<Length, Area>
 					{
@@ -287,7 +298,9 @@ namespace ScageBusinessLibrary.CircularCage
 			var p1 = _bars.Ztop - ldb;
 			var p2 = _bars.Zbottom + ldb;
 			var totalSection = bar.BarType.NominalSection;
-			if (atZ > p1)
+			// If lbd exceeds half the bar length, both ramps overlap and the nearer end's ramp
+			// applies.
+			if (atZ > p1 && _bars.Ztop - atZ <= atZ - _bars.Zbottom)
 			{
 				// Linear ramp from Ztop. With Ztop = 10, lbd = 1 and atZ = 9.5, half of the
 				// section is available.
@@ -296,8 +309,7 @@ namespace ScageBusinessLibrary.CircularCage
 
 			if (atZ < p2)
 			{
-				// The same ramp measured upward from Zbottom. If lbd exceeds half the bar length,
-				// both ramps overlap and the top ramp takes precedence.
+				// The same ramp measured upward from Zbottom.
 				return totalSection * (atZ - _bars.Zbottom) / (p2 - _bars.Zbottom);
 			}
 

@@ -113,7 +113,7 @@ namespace ScageBusinessLibrary.RectangularCage
 
         /// <summary>
         /// The lbd is reduced by k1, which is clamped to [0.7, 1], and by the fixed factor k = 0.7.
-        /// The result is never below min(0.6·lbdr, 10·Ø, 100 mm).
+        /// The result is never below max(0.6·lbdr, 10·Ø, 100 mm).
         /// </summary>
         private Length LbdCalculation(IBar bar)
         {
@@ -138,7 +138,7 @@ namespace ScageBusinessLibrary.RectangularCage
             var lbdr = (diameter / 4) * (fykDesign / _fbd.Megapascals);
             var lbd = eta1 * k1 * eta2 * k * alphaExposure * lbdr;
 
-            var minimalLengthForVerticalBars = Math.Min(Math.Min(0.6 * lbdr.Millimeters, 10 * diameter.Millimeters), 100);
+            var minimalLengthForVerticalBars = Math.Max(Math.Max(0.6 * lbdr.Millimeters, 10 * diameter.Millimeters), 100);
 
             return Length.FromMillimeters(Math.Max(lbd.Millimeters, minimalLengthForVerticalBars));
         }
@@ -155,8 +155,8 @@ namespace ScageBusinessLibrary.RectangularCage
 
         /// <summary>
         /// The diagram is a trapezoid: zero at both ends, and the full section of all bars from lbd
-        /// inside the top down to lbd inside the bottom. When lbd is greater than half the height,
-        /// the two inner keys cross over, and equal keys would throw on Add.
+        /// inside the top down to lbd inside the bottom. When lbd reaches half the height, the
+        /// diagram is a triangle peaking at mid-height.
         /// </summary>
         private Dictionary<Length, Area> GetLoadingDiagram(Length lbd)
         {
@@ -165,7 +165,17 @@ namespace ScageBusinessLibrary.RectangularCage
 
             if (!double.IsNaN(_bars.Ztop.Value))
             {
-                if (!double.IsNaN(_bars.Zbottom.Value) && !double.IsNaN(lbd.Value))
+                if (!double.IsNaN(_bars.Zbottom.Value) && !double.IsNaN(lbd.Value) && lbd * 2 >= _bars.Ztop - _bars.Zbottom)
+                {
+                    var zMiddle = (_bars.Ztop + _bars.Zbottom) / 2;
+                    diagramParts = new Dictionary<Length, Area>
+                    {
+                        { _bars.Ztop, Area.Zero },
+                        { zMiddle, GetBarAvailableSection(zMiddle, lbd) },
+                        { _bars.Zbottom, Area.Zero }
+                    };
+                }
+                else if (!double.IsNaN(_bars.Zbottom.Value) && !double.IsNaN(lbd.Value))
                 {
                     diagramParts = new Dictionary<Length, Area>
                     {
@@ -193,7 +203,8 @@ namespace ScageBusinessLibrary.RectangularCage
             var lowerLbd = _bars.Zbottom + ldb;
             var barSection = _bars.BarType.NominalSection;
 
-            if (atZ > upperLbd)
+            // When lbd exceeds half the height the ramps overlap; the nearer end's ramp applies.
+            if (atZ > upperLbd && _bars.Ztop - atZ <= atZ - _bars.Zbottom)
                 return _bars.BarItems.Count * barSection * (_bars.Ztop - atZ) / (_bars.Ztop - upperLbd);
 
             if (atZ < lowerLbd)
