@@ -9,16 +9,16 @@ public class SectionCheckResultsSls : ISectionCheckResultsSls
     public ISectionCheckResultsSlsCrackResults? CrackResults { get; set; }
     
     /// <summary>
-    /// Each part is copied through its own Copy; the parts are nullable, so a null part must be
-    /// guarded before calling this.
+    /// Each part is copied through its own Copy; the parts are nullable, and a null part stays
+    /// null in the copy.
     /// </summary>
     public ISectionCheckResultsSls Copy()
     {
         SectionCheckResultsSls copy = new()
         {
-            PositiveFlexural = PositiveFlexural.Copy(),
-            NegativeFlexural = NegativeFlexural.Copy(),
-            CrackResults = CrackResults.Copy()
+            PositiveFlexural = PositiveFlexural?.Copy(),
+            NegativeFlexural = NegativeFlexural?.Copy(),
+            CrackResults = CrackResults?.Copy()
         };
 
         return copy;
