@@ -32,6 +32,7 @@ public class LoadsSectionResults : LoadsSectionResultsModule1, ILoadsSectionResu
 
     /// <summary>
     /// Deep-copies the loads and steel sets; a null Results or steel set stays null in the copy.
+    /// Steel positions and equivalent diameters are carried over by reference.
     /// </summary>
     public LoadsSectionResults(ILoadsSectionResults input) : base()
     {
@@ -42,6 +43,8 @@ public class LoadsSectionResults : LoadsSectionResultsModule1, ILoadsSectionResu
         PracticalSteelSections = input.PracticalSteelSections?.Copy();
         RequiredSteelSectionsUls = input.RequiredSteelSectionsUls?.Copy();
         RequiredSteelSectionsSls = input.RequiredSteelSectionsSls?.Copy();
+        SteelPositions = input.SteelPositions;
+        EquivalentDiametersSet = input.EquivalentDiametersSet;
         Results = input.Results?.Copy();
     }
 
