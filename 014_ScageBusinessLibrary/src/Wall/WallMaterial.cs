@@ -42,9 +42,10 @@ public class WallMaterial : IWallMaterial {
 	}
 
 	/// <summary>
-	/// StandardAnnex is not updated here, so callers set it separately to keep FckStar consistent.
+	/// StandardAnnex is updated here as well, so FckStar stays consistent with the chosen annex.
 	/// </summary>
 	public void ChangeNationalAnnex(StandardAnnexEnum annex) {
+		StandardAnnex = annex;
 		ConcreteDesignParameters.ChangeNationalAnnex(annex);
 		Steel.ChangeNationalAnnex(annex);
 	}
