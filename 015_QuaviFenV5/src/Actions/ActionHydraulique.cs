@@ -218,8 +218,8 @@ namespace QuaviFen.Actions
             //Si gradient, verif des points realises dans la classe de points Hydrauliques
             if (gradient)
             {
-                // With a gradient, an empty point list fails the check, but fewer than two points
-                // only adds a message and does not clear the result.
+                // With a gradient, an empty point list fails the check, and fewer than two points
+                // adds a message and also clears the result.
                 integre = integre && PointsHydrauliques.Count > 0;
                 int i = 0;
                 foreach (PointHydraulique pt in PointsHydrauliques)
@@ -232,6 +232,7 @@ namespace QuaviFen.Actions
                 if (PointsHydrauliques.Count < 2)
                 {
                     AddError(null, "CommonErrors.DeuxPointsMini");
+                    integre = false;
                 }
             }
 
