@@ -521,6 +521,7 @@ namespace QuaviFen.DonneesInitiales
             {
                 var phase = Phasage.GetPhasesOrderedByBranchHierarchy()[numeroPhase];
 
+                if (resultatsEls.ResultatsEffortsAncrages != null)
                 foreach (var rek in resultatsEls.ResultatsEffortsAncrages)
                 {
                     if (Phasage.GetActionsActivesAtPhase(rek.Key.TypeAction, phase, true, null).Any(n => n.NumeroAction == rek.Key.NumeroAction))
@@ -551,6 +552,7 @@ namespace QuaviFen.DonneesInitiales
                 {
                     var phase = Phasage.GetPhasesOrderedByBranchHierarchy()[numeroPhase];
 
+                    if (resMel.ResultatsEffortsAncrages != null)
                     foreach (var rek in resMel.ResultatsEffortsAncrages)
                     {
                         if (Phasage.GetActionsActivesAtPhase(rek.Key.TypeAction, phase, true, null).Any(n => n.NumeroAction == rek.Key.NumeroAction))
@@ -590,6 +592,7 @@ namespace QuaviFen.DonneesInitiales
                 {
                     var phase = Phasage.GetPhasesOrderedByBranchHierarchy()[numeroPhase];
 
+                    if (resMiss.ResultatsEffortsAncrages != null)
                     foreach (var rek in resMiss.ResultatsEffortsAncrages)
                     {
                         if (Phasage.GetActionsActivesAtPhase(rek.Key.TypeAction, phase, true, null).Any(n => n.NumeroAction == rek.Key.NumeroAction))
@@ -616,6 +619,7 @@ namespace QuaviFen.DonneesInitiales
                     rTotale = resMiss.VerifBilanVertMISS.ResultanteEffortsVerticaux;
 
                     // A single failing Kranz line marks the whole phase as failed.
+                    if (resMiss.VerifBilanKranz != null)
                     foreach (var bilKranz in resMiss.VerifBilanKranz.LignesVerifBilanKranz)
                     {
                         if (!bilKranz.IsOk)
@@ -1367,9 +1371,9 @@ namespace QuaviFen.DonneesInitiales
 
         public void ClearAllResults()
         {
-            // Throws NullReferenceException when the envelope lists are null.
-            this.Phasage.ResultatsEnveloppesELS.Clear();
-            this.Phasage.ResultatsEnveloppesELU.Clear();
+            // Envelope lists that are null are left as they are.
+            this.Phasage.ResultatsEnveloppesELS?.Clear();
+            this.Phasage.ResultatsEnveloppesELU?.Clear();
             foreach (var p in Phasage.GetPhasesOrderedByBranchHierarchy())
             {
                 if (p.ResultatsELS != null)
@@ -1568,7 +1572,7 @@ namespace QuaviFen.DonneesInitiales
         public event Action<DonneesProjet> Updated;
         public void OnNeedSaveTo(IEventSinkBase mySinkObject)
         {
-            SaveTo(this);
+            SaveTo?.Invoke(this);
             if(Updated != null)
             {
                 Updated(this);
