@@ -410,11 +410,14 @@ namespace QuaviFen.DonneesInitiales
                         if (sectionAdeplacer != null)
                         {
                             // Numero is still as the last read of Sections set it. A section at
-                            // either end is removed, and the head takes its level; otherwise it
-                            // stays with all properties at 0.
+                            // either end is removed, and for the first one the head takes its
+                            // level; otherwise it stays with all properties at 0.
                             if (sectionAdeplacer.Numero == 1 || sectionAdeplacer.Numero == this._Sections.Count) //Première ou dernière section
                             {
-                                this.CoteTeteEcran.Value = sectionAdeplacer.CoteSection.Value;
+                                if (sectionAdeplacer.Numero == 1)
+                                {
+                                    this.CoteTeteEcran.Value = sectionAdeplacer.CoteSection.Value;
+                                }
                                 this._Sections.Remove(sectionAdeplacer);
                             }
                             else
@@ -600,9 +603,8 @@ namespace QuaviFen.DonneesInitiales
         /// <param name="mySinkObject"></param>
         public void OnNeedSaveTo(IEventSinkBase mySinkObject)
         {
-            // SaveTo is raised without a null check, so it throws when nothing has subscribed.
-            // Updated is checked.
-            this.SaveTo(this);
+            // SaveTo and Updated are raised only when something has subscribed.
+            this.SaveTo?.Invoke(this);
             this.Updated?.Invoke(this);
         }
         /// <summary>
