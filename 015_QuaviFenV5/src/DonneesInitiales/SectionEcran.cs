@@ -134,7 +134,7 @@ namespace QuaviFen.DonneesInitiales
                 else
                 {
                     // This compares Data references, so equal levels in separate objects go to the
-                    // project's comparison, which returns -1 when neither is below the other.
+                    // project's comparison, which returns 0 when neither is below the other.
                     if (section1.CoteSection == section2.CoteSection)
                     {
                         return 0;
@@ -144,9 +144,13 @@ namespace QuaviFen.DonneesInitiales
                         // A section lower down sorts later, so the list runs from top to bottom.
                         return 1;
                     }
-                    else
+                    else if (project.Point1EstEnDessousDePoint2(section2.CoteSection, section1.CoteSection))
                     {
                         return -1;
+                    }
+                    else
+                    {
+                        return 0;
                     }
                 }
             }
@@ -193,11 +197,11 @@ namespace QuaviFen.DonneesInitiales
             Data dataRayon = DataHelper.CheckDataFormat(this.RayonSection);
             if (!DataHelper.IsNullOrVoid(dataRayon))
             {
-                this.RayonSection.CopyFrom(dataRayon);
-                // The zero-to-one change is made on the parsed copy after it has been copied back,
-                // so RayonSection keeps 0. Only negative values fail.
+                // The zero-to-one change is made on the parsed copy before it is copied back,
+                // so RayonSection gets 1. Only negative values fail.
                 if (dataRayon.Value == 0)
                     dataRayon.Value = 1;
+                this.RayonSection.CopyFrom(dataRayon);
 
                 if (dataRayon.Value < 0d)
                 {
