@@ -655,14 +655,16 @@ namespace ViewModels.Shared
                 {
                     // The stored left diagram holds positive areas, while valueNeg is plotted as a
                     // negative value, so its sign is flipped back before the comparison.
+                    var areaFactor = DataFormatter.Formater(Area.FromSquareCentimeters(1), EnumDataFormat.SquareCentimeterArea)
+                        .GetDouble(_projectInfos.UnitSystem);
                     if (diagramLeft != null)
-                        if (IsAsInError(diagramLeft, -valueNeg, valueZ))
+                        if (IsAsInError(diagramLeft, -valueNeg / areaFactor, diagram.Z))
                            lineSeries2.DataPointValues.Add(new DataPoint(valueNeg, valueZ));
                         else
                            lineSeries2.DataPointValues.Add(new DataPoint(double.NaN, valueZ));
                     if (diagramRight != null)
                     {
-                        if (IsAsInError(diagramRight, valuePos, valueZ))
+                        if (IsAsInError(diagramRight, valuePos / areaFactor, diagram.Z))
                             lineSeries.DataPointValues.Add(new DataPoint(valuePos, valueZ));
                         else
                             lineSeries.DataPointValues.Add(new DataPoint(double.NaN, valueZ));
