@@ -89,9 +89,9 @@ namespace ViewModels.ViewModel.Cage
 
                 if (value == CageResultDisplayTypeEnum.SteelSection)
                 {
-                    // The reload runs on a worker thread so that switching to the steel-section
-                    // view does not block the UI.
-                    Task.Run(ReloadResults);
+                    // The reload runs on the calling thread because it modifies bound series and
+                    // fields that Refresh below also reads.
+                    ReloadResults();
                 }
 
                 ((SydeNo.ViewModels.UndoRedoVm)this).Refresh();
