@@ -73,12 +73,11 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<PhasesE
           .Select(x => x.PhaseResult)
           .ToList();
 
-        // Picks the load section whose level matches the clicked Y exactly (zero tolerance), so a
-        // click only resolves when the point lies on a stored level; otherwise the lookup fails
-        // and the handler falls into the catch below.
+        // Picks the load section whose level is closest to the clicked Y, so a click resolves to
+        // the nearest stored level; if there is no section the handler falls into the catch below.
         var loadsSectionResults = phaseResults[numEnv]
           .LoadResults
-          .FindFirst(x => x.Loads.Level.Equals(level, 0.0, ComparisonType.Absolute));
+          .MinBy(x => Math.Abs((x.Loads.Level - level).Meters));
 
         // The click side chooses which moment sign to keep: the opposite-sign moment is zeroed for
         // both SLS and ULS so the line is designed for the clicked side only. When the sign
@@ -454,12 +453,13 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<PhasesE
       var results = fileManager.GetResults(null);
       if (results?.Count > 0)
       {
+        var resultIndex = 0;
         foreach (var lineDesignViewModel in Design.DesignLines)
         {
-          // Every design line receives the first stored result, so this restores results correctly
-          // only when there is a single line.
-          lineDesignViewModel.Results = results[0];
-
+          // Each design line receives the stored result at its own position.
+          if (resultIndex < results.Count)
+            lineDesignViewModel.Results = results[resultIndex];
+          resultIndex++;
         }
       }
     }
@@ -477,9 +477,9 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<PhasesE
     {
       return;
     }
-    // Stored design parameters are realigned with the first envelope's SLS and ULS situations,
-    // while newly added lines take them from the selected envelope.
-    var envelop = project.Phasage.Envelopes[0];
+    // Stored design parameters are realigned with the selected envelope's SLS and ULS situations,
+    // as newly added lines take them from the selected envelope too.
+    var envelop = project.Phasage.SelectedEnvelope ?? project.Phasage.Envelopes[0];
     foreach (var designParameters in project.CrossSectionsCalculator.DesignParameters)
     {
 
