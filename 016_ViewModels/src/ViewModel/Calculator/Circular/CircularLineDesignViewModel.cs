@@ -272,6 +272,8 @@ namespace ViewModels.ViewModel.Calculator.Circular
             // Numbers are rewritten after removal so they stay 1..n; removing line 2 of 4 turns 3
             // and 4 into 2 and 3.
             RenumberLoads();
+            if (_selectedLoad == line)
+                SelectedLoad = Loads.Count > 0 ? Loads[Math.Min(index, Loads.Count - 1)] : null;
             Notify();
         }
 
