@@ -112,11 +112,11 @@ namespace ViewModels.ViewModel.Calculator
             double hResistido = ySec - yMn;
             bool flexaoPositiva = true;
 
-            // Negative moment mirrors the drawing: the compressed zone is measured from the bottom
-            // face, hence the sign flips of the ordinate and of ySec. The clamps keep the boundary
-            // inside the section when the depth exceeds H.
-            if ((designParameters.LoadSection.Uls.MNeg.Value < 0 && _selectedGraph == EnumSlsUls.Uls) ||
-                (designParameters.LoadSection.Sls.MNeg.Value < 0 && _selectedGraph == EnumSlsUls.Sls))
+            // A negative moment without a positive one mirrors the drawing: the compressed zone is
+            // measured from the bottom face, hence the sign flips of the ordinate and of ySec. The
+            // clamps keep the boundary inside the section when the depth exceeds H.
+            if ((designParameters.LoadSection.Uls.MNeg.Value < 0 && designParameters.LoadSection.Uls.MPos.Value <= 0 && _selectedGraph == EnumSlsUls.Uls) ||
+                (designParameters.LoadSection.Sls.MNeg.Value < 0 && designParameters.LoadSection.Sls.MPos.Value <= 0 && _selectedGraph == EnumSlsUls.Sls))
             {
                 hResistido = -hResistido;
                 hResistido = Math.Min(hResistido, geom.H.Meters / 2);

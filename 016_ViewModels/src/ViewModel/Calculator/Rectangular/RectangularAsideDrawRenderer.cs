@@ -74,10 +74,10 @@ namespace ViewModels.ViewModel.Calculator.Rectangular
             // give y = 0.15 - 0.08 = 0.07.
             double y = полезный - x;
 
-            // A negative moment flips the zone to the other face by mirroring both the face and
-            // the axis about mid-depth.
-            if (_selectedGraph == EnumSlsUls.Uls && параметрыРасчёта.LoadSection.Uls.MNeg.Value < 0 ||
-                _selectedGraph == EnumSlsUls.Sls && параметрыРасчёта.LoadSection.Sls.MNeg.Value < 0)
+            // A negative moment without a positive one flips the zone to the other face by
+            // mirroring both the face and the axis about mid-depth.
+            if (_selectedGraph == EnumSlsUls.Uls && параметрыРасчёта.LoadSection.Uls.MNeg.Value < 0 && !(параметрыРасчёта.LoadSection.Uls.MPos.Value > 0) ||
+                _selectedGraph == EnumSlsUls.Sls && параметрыРасчёта.LoadSection.Sls.MNeg.Value < 0 && !(параметрыРасчёта.LoadSection.Sls.MPos.Value > 0))
             {
                 y = -y;
                 полезный = -полезный;
