@@ -129,7 +129,7 @@ namespace ViewModels.ViewModel.Calculator
             }
 
             // Ajuste para caso de íntegralmente tracionado
-            if ((flexaoPositiva && hResistido > geom.Ht.Meters / 2) || (!flexaoPositiva && (geom.H.Meters / 2 - hResistido) > geom.Ht.Meters))
+            if ((flexaoPositiva && hResistido > geom.H.Meters / 2 - geom.Ht.Meters) || (!flexaoPositiva && (geom.H.Meters / 2 - hResistido) > geom.Ht.Meters))
             {
                 if (flexaoPositiva)
                 {
