@@ -172,7 +172,7 @@ namespace ViewModels.ViewModel.CircularCage
 
                     if (!doSelect)
                     {
-                        SelectElement.Execute(CageElementItems[CageElementItems.Count - 1]);
+                        SelectElement.Execute(_sourceCageElements.Items.FirstOrDefault(x => x.Element == element));
                     }
 
                     RefreshValues();
@@ -333,9 +333,9 @@ namespace ViewModels.ViewModel.CircularCage
 
             // If an element was selected, the selection falls back to the first element. When
             // nothing was selected, the cage properties stay shown.
-            if (CageElementItems.Count > 0 && !doSelect)
+            if (_sourceCageElements.Count > 0 && !doSelect)
             {
-                CurrentCageElementEditorViewModel = CageElementItems[0];
+                CurrentCageElementEditorViewModel = _sourceCageElements.Items.FirstOrDefault(x => x.Number == 1);
             }
             OnPropertyChanged(nameof(ShowRemoveItemButtons));
         }
