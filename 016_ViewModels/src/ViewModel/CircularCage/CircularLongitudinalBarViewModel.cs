@@ -128,7 +128,7 @@ public abstract class CircularLongitudinalBarViewModel : UndoableDataVm<IScageFi
                 BarItems.Clear();
                 foreach (var line in LongitudinalBar.BarItems)
                 {
-                    BarItems.Add(CreateLine(line));
+                    AddDesign(line);
                 }
             }
             Notify();
