@@ -254,9 +254,9 @@ public class CalculationDetailsViewModel : PhasesEnvelopesBasedViewModel<PhasesE
 
   public void RefreshSync()
   {
-    // Blocks until recalculation ends; calling this from a context that OnDataChanged's awaits
-    // need to resume on would block that resume.
-    OnDataChanged().Wait();
+    // Blocks until recalculation ends; OnDataChanged runs on the thread pool so that its awaits
+    // do not resume on the blocked caller's context.
+    Task.Run(OnDataChanged).Wait();
 
     CalculatorResultsCardViewModel.Refresh();
     Design.Refresh();

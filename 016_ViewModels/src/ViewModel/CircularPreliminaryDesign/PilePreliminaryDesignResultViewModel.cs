@@ -191,8 +191,8 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesign
                 _selectedSlsSituation = slsSituationIndex > 0 && slsSituationIndex < SlsSituationList.Count
                     ? SlsSituationList[slsSituationIndex] : SlsSituationList[0];
 
-            // Diagrams are computed on the calling thread, blocking until both are done.
-            ReloadInteractionDiagramsAsync().GetAwaiter().GetResult();
+            // Diagrams are computed in the background while the calling thread blocks until both are done.
+            Task.Run(() => ReloadInteractionDiagramsAsync()).GetAwaiter().GetResult();
             Refresh();
         }
 
@@ -486,7 +486,7 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesign
         {
             // ShowResults starts a diagram reload, so both waits are needed before results are
             // fully displayed.
-            ReloadResults().Wait();
+            Task.Run(() => ReloadResults()).Wait();
             WaitPendingInteractionDiagramsReload();
         }
 

@@ -724,7 +724,7 @@ public class InteractionDiagramGeneratorPreliminaryDesignResultViewModel
         var requestId = Interlocked.Increment(ref _reloadInteractionDiagramsRequestId);
         // Blocking here keeps the charts in step with the selection for callers that read them
         // right after this method returns.
-        ReloadInteractionDiagramsAsync(requestId).GetAwaiter().GetResult();
+        Task.Run(() => ReloadInteractionDiagramsAsync(requestId)).GetAwaiter().GetResult();
 
         Refresh();
     }
@@ -984,7 +984,7 @@ public class InteractionDiagramGeneratorPreliminaryDesignResultViewModel
     {
         // Results are shown first, then the diagram reload they started is awaited, so both are
         // finished when this returns.
-        ReloadResults().Wait();
+        Task.Run(() => ReloadResults()).Wait();
         WaitPendingInteractionDiagramsReload();
     }
 
