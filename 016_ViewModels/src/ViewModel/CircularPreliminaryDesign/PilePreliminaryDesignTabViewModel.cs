@@ -273,7 +273,7 @@ public class PilePreliminaryDesignTabViewModel : UndoableDataVm<IScageFile>, IPi
     
     public async Task ReloadResults()
     {
-        await Task.Run(Results.ReloadResults);
+        await Task.Run(Results.ReloadResults).ConfigureAwait(false);
     }
 
     public void WaitForResults()
