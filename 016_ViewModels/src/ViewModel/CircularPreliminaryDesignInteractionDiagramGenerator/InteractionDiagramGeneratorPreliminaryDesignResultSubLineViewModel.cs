@@ -28,9 +28,9 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesignInteractionDiagramGenera
 
         /// <summary>
         /// A missing SubLine yields NaN, and Math.Round keeps NaN, so the formatter receives NaN
-        /// instead of throwing; a ratio of 0.12345 is rounded to 0.12 before formatting.
+        /// instead of throwing; a ratio of 0.012345 is scaled to a percentage and rounded to 1.23 before formatting.
         /// </summary>
-        public string SteelRatio => DataFormatter.Getter(Math.Round(SubLine?.SteelRatio ?? double.NaN, 2));
+        public string SteelRatio => DataFormatter.Getter(Math.Round((SubLine?.SteelRatio ?? double.NaN) * 100, 2));
 
         #endregion
 

@@ -792,10 +792,10 @@ public class InteractionDiagramGeneratorPreliminaryDesignResultViewModel
 
         var helperUls = GetUlsDiagramChartHelper();
         var helperSls = GetSlsDiagramChartHelper();
-        // GetRatio lets the helper label each curve with its steel ratio when several are drawn
-        // together.
-        helperUls.GetRatio = x => x.SteelRatio;
-        helperSls.GetRatio = x => x.SteelRatio;
+        // GetRatio lets the helper label each curve with its steel ratio in percent when several
+        // are drawn together.
+        helperUls.GetRatio = x => x.SteelRatio * 100;
+        helperSls.GetRatio = x => x.SteelRatio * 100;
 
         await Task.Run(async () =>
             await helperUls.UpdateInteractionDiagramAsync(UlsInteractionDiagram, resLine.SteelRatioAnalysisResults));
