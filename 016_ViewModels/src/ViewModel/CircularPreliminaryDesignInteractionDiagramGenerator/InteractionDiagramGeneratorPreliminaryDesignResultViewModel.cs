@@ -517,7 +517,7 @@ public class InteractionDiagramGeneratorPreliminaryDesignResultViewModel
 
     protected IScageProject Project => _context.ProjectCaseManager.CurrentCase.ScageProject;
 
-    protected bool HasChanged => Project.CircularPreliminaryDesign.PilePreliminaryDesignResults != null && Project.CircularPreliminaryDesign.CircularPreliminaryDesignInteractionDiagramHasChanged;
+    protected bool HasChanged => Project.CircularPreliminaryDesign.CircularPreliminaryDesignInteractionDiagramHasChanged;
 
     public string SelectedSlsSituationName => LocalizationProvider.Get($"{nameof(EnumSlsSituation)}_{_selectedSlsSituation}");
 
