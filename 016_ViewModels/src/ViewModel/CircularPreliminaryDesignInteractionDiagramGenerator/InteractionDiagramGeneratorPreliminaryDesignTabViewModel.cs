@@ -52,7 +52,7 @@ namespace ViewModels.ViewModel.CircularPreliminaryDesignInteractionDiagramGenera
             await Task.Run(() =>
             {
                 return Results.ReloadResults();
-            });
+            }).ConfigureAwait(false);
         }
 
         public void WaitForResults()
