@@ -39,7 +39,7 @@ namespace ViewModels.ViewModel.CircularSteelSections
         }
 
         /// <summary>
-        /// Raises change notifications for HasResults and IsValid only. The results instance is
+        /// Raises change notifications for every results-dependent property. The results instance is
         /// replaced, not merged.
         /// </summary>
         public void UpdateResults(ICircularResultsUls? ulsCircularResults)
@@ -47,6 +47,15 @@ namespace ViewModels.ViewModel.CircularSteelSections
             _circularResultsUls = ulsCircularResults;
 
             OnPropertyChanged(nameof(HasResults));
+            OnPropertyChanged(nameof(CotTheta));
+            OnPropertyChanged(nameof(VRdc));
+            OnPropertyChanged(nameof(VRdMax));
+            OnPropertyChanged(nameof(VEd));
+            OnPropertyChanged(nameof(AsTransAvailable));
+            OnPropertyChanged(nameof(AsTransMin));
+            OnPropertyChanged(nameof(AsTransNeeded));
+            OnPropertyChanged(nameof(IsValidShearEffort));
+            OnPropertyChanged(nameof(IsValidShearReinforcementArea));
             OnPropertyChanged(nameof(IsValid));
         }
         private IProjectInfos ProjectInfos => _context.ProjectInfos;
