@@ -131,9 +131,9 @@ public class RectangularElementListingViewModel
     /// <param name="zone">La zone transversale associée.</param>
     private void HandleStirrup(IStirrup item, IRectangularTransversalZone zone)
     {
-        // Stirrups are keyed on height only, so stirrups that differ only in other dimensions fall
-        // on the same line.
-        var key = $"{item.BarType.Name}{item.Folding?.Name ?? ""}{Math.Round(item.GetAxialHeight().Millimeters)}";
+        // Stirrups are keyed on bar type, folding and rounded axial width and height, so stirrups
+        // that differ in either dimension fall on separate lines.
+        var key = $"{item.BarType.Name}{item.Folding?.Name ?? ""}{Math.Round(item.GetAxialWidth().Millimeters)}{Math.Round(item.GetAxialHeight().Millimeters)}";
 
         if (_stirrups.ContainsKey(key))
         {
@@ -152,7 +152,7 @@ public class RectangularElementListingViewModel
     /// <param name="zone">La zone transversale associée.</param>
     private void HandleCrossTie(ICrossTie item, IRectangularTransversalZone zone)
     {
-        // Cross ties use the same key scheme as stirrups: bar type, folding and rounded axial
+        // Cross ties are keyed on bar type, folding and rounded axial
         // height.
         var key = $"{item.BarType.Name}{item.Folding?.Name ?? ""}{Math.Round(item.GetAxialHeight().Millimeters)}";
 
