@@ -375,10 +375,12 @@ namespace ViewModels.ViewModel.PhasesEnvelopes
                 }
 
                 ErrorMessage = string.Empty;
+                OnPropertyChanged(nameof(ErrorMessage));
+                OnPropertyChanged(nameof(ErrorMessageVisibility));
                 // ExtractPhases also sets _isDepth, which ShowRefLevel reads, so the reference
                 // level's visibility is only current after a successful reload. ErrorMessage is
-                // cleared here without raising change notifications, so the view keeps the old
-                // message until Refresh raises them.
+                // cleared here and its change notifications are raised, so the view drops the old
+                // message at once.
                 return InfosProvider.ExtractPhases(Project!.Phasage!, out _isDepth).ToList();
             }
             catch (FileProviderException e)
