@@ -210,8 +210,10 @@ public class PhasesViewModel : UndoableDataVm<IScageFile>, IPhasesViewModel
     {
         base.SetDatas(scageFile);
 
-        // Old line view models are cleared without Dispose here, unlike in the constructor and
+        // Old line view models are disposed before clearing, as in the constructor and
         // ReloadPhasesList.
+        foreach (IPhaseSourceViewModel oldPhaseSource in PhaseSources)
+            oldPhaseSource.Dispose();
         PhaseSources.Clear();
         foreach (var phaseSource in Project.Phasage.PhaseSources)
         {
@@ -290,10 +292,13 @@ public class PhasesViewModel : UndoableDataVm<IScageFile>, IPhasesViewModel
 
         ServiceLocator.Current.GetInstance<IMessenger>().Send(new SourcePhasageDataIsChangingMessage());
 
-        // Line view models are disposed but stay in the list and are still used to reload their
-        // phases just below.
+        // Line view models are disposed and rebuilt in grid order before the reload, so its error
+        // messages and depth flags land on the lines the grid shows.
         foreach (IPhaseSourceViewModel phaseSource in PhaseSources)
             phaseSource.Dispose();
+        PhaseSources.Clear();
+        foreach (var phaseSource in Project.Phasage.PhaseSources)
+            AddLine(phaseSource);
 
         Project.Phasage.RemoveAllPhases();
 
