@@ -141,7 +141,8 @@ public class CaseManagerViewModel : UndoableDataVm<IScageFile>, ICaseManagerView
         // Before the current case is removed, another case becomes current: the second one if the
         // first is being deleted, otherwise the first. With cases A, B, C and A current, deleting
         // A makes B current.
-        if (obj == CurrentCase && CaseManager.Cases.Count > 1)
+        var currentChanged = obj == CurrentCase && CaseManager.Cases.Count > 1;
+        if (currentChanged)
         {
             if (CaseManager.Cases[0] == obj.Case)
                 CaseManager.CurrentCase = CaseManager.Cases[1];
@@ -152,6 +153,9 @@ public class CaseManagerViewModel : UndoableDataVm<IScageFile>, ICaseManagerView
         CaseManager.Cases.Remove(obj.Case);
         _ = ServiceLocator.Current.GetInstance<IMessenger>().Send(new DataChangedMessage(DataChangedType.NoImpact));
         UpdateCollections();
+
+        if (currentChanged)
+            ServiceLocator.Current.GetInstance<IMessenger>().Send(new CaseChangedMessage());
     }
 
     /// <summary>
