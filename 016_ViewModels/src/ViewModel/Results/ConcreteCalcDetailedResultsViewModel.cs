@@ -281,8 +281,8 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
                 return true;
             }
 
-            // Reads Uls without a null check, unlike the enable flag above.
-            if (_parameters.LoadSection.Uls.N.Value == 0)
+            // A missing ULS load hides the row, as no axial force can be checked.
+            if (_parameters.LoadSection.Uls?.N.Value == 0)
             {
                 return true;
             }
@@ -344,7 +344,7 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
                 return true;
             }
 
-            if (_parameters.LoadSection.Sls.N.Value == 0)
+            if (_parameters.LoadSection.Sls?.N.Value == 0)
             {
                 return true;
             }
