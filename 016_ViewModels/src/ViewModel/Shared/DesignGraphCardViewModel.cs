@@ -80,10 +80,12 @@ public abstract class DesignGraphCardViewModel : CardViewModel, IDesignGraphCard
         if (results is null || Infos is null)
         {
             ShowDetails = false;
+            OnPropertyChanged(nameof(ShowDetails));
             return;
         }
 
         ShowDetails = true;
+        OnPropertyChanged(nameof(ShowDetails));
 
         AsideDrawSls.GraphXTitle = LocalizationProvider.Get("SlsSteelSections") ?? "";
         AsideDrawUls.GraphXTitle = LocalizationProvider.Get("UlsSteelSections") ?? "";
