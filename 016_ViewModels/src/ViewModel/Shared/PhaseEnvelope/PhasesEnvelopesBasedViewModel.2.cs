@@ -87,10 +87,10 @@ public abstract class PhasesEnvelopesBasedViewModel : UndoableDataVm<IScageFile>
     protected abstract void ChangeTableVisibility();
 
     /// <summary>
-    /// Gives the length unit of the current unit system only when the work width is Cage, and
-    /// "cage" for any other width or when there is no project; a null unit becomes an empty string.
+    /// Gives the length unit of the current unit system for any work width other than Cage, and
+    /// "cage" for Cage or when there is no project; a null unit becomes an empty string.
     /// </summary>
-    protected string LocalizedWorkWidth => _project is { WorkWidth: EnumWorkWidth.Cage } ? DataFormater.MeterLengthDataFormater.GetUnit(_projectInfos.UnitSystem) ?? "" : "cage";
+    protected string LocalizedWorkWidth => _project is { WorkWidth: not EnumWorkWidth.Cage } ? DataFormater.MeterLengthDataFormater.GetUnit(_projectInfos.UnitSystem) ?? "" : "cage";
 
     #endregion
 
