@@ -232,14 +232,14 @@ public abstract class PhasesEnvelopesBasedViewModel<TEnvelopeViewModel>(IScageFi
             return ShowResultsAsync();
         }).ContinueWith(async t =>
         {
-            // Awaiting the task rethrows any failure from the reload; the outer await only waits
-            // for the continuation to be scheduled.
+            // Awaiting the task rethrows any failure from the reload; the outer await waits
+            // for the whole continuation to finish.
             await t;
 
             OnPropertyChanged(nameof(ShowCalculateButton));
             OnPropertyChanged(nameof(HideCalculateButton));
             OnPropertyChanged(nameof(GraphOpacity));
-        });
+        }).Unwrap();
     }
     #endregion
 
