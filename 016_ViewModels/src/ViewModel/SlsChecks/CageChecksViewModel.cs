@@ -551,10 +551,12 @@ namespace ViewModels.ViewModel.SlsChecks
             foreach (var phaseResult in resultsMod2)
             {
                 // Load results are assumed to be ordered with the last entry as the lowest level
-                // and the first as the highest. The depth range is kept in meters, while the
-                // plotted points use the display z unit.
-                _yMin = Math.Min(_yMin, phaseResult.LoadResults[phaseResult.LoadResults.Count - 1].Loads.Level.Meters);
-                _yMax = Math.Max(_yMax, phaseResult.LoadResults[0].Loads.Level.Meters);
+                // and the first as the highest. The depth range uses the display z unit, as the
+                // plotted points do. A phase without load sections is skipped.
+                if (phaseResult.LoadResults.Count == 0)
+                    continue;
+                _yMin = Math.Min(_yMin, DataFormatter.Formater(phaseResult.LoadResults[phaseResult.LoadResults.Count - 1].Loads.Level, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem));
+                _yMax = Math.Max(_yMax, DataFormatter.Formater(phaseResult.LoadResults[0].Loads.Level, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem));
 
                 var phaseColor = lineColorEnumerator.Current;
                 lineColorEnumerator.MoveNext();

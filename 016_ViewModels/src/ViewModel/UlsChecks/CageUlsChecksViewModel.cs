@@ -297,7 +297,8 @@ namespace ViewModels.ViewModel.UlsChecks {
         return;
       }
 
-      // Each level limit extends 0.2 m beyond the first or last section level. Length arithmetic
+      // Sections are in descending level order, so each level limit lies 0.2 m inside the first
+      // or last section level and the cage-end sections are plotted at zero. Length arithmetic
       // keeps units consistent whatever unit the levels are stored in.
       Length firstLevelLimit = Project.Cage.CageResults.EnvelopeResults.SectionValidityDomain[0].Level - Length.FromMeters(0.2);
       Length lastLevelLimit = Project.Cage.CageResults.EnvelopeResults.SectionValidityDomain[Project.Cage.CageResults.EnvelopeResults.SectionValidityDomain.Count - 1].Level + Length.FromMeters(0.2);
@@ -360,11 +361,14 @@ namespace ViewModels.ViewModel.UlsChecks {
       int lineNumber = 1;
       LineColorEnumerator colorEnumerator = new();
       foreach (IPhaseResult phaseResult in moduleTwoResults) {
-        // Depth bounds come from every phase, including phases skipped below. The last load
+        // Depth bounds come from every phase with load sections, even phases skipped below. The last load
         // section gives the minimum depth and the first gives the maximum, so the sections are
         // expected in descending level order.
-        _yMin = Math.Min(_yMin, ((ILoadsSectionResultsModule1)phaseResult.LoadResults[^1]).Loads.Level.Meters);
-        _yMax = Math.Max(_yMax, ((ILoadsSectionResultsModule1)phaseResult.LoadResults[0]).Loads.Level.Meters);
+        if (phaseResult.LoadResults.Count == 0) {
+          continue;
+        }
+        _yMin = Math.Min(_yMin, DataFormatter.Formater(((ILoadsSectionResultsModule1)phaseResult.LoadResults[^1]).Loads.Level, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem));
+        _yMax = Math.Max(_yMax, DataFormatter.Formater(((ILoadsSectionResultsModule1)phaseResult.LoadResults[0]).Loads.Level, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem));
         // The colour advances before the skip, so a skipped phase still uses up a colour. The P
         // numbering, however, counts only the plotted phases.
         Color lineColor = colorEnumerator.Current;
