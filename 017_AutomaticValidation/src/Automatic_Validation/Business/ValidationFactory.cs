@@ -44,18 +44,18 @@ namespace Automatic_Validation.Business
                     {
                         if(validationProperty is AutomaticValidationAttribute avAttribute && !string.IsNullOrEmpty(avAttribute.MandatoryMethod))
                         {
-                            // The gate is read from the reference object only; a null reference or
-                            // a missing gate property makes this throw.
+                            // The gate is read from the reference object, or from the current one
+                            // when the reference is null; a missing gate property makes this throw.
                             isValide = (bool)prop.DeclaringType
                                 .GetProperty(avAttribute.MandatoryMethod)
-                                .GetValue(reference, null);
+                                .GetValue(reference != null ? (object)reference : current, null);
                         }
                     }
                     
                     if (isValide)
                     {
-                        object referenceProp = reference == null ? null : prop.GetValue(reference);
-                        object currentProp = current == null ? null : prop.GetValue(current);
+                        object referenceProp = reference == null || !prop.DeclaringType.IsInstanceOfType(reference) ? null : prop.GetValue(reference);
+                        object currentProp = current == null || !prop.DeclaringType.IsInstanceOfType(current) ? null : prop.GetValue(current);
 
                         // Skipped only when both sides are null; one null side still flows to
                         // GetDouble and CompareValues.
@@ -63,8 +63,8 @@ namespace Automatic_Validation.Business
                         {
                             if (IsCollection(prop.PropertyType))
                             {
-                                var refsValue = reference == null ? null : (IList)prop.GetMethod.Invoke(reference, null);
-                                var currentsValue = current == null ? null : (IList)prop.GetMethod.Invoke(current, null);
+                                var refsValue = (IList)referenceProp;
+                                var currentsValue = (IList)currentProp;
 
                                 // Iterates over the reference list only; extra current items are
                                 // ignored and missing ones compare as null.
@@ -72,10 +72,11 @@ namespace Automatic_Validation.Business
                                 {
                                     var refSubProperty = refsValue[i];
                                     var currentSubProperty = currentsValue != null && i < currentsValue.Count ? currentsValue[i] : null;
+                                    if (refSubProperty == null && currentSubProperty == null) continue;
 
                                     // Uses the runtime type of each item, so items of derived
                                     // types expose their own marked properties.
-                                    EnumerateProperties(GetSubProperties(refSubProperty.GetType()), refSubProperty, currentSubProperty, baseName + $" {prop.Name}");
+                                    EnumerateProperties(GetSubProperties((refSubProperty ?? currentSubProperty).GetType()), refSubProperty, currentSubProperty, baseName + $" {prop.Name}");
                                 }
                             } else if(prop.PropertyType.IsClass || prop.PropertyType.IsInterface)
                             {
