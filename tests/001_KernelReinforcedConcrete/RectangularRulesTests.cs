@@ -1,3 +1,4 @@
+using KernelReinforcedConcrete.Rectangular.RectangularFlexural.PartiallyCompressed;
 using KernelReinforcedConcrete.Rectangular.RectangularFlexural.StatusAnalysis;
 using KernelReinforcedConcrete.Shear;
 using ScageBusinessLibrary.CalcParameters;
@@ -73,5 +74,49 @@ public class RectangularRulesTests
         Assert.False(shear.VedLessThanVRdMax);
         Assert.Equal(2.5, shear.CotTheta, 9);
         Assert.Equal(1.505, shear.VRdMax.Meganewtons, 3);
+    }
+
+    [Fact]
+    public void CompoundBendingStatus_NegativeBendingBeyondThePartialBound_StretchesTheTopFibres()
+    {
+        // N 4, M −0.5: MA = −0.5 − 0.25 · 4 = −1.5 MN·m; with |MA| the bound gives 0.5 · 4 − 1.5 = 0.5 < 1.4927,
+        // partially compressed, the top face (tension steel for negative bending) being stretched.
+        var line = RectangularFixture.Line(RectangularFixture.Torsor(4, -0.5), RectangularFixture.Torsor(4, -0.5));
+        var analysis = new RectangularCompoundBendingFlexuralStatusAnalysis(line, Section, Concrete, Concrete, Length.FromMeters(0.3));
+
+        Assert.Equal(EnumCompoundBendingStatus.PartiallyCompressedTopFibersAreStretched,
+            analysis.GetCompoundBendingStatus(EnumBendingSign.Negative, EnumSlsUls.Uls));
+    }
+
+    [Fact]
+    public void Zone3_WithCoversThatDiffer_TakesTheCompressionSteelAtD2()
+    {
+        // Dbottom 0.05, Dtop 0.15: d = 0.55, d2 = 0.15. N 0.5, M 1.9: M1 = 1.9 + 0.5 · 0.25 = 2.025 > MR = 1.730 MN·m.
+        // εs2 = 3.5‰ − 0.15 · (2.174‰ + 3.5‰) / 0.55 = 1.9526‰, σs2 = 200 000 · εs2 = 390.51 MPa;
+        // As2 = (2.025 − 1.730) / (0.55 − 0.15) / 390.51 = 18.89 cm².
+        var line = RectangularFixture.Line(RectangularFixture.Torsor(0.5, 1.9), RectangularFixture.Torsor(0.5, 1));
+        line.SteelPositionModule1.Dtop = Length.FromMeters(0.15);
+        var materials = DesignMaterialsProvider.GetDesignMaterials(Material, EnumUlsSituation.Transient, EnumSlsSituation.Permanent);
+        var service = new RectangularCompoundBendingPartiallyCompressedService(line, materials, Section, null, Length.FromMeters(0.3));
+
+        var uls = service.GetResults(EnumBendingSign.Positive, EnumSlsUls.Uls).Design.Uls.PositiveFlexural;
+
+        Assert.Equal(1.9526e-3, uls.EpsilonS2, 7);
+        Assert.Equal(390.51, uls.SigmaAs2.Megapascals, 2);
+        Assert.Equal(18.89, uls.AsTop.SquareCentimeters, 2);
+    }
+
+    [Fact]
+    public void Shear_WithoutPracticalSteel_TheStirrupResistanceIsZero()
+    {
+        var line = RectangularFixture.Line(RectangularFixture.Torsor(0.5, 0.4, 0.3), RectangularFixture.Torsor(0.35, 0.28));
+        line.PracticalSteelSectionsSet = null;
+        var shear = new UlsShearService(Area.FromSquareCentimeters(11.86), Area.Zero, Length.FromMeters(0.55), line, Section,
+            new SteelDesign(Material.Steel, 1.15, 15), Concrete);
+
+        shear.Calculate();
+
+        Assert.Equal(0, shear.VRds.Meganewtons);
+        Assert.Equal(5.576, shear.AsTransPerMeter.SquareCentimeters, 3);
     }
 }

@@ -27,4 +27,23 @@ public class SheetPileCheckTests
         Assert.False(all.Valid);
         Assert.Equal(709500 / 709347.32, all.Uf, 4);
     }
+
+    [Fact]
+    public void SmallAxialLoad_PassingTheSlendernessCriterion_HasASafetyFactorAboveOne()
+    {
+        var sheet = SteelSheetPileServiceTests.Section();
+        sheet.BuckL = 100;
+        var section = new DesignSheetSectionEC35(sheet, new BetaFactors(1, 1), new GammaFactors(1, 1));
+        // NplRd = 100·355 = 35 500; Ncr = 210 000·1000·π²/100² ≈ 207 000 · βD, so NEd = 100 stays
+        // below 4 % of it and buckling is ignored, although the interaction (1.15·700 000/710 000 > 1) fails.
+        var loads = new Loads(100, 0, 700000);
+
+        var buckling = new CheckBucklingBendingAxial().GetResults(section, loads, true);
+
+        Assert.True(buckling.Criterion2);
+        Assert.False(buckling.Criterion3);
+        Assert.True(buckling.Valid);
+        Assert.Equal(100 / 35500.0, buckling.Uf, 9);
+        Assert.Equal(355, buckling.Sf, 9);
+    }
 }
