@@ -74,6 +74,58 @@ public class ProjectFilesIssueTests
     }
 
     /// <summary>
+    /// Job 3/4: a circular project's saved results open again: an envelope's circular cage results, and a phase's
+    /// ULS shear results and interaction diagram points, each written in its own child element.
+    /// </summary>
+    [Fact]
+    public void CircularEnvelopeAndUlsResultsReopen()
+    {
+        var container = ProvidersLocator.Install();
+        container.RegisterType<ICircularResultsUls, CircularResultsUls>();
+        container.RegisterType<ICircularResultsSls, CircularResultsSls>();
+        container.RegisterType<IInteractionDiagramSegment, InteractionDiagramSegment>();
+        container.RegisterType<IResistantResultantTorsor, ResistantResultantTorsor>();
+        var file = ServiceLocator.Current.GetInstance<IScageFile>();
+        var project = file.ProjectCaseManager.CurrentCase.ScageProject;
+        project.CalculationParameters.SectionType = WallSectionType.Circular;
+        var envelope = ServiceLocator.Current.GetInstance<IEnvelope>();
+        envelope.CircularResults = ServiceLocator.Current.GetInstance<ICircularCageResults>();
+        envelope.CircularResults.MaximalLongitudinalSteelSection = Area.FromSquareCentimeters(42);
+        project.Phasage.AddEnvelope(envelope);
+        var phase = ServiceLocator.Current.GetInstance<IPhase>();
+        phase.Name = "P1";
+        phase.RefEnvelope = envelope;
+        phase.FillAvailableBendingModes(true);
+        var loads = ServiceLocator.Current.GetInstance<ICircularLoadsSection>();
+        phase.CircularLoadsSection.Add(loads);
+        var uls = new CircularResultsUls();
+        uls.UlsShearResults.VRdc = Force.FromKilonewtons(300);
+        var segment = new InteractionDiagramSegment();
+        segment.Points.Add(new ResistantResultantTorsor { N = Force.FromKilonewtons(-500), M = Torque.FromKilonewtonMeters(80) });
+        segment.Points.Add(new ResistantResultantTorsor { N = Force.FromKilonewtons(1000), M = Torque.FromKilonewtonMeters(120) });
+        uls.UlsInteractionDiagram.UlsPositiveInteractionDiagram.Add(segment);
+        phase.CircularPhaseResult = new CircularPhaseResult();
+        phase.CircularPhaseResult.LoadResults.Add(new CircularLoadSectionResult { Loads = loads, UlsCircularResults = uls, SlsCircularResults = new CircularResultsSls() });
+        project.Phasage.AddPhase(phase);
+
+        var path = Path.Combine(Path.GetTempPath(), $"i23_{Guid.NewGuid():N}.scg");
+        try
+        {
+            file.GetSerializerProxy().Serialize(path);
+            var phasage = Open(path).ProjectCaseManager.Cases[0].ScageProject.Phasage;
+            Assert.Equal(42, Assert.Single(phasage.Envelopes).CircularResults.MaximalLongitudinalSteelSection.SquareCentimeters, 9);
+            var read = Assert.Single(Assert.Single(phasage.Phases).CircularPhaseResult.LoadResults).UlsCircularResults;
+            Assert.Equal(300, read.UlsShearResults.VRdc.Kilonewtons, 9);
+            var points = Assert.Single(read.UlsInteractionDiagram.UlsPositiveInteractionDiagram).Points;
+            Assert.Equal(new[] { (-500.0, 80.0), (1000.0, 120.0) }, points.Select(p => (Math.Round(p.N.Kilonewtons, 9), Math.Round(p.M.KilonewtonMeters, 9))));
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
+
+    /// <summary>
     /// Job 1/4: the example shipped in 013's Exemples folder (copied beside the program, where the
     /// welcome page's Examples opens) is a rectangular wall with one envelope and its phase loads,
     /// and opens through the program's open path; each offered language has its manual page, and
