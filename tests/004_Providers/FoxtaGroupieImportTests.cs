@@ -54,6 +54,51 @@ public class FoxtaGroupieImportTests
         }
     }
 
+    /// <summary>
+    /// Job 7: a circular project's phase read from a group variant is read again after its pile's file is gone; the
+    /// phase is left without loads rather than keeping those of the former import.
+    /// </summary>
+    [Fact]
+    public void AFailedReadLeavesTheCircularPhaseWithoutLoads()
+    {
+        ProvidersLocator.Install();
+        var dir = Directory.CreateTempSubdirectory("foxta").FullName;
+        try
+        {
+            var projectFile = Path.Combine(dir, "group.f4p");
+            File.WriteAllText(projectFile, "");
+            File.WriteAllText(Path.Combine(dir, "group.P1.sci"), Sci(1));
+            var project = ServiceLocator.Current.GetInstance<global::ScageBusinessLibrary.IScageFile>().ProjectCaseManager.CurrentCase.ScageProject;
+            project.CalculationParameters.SectionType = global::ScageBusinessLibrary.CalcParameters.WallSectionType.Circular;
+            var source = ServiceLocator.Current.GetInstance<IPhaseSource>();
+            source.PhaseSourceType = EnumPhaseSourceType.Foxta;
+            source.LimitState = EnumLimitState.Sls;
+            source.PileSpacing = Length.FromMeters(1);
+            var config = source.FoxtaSlsConfig;
+            config.PhaseSourceFile = projectFile;
+            config.FoxtaPhaseSourceModelType = EnumFoxtaPhaseSourceModelType.Groupie;
+            new FoxtaProject(source).LoadPhaseSource(config, true);
+            config.GroupieVariant = config.GroupieVariants[1];
+            config.GroupieVariant.GroupiePile = config.GroupieVariant.GroupiePiles[0];
+            config.GroupieVariant.LoadCase = 1;
+            project.Phasage.AddPhaseSource(source);
+            project.Phasage.AddPhaseRange(PhasageInfosProvider.GetProvider(source).ExtractPhases(project.Phasage, out _));
+            var phase = Assert.Single(project.Phasage.Phases);
+
+            LoadsResultsService.LoadsResults(project, out var error);
+            Assert.NotEmpty(phase.CircularLoadsSection);
+
+            File.Delete(Path.Combine(dir, "group.P1.sci"));
+            LoadsResultsService.LoadsResults(project, out error);
+            Assert.NotEmpty(error);
+            Assert.Empty(phase.CircularLoadsSection);
+        }
+        finally
+        {
+            Directory.Delete(dir, true);
+        }
+    }
+
     // Multiple head loads layout: 3 transversal lines and 2 head loads, then for each head load (3 - 1) * 3 rows of
     // depth, displacement, moment, shear and three more fields; the moment is k * load * depth, the shear -k * load.
     private static string Sci(int k) => "3\t2\n" + string.Concat(
