@@ -4,6 +4,7 @@ using ScageBusinessLibrary;
 using ScageBusinessLibrary.CalcParameters;
 using ScageBusinessLibrary.Loads;
 using ScageBusinessLibrary.Phasage;
+using ScageBusinessLibrary.RectangularCage;
 using ScageBusinessLibrary.Results.Circular;
 using ScageBusinessLibrary.Results.Design.Sls.Crack;
 using Unity;
@@ -123,6 +124,30 @@ public class ProjectFilesIssueTests
         {
             File.Delete(path);
         }
+    }
+
+    /// <summary>
+    /// Job 3/4: a stirrup whose bar type offers no folding is saved without one and reads back without one.
+    /// </summary>
+    [Fact]
+    public void StirrupWithoutFoldingReopensWithoutFolding()
+    {
+        ProvidersLocator.Install();
+        var cage = new RectangularCage(new RectangularSectionGeometry());
+        var zone = new RectangularTransversalZone(new RectangularCageElement(cage));
+        zone.StirrupItems.Add(new Stirrup(cage, null, ServiceLocator.Current.GetInstance<global::ScageBusinessLibrary.Shared.IBarTypeProvider>().GetBarTypeByName("HA16")));
+        var xml = new System.Text.StringBuilder();
+        using (var writer = System.Xml.XmlWriter.Create(xml))
+        {
+            writer.WriteStartElement("TransversalZone");
+            zone.GetSerializerProxy<IRectangularTransversalZone>().WriteXml(writer);
+            writer.WriteEndElement();
+        }
+
+        var read = new RectangularTransversalZone(new RectangularCageElement(cage));
+        read.GetSerializerProxy<IRectangularTransversalZone>().ContinueDeserialization(System.Xml.Linq.XElement.Parse(xml.ToString()));
+
+        Assert.Null(Assert.Single(read.StirrupItems).Folding);
     }
 
     /// <summary>
