@@ -29,6 +29,26 @@ public class ValidatorTests
         Assert.Contains(validatable.Errors, e => e.Contains("Cage element"));
     }
 
+    /// <summary>
+    /// A cross tie whose bar type is not set (a name the catalogue does not hold) is reported invalid instead of
+    /// stopping the cage's validation.
+    /// </summary>
+    [Fact]
+    public void CrossTieWithoutBarTypeIsInvalid()
+    {
+        ProvidersLocator.Install();
+        var geometry = new RectangularSectionGeometry();
+        var cage = new global::ScageBusinessLibrary.RectangularCage.RectangularCage(geometry);
+        var zone = new global::ScageBusinessLibrary.RectangularCage.RectangularTransversalZone(new global::ScageBusinessLibrary.RectangularCage.RectangularCageElement(cage));
+        var folding = ServiceLocator.Current.GetInstance<global::Providers.Module2.ICrossTieFoldingProvider>().GetFoldingByName("Folding_1");
+        var tie = new global::ScageBusinessLibrary.RectangularCage.CrossTie(cage, folding, null);
+
+        var validatable = new global::Providers.Validation.ModelValidation.Cage.ValidatableCrossTie(tie, zone, geometry, ServiceLocator.Current.GetInstance<IProjectInfos>());
+
+        Assert.False(validatable.Validate());
+        Assert.Equal(cage.GetInnerThickness().Meters, tie.GetAxialWidth().Meters, 9);
+    }
+
     [Theory]
     [InlineData(0.8, true)]
     [InlineData(0, false)]
