@@ -50,6 +50,29 @@ public class DiagramServicesTests
     }
 
     [Fact]
+    public void BoundaryDiagram_KeepsTheLowestLevel_WhenCrossingsOutnumberTheVertices()
+    {
+        // A stays at 2 from z 4 to z 0, B zigzags between 0 and 4: four crossings at 3.5, 2.5,
+        // 1.5 and 0.5, nine levels in all for seven vertices.
+        var diagrams = new List<Diagram> { new((4, 2), (0, 2)), new((4, 0), (3, 4), (2, 0), (1, 4), (0, 0)) };
+
+        var result = new BoundaryDiagramService<Diagram, Point>(diagrams, (d, p) => p.Value).Calculate();
+
+        Assert.Equal(new[] { 4, 3.5, 3, 2.5, 2, 1.5, 1, 0.5, 0 }, result.Select(r => r.Z));
+    }
+
+    [Fact]
+    public void BoundaryDiagram_GoesOnBelowTheEndOfAShorterDiagram()
+    {
+        // A ends at z 1, B goes on down to z 0.
+        var diagrams = new List<Diagram> { new((2, 1), (1, 1)), new((2, 0), (0, 0)) };
+
+        var result = new BoundaryDiagramService<Diagram, Point>(diagrams, (d, p) => p.Value).Calculate();
+
+        Assert.Equal(new[] { 2d, 1d, 0d }, result.Select(r => r.Z));
+    }
+
+    [Fact]
     public void BoundaryDiagram_SplitsPositiveAndNegativeValues()
     {
         // Same levels, no crossing: the envelope takes the max of the positive and the min of the

@@ -90,6 +90,22 @@ public class KreaImportTests : IDisposable
     }
 
     [Fact]
+    public void ARequestedLoadCombinationOfATextArchiveWithUlsChecksHasItsUlsEfforts()
+    {
+        string file = WriteProject(ulsTable: true, combination: true, text: true);
+        var source = new PhaseSource { KreaPhaseSourceFile = file, Number = 1 };
+        ServiceLocator.SetLocatorProvider(() => new PhaseLocator());
+        var provider = new KreaV6Provider.KreaPhasageProvider(source);
+        var combination = provider.ExtractPhases(null, out _)[1];
+
+        var sections = provider.GetCircularResults(combination, Length.FromMeters(1), Length.FromMeters(1), out _, out var limitState);
+
+        Assert.Equal(EnumLimitState.Sls_Uls, limitState);
+        Assert.Equal(40 * 2, sections[1].SlsTorsor.MyPos.KilonewtonMeters, 6);
+        Assert.Equal(40 * 2 * 1.35, sections[1].UlsTorsor.MyPos.KilonewtonMeters, 6);
+    }
+
+    [Fact]
     public void ATextArchiveIsReadToo()
     {
         string file = WriteProject(ulsTable: false, text: true);
@@ -165,7 +181,7 @@ public class KreaImportTests : IDisposable
     private string WriteProject(bool ulsTable, bool combination = false, bool text = false, string extension = "K6P")
     {
         string path = Path.Combine(_dir, "wall." + extension);
-        var project = new KreaProject(new ProjectOptions { EffectuerVerificationsELU = !text }, null) { ProjectFilePath = path, LastCalculation = "2026-01-01 10:00" };
+        var project = new KreaProject(new ProjectOptions { EffectuerVerificationsELU = !text || ulsTable }, null) { ProjectFilePath = path, LastCalculation = "2026-01-01 10:00" };
         if (combination)
         {
             // Combination 1 requested for phase 1: the engine computes it as the phase after the last one, 3.
@@ -196,6 +212,19 @@ public class KreaImportTests : IDisposable
                 $"{p} 1 0 0 {string.Join(" ", SlsLine(i, p).Take(20).Select(v => v.ToString(System.Globalization.CultureInfo.InvariantCulture)))} 0 0 0\n")))));
             Entry(zip, "file.ok013", Encoding.ASCII.GetBytes(string.Concat(_archivePhases.Select(p => $"{p} 1 100 50 300 200 3 4\n"))));
             Entry(zip, "file.ok015", Array.Empty<byte>());
+            if (ulsTable)
+            {
+                // ULS in text: two ok061 lines a phase (phase and wall, then justified and vertical resultant), four
+                // ok081 and ok071 lines a phase (read for cantilever walls only), ok062 lines as those of ok011 with
+                // the 39 values of a ULS line.
+                Entry(zip, "file.ok061", Encoding.ASCII.GetBytes(string.Concat(_archivePhases.Select(p => $"{p} 1\n1 250\n"))));
+                foreach (string name in new[] { "file.ok081", "file.ok071" })
+                    Entry(zip, name, Encoding.ASCII.GetBytes(string.Concat(_archivePhases.Where(p => p < 3).Select(p => $"{p} 1\n0 0\n0 0\n0 0\n"))));
+                Entry(zip, "file.ok062", Encoding.ASCII.GetBytes(string.Concat(_archivePhases.SelectMany(p => Enumerable.Range(0, Levels.Length).Select(i =>
+                    $"{p} 1 0 0 {string.Join(" ", UlsLine(new BinaryWriter(Stream.Null), i, p).Select(v => v.ToString(System.Globalization.CultureInfo.InvariantCulture)))}\n")))));
+                foreach (string name in new[] { "file.ok021", "file.ok023", "file.ok065", "file.okz01" })
+                    Entry(zip, name, Array.Empty<byte>());
+            }
             return path;
         }
         Entry(zip, "file.ok011", Records(w => { w.Write(0); Phases(w, p => { w.Write((short)1); w.Write((short)p); w.Write(Levels.Length); Lines(w, i => SlsLine(i, p)); }); }));
