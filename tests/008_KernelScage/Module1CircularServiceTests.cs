@@ -55,4 +55,45 @@ public class Module1CircularServiceTests
         Assert.All(levels, l => Assert.True(l.UlsCircularResults.IsValid && l.SlsCircularResults.IsValid));
         Assert.Equal(levels.Max(l => l.UlsCircularResults.MobilizationRateOfBendingStrength), levels[2].UlsCircularResults.MobilizationRateOfBendingStrength);
     }
+
+    [Fact]
+    public void Service4_TheShiftedMomentTakesTheSectionsInsideTheOffsetWindowOnly()
+    {
+        var geometry = new CircularSectionGeometry { Diameter = Length.FromMeters(1) };
+        var phase = new Phase
+        {
+            RefEnvelope = Module1RectangularServiceTests.Envelope(),
+            BendingMode = EnumBendingMode.CombinedBiaxialFlexion,
+            CircularLoadsSection =
+            [
+                new CircularLoadsSection { Level = Length.Zero, UlsTorsor = CircularFixture.Torsor(2, 0.1, 0.1), SlsTorsor = CircularFixture.Torsor(1.5, 0.05) },
+                new CircularLoadsSection { Level = Length.FromMeters(-5), UlsTorsor = CircularFixture.Torsor(2, 0.8, 0.3), SlsTorsor = CircularFixture.Torsor(1.5, 0.5) },
+                new CircularLoadsSection { Level = Length.FromMeters(-10), UlsTorsor = CircularFixture.Torsor(2, 0.1, 0.1), SlsTorsor = CircularFixture.Torsor(1.5, 0.05) }
+            ]
+        };
+        IModule1CircularInput input = new Module1CircularInput
+        {
+            UlsSituation = EnumUlsSituation.Transient,
+            SlsSituation = EnumSlsSituation.Permanent,
+            WallMaterial = CircularFixture.Material(),
+            CircularSection = geometry,
+            CircularCage = CircularFixture.Cage(geometry),
+            PhasesItems = [phase],
+            SigmaSlsZones = Module1RectangularServiceTests.Envelope().SigmaSlsZones,
+            PersonnalizedLevels = [],
+            OffsetLength = Length.FromMeters(1),
+            MaxCalculationStep = Length.FromMeters(2.5),
+            RecalculateShiftedDiagrams = true,
+            DoReinforcedConcreteCalculation = false
+        };
+
+        var (version, code, reply) = KernelRequest.Send(new Module1CircularService(0), 2, w => SerializationUtils.Serialize(input, w));
+
+        Assert.Equal((1, 1), (version, code));
+        var levels = Assert.Single(SerializationUtils.DeSerializeModule1CircularResults(reply, false).CircularPhaseResults).LoadResults;
+        // Each level takes the largest moment from 1 m above to 1 m below it: at −5 m the 0.8 MN·m
+        // of that section; at −10 m the value at −9 m, 0.8 − 0.7 · 0.8 = 0.24 MN·m.
+        Assert.Equal(0.8, levels.Single(l => l.Loads.Level.Meters == -5).Loads.UlsTorsor.MxPos.MeganewtonMeters, 9);
+        Assert.Equal(0.24, levels.Single(l => l.Loads.Level.Meters == -10).Loads.UlsTorsor.MxPos.MeganewtonMeters, 9);
+    }
 }
