@@ -81,4 +81,29 @@ public class PreliminaryDesignServiceTests
         // 0.08 · √23.08 / 500 · 0.6 · 0.8 = 3.69 cm²/m.
         Assert.Equal(4.51, pile.TransversalSteelSection.SquareCentimeters, 2);
     }
+
+    [Fact]
+    public void Service5_ALaterTorsorOfAPileTakesTheLargerDiameterAtItsLowestSufficientRatio()
+    {
+        // At N = 2 MN with five ratios: 0.3 MN·m alone needs 0.5 m at 4 %, 0.35 MN·m alone 0.6 m at
+        // 1.375 %. Read one after the other for the same pile, the pile gets the design of the larger.
+        static CircularTorsorPreliminaryDesign Torsor(double m) => new()
+        {
+            PileName = "P1", Combination = EnumSlsUls.Uls, UlsSituation = EnumUlsSituation.Transient,
+            CircularTorsor = CircularFixture.Torsor(2, m, 0.3)
+        };
+        IModule1CircularPreliminaryDesignInput input = new Module1CircularPreliminaryDesignInput
+        {
+            WallMaterial = CircularFixture.Material(),
+            ResearchParameters = new CircularPreliminaryDesignResearchParameters { RatioSteelNumberOfValues = 5 },
+            CircularTorsorItems = [Torsor(0.3), Torsor(0.35)]
+        };
+
+        var (version, code, reply) = KernelRequest.Send(new CircularPreliminaryDesignService(0), 1, w => SerializationUtils.Serialize(input, w));
+
+        Assert.Equal((1, 1), (version, code));
+        var pile = Assert.Single(SerializationUtils.DeserializeModule1CircularPreliminaryDesignResults(reply).PileAnalysisResultItems);
+        Assert.Equal(0.6, pile.MinimumDiameter.Meters, 9);
+        Assert.Equal(0.01375, pile.LongitudinalMinimumSteelRatio, 9);
+    }
 }
