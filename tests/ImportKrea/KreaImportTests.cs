@@ -168,6 +168,50 @@ public class KreaImportTests : IDisposable
         Assert.Equal((highestLevel, -5d), (levels.Max(), levels.Min()));
     }
 
+    /// <summary>
+    /// The other program's wall at a phase (ProprietesEcran): a phase that switches off the bottom part of the wall, from
+    /// -5 m down to the toe at -10 m, leaves the head at 0 m and raises the toe to -5 m.
+    /// </summary>
+    [Fact]
+    public void SwitchingOffTheBottomOfTheWallRaisesTheToeAndKeepsTheHead()
+    {
+        var project = new KreaProject(new ProjectOptions(), null);
+        var wall = project.DonneesProjet1;
+        wall.ProprietesEcran.CoteTeteEcran.Value = 0;
+        wall.ProprietesEcran.Sections.Add(new SectionEcran { CoteSection = { Value = -5 } });
+        wall.ProprietesEcran.Sections.Add(new SectionEcran { CoteSection = { Value = -10 } });
+        var initial = new KreaPhase(wall.Phasage) { NumeroPhase = 0 };
+        var phase = new KreaPhase(wall.Phasage) { NumeroPhase = 1, PreviousPhaseID = initial.Identifiant };
+        var switchOff = new QuaviFen.Actions.ActionRehausseEcran(phase) { TypeModif = QuaviFen.Actions.ActionRehausseEcran.EnumTypeModifGeometrieEcran.Desactivation };
+        switchOff.NiveauTeteSection.Value = -5;
+        switchOff.NiveauBaseSection.Value = -10;
+        phase.Actions.Add(switchOff);
+        wall.Phasage.Phases.AddRange(new[] { initial, phase });
+
+        Assert.Equal(0, wall.ProprietesEcran.GetTopWallValueIncludingRehausses(phase).Value);
+        Assert.Equal(-5, wall.ProprietesEcran.GetBottomWallValueIncludingApprofondissement(phase).Value);
+    }
+
+    /// <summary>
+    /// The other program's envelopes (ProjectPhasageHelper): a phase flagged as envelope just before the last phase closes
+    /// an envelope, as the import of the flags does (KreaPhasageProvider).
+    /// </summary>
+    [Fact]
+    public void AFlaggedPhaseJustBeforeTheLastClosesAnEnvelope()
+    {
+        var project = new KreaProject(new ProjectOptions(), null);
+        var phasage = project.DonneesProjet1.Phasage;
+        var initial = new KreaPhase(phasage) { NumeroPhase = 0 };
+        var first = new KreaPhase(phasage) { NumeroPhase = 1, PreviousPhaseID = initial.Identifiant };
+        var flagged = new KreaPhase(phasage) { NumeroPhase = 2, PreviousPhaseID = first.Identifiant, Enveloppe = true };
+        var last = new KreaPhase(phasage) { NumeroPhase = 3, PreviousPhaseID = flagged.Identifiant };
+        phasage.Phases.AddRange(new[] { initial, first, flagged, last });
+
+        var envelopes = QuaviFen.Helpers.ProjectPhasageHelper.GetProjectEnveloppes(project);
+
+        Assert.Equal(new[] { (1, 2), (3, 3) }, envelopes.Select(e => (e.Start.NumeroPhase, e.End.NumeroPhase)));
+    }
+
     private sealed class PhaseLocator : ServiceLocatorImplBase
     {
         protected override object DoGetInstance(Type serviceType, string key)
