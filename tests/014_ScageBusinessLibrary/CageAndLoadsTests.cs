@@ -3,6 +3,10 @@ using ScageBusinessLibrary.CircularCage;
 using ScageBusinessLibrary.Loads;
 using ScageBusinessLibrary.Phasage;
 using ScageBusinessLibrary.RectangularCage;
+using ScageBusinessLibrary.Results;
+using ScageBusinessLibrary.Results.Design;
+using ScageBusinessLibrary.Results.Design.Sls;
+using ScageBusinessLibrary.Results.Design.Uls;
 using ScageBusinessLibrary.SharedCage;
 using UnitsNet;
 
@@ -139,5 +143,132 @@ public class CageAndLoadsTests
         Assert.Equal(300, At(-3).Megapascals);
         Assert.Equal(250, At(-7).Megapascals);
         Assert.Equal(0, At(1).Megapascals);
+    }
+
+    private static BarType Ha(int nominalMm, int overallMm, double sectionCm2) =>
+        new($"HA{nominalMm}", "HA", Length.FromMillimeters(nominalMm), Length.FromMillimeters(overallMm), Length.FromMillimeters(10 * nominalMm),
+            Area.FromSquareCentimeters(sectionCm2), Mass.FromKilograms(0.00785 * sectionCm2 * 100));
+
+    /// <summary>
+    /// A 0.9 m × 0.5 m cage in a 0.6 m thick wall (50 mm cover), one element from 0 to −5 m.
+    /// </summary>
+    private static (RectangularCage cage, RectangularCageElement element) NewRectangularCage(int groups)
+    {
+        var cage = new RectangularCage(new RectangularSectionGeometry { Thickness = Length.FromMeters(0.6), Width = Length.FromMeters(1) });
+        cage.SetBarItemsCount(groups, () => new BarGroupPosition(cage));
+        cage.CageProperties.Width = Length.FromMeters(0.9);
+        cage.CageProperties.Thickness = Length.FromMeters(0.5);
+        var element = new RectangularCageElement(cage) { Ztop = Length.Zero, Zbottom = Length.FromMeters(-5) };
+        cage.AddCageElement(element);
+        return (cage, element);
+    }
+
+    private static RectangularLongitudinalBar AddBar(RectangularCageElement element, BarType type, string code, double zbottom)
+    {
+        var bar = new RectangularLongitudinalBar(element, type) { Ztop = Length.Zero, Zbottom = Length.FromMeters(zbottom) };
+        element.AddLongitudinalBar(bar, false);
+        bar.PositionCode = code;
+        return bar;
+    }
+
+    [Fact]
+    public void RectangularBarDesign_AnchorageNotBelowTheMinimum_AndAShortLinePeaksAtMidHeight()
+    {
+        var (cage, element) = NewRectangularCage(5);
+        var line = AddBar(element, Ha(20, 24, 3.142), "L1-5A", -5);
+        var shortLine = AddBar(element, Ha(20, 24, 3.142), "R1-5A", -0.8);
+        cage.ComputeBarPositions();
+        IRectangularLongitudinalBarDesign Design(RectangularLongitudinalBar bars) =>
+            new RectangularLongitudinalBarDesign(bars, cage, Pressure.FromMegapascals(1.2), Pressure.FromMegapascals(500), 1.15);
+
+        // fbd = 2.25 · 1.2 = 2.7 MPa, lbdr = 20 / 4 · (500 / 1.15) / 2.7 = 805.2 mm. With 50 mm cover, k1 = 0.775 and
+        // 0.775 · 0.7 · lbdr = 436.8 mm, below the minimum max(0.6 · lbdr, 10 Ø, 100 mm) = 483.1 mm.
+        var lbd = 0.6 * 5 * 500 / 1.15 / 2.7 / 1000;
+        var points = Design(line).Calculate().OrderByDescending(p => p.Key).ToList();
+        Assert.Equal(new[] { 0, -lbd, -5 + lbd, -5 }, points.Select(p => Math.Round(p.Key.Meters, 6)).ToArray(), new RoundedComparer());
+        Assert.Equal(5 * 3.142, points[1].Value.SquareCentimeters, 6);
+
+        // The 0.8 m line is shorter than 2 lbd: no level gets the full 15.71 cm², the peak is at mid-height.
+        var shortPoints = Design(shortLine).Calculate().OrderByDescending(p => p.Key).ToList();
+        Assert.Equal(new[] { 0, -0.4, -0.8 }, shortPoints.Select(p => p.Key.Meters).ToArray(), new RoundedComparer());
+        Assert.Equal(5 * 3.142 * 0.4 / lbd, shortPoints[1].Value.SquareCentimeters, 6);
+    }
+
+    [Fact]
+    public void CircularBarDesign_AShortBarLinePeaksAtMidHeight_WithTheMinimumAnchorage()
+    {
+        var (cage, element) = NewCage();
+        var bars = new CircularLongitudinalBar(element, new CircularLongitudinalBarWizard(Ha(20, 24, 3.142)) { N = 10, Position = Length.FromMillimeters(50) })
+        {
+            Ztop = Length.FromMeters(10),
+            Zbottom = Length.FromMeters(9.2)
+        };
+        bars.CreateBarsUsingWizard(cage.WallGeom);
+
+        // alpha1 = 1 − 0.15 · (50 − 20) / 20 = 0.775, so 0.775 · 0.7 · lbdRef is below the minimum
+        // 0.6 · lbdRef = 0.6 · 805.2 = 483.1 mm; the 0.8 m line is shorter than 2 lbd.
+        var lbd = 0.6 * 5 * 500 / 1.15 / 2.7 / 1000;
+        var points = new CircularLongitudinalBarDesign(bars, Pressure.FromMegapascals(1.2), Pressure.FromMegapascals(500), 1.15)
+            .Calculate().OrderByDescending(p => p.Key).ToList();
+
+        Assert.Equal(new[] { 10, 9.6, 9.2 }, points.Select(p => p.Key.Meters).ToArray(), new RoundedComparer());
+        Assert.Equal(10 * 3.142 * 0.4 / lbd, points[1].Value.SquareCentimeters, 6);
+    }
+
+    [Fact]
+    public void RectangularCage_WithASingleBarGroup_PlacesItAtTheFirstCentre()
+    {
+        var (cage, element) = NewRectangularCage(1);
+        AddBar(element, Ha(20, 24, 3.142), "L1A", -5);
+
+        cage.ComputeBarPositions();
+
+        Assert.Equal(0, cage.BarGroupPositionItems[0].LeftPosition.Meters, 9);
+    }
+
+    [Fact]
+    public void RectangularCage_CopiedFromAnotherCase_ChangesItsOwnGroupsThroughItsProperties()
+    {
+        var (source, element) = NewRectangularCage(2);
+        AddBar(element, Ha(20, 24, 3.142), "L1-2A", -5);
+        var copy = new RectangularCage(new RectangularSectionGeometry { Thickness = Length.FromMeters(0.6), Width = Length.FromMeters(1) });
+        copy.CopyFrom(source);
+
+        // The cage editor sets the number of groups on the cage its properties belong to.
+        copy.CageProperties.ParentCage.SetBarItemsCount(3, () => new BarGroupPosition(copy.CageProperties.ParentCage));
+
+        Assert.Equal(3, copy.BarGroupPositionItems.Count);
+        Assert.Equal(2, source.BarGroupPositionItems.Count);
+    }
+
+    [Fact]
+    public void BarGroupWidth_KeepsLargerUpperBarsOfTheTwoColumnsApart()
+    {
+        var (cage, element) = NewRectangularCage(2);
+        AddBar(element, Ha(10, 12, 0.785), "L1A;1B", -5);
+        AddBar(element, Ha(32, 36, 8.042), "L1C;1D", -5);
+
+        // The lower HA10 (12 mm) would touch 12 mm apart, but the HA32 (36 mm) above them need 36 mm.
+        Assert.Equal(36, cage.BarGroupPositionItems[0].GetGroupWidth(global::ScageBusinessLibrary.Shared.EnumSide.Left, 1).Millimeters, 9);
+    }
+
+    [Fact]
+    public void LoadsSectionResults_CopyOfADesignWithoutSlsChecks_KeepsSteelPositions()
+    {
+        // A design result whose SLS checks were never run (parts left null), as module 1 gives.
+        var design = new SectionDesignResults { Uls = new SectionDesignResultsUls(), Sls = new SectionDesignResultsSls() };
+        var source = new LoadsSectionResults { Results = new SectionResults { Design = design } };
+        source.SteelPositions.Dbottom = Length.FromMeters(0.05);
+
+        var copy = new LoadsSectionResults(source);
+
+        Assert.Equal(0.05, copy.SteelPositions.Dbottom.Meters);
+        Assert.Null(copy.Results.SlsCheck.CrackResults);
+    }
+
+    private sealed class RoundedComparer : IEqualityComparer<double>
+    {
+        public bool Equals(double x, double y) => Math.Abs(x - y) < 1e-6;
+        public int GetHashCode(double obj) => 0;
     }
 }
