@@ -145,6 +145,22 @@ public class CageAndLoadsTests
         Assert.Equal(0, At(1).Megapascals);
     }
 
+    [Fact]
+    public void Phasage_GoingRectangular_RenumbersTheKeptSourcesSoANewSourceGetsAFreshNumber()
+    {
+        var phasage = new Phasage();
+        foreach (var type in new[] { EnumPhaseSourceType.Foxta, EnumPhaseSourceType.Excel, EnumPhaseSourceType.Krea })
+        {
+            phasage.AddPhaseSource(new PhaseSource { PhaseSourceType = type });
+        }
+
+        phasage.RemoveNonRectangularPhaseSources();
+        phasage.AddPhaseSource(new PhaseSource { PhaseSourceType = EnumPhaseSourceType.Excel });
+
+        // Phases are saved against their source's number, so the numbers must stay distinct.
+        Assert.Equal(new[] { 1, 2, 3 }, phasage.PhaseSources.Select(source => source.Number));
+    }
+
     private static BarType Ha(int nominalMm, int overallMm, double sectionCm2) =>
         new($"HA{nominalMm}", "HA", Length.FromMillimeters(nominalMm), Length.FromMillimeters(overallMm), Length.FromMillimeters(10 * nominalMm),
             Area.FromSquareCentimeters(sectionCm2), Mass.FromKilograms(0.00785 * sectionCm2 * 100));
