@@ -260,8 +260,7 @@ namespace KreaV6Provider.Krea
 
         void ChargeResultatsCombinaisonsTableauxELU(ZipArchive zip1, ResultatsCombinaisons result, List<int> listePhasesCombinaisons, QuaviFen.Phase phaseMere)
         {
-            // In binary mode the ELU entries created up front are filled in place; in text mode
-            // new entries are appended to the lists instead.
+            // In both modes the ELU entries created up front are filled in place.
             if (_estBinaire == true)
             {
                 bool isDouble = _project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.DoubleEcran;
@@ -315,21 +314,12 @@ namespace KreaV6Provider.Krea
                             {
                                 List<ResultatsELU> resultatElu = tabEcran == 1 ? result.ResultatEcran1.ResultatsELU : result.ResultatEcran2.ResultatsELU;
 
-                                // Same rule as the ELS table: a new entry starts on a phase change
-                                // or when the same phase switches to screen 2.
+                                // Same rule as the ELS table: the target entry changes on a phase
+                                // change or when the same phase switches to screen 2.
                                 if (tabPhaseInt != iPhaseCourantDansInfos || (iEcranCourantDansInfos != tabEcran && tabEcran == 2))
                                 {
                                     iPhaseCourantDansInfos = tabPhaseInt;
-                                    if (phaseMere.EcranConsole == true)
-                                    {
-                                        resultatElu.Add(new ResultatsELUMEL());
-                                    }
-                                    else
-                                    {
-                                        resultatElu.Add(new ResultatsELUMISS());
-                                    }
-
-                                    idxElu = resultatElu.Count - 1;
+                                    idxElu = listePhasesCombinaisons.IndexOf(tabPhaseInt);
                                     iEcranCourantDansInfos = tabEcran;
                                 }
 
@@ -568,16 +558,16 @@ namespace KreaV6Provider.Krea
                             int iCote = reader.ReadInt16();
                             int nbLigne = reader.ReadInt16();
 
-                            // A header with zero lines neither advances the entry index nor
-                            // creates a list.
+                            if (listePhasesCombinaisons.Contains(iPhase) && iPhase != iPhaseCourantDansInfos)
+                            {
+                                idxResultatsELU++;
+                                iPhaseCourantDansInfos = iPhase;
+                            }
+
+                            // A header with zero lines advances the entry index but creates no
+                            // list.
                             if (listePhasesCombinaisons.Contains(iPhase) && nbLigne > 0)
                             {
-                                if (iPhase != iPhaseCourantDansInfos)
-                                {
-                                    idxResultatsELU++;
-                                    iPhaseCourantDansInfos = iPhase;
-                                }
-
                                 resultatsELU = iEcran == 1 ? (ResultatsELUMISS)result.ResultatEcran1.ResultatsELU[idxResultatsELU] : (ResultatsELUMISS)result.ResultatEcran2.ResultatsELU[idxResultatsELU];
 
                                 if (resultatsELU.VerifBilanKranz.LignesVerifBilanKranz == null)

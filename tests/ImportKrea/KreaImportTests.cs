@@ -90,6 +90,22 @@ public class KreaImportTests : IDisposable
     }
 
     [Fact]
+    public void ARequestedLoadCombinationOfATextArchiveWithUlsChecksHasItsUlsEfforts()
+    {
+        string file = WriteProject(ulsTable: true, combination: true, text: true);
+        var source = new PhaseSource { KreaPhaseSourceFile = file, Number = 1 };
+        ServiceLocator.SetLocatorProvider(() => new PhaseLocator());
+        var provider = new KreaV6Provider.KreaPhasageProvider(source);
+        var combination = provider.ExtractPhases(null, out _)[1];
+
+        var sections = provider.GetCircularResults(combination, Length.FromMeters(1), Length.FromMeters(1), out _, out var limitState);
+
+        Assert.Equal(EnumLimitState.Sls_Uls, limitState);
+        Assert.Equal(40 * 2, sections[1].SlsTorsor.MyPos.KilonewtonMeters, 6);
+        Assert.Equal(40 * 2 * 1.35, sections[1].UlsTorsor.MyPos.KilonewtonMeters, 6);
+    }
+
+    [Fact]
     public void ATextArchiveIsReadToo()
     {
         string file = WriteProject(ulsTable: false, text: true);
@@ -152,6 +168,50 @@ public class KreaImportTests : IDisposable
         Assert.Equal((highestLevel, -5d), (levels.Max(), levels.Min()));
     }
 
+    /// <summary>
+    /// The other program's wall at a phase (ProprietesEcran): a phase that switches off the bottom part of the wall, from
+    /// -5 m down to the toe at -10 m, leaves the head at 0 m and raises the toe to -5 m.
+    /// </summary>
+    [Fact]
+    public void SwitchingOffTheBottomOfTheWallRaisesTheToeAndKeepsTheHead()
+    {
+        var project = new KreaProject(new ProjectOptions(), null);
+        var wall = project.DonneesProjet1;
+        wall.ProprietesEcran.CoteTeteEcran.Value = 0;
+        wall.ProprietesEcran.Sections.Add(new SectionEcran { CoteSection = { Value = -5 } });
+        wall.ProprietesEcran.Sections.Add(new SectionEcran { CoteSection = { Value = -10 } });
+        var initial = new KreaPhase(wall.Phasage) { NumeroPhase = 0 };
+        var phase = new KreaPhase(wall.Phasage) { NumeroPhase = 1, PreviousPhaseID = initial.Identifiant };
+        var switchOff = new QuaviFen.Actions.ActionRehausseEcran(phase) { TypeModif = QuaviFen.Actions.ActionRehausseEcran.EnumTypeModifGeometrieEcran.Desactivation };
+        switchOff.NiveauTeteSection.Value = -5;
+        switchOff.NiveauBaseSection.Value = -10;
+        phase.Actions.Add(switchOff);
+        wall.Phasage.Phases.AddRange(new[] { initial, phase });
+
+        Assert.Equal(0, wall.ProprietesEcran.GetTopWallValueIncludingRehausses(phase).Value);
+        Assert.Equal(-5, wall.ProprietesEcran.GetBottomWallValueIncludingApprofondissement(phase).Value);
+    }
+
+    /// <summary>
+    /// The other program's envelopes (ProjectPhasageHelper): a phase flagged as envelope just before the last phase closes
+    /// an envelope, as the import of the flags does (KreaPhasageProvider).
+    /// </summary>
+    [Fact]
+    public void AFlaggedPhaseJustBeforeTheLastClosesAnEnvelope()
+    {
+        var project = new KreaProject(new ProjectOptions(), null);
+        var phasage = project.DonneesProjet1.Phasage;
+        var initial = new KreaPhase(phasage) { NumeroPhase = 0 };
+        var first = new KreaPhase(phasage) { NumeroPhase = 1, PreviousPhaseID = initial.Identifiant };
+        var flagged = new KreaPhase(phasage) { NumeroPhase = 2, PreviousPhaseID = first.Identifiant, Enveloppe = true };
+        var last = new KreaPhase(phasage) { NumeroPhase = 3, PreviousPhaseID = flagged.Identifiant };
+        phasage.Phases.AddRange(new[] { initial, first, flagged, last });
+
+        var envelopes = QuaviFen.Helpers.ProjectPhasageHelper.GetProjectEnveloppes(project);
+
+        Assert.Equal(new[] { (1, 2), (3, 3) }, envelopes.Select(e => (e.Start.NumeroPhase, e.End.NumeroPhase)));
+    }
+
     private sealed class PhaseLocator : ServiceLocatorImplBase
     {
         protected override object DoGetInstance(Type serviceType, string key)
@@ -165,7 +225,7 @@ public class KreaImportTests : IDisposable
     private string WriteProject(bool ulsTable, bool combination = false, bool text = false, string extension = "K6P")
     {
         string path = Path.Combine(_dir, "wall." + extension);
-        var project = new KreaProject(new ProjectOptions { EffectuerVerificationsELU = !text }, null) { ProjectFilePath = path, LastCalculation = "2026-01-01 10:00" };
+        var project = new KreaProject(new ProjectOptions { EffectuerVerificationsELU = !text || ulsTable }, null) { ProjectFilePath = path, LastCalculation = "2026-01-01 10:00" };
         if (combination)
         {
             // Combination 1 requested for phase 1: the engine computes it as the phase after the last one, 3.
@@ -196,6 +256,19 @@ public class KreaImportTests : IDisposable
                 $"{p} 1 0 0 {string.Join(" ", SlsLine(i, p).Take(20).Select(v => v.ToString(System.Globalization.CultureInfo.InvariantCulture)))} 0 0 0\n")))));
             Entry(zip, "file.ok013", Encoding.ASCII.GetBytes(string.Concat(_archivePhases.Select(p => $"{p} 1 100 50 300 200 3 4\n"))));
             Entry(zip, "file.ok015", Array.Empty<byte>());
+            if (ulsTable)
+            {
+                // ULS in text: two ok061 lines a phase (phase and wall, then justified and vertical resultant), four
+                // ok081 and ok071 lines a phase (read for cantilever walls only), ok062 lines as those of ok011 with
+                // the 39 values of a ULS line.
+                Entry(zip, "file.ok061", Encoding.ASCII.GetBytes(string.Concat(_archivePhases.Select(p => $"{p} 1\n1 250\n"))));
+                foreach (string name in new[] { "file.ok081", "file.ok071" })
+                    Entry(zip, name, Encoding.ASCII.GetBytes(string.Concat(_archivePhases.Where(p => p < 3).Select(p => $"{p} 1\n0 0\n0 0\n0 0\n"))));
+                Entry(zip, "file.ok062", Encoding.ASCII.GetBytes(string.Concat(_archivePhases.SelectMany(p => Enumerable.Range(0, Levels.Length).Select(i =>
+                    $"{p} 1 0 0 {string.Join(" ", UlsLine(new BinaryWriter(Stream.Null), i, p).Select(v => v.ToString(System.Globalization.CultureInfo.InvariantCulture)))}\n")))));
+                foreach (string name in new[] { "file.ok021", "file.ok023", "file.ok065", "file.okz01" })
+                    Entry(zip, name, Array.Empty<byte>());
+            }
             return path;
         }
         Entry(zip, "file.ok011", Records(w => { w.Write(0); Phases(w, p => { w.Write((short)1); w.Write((short)p); w.Write(Levels.Length); Lines(w, i => SlsLine(i, p)); }); }));

@@ -517,7 +517,7 @@ public class InteractionDiagramGeneratorPreliminaryDesignResultViewModel
 
     protected IScageProject Project => _context.ProjectCaseManager.CurrentCase.ScageProject;
 
-    protected bool HasChanged => Project.CircularPreliminaryDesign.PilePreliminaryDesignResults != null && Project.CircularPreliminaryDesign.CircularPreliminaryDesignInteractionDiagramHasChanged;
+    protected bool HasChanged => Project.CircularPreliminaryDesign.CircularPreliminaryDesignInteractionDiagramHasChanged;
 
     public string SelectedSlsSituationName => LocalizationProvider.Get($"{nameof(EnumSlsSituation)}_{_selectedSlsSituation}");
 
@@ -724,7 +724,7 @@ public class InteractionDiagramGeneratorPreliminaryDesignResultViewModel
         var requestId = Interlocked.Increment(ref _reloadInteractionDiagramsRequestId);
         // Blocking here keeps the charts in step with the selection for callers that read them
         // right after this method returns.
-        ReloadInteractionDiagramsAsync(requestId).GetAwaiter().GetResult();
+        Task.Run(() => ReloadInteractionDiagramsAsync(requestId)).GetAwaiter().GetResult();
 
         Refresh();
     }
@@ -792,10 +792,10 @@ public class InteractionDiagramGeneratorPreliminaryDesignResultViewModel
 
         var helperUls = GetUlsDiagramChartHelper();
         var helperSls = GetSlsDiagramChartHelper();
-        // GetRatio lets the helper label each curve with its steel ratio when several are drawn
-        // together.
-        helperUls.GetRatio = x => x.SteelRatio;
-        helperSls.GetRatio = x => x.SteelRatio;
+        // GetRatio lets the helper label each curve with its steel ratio in percent when several
+        // are drawn together.
+        helperUls.GetRatio = x => x.SteelRatio * 100;
+        helperSls.GetRatio = x => x.SteelRatio * 100;
 
         await Task.Run(async () =>
             await helperUls.UpdateInteractionDiagramAsync(UlsInteractionDiagram, resLine.SteelRatioAnalysisResults));
@@ -984,7 +984,7 @@ public class InteractionDiagramGeneratorPreliminaryDesignResultViewModel
     {
         // Results are shown first, then the diagram reload they started is awaited, so both are
         // finished when this returns.
-        ReloadResults().Wait();
+        Task.Run(() => ReloadResults()).Wait();
         WaitPendingInteractionDiagramsReload();
     }
 
