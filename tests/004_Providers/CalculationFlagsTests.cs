@@ -34,7 +34,7 @@ public class CalculationFlagsTests
     }
 
     /// <summary>
-    /// Job 10: after an offset edit (MainViewModel flags the envelope's shifted curves), the
+    /// After an offset edit (MainViewModel flags the envelope's shifted curves), the
     /// calculation recalculates them and clears the flag, so the calculation details' guard
     /// (shifted curves or envelope changed) lets the chart be drawn once the results are loaded.
     /// </summary>
@@ -83,7 +83,7 @@ public class CalculationFlagsTests
     }
 
     /// <summary>
-    /// Jobs 14 and 15: a preliminary-design project has no envelope; the calculation runs the pile
+    /// A preliminary-design project has no envelope; the calculation runs the pile
     /// design and the interaction diagrams, stores both and clears both changed-flags, which the
     /// result tabs and the synthesis export wait on.
     /// </summary>

@@ -68,7 +68,7 @@ public class CalculationTests
     }
 
     /// <summary>
-    /// Job 8: module 1 of a rectangular wall gives results along the whole wall, stored for the
+    /// Module 1 of a rectangular wall gives results along the whole wall, stored for the
     /// envelope in the project's result file where the steel-sections tab reads them.
     /// </summary>
     [Fact]
@@ -110,7 +110,7 @@ public class CalculationTests
     }
 
     /// <summary>
-    /// Jobs 7 and 8 in feet: the rectangular wall of the test above, its geometry in feet and its
+    /// In feet: the rectangular wall of the test above, its geometry in feet and its
     /// loads read from `ft` sheets (levels in ft, moments in kip·ft per ft, times the 1 m of wall),
     /// gives the same steel.
     /// </summary>
@@ -157,7 +157,7 @@ public class CalculationTests
     }
 
     /// <summary>
-    /// Job 9: module 1 of a circular pile gives one result per phase of the envelope.
+    /// Module 1 of a circular pile gives one result per phase of the envelope.
     /// </summary>
     [Fact]
     public async Task CircularPileModule1StoresResults()
@@ -203,7 +203,7 @@ public class CalculationTests
     }
 
     /// <summary>
-    /// Job 11: the section calculator sends its line to service 0, gets one result back and finds
+    /// The section calculator sends its line to service 0, gets one result back and finds
     /// it again in the result file.
     /// </summary>
     [Fact]

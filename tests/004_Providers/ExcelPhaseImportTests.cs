@@ -47,7 +47,7 @@ public class ExcelPhaseImportTests
     }
 
     /// <summary>
-    /// Job 7: the sheet becomes a phase and its rows loads sections, the moment split by sign.
+    /// The sheet becomes a phase and its rows loads sections, the moment split by sign.
     /// </summary>
     [Fact]
     public void SpreadsheetSheetBecomesAPhaseWithItsLoads()

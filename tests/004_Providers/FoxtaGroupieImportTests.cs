@@ -7,7 +7,7 @@ using UnitsNet;
 namespace Tests.Providers;
 
 /// <summary>
-/// Job 7: a pile group (Groupie) variant of the foundation program, one .sci file per pile, listed as the creation
+/// A pile group (Groupie) variant of the foundation program, one .sci file per pile, listed as the creation
 /// wizard lists it (FoxtaProject.LoadPhaseSource), then read through PhasageInfosProvider for the chosen pile and head load.
 /// </summary>
 public class FoxtaGroupieImportTests
@@ -55,7 +55,7 @@ public class FoxtaGroupieImportTests
     }
 
     /// <summary>
-    /// Job 7: a circular project's phase read from a group variant is read again after its pile's file is gone; the
+    /// A circular project's phase read from a group variant is read again after its pile's file is gone; the
     /// phase is left without loads rather than keeping those of the former import.
     /// </summary>
     [Fact]

@@ -5,7 +5,7 @@ namespace Tests.Providers;
 public class LicenceTests
 {
     /// <summary>
-    /// Job 17: with no dongle the login finds no licence, reports why, and every check refuses.
+    /// With no dongle the login finds no licence, reports why, and every check refuses.
     /// </summary>
     [Fact]
     public void LoginWithoutKeyRefuses()

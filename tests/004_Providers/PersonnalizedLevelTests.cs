@@ -8,7 +8,7 @@ using UnitsNet;
 namespace Tests.Providers;
 
 /// <summary>
-/// Job 9: a personalised level at 0 m, a pile's commonest head level, is a level and not "no level".
+/// A personalised level at 0 m, a pile's commonest head level, is a level and not "no level".
 /// </summary>
 public class PersonnalizedLevelTests
 {

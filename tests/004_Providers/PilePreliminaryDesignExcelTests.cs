@@ -11,7 +11,7 @@ using UnitsNet;
 namespace Tests.Providers;
 
 /// <summary>
-/// Job 14: pile torsors read from the "Torsors" sheet of a workbook, as the pile preliminary
+/// Pile torsors read from the "Torsors" sheet of a workbook, as the pile preliminary
 /// design tab imports them, and the synthesis table written as the result tab exports it.
 /// </summary>
 public class PilePreliminaryDesignExcelTests

@@ -13,7 +13,7 @@ namespace Tests.Providers;
 public class ProjectFileTests
 {
     /// <summary>
-    /// Job 3/4: a project saved to a .scg file opens again with its section, materials, phasage
+    /// A project saved to a .scg file opens again with its section, materials, phasage
     /// (envelope, phase and loads), calculator lines and options as they were.
     /// </summary>
     [Fact]

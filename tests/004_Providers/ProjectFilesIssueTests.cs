@@ -24,7 +24,7 @@ public class ProjectFilesIssueTests
     }
 
     /// <summary>
-    /// Job 3/4: a circular project whose phase holds SLS results (with a crack opening) is saved,
+    /// A circular project whose phase holds SLS results (with a crack opening) is saved,
     /// opened again, and saved again to the same file content.
     /// </summary>
     [Fact]
@@ -75,7 +75,7 @@ public class ProjectFilesIssueTests
     }
 
     /// <summary>
-    /// Job 3/4: a circular project's saved results open again: an envelope's circular cage results, and a phase's
+    /// A circular project's saved results open again: an envelope's circular cage results, and a phase's
     /// ULS shear results and interaction diagram points, each written in its own child element.
     /// </summary>
     [Fact]
@@ -127,7 +127,7 @@ public class ProjectFilesIssueTests
     }
 
     /// <summary>
-    /// Job 3/4: a stirrup whose bar type offers no folding is saved without one and reads back without one.
+    /// A stirrup whose bar type offers no folding is saved without one and reads back without one.
     /// </summary>
     [Fact]
     public void StirrupWithoutFoldingReopensWithoutFolding()
@@ -151,7 +151,7 @@ public class ProjectFilesIssueTests
     }
 
     /// <summary>
-    /// Job 1/4: the example shipped in 013's Exemples folder (copied beside the program, where the
+    /// The example shipped in 013's Exemples folder (copied beside the program, where the
     /// welcome page's Examples opens) is a rectangular wall with one envelope and its phase loads,
     /// and opens through the program's open path; each offered language has its manual page, and
     /// each page a help button opens ships.

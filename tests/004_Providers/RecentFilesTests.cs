@@ -3,7 +3,7 @@ using Providers;
 namespace Tests.Providers;
 
 /// <summary>
-/// Job 24: the recent files of recentfiles.bin in the program folder, as the main page records an
+/// The recent files of recentfiles.bin in the program folder, as the main page records an
 /// open or a save and the welcome page flips a favourite.
 /// </summary>
 public class RecentFilesTests

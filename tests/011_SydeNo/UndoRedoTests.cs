@@ -4,7 +4,7 @@ using SydeNo.ViewModels;
 namespace Tests.SydeNo;
 
 /// <summary>
-/// Undo and redo of an edit through UndoRedoVm's commands (job 22). The view model's constructor builds WPF
+/// Undo and redo of an edit through UndoRedoVm's commands. The view model's constructor builds WPF
 /// command bindings, so the test view model is made without it and given its own undo root; the stack-changed
 /// handlers (which refresh WPF collection views, then re-check Redo) are not reached here.
 /// </summary>

@@ -17,7 +17,7 @@ using ViewModels.Helpers;
 namespace Tests.Scage;
 
 /// <summary>
-/// Job 18: sealing writes the referential of a calculated project next to it; validation extracts
+/// Sealing writes the referential of a calculated project next to it; validation extracts
 /// the project's values again and compares them with the sealed ones.
 /// </summary>
 public class ScientificValidationTests

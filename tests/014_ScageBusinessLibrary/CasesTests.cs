@@ -13,7 +13,7 @@ using ViewModels.Shared;
 namespace Tests.ScageBusinessLibrary;
 
 /// <summary>
-/// Job 5: cases added, cloned, made favourite, reordered and deleted the way the case manager page
+/// Cases added, cloned, made favourite, reordered and deleted the way the case manager page
 /// does it, and the project infos of the properties page, all kept through a save and an open.
 /// </summary>
 public class CasesTests

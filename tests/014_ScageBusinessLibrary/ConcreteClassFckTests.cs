@@ -5,7 +5,7 @@ namespace Tests.ScageBusinessLibrary;
 public class ConcreteClassFckTests
 {
     /// <summary>
-    /// Job 6: choosing a concrete class on the materials page (the view model sets the design
+    /// Choosing a concrete class on the materials page (the view model sets the design
     /// parameters' ConcreteName) gives the class's Fck, and the values derived from it follow.
     /// </summary>
     [Fact]

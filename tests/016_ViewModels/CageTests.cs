@@ -15,7 +15,7 @@ namespace Tests.ViewModels;
 public class CageTests
 {
     /// <summary>
-    /// Job 13: a cage element is copied through its file form into the element the factory makes.
+    /// A cage element is copied through its file form into the element the factory makes.
     /// </summary>
     [Fact]
     public void CloneCopiesACageElementIntoANewOne()
@@ -32,7 +32,7 @@ public class CageTests
     }
 
     /// <summary>
-    /// Job 12: the cage results chart marks a level in error where the steel the cage gives,
+    /// The cage results chart marks a level in error where the steel the cage gives,
     /// interpolated between its levels, is below the needed steel, and where the cage gives none.
     /// </summary>
     [Fact]
@@ -50,7 +50,7 @@ public class CageTests
     }
 
     /// <summary>
-    /// Job 13: the circular cage listing's steel total counts every ring of every level, as the
+    /// The circular cage listing's steel total counts every ring of every level, as the
     /// cage's own mass does.
     /// </summary>
     [Fact]

@@ -6,7 +6,7 @@ using ViewModels.Shared.MinimumSteelSection;
 namespace Tests.ViewModels;
 
 /// <summary>
-/// Job 8: the minimum steel lines of the steel-sections tab, As,min = max(0.26 fctm/fyk, 0.0013)·b·d
+/// The minimum steel lines of the steel-sections tab, As,min = max(0.26 fctm/fyk, 0.0013)·b·d
 /// for each face with its own depth d, and 0.08 √fck/fyk·b transversally.
 /// </summary>
 public class MinimumSteelTests

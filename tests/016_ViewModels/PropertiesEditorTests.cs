@@ -9,7 +9,7 @@ using ViewModels.ViewModel.Properties;
 namespace Tests.ViewModels;
 
 /// <summary>
-/// Jobs 5 and 22: the project properties' number of bars per group, changed then undone through
+/// The project properties' number of bars per group, changed then undone through
 /// UndoRedoVm's command. (The view model is made without its constructor and given its own undo
 /// root, as in UndoRedoTests; its setter saves the options file at its place, as the program does.)
 /// </summary>

@@ -19,7 +19,7 @@ public class ImportKreaCollection
 }
 
 /// <summary>
-/// Job 7: a project file of the other program (.K6P, XML) and its result archive (.K6R, binary records) made here, then
+/// A project file of the other program (.K6P, XML) and its result archive (.K6R, binary records) made here, then
 /// read through 004's PhasageInfosProvider (whose KreaPhasageInfosProvider picks 005's provider by the extension), down
 /// to the phases and the ULS/SLS efforts per level. V4 and V5 files (.K4P/.K4R, .K5P/.K5R) are read in the same layout.
 /// </summary>
@@ -133,7 +133,7 @@ public class KreaImportTests : IDisposable
     }
 
     /// <summary>
-    /// Job 7 through the program's import (LoadsResultsService) of a saved and reopened project, its phase levels from
+    /// Through the program's import (LoadsResultsService) of a saved and reopened project, its phase levels from
     /// 5 m down to -5 m: an import top typed at 0 m, the usual ground level, keeps every level above 0 m out, and
     /// bounds never set keep every level.
     /// </summary>

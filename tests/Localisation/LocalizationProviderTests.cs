@@ -6,7 +6,7 @@ using WPFLocalizeExtension.Engine;
 namespace Tests.Localisation;
 
 /// <summary>
-/// Job 23: strings come from the Strings resources of the Resources assembly, and a language
+/// Strings come from the Strings resources of the Resources assembly, and a language
 /// change sets the UI culture the look-ups use.
 /// </summary>
 public class LocalizationProviderTests
