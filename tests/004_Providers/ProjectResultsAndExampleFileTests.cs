@@ -12,7 +12,7 @@ using UnitsNet;
 
 namespace Tests.Providers;
 
-public class ProjectFilesIssueTests
+public class ProjectResultsAndExampleFileTests
 {
     private static IScageFile Open(string path)
     {
