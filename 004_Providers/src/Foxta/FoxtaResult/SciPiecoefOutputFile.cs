@@ -53,16 +53,16 @@ namespace Providers.Foxta.FoxtaResult
 
                 // The first header field drives the row count per block and the second the number
                 // of blocks to walk through.
-                int MultiloadCaseNb = int.Parse(splittedLine[0], CultureInfo.InvariantCulture);
-                int NbOfTransvLines = int.Parse(splittedLine[1], CultureInfo.InvariantCulture);
+                int NbOfTransvLines = int.Parse(splittedLine[0], CultureInfo.InvariantCulture);
+                int MultiloadCaseNb = int.Parse(splittedLine[1], CultureInfo.InvariantCulture);
 
                 // Each block is expected to hold three rows per line minus one line, so a first
                 // field of 4 gives 9 rows.
-                int LinesToBeSkipped = (MultiloadCaseNb - 1) * 3; // Lignes de resultats valeurs trasversales
+                int LinesToBeSkipped = (NbOfTransvLines - 1) * 3; // Lignes de resultats valeurs trasversales
 
                 columnFormatPattern = OPTIONAL_TAB + MIXED + TAB + MIXED + TAB + MIXED + TAB + MIXED + TAB + MIXED + TAB + MIXED + TAB + MIXED + OPTIONAL_TAB;
 
-                for (int MultiloadCaseIndex = 0; MultiloadCaseIndex < NbOfTransvLines; MultiloadCaseIndex++)
+                for (int MultiloadCaseIndex = 0; MultiloadCaseIndex < MultiloadCaseNb; MultiloadCaseIndex++)
                 {
                     int LineIndex = 0;
                     // Every block is consumed in turn, so the stream stays aligned to the start of
