@@ -493,16 +493,16 @@ namespace ViewModels.ViewModel.SlsChecks
                 return;
             }
 
-            // The validity band is the first and last section levels of the domain widened by 0.2
-            // m on each side. This assumes the list holds at least one section, ordered by level.
-            var yminvalidity = Project.Cage.CageResults.EnvelopeResults.SectionValidityDomain[0].Level - Length.FromMeters(0.2);
-            var ymaxvalidity = Project.Cage.CageResults.EnvelopeResults.SectionValidityDomain[Project.Cage.CageResults.EnvelopeResults.SectionValidityDomain.Count - 1].Level + Length.FromMeters(0.2);
+            // Sections are in descending level order, so each level limit lies 0.2 m inside the first
+            // or last section level. This assumes the list holds at least one section.
+            var firstLevelLimit = Project.Cage.CageResults.EnvelopeResults.SectionValidityDomain[0].Level - Length.FromMeters(0.2);
+            var lastLevelLimit = Project.Cage.CageResults.EnvelopeResults.SectionValidityDomain[Project.Cage.CageResults.EnvelopeResults.SectionValidityDomain.Count - 1].Level + Length.FromMeters(0.2);
             foreach (var section in Project.Cage.CageResults.EnvelopeResults.SectionValidityDomain)
             {
                 // Depths are converted to the display unit and rounded to 2 decimals, so that
                 // points of different series line up in the table rows.
                 var y = Math.Round(DataFormatter.Formater(section.Level, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem), 2);
-                if (section.Level > yminvalidity || section.Level < ymaxvalidity)
+                if (section.Level > firstLevelLimit || section.Level < lastLevelLimit)
                 {
                     // Points outside the test are drawn at x = 0 rather than skipped. This keeps
                     // one point per section in every series, so the series line up row by row in
@@ -644,7 +644,7 @@ namespace ViewModels.ViewModel.SlsChecks
                         // xValue is the depth coordinate (the y of the point), despite its name.
                         // Every chart plots depth on the vertical axis.
                         var xValue = Math.Round(DataFormatter.Formater(loadResult.Loads.Level, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem), 2);
-                        if (loadResult.Loads.Level > yminvalidity || loadResult.Loads.Level < ymaxvalidity)
+                        if (loadResult.Loads.Level > firstLevelLimit || loadResult.Loads.Level < lastLevelLimit)
                         {
                             serieMomentMinus.DataPointValues.Add(new DataPoint(0, xValue));
                             serieMomentPlus.DataPointValues.Add(new DataPoint(0, xValue));
