@@ -9,15 +9,15 @@ namespace KernelSteel.SteelSheetPile
         {
             // The plastic reduction factor scales the bending resistance; RhoP is always 1.0 for
             // sections that are not Formed.
-            double num = steelSectionEC35.RhoP * steelSectionEC35.McRd;
+            double mcRd = steelSectionEC35.RhoP * steelSectionEC35.McRd;
             return new ResultsBending
             {
                 Wused = steelSectionEC35.W,
                 Needed = loadCase.MEdAbs != 0.0,
-                McRd = num,
-                Valid = loadCase.MEdAbs <= num,
-                Sf = (loadCase.MEdAbs != 0.0) ? (num / loadCase.MEdAbs) : 999.0,
-                Uf = GetUf(loadCase, num)
+                McRd = mcRd,
+                Valid = loadCase.MEdAbs <= mcRd,
+                Sf = (loadCase.MEdAbs != 0.0) ? (mcRd / loadCase.MEdAbs) : 999.0,
+                Uf = GetUf(loadCase, mcRd)
             };
         }
 

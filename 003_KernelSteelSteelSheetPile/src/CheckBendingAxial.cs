@@ -9,32 +9,32 @@ namespace KernelSteel.SteelSheetPile
     {
         public IResultsBendingAxial GetResults(DesignSheetSectionEC35 steelSectionEC35, ILoads loadCase)
         {
-            double num = GetK1(steelSectionEC35);
-            double num2 = GetK2(steelSectionEC35);
+            double k1 = GetK1(steelSectionEC35);
+            double k2 = GetK2(steelSectionEC35);
 
             // Reduced moment resistance: k2·McRd·(1 − NEd/NplRd), capped at McRd and floored at 0.
             // Example, k2 = 1.33 with NEd/NplRd = 0.5 gives 0.665·McRd.
-            double num3 = Math.Max(0.0, Math.Min(steelSectionEC35.McRd, num2 * steelSectionEC35.McRd * (1.0 - loadCase.NEd / steelSectionEC35.NplRd)));
-            bool criterion = loadCase.NEd <= steelSectionEC35.NplRd;
+            double mNRd = Math.Max(0.0, Math.Min(steelSectionEC35.McRd, k2 * steelSectionEC35.McRd * (1.0 - loadCase.NEd / steelSectionEC35.NplRd)));
+            bool criterion1 = loadCase.NEd <= steelSectionEC35.NplRd;
             // When the axial ratio stays at or below k1, axial force is small enough that the
             // moment needs no reduction.
-            bool criterion2 = loadCase.NEd / steelSectionEC35.NplRd <= num;
-            bool criterion3 = loadCase.MEdAbs <= num3;
+            bool criterion2 = loadCase.NEd / steelSectionEC35.NplRd <= k1;
+            bool criterion3 = loadCase.MEdAbs <= mNRd;
             return new ResultsBendingAxial
             {
-                MNRd = num3,
-                K1 = num,
-                K2 = num2,
+                MNRd = mNRd,
+                K1 = k1,
+                K2 = k2,
                 NplRd = steelSectionEC35.NplRd,
-                K1NplRd = GetK1NplRd(steelSectionEC35, num),
-                Criterion1 = criterion,
+                K1NplRd = GetK1NplRd(steelSectionEC35, k1),
+                Criterion1 = criterion1,
                 Criterion2 = criterion2,
                 Criterion3 = criterion3,
                 ShowComparisonOnM = !criterion2,
                 Needed = loadCase.NEd != 0.0,
-                Valid = (criterion && criterion2) || (criterion && criterion3),
-                Sf = (loadCase.NEd != 0.0 && loadCase.MEdAbs != 0.0) ? Math.Min(steelSectionEC35.NplRd / loadCase.NEd, num3 / loadCase.MEdAbs) : 999.0,
-                Uf = GetUf(steelSectionEC35, loadCase, num3, criterion, criterion2)
+                Valid = (criterion1 && criterion2) || (criterion1 && criterion3),
+                Sf = (loadCase.NEd != 0.0 && loadCase.MEdAbs != 0.0) ? Math.Min(steelSectionEC35.NplRd / loadCase.NEd, mNRd / loadCase.MEdAbs) : 999.0,
+                Uf = GetUf(steelSectionEC35, loadCase, mNRd, criterion1, criterion2)
             };
         }
 

@@ -15,25 +15,25 @@ namespace KernelSteel.SteelSheetPile
             // as well. Example, VEd = 0.75·VplRd gives (1.5 − 1)² = 0.25.
             double rho = Math.Pow(2 * loadCase.VEdAbs / steelSectionEC35.VplRd - 1, 2);
             double mvRd = GetMvRd(steelSectionEC35, wplUsed, rho);
-            double num2 = 0.5 * steelSectionEC35.VplRd;
+            double halfVplRd = 0.5 * steelSectionEC35.VplRd;
             // The moment reduction for shear applies only once VEd exceeds half of VplRd.
-            bool mReductionNeeded = !(loadCase.VEdAbs <= num2);
-            bool result = loadCase.MEdAbs <= mvRd;
-            bool result2 = loadCase.VEdAbs <= steelSectionEC35.VplRd;
+            bool mReductionNeeded = !(loadCase.VEdAbs <= halfVplRd);
+            bool comparisonOnM = loadCase.MEdAbs <= mvRd;
+            bool comparisonOnV = loadCase.VEdAbs <= steelSectionEC35.VplRd;
             bool needed = loadCase.VEdAbs != 0.0;
             return new ResultsBendingShear
             {
-                HalfVplRd = num2,
+                HalfVplRd = halfVplRd,
                 MvRd = mvRd,
                 Rho = rho,
                 VplRd = steelSectionEC35.VplRd,
                 Av = steelSectionEC35.ShearArea,
-                ComparisonOnM = result,
-                ComparisonOnV = result2,
+                ComparisonOnM = comparisonOnM,
+                ComparisonOnV = comparisonOnV,
                 MReductionNeeded = mReductionNeeded,
                 ShowComparisonOnM = mReductionNeeded,
                 Needed = needed,
-                Valid = GetValid(result, result2, mReductionNeeded),
+                Valid = GetValid(comparisonOnM, comparisonOnV, mReductionNeeded),
                 Sf = (loadCase.VEdAbs != 0.0) ? (steelSectionEC35.VplRd / loadCase.VEdAbs) : 999.0,
                 Uf = GetUf(steelSectionEC35, loadCase, needed, mvRd, mReductionNeeded)
             };

@@ -14,17 +14,16 @@ namespace KernelSteel.SteelSheetPile
             var sheetSectionReduced = designSheetSectionEC35.SheetSection.CopyFrom();
 
             var checkBendingShear = new CheckBendingShear();
-            IResultsBendingShear results = checkBendingShear.GetResults(designSheetSectionEC35, loadCase);
+            IResultsBendingShear resultsBendingShear = checkBendingShear.GetResults(designSheetSectionEC35, loadCase);
             var checkBendingAxial = new CheckBendingAxial();
-            IResultsBendingAxial results2 = checkBendingAxial.GetResults(designSheetSectionEC35, loadCase);
-            var checkBendingAxial2 = new CheckBendingAxial();
-            double k = checkBendingAxial2.GetK2(designSheetSectionEC35);
+            IResultsBendingAxial resultsBendingAxial = checkBendingAxial.GetResults(designSheetSectionEC35, loadCase);
+            double k = checkBendingAxial.GetK2(designSheetSectionEC35);
             double rho = CalculateRho(designSheetSectionEC35, loadCase);
             // The yield reduction applies only when the axial ratio exceeds k1 and shear exceeds
             // half of VplRd.
-            bool fyReductionNeeded = !results2.Criterion2 && results.MReductionNeeded;
+            bool fyReductionNeeded = !resultsBendingAxial.Criterion2 && resultsBendingShear.MReductionNeeded;
             double fyRed = CalculateFyRed(rho, designSheetSectionEC35.Fy);
-            bool showThisCheck = results2.Needed && !results2.Criterion2 && loadCase.NEd != 0.0 && loadCase.MEdAbs != 0.0 && loadCase.VEdAbs != 0.0;
+            bool showThisCheck = resultsBendingAxial.Needed && !resultsBendingAxial.Criterion2 && loadCase.NEd != 0.0 && loadCase.MEdAbs != 0.0 && loadCase.VEdAbs != 0.0;
             // Reduced resistances use the gamma factors passed in, not the ones stored on the
             // design section.
             double nplRdRed = Math.Max(0.0, sheetSectionReduced.Area * fyRed / gammaFactors.Gamma0);
@@ -37,21 +36,21 @@ namespace KernelSteel.SteelSheetPile
                 Rho = rho,
                 FyRed = fyRed,
                 FyReductionNeeded = fyReductionNeeded,
-                K1 = results2.K1,
-                InitialCheckOnN = results2.Criterion2,
-                K2 = results2.K2,
+                K1 = resultsBendingAxial.K1,
+                InitialCheckOnN = resultsBendingAxial.Criterion2,
+                K2 = resultsBendingAxial.K2,
                 MNRdRed = mNRdRed,
                 NplRdRed = nplRdRed,
                 McRdRed = mcRdRed,
                 ShowThisCheck = showThisCheck,
                 ShowLine1 = showThisCheck,
-                ShowLine2 = !results2.Criterion2,
+                ShowLine2 = !resultsBendingAxial.Criterion2,
                 ShowLine3 = fyReductionNeeded,
                 ShowLine4 = fyReductionNeeded,
                 Needed = showThisCheck,
                 Valid = GetValid(showThisCheck, loadCase, fyReductionNeeded, mNRdRed),
                 Sf = (loadCase.MEdAbs != 0.0) ? (mNRdRed / loadCase.MEdAbs) : 999.0,
-                Uf = GetUf(showThisCheck, loadCase, fyReductionNeeded, mNRdRed, results2)
+                Uf = GetUf(showThisCheck, loadCase, fyReductionNeeded, mNRdRed, resultsBendingAxial)
             };
         }
 
@@ -62,11 +61,11 @@ namespace KernelSteel.SteelSheetPile
         /// </summary>
         private double CalculateRho(DesignSheetSectionEC35 designSheetSectionEC35, ILoads loadCase)
         {
-            double num = designSheetSectionEC35.ShearArea * designSheetSectionEC35.FyRed / (Math.Sqrt(3.0) * designSheetSectionEC35.Gamma0);
-            double num2 = Math.Pow(2.0 * loadCase.VEdAbs / num - 1.0, 2.0);
-            if (!(num2 > 1.0))
+            double vplRd = designSheetSectionEC35.ShearArea * designSheetSectionEC35.FyRed / (Math.Sqrt(3.0) * designSheetSectionEC35.Gamma0);
+            double rho = Math.Pow(2.0 * loadCase.VEdAbs / vplRd - 1.0, 2.0);
+            if (!(rho > 1.0))
             {
-                return num2;
+                return rho;
             }
             return 1.0;
         }

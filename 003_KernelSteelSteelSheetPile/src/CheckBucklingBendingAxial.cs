@@ -12,7 +12,7 @@ namespace KernelSteel.SteelSheetPile
             // Without a positive critical load the quotient is 999, so the slenderness shortcut
             // (criterion 2) fails.
             double quotientOnN = (steelSectionEC35.Ncr > 0.0) ? (loadCase.NEd / steelSectionEC35.Ncr) : 999.0;
-            bool criterion = loadCase.NEd <= steelSectionEC35.NplRd;
+            bool criterion1 = loadCase.NEd <= steelSectionEC35.NplRd;
             // When NEd is at most 4% of Ncr, buckling can be ignored.
             bool criterion2 = quotientOnN <= 0.04;
             // The interaction uses the reduction factor Xi and the 1.15 moment amplification. It
@@ -31,7 +31,7 @@ namespace KernelSteel.SteelSheetPile
                 QuotientOnN = quotientOnN,
                 IsNedLessThanNcrRd = isNedLessThanNcrRd,
                 Needed = loadCase.NEd != 0.0 && bucklingRequested,
-                Criterion1 = criterion,
+                Criterion1 = criterion1,
                 Criterion2 = criterion2,
                 Criterion3 = criterion3,
                 AlphaCte = steelSectionEC35.AlphaCte,
@@ -42,8 +42,8 @@ namespace KernelSteel.SteelSheetPile
                 Criterion3LeftSide = criterion3LeftSide,
                 Criterion3RightSide = criterion3RightSide,
                 Valid = GetValid(steelSectionEC35, loadCase, criterion2, criterion3, bucklingRequested),
-                Uf = GetUf(steelSectionEC35, loadCase, criterion, criterion2, criterion3LeftSide, criterion3RightSide, bucklingRequested),
-                Sf = GetSf(steelSectionEC35, loadCase, criterion, criterion3LeftSide, criterion3RightSide, bucklingRequested),
+                Uf = GetUf(steelSectionEC35, loadCase, criterion1, criterion2, criterion3LeftSide, criterion3RightSide, bucklingRequested),
+                Sf = GetSf(steelSectionEC35, loadCase, criterion1, criterion3LeftSide, criterion3RightSide, bucklingRequested),
                 ShowCriterion2 = bucklingRequested,
                 ShowCriterion3 = showCriterion3,
                 ShowCriterion3NEd = showCriterion3 && loadCase.NEd != 0.0 && loadCase.MEd == 0.0,
