@@ -48,7 +48,7 @@ namespace KernelSteel.SteelSheetPile
             return Math.Max(0.0, Math.Min(steelSectionEC35.McRd, 
                 ((steelSectionEC35.BetaB * wplUsed * steelSectionEC35.Bd - 
                 rho * Math.Pow(steelSectionEC35.ShearArea * steelSectionEC35.Bd, 2) / 
-                (8 * steelSectionEC35.Tw * Math.Sin(steelSectionEC35.Alpha * 3.141592653589793 / 180.0))) 
+                (8 * steelSectionEC35.Tw * Math.Sin(steelSectionEC35.Alpha * Math.PI / 180.0))) 
                 * steelSectionEC35.Fy / steelSectionEC35.Gamma0 / steelSectionEC35.Bd)));
         }
 

@@ -326,7 +326,7 @@ namespace KernelSteel.SteelSheetPile
                 {
                     return 0.0;
                 }
-                return (SheetSection.E * SheetSection.I * BetaD * Math.Pow(3.141592653589793, 2.0) / (Math.Pow(SheetSection.BuckL, 2.0)));
+                return (SheetSection.E * SheetSection.I * BetaD * Math.Pow(Math.PI, 2.0) / (Math.Pow(SheetSection.BuckL, 2.0)));
             } 
         }
 
