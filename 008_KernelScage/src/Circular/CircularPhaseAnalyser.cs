@@ -82,12 +82,12 @@ public class CircularPhaseAnalyser
             var loadSectionLevel = loadSection.Loads.Level;
             // Design tensile strength by ULS situation. Fundamental and accidental have their own
             // values; every other situation takes the seismic value.
-            var digd = ulsSituation == EnumUlsSituation.Transient ?
+            var fctd = ulsSituation == EnumUlsSituation.Transient ?
                 wallMaterial.ConcreteDesignParameters.UlsFctd.Value :
                     ulsSituation == EnumUlsSituation.Accidental ?
                     wallMaterial.ConcreteDesignParameters.UlsAccFctd.Value :
                     wallMaterial.ConcreteDesignParameters.UlsSeismicFctd.Value;
-            var digyk = wallMaterial.Steel.Fyk;
+            var fyk = wallMaterial.Steel.Fyk;
             // The partial factor is looked up by ULS situation. The same gammaS is used for the
             // section ratios and for the section check, so both use the same design steel
             // strength.
@@ -95,8 +95,8 @@ public class CircularPhaseAnalyser
             // Available bars and zones depend only on level and material, so they are gathered
             // once per load section and shared by every phase at that level.
             var availableCircularReinforcement = GetAvailableCircularReinforcement(loadSection.Loads.Level,
-                                                                                   digd,
-                                                                                   digyk,
+                                                                                   fctd,
+                                                                                   fyk,
                                                                                    gammaS);
             // The SLS limits also depend only on level, so they are resolved once per load
             // section.
