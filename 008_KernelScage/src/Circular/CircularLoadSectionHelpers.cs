@@ -20,13 +20,13 @@ namespace KernelScage.Circular
             {
                 return;
             }
-            // Despite its name, this flag is true when levels decrease along the list, as with
+            // This flag is true when levels decrease along the list, as with
             // depth-ordered sections from top to bottom. The search below then picks the first
             // section past atLevel in list order.
-            bool isIncreasingLevelList = listToModify[0].Level > listToModify[listToModify.Count - 1].Level;
+            bool isDecreasingLevelList = listToModify[0].Level > listToModify[listToModify.Count - 1].Level;
             ICircularLoadsSection? previousLoad = null;
             ICircularLoadsSection? nextLoad = null;
-            if (isIncreasingLevelList)
+            if (isDecreasingLevelList)
             {
                 nextLoad = listToModify.FindFirst(n => n.Level < atLevel);
             }
