@@ -89,15 +89,15 @@ namespace KernelReinforcedConcrete.SectionT.StatusAnalysis
             Length yValueAbsoluteReferential = distanceBetweenCgdAndBottomLevel - (h / 2);
             Length eccentricity = GetEccentricity(bendingCentered, axialLoadCentered);
             Length eccentricityAbsoluteReferential = yValueAbsoluteReferential + eccentricity;
-            Length dtop = steelPositions.Dbottom;
-            Length dTopeAbsoluteReferential = -(h / 2) + dtop;
+            Length dbottom = steelPositions.Dbottom;
+            Length dBottomAbsoluteReferential = -(h / 2) + dbottom;
 
-            Length dbottom = steelPositions.Dtop;
-            Length dBottomAbsoluteReferential = (h / 2) - dbottom;
+            Length dtop = steelPositions.Dtop;
+            Length dTopAbsoluteReferential = (h / 2) - dtop;
 
             // Tension needs a negative N, with the load point lying between the two steel levels.
             // The lower bound is inclusive and the upper bound is exclusive.
-            return (axialLoadCentered.Meganewtons < 0 && (dTopeAbsoluteReferential <= eccentricityAbsoluteReferential && eccentricityAbsoluteReferential < dBottomAbsoluteReferential));
+            return (axialLoadCentered.Meganewtons < 0 && (dBottomAbsoluteReferential <= eccentricityAbsoluteReferential && eccentricityAbsoluteReferential < dTopAbsoluteReferential));
         }
 
 
