@@ -401,8 +401,7 @@ public class RectangularSlsDesignService
     {
         var rcsc = new RectangularCompoundBendingSlsCheckService(_designParameters, _sectionGeometry, _steelDesign,
             AsTop, AsBottom, _distanceBetweenCgdAndBottomLevel);
-        var slsFlexuralCheckResults = rcsc.GetResults(_bendingSign, EnumCalculationType.Design);
-        return slsFlexuralCheckResults;
+        return rcsc.GetResults(_bendingSign, EnumCalculationType.Design);
     }
 
     private ISectionDesignResultsSlsFlexural GetSlsDesignResults(EnumCompoundBendingStatus flexuralSectionStatus,
