@@ -94,12 +94,11 @@ namespace KernelScage.Services
             bool isFissurationCalcNeeded = true;
             bool isElementaryStressCalcNeeded = true;
             bool isReducedElementaryStressCalcNeeded = true;
-            var results = circularService.GetResults(enumUlsSituation, enumSlsSituation, EnumBendingMode.CombinedBiaxialFlexion,
+            return circularService.GetResults(enumUlsSituation, enumSlsSituation, EnumBendingMode.CombinedBiaxialFlexion,
                 circularTorsorUls, circularTorsorSls, concreteDesignParameters, alphaE, gammaS,
                 availableCircularReinforcement, slsSigma, wkMax, isNotCrackedCalcNeeded,
                 isFissurationCalcNeeded, isElementaryStressCalcNeeded,
                 isReducedElementaryStressCalcNeeded);
-            return results;
         }
 
         /// <summary>
