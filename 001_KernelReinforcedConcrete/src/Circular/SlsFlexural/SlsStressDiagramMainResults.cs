@@ -72,16 +72,16 @@ public class SlsStressDiagramMainResults {
 	/// the result is also steel.
 	/// </summary>
 	public EnumMaterial ConsumedMaterial() {
-		var tempMin = EnumMaterial.Steel;
+		var consumedMaterial = EnumMaterial.Steel;
 
 		if(!IsSteelStressExceded && IsConcreteStressExceded) {
-			tempMin = EnumMaterial.Concrete;
+			consumedMaterial = EnumMaterial.Concrete;
 		}
 		else if(IsSteelStressExceded && !IsConcreteStressExceded) {
-			tempMin = EnumMaterial.Steel;
+			consumedMaterial = EnumMaterial.Steel;
 		}
 
-		return tempMin;
+		return consumedMaterial;
 	}
 
 	/// <summary>
