@@ -55,16 +55,16 @@ internal class CheakPeaks : Abstract2DTools
 
                 if (_inputList[j].Loads.Level < lowerLevelOffset) break;
 
-                var cpt2 = CalculationTools2D.IsSameValue(lowerLevelOffset.Meters, _inputList[j].Loads.Level.Meters);
-                var cpt4 = CalculationTools2D.IsSmaller(_inputList[j + 1].Loads.Level.Meters, lowerLevelOffset.Meters);
-                var cpt5 = CalculationTools2D.IsSmaller(_inputList[j].Loads.Level.Meters, upperLevelOffset.Meters);
-                var cpt7 = CalculationTools2D.IsGreater(_inputList[j].Loads.Level.Meters, lowerLevelOffset.Meters);
+                var isOnLowerBound = CalculationTools2D.IsSameValue(lowerLevelOffset.Meters, _inputList[j].Loads.Level.Meters);
+                var isNextBelowLowerBound = CalculationTools2D.IsSmaller(_inputList[j + 1].Loads.Level.Meters, lowerLevelOffset.Meters);
+                var isBelowUpperBound = CalculationTools2D.IsSmaller(_inputList[j].Loads.Level.Meters, upperLevelOffset.Meters);
+                var isAboveLowerBound = CalculationTools2D.IsGreater(_inputList[j].Loads.Level.Meters, lowerLevelOffset.Meters);
 
                 // A level qualifies if it is strictly inside the window. It also qualifies when it
                 // sits exactly on the lower bound and the next level is not below it, as with a
                 // repeated level. For example, with reference 10 m and offset 0.5 m, levels 10.4
                 // and 9.6 qualify but 10.6 does not.
-                if ((cpt5 && cpt7) || (cpt2 && !cpt4))
+                if ((isBelowUpperBound && isAboveLowerBound) || (isOnLowerBound && !isNextBelowLowerBound))
                 {
                     // Negative moments keep the minimum, the most negative value, of the current
                     // value, the reference extreme and the local one-sided extreme.
