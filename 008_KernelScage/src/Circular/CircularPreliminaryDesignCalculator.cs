@@ -109,8 +109,8 @@ public class CircularPreliminaryDesignCalculator
                 var interactionDiagram = GetInteractionDiagram(currentTorsor, currentPileResults);
                 // If the retained diagram already accepts this load case, the pile's current
                 // design stands and no new search is needed.
-                var isItrue = IsThisTorsorAdmissibleForThisInteractionDiagram(currentTorsor, interactionDiagram);
-                if (isItrue)
+                var isAdmissible = IsThisTorsorAdmissibleForThisInteractionDiagram(currentTorsor, interactionDiagram);
+                if (isAdmissible)
                 {
                     continue;
                 }
