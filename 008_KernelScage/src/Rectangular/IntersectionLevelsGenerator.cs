@@ -145,8 +145,7 @@ internal class IntersectionLevelsGenerator : Abstract2DTools, IIntersectionLevel
         if(!double.IsNaN(level.Meters) && IsLevelInsideInterval(level, sectionA1.Loads.Level, sectionA2.Loads.Level, sectionB1.Loads.Level,sectionB2.Loads.Level))
         {
             LoadsSectionByInterpolationGenerator generator = new(level,zref, sectionA1,  sectionA2,  sectionB1, sectionB2,  combination, side) ;
-            ILoadsSectionResults item3 = generator.GetNewLoadsSectionByInterpolation();
-            list.Add(item3);
+            list.Add(generator.GetNewLoadsSectionByInterpolation());
         }
     }
 
