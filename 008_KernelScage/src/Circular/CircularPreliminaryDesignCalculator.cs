@@ -138,13 +138,13 @@ public class CircularPreliminaryDesignCalculator
                     var minimumLongitudinalSteelRatio = currentPileResults.LongitudinalMinimumSteelRatio > 0 ? currentPileResults.LongitudinalMinimumSteelRatio : 0;
 
                     var interactionDiagram = GetInteractionDiagram(currentTorsor, currentSteelRatioAnalysisResultsItem);
-                    var isThereAnyNotAdmissibilityFound = IsThisTorsorAdmissibleForThisInteractionDiagram(currentTorsor, interactionDiagram);
+                    var isAdmissible = IsThisTorsorAdmissibleForThisInteractionDiagram(currentTorsor, interactionDiagram);
 
                     // Accepts a candidate only if the load case fits and it is strictly larger
                     // than the retained design: same diameter with a higher ratio, or a larger
                     // diameter. For a new pile both minima are zero, so the first admissible
                     // candidate wins.
-                    foundETProcessResult = isThereAnyNotAdmissibilityFound && ((currentDiameter.Meters == minimumDiameter.Meters && currentLongitudinalSteelRatio > minimumLongitudinalSteelRatio) || currentDiameter > minimumDiameter);
+                    foundETProcessResult = isAdmissible && ((currentDiameter.Meters == minimumDiameter.Meters && currentLongitudinalSteelRatio > minimumLongitudinalSteelRatio) || currentDiameter > minimumDiameter);
                     if (foundETProcessResult)
                     {
                         currentPileResults.IsThereASolution = true;
