@@ -115,10 +115,10 @@ namespace KernelScage.Circular
         public Area GetMinimalTransversalSteelSection(ICircularSectionGeometry circularSection,
             IWallMaterial wallMaterial)
         {
-            double Sst = Math.Sqrt(wallMaterial.ConcreteDesignParameters.FckStar.Value.Megapascals);
-            double Sst2 = wallMaterial.Steel.Fyk.Megapascals;
+            double sqrtFckStar = Math.Sqrt(wallMaterial.ConcreteDesignParameters.FckStar.Value.Megapascals);
+            double fyk = wallMaterial.Steel.Fyk.Megapascals;
 
-            return Area.FromSquareMeters(0.08 * Sst / Sst2 * 0.6 * circularSection.Diameter.Meters);
+            return Area.FromSquareMeters(0.08 * sqrtFckStar / fyk * 0.6 * circularSection.Diameter.Meters);
         }
 
         private IAvailableCircularSteelSectionsDiagrams GetPracticalSteelSections(ICircularCage circularCage,
