@@ -28,9 +28,9 @@ namespace Providers.Files
 		{
 			// Areas are stored in square metres with invariant culture, so files read the same
 			// whatever the machine's locale; for example 0.000314 stands for 3.14 cm².
-			writer.WriteAttributeString("AsRight", ((ISectionsSet)this.Value).AsRight.Section.SquareMeters.ToString(CultureInfo.InvariantCulture));
-			writer.WriteAttributeString("AsLeft", ((ISectionsSet)this.Value).AsLeft.Section.SquareMeters.ToString(CultureInfo.InvariantCulture));
-			writer.WriteAttributeString("AsTrans", ((ISectionsSet)this.Value).AsTrans.Section.SquareMeters.ToString(CultureInfo.InvariantCulture));
+			writer.WriteAttributeString("AsRight", this.Value.AsRight.Section.SquareMeters.ToString(CultureInfo.InvariantCulture));
+			writer.WriteAttributeString("AsLeft", this.Value.AsLeft.Section.SquareMeters.ToString(CultureInfo.InvariantCulture));
+			writer.WriteAttributeString("AsTrans", this.Value.AsTrans.Section.SquareMeters.ToString(CultureInfo.InvariantCulture));
 		}
 
 		///<inheritdoc/>
@@ -43,9 +43,9 @@ namespace Providers.Files
 		///<inheritdoc/>
 		public void ContinueDeserialization(XElement fromItem)
 		{
-			((ISectionsSet)this.Value).AsRight.Section = Area.FromSquareMeters((double)fromItem.DoubleAttributeValue("AsRight", ((ISectionsSet)this.Value).AsRight.Section.SquareMeters));
-			((ISectionsSet)this.Value).AsLeft.Section = Area.FromSquareMeters((double)fromItem.DoubleAttributeValue("AsLeft", ((ISectionsSet)this.Value).AsLeft.Section.SquareMeters));
-			((ISectionsSet)this.Value).AsTrans.Section = Area.FromSquareMeters((double)fromItem.DoubleAttributeValue("AsTrans", ((ISectionsSet)this.Value).AsTrans.Section.SquareMeters));
+			this.Value.AsRight.Section = Area.FromSquareMeters(fromItem.DoubleAttributeValue("AsRight", this.Value.AsRight.Section.SquareMeters));
+			this.Value.AsLeft.Section = Area.FromSquareMeters(fromItem.DoubleAttributeValue("AsLeft", this.Value.AsLeft.Section.SquareMeters));
+			this.Value.AsTrans.Section = Area.FromSquareMeters(fromItem.DoubleAttributeValue("AsTrans", this.Value.AsTrans.Section.SquareMeters));
 		}
 	}
 }

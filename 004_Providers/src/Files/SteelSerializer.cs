@@ -51,9 +51,9 @@ namespace Providers.Files
 			if (s is null)
 				return;
 
-			Value.Fyk = Pressure.FromMegapascals((double)s.DoubleAttributeValue("Fyk", Value.Fyk.Megapascals));
-			Value.EpsilonUdEpsilonUk = (double)s.DoubleAttributeValue("EpsilonUdEpsilonUk", Value.EpsilonUdEpsilonUk);
-			Value.Es = Pressure.FromMegapascals((double)s.DoubleAttributeValue("Es", Value.Es.Megapascals));
+			Value.Fyk = Pressure.FromMegapascals(s.DoubleAttributeValue("Fyk", Value.Fyk.Megapascals));
+			Value.EpsilonUdEpsilonUk = s.DoubleAttributeValue("EpsilonUdEpsilonUk", Value.EpsilonUdEpsilonUk);
+			Value.Es = Pressure.FromMegapascals(s.DoubleAttributeValue("Es", Value.Es.Megapascals));
 			Value.Branch = s.EnumAttributeValue("Branch", Value.Branch);
 			Value.Class = s.EnumAttributeValue("Class", Value.Class);
 		}

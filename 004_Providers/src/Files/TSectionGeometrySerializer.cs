@@ -50,10 +50,10 @@ namespace Providers.Files
 			if (g is null)
 				return;
 
-			((ITSectionGeometry)Value).Bw = Length.FromMeters((double)g.DoubleAttributeValue("Bw", ((ITSectionGeometry)Value).Bw.Meters));
-			((ITSectionGeometry)Value).Bt = Length.FromMeters((double)g.DoubleAttributeValue("Bt", ((ITSectionGeometry)Value).Bt.Meters));
-			((ITSectionGeometry)Value).H = Length.FromMeters((double)g.DoubleAttributeValue("H", ((ITSectionGeometry)Value).H.Meters));
-			((ITSectionGeometry)Value).Ht = Length.FromMeters((double)g.DoubleAttributeValue("Ht", ((ITSectionGeometry)Value).Ht.Meters));
+			Value.Bw = Length.FromMeters(g.DoubleAttributeValue("Bw", Value.Bw.Meters));
+			Value.Bt = Length.FromMeters(g.DoubleAttributeValue("Bt", Value.Bt.Meters));
+			Value.H = Length.FromMeters(g.DoubleAttributeValue("H", Value.H.Meters));
+			Value.Ht = Length.FromMeters(g.DoubleAttributeValue("Ht", Value.Ht.Meters));
 		}
 	}
 }

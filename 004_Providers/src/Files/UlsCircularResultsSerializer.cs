@@ -66,16 +66,16 @@ namespace Providers.Files
 			if (ulsCircularResults is null)
 				return;
 
-			Value.AllowableBending = Torque.FromKilonewtonMeters((double)ulsCircularResults.DoubleAttributeValue("AllowableBending", this.Value.AllowableBending.KilonewtonMeters));
-			Value.MobilizationRateOfBendingStrength = (double)ulsCircularResults.DoubleAttributeValue("MobilizationRateOfBendingStrength", this.Value.MobilizationRateOfBendingStrength);
+			Value.AllowableBending = Torque.FromKilonewtonMeters(ulsCircularResults.DoubleAttributeValue("AllowableBending", this.Value.AllowableBending.KilonewtonMeters));
+			Value.MobilizationRateOfBendingStrength = ulsCircularResults.DoubleAttributeValue("MobilizationRateOfBendingStrength", this.Value.MobilizationRateOfBendingStrength);
 			// A new tuple is built because Tuple items are read-only; any missing part keeps its
 			// current value.
 			Value.TorsorPosition = new Tuple<Length, Length>(
-				Length.FromMeters((double)ulsCircularResults.DoubleAttributeValue("TorsorPosition1", this.Value.TorsorPosition.Item1.Meters)),
-				Length.FromMeters((double)ulsCircularResults.DoubleAttributeValue("TorsorPosition2", this.Value.TorsorPosition.Item2.Meters)));
+				Length.FromMeters(ulsCircularResults.DoubleAttributeValue("TorsorPosition1", this.Value.TorsorPosition.Item1.Meters)),
+				Length.FromMeters(ulsCircularResults.DoubleAttributeValue("TorsorPosition2", this.Value.TorsorPosition.Item2.Meters)));
 			Value.EquivalentTorsor = new Tuple<Force, Torque>(
-				Force.FromKilonewtons((double)ulsCircularResults.DoubleAttributeValue("EquivalentTorsor1", this.Value.EquivalentTorsor.Item1.Kilonewtons)),
-				Torque.FromKilonewtonMeters((double)ulsCircularResults.DoubleAttributeValue("EquivalentTorsor2", this.Value.EquivalentTorsor.Item2.KilonewtonMeters)));
+				Force.FromKilonewtons(ulsCircularResults.DoubleAttributeValue("EquivalentTorsor1", this.Value.EquivalentTorsor.Item1.Kilonewtons)),
+				Torque.FromKilonewtonMeters(ulsCircularResults.DoubleAttributeValue("EquivalentTorsor2", this.Value.EquivalentTorsor.Item2.KilonewtonMeters)));
 
 			// The nested results get the UlsCircularResults element, where they were written, and
 			// each one looks up its own child element by name from there.

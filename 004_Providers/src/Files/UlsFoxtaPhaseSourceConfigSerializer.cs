@@ -84,7 +84,7 @@ namespace Providers.Files
 		{
 			// Each attribute read falls back to the current value, so older files without
 			// PartialFactor keep the default.
-			this.Value.PartialFactor = (double)fromItem.DoubleAttributeValue("PartialFactor", this.Value.PartialFactor);
+			this.Value.PartialFactor = fromItem.DoubleAttributeValue("PartialFactor", this.Value.PartialFactor);
 			this.Value.PhaseSourceFile = fromItem.StringAttributeValue("PhaseSourceFile", this.Value.PhaseSourceFile);
 			this.Value.FoxtaPhaseSourceModelType = fromItem.EnumAttributeValue("FoxtaPhaseSourceModelType", this.Value.FoxtaPhaseSourceModelType);
 
