@@ -1,7 +1,6 @@
 using System.Windows.Media;
 using ScageBusinessLibrary.RectangularCage;
 using ScageBusinessLibrary.Shared;
-using ScageBusinessLibrary.SharedCage;
 using SydeNo.InteractiveDrawing.Utils;
 using UnitsNet;
 
@@ -28,11 +27,11 @@ internal class TransversalZoneGroupGenerator : GroupGenerator
 	/// </summary>
 	protected override Length GetUpperLevel()
 	{
-		return ((ITransversalZone)_zone).Ztop;
+		return _zone.Ztop;
 	}
 
 	protected override Length GetLowerLevel()
 	{
-		return ((ITransversalZone)_zone).Ztop - ((ITransversalZone)_zone).GetHeight();
+		return _zone.Ztop - _zone.GetHeight();
 	}
 }
