@@ -48,7 +48,7 @@ namespace Automatic_Validation.Business
                             // when the reference is null; a missing gate property makes this throw.
                             isValide = (bool)prop.DeclaringType
                                 .GetProperty(avAttribute.MandatoryMethod)
-                                .GetValue(reference != null ? (object)reference : current, null);
+                                .GetValue(reference != null ? reference : current, null);
                         }
                     }
                     
