@@ -114,9 +114,9 @@ namespace Providers.Files.Validation
          }
 
          diff.RelativeError = diff.AbsoluteError.Value / Math.Abs(referenceValue);
-         // Any non-zero relative error counts as Differing; no tolerance is applied here. For
+         // Any non-zero relative error counts as Drift; no tolerance is applied here. For
          // example reference 2.0 and current 2.001 give absolute 0.001, relative 0.0005, so
-         // Differing.
+         // Drift.
          diff.Status = diff.RelativeError.Value <= 0.0
             ? EnumReferentialValueStatus.Ok
             : EnumReferentialValueStatus.Drift;
