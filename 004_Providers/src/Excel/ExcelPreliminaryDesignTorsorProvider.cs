@@ -85,15 +85,15 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
 
             // Data begins at the first row whose column 3 parses as a number. Rows above it are
             // treated as headers.
-            int firstRow = 0;
+            int currentRow = 0;
 
             // Boucle pour trouver la première ligne de résultat
-            while (aSheet.GetRow(firstRow)?.GetCell(3) == null ||
-                   !aSheet.GetRow(firstRow).GetCell(3).ToString().TryParse(out _))
+            while (aSheet.GetRow(currentRow)?.GetCell(3) == null ||
+                   !aSheet.GetRow(currentRow).GetCell(3).ToString().TryParse(out _))
             {
-                firstRow++;
+                currentRow++;
                 // If no numeric row is found within the first 15 rows, the file is rejected.
-                if (firstRow >= 15)
+                if (currentRow >= 15)
                 {
                     error = LocalizationProvider.Get("ProblemReadingExcelTorsorFile");
                     return new List<ICircularTorsorPreliminaryDesign>();
@@ -106,15 +106,15 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                 ? EnumUnitSystem.Imperial
                 : EnumUnitSystem.Metric;
 
-            int i0 = firstRow;
+            int firstRow = currentRow;
             int lastReportedPercent = -1;
 
             // Reading ends at the first row that is missing or has no column 0 cell. Rows after a
             // gap are not read.
-            while (aSheet.GetRow(firstRow)?.GetCell(0) != null)
+            while (aSheet.GetRow(currentRow)?.GetCell(0) != null)
             {
                 var torsor = new CircularTorsorPreliminaryDesign();
-                var row = aSheet.GetRow(firstRow);
+                var row = aSheet.GetRow(currentRow);
 
                 if (row?.GetCell(0) != null)
                 {
@@ -317,9 +317,9 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                 // Each row gives one torsor. Cells that are missing keep the defaults of the new
                 // object.
                 torsors.Add(torsor);
-                firstRow++;
+                currentRow++;
                 // Progress is measured from the first data row up to the sheet's LastRowNum.
-                ReportProgress(progress, i0, firstRow, aSheet.LastRowNum, ref lastReportedPercent);
+                ReportProgress(progress, firstRow, currentRow, aSheet.LastRowNum, ref lastReportedPercent);
             }
 
             error = "";
@@ -361,14 +361,14 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                 return new List<ICircularTorsorPreliminaryDesign>();
             }
 
-            int firstRow = 0;
+            int currentRow = 0;
 
             // Boucle pour trouver la première ligne de résultat
-            while (aSheet.GetRow(firstRow)?.GetCell(3) == null ||
-                   !aSheet.GetRow(firstRow).GetCell(3).ToString().TryParse(out _))
+            while (aSheet.GetRow(currentRow)?.GetCell(3) == null ||
+                   !aSheet.GetRow(currentRow).GetCell(3).ToString().TryParse(out _))
             {
-                firstRow++;
-                if (firstRow >= 15)
+                currentRow++;
+                if (currentRow >= 15)
                 {
                     error = LocalizationProvider.Get("ProblemReadingExcelTorsorFile");
                     return new List<ICircularTorsorPreliminaryDesign>();
@@ -379,13 +379,13 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                 ? EnumUnitSystem.Imperial
                 : EnumUnitSystem.Metric;
 
-            int i0 = firstRow;
+            int firstRow = currentRow;
             int lastReportedPercent = -1;
 
-            while (aSheet.GetRow(firstRow)?.GetCell(0) != null)
+            while (aSheet.GetRow(currentRow)?.GetCell(0) != null)
             {
                 var torsor = new CircularTorsorPreliminaryDesign();
-                var row = aSheet.GetRow(firstRow);
+                var row = aSheet.GetRow(currentRow);
 
                 if (row?.GetCell(0) != null)
                 {
@@ -491,8 +491,8 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                 }
 
                 torsors.Add(torsor);
-                firstRow++;
-                ReportProgress(progress, i0, firstRow, aSheet.LastRowNum, ref lastReportedPercent);
+                currentRow++;
+                ReportProgress(progress, firstRow, currentRow, aSheet.LastRowNum, ref lastReportedPercent);
             }
 
             error = "";
@@ -534,14 +534,14 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                 return new List<ICircularTorsorPreliminaryDesign>();
             }
 
-            int firstRow = 0;
+            int currentRow = 0;
 
             // Boucle pour trouver la première ligne de résultat
-            while (aSheet.GetRow(firstRow)?.GetCell(3) == null ||
-                   !aSheet.GetRow(firstRow).GetCell(3).ToString().TryParse(out _))
+            while (aSheet.GetRow(currentRow)?.GetCell(3) == null ||
+                   !aSheet.GetRow(currentRow).GetCell(3).ToString().TryParse(out _))
             {
-                firstRow++;
-                if (firstRow >= 15)
+                currentRow++;
+                if (currentRow >= 15)
                 {
                     error = LocalizationProvider.Get("ProblemReadingExcelTorsorFile");
                     return new List<ICircularTorsorPreliminaryDesign>();
@@ -552,13 +552,13 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                 ? EnumUnitSystem.Imperial
                 : EnumUnitSystem.Metric;
 
-            int i0 = firstRow;
+            int firstRow = currentRow;
             int lastReportedPercent = -1;
 
-            while (aSheet.GetRow(firstRow)?.GetCell(0) != null)
+            while (aSheet.GetRow(currentRow)?.GetCell(0) != null)
             {
                 var torsor = new CircularTorsorPreliminaryDesign();
-                var row = aSheet.GetRow(firstRow);
+                var row = aSheet.GetRow(currentRow);
 
                 if (row?.GetCell(0) != null)
                 {
@@ -663,8 +663,8 @@ public class ExcelPreliminaryDesignTorsorProvider : IExcelPreliminaryDesignTorso
                 }
 
                 torsors.Add(torsor);
-                firstRow++;
-                ReportProgress(progress, i0, firstRow, aSheet.LastRowNum, ref lastReportedPercent);
+                currentRow++;
+                ReportProgress(progress, firstRow, currentRow, aSheet.LastRowNum, ref lastReportedPercent);
             }
 
             error = "";
