@@ -20,7 +20,7 @@ namespace Providers.Foxta.FoxtaResult
         public Func<ICircularLoadsSection, Force> GetAxial { get; set; }
 
         /// <summary>
-        /// Parse res02 file in order to collect global structure results (Axial)
+        /// Parse b06 file in order to collect global structure results (Axial)
         /// </summary>
         public List<ICircularLoadsSection> ReadFile(StreamReader sr)
         {
