@@ -35,8 +35,7 @@ namespace Providers.DrawingService
             SolidColorBrush c2 = Brushes.DimGray;
 
             // A tie that fails validation is drawn in red tones instead of grey.
-            ValidatableCrossTie tmpSta = new ValidatableCrossTie(Item, _transversalZone, _geometry, _hasEnumSystem);
-            if (!tmpSta.Validate())
+            if (!new ValidatableCrossTie(Item, _transversalZone, _geometry, _hasEnumSystem).Validate())
             {
                 c1 = Brushes.OrangeRed;
                 c2 = Brushes.Red;
