@@ -112,8 +112,7 @@ namespace Providers.Files.Validation
             // The current extract is hashed from the live project file, so any saved change to the
             // project shows up as a hash difference.
             var current = ExtractCurrent(scageFile, originalProjectFile: null);
-            var comparer = new ReferentialComparer();
-            var report = comparer.Compare(referential, current);
+            var report = new ReferentialComparer().Compare(referential, current);
             report.ProjectPath = scageFile.ProjectInfos.ProjectFilePath;
             return report;
         }
