@@ -22,8 +22,7 @@ public static class CalculationTools2D
     {
         double effA1 = getValue.Invoke(calculationLevelItems, calculationLevelItems.GetValues()[i - 1]);
         double effA2 = getValue.Invoke(calculationLevelItems, calculationLevelItems.GetValues()[i]);
-        double vInterpol = effA1 + (effA2 - effA1) * (level - calculationLevelItems.GetValues()[i - 1].GetZ()) / (calculationLevelItems.GetValues()[i].GetZ() - calculationLevelItems.GetValues()[i - 1].GetZ());
-        return vInterpol;
+        return effA1 + (effA2 - effA1) * (level - calculationLevelItems.GetValues()[i - 1].GetZ()) / (calculationLevelItems.GetValues()[i].GetZ() - calculationLevelItems.GetValues()[i - 1].GetZ());
     }
 
     /// <summary>
@@ -128,14 +127,12 @@ public static class CalculationTools2D
     /// </summary>
     internal static bool IsLevelInsideInterval(double zinter, double zA1, double zA2, double zB1, double zB2)
     {
-        bool isIn = true;
-
         // A negative product means zinter lies strictly between the two ends, whatever their
         // order.
         if (!((zinter - zA1) * (zinter - zA2) < 0) || !((zinter - zB1) * (zinter - zB2) < 0))
             return false;
 
-        return isIn;
+        return true;
     }
 
     public static bool IsSameValue(double a, double b)
