@@ -125,7 +125,7 @@ public class OrderLevelService<TContainer, TLevel>
 
     private double GetBottomLevel(List<TContainer> diagramItems)
     {
-        double firstLevel = double.MaxValue;
+        double bottomLevel = double.MaxValue;
 
         foreach (var diagramItem in diagramItems)
         {
@@ -133,10 +133,10 @@ public class OrderLevelService<TContainer, TLevel>
             if (givenLevelDiagrams.Count == 0)
                 continue; // Skip empty diagrams
             // Empty diagrams are skipped; if all are empty the bottom stays double.MaxValue.
-            firstLevel = System.Math.Min(firstLevel, givenLevelDiagrams.Min(x => x.GetZ()));
+            bottomLevel = System.Math.Min(bottomLevel, givenLevelDiagrams.Min(x => x.GetZ()));
         }
 
-        return firstLevel;
+        return bottomLevel;
     }
 
     /// <summary>
@@ -145,7 +145,7 @@ public class OrderLevelService<TContainer, TLevel>
     private List<double> GetNextValues(List<TContainer> diagramItems, List<IBoundaryDiagramResult> intersectionLevelResults, List<int> pointerIndices)
     {
         // Get the next value for each diagram based on the pointers
-        List<double> nextIndexItems = new List<double>();
+        List<double> nextLevelItems = new List<double>();
         for (int diagramIndex = 0; diagramIndex < diagramItems.Count; diagramIndex++)
         {
             var givenLevelDiagrams = diagramItems[diagramIndex].GetValues();
@@ -157,7 +157,7 @@ public class OrderLevelService<TContainer, TLevel>
             {
                 //we found the closest level point of the tested diagram
                 double nextClosestLevel = givenLevelDiagrams[pointerIndex].GetZ();
-                nextIndexItems.Add(nextClosestLevel);
+                nextLevelItems.Add(nextClosestLevel);
             }
         }
 
@@ -166,10 +166,10 @@ public class OrderLevelService<TContainer, TLevel>
         {
             //ajout étape d'intersection dernier pointeur
             double nexLevelOfIntersection = intersectionLevelResults[pointerIndices.Last()].Z;           
-            nextIndexItems.Add(nexLevelOfIntersection);
+            nextLevelItems.Add(nexLevelOfIntersection);
         }
 
-        return nextIndexItems;
+        return nextLevelItems;
     }
 
     /// <summary>
