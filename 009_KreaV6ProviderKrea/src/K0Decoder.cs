@@ -1607,7 +1607,7 @@ namespace KreaV6Provider.Krea
         /// </summary>
         private static ResultatsELU GetOrInitULSResults(Phase phase)
         {
-            ResultatsELU resultELU = (ResultatsELU)phase.ResultatsELU;
+            ResultatsELU resultELU = phase.ResultatsELU;
             if (resultELU == null)
             {
                 if (phase.EcranConsole)
@@ -1618,7 +1618,7 @@ namespace KreaV6Provider.Krea
                 {
                     phase.ResultatsELU = new ResultatsELUMISS();
                 }
-                resultELU = (ResultatsELU)phase.ResultatsELU;
+                resultELU = phase.ResultatsELU;
             }
             return resultELU;
         }
