@@ -134,7 +134,6 @@ namespace KreaV6Provider.Krea
         /// </summary>
         private static List<LigneResultatsELU> AddNullMomentPointUls(IReadOnlyList<LigneResultatsELU> toFilter)
         {
-            double momentMax = toFilter[0].ValeurCalculMomentFlechissant.Value;
             bool signeF = toFilter[0].ValeurCalculMomentFlechissant.Value > 0;
             LigneResultatsELU turningLine = toFilter[0];
             var resultList = new List<LigneResultatsELU>();
@@ -173,7 +172,6 @@ namespace KreaV6Provider.Krea
         /// </summary>
         private static List<LigneResultatsELS> AddNullMomentPointSls(IReadOnlyList<LigneResultatsELS> toFilter)
         {
-            double momentMax = toFilter[0].ValeurCaracteristiqueMomentFlechissant.Value;
             bool signeF = toFilter[0].ValeurCaracteristiqueMomentFlechissant.Value > 0;
             LigneResultatsELS turningLine = toFilter[0];
             var resultList = new List<LigneResultatsELS>();
