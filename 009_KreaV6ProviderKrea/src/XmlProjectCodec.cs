@@ -15,8 +15,7 @@ namespace KreaV6Provider.Krea
     {
         public static Project LoadFromFile(string filePath)
         {
-            var codec = new XmlProjectCodec();
-            return codec.Read(filePath);
+            return new XmlProjectCodec().Read(filePath);
         }
 
         private static bool IsProjectFileXmlValid(string filePath)
