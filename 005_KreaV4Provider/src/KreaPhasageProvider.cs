@@ -191,13 +191,13 @@ public class KreaPhasageProvider : IPhasagesInfosProvider
 				limitState = EnumLimitState.None;
 				return new List<ICircularLoadsSection>();
 			}
-			// Situation1 drops the SLS results here, while the non-combination path below drops
-			// them for Situation2.
+			// An accidental situation drops the SLS results here, while the non-combination path
+			// below drops them for a seismic one.
 			if (combinationResults.ResultatsELS == null || combinationResults.ResultatsELS.Count == 0 ||
 			    phase.InitialUlsSituation == EnumUlsSituation.Accidental)
 			{
 				kreaResultsSls = new List<LigneResultatsELS>();
-				// The limit state is built in two steps: the ULS branch sets UlsOnly or SlsOnly,
+				// The limit state is built in two steps: the ULS branch sets Uls or Sls,
 				// then this step either keeps ULS or drops to None when neither list has data.
 				limitState = limitState == EnumLimitState.Sls ? EnumLimitState.None : EnumLimitState.Uls;
 			}
@@ -243,8 +243,8 @@ public class KreaPhasageProvider : IPhasagesInfosProvider
 			}
 		}
 		// Reads ResultatsELS even when the SLS list above was replaced by an empty one, so the
-		// phase's SLS results must exist here. An Aval passive side maps to BackSide, anything
-		// else to FrontSide.
+		// phase's SLS results must exist here. A passive side on the left (Gauche) gives Left,
+		// anything else Right.
 		phase.FrontSide = kreaPhasage.Phases[phase.Number].ResultatsELS.CoteButee ==
 		                  QuaviFen.Actions.EnumCoteParoi.Gauche
 			? EnumSide.Left
@@ -401,12 +401,12 @@ public class KreaPhasageProvider : IPhasagesInfosProvider
 		{
 			kreaResultsSls = new List<LigneResultatsELS>();
 			// Unlike GetCircularResults, this never drops to None: with no ULS and no SLS the
-			// state stays SlsOnly.
+			// state stays Sls.
 			limitState = limitState == EnumLimitState.Uls ? EnumLimitState.Uls : EnumLimitState.Sls;
 		}
 		// Reads ResultatsELS even when the SLS list above was replaced by an empty one, so the
-		// phase's SLS results must exist here. An Aval passive side maps to BackSide, anything
-		// else to FrontSide.
+		// phase's SLS results must exist here. A passive side on the left (Gauche) gives Left,
+		// anything else Right.
 		phase.FrontSide = kreaPhasage.Phases[phase.Number].ResultatsELS.CoteButee ==
 		                  QuaviFen.Actions.EnumCoteParoi.Gauche
 			? EnumSide.Left
