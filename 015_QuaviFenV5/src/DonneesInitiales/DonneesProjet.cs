@@ -1283,32 +1283,29 @@ namespace QuaviFen.DonneesInitiales
                 excludeAction = (ActionRehausseEcran)excludeCurrentAction;
             }
             var atPhase = Phasage.GetPhasesOrderedByBranchHierarchy()[numeroPhase];
-            // The variable names are swapped: topWallValue holds the bottom of the wall with any
-            // deepening, and bottomWallValue holds the top with any raising. The comparisons below
-            // follow the values, not the names.
-            Data topWallValue = ProprietesEcran.GetBottomWallValueIncludingApprofondissement(atPhase, excludeAction);
-            Data bottomWallValue = ProprietesEcran.GetTopWallValueIncludingRehausses(atPhase, excludeAction);
+            Data bottomWallValue = ProprietesEcran.GetBottomWallValueIncludingApprofondissement(atPhase, excludeAction);
+            Data topWallValue = ProprietesEcran.GetTopWallValueIncludingRehausses(atPhase, excludeAction);
             // A void level, or a void wall top or bottom, makes the level count as off the wall.
-            if (DataHelper.IsNullOrVoid(coteZ) || DataHelper.IsNullOrVoid(bottomWallValue) || DataHelper.IsNullOrVoid(topWallValue))
+            if (DataHelper.IsNullOrVoid(coteZ) || DataHelper.IsNullOrVoid(topWallValue) || DataHelper.IsNullOrVoid(bottomWallValue))
                 return false;
             if (includingTopCote)
             {
-                if (!ParentProject.Point1EstEnDessousOuMemeNiveauQuePoint2(coteZ, bottomWallValue))
+                if (!ParentProject.Point1EstEnDessousOuMemeNiveauQuePoint2(coteZ, topWallValue))
                     return false;
             }
             else
             {
-                if (!ParentProject.Point1EstEnDessousDePoint2(coteZ, bottomWallValue))
+                if (!ParentProject.Point1EstEnDessousDePoint2(coteZ, topWallValue))
                     return false;
             }
             if (includingBottomCote)
             {
-                if (!ParentProject.Point1EstAuDessusOuMemeNiveauQuePoint2(coteZ, topWallValue))
+                if (!ParentProject.Point1EstAuDessusOuMemeNiveauQuePoint2(coteZ, bottomWallValue))
                     return false;
             }
             else
             {
-                if (!ParentProject.Point1EstAuDessusDePoint2(coteZ, topWallValue))
+                if (!ParentProject.Point1EstAuDessusDePoint2(coteZ, bottomWallValue))
                     return false;
             }
             return true;
