@@ -352,8 +352,8 @@ namespace KreaV6Provider.Krea
 
         /// <summary>
         /// Returns the level row `index` should have across phases, or NaN once every phase has run
-        /// out of rows. Levels are sorted ascending and reversed in Emergence mode. So in depth
-        /// mode the smallest value wins, and in Emergence mode the largest. The result is always
+        /// out of rows. Levels are sorted ascending and reversed in Cotes (level) mode. So in depth
+        /// mode the smallest value wins, and in Cotes mode the largest. The result is always
         /// the level nearest the top of the wall.
         /// </summary>
         private double GetZForIndex(DonneesProjet dp, int index)
