@@ -657,7 +657,7 @@ namespace KreaV6Provider.Krea
                             index++;
                             SerializableDictionary<KReaAction, ResultatsEffortsAncrage> ecran1Dico = result.ResultatEcran1.ResultatsELU[index].ResultatsEffortsAncrages;
 
-                            // Only MonoParoi passes a null screen 2 dictionary; every other
+                            // Only SimpleEcran passes a null screen 2 dictionary; every other
                             // project type needs ResultatEcran2 to exist.
                             SerializableDictionary<KReaAction, ResultatsEffortsAncrage> ecran2Dico = _project.ProjectOptions.TypeProjet == QuaviFen.DonneesInitiales.EnumTypeProjet.SimpleEcran ? null : result.ResultatEcran2.ResultatsELU[index].ResultatsEffortsAncrages;
 
