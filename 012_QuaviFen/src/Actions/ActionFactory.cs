@@ -362,7 +362,7 @@ namespace QuaviFen.Actions
 			}
 			else // Checks for K-Rea or K-Rea 3D only
 			{
-				// Every project type other than Ecran3D counts as 2D here, including SingleWall
+				// Every project type other than Ecran3D counts as 2D here, including SimpleEcran
 				// and DoubleEcran.
 				if (project.ProjectOptions.TypeProjet != EnumTypeProjet.Ecran3D)
 				{
