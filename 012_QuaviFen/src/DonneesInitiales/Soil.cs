@@ -24,12 +24,11 @@ namespace QuaviFen.DonneesInitiales
 
         /// <summary>
         /// This default for pmax is restored by DesactiveParametreAvances and after every
-        /// old-format line. CheckIntegrity also tests against this same value as a literal.
+        /// old-format line. CheckIntegrity also tests against this same value.
         /// </summary>
         public const double PRESSION_LIMITE_DEF_VALUE = 10000d;
         /// <summary>
-        /// This default for ka,min is used in the same three places as the pmax default, and must
-        /// match the literal in CheckIntegrity.
+        /// This default for ka,min is used in the same three places as the pmax default.
         /// </summary>
         public const double KA_MIN_DEF_VALUE = 0.1d;
         #endregion
@@ -561,15 +560,15 @@ namespace QuaviFen.DonneesInitiales
             if (!ParamAvances)
             {
                 // Advanced mode switches itself on as soon as any advanced field differs from the
-                // values that DesactiveParametreAvances writes. These literals must stay equal to
-                // PRESSION_LIMITE_DEF_VALUE, KA_MIN_DEF_VALUE and the 1e10 and 0 defaults.
+                // values that DesactiveParametreAvances writes. The 1e10 and 0 literals must stay
+                // equal to the defaults it writes.
                 // Otherwise a layer freshly reset to defaults would be reported as advanced.
                 ParamAvances = IncrementCohesion.Value != 0 ||
                                IncrementCoefficientReactionHorizontalProf.Value != 0 ||
                                CoefficientRecompression.Value != CoefficientPousseeTerreRepos.Value ||
                                CoefficientDecompression.Value != CoefficientPousseeTerreRepos.Value ||
-                               PressionLimite.Value != 10000.00 ||
-                               CoefficientPousseeMinimale.Value != 0.1d ||
+                               PressionLimite.Value != PRESSION_LIMITE_DEF_VALUE ||
+                               CoefficientPousseeMinimale.Value != KA_MIN_DEF_VALUE ||
                                PressionLimiteVerticale.Value != 10000000000.00 ||
                                ChargeLimitePointe.Value != 10000000000.00 ||
                                CoefficientReactionVertical.Value != 0;
