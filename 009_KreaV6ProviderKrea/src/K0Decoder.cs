@@ -689,7 +689,7 @@ namespace KreaV6Provider.Krea
                         }
                         int iEcran = (int)array[0];
                         int iPhase = (int)array[1];
-                        int convengeValue = (int)array[2];
+                        int nbIterations = (int)array[2];
                         List<Phase> phasesOrdered = _project.DonneesProjet1.Phasage.GetPhasesOrderedByBranchHierarchy();
                         if (iPhase >= phasesOrdered.Count)
                         {
@@ -700,11 +700,11 @@ namespace KreaV6Provider.Krea
                         {
                             case 1:
                                 // SLS
-                                phase.ResultatsELS.NbIterations = convengeValue;
+                                phase.ResultatsELS.NbIterations = nbIterations;
                                 // Converged means fewer iterations than the per-phase maximum. It
                                 // is also chained with earlier phases, so one failure marks all
                                 // later rows non-converged.
-                                phase.ResultatsELS.AConverge = converge && (convengeValue < _project.ProjectOptions.NbIterationParPhase.Value);
+                                phase.ResultatsELS.AConverge = converge && (nbIterations < _project.ProjectOptions.NbIterationParPhase.Value);
 
                                 converge = phase.ResultatsELS.AConverge;
                                 break;
@@ -712,9 +712,9 @@ namespace KreaV6Provider.Krea
                                 // ELU
                                 if (_project.HasEluResults)
                                 {
-                                    if (phase.ResultatsELU.NbIterations < convengeValue)
+                                    if (phase.ResultatsELU.NbIterations < nbIterations)
                                     {
-                                        phase.ResultatsELU.NbIterations = convengeValue;
+                                        phase.ResultatsELU.NbIterations = nbIterations;
                                     }
 
                                     // On ULS rows the SLS flag is re-derived from the stored SLS
