@@ -1569,21 +1569,21 @@ namespace KreaV6Provider.Krea
         private void ChargeResultatsEluPhase(ZipArchive zip1, int numPhase, int numEcran, bool isDoubleWall)
         {
             // Recuperation de la phase concernée
-            Phase leResultatELU = numEcran == 1 ? _firstWallPhases[numPhase] : _secondWallPhases[numPhase];
+            Phase phase = numEcran == 1 ? _firstWallPhases[numPhase] : _secondWallPhases[numPhase];
 
-            ResultatsELU resultats = GetOrInitULSResults(leResultatELU);
+            ResultatsELU resultats = GetOrInitULSResults(phase);
             bool isMethodDActive = false;
 
             // Cas du calcul de MEL, si la méthode D est active en résultat on passe des données vides (le calcul est remplacé par la méthode D)
-            if (leResultatELU.EcranConsole)
+            if (phase.EcranConsole)
             {
-                ActionCoefficientMEL amel = ActionHelper.GetActionMEL(leResultatELU);
+                ActionCoefficientMEL amel = ActionHelper.GetActionMEL(phase);
                 ResultatsELUMEL resultatsMel = (ResultatsELUMEL)resultats;
                 // When method D succeeded, the phase result is replaced by method D. Empty data is
                 // then passed for it.
                 isMethodDActive = amel != null && amel.CalculMEL == ActionCoefficientMEL.EnumCalculMEL.MethodeD && resultatsMel.VerifDefButMEL.MethodeDReussie;
             }
-            K0Tools.ChargeBinaryResultatsELUPhase(zip1, numPhase, numEcran, resultats, leResultatELU.EcranConsole, isMethodDActive, isDoubleWall, leResultatELU.IsMelWithSsimResult());
+            K0Tools.ChargeBinaryResultatsELUPhase(zip1, numPhase, numEcran, resultats, phase.EcranConsole, isMethodDActive, isDoubleWall, phase.IsMelWithSsimResult());
         }
 
 
