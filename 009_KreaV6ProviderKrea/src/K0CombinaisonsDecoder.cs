@@ -1132,15 +1132,15 @@ namespace KreaV6Provider.Krea
                             if (listePhasesCombinaisons.Contains(tabPhase))
                             {
 
-                                List<ResultatsELS> resultatElu = (tabEcran == 1 ? result.ResultatEcran1.ResultatsELS : result.ResultatEcran2.ResultatsELS);
+                                List<ResultatsELS> resultatsELSEcran = (tabEcran == 1 ? result.ResultatEcran1.ResultatsELS : result.ResultatEcran2.ResultatsELS);
 
                                 // A new ResultatsELS starts when the phase changes, or when the
                                 // same phase moves to screen 2, so the same index in both screen
                                 // lists refers to the same combination phase.
                                 if (tabPhase != iPhaseCourantDansInfos || (iEcranCourantDansInfos != tabEcran && tabEcran == 2))
                                 {
-                                    resultatElu.Add(new ResultatsELS());
-                                    equi = resultatElu[resultatElu.Count - 1];
+                                    resultatsELSEcran.Add(new ResultatsELS());
+                                    equi = resultatsELSEcran[resultatsELSEcran.Count - 1];
                                     iPhaseCourantDansInfos = tabPhase;
                                     iEcranCourantDansInfos = tabEcran;
                                 }
