@@ -1014,9 +1014,6 @@ namespace KreaV6Provider.Krea
                 {
                     using (StreamReader reader = new StreamReader(fichStreamP, Encoding.GetEncoding("Windows-1252")))
                     {
-                        // charSep is not used in this method.
-                        char[] charSep = new char[] { ' ' };
-
                         int iPhaseCourantDansInfos = 0;
                         int idxResultatsELS = -1;
                         ProjectAnchorData datasAncrage = new ProjectAnchorData(_project);
