@@ -57,12 +57,10 @@ namespace SydeNo.Validation
                 {
                     return dispatcher.SafeInvoke(() =>
                     {
-                        var result = string.Join("\n", Errors);
-                        return result;
+                        return string.Join("\n", Errors);
                     });
                 }
-                var result2 = string.Join("\n", Errors);
-                return result2;
+                return string.Join("\n", Errors);
             }
         }
 
@@ -100,8 +98,7 @@ namespace SydeNo.Validation
                 {
                     return dispatcher.SafeInvoke(() =>
                     {
-                        var result = !Errors.Any();
-                        return result;
+                        return !Errors.Any();
                     });
                 }
 
