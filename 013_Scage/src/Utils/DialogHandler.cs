@@ -183,10 +183,10 @@ namespace Scage.Utils
             else
             {
                 win.MinWidth = message.ViewModel.MinWidth;
-                win.Width = (double)message.ViewModel.MinWidth;
+                win.Width = message.ViewModel.MinWidth;
 
                 win.MinHeight = message.ViewModel.MinHeight;
-                win.Height = (double)message.ViewModel.MinHeight;
+                win.Height = message.ViewModel.MinHeight;
             }
 
             // The OK button binds to the view model's OkEnabled, not the window's property of the
