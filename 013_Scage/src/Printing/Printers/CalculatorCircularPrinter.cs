@@ -68,7 +68,7 @@ public class CalculatorCircularPrinter : CalculatorPrinter
     {
         IConcreteCalculatorViewModel calculatorVm = CommonServiceLocator.ServiceLocator.Current.GetInstance<IConcreteCalculatorViewModel>();
         calculatorVm.SetDatas(_scageFile);
-        ((IViewModelBased)calculatorVm).DisconnectMessaging();
+        calculatorVm.DisconnectMessaging();
         calculatorVm.Update();
         // The line is looked up again by number in the fresh view model; if no line has that
         // number, nothing is printed for it.

@@ -46,11 +46,11 @@ public abstract class CalculatorPrinter : Printer
 
         ILoggerService logger = CommonServiceLocator.ServiceLocator.Current.GetInstance<ILoggerService>();
 
-        ((IViewModelBased)_calculatorVm).DisconnectMessaging();
+        _calculatorVm.DisconnectMessaging();
         _calculatorVm.SetDatas(_scageFile);
-        ((IViewModelBased)_calculatorVm).Update();
-        ((IViewModelBased)_calculatorVm).Refresh();
-        ((IViewModelBased)_calculatorVm.StressesCharts).Refresh();
+        _calculatorVm.Update();
+        _calculatorVm.Refresh();
+        _calculatorVm.StressesCharts.Refresh();
         PrintDimensions();
 
         DispatcherHelper.SafeInvoke(_dispatcher, () =>

@@ -46,7 +46,7 @@ public class CalculatorRectangularPrinter : CalculatorPrinter
     {
         IConcreteCalculatorViewModel calculatorVm = CommonServiceLocator.ServiceLocator.Current.GetInstance<IConcreteCalculatorViewModel>();
         calculatorVm.SetDatas(_scageFile);
-        ((IViewModelBased)calculatorVm).DisconnectMessaging();
+        calculatorVm.DisconnectMessaging();
         calculatorVm.Update();
         calculatorVm.Design.SelectedLineDesignViewModel = line;
         // First calculation off the UI thread; the selection and refresh are repeated on the
