@@ -446,11 +446,11 @@ namespace Scage.Printing.Printers
         private void PrintInteractionDiagramGeneratorResultsTorsors(IScageFile currentFile, IInteractionDiagramGeneratorPreliminaryDesignResultViewModel vm, EnumSlsUls slsUls,
             string title, int itemsToPrint, ref int printedItems)
         {
-            var tableDataTorsorsUls = InteractionDiagramGeneratorRenderer.GetResultTorsorTabledata(vm, slsUls, currentFile.ProjectInfos);
+            var tableDataTorsors = InteractionDiagramGeneratorRenderer.GetResultTorsorTabledata(vm, slsUls, currentFile.ProjectInfos);
 
             DispatcherHelper.SafeInvoke(_dispatcher, () =>
             {
-                var grids = SydeNo.PrintingHelpers.FlowDocTable.DocumentRenderer.Render(tableDataTorsorsUls, 13, 80);
+                var grids = SydeNo.PrintingHelpers.FlowDocTable.DocumentRenderer.Render(tableDataTorsors, 13, 80);
 
                 foreach (var grid in grids)
                 {
