@@ -136,10 +136,10 @@ namespace ScageCustomControls
             // put back after it.
             if (!_isFocused)
             {
-                int _til = CaretIndex;
+                int _caretIndex = CaretIndex;
                 int _sel = SelectionLength;
                 base.OnMouseUp(e);
-                CaretIndex = _til;
+                CaretIndex = _caretIndex;
                 SelectionLength = _sel;
                 return;
             }
