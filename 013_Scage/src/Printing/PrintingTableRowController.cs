@@ -24,7 +24,7 @@ namespace Scage.Printing
         /// </summary>
         public static readonly DependencyProperty TemplateResourceNameProperty =
             DependencyProperty.RegisterAttached("TemplateResourceName", typeof(string), typeof(TableRowGroupGeneratorBehavior),
-                new UIPropertyMetadata(null, OnableRowGroupGeneratorChanged));
+                new UIPropertyMetadata(null, OnTableRowGroupGeneratorChanged));
 
         /// <summary>
         /// The TextAlignment of each row.
@@ -45,7 +45,7 @@ namespace Scage.Printing
         /// </summary>
         public static readonly DependencyProperty TableRowGroupSourceProperty =
             DependencyProperty.RegisterAttached("TableRowGroupSource", typeof(IEnumerable), typeof(TableRowGroupGeneratorBehavior),
-                new UIPropertyMetadata(null, OnableRowGroupGeneratorChanged));
+                new UIPropertyMetadata(null, OnTableRowGroupGeneratorChanged));
 
         #endregion
 
@@ -140,7 +140,7 @@ namespace Scage.Printing
         /// are only built once both are non-null. Existing rows are cleared before the rows are
         /// built again, so setting either property again replaces every row.
         /// </summary>
-        private static void OnableRowGroupGeneratorChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        private static void OnTableRowGroupGeneratorChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             // Any other target throws, so the attached properties must only be set on a
             // TableRowGroup.
