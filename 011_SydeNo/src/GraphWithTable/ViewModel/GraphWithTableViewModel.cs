@@ -412,33 +412,33 @@ namespace SydeNo.GraphWithTable.ViewModel
                     continue;
                 }
 
-                var arrowSeries = annotation as ArrowAnnotation;
-                if (arrowSeries != null)
+                var arrow = annotation as ArrowAnnotation;
+                if (arrow != null)
                 {
                     // Two arrows between the same points in opposite directions draw one line with
                     // a head at each end.
                     var arrowAnnotation = new OxyPlot.Annotations.ArrowAnnotation();
 
-                    arrowAnnotation.StartPoint = arrowSeries.StartPoint;
-                    arrowAnnotation.EndPoint = arrowSeries.EndPoint;
+                    arrowAnnotation.StartPoint = arrow.StartPoint;
+                    arrowAnnotation.EndPoint = arrow.EndPoint;
                     arrowAnnotation.StrokeThickness = 1;
                     arrowAnnotation.HeadLength = 3;
-                    arrowAnnotation.TextHorizontalAlignment = ToOxyHAlignement(arrowSeries.TextHorizontalAlignment);
+                    arrowAnnotation.TextHorizontalAlignment = ToOxyHAlignement(arrow.TextHorizontalAlignment);
 
-                    arrowAnnotation.TextVerticalAlignment = ToOxyValignement(arrowSeries.TextVerticalAlignment);
-                    arrowAnnotation.Color = OxyColor.FromArgb(arrowSeries.Color.A, arrowSeries.Color.R, arrowSeries.Color.G, arrowSeries.Color.B);
-                    arrowAnnotation.TextColor = OxyColor.FromArgb(arrowSeries.Color.A, arrowSeries.Color.R, arrowSeries.Color.G, arrowSeries.Color.B);
+                    arrowAnnotation.TextVerticalAlignment = ToOxyValignement(arrow.TextVerticalAlignment);
+                    arrowAnnotation.Color = OxyColor.FromArgb(arrow.Color.A, arrow.Color.R, arrow.Color.G, arrow.Color.B);
+                    arrowAnnotation.TextColor = OxyColor.FromArgb(arrow.Color.A, arrow.Color.R, arrow.Color.G, arrow.Color.B);
                     compositePlotModel.Annotations.Add(arrowAnnotation);
 
                     var arrowAnnotation2 = new OxyPlot.Annotations.ArrowAnnotation();
-                    arrowAnnotation2.StartPoint = arrowSeries.EndPoint;
-                    arrowAnnotation2.EndPoint = arrowSeries.StartPoint;
+                    arrowAnnotation2.StartPoint = arrow.EndPoint;
+                    arrowAnnotation2.EndPoint = arrow.StartPoint;
                     arrowAnnotation2.StrokeThickness = 1;
                     arrowAnnotation2.HeadLength = 3;
-                    arrowAnnotation2.TextColor = OxyColor.FromArgb(arrowSeries.Color.A, arrowSeries.Color.R, arrowSeries.Color.G, arrowSeries.Color.B);
-                    arrowAnnotation2.TextHorizontalAlignment = ToOxyHAlignement(arrowSeries.TextHorizontalAlignment);
-                    arrowAnnotation2.TextVerticalAlignment = ToOxyValignement(arrowSeries.TextVerticalAlignment);
-                    arrowAnnotation2.Color = OxyColor.FromArgb(arrowSeries.Color.A, arrowSeries.Color.R, arrowSeries.Color.G, arrowSeries.Color.B);
+                    arrowAnnotation2.TextColor = OxyColor.FromArgb(arrow.Color.A, arrow.Color.R, arrow.Color.G, arrow.Color.B);
+                    arrowAnnotation2.TextHorizontalAlignment = ToOxyHAlignement(arrow.TextHorizontalAlignment);
+                    arrowAnnotation2.TextVerticalAlignment = ToOxyValignement(arrow.TextVerticalAlignment);
+                    arrowAnnotation2.Color = OxyColor.FromArgb(arrow.Color.A, arrow.Color.R, arrow.Color.G, arrow.Color.B);
                     compositePlotModel.Annotations.Add(arrowAnnotation2);
                 }
                 else
