@@ -34,7 +34,7 @@ namespace Scage.Shared
         {
             // Returns null until Convert has stored a unit system, since zero is the field's
             // default value.
-            if (_unitSystem == 0)
+            if (_unitSystem == EnumUnitSystem.None)
                 return null;
 
             return [DataFormatter.Formater(Angle.Zero, EnumDataFormat.DegreeAngle).FromString(value.ToString(), _unitSystem)];
