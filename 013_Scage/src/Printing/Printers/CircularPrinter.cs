@@ -530,18 +530,17 @@ namespace Scage.Printing.Printers
                 ulsShearGraphs.Graph1.Width = width;
                 ulsShearGraphs.Graph1MinMax.DataContext = steelSectionsVm.TauShearMobilised;
                 ulsShearGraphs.Graph1Part.Visibility = Visibility.Visible;
-                var ulsShearGraphsVm = ulsShearGraphs;
-                ulsShearGraphsVm.SetEnvelope(envelope);
-                PrintUtils.RenderGraphSafe(ulsShearGraphsVm.ParentGrid, ulsShearGraphsVm.Graph1, steelSectionsVm.TauShearMobilised.OxyModel);
+                ulsShearGraphs.SetEnvelope(envelope);
+                PrintUtils.RenderGraphSafe(ulsShearGraphs.ParentGrid, ulsShearGraphs.Graph1, steelSectionsVm.TauShearMobilised.OxyModel);
 
-                ulsShearGraphsVm.Graph2.Width = width;
-                ulsShearGraphsVm.Graph2MinMax.DataContext = steelSectionsVm.VCombined;
-                ulsShearGraphsVm.Graph2Part.Visibility = Visibility.Visible;
-                PrintUtils.RenderGraphSafe(ulsShearGraphsVm.ParentGrid, ulsShearGraphsVm.Graph2, steelSectionsVm.VCombined.OxyModel);
+                ulsShearGraphs.Graph2.Width = width;
+                ulsShearGraphs.Graph2MinMax.DataContext = steelSectionsVm.VCombined;
+                ulsShearGraphs.Graph2Part.Visibility = Visibility.Visible;
+                PrintUtils.RenderGraphSafe(ulsShearGraphs.ParentGrid, ulsShearGraphs.Graph2, steelSectionsVm.VCombined.OxyModel);
 
-                ulsShearGraphsVm.Graph3Part.Visibility = Visibility.Collapsed;
+                ulsShearGraphs.Graph3Part.Visibility = Visibility.Collapsed;
 
-                _flowToPrint.FlowDoc.Blocks.AddRange(ulsShearGraphsVm.FlowDoc.Blocks.ToList());
+                _flowToPrint.FlowDoc.Blocks.AddRange(ulsShearGraphs.FlowDoc.Blocks.ToList());
 
                 PrintUlsShearForceVerifications(shearForceVerifications);
             });
@@ -597,24 +596,22 @@ namespace Scage.Printing.Printers
                 slsStressesGraphs.Graph1.Width = width;
                 slsStressesGraphs.Graph1MinMax.DataContext = steelSectionsVm.TauFlexuralMobilised;
                 slsStressesGraphs.Graph1Part.Visibility = Visibility.Visible;
-                var slsStressesGraphVm = slsStressesGraphs;
-                slsStressesGraphVm.SetEnvelope(envelope);
-                PrintUtils.RenderGraphSafe(slsStressesGraphVm.ParentGrid, slsStressesGraphVm.Graph1, steelSectionsVm.TauFlexuralMobilised.OxyModel);
+                slsStressesGraphs.SetEnvelope(envelope);
+                PrintUtils.RenderGraphSafe(slsStressesGraphs.ParentGrid, slsStressesGraphs.Graph1, steelSectionsVm.TauFlexuralMobilised.OxyModel);
 
-                slsStressesGraphVm.Graph2.Width = width;
-                slsStressesGraphVm.Graph2MinMax.DataContext = steelSectionsVm.MCombined;
-                slsStressesGraphVm.Graph2Part.Visibility = Visibility.Visible;
-                PrintUtils.RenderGraphSafe(slsStressesGraphVm.ParentGrid, slsStressesGraphVm.Graph2, steelSectionsVm.MCombined.OxyModel);
+                slsStressesGraphs.Graph2.Width = width;
+                slsStressesGraphs.Graph2MinMax.DataContext = steelSectionsVm.MCombined;
+                slsStressesGraphs.Graph2Part.Visibility = Visibility.Visible;
+                PrintUtils.RenderGraphSafe(slsStressesGraphs.ParentGrid, slsStressesGraphs.Graph2, steelSectionsVm.MCombined.OxyModel);
 
-                slsStressesGraphVm.Graph3Part.Visibility = Visibility.Collapsed;
+                slsStressesGraphs.Graph3Part.Visibility = Visibility.Collapsed;
 
-                _flowToPrint.FlowDoc.Blocks.AddRange(slsStressesGraphVm.FlowDoc.Blocks.ToList());
+                _flowToPrint.FlowDoc.Blocks.AddRange(slsStressesGraphs.FlowDoc.Blocks.ToList());
 
                 var slsCrackGraphs = new Scage.Printing.Sections.Case.Circular.CircularPhaseDesignGraphSection();
                 slsCrackGraphs.DocSection.DataContext = steelSectionsVm;
                 slsCrackGraphs.UlsSlsText.BoundText = slsResultsTitle;
-                var slsCrackGraphVm = slsCrackGraphs;
-                slsCrackGraphVm.SetEnvelope(envelope);
+                slsCrackGraphs.SetEnvelope(envelope);
 
                 // Only the Permanent SLS situation adds the crack graph, and then three graphs share
                 // the row at 240 each; otherwise two at 360.
@@ -624,29 +621,29 @@ namespace Scage.Printing.Printers
                     width = 240;
                 }
 
-                slsCrackGraphVm.Graph1.Width = width;
-                slsCrackGraphVm.Graph1MinMax.DataContext = steelSectionsVm.TensileSteelStress;
-                slsCrackGraphVm.Graph1Part.Visibility = Visibility.Visible;
-                PrintUtils.RenderGraphSafe(slsCrackGraphVm.ParentGrid, slsCrackGraphVm.Graph1, steelSectionsVm.TensileSteelStress.OxyModel);
+                slsCrackGraphs.Graph1.Width = width;
+                slsCrackGraphs.Graph1MinMax.DataContext = steelSectionsVm.TensileSteelStress;
+                slsCrackGraphs.Graph1Part.Visibility = Visibility.Visible;
+                PrintUtils.RenderGraphSafe(slsCrackGraphs.ParentGrid, slsCrackGraphs.Graph1, steelSectionsVm.TensileSteelStress.OxyModel);
 
-                slsCrackGraphVm.Graph2.Width = width;
-                slsCrackGraphVm.Graph2MinMax.DataContext = steelSectionsVm.ConcreteCompressiveStress;
-                slsCrackGraphVm.Graph2Part.Visibility = Visibility.Visible;
-                PrintUtils.RenderGraphSafe(slsCrackGraphVm.ParentGrid, slsCrackGraphVm.Graph2, steelSectionsVm.ConcreteCompressiveStress.OxyModel);
+                slsCrackGraphs.Graph2.Width = width;
+                slsCrackGraphs.Graph2MinMax.DataContext = steelSectionsVm.ConcreteCompressiveStress;
+                slsCrackGraphs.Graph2Part.Visibility = Visibility.Visible;
+                PrintUtils.RenderGraphSafe(slsCrackGraphs.ParentGrid, slsCrackGraphs.Graph2, steelSectionsVm.ConcreteCompressiveStress.OxyModel);
 
                 if (displayCrackGraph)
                 {
-                    slsCrackGraphVm.Graph3.Width = width;
-                    slsCrackGraphVm.Graph3MinMax.DataContext = steelSectionsVm.CircularSlsCrack;
-                    slsCrackGraphVm.Graph3Part.Visibility = Visibility.Visible;
-                    PrintUtils.RenderGraphSafe(slsCrackGraphVm.ParentGrid, slsCrackGraphVm.Graph3, steelSectionsVm.CircularSlsCrack.OxyModel);
+                    slsCrackGraphs.Graph3.Width = width;
+                    slsCrackGraphs.Graph3MinMax.DataContext = steelSectionsVm.CircularSlsCrack;
+                    slsCrackGraphs.Graph3Part.Visibility = Visibility.Visible;
+                    PrintUtils.RenderGraphSafe(slsCrackGraphs.ParentGrid, slsCrackGraphs.Graph3, steelSectionsVm.CircularSlsCrack.OxyModel);
                 }
                 else
                 {
-                    slsCrackGraphVm.Graph3Part.Visibility = Visibility.Collapsed;
+                    slsCrackGraphs.Graph3Part.Visibility = Visibility.Collapsed;
                 }
 
-                _flowToPrint.FlowDoc.Blocks.AddRange(slsCrackGraphVm.FlowDoc.Blocks.ToList());
+                _flowToPrint.FlowDoc.Blocks.AddRange(slsCrackGraphs.FlowDoc.Blocks.ToList());
             });
 
             printedItems++;
