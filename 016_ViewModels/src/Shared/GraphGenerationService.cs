@@ -49,12 +49,12 @@ namespace ViewModels.Shared
             double sign = invert ? -1 : 1;
             foreach(var point in diagram)
             {
-                var x = point.Item1.Formater(EnumDataFormat.MeterLength).GetDouble(((IHasEnumSystem)projectInfos).UnitSystem);
+                var x = point.Item1.Formater(EnumDataFormat.MeterLength).GetDouble(projectInfos.UnitSystem);
                 // The NaN-tolerant min and max keep a NaN start value or a NaN point from wiping
                 // out the range.
                 zMin = Utils.NoNaNMin(zMin, x);
                 zMax = Utils.NoNaNMax(zMax, x);
-                series.DataPointValues.Add(new DataPoint(sign * point.Item2.Formater(EnumDataFormat.SquareCentimeterArea).GetDouble(((IHasEnumSystem)projectInfos).UnitSystem), x));
+                series.DataPointValues.Add(new DataPoint(sign * point.Item2.Formater(EnumDataFormat.SquareCentimeterArea).GetDouble(projectInfos.UnitSystem), x));
             }
 
             return series; 

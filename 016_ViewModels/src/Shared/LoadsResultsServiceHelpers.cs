@@ -27,8 +27,8 @@ namespace ViewModels.Shared
             if (circularResults == null)
                 return ;
 
-            double asLongMin = circularResults.MinimalLongitudinalSteelSection.Formater(EnumDataFormat.SquareCentimeterArea).GetDouble(((IHasEnumSystem)infos).UnitSystem);
-            double asTransMin = circularResults.MinimalTransversalSteelSection.Formater(EnumDataFormat.SquareCentimeterArea).GetDouble(((IHasEnumSystem)infos).UnitSystem);
+            double asLongMin = circularResults.MinimalLongitudinalSteelSection.Formater(EnumDataFormat.SquareCentimeterArea).GetDouble(infos.UnitSystem);
+            double asTransMin = circularResults.MinimalTransversalSteelSection.Formater(EnumDataFormat.SquareCentimeterArea).GetDouble(infos.UnitSystem);
 
             // NaN minima leave the earlier bounds in place, but a vertical line is still added at
             // that value.
@@ -59,9 +59,9 @@ namespace ViewModels.Shared
 
             // The top minimum is negated so it is drawn on the negative side, the same side as an
             // inverted available-steel series; for 5 cm² the line sits at -5.
-            double asLongMinTop = - (test.AsLongitudinalMinimumTop.Formater(EnumDataFormat.SquareCentimeterArea).GetDouble(((IHasEnumSystem)infos).UnitSystem));
-            double asLongMinBottom = test.AsLongitudinalMinimumBottom.Formater(EnumDataFormat.SquareCentimeterArea).GetDouble(((IHasEnumSystem)infos).UnitSystem);
-            double asTransMin = test.AsTransversalMinimum.Formater(EnumDataFormat.SquareCentimeterArea).GetDouble(((IHasEnumSystem)infos).UnitSystem);
+            double asLongMinTop = - (test.AsLongitudinalMinimumTop.Formater(EnumDataFormat.SquareCentimeterArea).GetDouble(infos.UnitSystem));
+            double asLongMinBottom = test.AsLongitudinalMinimumBottom.Formater(EnumDataFormat.SquareCentimeterArea).GetDouble(infos.UnitSystem);
+            double asTransMin = test.AsTransversalMinimum.Formater(EnumDataFormat.SquareCentimeterArea).GetDouble(infos.UnitSystem);
 
             if (!double.IsNaN(asLongMinTop))
             {

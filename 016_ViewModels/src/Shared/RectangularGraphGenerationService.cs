@@ -536,10 +536,10 @@ namespace ViewModels.Shared
                 // In metric the window is widened by levelConstraint on each side. In imperial
                 // only the conversion from metres to feet is applied, and levelConstraint is not
                 // used.
-                levelStart = ((IHasEnumSystem)_projectInfos).UnitSystem == EnumUnitSystem.Metric
+                levelStart = _projectInfos.UnitSystem == EnumUnitSystem.Metric
     ? boundaryDiagram[0].Z - levelConstraint
     : Length.FromMeters(boundaryDiagram[0].Z).Feet;
-                levelEnd = ((IHasEnumSystem)_projectInfos).UnitSystem == EnumUnitSystem.Metric
+                levelEnd = _projectInfos.UnitSystem == EnumUnitSystem.Metric
                     ? boundaryDiagram[boundaryDiagram.Count - 1].Z + levelConstraint
                     : Length.FromMeters(boundaryDiagram[boundaryDiagram.Count - 1].Z).Feet;
             }
@@ -548,7 +548,7 @@ namespace ViewModels.Shared
             for (var i = 0; i < boundaryDiagram.Count; i++)
             {
                 var diagram = boundaryDiagram[i];
-                var valueZ = ((IHasEnumSystem)_projectInfos).UnitSystem == EnumUnitSystem.Metric
+                var valueZ = _projectInfos.UnitSystem == EnumUnitSystem.Metric
    ? diagram.Z
    : Length.FromMeters(diagram.Z).Feet;
                 if (valueZ < minZ) minZ = valueZ;

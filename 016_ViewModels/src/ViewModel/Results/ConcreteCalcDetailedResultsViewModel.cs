@@ -47,7 +47,7 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     #region Helper properties
 
     /// <summary>
-    /// Null while no file is set. The getters that cast this directly to IHasEnumSystem expect it
+    /// Null while no file is set. The getters that read its unit system directly expect it
     /// to be set whenever a result value is present.
     /// </summary>
     IProjectInfos? Infos => _scageFile?.ProjectInfos;
@@ -497,12 +497,12 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     public bool ShowAnyAlpha => ShowAlphaU || ShowAlphaAB || ShowAlphaR;
 
     /// <summary>
-    /// Length in the project unit system. The hard cast of Infos needs project infos that implement
-    /// IHasEnumSystem whenever a flexural result exists.
+    /// Length in the project unit system. Reading the unit system of Infos directly needs project infos
+    /// whenever a flexural result exists.
     /// </summary>
     public string? UlsZc => UlsBendingPositive
-        ? _results?.Design?.Uls?.PositiveFlexural?.Zc.Formater(EnumDataFormat.MeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "")
-        : _results?.Design?.Uls?.NegativeFlexural?.Zc.Formater(EnumDataFormat.MeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+        ? _results?.Design?.Uls?.PositiveFlexural?.Zc.Formater(EnumDataFormat.MeterLength).Get(Infos.UnitSystem, "")
+        : _results?.Design?.Uls?.NegativeFlexural?.Zc.Formater(EnumDataFormat.MeterLength).Get(Infos.UnitSystem, "");
 
     public bool ShowZc => UlsBendingPositive
         ? _results?.Design?.Uls?.PositiveFlexural?.ShowZc ?? false
@@ -590,16 +590,16 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     public bool ShowAnyEpsilon => ShowEpsilonS1 || ShowEpsilonS2 || ShowEpsilonC;
 
     public string? UlsSigmaS1 => UlsBendingPositive
-        ? _results?.Design?.Uls?.PositiveFlexural?.SigmaAs1.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "")
-        : _results?.Design?.Uls?.NegativeFlexural?.SigmaAs1.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+        ? _results?.Design?.Uls?.PositiveFlexural?.SigmaAs1.Formater(EnumDataFormat.MegaPascalPressure).Get(Infos.UnitSystem, "")
+        : _results?.Design?.Uls?.NegativeFlexural?.SigmaAs1.Formater(EnumDataFormat.MegaPascalPressure).Get(Infos.UnitSystem, "");
 
     public bool ShowSigmaS1 => UlsBendingPositive
         ? _results?.Design?.Uls?.PositiveFlexural?.ShowSigmaS1 ?? false
         : _results?.Design?.Uls?.NegativeFlexural?.ShowSigmaS1 ?? false;
 
     public string? UlsSigmaS2 => UlsBendingPositive
-        ? _results?.Design?.Uls?.PositiveFlexural?.SigmaAs2.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "")
-        : _results?.Design?.Uls?.NegativeFlexural?.SigmaAs2.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+        ? _results?.Design?.Uls?.PositiveFlexural?.SigmaAs2.Formater(EnumDataFormat.MegaPascalPressure).Get(Infos.UnitSystem, "")
+        : _results?.Design?.Uls?.NegativeFlexural?.SigmaAs2.Formater(EnumDataFormat.MegaPascalPressure).Get(Infos.UnitSystem, "");
 
     public bool ShowSigmaS2 => UlsBendingPositive
         ? _results?.Design?.Uls?.PositiveFlexural?.ShowSigmaS2 ?? false
@@ -615,8 +615,8 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     /// by the ULS sign.
     /// </summary>
     public string? UlsMR => UlsBendingPositive
-            ? _results?.Design?.Uls?.PositiveFlexural?.MR.Formater(EnumDataFormat.KiloNewtonMeterTorque).Get(((IHasEnumSystem)Infos).UnitSystem, "")
-            : _results?.Design?.Uls?.NegativeFlexural?.MR.Formater(EnumDataFormat.KiloNewtonMeterTorque).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+            ? _results?.Design?.Uls?.PositiveFlexural?.MR.Formater(EnumDataFormat.KiloNewtonMeterTorque).Get(Infos.UnitSystem, "")
+            : _results?.Design?.Uls?.NegativeFlexural?.MR.Formater(EnumDataFormat.KiloNewtonMeterTorque).Get(Infos.UnitSystem, "");
 
     /// <summary>
     /// Empty when there are no results or no ULS loads. Otherwise it is the required left (bottom)
@@ -625,7 +625,7 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     public string? AsBottomUls => _results is null || _parameters?.LoadSection.Uls is null ? string.Empty
                 : _results.Design.Uls
                     .AsLeft.Formater(EnumDataFormat.SquareCentimeterAreaPerMeter)
-                    .Get(((IHasEnumSystem)Infos).UnitSystem, "");
+                    .Get(Infos.UnitSystem, "");
 
     /// <summary>
     /// Required right (top) steel area per unit length; it is empty under the same conditions as
@@ -634,7 +634,7 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     public string? AsTopUls => _results is null || _parameters?.LoadSection.Uls is null ? string.Empty
                 : _results.Design.Uls
                     .AsRight.Formater(EnumDataFormat.SquareCentimeterAreaPerMeter)
-                    .Get(((IHasEnumSystem)Infos).UnitSystem, "");
+                    .Get(Infos.UnitSystem, "");
 
     #endregion
 
@@ -651,50 +651,50 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     /// From results
     /// </summary>
     public string? HCompressed => SlsBendingPositive
-        ? _results?.Design?.Sls?.PositiveFlexural?.X.Formater(EnumDataFormat.MeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "")
-        : _results?.Design?.Sls?.NegativeFlexural?.X.Formater(EnumDataFormat.MeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+        ? _results?.Design?.Sls?.PositiveFlexural?.X.Formater(EnumDataFormat.MeterLength).Get(Infos.UnitSystem, "")
+        : _results?.Design?.Sls?.NegativeFlexural?.X.Formater(EnumDataFormat.MeterLength).Get(Infos.UnitSystem, "");
 
     /// <summary>
     /// From results
     /// </summary>
     public string? Mrc => SlsBendingPositive
-        ? _results?.Design?.Sls?.PositiveFlexural?.Mrc.Formater(EnumDataFormat.KiloNewtonMeterTorque).Get(((IHasEnumSystem)Infos).UnitSystem, "")
-        : _results?.Design?.Sls?.NegativeFlexural?.Mrc.Formater(EnumDataFormat.KiloNewtonMeterTorque).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+        ? _results?.Design?.Sls?.PositiveFlexural?.Mrc.Formater(EnumDataFormat.KiloNewtonMeterTorque).Get(Infos.UnitSystem, "")
+        : _results?.Design?.Sls?.NegativeFlexural?.Mrc.Formater(EnumDataFormat.KiloNewtonMeterTorque).Get(Infos.UnitSystem, "");
 
     /// <summary>
     /// From results
     /// </summary>
     public string? SlsZc => SlsBendingPositive
-        ? _results?.Design?.Sls?.PositiveFlexural?.Zc.Formater(EnumDataFormat.MeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "")
-        : _results?.Design?.Sls?.NegativeFlexural?.Zc.Formater(EnumDataFormat.MeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+        ? _results?.Design?.Sls?.PositiveFlexural?.Zc.Formater(EnumDataFormat.MeterLength).Get(Infos.UnitSystem, "")
+        : _results?.Design?.Sls?.NegativeFlexural?.Zc.Formater(EnumDataFormat.MeterLength).Get(Infos.UnitSystem, "");
 
     /// <summary>
     /// From results
     /// </summary>
     public string? SlsSigmaS1 => SlsBendingPositive
-        ? _results?.Design?.Sls?.PositiveFlexural?.SigmaS1.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "")
-        : _results?.Design?.Sls?.NegativeFlexural?.SigmaS1.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+        ? _results?.Design?.Sls?.PositiveFlexural?.SigmaS1.Formater(EnumDataFormat.MegaPascalPressure).Get(Infos.UnitSystem, "")
+        : _results?.Design?.Sls?.NegativeFlexural?.SigmaS1.Formater(EnumDataFormat.MegaPascalPressure).Get(Infos.UnitSystem, "");
 
     /// <summary>
     /// From results
     /// </summary>
     public string? SlsSigmaS2 => SlsBendingPositive
-        ? _results?.Design?.Sls?.PositiveFlexural?.SigmaS2.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "")
-        : _results?.Design?.Sls?.NegativeFlexural?.SigmaS2.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+        ? _results?.Design?.Sls?.PositiveFlexural?.SigmaS2.Formater(EnumDataFormat.MegaPascalPressure).Get(Infos.UnitSystem, "")
+        : _results?.Design?.Sls?.NegativeFlexural?.SigmaS2.Formater(EnumDataFormat.MegaPascalPressure).Get(Infos.UnitSystem, "");
 
     /// <summary>
     /// From results
     /// </summary>
     public string? SlsSigmaC => SlsBendingPositive
-        ? _results?.Design?.Sls?.PositiveFlexural?.SigmaConcreteMax.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "")
-        : _results?.Design?.Sls?.NegativeFlexural?.SigmaConcreteMax.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+        ? _results?.Design?.Sls?.PositiveFlexural?.SigmaConcreteMax.Formater(EnumDataFormat.MegaPascalPressure).Get(Infos.UnitSystem, "")
+        : _results?.Design?.Sls?.NegativeFlexural?.SigmaConcreteMax.Formater(EnumDataFormat.MegaPascalPressure).Get(Infos.UnitSystem, "");
 
     /// <summary>
     /// SLS resistant moment; it uses the SLS bending sign, which can differ from the ULS one.
     /// </summary>
     public string? SlsMR => SlsBendingPositive
-        ? _results?.Design?.Sls?.PositiveFlexural?.MR.Formater(EnumDataFormat.KiloNewtonMeterTorque).Get(((IHasEnumSystem)Infos).UnitSystem, "")
-        : _results?.Design?.Sls?.NegativeFlexural?.MR.Formater(EnumDataFormat.KiloNewtonMeterTorque).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+        ? _results?.Design?.Sls?.PositiveFlexural?.MR.Formater(EnumDataFormat.KiloNewtonMeterTorque).Get(Infos.UnitSystem, "")
+        : _results?.Design?.Sls?.NegativeFlexural?.MR.Formater(EnumDataFormat.KiloNewtonMeterTorque).Get(Infos.UnitSystem, "");
 
     /// <summary>
     /// Empty without results or SLS loads. Otherwise it is the required left (bottom) steel from
@@ -703,7 +703,7 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     public string? AsBottomSls => _results is null || _parameters?.LoadSection.Sls is null ? string.Empty
                 : _results.Design.Sls
                     .AsLeft.Formater(EnumDataFormat.SquareCentimeterAreaPerMeter)
-                    .Get(((IHasEnumSystem)Infos).UnitSystem, "");
+                    .Get(Infos.UnitSystem, "");
 
     /// <summary>
     /// Required right (top) steel from the SLS design, with the same empty rule.
@@ -711,7 +711,7 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     public string? AsTopSls => _results is null || _parameters?.LoadSection.Sls is null ? string.Empty
                 : _results.Design.Sls
                     .AsRight.Formater(EnumDataFormat.SquareCentimeterAreaPerMeter)
-                    .Get(((IHasEnumSystem)Infos).UnitSystem, "");
+                    .Get(Infos.UnitSystem, "");
 
     #endregion
 
@@ -720,7 +720,7 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     /// <summary>
     /// From results
     /// </summary>
-    public string? VRdc => _results?.Design?.Uls?.Shear?.VRdc.Formater(EnumDataFormat.KiloNewtonForce).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.000}");
+    public string? VRdc => _results?.Design?.Uls?.Shear?.VRdc.Formater(EnumDataFormat.KiloNewtonForce).Get(Infos.UnitSystem, "{0:0.000}");
 
     /// <summary>
     /// From results
@@ -735,7 +735,7 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     /// <summary>
     /// From results
     /// </summary>
-    public string? SigmaCp => _results?.Design?.Uls?.Shear?.SigmaCp1.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+    public string? SigmaCp => _results?.Design?.Uls?.Shear?.SigmaCp1.Formater(EnumDataFormat.MegaPascalPressure).Get(Infos.UnitSystem, "");
 
     /// <summary>
     /// From results
@@ -750,22 +750,22 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     /// <summary>
     /// From results
     /// </summary>
-    public string? VRdMax => _results?.Design?.Uls?.Shear?.VRdMax.Formater(EnumDataFormat.KiloNewtonForce).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.000}");
+    public string? VRdMax => _results?.Design?.Uls?.Shear?.VRdMax.Formater(EnumDataFormat.KiloNewtonForce).Get(Infos.UnitSystem, "{0:0.000}");
 
     /// <summary>
     /// From results
     /// </summary>
-    public string? AsTransPerMeter => _results?.Design?.Uls?.Shear?.AsTransPerMeter.Formater(EnumDataFormat.SquareCentimeterAreaPerMeter).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+    public string? AsTransPerMeter => _results?.Design?.Uls?.Shear?.AsTransPerMeter.Formater(EnumDataFormat.SquareCentimeterAreaPerMeter).Get(Infos.UnitSystem, "");
 
     /// <summary>
     /// From results
     /// </summary>
-    public string? AstransMin => _results?.Design?.Uls?.Shear?.AstransMin.Formater(EnumDataFormat.SquareCentimeterAreaPerMeter).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+    public string? AstransMin => _results?.Design?.Uls?.Shear?.AstransMin.Formater(EnumDataFormat.SquareCentimeterAreaPerMeter).Get(Infos.UnitSystem, "");
 
     /// <summary>
     /// From results
     /// </summary>
-    public string? Astrans => _results?.Design?.Uls?.Shear?.Astrans.Formater(EnumDataFormat.SquareCentimeterAreaPerMeter).Get(((IHasEnumSystem)Infos).UnitSystem, "");
+    public string? Astrans => _results?.Design?.Uls?.Shear?.Astrans.Formater(EnumDataFormat.SquareCentimeterAreaPerMeter).Get(Infos.UnitSystem, "");
 
     /// <summary>
     /// From results
@@ -799,8 +799,8 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     /// From results
     /// </summary>
     public string? SigmaS => SlsBendingPositive
-        ? _results?.SlsCheck?.CrackResults?.Positive.SigmaS.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.0}")
-        : _results?.SlsCheck?.CrackResults?.Negative.SigmaS.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.0}");
+        ? _results?.SlsCheck?.CrackResults?.Positive.SigmaS.Formater(EnumDataFormat.MegaPascalPressure).Get(Infos.UnitSystem, "{0:0.0}")
+        : _results?.SlsCheck?.CrackResults?.Negative.SigmaS.Formater(EnumDataFormat.MegaPascalPressure).Get(Infos.UnitSystem, "{0:0.0}");
 
     /// <summary>
     /// From results
@@ -813,15 +813,15 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     /// From results
     /// </summary>
     public string? FctEff => SlsBendingPositive
-        ? _results?.SlsCheck?.CrackResults?.Positive.Fcteff.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.00}")
-        : _results?.SlsCheck?.CrackResults?.Negative.Fcteff.Formater(EnumDataFormat.MegaPascalPressure).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.00}");
+        ? _results?.SlsCheck?.CrackResults?.Positive.Fcteff.Formater(EnumDataFormat.MegaPascalPressure).Get(Infos.UnitSystem, "{0:0.00}")
+        : _results?.SlsCheck?.CrackResults?.Negative.Fcteff.Formater(EnumDataFormat.MegaPascalPressure).Get(Infos.UnitSystem, "{0:0.00}");
 
     /// <summary>
     /// From results
     /// </summary>
     public string? HcEff => SlsBendingPositive
-        ? _results?.SlsCheck?.CrackResults?.Positive.Hceff.Formater(EnumDataFormat.MeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.000}")
-        : _results?.SlsCheck?.CrackResults?.Negative.Hceff.Formater(EnumDataFormat.MeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.000}");
+        ? _results?.SlsCheck?.CrackResults?.Positive.Hceff.Formater(EnumDataFormat.MeterLength).Get(Infos.UnitSystem, "{0:0.000}")
+        : _results?.SlsCheck?.CrackResults?.Negative.Hceff.Formater(EnumDataFormat.MeterLength).Get(Infos.UnitSystem, "{0:0.000}");
 
     /// <summary>
     /// From results
@@ -841,8 +841,8 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     /// From results
     /// </summary>
     public string? C => SlsBendingPositive
-        ? _results?.SlsCheck?.CrackResults?.Positive.C.Formater(EnumDataFormat.MeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.000}")
-        : _results?.SlsCheck?.CrackResults?.Negative.C.Formater(EnumDataFormat.MeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.000}");
+        ? _results?.SlsCheck?.CrackResults?.Positive.C.Formater(EnumDataFormat.MeterLength).Get(Infos.UnitSystem, "{0:0.000}")
+        : _results?.SlsCheck?.CrackResults?.Negative.C.Formater(EnumDataFormat.MeterLength).Get(Infos.UnitSystem, "{0:0.000}");
 
     /// <summary>
     /// From results
@@ -883,15 +883,15 @@ public class ConcreteCalcDetailedResultsViewModel : UndoableDataVm<IScageFile>, 
     /// From results
     /// </summary>
     public string? SrMax => SlsBendingPositive
-        ? _results?.SlsCheck?.CrackResults?.Positive.SrMax.Formater(EnumDataFormat.MeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.000}")
-        : _results?.SlsCheck?.CrackResults?.Negative.SrMax.Formater(EnumDataFormat.MeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.000}");
+        ? _results?.SlsCheck?.CrackResults?.Positive.SrMax.Formater(EnumDataFormat.MeterLength).Get(Infos.UnitSystem, "{0:0.000}")
+        : _results?.SlsCheck?.CrackResults?.Negative.SrMax.Formater(EnumDataFormat.MeterLength).Get(Infos.UnitSystem, "{0:0.000}");
 
     /// <summary>
     /// From results
     /// </summary>
     public string? Wk => SlsBendingPositive
-        ? _results?.SlsCheck?.CrackResults?.Positive.Wk.Formater(EnumDataFormat.MilimeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.00}")
-        : _results?.SlsCheck?.CrackResults?.Negative.Wk.Formater(EnumDataFormat.MilimeterLength).Get(((IHasEnumSystem)Infos).UnitSystem, "{0:0.00}");
+        ? _results?.SlsCheck?.CrackResults?.Positive.Wk.Formater(EnumDataFormat.MilimeterLength).Get(Infos.UnitSystem, "{0:0.00}")
+        : _results?.SlsCheck?.CrackResults?.Negative.Wk.Formater(EnumDataFormat.MilimeterLength).Get(Infos.UnitSystem, "{0:0.00}");
 
     #endregion
 }

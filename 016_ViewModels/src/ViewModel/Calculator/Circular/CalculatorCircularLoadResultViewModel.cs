@@ -58,9 +58,8 @@ namespace ViewModels.ViewModel.Calculator.Circular
         #region Properties
         public EnumUnitSystem UnitSystem
         {
-            // This cast assumes that ProjectInfos also implements IHasEnumSystem. Otherwise
-            // reading this property throws.
-            get => ((IHasEnumSystem)_context.ProjectInfos).UnitSystem;
+            // Reading this property throws while the context holds no project infos.
+            get => _context.ProjectInfos.UnitSystem;
         }
         private IProjectInfos ProjectInfos
         {

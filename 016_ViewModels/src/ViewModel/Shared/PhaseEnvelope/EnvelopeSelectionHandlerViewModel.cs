@@ -32,7 +32,7 @@ public class EnvelopeSelectionHandlerViewModel : UndoableDataVm<IScageFile>, IEn
     protected IPhasage Phasage => Project.Phasage;
     protected IScageProject Project => _context.ProjectCaseManager.CurrentCase.ScageProject;
     protected IScageCase ScageCase => _context.ProjectCaseManager.CurrentCase;
-    public new EnumUnitSystem UnitSystem => ((IHasEnumSystem)ProjectInfos).UnitSystem;
+    public new EnumUnitSystem UnitSystem => ProjectInfos.UnitSystem;
 
     public RangeObservableCollection<ILineEnvelopeViewModel> EnvelopeLines { get; }
 

@@ -243,7 +243,7 @@ public abstract class PhasesEnvelopesBasedViewModel<TEnvelopeViewModel>(IScageFi
     }
     #endregion
 
-    public EnumUnitSystem UnitSystem => ((IHasEnumSystem)ProjectInfos).UnitSystem;
+    public EnumUnitSystem UnitSystem => ProjectInfos.UnitSystem;
 
     #region " Messenger "
     public override void ConnectMessaging()
