@@ -2113,7 +2113,7 @@ namespace ViewModels.ViewModel
 
             // The bound page list holds the new instances, and a shown page that was replaced is
             // shown again through its replacement.
-            int shownPage = ViewModels.IndexOf(_currentViewModel as IViewModelBased);
+            int shownPage = ViewModels.IndexOf(_currentViewModel);
             ViewModels.Clear();
             foreach (IViewModelBased page in Pages())
             {

@@ -94,7 +94,7 @@ namespace ViewModels.ViewModel.Cage
                     ReloadResults();
                 }
 
-                ((SydeNo.ViewModels.UndoRedoVm)this).Refresh();
+                Refresh();
             }
         }
 

@@ -38,7 +38,7 @@ public static class CircularUlsInteractionDiagramChartHelperFactory
             GetEquivalentTorsor = x =>
                 new List<Tuple<Force, Torque>>
                 {
-                    ((ICircularResults)x.UlsCircularResults).EquivalentTorsor
+                    x.UlsCircularResults.EquivalentTorsor
                 }
         };
     }

@@ -367,8 +367,8 @@ namespace ViewModels.ViewModel.UlsChecks {
         if (phaseResult.LoadResults.Count == 0) {
           continue;
         }
-        _yMin = Math.Min(_yMin, DataFormatter.Formater(((ILoadsSectionResultsModule1)phaseResult.LoadResults[^1]).Loads.Level, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem));
-        _yMax = Math.Max(_yMax, DataFormatter.Formater(((ILoadsSectionResultsModule1)phaseResult.LoadResults[0]).Loads.Level, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem));
+        _yMin = Math.Min(_yMin, DataFormatter.Formater(phaseResult.LoadResults[^1].Loads.Level, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem));
+        _yMax = Math.Max(_yMax, DataFormatter.Formater(phaseResult.LoadResults[0].Loads.Level, EnumDataFormat.MeterLength).GetDouble(ProjectInfos.UnitSystem));
         // The colour advances before the skip, so a skipped phase still uses up a colour. The P
         // numbering, however, counts only the plotted phases.
         Color lineColor = colorEnumerator.Current;
