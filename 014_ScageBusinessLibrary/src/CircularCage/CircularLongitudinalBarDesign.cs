@@ -280,8 +280,7 @@ namespace ScageBusinessLibrary.CircularCage
 		public double RatioAvailableSection(Length atZ, IPositionedBarType bar)
 		{
 			var lbd = _lbdValues[bar];
-			var result = GetBarAvailableSection(atZ, lbd, bar) / bar.BarType.NominalSection;
-			return result;
+			return GetBarAvailableSection(atZ, lbd, bar) / bar.BarType.NominalSection;
 		}
 
 		/// <summary>
