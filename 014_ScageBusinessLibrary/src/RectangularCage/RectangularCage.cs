@@ -319,9 +319,9 @@ public class RectangularCage : Cage<IRectangularCageElement, IRectangularTransve
     {
         Length coating = GetCoating();
         double left = 0.0;
-        double leftNb = 0.0;
+        double leftSection = 0.0;
         double right = 0.0;
-        double rightNb = 0.0;
+        double rightSection = 0.0;
 
         double minDistanceToBarCenter = double.MaxValue, cumulLeftDistanceToBarCenter = double.MaxValue, cumulRightDistanceToBarCenter = double.MaxValue, 
             leftDistToBarCenter = double.MaxValue, rightDistToBarCenter = double.MaxValue;
@@ -334,24 +334,24 @@ public class RectangularCage : Cage<IRectangularCageElement, IRectangularTransve
                 IEnumerable<IRectangularLongitudinalBar>? barAtTopPos = GetLongitudinalBarAt(longitudinalBar.Ztop);
                 foreach (var bar in barAtTopPos)
                 {
-                    double tmp = bar.BarType.NominalSection.SquareMeters * (coating.Meters + bar.BarType.OverallDiameter.Meters / 2.0);
-                    double tmpNb = bar.BarType.NominalSection.SquareMeters;
+                    double weightedDistance = bar.BarType.NominalSection.SquareMeters * (coating.Meters + bar.BarType.OverallDiameter.Meters / 2.0);
+                    double barSection = bar.BarType.NominalSection.SquareMeters;
                     
                     if (bar.Side == EnumSide.Left)
                     {
-                        left += tmp;
-                        leftNb += tmpNb;
+                        left += weightedDistance;
+                        leftSection += barSection;
                     }
                     else
                     {
-                        right += tmp;
-                        rightNb += tmpNb;
+                        right += weightedDistance;
+                        rightSection += barSection;
                     }
                 }
                 // Section-weighted mean depth of bar centres from the face; a side with no bars
                 // stays at MaxValue.
-                leftDistToBarCenter = leftNb > 0 ? left / leftNb : double.MaxValue;
-                rightDistToBarCenter = rightNb > 0 ? right / rightNb : double.MaxValue;
+                leftDistToBarCenter = leftSection > 0 ? left / leftSection : double.MaxValue;
+                rightDistToBarCenter = rightSection > 0 ? right / rightSection : double.MaxValue;
                 
                 minDistanceToBarCenter = Math.Min(minDistanceToBarCenter, Math.Min(leftDistToBarCenter, rightDistToBarCenter));
                 cumulLeftDistanceToBarCenter = Math.Min(cumulLeftDistanceToBarCenter, leftDistToBarCenter);
@@ -360,22 +360,22 @@ public class RectangularCage : Cage<IRectangularCageElement, IRectangularTransve
                 
                 foreach (var bar in GetLongitudinalBarAt(longitudinalBar.Ztop))
                 {
-                    double tmp = bar.BarType.NominalSection.SquareMeters * (coating.Meters + bar.BarType.OverallDiameter.Meters / 2.0);
-                    double tmpNb = bar.BarType.NominalSection.SquareMeters;
+                    double weightedDistance = bar.BarType.NominalSection.SquareMeters * (coating.Meters + bar.BarType.OverallDiameter.Meters / 2.0);
+                    double barSection = bar.BarType.NominalSection.SquareMeters;
                     
                     if (bar.Side == EnumSide.Left)
                     {
-                        left += tmp;
-                        leftNb += tmpNb;
+                        left += weightedDistance;
+                        leftSection += barSection;
                     }
                     else
                     {
-                        right += tmp;
-                        rightNb += tmpNb;
+                        right += weightedDistance;
+                        rightSection += barSection;
                     }
                 }
-                leftDistToBarCenter = leftNb > 0 ? left / leftNb : double.MaxValue;
-                rightDistToBarCenter = rightNb > 0 ? right / rightNb : double.MaxValue;
+                leftDistToBarCenter = leftSection > 0 ? left / leftSection : double.MaxValue;
+                rightDistToBarCenter = rightSection > 0 ? right / rightSection : double.MaxValue;
                 
                 minDistanceToBarCenter = Math.Min(minDistanceToBarCenter, Math.Min(leftDistToBarCenter, rightDistToBarCenter));
                 cumulLeftDistanceToBarCenter = Math.Min(cumulLeftDistanceToBarCenter, leftDistToBarCenter);
