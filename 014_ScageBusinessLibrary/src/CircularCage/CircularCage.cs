@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ScageBusinessLibrary.SharedCage;
 using ScageBusinessLibrary.CalcParameters;
+using ScageBusinessLibrary.Shared;
 using UnitsNet;
 using Unity;
 
@@ -134,7 +135,7 @@ namespace ScageBusinessLibrary.CircularCage
 					tmpSteelLength += zone.Ring.GetTotalNeededBarLength().Meters * nbTrans;
 				}
 			}
-			return tmpSteelLength == 0 ? Area.Zero : Area.FromSquareMeters(GetMass().Kilograms / (7850 * tmpSteelLength));
+			return tmpSteelLength == 0 ? Area.Zero : Area.FromSquareMeters(GetMass().Kilograms / (Constants.Density.KilogramsPerCubicMeter * tmpSteelLength));
 		}
 
 		public void CopyFrom(ICircularCage cage)

@@ -108,7 +108,7 @@ public class RectangularCage : Cage<IRectangularCageElement, IRectangularTransve
 
         // Section = mass / (steel density 7850 kg/m³ × total length); e.g. 78.5 kg over 100 m
         // gives 1e-4 m². A total length of zero gives zero (UnitsNet 5 takes no NaN).
-        return length == 0 ? Area.Zero : Area.FromSquareMeters(GetMass().Kilograms / (7850 * length));
+        return length == 0 ? Area.Zero : Area.FromSquareMeters(GetMass().Kilograms / (Constants.Density.KilogramsPerCubicMeter * length));
     }
 
     public List<IBarGroupPosition> BarGroupPositionItems { get; }
