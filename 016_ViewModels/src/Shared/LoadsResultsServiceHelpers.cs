@@ -55,13 +55,13 @@ namespace ViewModels.Shared
             ISeriesCollection asLong, ISeriesCollection asTrans)
         {
             DesignRectangularSectionMinimumSteelSection steelDesigner = new(geometry, ulsConcreteDesign, ulsSteelDesign, new SteelPositions() { Dbottom = dLeft, Dtop = dRight});
-            var test = steelDesigner.Calculate();
+            var minimumSteelSection = steelDesigner.Calculate();
 
             // The top minimum is negated so it is drawn on the negative side, the same side as an
             // inverted available-steel series; for 5 cm² the line sits at -5.
-            double asLongMinTop = - (test.AsLongitudinalMinimumTop.Formater(EnumDataFormat.SquareCentimeterArea).GetDouble(infos.UnitSystem));
-            double asLongMinBottom = test.AsLongitudinalMinimumBottom.Formater(EnumDataFormat.SquareCentimeterArea).GetDouble(infos.UnitSystem);
-            double asTransMin = test.AsTransversalMinimum.Formater(EnumDataFormat.SquareCentimeterArea).GetDouble(infos.UnitSystem);
+            double asLongMinTop = - (minimumSteelSection.AsLongitudinalMinimumTop.Formater(EnumDataFormat.SquareCentimeterArea).GetDouble(infos.UnitSystem));
+            double asLongMinBottom = minimumSteelSection.AsLongitudinalMinimumBottom.Formater(EnumDataFormat.SquareCentimeterArea).GetDouble(infos.UnitSystem);
+            double asTransMin = minimumSteelSection.AsTransversalMinimum.Formater(EnumDataFormat.SquareCentimeterArea).GetDouble(infos.UnitSystem);
 
             if (!double.IsNaN(asLongMinTop))
             {
