@@ -32,7 +32,7 @@ public static class LoadsSectionsHelpers
 		{
 			InsertBoundaryIfNeeded(list, zBottom.Value);
 		}
-		return list.Where((ILoadsSection s) => (!zTop.HasValue || s.Level.Meters <= zTop.Value + 0.001) && (!zBottom.HasValue || s.Level.Meters >= zBottom.Value - 0.001)).ToList();
+		return list.Where((ILoadsSection s) => (!zTop.HasValue || s.Level.Meters <= zTop.Value + LevelTolerance) && (!zBottom.HasValue || s.Level.Meters >= zBottom.Value - LevelTolerance)).ToList();
 	}
 
 	public static IList<ICircularLoadsSection> ClampToLevelRange(IList<ICircularLoadsSection> sections, double? zTop, double? zBottom)
@@ -50,7 +50,7 @@ public static class LoadsSectionsHelpers
 		{
 			InsertBoundaryIfNeeded(list, zBottom.Value);
 		}
-		return list.Where((ICircularLoadsSection s) => (!zTop.HasValue || s.Level.Meters <= zTop.Value + 0.001) && (!zBottom.HasValue || s.Level.Meters >= zBottom.Value - 0.001)).ToList();
+		return list.Where((ICircularLoadsSection s) => (!zTop.HasValue || s.Level.Meters <= zTop.Value + LevelTolerance) && (!zBottom.HasValue || s.Level.Meters >= zBottom.Value - LevelTolerance)).ToList();
 	}
 
 	/// <summary>
@@ -59,7 +59,7 @@ public static class LoadsSectionsHelpers
 	/// </summary>
 	private static void InsertBoundaryIfNeeded(List<ILoadsSection> sorted, double level)
 	{
-		if (sorted.Any((ILoadsSection s) => Math.Abs(s.Level.Meters - level) < 0.001))
+		if (sorted.Any((ILoadsSection s) => Math.Abs(s.Level.Meters - level) < LevelTolerance))
 		{
 			return;
 		}
@@ -83,7 +83,7 @@ public static class LoadsSectionsHelpers
 
 	private static void InsertBoundaryIfNeeded(List<ICircularLoadsSection> sorted, double level)
 	{
-		if (sorted.Any((ICircularLoadsSection s) => Math.Abs(s.Level.Meters - level) < 0.001))
+		if (sorted.Any((ICircularLoadsSection s) => Math.Abs(s.Level.Meters - level) < LevelTolerance))
 		{
 			return;
 		}
