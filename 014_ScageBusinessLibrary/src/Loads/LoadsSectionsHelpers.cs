@@ -65,13 +65,13 @@ public static class LoadsSectionsHelpers
 		}
 		for (int i = 0; i < sorted.Count - 1; i++)
 		{
-			ILoadsSection loadsSection = sorted[i];
-			ILoadsSection loadsSection2 = sorted[i + 1];
+			ILoadsSection upperSection = sorted[i];
+			ILoadsSection lowerSection = sorted[i + 1];
 			// Strict comparisons with the upper and lower neighbour. For example, sections at 5
 			// and 3 with level 4 give weight 0.5 from the lower section.
-			if (loadsSection.Level.Meters > level && level > loadsSection2.Level.Meters)
+			if (upperSection.Level.Meters > level && level > lowerSection.Level.Meters)
 			{
-				LoadsSection item = new LoadsSection(Interpolate(level, loadsSection2.Level.Meters, loadsSection.Level.Meters, loadsSection2.Uls, loadsSection.Uls), Interpolate(level, loadsSection2.Level.Meters, loadsSection.Level.Meters, loadsSection2.Sls, loadsSection.Sls))
+				LoadsSection item = new LoadsSection(Interpolate(level, lowerSection.Level.Meters, upperSection.Level.Meters, lowerSection.Uls, upperSection.Uls), Interpolate(level, lowerSection.Level.Meters, upperSection.Level.Meters, lowerSection.Sls, upperSection.Sls))
 				{
 					Level = UnitsNet.Length.FromMeters(level)
 				};
@@ -89,17 +89,17 @@ public static class LoadsSectionsHelpers
 		}
 		for (int i = 0; i < sorted.Count - 1; i++)
 		{
-			ICircularLoadsSection circularLoadsSection = sorted[i];
-			ICircularLoadsSection circularLoadsSection2 = sorted[i + 1];
-			if (circularLoadsSection.Level.Meters > level && level > circularLoadsSection2.Level.Meters)
+			ICircularLoadsSection upperSection = sorted[i];
+			ICircularLoadsSection lowerSection = sorted[i + 1];
+			if (upperSection.Level.Meters > level && level > lowerSection.Level.Meters)
 			{
 				// The new section takes Number from the section below it.
 				CircularLoadsSection item = new CircularLoadsSection
 				{
-					Number = circularLoadsSection2.Number,
+					Number = lowerSection.Number,
 					Level = UnitsNet.Length.FromMeters(level),
-					SlsTorsor = Interpolate(level, circularLoadsSection2.Level.Meters, circularLoadsSection.Level.Meters, circularLoadsSection2.SlsTorsor, circularLoadsSection.SlsTorsor),
-					UlsTorsor = Interpolate(level, circularLoadsSection2.Level.Meters, circularLoadsSection.Level.Meters, circularLoadsSection2.UlsTorsor, circularLoadsSection.UlsTorsor)
+					SlsTorsor = Interpolate(level, lowerSection.Level.Meters, upperSection.Level.Meters, lowerSection.SlsTorsor, upperSection.SlsTorsor),
+					UlsTorsor = Interpolate(level, lowerSection.Level.Meters, upperSection.Level.Meters, lowerSection.UlsTorsor, upperSection.UlsTorsor)
 				};
 				sorted.Insert(i + 1, item);
 				break;
