@@ -11,8 +11,11 @@ namespace Tests.KernelScage;
 
 public class Module1CircularServiceTests
 {
-    [Fact]
-    public void Service4_ChecksThePileAlongEachPhase()
+    /// <summary>
+    /// A 1 m pile with one phase, loaded at 0, −5 m (0.8 MN·m, the most) and −10 m, calculated every 2.5 m;
+    /// the torsors at 0 m are given.
+    /// </summary>
+    private static IModule1CircularInput PileInput(CircularTorsor topUls, CircularTorsor topSls, Length offset, bool doReinforcedConcreteCalculation)
     {
         var geometry = new CircularSectionGeometry { Diameter = Length.FromMeters(1) };
         var phase = new Phase
@@ -21,12 +24,12 @@ public class Module1CircularServiceTests
             BendingMode = EnumBendingMode.CombinedBiaxialFlexion,
             CircularLoadsSection =
             [
-                new CircularLoadsSection { Level = Length.Zero, UlsTorsor = CircularFixture.Torsor(2, 0.2, 0.1), SlsTorsor = CircularFixture.Torsor(1.5, 0.15) },
+                new CircularLoadsSection { Level = Length.Zero, UlsTorsor = topUls, SlsTorsor = topSls },
                 new CircularLoadsSection { Level = Length.FromMeters(-5), UlsTorsor = CircularFixture.Torsor(2, 0.8, 0.3), SlsTorsor = CircularFixture.Torsor(1.5, 0.5) },
                 new CircularLoadsSection { Level = Length.FromMeters(-10), UlsTorsor = CircularFixture.Torsor(2, 0.1, 0.1), SlsTorsor = CircularFixture.Torsor(1.5, 0.05) }
             ]
         };
-        IModule1CircularInput input = new Module1CircularInput
+        return new Module1CircularInput
         {
             UlsSituation = EnumUlsSituation.Transient,
             SlsSituation = EnumSlsSituation.Permanent,
@@ -36,11 +39,17 @@ public class Module1CircularServiceTests
             PhasesItems = [phase],
             SigmaSlsZones = Module1RectangularServiceTests.Envelope().SigmaSlsZones,
             PersonnalizedLevels = [],
-            OffsetLength = Length.Zero,
+            OffsetLength = offset,
             MaxCalculationStep = Length.FromMeters(2.5),
             RecalculateShiftedDiagrams = true,
-            DoReinforcedConcreteCalculation = true
+            DoReinforcedConcreteCalculation = doReinforcedConcreteCalculation
         };
+    }
+
+    [Fact]
+    public void Service4_ChecksThePileAlongEachPhase()
+    {
+        var input = PileInput(CircularFixture.Torsor(2, 0.2, 0.1), CircularFixture.Torsor(1.5, 0.15), Length.Zero, true);
 
         var (version, code, reply) = KernelRequest.Send(new Module1CircularService(0), 2, w => SerializationUtils.Serialize(input, w));
 
@@ -59,33 +68,7 @@ public class Module1CircularServiceTests
     [Fact]
     public void Service4_TheShiftedMomentTakesTheSectionsInsideTheOffsetWindowOnly()
     {
-        var geometry = new CircularSectionGeometry { Diameter = Length.FromMeters(1) };
-        var phase = new Phase
-        {
-            RefEnvelope = Module1RectangularServiceTests.Envelope(),
-            BendingMode = EnumBendingMode.CombinedBiaxialFlexion,
-            CircularLoadsSection =
-            [
-                new CircularLoadsSection { Level = Length.Zero, UlsTorsor = CircularFixture.Torsor(2, 0.1, 0.1), SlsTorsor = CircularFixture.Torsor(1.5, 0.05) },
-                new CircularLoadsSection { Level = Length.FromMeters(-5), UlsTorsor = CircularFixture.Torsor(2, 0.8, 0.3), SlsTorsor = CircularFixture.Torsor(1.5, 0.5) },
-                new CircularLoadsSection { Level = Length.FromMeters(-10), UlsTorsor = CircularFixture.Torsor(2, 0.1, 0.1), SlsTorsor = CircularFixture.Torsor(1.5, 0.05) }
-            ]
-        };
-        IModule1CircularInput input = new Module1CircularInput
-        {
-            UlsSituation = EnumUlsSituation.Transient,
-            SlsSituation = EnumSlsSituation.Permanent,
-            WallMaterial = CircularFixture.Material(),
-            CircularSection = geometry,
-            CircularCage = CircularFixture.Cage(geometry),
-            PhasesItems = [phase],
-            SigmaSlsZones = Module1RectangularServiceTests.Envelope().SigmaSlsZones,
-            PersonnalizedLevels = [],
-            OffsetLength = Length.FromMeters(1),
-            MaxCalculationStep = Length.FromMeters(2.5),
-            RecalculateShiftedDiagrams = true,
-            DoReinforcedConcreteCalculation = false
-        };
+        var input = PileInput(CircularFixture.Torsor(2, 0.1, 0.1), CircularFixture.Torsor(1.5, 0.05), Length.FromMeters(1), false);
 
         var (version, code, reply) = KernelRequest.Send(new Module1CircularService(0), 2, w => SerializationUtils.Serialize(input, w));
 

@@ -34,22 +34,27 @@ public class Module1RectangularServiceTests
         return envelope;
     }
 
+    /// <summary>
+    /// A 0.6 m by 1 m wall section with 5 cm covers, its diagrams shifted by 0.5 m and calculated every 0.5 m.
+    /// </summary>
+    private static IModule1RectangularInput Input(params Phase[] phases) => new Module1RectangularInput
+    {
+        RectangularSection = new RectangularSectionGeometry { Thickness = Length.FromMeters(0.6), Width = Length.FromMeters(1) },
+        WallMaterial = CircularFixture.Material(),
+        UlsSituation = EnumUlsSituation.Transient,
+        SlsSituation = EnumSlsSituation.Permanent,
+        OffsetLength = Length.FromMeters(0.5),
+        MaxCalculationStep = Length.FromMeters(0.5),
+        SteelPosition = new SteelPositions { Dbottom = Length.FromMeters(0.05), Dtop = Length.FromMeters(0.05) },
+        RecalculateShiftedDiagrams = true,
+        RecalculateSteelSections = true,
+        PhasesItems = [.. phases]
+    };
+
     [Fact]
     public void Service1_GivesTheRequiredSteelAtEachLevel()
     {
-        IModule1RectangularInput input = new Module1RectangularInput
-        {
-            RectangularSection = new RectangularSectionGeometry { Thickness = Length.FromMeters(0.6), Width = Length.FromMeters(1) },
-            WallMaterial = CircularFixture.Material(),
-            UlsSituation = EnumUlsSituation.Transient,
-            SlsSituation = EnumSlsSituation.Permanent,
-            OffsetLength = Length.FromMeters(0.5),
-            MaxCalculationStep = Length.FromMeters(0.5),
-            SteelPosition = new SteelPositions { Dbottom = Length.FromMeters(0.05), Dtop = Length.FromMeters(0.05) },
-            RecalculateShiftedDiagrams = true,
-            RecalculateSteelSections = true,
-            PhasesItems = [Phase(Envelope())]
-        };
+        var input = Input(Phase(Envelope()));
 
         var (version, code, reply) = KernelRequest.Send(new Module1RectangularService(0), 2, w => SerializationUtils.Serialize(input, w));
 
@@ -72,19 +77,7 @@ public class Module1RectangularServiceTests
         // The second phase starts 1 m higher than the other two (0 moment at +1 m).
         var higher = Phase(Envelope());
         higher.LoadsSection.Insert(0, new LoadsSection { Level = Length.FromMeters(1), Uls = RectangularFixture.Torsor(0.5, 0, 0.1), Sls = RectangularFixture.Torsor(0.35, 0, 0.07) });
-        IModule1RectangularInput input = new Module1RectangularInput
-        {
-            RectangularSection = new RectangularSectionGeometry { Thickness = Length.FromMeters(0.6), Width = Length.FromMeters(1) },
-            WallMaterial = CircularFixture.Material(),
-            UlsSituation = EnumUlsSituation.Transient,
-            SlsSituation = EnumSlsSituation.Permanent,
-            OffsetLength = Length.FromMeters(0.5),
-            MaxCalculationStep = Length.FromMeters(0.5),
-            SteelPosition = new SteelPositions { Dbottom = Length.FromMeters(0.05), Dtop = Length.FromMeters(0.05) },
-            RecalculateShiftedDiagrams = true,
-            RecalculateSteelSections = true,
-            PhasesItems = [Phase(Envelope()), higher, Phase(Envelope())]
-        };
+        var input = Input(Phase(Envelope()), higher, Phase(Envelope()));
 
         var (version, code, reply) = KernelRequest.Send(new Module1RectangularService(0), 2, w => SerializationUtils.Serialize(input, w));
 
@@ -111,19 +104,7 @@ public class Module1RectangularServiceTests
             new LoadsSection { Level = Length.FromMeters(-4), Uls = RectangularFixture.Torsor(0.5, 0.2, 0.2), Sls = RectangularFixture.Torsor(0.35, 0.14, 0.14) },
             new LoadsSection { Level = Length.FromMeters(-5), Uls = RectangularFixture.Torsor(0.5, 0.1, 0.1), Sls = RectangularFixture.Torsor(0.35, 0.07, 0.07) }
         ];
-        IModule1RectangularInput input = new Module1RectangularInput
-        {
-            RectangularSection = new RectangularSectionGeometry { Thickness = Length.FromMeters(0.6), Width = Length.FromMeters(1) },
-            WallMaterial = CircularFixture.Material(),
-            UlsSituation = EnumUlsSituation.Transient,
-            SlsSituation = EnumSlsSituation.Permanent,
-            OffsetLength = Length.FromMeters(0.5),
-            MaxCalculationStep = Length.FromMeters(0.5),
-            SteelPosition = new SteelPositions { Dbottom = Length.FromMeters(0.05), Dtop = Length.FromMeters(0.05) },
-            RecalculateShiftedDiagrams = true,
-            RecalculateSteelSections = true,
-            PhasesItems = [phase]
-        };
+        var input = Input(phase);
 
         var (version, code, reply) = KernelRequest.Send(new Module1RectangularService(0), 2, w => SerializationUtils.Serialize(input, w));
 
