@@ -55,7 +55,7 @@ public class CircularLongitudinalBarElevationViewDrawer : DrawingObject<ScageBus
 		{
 			// The representation option picks which diameter drives the drawn width; the choice is
 			// applied per bar before averaging.
-			if (file.DiameterUsedForSteelBarRepresentation == EnumDiameterSteelBarRepresentation.NominalDiameter)
+			if (file.DiameterUsedForSteelBarRepresentation == EnumDiameterSteelBarRepresentation.OverallDiameter)
 			{
 				diameter += barItem.BarType.OverallDiameter.Centimeters;
 			}
