@@ -967,39 +967,43 @@ namespace ViewModels.ViewModel
             // Refresh stay blocked until the dispatcher resets it.
             Task.Run(async () =>
             {
-                ILicenceProvider licenceProvider = ServiceLocator.Current.GetInstance<ILicenceProvider>();
-                licenceProvider.LogIn();
-                if (!licenceProvider.IsLoggedScage)
+                try
                 {
-                    ServiceLocator.Current.GetInstance<IMessenger>().Send(UserErrorMessage.NoLicenceErrorMessage);
+                    ILicenceProvider licenceProvider = ServiceLocator.Current.GetInstance<ILicenceProvider>();
+                    licenceProvider.LogIn();
+                    if (!licenceProvider.IsLoggedScage)
+                    {
+                        ServiceLocator.Current.GetInstance<IMessenger>().Send(UserErrorMessage.NoLicenceErrorMessage);
+                    }
+                    else
+                    {
+                        // The third argument passes ShowModule2, which is true only for rectangular
+                        // sections, so the provider knows which section family to compute.
+                        await ServiceLocator.Current.GetInstance<IScageCalculationProvider>().CalculateModule2(reload, _context, ShowModule2);
+                        LoadResults();
+                    }
                 }
-                else
+                finally
                 {
-                    // The third argument passes ShowModule2, which is true only for rectangular
-                    // sections, so the provider knows which section family to compute.
-                    await ServiceLocator.Current.GetInstance<IScageCalculationProvider>().CalculateModule2(reload, _context, ShowModule2);
-                    LoadResults();
-                }
-
-                // IsCalculating is reset on the UI thread even when the licence check fails, so
-                // the print command is never left disabled.
-                DispatcherHelper.SafeInvoke(Application.Current.Dispatcher, () =>
-                {
-                    IsCalculating = false;
-                    return false;
-                });
-
-                // CurrentViewModel is read after the calculation, so results reload into whichever
-                // page is shown when it ends, not the page that started it.
-                IUndoableDataVm<IScageFile> viewModel = CurrentViewModel;
-                if (viewModel is IContainsResultViewModel containsResultVM2)
-                {
+                    // IsCalculating is reset on the UI thread even when the licence check fails, so
+                    // the print command is never left disabled.
                     DispatcherHelper.SafeInvoke(Application.Current.Dispatcher, () =>
                     {
-                        containsResultVM2.ReloadResults();
+                        IsCalculating = false;
+                        return false;
                     });
-                }
 
+                    // CurrentViewModel is read after the calculation, so results reload into whichever
+                    // page is shown when it ends, not the page that started it.
+                    IUndoableDataVm<IScageFile> viewModel = CurrentViewModel;
+                    if (viewModel is IContainsResultViewModel containsResultVM2)
+                    {
+                        DispatcherHelper.SafeInvoke(Application.Current.Dispatcher, () =>
+                        {
+                            containsResultVM2.ReloadResults();
+                        });
+                    }
+                }
             });
         }
 
@@ -1034,32 +1038,37 @@ namespace ViewModels.ViewModel
 
             Task.Run(async () =>
             {
-                ILicenceProvider licenceProvider = ServiceLocator.Current.GetInstance<ILicenceProvider>();
-                licenceProvider.LogIn();
-                if (!licenceProvider.IsLoggedScage)
+                try
                 {
-                    ServiceLocator.Current.GetInstance<IMessenger>().Send(UserErrorMessage.NoLicenceErrorMessage);
+                    ILicenceProvider licenceProvider = ServiceLocator.Current.GetInstance<ILicenceProvider>();
+                    licenceProvider.LogIn();
+                    if (!licenceProvider.IsLoggedScage)
+                    {
+                        ServiceLocator.Current.GetInstance<IMessenger>().Send(UserErrorMessage.NoLicenceErrorMessage);
+                    }
+                    else
+                    {
+                        // This path always passes false where LaunchCalculationModule2 passes
+                        // ShowModule2.
+                        await ServiceLocator.Current.GetInstance<IScageCalculationProvider>().Calculate(reload, _context, false);
+                        LoadResults();
+                    }
                 }
-                else
-                {
-                    // This path always passes false where LaunchCalculationModule2 passes
-                    // ShowModule2.
-                    await ServiceLocator.Current.GetInstance<IScageCalculationProvider>().Calculate(reload, _context, false);
-                    LoadResults();
-                }
-
-                DispatcherHelper.SafeInvoke(Application.Current.Dispatcher, () =>
-                 {
-                     IsCalculating = false;
-                     return false;
-                 });
-                IUndoableDataVm<IScageFile> viewModel = CurrentViewModel;
-                if (viewModel is IContainsResultViewModel containsResultVM2)
+                finally
                 {
                     DispatcherHelper.SafeInvoke(Application.Current.Dispatcher, () =>
+                     {
+                         IsCalculating = false;
+                         return false;
+                     });
+                    IUndoableDataVm<IScageFile> viewModel = CurrentViewModel;
+                    if (viewModel is IContainsResultViewModel containsResultVM2)
                     {
-                        containsResultVM2.ReloadResults();
-                    });
+                        DispatcherHelper.SafeInvoke(Application.Current.Dispatcher, () =>
+                        {
+                            containsResultVM2.ReloadResults();
+                        });
+                    }
                 }
             });
         }
