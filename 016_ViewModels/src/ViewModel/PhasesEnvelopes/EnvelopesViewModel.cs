@@ -142,12 +142,10 @@ namespace ViewModels.ViewModel.PhasesEnvelopes
         public IList SelectedUnassignedPhases
         {
             get => _selectedUnassignedPhases;
-            // Selected rows are disposed before they are replaced. Each entry in value must be an
-            // ILinePhaseViewModel, or the cast in the foreach throws.
+            // Selected rows are only replaced, not disposed: they stay owned by UnassignedPhases.
+            // Each entry in value must be an ILinePhaseViewModel, or the cast in the foreach throws.
             set
             {
-                foreach (var old in _selectedUnassignedPhases) 
-                    old?.Dispose();
                 _selectedUnassignedPhases.Clear();
                 foreach (ILinePhaseViewModel newItem in value)
                     _selectedUnassignedPhases.Add(newItem);
