@@ -138,11 +138,11 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
                 switch (Model.LimitState)
                 {
                     case EnumLimitState.Sls_Uls:
-                    case EnumLimitState.Sls:
-                        // Clearing SLS always leaves Uls, even from plain Sls. Both checkboxes can
-                        // therefore never be cleared from here, because None is reached only if
-                        // LimitState already held it.
+                        // Clearing SLS keeps the ULS part; from plain Sls nothing is left.
                         Model.LimitState = EnumLimitState.Uls;
+                        break;
+                    case EnumLimitState.Sls:
+                        Model.LimitState = EnumLimitState.None;
                         break;
                     case EnumLimitState.Uls:
                     case EnumLimitState.None:
@@ -369,10 +369,12 @@ public class PhaseSourceCreationWizardViewModel : UndoableDataVm<IScageFile>, IP
                 switch (Model.LimitState)
                 {
                     case EnumLimitState.Sls_Uls:
-                    case EnumLimitState.Uls:
-                        // Mirrors the SLS setter. Clearing ULS always leaves Sls, even when the
-                        // state was Uls alone.
+                        // Mirrors the SLS setter. Clearing ULS keeps the SLS part; from plain Uls
+                        // nothing is left.
                         Model.LimitState = EnumLimitState.Sls;
+                        break;
+                    case EnumLimitState.Uls:
+                        Model.LimitState = EnumLimitState.None;
                         break;
                     case EnumLimitState.Sls:
                     case EnumLimitState.None:
