@@ -723,10 +723,10 @@ public class CircularGraphGenerationService : GraphGenerationService<ICircularLo
             }
             else
             {
-                envelopeGraphResult.Bounds.MaxM = Utils.NoNaNMax(envelopeGraphResult.Bounds.MaxMx, mXPos);
-                envelopeGraphResult.Bounds.MinM = Utils.NoNaNMin(envelopeGraphResult.Bounds.MinMx, mXNeg);
-                envelopeGraphResult.Bounds.MaxM = Utils.NoNaNMax(envelopeGraphResult.Bounds.MaxMy, mYPos);
-                envelopeGraphResult.Bounds.MinM = Utils.NoNaNMin(envelopeGraphResult.Bounds.MinMy, mYNeg);
+                envelopeGraphResult.Bounds.MaxMx = Utils.NoNaNMax(envelopeGraphResult.Bounds.MaxMx, mXPos);
+                envelopeGraphResult.Bounds.MinMx = Utils.NoNaNMin(envelopeGraphResult.Bounds.MinMx, mXNeg);
+                envelopeGraphResult.Bounds.MaxMy = Utils.NoNaNMax(envelopeGraphResult.Bounds.MaxMy, mYPos);
+                envelopeGraphResult.Bounds.MinMy = Utils.NoNaNMin(envelopeGraphResult.Bounds.MinMy, mYNeg);
             }
             // The point order follows the load list, so the loads are expected in level order for
             // the dashed line to run along depth.
