@@ -4,6 +4,7 @@ using UnitsNet;
 using ScageBusinessLibrary.SharedCage;
 using ViewModels.Shared;
 using ViewModels.ViewModel.Listing.CircularCage;
+using ViewModels.ViewModel.Listing.RectangularCage;
 
 namespace Tests.ViewModels;
 
@@ -70,5 +71,18 @@ public class CageTests
 
         var total = Assert.Single(new CircularBarTotalSynthesis(cage, global::SydeNo.ModelUtils.EnumUnitSystem.Metric).BarSynthesis);
         Assert.Equal(cage.GetTransversalBarsMass().Kilograms, total.TotalMass.Kilograms, 9);
+    }
+
+    /// <summary>
+    /// A stirrup with no bar type is listed with a dash in its diameter column, as in its type and
+    /// name columns.
+    /// </summary>
+    [Fact]
+    public void StirrupListingWithoutBarTypeShowsADashDiameter()
+    {
+        var line = new StirrupElementListingLine(new global::ScageBusinessLibrary.RectangularCage.Stirrup(null, null, null), 1, "1.1",
+            global::SydeNo.ModelUtils.EnumUnitSystem.Metric);
+
+        Assert.Equal(("–", "–", "–"), (line.Type, line.Name, line.Diameter));
     }
 }

@@ -34,9 +34,9 @@ public class StirrupElementListingLine : IElementListingLine
     public string ElementType => LocalizationProvider.Get("Stirrup");
 
     /// <summary>
-    /// Unlike Type and Name, this property assumes BarType is not null.
+    /// Like Type and Name, a stirrup with no bar type shows a dash.
     /// </summary>
-    public string Diameter => _stirrup.BarType.NominalDiameter.Formater(EnumDataFormat.MilimeterLength).Get(_unitSystem);
+    public string Diameter => _stirrup.BarType?.NominalDiameter.Formater(EnumDataFormat.MilimeterLength).Get(_unitSystem) ?? "–";
 
     public string Amount => $"{_count}";
 
