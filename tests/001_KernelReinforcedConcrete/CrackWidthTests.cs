@@ -37,4 +37,26 @@ public class CrackWidthTests
         Assert.Equal(0.125, results.Aceff.SquareMeters, 9);
         Assert.Equal(wkMm, results.Wk.Millimeters, 3);
     }
+
+    /// <summary>
+    /// The same side with no tensioned steel (As1 = 0): there is nothing to crack open, so Wk is zero
+    /// rather than the largest spacing times the strain.
+    /// </summary>
+    [Fact]
+    public void CrackWidth_IsZero_WithoutTensionedSteel()
+    {
+        var material = CircularFixture.Material();
+        var line = RectangularFixture.Line(RectangularFixture.Torsor(0, 0.4), RectangularFixture.Torsor(0, 0.3));
+        var crack = new DesignParmetersForCrackAnalysis
+        {
+            As1 = Area.Zero, SigmaS1 = Pressure.FromMegapascals(300), D = Length.FromMeters(0.55),
+            X = Length.FromMeters(0.15), EquivalentDiameter = Length.FromMillimeters(20), SteelPosition = Length.FromMeters(0.05),
+            BendingStatus = EnumCompoundBendingStatus.UncompressedDueToShear, PileDiameter = Length.Zero
+        };
+
+        var results = new SlsCrackSideService(line, new RectangularSectionGeometry { Thickness = Length.FromMeters(0.6), Width = Length.FromMeters(1) },
+            new ConcreteDesign(material.Concrete, material.ConcreteDesignParameters), new SteelDesign(material.Steel, 1, 15), crack).GetResults();
+
+        Assert.Equal(0, results.Wk.Millimeters);
+    }
 }

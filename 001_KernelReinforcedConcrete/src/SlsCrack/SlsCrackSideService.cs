@@ -45,7 +45,7 @@ public class SlsCrackSideService : ISlsCrackSideService
 
     /// <summary>
     /// CalculateCrackOpening runs first because every property copied below is set during that
-    /// call.
+    /// call (with no tensioned steel only Wk is, to zero).
     /// </summary>
     public ISlsCrackSideResults GetResults()
     {
@@ -96,11 +96,11 @@ public class SlsCrackSideService : ISlsCrackSideService
     /// </summary>
     public void CalculateCrackOpening()
     {
-        // Wk is overwritten further down, so this check does not stop the later division by
-        // RhoPeff when AsTraction is zero.
+        // No tensioned steel: Wk is zero and the rest, which divides by RhoPeff, is skipped.
         if (AsTraction.SquareMeters == 0)
         {
             Wk = Length.Zero;
+            return;
         }
 
         SrMax = SrMaxCalculation();
