@@ -127,12 +127,11 @@ internal class RectangularCompoundBendingFullyCompressedService
 
                 var ulsDesignFlexuralResultsSls = rectangularSlsDesignService.CalculateSection();
 
-                // Both branches pass the Positive side; only the argument slot changes with the
-                // sign.
+                // As at ULS, the side and the argument slot follow the sign.
                 sectionDesignResults.Design.Sls = 
                     bendingSign == EnumBendingSign.Positive
                     ? new SectionDesignResultsSls(EnumCalculationSide.Positive, ulsDesignFlexuralResultsSls)
-                    : new SectionDesignResultsSls(EnumCalculationSide.Positive, null, ulsDesignFlexuralResultsSls);
+                    : new SectionDesignResultsSls(EnumCalculationSide.Negative, null, ulsDesignFlexuralResultsSls);
                 break;
         }
 
