@@ -191,10 +191,9 @@ public class KreaPhasageProvider : IPhasagesInfosProvider
 				limitState = EnumLimitState.None;
 				return new List<ICircularLoadsSection>();
 			}
-			// An accidental situation drops the SLS results here, while the non-combination path
-			// below drops them for a seismic one.
+			// A seismic situation drops the SLS results here, as in the non-combination path below.
 			if (combinationResults.ResultatsELS == null || combinationResults.ResultatsELS.Count == 0 ||
-			    phase.InitialUlsSituation == EnumUlsSituation.Accidental)
+			    phase.InitialUlsSituation == EnumUlsSituation.Seismic)
 			{
 				kreaResultsSls = new List<LigneResultatsELS>();
 				// The limit state is built in two steps: the ULS branch sets Uls or Sls,

@@ -90,6 +90,23 @@ public class KreaImportTests : IDisposable
     }
 
     [Fact]
+    public void ALoadCombinationOfADynamicPhaseTakesNoSlsEffortsAndOfANormalPhaseKeepsThem()
+    {
+        string file = WriteProject(ulsTable: true, combination: true);
+        var source = new PhaseSource { KreaPhaseSourceFile = file, Number = 1 };
+        ServiceLocator.SetLocatorProvider(() => new PhaseLocator());
+        var provider = new KreaV6Provider.KreaPhasageProvider(source);
+        var combination = provider.ExtractPhases(null, out _)[1];
+
+        provider.GetCircularResults(combination, Length.FromMeters(1), Length.FromMeters(1), out _, out var normalState);
+        // As ExtractPhases marks the combinations of a dynamic phase.
+        combination.InitialUlsSituation = global::ScageBusinessLibrary.Wall.EnumUlsSituation.Seismic;
+        provider.GetCircularResults(combination, Length.FromMeters(1), Length.FromMeters(1), out _, out var dynamicState);
+
+        Assert.Equal((EnumLimitState.Sls_Uls, EnumLimitState.Uls), (normalState, dynamicState));
+    }
+
+    [Fact]
     public void ARequestedLoadCombinationOfATextArchiveWithUlsChecksHasItsUlsEfforts()
     {
         string file = WriteProject(ulsTable: true, combination: true, text: true);
