@@ -229,6 +229,19 @@ public class KreaImportTests : IDisposable
         Assert.Equal(new[] { (1, 2), (3, 3) }, envelopes.Select(e => (e.Start.NumeroPhase, e.End.NumeroPhase)));
     }
 
+    /// <summary>
+    /// The other program's 3D strut (ActionBracon3D): its linear weight is a weight per metre of strut.
+    /// </summary>
+    [Fact]
+    public void AStrutLinearWeightIsShownPerMetre()
+    {
+        var project = new KreaProject(new ProjectOptions(), null);
+        var strut = new QuaviFen.Actions.Actions3D.ActionBracon3D(new KreaPhase(project.DonneesProjet1.Phasage) { NumeroPhase = 1 });
+        strut.PoidsLineique.Value = 2;
+
+        Assert.Equal("2 kN/m", strut.PoidsLineique.DisplayValueAndUnit);
+    }
+
     private sealed class PhaseLocator : ServiceLocatorImplBase
     {
         protected override object DoGetInstance(Type serviceType, string key)

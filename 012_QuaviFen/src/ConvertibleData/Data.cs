@@ -27,6 +27,7 @@ namespace QuaviFen.ConvertibleData
         Inertie,
         ProduitInertie,
         Pression,
+        PoidsLineique,
         PoidsSurfacique,
         PoidsVolumique,
         Raideur,
@@ -227,6 +228,7 @@ namespace QuaviFen.ConvertibleData
                 case EnumDataType.Inertie: return "m⁴";
                 case EnumDataType.ProduitInertie: return "kN.m²";
                 case EnumDataType.Pression: return "kPa";
+                case EnumDataType.PoidsLineique: return "kN/m";
                 case EnumDataType.PoidsSurfacique: return "kN/m²";
                 case EnumDataType.PoidsVolumique: return "kN/m³";
                 case EnumDataType.Raideur: return "kN/m";

@@ -349,7 +349,7 @@ namespace QuaviFen.Actions.Actions3D
             InertieFlexionVerticale = DataHelper.GetInitializedData(InertieFlexionVerticale, "Iz", EnumDataType.Inertie);
             Temperature = DataHelper.GetInitializedData(Temperature, "T", EnumDataType.Temperature);
             CoefficientDilatationThermiqueLineique = DataHelper.GetInitializedData(CoefficientDilatationThermiqueLineique, "α", EnumDataType.ParVariationTemperature);
-            PoidsLineique = DataHelper.GetInitializedData(PoidsLineique, "w", EnumDataType.PoidsSurfacique);
+            PoidsLineique = DataHelper.GetInitializedData(PoidsLineique, "w", EnumDataType.PoidsLineique);
             Precontrainte = DataHelper.GetInitializedData(Precontrainte, "P", EnumDataType.Effort);
             RigiditeNormale = DataHelper.GetInitializedData(RigiditeNormale, "Kn", EnumDataType.Raideur);
             RigiditeTangentielle = DataHelper.GetInitializedData(RigiditeTangentielle, "Kt", EnumDataType.Raideur);

@@ -476,7 +476,7 @@ public class ActionPoutre3D : ActionDesactivable, IDoubleCoordinateAction
         InertieFlexionVerticale = DataHelper.GetInitializedData(InertieFlexionVerticale, "Iz", EnumDataType.Inertie);
         Temperature = DataHelper.GetInitializedData(Temperature, "T", EnumDataType.Temperature);
         CoefficientDilatationThermiqueLineique = DataHelper.GetInitializedData(CoefficientDilatationThermiqueLineique, "α", EnumDataType.ParVariationTemperature);
-        PoidsLineique = DataHelper.GetInitializedData(PoidsLineique, "w", EnumDataType.PoidsSurfacique);
+        PoidsLineique = DataHelper.GetInitializedData(PoidsLineique, "w", EnumDataType.PoidsLineique);
         Precontrainte = DataHelper.GetInitializedData(Precontrainte, "P", EnumDataType.Effort);
     }
 
