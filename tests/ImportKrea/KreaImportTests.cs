@@ -242,6 +242,33 @@ public class KreaImportTests : IDisposable
         Assert.Equal("2 kN/m", strut.PoidsLineique.DisplayValueAndUnit);
     }
 
+    /// <summary>
+    /// The other program's 3D excavations (ActionExcavation3D): two on the same side of the same screen in one phase, both
+    /// above the wall toe, are flagged as taking a side that is not free.
+    /// </summary>
+    [Fact]
+    public void TwoExcavationsOnTheSameSideOfAScreenAreFlagged()
+    {
+        var project = new KreaProject(new ProjectOptions(), null);
+        var wall = project.DonneesProjet1;
+        wall.ProprietesEcran.CoteTeteEcran.Value = 0;
+        wall.ProprietesEcran.Sections.Add(new SectionEcran { CoteSection = { Value = -10 } });
+        var initial = new KreaPhase(wall.Phasage) { NumeroPhase = 0 };
+        var phase = new KreaPhase(wall.Phasage) { NumeroPhase = 1, PreviousPhaseID = initial.Identifiant };
+        wall.Phasage.Phases.AddRange(new[] { initial, phase });
+        var first = new QuaviFen.Actions.Actions3D.ActionExcavation3D(phase) { NumerosEcrans = { 1 } };
+        first.NiveauExcavation.Value = -2;
+        phase.Actions.Add(first);
+        var second = new QuaviFen.Actions.Actions3D.ActionExcavation3D(phase) { CoteApplication = first.CoteApplication, NumerosEcrans = { 1 } };
+        second.NiveauExcavation.Value = -3;
+        phase.Actions.Add(second);
+
+        second.CheckIntegrity();
+
+        Assert.Contains("CommonErrors.CoteApplicationNonDisponible3d", first.ErrorMessages);
+        Assert.Contains("CommonErrors.CoteApplicationNonDisponible3d", second.ErrorMessages);
+    }
+
     private sealed class PhaseLocator : ServiceLocatorImplBase
     {
         protected override object DoGetInstance(Type serviceType, string key)

@@ -81,30 +81,30 @@ namespace QuaviFen.Actions.Actions3D
             if (DataHelper.IsNullOrVoid(niveauBase) || SoilHelper.Point1EstEnDessousDePoint2(validData, niveauBase, this.ParentPhase.ParentPhasage.ParentDonneesProjet.ParentProject.ProjectOptions.TypeProjetCotesProfondeurs))
             {
                 this.AddError(this.NiveauExcavation, "ExcavationEauPanel.ZhInfEcran");
+            }
 
-                // Another excavation or backfill on the same side, on any shared screen or
-                // covering all screens, marks both actions; the search stops after the first one
-                // found.
-                foreach (var action in this.ParentPhase.Actions)
+            // Another excavation or backfill on the same side, on any shared screen or
+            // covering all screens, marks both actions; the search stops after the first one
+            // found.
+            foreach (var action in this.ParentPhase.Actions)
+            {
+                if (action is ActionRemblaiement3D actionRemblaiement && this.CoteApplication == actionRemblaiement.CoteApplication)
                 {
-                    if (action is ActionRemblaiement3D actionRemblaiement && this.CoteApplication == actionRemblaiement.CoteApplication)
+                    bool cetEcranEstTout = actionRemblaiement.EstTousLesEcrans;
+                    if (this.EstTousLesEcrans || cetEcranEstTout || this.NumerosEcrans.Intersect(actionRemblaiement.NumerosEcrans).Any())
                     {
-                        bool cetEcranEstTout = actionRemblaiement.EstTousLesEcrans;
-                        if (this.EstTousLesEcrans || cetEcranEstTout || this.NumerosEcrans.Intersect(actionRemblaiement.NumerosEcrans).Any())
-                        {
-                            this.AddError(null, "CommonErrors.CoteApplicationNonDisponible3d");
-                            actionRemblaiement.AddError(null, "CommonErrors.CoteApplicationNonDisponible3d");
-                            break;
-                        }
+                        this.AddError(null, "CommonErrors.CoteApplicationNonDisponible3d");
+                        actionRemblaiement.AddError(null, "CommonErrors.CoteApplicationNonDisponible3d");
+                        break;
                     }
-                    if (action is ActionExcavation3D actionExcavation && action != this && this.CoteApplication == actionExcavation.CoteApplication)
+                }
+                if (action is ActionExcavation3D actionExcavation && action != this && this.CoteApplication == actionExcavation.CoteApplication)
+                {
+                    if (this.EstTousLesEcrans || actionExcavation.EstTousLesEcrans || this.NumerosEcrans.Intersect(actionExcavation.NumerosEcrans).Any())
                     {
-                        if (this.EstTousLesEcrans || actionExcavation.EstTousLesEcrans || this.NumerosEcrans.Intersect(actionExcavation.NumerosEcrans).Any())
-                        {
-                            this.AddError(null, "CommonErrors.CoteApplicationNonDisponible3d");
-                            actionExcavation.AddError(null, "CommonErrors.CoteApplicationNonDisponible3d");
-                            break;
-                        }
+                        this.AddError(null, "CommonErrors.CoteApplicationNonDisponible3d");
+                        actionExcavation.AddError(null, "CommonErrors.CoteApplicationNonDisponible3d");
+                        break;
                     }
                 }
             }
