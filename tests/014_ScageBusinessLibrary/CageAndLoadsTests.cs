@@ -282,6 +282,20 @@ public class CageAndLoadsTests
         Assert.Null(copy.Results.SlsCheck.CrackResults);
     }
 
+    [Fact]
+    public void PhaseResult_FromAPhase_HasNoSlsShearAndLeavesThePhaseShearAlone()
+    {
+        var phase = new Phase();
+        var section = new LoadsSection { Level = Length.FromMeters(-2) };
+        section.Sls.V = Force.FromKilonewtons(30);
+        phase.LoadsSection.Add(section);
+
+        var result = new PhaseResult(phase);
+        result.GenerateLoadsResultsFromPhase();
+
+        Assert.Equal((0d, 30d), (result.LoadResults[0].Loads.Sls.V.Kilonewtons, phase.LoadsSection[0].Sls.V.Kilonewtons));
+    }
+
     private sealed class RoundedComparer : IEqualityComparer<double>
     {
         public bool Equals(double x, double y) => Math.Abs(x - y) < 1e-6;

@@ -67,7 +67,7 @@ namespace KernelScage.Rectangular
             };
             (results as LoadsSectionResultsModule1).Loads.Level = item.Level;
             (results as LoadsSectionResultsModule1).Loads.Uls = item.Uls;
-            (results as LoadsSectionResultsModule1).Loads.Sls = item.Sls;
+            (results as LoadsSectionResultsModule1).Loads.Sls = item.Sls.GetClone();
             (results as LoadsSectionResultsModule1).Loads.Sls.V = Force.Zero;
 
             return results;

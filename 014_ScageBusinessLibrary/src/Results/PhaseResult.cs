@@ -46,10 +46,9 @@ public class PhaseResult : IPhaseResult
     {
         var output = new LoadsSectionResults
         {
-            Loads = item
+            Loads = item.Copy()
         };
-        // This zeroes SLS shear on the phase's own loads section, since item is stored without
-        // copying.
+        // This zeroes SLS shear on a copy, so the phase's own loads section keeps its shear.
         output.Loads.Sls.V = UnitsNet.Force.Zero;
         return output;
     }
