@@ -1749,6 +1749,9 @@ namespace QuaviFen
 
             // Ajout et déplacement de la phase dans la liste
             var insertedPhase = AddNewPhase(atPhase, false);
+            // At the phase limit nothing was added, and nothing may be moved.
+            if (insertedPhase == null)
+                return null;
             // AddNewPhase appends to the end, and the move then brings the new phase to the former
             // index of beforePhase.
             MovePhaseFromTo(PhasesCount - 1, index);
@@ -1782,6 +1785,9 @@ namespace QuaviFen
 
             // Ajout et déplacement de la phase dans la liste
             Phase insertedPhase = AddNewPhase(afterPhase, false);
+            // At the phase limit nothing was added, and nothing may be moved.
+            if (insertedPhase == null)
+                return null;
             MovePhaseFromTo(PhasesCount - 1, index);
 
             // Mise à jour des liaisons entre les phases.

@@ -269,6 +269,26 @@ public class KreaImportTests : IDisposable
         Assert.Contains("CommonErrors.CoteApplicationNonDisponible3d", second.ErrorMessages);
     }
 
+    /// <summary>
+    /// The other program's phasage (Project.InsertPhaseBeforePhase) at its limit of 100 phases: nothing is inserted and
+    /// the phases keep their order.
+    /// </summary>
+    [Fact]
+    public void InsertingAPhaseIntoAFullPhasageLeavesThePhasesInOrder()
+    {
+        var project = new KreaProject(new ProjectOptions(), null);
+        var phasage = project.DonneesProjet1.Phasage;
+        var phases = new List<KreaPhase> { new KreaPhase(phasage) { NumeroPhase = 0 } };
+        for (int i = 1; i < 100; i++)
+            phases.Add(new KreaPhase(phasage) { NumeroPhase = i, PreviousPhaseID = phases[i - 1].Identifiant });
+        phasage.Phases.AddRange(phases);
+
+        var inserted = project.InsertPhaseBeforePhase(phases[50], false);
+
+        Assert.Null(inserted);
+        Assert.Equal(Enumerable.Range(0, 100), phasage.GetPhasesOrderedByBranchHierarchy().Select(p => p.NumeroPhase));
+    }
+
     private sealed class PhaseLocator : ServiceLocatorImplBase
     {
         protected override object DoGetInstance(Type serviceType, string key)
