@@ -87,23 +87,11 @@ public class KreaImportTests : IDisposable
         Assert.Equal(EnumLimitState.Sls_Uls, limitState);
         Assert.Equal(40 * 2, sections[1].SlsTorsor.MyPos.KilonewtonMeters, 6);
         Assert.Equal(40 * 2 * 1.35, sections[1].UlsTorsor.MyPos.KilonewtonMeters, 6);
-    }
 
-    [Fact]
-    public void ALoadCombinationOfADynamicPhaseTakesNoSlsEffortsAndOfANormalPhaseKeepsThem()
-    {
-        string file = WriteProject(ulsTable: true, combination: true);
-        var source = new PhaseSource { KreaPhaseSourceFile = file, Number = 1 };
-        ServiceLocator.SetLocatorProvider(() => new PhaseLocator());
-        var provider = new KreaV6Provider.KreaPhasageProvider(source);
-        var combination = provider.ExtractPhases(null, out _)[1];
-
-        provider.GetCircularResults(combination, Length.FromMeters(1), Length.FromMeters(1), out _, out var normalState);
-        // As ExtractPhases marks the combinations of a dynamic phase.
+        // A combination of a dynamic phase (as ExtractPhases marks it) takes no SLS efforts.
         combination.InitialUlsSituation = global::ScageBusinessLibrary.Wall.EnumUlsSituation.Seismic;
         provider.GetCircularResults(combination, Length.FromMeters(1), Length.FromMeters(1), out _, out var dynamicState);
-
-        Assert.Equal((EnumLimitState.Sls_Uls, EnumLimitState.Uls), (normalState, dynamicState));
+        Assert.Equal(EnumLimitState.Uls, dynamicState);
     }
 
     [Fact]
