@@ -231,6 +231,23 @@ public class KreaImportTests : IDisposable
     }
 
     /// <summary>
+    /// The other program's table of 3D struts (ActionButon3DMultipleLine): a row prints the plan X and Y entered in the
+    /// table on its x and y lines, not the level.
+    /// </summary>
+    [Fact]
+    public void AStrutRowPrintsThePlanCoordinatesOfTheTable()
+    {
+        var project = new KreaProject(new ProjectOptions(), null);
+        var row = new QuaviFen.Actions.Actions3D.ActionButon3DMultipleLine(new KreaPhase(project.DonneesProjet1.Phasage) { NumeroPhase = 1 });
+        row.Z.Value = -1;
+        (row.X1.Value, row.Y1.Value, row.X2.Value, row.Y2.Value) = (2, 3, 4, 5);
+
+        var lines = row.GetStringToPrint().Skip(2).Take(4).Select(l => l.Trim());
+
+        Assert.Equal(new[] { "x1 = 2 m", "y1 = 3 m", "x2 = 4 m", "y2 = 5 m" }, lines);
+    }
+
+    /// <summary>
     /// The other program's 3D excavations (ActionExcavation3D): two on the same side of the same screen in one phase, both
     /// above the wall toe, are flagged as taking a side that is not free.
     /// </summary>

@@ -448,12 +448,11 @@ namespace QuaviFen.Actions.Actions3D
 
             lignes.Add($"\tButon n°{this.ButonAction.NumeroAction} :");
             lignes.Add($"\t\tz = {this.Z?.DisplayValueAndUnit ?? this.ButonAction.Noeud1.LevelPoint.DisplayValueAndUnit}");
-            lignes.Add($"\t\tx1 = {this.ButonAction.Noeud1.AbscissePoint.DisplayValueAndUnit}");
-            // The lines labelled y print levels, not the GlobalY coordinate used in the table.
-            lignes.Add($"\t\ty1 = {this.ButonAction.Noeud1.LevelPoint.DisplayValueAndUnit}");
+            lignes.Add($"\t\tx1 = {this.ButonAction.Noeud1.GlobalX.DisplayValueAndUnit}");
+            lignes.Add($"\t\ty1 = {this.ButonAction.Noeud1.GlobalY.DisplayValueAndUnit}");
 
-            lignes.Add($"\t\tx2 = {this.ButonAction.Noeud2.AbscissePoint.DisplayValueAndUnit}");
-            lignes.Add($"\t\ty2 = {this.ButonAction.Noeud2.LevelPoint.DisplayValueAndUnit}");
+            lignes.Add($"\t\tx2 = {this.ButonAction.Noeud2.GlobalX.DisplayValueAndUnit}");
+            lignes.Add($"\t\ty2 = {this.ButonAction.Noeud2.GlobalY.DisplayValueAndUnit}");
 
             lignes.Add($"\t\tES = {this.ButonAction.RigiditeAxiale.DisplayValueAndUnit}");
             lignes.Add($"\t\tP = {this.ButonAction.Precontrainte.DisplayValueAndUnit}");
