@@ -346,10 +346,20 @@ namespace Providers
                 }
                 else
                 {
-                    var value1 = thisSheet.GetRow(nLevel).GetCell(0).NumericCellValue;
-                    ls.Level = unitSystem == EnumUnitSystem.Metric
-                        ? Length.FromMeters(value1)
-                        : Length.FromFeet(value1);
+                    // A level cell that is not numeric rejects the whole phase, as with both states.
+                    try
+                    {
+                        var value1 = thisSheet.GetRow(nLevel).GetCell(0).NumericCellValue;
+                        ls.Level = unitSystem == EnumUnitSystem.Metric
+                            ? Length.FromMeters(value1)
+                            : Length.FromFeet(value1);
+                    }
+                    catch (Exception)
+                    {
+                        error = string.Format(LocalizationProvider.Get("ProblemReadingExcelFilePhase"), phase.Name);
+                        limitState = EnumLimitState.None;
+                        return new List<ICircularLoadsSection>();
+                    }
                 }
 
 
@@ -511,10 +521,20 @@ namespace Providers
                 }
                 else
                 {
-                    var value1 = thisSheet.GetRow(nLevel).GetCell(0).NumericCellValue;
-                    ls.Level = unitSystem == EnumUnitSystem.Metric
-                        ? Length.FromMeters(value1)
-                        : Length.FromFeet(value1);
+                    // A level cell that is not numeric rejects the whole phase, as with both states.
+                    try
+                    {
+                        var value1 = thisSheet.GetRow(nLevel).GetCell(0).NumericCellValue;
+                        ls.Level = unitSystem == EnumUnitSystem.Metric
+                            ? Length.FromMeters(value1)
+                            : Length.FromFeet(value1);
+                    }
+                    catch (Exception)
+                    {
+                        error = string.Format(LocalizationProvider.Get("ProblemReadingExcelFilePhase"), phase.Name);
+                        limitState = EnumLimitState.None;
+                        return new List<ILoadsSection>();
+                    }
                 }
 
 

@@ -101,4 +101,35 @@ public class ExcelPhaseImportTests
             File.Delete(path);
         }
     }
+
+    /// <summary>
+    /// With one limit state loaded, a text cell in the level column below the table rejects the phase with a message,
+    /// in both readers, as it does with both states loaded.
+    /// </summary>
+    [Fact]
+    public void ATextLevelBelowTheTableOfOneLimitStateGivesAnError()
+    {
+        ProvidersLocator.Install();
+        var path = WriteWorkbook(new[] { 0d, 0, 0, 0 }, new[] { -2d, 0, 0, 0 }, new[] { -4d, 0, 0, 0 });
+        try
+        {
+            XSSFWorkbook workbook;
+            using (var stream = File.OpenRead(path)) workbook = new XSSFWorkbook(stream);
+            workbook.GetSheetAt(0).CreateRow(5).CreateCell(0).SetCellValue("Total");
+            using (var stream = File.Create(path)) workbook.Write(stream);
+            var provider = PhasageInfosProvider.GetProvider(Source(path, EnumLimitState.Sls));
+            var phase = Assert.Single(provider.ExtractPhases(ServiceLocator.Current.GetInstance<IPhasage>(), out _));
+
+            Assert.Empty(provider.GetResults(phase, Length.FromMeters(1), out var error, out var limitState));
+            Assert.False(string.IsNullOrEmpty(error));
+            Assert.Equal(EnumLimitState.None, limitState);
+            Assert.Empty(provider.GetCircularResults(phase, Length.FromMeters(1), Length.FromMeters(1), out error, out limitState));
+            Assert.False(string.IsNullOrEmpty(error));
+            Assert.Equal(EnumLimitState.None, limitState);
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
 }
