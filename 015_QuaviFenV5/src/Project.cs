@@ -995,7 +995,8 @@ namespace QuaviFen
                 FileName = calculApp,
                 Arguments = "",
                 UseShellExecute = false,
-                RedirectStandardOutput = true,
+                // The output is never read: a redirected pipe would fill up and block the engine.
+                RedirectStandardOutput = false,
                 CreateNoWindow = true
             });
 
