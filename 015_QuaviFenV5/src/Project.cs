@@ -1006,8 +1006,8 @@ namespace QuaviFen
             // the timeout path is taken.
             if (null != process) bTerminated = process.WaitForExit(300000);
 
-            // After a timeout, the process is killed and the error is logged, but the method still
-            // returns an empty string.
+            // After a timeout, the process is killed, the error is logged and the results are
+            // cleared, and an error message is returned so that no incomplete result is loaded.
             if (!bTerminated)
             {
                 // Tue de force le process au cas où
@@ -1021,6 +1021,8 @@ namespace QuaviFen
                     splashScreenManager.CloseWaitForm();
                 }
                 ExceptionManager.ManageException(new Exception("Process ecran.exe not completed"), LogLevel.ERROR);
+                ClearAllResults();
+                return Localizer["MainForm.CalculError", LocalizedGroup.Messages];
             }
             else if (process.ExitCode != 0)
             {
