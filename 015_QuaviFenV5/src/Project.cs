@@ -861,9 +861,9 @@ namespace QuaviFen
             }
             catch (Exception ex)
             {
-                // Exceptions are handled here, and the method then returns an empty string like a
-                // success.
+                // A failure, such as an engine that cannot be started, is logged and returned as an error.
                 ExceptionManager.ManageException(ex, LogLevel.ERROR);
+                return Localizer["MainForm.CalculError", LocalizedGroup.Messages];
             }
             finally
             {
@@ -929,6 +929,7 @@ namespace QuaviFen
             catch (Exception ex)
             {
                 ExceptionManager.ManageException(ex, LogLevel.ERROR);
+                return Localizer["MainForm.CalculError", LocalizedGroup.Messages];
             }
             finally
             {
