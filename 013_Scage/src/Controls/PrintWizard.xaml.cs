@@ -445,9 +445,11 @@ namespace Scage.Controls
                     // only once it is 3000 ms old.
                     if (_printReloadTimer.ElapsedMilliseconds >= 3000 && _hasChanged || _forceReload)
                     {
-                        await GeneratePreviewAsync(sender, dc, cancellationToken);
+                        // The flags are cleared before generating, so a change or a forced
+                        // reload that arrives during the generation triggers the next one.
                         _hasChanged = false;
                         _forceReload = false;
+                        await GeneratePreviewAsync(sender, dc, cancellationToken);
                         _printReloadTimer.Restart();
                     }
                     else
