@@ -1774,6 +1774,11 @@ namespace ViewModels.ViewModel
                 if (result == MessageBoxResult.Yes)
                 {
                     SaveFile();
+                    // A Save As cancelled leaves the changes unsaved: the current project stays.
+                    if (ProjectHasChanged)
+                    {
+                        return;
+                    }
                 }
                 else if (result == MessageBoxResult.Cancel)
                 {
@@ -1853,6 +1858,11 @@ namespace ViewModels.ViewModel
                 if (result == MessageBoxResult.Yes)
                 {
                     SaveFile();
+                    // A Save As cancelled leaves the changes unsaved: the current project stays.
+                    if (ProjectHasChanged)
+                    {
+                        return;
+                    }
                 }
                 else if (result == MessageBoxResult.Cancel)
                 {
