@@ -74,15 +74,17 @@ public class CageTests
     }
 
     /// <summary>
-    /// A stirrup with no bar type is listed with a dash in its diameter column, as in its type and
-    /// name columns.
+    /// A stirrup or a ring with no bar type is listed with a dash in its diameter column, as in its
+    /// type and name columns.
     /// </summary>
     [Fact]
     public void StirrupListingWithoutBarTypeShowsADashDiameter()
     {
         var line = new StirrupElementListingLine(new global::ScageBusinessLibrary.RectangularCage.Stirrup(null, null, null), 1, "1.1",
             global::SydeNo.ModelUtils.EnumUnitSystem.Metric);
+        var ring = new RingElementListingLine(new Ring(null, null, null), 1, "1.2", global::SydeNo.ModelUtils.EnumUnitSystem.Metric);
 
         Assert.Equal(("–", "–", "–"), (line.Type, line.Name, line.Diameter));
+        Assert.Equal(("–", "–", "–"), (ring.Type, ring.Name, ring.Diameter));
     }
 }

@@ -37,10 +37,10 @@ public class RingElementListingLine : IElementListingLine
     public string ElementType => LocalizationProvider.Get("Ring");
 
     /// <summary>
-    /// BarType is read without a null check here, unlike Type and Name.
+    /// Like Type and Name, a ring with no bar type shows a dash.
     /// </summary>
     public string Diameter =>
-        _ring.BarType.NominalDiameter.Formater(EnumDataFormat.MilimeterLength).Get(_unitSystem)
+        _ring.BarType?.NominalDiameter.Formater(EnumDataFormat.MilimeterLength).Get(_unitSystem)
         ?? "–";
 
     public string? Amount => _count.ToString();
