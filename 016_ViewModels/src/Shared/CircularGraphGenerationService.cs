@@ -652,9 +652,11 @@ public class CircularGraphGenerationService : GraphGenerationService<ICircularLo
 
                 case EnumGraph.CircularSlsCrack:
                     boundaryDiagram = new DalveNo.DiagramManager.BoundaryDiagramService<ICircularPhaseResult, ICircularLoadSectionResult>(phaseResults!,
-                        (container, load) => DataFormatter.Formater(load.SlsCircularResults.SlsCrackSideResults.Wk, Providers.DataFormater.EnumDataFormat.MilimeterLength).GetDouble(_projectInfos.UnitSystem) > 0
+                        (container, load) => load.SlsCircularResults.SlsCrackSideResults == null ? double.NaN
+                            : DataFormatter.Formater(load.SlsCircularResults.SlsCrackSideResults.Wk, Providers.DataFormater.EnumDataFormat.MilimeterLength).GetDouble(_projectInfos.UnitSystem) > 0
                             ? DataFormatter.Formater(load.SlsCircularResults.SlsCrackSideResults.Wk, Providers.DataFormater.EnumDataFormat.MilimeterLength).GetDouble(_projectInfos.UnitSystem) : 0,
-                        (container, load) => DataFormatter.Formater(load.SlsCircularResults.SlsCrackSideResults.Wk, Providers.DataFormater.EnumDataFormat.MilimeterLength).GetDouble(_projectInfos.UnitSystem) < 0
+                        (container, load) => load.SlsCircularResults.SlsCrackSideResults == null ? double.NaN
+                            : DataFormatter.Formater(load.SlsCircularResults.SlsCrackSideResults.Wk, Providers.DataFormater.EnumDataFormat.MilimeterLength).GetDouble(_projectInfos.UnitSystem) < 0
                             ? DataFormatter.Formater(load.SlsCircularResults.SlsCrackSideResults.Wk, Providers.DataFormater.EnumDataFormat.MilimeterLength).GetDouble(_projectInfos.UnitSystem) : 0).Calculate();
                     GenerateEnvelope(boundaryDiagram, envelopeGraphResult.CircularSlsCrack, graphType, LocalizationProvider.Get("EnumGraph_CircularSlsCrack"), x => envelopeGraphResult.Bounds.MinCircularSlsCrack = x,
                         x => envelopeGraphResult.Bounds.MaxCircularSlsCrack = x, x => envelopeGraphResult.Bounds.MinZ = Utils.NoNaNMin(envelopeGraphResult.Bounds.MinZ, x),
