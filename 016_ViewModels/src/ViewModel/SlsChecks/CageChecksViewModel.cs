@@ -425,20 +425,21 @@ namespace ViewModels.ViewModel.SlsChecks
                             x => { _yMax = Math.Max(_yMax, x); }, 0.2, LineStyle.Solid, null, null);
                         break;
                     case EnumGraph.SlsCrack:
-                        // Each side is guarded by the presence of its flexural result, and the
-                        // crack widths come from CrackResults. The negative-face width is plotted
+                        // Each side is guarded by the presence of its flexural result and of
+                        // CrackResults (null when crack opening is not requested), as in
+                        // GeneratePhaseGraphs. The negative-face width is plotted
                         // positive and the positive-face width is plotted negated, which matches
                         // the convention in GeneratePhaseGraphs.
                         diagramResults = new BoundaryDiagramService<IPhaseResult, ILoadsSectionResults>(resultsNeg,
                                 (container, load) =>
                                 {
-                                    if (load.Results?.SlsCheck?.PositiveFlexural == null)
+                                    if (load.Results?.SlsCheck?.PositiveFlexural == null || load.Results.SlsCheck.CrackResults == null)
                                         return double.NaN;
                                     return DataFormatter.Formater(load.Results.SlsCheck.CrackResults.Negative.Wk, EnumDataFormat.MilimeterLength).GetDouble(ProjectInfos.UnitSystem);
                                 },
                                 (container, load) =>
                                 {
-                                    if (load.Results?.SlsCheck?.NegativeFlexural == null)
+                                    if (load.Results?.SlsCheck?.NegativeFlexural == null || load.Results.SlsCheck.CrackResults == null)
                                         return double.NaN;
                                     return -DataFormatter.Formater(load.Results.SlsCheck.CrackResults.Positive.Wk, EnumDataFormat.MilimeterLength).GetDouble(ProjectInfos.UnitSystem);
                                 })
