@@ -736,7 +736,7 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
 
     private void RefreshUlsShearForceVerificationForLevel(CircularResultsUlsViewModel resultsUlsVm, UnitsNet.Length selectedLevel)
     {
-        var res = _context.ProjectCaseManager.CurrentCase.ScageProject.Phasage.SelectedPhase.CircularPhaseResult.LoadResults.FindFirst(n => n.Loads.Level.Equals(selectedLevel));
+        var res = _context.ProjectCaseManager.CurrentCase.ScageProject.Phasage.SelectedPhase?.CircularPhaseResult?.LoadResults.FindFirst(n => n.Loads.Level.Equals(selectedLevel));
         resultsUlsVm.UpdateResults(res?.UlsCircularResults);
     }
 
@@ -746,7 +746,7 @@ public class CircularSteelSectionsTabViewModel : PhasesEnvelopesBasedViewModel<I
     /// </summary>
     private CircularResultsUlsViewModel GetUlsShearForceVerificationForLevel(UnitsNet.Length selectedLevel)
     {
-        var res = _context.ProjectCaseManager.CurrentCase.ScageProject.Phasage.SelectedPhase.CircularPhaseResult.LoadResults.FindFirst(n => n.Loads.Level.Equals(selectedLevel));
+        var res = _context.ProjectCaseManager.CurrentCase.ScageProject.Phasage.SelectedPhase?.CircularPhaseResult?.LoadResults.FindFirst(n => n.Loads.Level.Equals(selectedLevel));
         if (res == null)
         {
             return new CircularResultsUlsViewModel(_context, null, null, selectedLevel);
