@@ -11,15 +11,15 @@ public class CrackWidthTests
 {
     /// <summary>
     /// 0.6 m × 1 m, 13 cm² of φ20 whose centre is 5 cm from the tensioned face (c = 40 mm),
-    /// d = 0.55 m, x = 0.15 m, σs = 300 MPa, quasi-permanent (kt = 0.6):
+    /// d = 0.55 m, x = 0.15 m, σs = 300 MPa, quasi-permanent, so long-term loading (kt = 0.4):
     /// hc,eff = min(2.5 · 0.05, 0.45 / 3, 0.3) = 0.125 m, ρp,eff = 13e-4 / 0.125 = 0.0104,
     /// k3 = 3.4 · (25 / 40)^⅔ = 2.4854, sr,max = 2.4854 · 40 + 0.425 · 0.8 · k2 · 20 / 0.0104 mm,
-    /// εsm − εcm = max(0.6 · 300 / 200 000, (300 − 0.6 · 2.9 / 0.0104 · (1 + 6.09 · 0.0104)) / 200 000) = 0.0009.
-    /// Bending (k2 = 0.5): sr,max = 426.34 mm, wk = 0.3837 mm; both layers pulled, pivot A (k2 = 1; the SLS check names that state SectionFullyCompressed): 753.27 mm, 0.6779 mm.
+    /// εsm − εcm = max(0.6 · 300 / 200 000, (300 − 0.4 · 2.8965 / 0.0104 · (1 + 6.0908 · 0.0104)) / 200 000) = 181.54 / 200 000 = 0.00090770.
+    /// Bending (k2 = 0.5): sr,max = 426.34 mm, wk = 0.3870 mm; both layers pulled, pivot A (k2 = 1; the SLS check names that state SectionFullyCompressed): 753.27 mm, 0.6837 mm.
     /// </summary>
     [Theory]
-    [InlineData(EnumCompoundBendingStatus.UncompressedDueToShear, 0.3837)]
-    [InlineData(EnumCompoundBendingStatus.SectionFullyCompressed, 0.6779)]
+    [InlineData(EnumCompoundBendingStatus.UncompressedDueToShear, 0.3870)]
+    [InlineData(EnumCompoundBendingStatus.SectionFullyCompressed, 0.6837)]
     public void CrackWidth_OfTheTensionedFace(EnumCompoundBendingStatus status, double wkMm)
     {
         var material = CircularFixture.Material();
@@ -35,6 +35,7 @@ public class CrackWidthTests
             new ConcreteDesign(material.Concrete, material.ConcreteDesignParameters), new SteelDesign(material.Steel, 1, 15), crack).GetResults();
 
         Assert.Equal(0.125, results.Aceff.SquareMeters, 9);
+        Assert.Equal(0.4, results.Kt);
         Assert.Equal(wkMm, results.Wk.Millimeters, 3);
     }
 

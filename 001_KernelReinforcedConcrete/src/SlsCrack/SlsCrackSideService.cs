@@ -111,7 +111,7 @@ public class SlsCrackSideService : ISlsCrackSideService
 
     private double EpsilonSmMinusEpsilonCmCalculation()
     {
-        // Kt: plasticité de l'armature vis à vis du béton 0,6
+        // Kt: plasticité de l'armature vis à vis du béton 0,6 (court terme) ou 0,4 (long terme)
         Kt = CalculateKt(_designParameters.SlsSituation);
         // Es: Module d'Young de l'armature
         AlphaE = _steelDesignSls.Es / _concreteDesignSls.Ecm;
@@ -129,11 +129,12 @@ public class SlsCrackSideService : ISlsCrackSideService
 
     private double CalculateKt(EnumSlsSituation slsSituation)
     {
-        // Only the quasi-permanent situation uses 0.6; every other SLS situation uses 0.4.
+        // The quasi-permanent situation is long-term loading (0.4); every other SLS situation is
+        // short-term (0.6), as in EN 1992-1-1 7.3.4 (7.9).
         return slsSituation switch
         {
-            EnumSlsSituation.Permanent => 0.6,
-            _ => 0.4
+            EnumSlsSituation.Permanent => 0.4,
+            _ => 0.6
         };
     }
 
