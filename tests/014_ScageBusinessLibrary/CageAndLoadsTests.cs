@@ -269,6 +269,21 @@ public class CageAndLoadsTests
     }
 
     [Fact]
+    public void OffsetLength_WeighsTheBarsAtEachBarsTopAndBottomLevels()
+    {
+        var (cage, element) = NewRectangularCage(2);
+        AddBar(element, Ha(32, 36, 8.042), "L1A", -2);
+        AddBar(element, Ha(10, 12, 0.785), "L2A", -5).Ztop = Length.FromMeters(-2);
+
+        cage.CalculateOffsetLength(1, out _, out var left, out _);
+
+        // HA32 top (0): {HA32}; its bottom (−2): {HA32, HA10}; HA10 top (−2): both; its bottom (−5): {HA10}.
+        // The running sums end at 3 · HA32 + 3 · HA10, the smallest mean: (8.042 · 18 + 0.785 · 6) / 8.827 mm past the cover.
+        var expected = cage.GetCoating().Meters + (8.042 * 0.018 + 0.785 * 0.006) / (8.042 + 0.785);
+        Assert.Equal(expected, left.Meters, 9);
+    }
+
+    [Fact]
     public void LoadsSectionResults_CopyOfADesignWithoutSlsChecks_KeepsSteelPositions()
     {
         // A design result whose SLS checks were never run (parts left null), as module 1 gives.

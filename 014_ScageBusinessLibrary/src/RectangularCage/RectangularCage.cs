@@ -329,8 +329,8 @@ public class RectangularCage : Cage<IRectangularCageElement, IRectangularTransve
         {
             foreach (var longitudinalBar in ce.GetLongitudinalBarItems())
             {
-                // The bars found at each bar's top level are gathered once and then again below,
-                // so each pass adds their weight into the running sums.
+                // The bars found at each bar's top level and then those at its bottom level are
+                // gathered, each pass adding their weight into the running sums.
                 IEnumerable<IRectangularLongitudinalBar>? barAtTopPos = GetLongitudinalBarAt(longitudinalBar.Ztop);
                 foreach (var bar in barAtTopPos)
                 {
@@ -358,7 +358,7 @@ public class RectangularCage : Cage<IRectangularCageElement, IRectangularTransve
                 cumulRightDistanceToBarCenter = Math.Min(cumulRightDistanceToBarCenter, rightDistToBarCenter);
 
                 
-                foreach (var bar in GetLongitudinalBarAt(longitudinalBar.Ztop))
+                foreach (var bar in GetLongitudinalBarAt(longitudinalBar.Zbottom))
                 {
                     double weightedDistance = bar.BarType.NominalSection.SquareMeters * (coating.Meters + bar.BarType.OverallDiameter.Meters / 2.0);
                     double barSection = bar.BarType.NominalSection.SquareMeters;
