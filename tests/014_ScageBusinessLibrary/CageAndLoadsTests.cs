@@ -298,6 +298,15 @@ public class CageAndLoadsTests
     }
 
     [Fact]
+    public void SectionResults_CopiedBeforeTheDesign_KeepsTheDesignUnset()
+    {
+        var copy = new SectionResults().Copy();
+
+        Assert.Null(copy.Design.Uls);
+        Assert.Null(copy.Design.Sls);
+    }
+
+    [Fact]
     public void PhaseResult_FromAPhase_HasNoSlsShearAndLeavesThePhaseShearAlone()
     {
         var phase = new Phase();

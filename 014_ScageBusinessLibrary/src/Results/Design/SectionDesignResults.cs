@@ -7,14 +7,14 @@ public class SectionDesignResults : ISectionDesignResults
     public Design.Sls.Flexural.Interfaces.ISectionDesignResultsSls Sls { get; set; }
 
     /// <summary>
-    /// Uls and Sls must both be set, and each is copied deeply.
+    /// Uls and Sls are each copied deeply; one not yet set stays null in the copy.
     /// </summary>
     public ISectionDesignResults Copy()
     {
         return new SectionDesignResults()
         {
-            Uls = Uls.Copy(),
-            Sls = Sls.Copy()
+            Uls = Uls?.Copy(),
+            Sls = Sls?.Copy()
         };
     }
 }
