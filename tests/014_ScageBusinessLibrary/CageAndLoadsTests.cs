@@ -8,6 +8,7 @@ using ScageBusinessLibrary.Results.Design;
 using ScageBusinessLibrary.Results.Design.Sls;
 using ScageBusinessLibrary.Results.Design.Uls;
 using ScageBusinessLibrary.SharedCage;
+using ScageBusinessLibrary.Wall;
 using UnitsNet;
 
 namespace Tests.ScageBusinessLibrary;
@@ -304,6 +305,23 @@ public class CageAndLoadsTests
 
         Assert.Null(copy.Design.Uls);
         Assert.Null(copy.Design.Sls);
+    }
+
+    [Fact]
+    public void SectionCalculationParameters_Copy_EditingTheCopyLeavesTheSourceAlone()
+    {
+        global::Tests.Providers.ProvidersLocator.Install();
+        var source = new SectionCalculationParameters();
+        source.SteelPositionModule1.Dbottom = Length.FromMeters(0.05);
+
+        var copy = new SectionCalculationParameters(source);
+        copy.SteelPositionModule1.Dbottom = Length.FromMeters(0.08);
+        copy.CrackOpeningInputParameters.CrackOpeningRequested = true;
+        copy.PracticalSteelSectionsSet.AsLeft.Section = Area.FromSquareCentimeters(10);
+
+        Assert.Equal((0.08, 0.05), (copy.SteelPositionModule1.Dbottom.Meters, source.SteelPositionModule1.Dbottom.Meters));
+        Assert.False(source.CrackOpeningInputParameters.CrackOpeningRequested);
+        Assert.Equal(0, source.PracticalSteelSectionsSet.AsLeft.Section.SquareCentimeters);
     }
 
     [Fact]

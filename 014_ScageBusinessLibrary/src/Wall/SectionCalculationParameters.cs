@@ -46,16 +46,17 @@ public class SectionCalculationParameters : DesignParameters, ISectionCalculatio
 	}
 
 	/// <summary>
-	/// LoadSection is rebuilt through its copy constructor. SteelPositionModule1,
-	/// CrackOpeningInputParameters and PracticalSteelSectionsSet end up as the same objects as the
-	/// source's, so later edits to them affect both instances. LimitState, WkMaxLeft and WkMaxRight
-	/// are not copied.
+	/// LoadSection is rebuilt through its copy constructor; SteelPositionModule1,
+	/// CrackOpeningInputParameters and PracticalSteelSectionsSet (null stays null) are new objects
+	/// holding the source's values, so later edits to them leave the source alone. The equivalent
+	/// diameters set is carried over by reference. LimitState, WkMaxLeft and WkMaxRight are not copied.
 	/// </summary>
 	public SectionCalculationParameters(ISectionCalculationParameters designParameters) {
 		BendingMode = designParameters.BendingMode;
 		LoadSection = new LoadsSection(designParameters.LoadSection);
 		SteelPositionModule1 = ServiceLocator.Current.GetInstance<ISteelPositions>();
-		SteelPositionModule1 = designParameters.SteelPositionModule1;
+		SteelPositionModule1.Dbottom = designParameters.SteelPositionModule1.Dbottom;
+		SteelPositionModule1.Dtop = designParameters.SteelPositionModule1.Dtop;
 		UlsSituation = designParameters.UlsSituation;
 		SlsSituation = designParameters.SlsSituation;
 		SlsSigmaLeft = designParameters.SlsSigmaLeft;
@@ -64,8 +65,7 @@ public class SectionCalculationParameters : DesignParameters, ISectionCalculatio
 			CrackOpeningRequested = designParameters.CrackOpeningInputParameters.CrackOpeningRequested,
 			EquivalentDiametersSet = designParameters.CrackOpeningInputParameters.EquivalentDiametersSet
 		};
-		CrackOpeningInputParameters = designParameters.CrackOpeningInputParameters;
-		PracticalSteelSectionsSet = designParameters.PracticalSteelSectionsSet;
+		PracticalSteelSectionsSet = designParameters.PracticalSteelSectionsSet?.Copy();
 	}
 	#endregion
 
