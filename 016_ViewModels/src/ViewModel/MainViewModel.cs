@@ -1316,7 +1316,7 @@ namespace ViewModels.ViewModel
         public void CheckCircularPreliminaryDesignIcon()
         {
 
-            string iconToDisplay = GetSteelSectionsIcon();
+            string iconToDisplay = GetCircularPreliminaryDesignIcon();
 
             if (CircularPreliminaryDesignIcon != iconToDisplay)
             {
@@ -1344,7 +1344,7 @@ namespace ViewModels.ViewModel
         public void CheckCircularPreliminaryDesignInteractionDiagramIcon()
         {
 
-            string iconToDisplay = GetSteelSectionsIcon();
+            string iconToDisplay = GetCircularPreliminaryDesignInteractionDiagramIcon();
 
             if (CircularPreliminaryDesignInteractionDiagramIcon != iconToDisplay)
             {
